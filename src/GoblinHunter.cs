@@ -1,0 +1,11 @@
+using UnityEngine;
+using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Serialize.Guide;
+using WelbeDex.Classes.DataDesc.Serialize.World;
+using WelbeDex.Classes.DataDesc.Serialize6;
+
+/// <summary>
+/// Fighter type for the goblin hunt; it adds no members of its own.
+/// </summary>
+public class GoblinHunter : MultiController {
+}

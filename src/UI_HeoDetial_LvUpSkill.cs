@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No members; this type holds nothing.
+/// </summary>
+public class UI_HeoDetial_LvUpSkill : MonoBehaviour {
+
+}

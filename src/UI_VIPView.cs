@@ -1,0 +1,7 @@
+using UnityEngine;
+using NGUIExtension;
+using WelbeDex.Classes.DataDesc.Serialize;
+
+public class UI_VIPView : BaseUIView {
+
+}
