@@ -55,6 +55,7 @@ public class AppBridge : GameClient
             mAssetsLoader = AssetsLoader.Instance;
             mConfigDatabase = ConfigDatabase.Instance;
             this.mGameLaucher = gameLaucher;
+            mAppRoot = transform.root.gameObject;
             DontDestroyOnLoad(mAppRoot);
 
             NetworkApp.Instance.RegisterProtocolHandler(ProtocolCategory.System, NetProtocol.C_S.SnapshotTime, new ServPacketHander(base.S2C_SnapshotTime));

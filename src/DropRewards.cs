@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public delegate void DropRewardsDelegate();
 
 /// <summary>
 /// 地下城掉落物品

@@ -5,7 +5,6 @@ using System;
 using WelbeDex.Classes.Utility;
 using WelbeDex.Classes.DataDesc.Serialize;
 
-public delegate void CompleteCollectionRewards();
 
 /// <summary>
 /// Chest-opening screen: rewards burst from the chest in arcs, float, then fly one by one into the

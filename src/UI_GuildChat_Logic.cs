@@ -1,5 +1,4 @@
-using ChatUIBridge;
-using GameUtils;
+using static ChatUIBridge;
 using LT.Tween;
 using System;
 using System.Collections;

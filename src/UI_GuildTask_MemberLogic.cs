@@ -1,8 +1,7 @@
 using WelbeDex.Classes.DataDesc.Serialize;
 using System;
-using GameUtils;
 using WelbeDex.Mode;
-using SceneBridge;
+using static SceneBridge;
 using UnityEngine;
 
 /// <summary>

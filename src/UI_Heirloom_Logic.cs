@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UIBase;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
 
-public delegate void SendConversineResultDelegate(int heroida, int conversineState);
 
 public class UI_HeroConversine_Logic : BaseUIView
 {

@@ -37,7 +37,7 @@ public class UI_Login_Logic : BaseUIView
 
     private UIEventListener.VoidDelegate mOnLoginDelegate;
 
-    public void OpenUI(UIEventListener.VoidDelegate onLoginDelegate, bool validated, UIEventListener.VoidDelegate intitleDelegate)
+    public void OpenUI(UIEventListener.VoidDelegate onLoginDelegate, bool validated = false, UIEventListener.VoidDelegate intitleDelegate = null)
     {
         base.OpenUI();
         this.mOnLoginDelegate = onLoginDelegate;

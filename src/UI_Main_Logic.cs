@@ -8,7 +8,6 @@ using WelbeDex.Classes.DataDesc.Serialize;
 
 using WelbeDex.Classes.Net.Protocol;
 using Welrovo.DeviceInfo;
-using GameApp = WelbeDex;
 using System.Collections.Generic;
 
 public class UI_Main_Logic : BaseUIView

@@ -3,7 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BattleApp;
+using static BattleApp;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc.Serialize.Goods;
 using WelbeDex.Classes.DataDesc.Serialize.Hero;

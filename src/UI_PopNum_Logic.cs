@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using WelbeDex.Classes.DataDesc.Serialize;
-using AssetsBridge;
+using static AssetsBridge;
 
 /// <summary>
 /// 滚动字的 UI 逻辑部分  

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using WelbeDex.Classes.DataDesc.Serialize;
 
-public delegate void UIOverDelegate();
 /// <summary>
 /// Drives the small-event reward effects: gold or stamina flying into the top bar, reward items and
 /// treasure-map pieces rising from the hero into a bag, and the extra-reward tip.
