@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using CommonServ.Protocol.GB;
 using System;
 using System.Collections.Generic;
 using System.IO;

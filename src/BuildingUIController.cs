@@ -5,7 +5,6 @@ using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
 using Operation = WelbeDex.Classes.Net.Protocol.Operation;
-using DevilSquare.GUI;
 
 public class BuildingUIController : MonoBehaviour {
 	private GameApp mGameApp;

@@ -9,7 +9,6 @@ using WelbeDex.Classes.Session;
 using WelbeDex.Game.Bridge;
 using WelbeDex.Game.Commands.Mt;
 using WelbeDex.UI;
-using LTLanguage;
 using UnityEngine;
 using UnityEngine.Serialization;
 

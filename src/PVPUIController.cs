@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using makeGUI;
 using WelbeDex;
 using System.IO;
 using WelbeDex.Classes.DataDesc.Serialize;

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Common.Descriptor;
-using Assets.Scripts.GUIScript.Controller;
-using Assets.Scripts.Model;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Utils;

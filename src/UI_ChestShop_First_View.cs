@@ -1,5 +1,4 @@
 using UnityEngine;
-using Device;
 
 /// <summary>
 /// 弹窗宝箱商店首页

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Device;
 
 /// <summary>
 /// 设置出战随从宝物

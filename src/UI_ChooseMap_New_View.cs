@@ -1,5 +1,4 @@
 using UnityEngine;
-using Device;
 
 
 public class UI_ChooseMap_New_View : MonoBehaviour

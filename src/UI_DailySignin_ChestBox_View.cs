@@ -1,5 +1,4 @@
 using UnityEngine;
-using Device;
 
 public class UI_DailySignin_ChestBox_View : MonoBehaviour 
 {

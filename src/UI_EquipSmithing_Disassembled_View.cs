@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Device;
 using WelbeDex.Classes.DataDesc.Serialize;
 
 /// <summary>

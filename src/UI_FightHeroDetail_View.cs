@@ -1,5 +1,4 @@
 using UnityEngine;
-using Device;
 /// <summary>
 /// 战斗内英雄tips界面的显示.
 /// </summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Engine.Utility;
 using WelbeDex.Classes.DataDesc.Serialize;
 
 public class UI_GetTips_Logic : BaseUIView {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Device;
 using WelbeDex;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;

@@ -3,7 +3,6 @@ using System;
 using WelbeDex.Classes.DataDesc.Guilds;
 using System.Collections.Generic;
 using WelbeDex.SubSystems;
-using ow.protocol.Game.Guild;
 using WelbeDex.Classes.Gameplay.Guild;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.NetworkAdapter;

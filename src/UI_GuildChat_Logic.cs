@@ -1,5 +1,4 @@
 using static ChatUIBridge;
-using LT.Tween;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Role;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Guilds;
 

@@ -4,7 +4,6 @@ using WelbeDex.Classes;
 using WelbeDex.Classes.GUI;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc.Loader;
-using Engine.Utility;
 using System;
 
 /// <summary>

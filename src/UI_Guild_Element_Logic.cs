@@ -1,4 +1,3 @@
-using Role;
 using UnityEngine;
 using WelbeDex.Mode;
 using WelbeDex.Classes.DataDesc.Serialize;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Device;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using UnityEngine;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
-using TUtility;
-using BeModules.ContextUI;
 using WelbeDex.Classes.Utils;
 
 /// <summary>

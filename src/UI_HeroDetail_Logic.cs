@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tables;
 using System.Collections.Generic;
 using System.Collections;
 using WelbeDex.Classes.DataDesc;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
-using EndlessTower.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Framework.Networking;
 using WelbeDex.Classes.DataDesc.Serialize.DataBridge;
 using WelbeDex.Classes.User.PlayerAttribute.Attribute;
@@ -15,7 +14,6 @@ using WelbeDex.Classes.DataDesc.Serialize.Effort;
 using WelbeDex.Classes.Framework.Audio;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.Framework.Message;
-using DevilMessageCore.Messages;
 using WelbeDex.Classes.DataDesc.RefreshMsg;
 using WelbeDex.Classes.DataDesc.Serialize.Setting;
 using WelbeDex.Classes.Setting.TechSetting.Normal2903;
@@ -28,7 +26,6 @@ using WelbeDex.Classes.User.PlayerAttribute.Guide;
 using WelbeDex.Classes.Data.Sorting;
 using WelbeDex.GUI;
 using WelbeDex.Classes.Framework.Scene.Zoom;
-using XMaskingMath;
 
 public class UI_HeroQueue_Logic : BaseUIWidget
 {

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Common.Descriptor;
-using Assets.Scripts.GUIScript.Controller;
-using Assets.Scripts.Model;
 
 /// <summary>
 /// Spinner sprite and tip label for the wait overlay.

@@ -1,4 +1,3 @@
-using CalraRia;
 using UnityEngine;
 
 public class WorkShopAnimation : MonoBehaviour{
