@@ -1,0 +1,14 @@
+using WelbeDex.Classes.DataDesc.Serialize;
+using System;
+using System.Collections.Generic;
+
+namespace WelbeDex.Classes.DataDesc
+{
+    public class CrusadeBotting : BottingDesc
+    {
+        public int[,] AiInfo;
+        public CrusadeTask CrusadeTask; // members: AiJoinTime BotTime Level Name Parameter Probability Professions RecruitTime ResName UIRewards _Difficulty
+        public int PlayerPos;
+        public long StartTime;
+    }
+}

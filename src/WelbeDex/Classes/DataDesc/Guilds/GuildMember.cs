@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+
+namespace WelbeDex.Classes.DataDesc.Guilds
+{
+    public class GuildMember
+    {
+        public enum GuildMemberType
+        {
+            Chairman,
+            FuTuanZhang,
+            Leader,
+            MEMBER,
+            Member,
+            Normal,
+            Officer,
+            TuanZhang,
+            ViceChairman,
+        }
+
+        public int Glory;
+        public int IconIdx;
+        public int Idx;
+        public long LastLoginTime;
+        public int Level;
+        public string Name;
+        public GuildMemberType Type;
+    }
+}

@@ -1,0 +1,6 @@
+namespace WelbeDex.Classes.DataDesc.Serialize
+{
+    public class BossEvent : BaseEvent
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+
+namespace WelbeDex.Classes.DataDesc.Serialize
+{
+    public class CardEventFoster : EventFoster
+    {
+        public int[] Cost;
+        public int[] CrowCount;
+        public int[] FunctionCard; // GUESS
+        public int[][] FunctionCardProportion;
+        public int[] JokerCard;
+        public float NextExp;
+        public int[] ShuffleCount; // GUESS
+        public int[] ShuffleRate; // GUESS
+        public int[] WinLosePoint; // GUESS
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+
+namespace WelbeDex.Classes.DataDesc.Serialize
+{
+    public class Chapters
+    {
+        public static class ChaptersFetcher
+        {
+            public static object GetBotChapters()
+            {
+            }
+            public static object GetChaptersByPid()
+            {
+            }
+            public static object GetChaptersBySection()
+            {
+            }
+            public static object GetChaptersCopy()
+            {
+            }
+        }
+        public enum ChaptersType
+        {
+            BossBattle,
+            BossChapter,
+            Calendar,
+            Element,
+            Flower,
+            FriendlyFight,
+            Normal,
+            PVP,
+            Treasure,
+            coloseum_team,
+        }
+
+        public int[,] BattleHero;
+        public int BottingCostVigor;
+        public int BottingFightPoint;
+        public int BottingHeroCount;
+        public int BottingTime;
+        public int ChallengePid;
+        public long[] ChangeTimeCost;
+        public int ChapterQuality;
+        public string Describtion;
+        public int[] DoubleDropHeroIdx;
+        public int[] DungeonsIdx;
+        public int FixLevel;
+        public int[] ForceHero;
+        public int FrontIdxIdx;
+        public int HeroCount;
+        public int Idx;
+        public bool IsBotting;
+        public int[,] LockHero;
+        public string Name;
+        public int OnEnterDialogIdx;
+        public int OnFinishDialogIdx;
+        public int[] RewardsIdx;
+        public int SectionChestIdx;
+        public string SectionDescription;
+        public int SectionIdx;
+        public string SectionName;
+        public int[] SpecialHaloList;
+        public ChaptersType Type;
+        public int[] UIChestIdx;
+        public string[] UIResNames;
+        public int[,] UiDropIdx;
+        public string UiLevel;
+        public int Vigor;
+    }
+}

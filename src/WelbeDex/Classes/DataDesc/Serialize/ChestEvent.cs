@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+namespace WelbeDex.Classes.DataDesc.Serialize
+{
+    public class ChestEvent : BaseEvent
+    {
+    }
+}

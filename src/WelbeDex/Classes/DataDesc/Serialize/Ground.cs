@@ -1,0 +1,59 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+namespace WelbeDex.Classes.DataDesc.Serialize
+{
+    public class Ground
+    {
+        public enum BeBornType
+        {
+            Rise,
+        }
+        public enum GroundLayer
+        {
+            LAYER1,
+            LAYER10,
+            LAYER11,
+            LAYER12,
+            LAYER13,
+            LAYER14,
+            LAYER15,
+            LAYER16,
+            LAYER17,
+            LAYER18,
+            LAYER19,
+            LAYER2,
+            LAYER20,
+            LAYER21,
+            LAYER22,
+            LAYER23,
+            LAYER24,
+            LAYER25,
+            LAYER26,
+            LAYER27,
+            LAYER28,
+            LAYER3,
+            LAYER4,
+            LAYER5,
+            LAYER6,
+            LAYER7,
+            LAYER8,
+            LAYER9,
+        }
+
+        public List<string> AssetList;
+        public int EventIdx;
+        public int GId;
+        public BaseEvent GroundEvent;
+        public static float GroundWidth;
+        public int Idx;
+        public GroundLayer Layer;
+        public Vector3 Position;
+
+        public void ActiveGround(int p0, int p1, float p2)
+        {
+            // TODO sigs: ?Ground.BeBornType.Rise, ?RefreshPath, float
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+
+namespace WelbeDex.Classes.DataDesc.Serialize
+{
+    public class Item : Goods
+    {
+        public enum Type
+        {
+            Alchemy,
+            BlackSoul,
+            Building,
+            COIN,
+            COMMON,
+            CUISINE_MATERIAL,
+            Chip,
+            Commitment,
+            Diamond,
+            DrawCards,
+            EquipmentDrop,
+            EquipmentSignalFlag,
+            FOOD,
+            FRAGMENT,
+            Food,
+            Fragment,
+            GodRune,
+            Gold,
+            Hero,
+            HeroElementSoul,
+            HeroSoul,
+            ITEM,
+            Material,
+            Medicament,
+            Money,
+            MonsterChip,
+            MonsterPiece,
+            Necessary,
+            PET,
+            Potion,
+            Props,
+            SOULSTONE,
+            Scroll,
+            Stuff,
+            Token,
+            Toy,
+            Treasure,
+            UnLimitChip,
+            VIGOR,
+            headIcon,
+            失落材料,
+            封印石,
+            牛牛哞哞,
+            食物,
+        }
+
+        public int[] AcquirePath;
+        public string AcquireUiPath;
+        public int CompoundCookLevel;
+        public int[] CompoundMaterial1;
+        public int[] CompoundMaterial2;
+        public int[] CompoundMaterial3;
+        public bool IsCompound;
+        public string LargeClassPath;
+        public long ShortenTime;
+        public int ShortenTimeGold;
+        public string SubClassPath;
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+
+namespace WelbeDex.Classes.DataDesc.Serialize
+{
+    public class PVP : MultiActivity
+    {
+        public enum PvpLevel
+        {
+            MAX_LEVEL,
+            Stage7,
+        }
+
+        public int DoubleKillIdx;
+        public int Level; // GUESS
+        public int LoseIdx;
+        public string Name;
+        public int PVPLevel;
+        public int[] Quality;
+        public int SeasonStageId;
+        public int WindIdx;
+    }
+}

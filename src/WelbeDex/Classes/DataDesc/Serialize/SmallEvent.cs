@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+namespace WelbeDex.Classes.DataDesc.Serialize
+{
+    public class SmallEvent : BaseEvent
+    {
+        public enum SEvent
+        {
+            COIN,
+            Gold,
+            Vit,
+        }
+
+        public SEvent Type;
+    }
+}

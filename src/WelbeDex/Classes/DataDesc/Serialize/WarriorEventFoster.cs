@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+
+namespace WelbeDex.Classes.DataDesc.Serialize
+{
+    public class WarriorEventFoster : EventFoster
+    {
+        public int[] DialogueIdx;
+        public int Level;
+        public float NextExp;
+    }
+}

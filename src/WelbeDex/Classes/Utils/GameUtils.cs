@@ -1,0 +1,6 @@
+namespace WelbeDex.Classes.Utils
+{
+    public static class GameUtils
+    {
+    }
+}
