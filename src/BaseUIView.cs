@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using WelbeDex.Classes.DataDesc.Serialize.Guide;
+using static WelbeDex.Classes.DataDesc.Serialize.Guide;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.RoomBuild;
 using System;
-using WelbeDex.Classes.DataDesc.Serialize.Torchlights;
 
 /// <summary>
 /// Base window: open, close, hide and show go through an optional tween, and clicks are blocked

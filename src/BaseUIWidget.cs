@@ -1,7 +1,5 @@
 using UnityEngine;
-using WelbeDex.Classes.DataDesc.Serialize6;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Torchlights;
 
 public class BaseUIWidget : MonoBehaviour 
 {

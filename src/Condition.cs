@@ -1,6 +1,6 @@
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Hero;
-using WelbeDex.Classes.DataDesc.Serialize.Skill;
+using static WelbeDex.Classes.DataDesc.Serialize.Hero;
+using static WelbeDex.Classes.DataDesc.Serialize.Skill;
 
 public enum LevelType {
     AppLaucher = 0,

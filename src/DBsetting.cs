@@ -1,6 +1,6 @@
 using Pathfinding;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Skill;
+using static WelbeDex.Classes.DataDesc.Serialize.Skill;
 
 /// <summary>
 /// No member is 0, so an unset Open_Time matches no named value.

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
+using static WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
 using WelbeDex.Protocol;
 using WelbeDex.Sound;
 using WelbeDex.Classes.Net.Protocol;

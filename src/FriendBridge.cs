@@ -6,7 +6,7 @@ using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Goods;
+using static WelbeDex.Classes.DataDesc.Serialize.Goods;
 using WelbeDex.Classes;
 
 public class FriendBridge : MonoBehaviour

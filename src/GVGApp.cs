@@ -8,9 +8,8 @@ using ElvaZoEngine.Net;
 using WelbeDex.Classes.Net;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Dungeons;
-using WelbeDex.Classes.DataDesc.Serialize.Hero;
-using WelbeDex.Classes.DataDesc.Serialize.StaticTable;
+using static WelbeDex.Classes.DataDesc.Serialize.Dungeons;
+using static WelbeDex.Classes.DataDesc.Serialize.Hero;
 using NetPacket = WelbeDex.Classes.Net.Protocol.NetPacket;
 using WelbeDex.Classes.DataDesc.Guilds;
 

@@ -1,5 +1,4 @@
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Support;
 using WelbeDex.Classes.Net.Protocol;
 using ElvaZoEngine.Utils;
 using System.Collections;

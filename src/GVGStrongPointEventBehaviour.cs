@@ -1,8 +1,6 @@
 using System.IO;
 using WelbeDex.Classes;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.System;
-using WelbeDex.Classes.DataDesc.UI;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.NetWork;
 using WelbeDex.Classes.Session;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Guide;
-using WelbeDex.Classes.DataDesc.Serialize.World;
-using WelbeDex.Classes.DataDesc.Serialize6;
+using static WelbeDex.Classes.DataDesc.Serialize.Guide;
 
 /// <summary>
 /// Health and countdown bars over the goblin that face the camera.

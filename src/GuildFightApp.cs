@@ -8,7 +8,6 @@ using System.IO;
 using WelbeDex.Classes.Interface; 
 using WelbeDex.Service;
 using WelbeDex.Net;
-using WelbeDex.Classes.DataDesc.Logic;
 using WelbeDex.Classes.DataDesc.Serialize;
 using ElvaZoEngine.Core;
 using ElvaZoEngine.Unity.UI;

@@ -1,6 +1,5 @@
 using System.Collections;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Drama;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
 using UnityEngine;

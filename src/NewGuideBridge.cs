@@ -8,12 +8,11 @@ using ElvaZoEngine.Utils;
 using WelbeDex.Classes.Net;
 using WelbeDex.Classes.Net.Protocol;
 using DG;
-using WelbeDex.Classes.DataDesc.Serialize.Unit;
 using WelbeDex.Classes.Battle;
 using ElvaZoEngine.Language;
 using WelbeDex;
 using WelbeDex.Classes.DataDesc;
-using WelbeDex.Classes.DataDesc.Serialize.Building;
+using static WelbeDex.Classes.DataDesc.Serialize.Building;
 using System;
 
 /// <summary>

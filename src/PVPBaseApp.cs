@@ -8,14 +8,12 @@ using WelbeDex.Utils;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Factory;
 using WelbeDex.NetWork;
 using ElvaZoEngine.Core;
 using ElvaZoEngine.Net;
 using Pathfinding.Serialization.JsonFx;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Configs;
-using WelbeDex.Classes.DataDesc.Observers;
 using MovementEffects;
 
 public class PVPBaseApp : BattleApp

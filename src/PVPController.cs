@@ -1,11 +1,7 @@
 using UnityEngine;
 using System;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Level;
-using WelbeDex.Classes.DataDesc.Serialize.RoomBuild;
-using WelbeDex.Classes.DataDesc.Serialize.Rune;
-using WelbeDex.Classes.DataDesc.Serialize.Torchlights;
-using WelbeDex.Classes.DataDesc.Serialize.Item;
+using static WelbeDex.Classes.DataDesc.Serialize.Item;
 
 /// <summary>
 /// Player-versus-player fighter whose health is set from values sent over the network, and which

@@ -5,7 +5,7 @@ using WelbeDex;
 using System.IO;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc;
-using WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
+using static WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
 using WelbeDex.Classes.DataDesc.Serialize.Setting;
 using WelbeDex.Classes.Net;
 using WelbeDex.Classes.Net.Protocol;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using WelbeDex.Classes.DataDesc.Serialize.SmallEvent;
+using static WelbeDex.Classes.DataDesc.Serialize.SmallEvent;
 
 public class UIDropTips : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using WelbeDex.Classes.DataDesc.Serialize.SmallEvent;
+using static WelbeDex.Classes.DataDesc.Serialize.SmallEvent;
 
 /// <summary>
 /// Short pickup tip that grows from the drop point, faces the camera and destroys itself after

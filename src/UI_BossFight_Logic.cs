@@ -1,6 +1,5 @@
 using WelbeDex.Classes;
 using WelbeDex.Classes.Condition;
-using WelbeDex.Classes.DataDesc.DynamicData;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net;
 using WelbeDex.Classes.Net.Protocol;

@@ -3,7 +3,7 @@ using UnityEngine;
 using WelbeDex;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Goods;
+using static WelbeDex.Classes.DataDesc.Serialize.Goods;
 
 /// <summary>
 /// One season treasure entry, filled from goods data by its ID.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using WelbeDex;
-using WelbeDex.Classes.DataDesc.Serialize.Goods;
+using static WelbeDex.Classes.DataDesc.Serialize.Goods;
 
 /// <summary>
 /// 时间结算面板控件映射脚本

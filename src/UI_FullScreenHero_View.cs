@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelbeDex.Classes.DataDesc.Serialize.Client.Hero;
 
 /// <summary>
 /// Bindings for the full-screen hero showcase with its evaluation and scrolling comment (danmu)

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using WelbeDex.Classes.DataDesc.Serialize.Hero;
+using static WelbeDex.Classes.DataDesc.Serialize.Hero;
 using WelbeDex.Classes.DataDesc.Serialize;
 
 

@@ -6,7 +6,6 @@ using WelbeDex.SubSystems;
 using WelbeDex.Classes.Gameplay.Guild;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.NetworkAdapter;
-using WelbeDex.Classes.DataDesc.NetProto;
 using ElvaZoEngine.Utils;
 using WelbeDex.Services.GameNetProto;
 using WelbeDex.Services;

@@ -5,7 +5,6 @@ using ElvaZoEngine.Utils;
 using WelbeDex.Services;
 using WelbeDex.Services.GameNetProto;
 using WelbeDex.Classes.DataDesc;
-using WelbeDex.Classes.DataDesc.NetProto;
 using WelbeDex.Classes.NetworkAdapter;
 
 public class UI_GuildBanner_Logic : BaseUIView

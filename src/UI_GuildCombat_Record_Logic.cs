@@ -2,7 +2,6 @@ using UnityEngine;
 
 using WelbeDex.Classes.Ui;
 using WelbeDex.Classes.Utils;
-using WelbeDex.Classes.DataDesc.DataSet;
 using WelbeDex.Classes.Manager;
 using WelbeDex.Classes.Common;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using WelbeDex.Classes.GUI;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Loader;
 using ElvaZoEngine.Utils;
 using WelbeDex.Classes;
 

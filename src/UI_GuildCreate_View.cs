@@ -1,4 +1,3 @@
-using WelbeDex.Classes.DataDesc.Loader;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.GUI;
 using ElvaZoEngine.Utils;

@@ -3,7 +3,6 @@ using ElvaZoEngine.Utils;
 using WelbeDex.Classes;
 using WelbeDex.Classes.GUI;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Loader;
 
 public class UI_GuildGVGCombat_Monster_View : MonoBehaviour
 {

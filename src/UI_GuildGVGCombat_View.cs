@@ -3,7 +3,6 @@ using ElvaZoEngine.Utils;
 using WelbeDex.Classes;
 using WelbeDex.Classes.GUI;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Loader;
 
 /// <summary>
 /// Main battle-map view. The arrays are indexed per side, and the two tooltips are child views

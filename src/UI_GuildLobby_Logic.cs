@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 using WelbeDex.Classes.DataDesc.Guilds;
-using WelbeDex.Classes.DataDesc.Serialize.GuildFlag;
+using static WelbeDex.Classes.DataDesc.Serialize.GuildFlag;
+using WelbeDex.Classes.DataDesc.Serialize;
 
 public class UI_GuildLobby_Logic : BaseUIView
 {

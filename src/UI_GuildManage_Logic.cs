@@ -1,6 +1,7 @@
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Guilds;
-using WelbeDex.Classes.DataDesc.Serialize.GuildFlag;
+using static WelbeDex.Classes.DataDesc.Serialize.GuildFlag;
+using WelbeDex.Classes.DataDesc.Serialize;
 
 public class UI_GuildManage_Logic : BaseUIView 
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using WelbeDex.Classes.DataDesc;
-using WelbeDex.Classes.DataDesc.Serialize.Goods;
+using static WelbeDex.Classes.DataDesc.Serialize.Goods;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Utils;
 

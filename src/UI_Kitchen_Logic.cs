@@ -6,7 +6,6 @@ using WelbeDex.Classes.Datas;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes;
-using WelbeDex.Classes.DataDesc.Config;
 using WelbeDex.Classes.Net;
 using WelbeDex.Classes.Net.Protocol;
 using Object = UnityEngine.Object;

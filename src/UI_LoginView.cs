@@ -1,5 +1,5 @@
 using UnityEngine;
-using WelbeDex.Classes.DataDesc.Serialize.RandomName;
+using static WelbeDex.Classes.DataDesc.Serialize.RandomName;
 using System.Collections;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Goods;
+using static WelbeDex.Classes.DataDesc.Serialize.Goods;
 using ElvaZoEngine.Utils;
 using UnityEngine;
 

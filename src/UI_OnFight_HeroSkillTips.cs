@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-using WelbeDex.Classes.DataDesc.Serialize.Hero;
+using static WelbeDex.Classes.DataDesc.Serialize.Hero;
 /// <summary>
 /// A skill caption that follows a hero on screen, fades in, holds, fades out and then destroys
 /// itself.

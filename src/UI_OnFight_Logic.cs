@@ -5,8 +5,8 @@ using System.Collections;
 using System.Collections.Generic;
 using static BattleApp;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.Goods;
-using WelbeDex.Classes.DataDesc.Serialize.Hero;
+using static WelbeDex.Classes.DataDesc.Serialize.Goods;
+using static WelbeDex.Classes.DataDesc.Serialize.Hero;
 using Pathfinding.ClipperLib;
 using UnityEngine;
 

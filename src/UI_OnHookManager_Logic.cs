@@ -4,7 +4,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc;
 using System.Collections;
-using WelbeDex.Classes.DataDesc.Serialize.Goods;
+using static WelbeDex.Classes.DataDesc.Serialize.Goods;
 using System;
 
 /// <summary>

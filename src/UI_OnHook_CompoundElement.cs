@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using WelbeDex.Classes.DataDesc.Serialize;
 
 /// <summary>
 /// One cooking station. Slot 0 is the food being cooked on the table and the other slots are the

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
+using static WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
 using UnityEngine;
 
     /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
+using static WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
+using static WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
 using WelbeDex.Classes.DataDesc.Serialize;
 
 public class UI_PVP_DanGradingReward : MonoBehaviour {

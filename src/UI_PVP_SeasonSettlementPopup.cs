@@ -1,5 +1,5 @@
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
+using static WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
+using static WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
 
 /// <summary>
 /// Popup shown after a ranked loss: it drains the earlier rank's medals, then swaps to the new rank

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Utils;
-using WelbeDex.Classes.DataDesc.Serialize.Skill;
+using static WelbeDex.Classes.DataDesc.Serialize.Skill;
 /// <summary>
 /// Ui Action Logic
 /// </summary>

@@ -5,7 +5,6 @@ using ElvaZoEngine.Localization;
 using ElvaZoEngine.Launcher;
 using WelbeDex.Logic;
 using WelbeDex.Classes.DataDesc;
-using WelbeDex.Classes.DataDesc.Detail;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.GameCore;
 using WelbeDex.Classes.GameCore.master_server;
