@@ -3,9 +3,8 @@ using System.Collections.Generic;
 
 namespace WelbeDex.Classes.DataDesc
 {
-    public class GoodsToDrop
+    public class GoodsToDrop : DescObject
     {
         public int Amount;
-        public int Idx;
     }
 }

@@ -15,14 +15,22 @@ namespace WelbeDex.Classes.DataDesc.Guilds
         public string Notice;
         public int ViceChairmanAmount;
 
+        /// <summary>The member who leads the guild, or null.</summary>
         public GuildMember GetLeader()
         {
-            // TODO sigs: 
+            if (MemberList == null) return null;
+            return MemberList.Find(m => m.Type == GuildMember.GuildMemberType.Leader || m.Type == GuildMember.GuildMemberType.Chairman);
         }
 
-        public void SetLeader(int p0)
+        /// <summary>Makes member the leader; the former leader becomes a vice chairman.</summary>
+        public void SetLeader(GuildMember member)
         {
-            // TODO sigs: ?MyGuild.MemberList[idx]
+            GuildMember old = GetLeader();
+            if (old != null && old != member)
+            {
+                old.Type = GuildMember.GuildMemberType.ViceChairman;
+            }
+            member.Type = GuildMember.GuildMemberType.Leader;
         }
     }
 }

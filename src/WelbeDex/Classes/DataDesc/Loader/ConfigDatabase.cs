@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using LitJson;
 using ElvaZoEngine.Base;
+
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc.Serialize.Setting;
 
@@ -70,16 +71,14 @@ public class ConfigDatabase : ILoader
         return Inited;
     }
 
-    /// <summary>A random display name made of a first and a last part of the RandomName table.</summary>
+    /// <summary>A random display name of the RandomName table.</summary>
     public string GetRandomName
     {
         get
         {
             int count = RandomName.RandomNameFetcher.GetLength();
             if (count == 0) return string.Empty;
-            RandomName first = RandomName.RandomNameFetcher.GetRandomNameCopy(mRandom.Next(count));
-            RandomName last = RandomName.RandomNameFetcher.GetRandomNameCopy(mRandom.Next(count));
-            return first.FirstName + last.LastName;
+            return RandomName.RandomNameFetcher.GetRandomNameCopy(mRandom.Next(count));
         }
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using LitJson;
+using ElvaZoEngine.Base;
 
 /// <summary>
 /// The localization table: text ids to texts of one language, read from

@@ -5,10 +5,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class Activity
     {
+        /// <summary>Reads the Activity table.</summary>
         public static class ActivityFetcher
         {
-            public static object GetActivitysByType()
+            /// <summary>The activities of one type, in table order.</summary>
+            public static List<Activity> GetActivitysByType(ActivityType type)
             {
+                return ConfigDatabase.Instance.GetList<Activity>().FindAll(a => a.Type == type);
             }
         }
         public enum ActivityType
@@ -22,5 +25,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public string Icon;
         public string Name;
         public int Step;
+        public ActivityType Type;
     }
 }

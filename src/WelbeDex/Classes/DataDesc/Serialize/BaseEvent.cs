@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace WelbeDex.Classes.DataDesc.Serialize
 {
-    public class BaseEvent
+    public class BaseEvent : DescObject
     {
         public enum EState
         {
@@ -88,10 +88,25 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             WormHole,
             WormHoleOutlet,
         }
+        /// <summary>Reads the event tables, one a kind of event.</summary>
         public static class EventFetcher
         {
-            public static object GetEventCopy()
+            private static readonly Type[] mEventTables =
             {
+                typeof(MonsterEvent), typeof(ChestEvent), typeof(TrapEvent), typeof(AltarEvent), typeof(StrongpointEvent),
+                typeof(CardEvent), typeof(ShootBatEvent), typeof(BossEvent), typeof(ChestMonsterEvent), typeof(StartEvent),
+                typeof(ToggleEvent), typeof(EndEvent), typeof(SmallEvent),
+            };
+
+            /// <summary>A copy of the event idx, looked up in every event table; null if none holds it.</summary>
+            public static BaseEvent GetEventCopy(int idx)
+            {
+                foreach (Type table in mEventTables)
+                {
+                    BaseEvent row = (BaseEvent)typeof(ConfigDatabase).GetMethod("Get").MakeGenericMethod(table).Invoke(ConfigDatabase.Instance, new object[] { idx });
+                    if (row != null) return (BaseEvent)row.MemberwiseClone();
+                }
+                return null;
             }
         }
 
@@ -101,8 +116,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public EType EventType;
         public GameObject Ground;
         public string Icon;
-        public int Idx;
-        public string Name;
         public string OwnerGuild;
         public string OwnerName;
         public Vector3 Position;
@@ -110,9 +123,16 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public EState State;
         public int TriggerDialogIdx;
 
-        public void InitGround(int p0, int p1, int p2, int p3)
+        /// <summary>Places the event on ground idx of group gid: its object is made at position, under parent if one is given.</summary>
+        public void InitGround(int gid, int idx, Vector3 position, Transform parent = null)
         {
-            // TODO sigs: int, int, ?newPos, ?null / ?ground.GId, ?ground.Idx, ?ground.Position, ?null / int, int, ?pos / int, int, ?ground.Position / ?ground.GId, ?ground.Idx, ?ground.Position
+            Position = position;
+            Ground = new GameObject((string.IsNullOrEmpty(ResName) ? Name : ResName) + "_" + gid + "_" + idx);
+            if (parent != null)
+            {
+                Ground.transform.SetParent(parent);
+            }
+            Ground.transform.position = position;
         }
     }
 }

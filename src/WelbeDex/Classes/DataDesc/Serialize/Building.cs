@@ -30,10 +30,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             handVigor,
             level,
         }
+        /// <summary>Reads the Building table (one row per building type and level).</summary>
         public static class BuildingFetcher
         {
-            public static object GetBuildingByIdx()
+            public static Building GetBuildingByIdx(int idx)
             {
+                Building row = ConfigDatabase.Instance.Get<Building>(idx);
+                return row == null ? null : (Building)row.MemberwiseClone();
             }
         }
         public enum Type

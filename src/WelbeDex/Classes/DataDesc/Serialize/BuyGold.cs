@@ -5,10 +5,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class BuyGold
     {
+        /// <summary>Reads the BuyGold table.</summary>
         public static class BuyGoldFetcher
         {
-            public static object GetBuyGoldCopy()
+            public static BuyGold GetBuyGoldCopy(int idx)
             {
+                BuyGold row = ConfigDatabase.Instance.Get<BuyGold>(idx);
+                return row == null ? null : (BuyGold)row.MemberwiseClone();
             }
         }
 

@@ -10,9 +10,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int[] FunctionCard; // GUESS
         public int[][] FunctionCardProportion;
         public int[] JokerCard;
-        public float NextExp;
-        public int[] ShuffleCount; // GUESS
-        public int[] ShuffleRate; // GUESS
-        public int[] WinLosePoint; // GUESS
+        public int[][] ShuffleCount;
+        public int[][] ShuffleRate;
+        public int[][] WinLosePoint;
     }
 }

@@ -5,19 +5,31 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class Chapters
     {
+        /// <summary>Reads the Chapters table.</summary>
         public static class ChaptersFetcher
         {
-            public static object GetBotChapters()
+            public static Chapters GetChaptersCopy(int idx)
             {
+                Chapters row = ConfigDatabase.Instance.Get<Chapters>(idx);
+                return row == null ? null : (Chapters)row.MemberwiseClone();
             }
-            public static object GetChaptersByPid()
+
+            /// <summary>The chapters that can be botted.</summary>
+            public static List<Chapters> GetBotChapters()
             {
+                return ConfigDatabase.Instance.GetList<Chapters>().FindAll(c => c.IsBotting);
             }
-            public static object GetChaptersBySection()
+
+            /// <summary>The chapters of a section, in table order.</summary>
+            public static List<Chapters> GetChaptersBySection(int sectionIdx)
             {
+                return ConfigDatabase.Instance.GetList<Chapters>().FindAll(c => c.SectionIdx == sectionIdx);
             }
-            public static object GetChaptersCopy()
+
+            /// <summary>The levels of the challenge pid, in table order.</summary>
+            public static List<Chapters> GetChaptersByPid(int pid)
             {
+                return ConfigDatabase.Instance.GetList<Chapters>().FindAll(c => c.ChallengePid == pid);
             }
         }
         public enum ChaptersType

@@ -5,10 +5,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class CrusadeTask
     {
+        /// <summary>Reads the CrusadeTask table.</summary>
         public static class CrusadeTaskFetcher
         {
-            public static object GetCrusadeTaskByLevel()
+            /// <summary>Copies of the crusade tasks of a building level.</summary>
+            public static List<CrusadeTask> GetCrusadeTaskByLevel(int level)
             {
+                return ConfigDatabase.Instance.GetList<CrusadeTask>().FindAll(t => t.Level == level).ConvertAll(t => (CrusadeTask)t.MemberwiseClone());
             }
         }
         public enum Difficulty

@@ -5,10 +5,14 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class DrawCard
     {
+        /// <summary>Reads the DrawCard table.</summary>
         public static class DrawCardFetcher
         {
-            public static object GetDrawCardCopy()
+            /// <summary>A copy of the draw of the given quality, or null.</summary>
+            public static DrawCard GetDrawCardCopy(DescObject.Quality quality)
             {
+                DrawCard row = ConfigDatabase.Instance.GetList<DrawCard>().Find(d => d.Quality == quality);
+                return row == null ? null : (DrawCard)row.MemberwiseClone();
             }
         }
 

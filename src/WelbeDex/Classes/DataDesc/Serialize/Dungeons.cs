@@ -5,10 +5,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class Dungeons
     {
+        /// <summary>Reads the Dungeons table.</summary>
         public static class DungeonsFetcher
         {
-            public static object GetDungeonsCopy()
+            public static Dungeons GetDungeonsCopy(int idx)
             {
+                Dungeons row = ConfigDatabase.Instance.Get<Dungeons>(idx);
+                return row == null ? null : (Dungeons)row.MemberwiseClone();
             }
         }
 
@@ -16,13 +19,15 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public string[] DungeonsBattleBgs;
         public string DungeonsBg;
         public GroundGroup[] GroundGroups;
-        public int Idx; // GUESS
+        public int Idx;
         public string LevelName;
         public string Name;
 
-        public GroundGroup GetGroundGroupsByIdx(int p0)
+        /// <summary>The ground group of a layer, or null.</summary>
+        public GroundGroup GetGroundGroupsByIdx(int layer)
         {
-            // TODO sigs: ?layer
+            if (GroundGroups == null || layer < 0 || layer >= GroundGroups.Length) return null;
+            return GroundGroups[layer];
         }
     }
 }

@@ -5,10 +5,14 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class Effect
     {
+        /// <summary>Reads the Effect table.</summary>
         public static class EffectFetcher
         {
-            public static object GetEffectCopy()
+            /// <summary>A copy of the effect named name, or null.</summary>
+            public static Effect GetEffectCopy(string name)
             {
+                Effect row = ConfigDatabase.Instance.GetList<Effect>().Find(e => e.AssetsName == name);
+                return row == null ? null : (Effect)row.MemberwiseClone();
             }
         }
 

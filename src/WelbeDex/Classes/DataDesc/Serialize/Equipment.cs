@@ -33,7 +33,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int MaxLevel;
         public int NeedCrystal;
         public int NeedHeroLevel;
-        public int PartType;
+        public PartTypes PartType;
         public Hero.Profession[] Profession;
         public int[] Skills;
         public string SuitIcon;

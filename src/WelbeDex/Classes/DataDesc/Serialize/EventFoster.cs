@@ -19,16 +19,41 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Warrior,
             ZHIXIN,
         }
+        /// <summary>Reads the foster tables (WarriorEventFoster, CardEventFoster, ShootBatEventFoster, IceEventFoster).</summary>
         public static class EventFosterFetcher
         {
-            public static object GetEventFosterByChapterId()
+            /// <summary>The foster row of the given kind and level, or null.</summary>
+            public static EventFoster GetEventFosterByLevel(EType type, int level)
             {
+                return GetList(type).Find(f => f.Level == level);
             }
-            public static object GetEventFosterByLevel()
+
+            /// <summary>The foster row of the given kind for a chapter, or null.</summary>
+            public static EventFoster GetEventFosterByChapterId(EType type, int chapterId)
             {
+                return GetList(type).Find(f => f.ChapterIdx == chapterId);
+            }
+
+            private static List<EventFoster> GetList(EType type)
+            {
+                switch (type)
+                {
+                    case EType.Warrior:
+                    case EType.WARRIOR:
+                        return ConfigDatabase.Instance.GetList<WarriorEventFoster>().ConvertAll(f => (EventFoster)f);
+                    case EType.CardEvent:
+                        return ConfigDatabase.Instance.GetList<CardEventFoster>().ConvertAll(f => (EventFoster)f);
+                    case EType.ShootBat:
+                        return ConfigDatabase.Instance.GetList<ShootBatEventFoster>().ConvertAll(f => (EventFoster)f);
+                    case EType.FrozenTrap:
+                        return ConfigDatabase.Instance.GetList<IceEventFoster>().ConvertAll(f => (EventFoster)f);
+                }
+                return new List<EventFoster>();
             }
         }
 
-        public float NextExp;
+        public int NextExp;
+        public int Level;
+        public int ChapterIdx;
     }
 }

@@ -5,10 +5,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class EventTip
     {
+        /// <summary>Reads the EventTip table.</summary>
         public static class EventTipFetcher
         {
-            public static object GetEventTipCopy()
+            public static EventTip GetEventTipCopy(int idx)
             {
+                EventTip row = ConfigDatabase.Instance.Get<EventTip>(idx);
+                return row == null ? null : (EventTip)row.MemberwiseClone();
             }
         }
 

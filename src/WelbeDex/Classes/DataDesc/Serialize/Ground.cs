@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace WelbeDex.Classes.DataDesc.Serialize
 {
-    public class Ground
+    public class Ground : MonoBehaviour
     {
         public enum BeBornType
         {
@@ -51,9 +51,25 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public GroundLayer Layer;
         public Vector3 Position;
 
-        public void ActiveGround(int p0, int p1, float p2)
+        /// <summary>Brings the tile up (shows it) and, after delay seconds when delay is positive, calls done with it.</summary>
+        public void ActiveGround(BeBornType type, Action<GameObject> done, float delay)
         {
-            // TODO sigs: ?Ground.BeBornType.Rise, ?RefreshPath, float
+            gameObject.SetActive(true);
+            if (done == null) return;
+            if (delay > 0f)
+            {
+                StartCoroutine(CallLater(done, delay));
+            }
+            else
+            {
+                done(gameObject);
+            }
+        }
+
+        private System.Collections.IEnumerator CallLater(Action<GameObject> done, float delay)
+        {
+            yield return new WaitForSeconds(delay);
+            done(gameObject);
         }
     }
 }

@@ -5,13 +5,18 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class Guide
     {
+        /// <summary>Reads the Guide table.</summary>
         public static class GuideFetcher
         {
-            public static object GetAllGuide()
+            public static Guide GetGuideCopy(int idx)
             {
+                Guide row = ConfigDatabase.Instance.Get<Guide>(idx);
+                return row == null ? null : (Guide)row.MemberwiseClone();
             }
-            public static object GetGuideCopy()
+
+            public static List<Guide> GetAllGuide()
             {
+                return new List<Guide>(ConfigDatabase.Instance.GetList<Guide>());
             }
         }
         public enum TriggerType
@@ -37,7 +42,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public bool IsSendToSever;
         public int NextIdx;
         public string Npc;
-        public int TType; // GUESS
+        public TriggerType TType;
         public string TriggerObj;
     }
 }

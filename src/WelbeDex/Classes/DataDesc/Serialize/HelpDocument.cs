@@ -5,10 +5,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class HelpDocument
     {
+        /// <summary>Reads the HelpDocument table.</summary>
         public static class HelpFetcher
         {
-            public static object GetHelpDocumentList()
+            public static List<HelpDocument> GetHelpDocumentList()
             {
+                return new List<HelpDocument>(ConfigDatabase.Instance.GetList<HelpDocument>());
             }
         }
 

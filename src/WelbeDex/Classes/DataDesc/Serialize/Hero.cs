@@ -85,10 +85,24 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             eBoneHead,
             head,
         }
+        /// <summary>Reads the Hero table.</summary>
         public static class HeroFetcher
         {
-            public static object GetHeroCopy()
+            /// <summary>A copy of the hero row idx with its skills filled in, or null.</summary>
+            public static Hero GetHeroCopy(int idx)
             {
+                Hero row = ConfigDatabase.Instance.Get<Hero>(idx);
+                if (row == null) return null;
+                Hero hero = (Hero)row.MemberwiseClone();
+                if (hero.SkillId != null)
+                {
+                    hero.SkillList = new Skill[hero.SkillId.Length];
+                    for (int i = 0; i < hero.SkillId.Length; i++)
+                    {
+                        hero.SkillList[i] = Skill.SkillFetcher.GetSkillCopy(hero.SkillId[i]);
+                    }
+                }
+                return hero;
             }
         }
         public enum Profession
@@ -281,14 +295,72 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int[] UpQualityGoods1;
         public int _Idx;
 
-        public void CalculatedProperties(int p0)
+        private bool mBaseSaved;
+        private int mBaseHp;
+        private int mBasePhysicalAtk;
+        private int mBaseMagicAtk;
+        private float mBasePhysicalDef;
+        private float mBaseMagicDef;
+
+        /// <summary>
+        /// Works out the hero's stats for its level: each stat is its level-1 value plus its
+        /// growth coefficient for every level above 1, plus what the given equipment adds. The
+        /// fighting point follows from the stats.
+        /// </summary>
+        public void CalculatedProperties(Equipment[] equips = null)
         {
-            // TODO sigs: ?null /  / Equipment[]
+            if (!mBaseSaved)
+            {
+                mBaseHp = Hp;
+                mBasePhysicalAtk = PhysicalAtk;
+                mBaseMagicAtk = MagicAtk;
+                mBasePhysicalDef = PhysicalDef;
+                mBaseMagicDef = MagicDef;
+                mBaseSaved = true;
+            }
+            int levels = Math.Max(0, Level - 1);
+            float hp = mBaseHp + Growth(HpCoefficient) * levels;
+            float pAtk = mBasePhysicalAtk + Growth(PhysicalAtkCoefficient) * levels;
+            float mAtk = mBaseMagicAtk + Growth(MagicAtkCoefficient) * levels;
+            float pDef = mBasePhysicalDef + Growth(PhysicalDefCoefficient) * levels;
+            float mDef = mBaseMagicDef + Growth(MagicDefCoefficient) * levels;
+            if (equips != null)
+            {
+                foreach (Equipment equip in equips)
+                {
+                    if (equip == null || equip.AttrType == null || equip.AttrAmount == null) continue;
+                    for (int i = 0; i < equip.AttrType.Length && i < equip.AttrAmount.Length; i++)
+                    {
+                        float amount = equip.AttrAmount[i];
+                        switch (equip.AttrType[i])
+                        {
+                            case Equipment.AttrTypes.HP: hp += amount; break;
+                            case Equipment.AttrTypes.Atk: pAtk += amount; mAtk += amount; break;
+                            case Equipment.AttrTypes.Atk_p: pAtk *= 1f + amount; mAtk *= 1f + amount; break;
+                            case Equipment.AttrTypes.Def: pDef += amount; mDef += amount; break;
+                            case Equipment.AttrTypes.Def_p: pDef *= 1f + amount; mDef *= 1f + amount; break;
+                        }
+                    }
+                }
+            }
+            MaxHp = (int)Math.Round(hp);
+            PhysicalAtk = (int)Math.Round(pAtk);
+            MagicAtk = (int)Math.Round(mAtk);
+            PhysicalDef = pDef;
+            MagicDef = mDef;
+            FightingPoint = (int)Math.Round(MaxHp / 10f + PhysicalAtk + MagicAtk + (PhysicalDef + MagicDef) * 100f);
         }
 
+        /// <summary>Stats for the current level without equipment, at full health.</summary>
         public void Init()
         {
-            // TODO sigs: 
+            CalculatedProperties();
+            Hp = MaxHp;
+        }
+
+        private static float Growth(float[] coefficient)
+        {
+            return coefficient != null && coefficient.Length > 0 ? coefficient[0] : 0f;
         }
     }
 }

@@ -5,10 +5,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class HeroGuide
     {
+        /// <summary>Reads the HeroGuide table.</summary>
         public static class HeroGuidFetcher
         {
-            public static object GetAllHeroGuid()
+            public static List<HeroGuide> GetAllHeroGuid()
             {
+                return new List<HeroGuide>(ConfigDatabase.Instance.GetList<HeroGuide>());
             }
         }
 

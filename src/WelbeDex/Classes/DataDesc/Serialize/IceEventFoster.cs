@@ -5,7 +5,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class IceEventFoster : EventFoster
     {
-        public int[] DoubleHit; // GUESS
+        public int[][] DoubleHit;
         public long DurationTime;
         public int IceCount;
         public int IceValue;

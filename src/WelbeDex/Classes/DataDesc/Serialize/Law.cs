@@ -5,10 +5,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class Law
     {
+        /// <summary>Reads the Law table.</summary>
         public static class LawFetcher
         {
-            public static object GetAllLaw()
+            public static List<Law> GetAllLaw()
             {
+                return new List<Law>(ConfigDatabase.Instance.GetList<Law>());
             }
         }
         public enum Type

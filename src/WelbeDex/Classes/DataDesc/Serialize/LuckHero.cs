@@ -5,13 +5,18 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class LuckHero
     {
+        /// <summary>Reads the LuckHero table.</summary>
         public static class LuckHeroFetcher
         {
-            public static object GetAllLuckHero()
+            public static LuckHero GetLuckHeroCopy(int idx)
             {
+                LuckHero row = ConfigDatabase.Instance.Get<LuckHero>(idx);
+                return row == null ? null : (LuckHero)row.MemberwiseClone();
             }
-            public static object GetLuckHeroCopy()
+
+            public static List<LuckHero> GetAllLuckHero()
             {
+                return new List<LuckHero>(ConfigDatabase.Instance.GetList<LuckHero>());
             }
         }
 

@@ -15,7 +15,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int Level; // GUESS
         public int LoseIdx;
         public string Name;
-        public int PVPLevel;
+        public PvpLevel PVPLevel;
         public int[] Quality;
         public int SeasonStageId;
         public int WindIdx;

@@ -5,10 +5,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class PVPSeason
     {
+        /// <summary>Reads the PVPSeason table.</summary>
         public static class PVPSeasonFetcher
         {
-            public static object GetPVPSeasonByIdx()
+            public static PVPSeason GetPVPSeasonByIdx(int idx)
             {
+                PVPSeason row = ConfigDatabase.Instance.Get<PVPSeason>(idx);
+                return row == null ? null : (PVPSeason)row.MemberwiseClone();
             }
         }
 

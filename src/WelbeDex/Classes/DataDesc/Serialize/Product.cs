@@ -5,10 +5,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class Product
     {
+        /// <summary>Reads the Product table.</summary>
         public static class ProductFetcher
         {
-            public static object GetProductByIdx()
+            public static Product GetProductByIdx(int idx)
             {
+                Product row = ConfigDatabase.Instance.Get<Product>(idx);
+                return row == null ? null : (Product)row.MemberwiseClone();
             }
         }
         public enum ProductType

@@ -5,14 +5,22 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class RandomName
     {
+        /// <summary>Reads the RandomName table.</summary>
         public static class RandomNameFetcher
         {
-            public static object GetLength()
+            /// <summary>The name at row idx, or an empty string.</summary>
+            public static string GetRandomNameCopy(int idx)
             {
+                List<RandomName> rows = ConfigDatabase.Instance.GetList<RandomName>();
+                return idx >= 0 && idx < rows.Count ? rows[idx].Name : string.Empty;
             }
-            public static object GetRandomNameCopy()
+
+            /// <summary>Number of names.</summary>
+            public static int GetLength()
             {
+                return ConfigDatabase.Instance.GetList<RandomName>().Count;
             }
         }
+        public string Name;
     }
 }

@@ -7,13 +7,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
     {
         public int[] ArrowCount;
         public int[][] BatAmount;
-        public int[] BatApear; // GUESS
+        public int[][] BatApear;
         public int[] BatEffect;
         public int[] BatLife;
-        public int[] BatProportion; // GUESS
+        public int[][] BatProportion;
         public int[][] BatSpeed;
         public int[] Cost;
         public int[] EscapeLife;
-        public float NextExp;
     }
 }

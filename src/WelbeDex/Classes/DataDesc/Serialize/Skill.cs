@@ -5,10 +5,26 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class Skill
     {
+        /// <summary>Reads the Skill table.</summary>
         public static class SkillFetcher
         {
-            public static object GetSkillCopy()
+            /// <summary>A copy of the skill idx with its states filled in, or null.</summary>
+            public static Skill GetSkillCopy(int idx)
             {
+                Skill row = ConfigDatabase.Instance.Get<Skill>(idx);
+                if (row == null) return null;
+                Skill skill = (Skill)row.MemberwiseClone();
+                skill.DamageSkillState = new List<SkillState>();
+                if (skill.SkillStateIdx != null)
+                {
+                    foreach (int stateIdx in skill.SkillStateIdx)
+                    {
+                        SkillState state = ConfigDatabase.Instance.Get<SkillState>(stateIdx);
+                        if (state != null) skill.DamageSkillState.Add(state);
+                    }
+                }
+                skill.FirstDamageSkillState = skill.DamageSkillState.Count > 0 ? skill.DamageSkillState[0] : null;
+                return skill;
             }
         }
         public enum SkillPreCondition
@@ -61,24 +77,32 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public float AttackRange;
         public long CastCDTime;
         public float[] Combo;
-        public string DamageEffect;
-        public List<SkillState[]> DamageSkillState;
+        public SkillState.SpecialEffect DamageEffect;
+        public List<SkillState> DamageSkillState;
         public string Description;
         public SkillState FirstDamageSkillState; // members: OType Team
         public string Icon;
         public int Idx;
         public string Name;
         public SkillPreCondition PreCodition;
-        public int SceneName;
+        public string SceneName;
         public long SkillCD;
         public string Talk;
         public SkillType Type;
         public string UniqueSkillCamera;
         public int[] UnlockSkillType;
 
-        public ArrayList GetSkillState(int p0)
+        /// <summary>The states of this skill that fire on the given trigger, in order.</summary>
+        public ArrayList<SkillState> GetSkillState(SkillState.TriggerType trigger)
         {
-            // TODO sigs: ?SkillState.TriggerType.BeforeStartCombat / ?SkillTriggerType.USER_INITIATIVE_USE / ?DataDesc.Serialize.SkillState.TriggerType.Passive / ?type / ?SkillState.TriggerType.TT_DeathTrigger / ?SkillState.T
+            ArrayList<SkillState> states = new ArrayList<SkillState>();
+            if (DamageSkillState == null) return states;
+            foreach (SkillState state in DamageSkillState)
+            {
+                if (state.Trigger == trigger) states.Add(state);
+            }
+            return states;
         }
+        public int[] SkillStateIdx;
     }
 }

@@ -291,5 +291,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public SpecialEffect SkillSpecialEffect;
         public ObjectiveTeam Team;
         public float TriggerProbality;
+        public TriggerType Trigger;
     }
 }

@@ -5,10 +5,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class Sound
     {
+        /// <summary>Reads the Sound table.</summary>
         public static class SoundFetcher
         {
-            public static object GetSoundCopy()
+            public static Sound GetSoundCopy(int idx)
             {
+                Sound row = ConfigDatabase.Instance.Get<Sound>(idx);
+                return row == null ? null : (Sound)row.MemberwiseClone();
             }
         }
 

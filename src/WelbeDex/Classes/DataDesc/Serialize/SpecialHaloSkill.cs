@@ -28,10 +28,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             PhysDEF,
             TotalHealthPersent,
         }
+        /// <summary>Reads the SpecialHaloSkill table.</summary>
         public static class SpecialHaloSkillFetcher
         {
-            public static object GetSpecialHaloSkillCopy()
+            public static SpecialHaloSkill GetSpecialHaloSkillCopy(int idx)
             {
+                SpecialHaloSkill row = ConfigDatabase.Instance.Get<SpecialHaloSkill>(idx);
+                return row == null ? null : (SpecialHaloSkill)row.MemberwiseClone();
             }
         }
 

@@ -8,13 +8,28 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public SkillState Attribute; // members: AssetName Coefficient TriggerProbality
         public int LifeTime;
         public Skill Skill;
-        public int SkillObject; // GUESS
+        public UnityEngine.GameObject SkillObject;
         public Controller SpellCaster; // members: Sprite
         public SkillState.SpecialEffect Type;
 
+        public SpecialState(Controller spellCaster, Skill skill, SkillState attribute, SkillState.SpecialEffect type, int lifeTime)
+        {
+            SpellCaster = spellCaster;
+            Skill = skill;
+            Attribute = attribute;
+            Type = type;
+            LifeTime = lifeTime;
+        }
+
+        /// <summary>Ends the state: its effect object, if any, is removed.</summary>
         public void Destroy()
         {
-            // TODO sigs: 
+            if (SkillObject != null)
+            {
+                UnityEngine.Object.Destroy(SkillObject);
+                SkillObject = null;
+            }
+            LifeTime = 0;
         }
     }
 }

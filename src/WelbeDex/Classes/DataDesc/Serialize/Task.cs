@@ -10,10 +10,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             WarriorLevelUp,
             WarriorQualityUp,
         }
+        /// <summary>Reads the Task table.</summary>
         public static class TaskFether
         {
-            public static object GetTaskCopy()
+            public static Task GetTaskCopy(int idx)
             {
+                Task row = ConfigDatabase.Instance.Get<Task>(idx);
+                return row == null ? null : (Task)row.MemberwiseClone();
             }
         }
         public enum TaskType

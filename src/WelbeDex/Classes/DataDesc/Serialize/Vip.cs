@@ -19,10 +19,14 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             QuickResearchCost,
             QuickTraining,
         }
+        /// <summary>Reads the Vip table.</summary>
         public static class VipFetcher
         {
-            public static object GetVipCopy()
+            /// <summary>A copy of the row of the VIP level, or null.</summary>
+            public static Vip GetVipCopy(int level)
             {
+                Vip row = ConfigDatabase.Instance.GetList<Vip>().Find(v => v.Level == level);
+                return row == null ? null : (Vip)row.MemberwiseClone();
             }
         }
 

@@ -6,7 +6,5 @@ namespace WelbeDex.Classes.DataDesc.Serialize
     public class WarriorEventFoster : EventFoster
     {
         public int[] DialogueIdx;
-        public int Level;
-        public float NextExp;
     }
 }
