@@ -1,0 +1,79 @@
+// Stand-in for Unity's script attributes (UnityEngine.HideInInspector, Range, RequireComponent,
+// SerializeField) and UnityEngine.Serialization.FormerlySerializedAs. RequireComponent is acted
+// on by AddComponent; SerializeField marks a private field as saved state (copied by
+// Instantiate, filled on placeholders); the inspector ones only describe.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public readonly float min;
+        public readonly float max;
+
+        public RangeAttribute(float min, float max)
+        {
+            this.min = min;
+            this.max = max;
+        }
+    }
+
+    /// <summary>AddComponent first adds the listed components when the object lacks them.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+        public Type m_Type1;
+        public Type m_Type2;
+
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2)
+        {
+            m_Type0 = requiredComponent;
+            m_Type1 = requiredComponent2;
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
+        {
+            m_Type0 = requiredComponent;
+            m_Type1 = requiredComponent2;
+            m_Type2 = requiredComponent3;
+        }
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    /// <summary>Names a field's former serialized name (only the namespace is used by the game: a
+    /// using in GVGStrongPointEventBehaviour.cs).</summary>
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
+    public class FormerlySerializedAsAttribute : Attribute
+    {
+        readonly string mOldName;
+
+        public FormerlySerializedAsAttribute(string oldName) { mOldName = oldName; }
+
+        public string oldName { get { return mOldName; } }
+    }
+}
+
+namespace UnityEngine.iOS
+{
+    /// <summary>iOS notification scheduling; not available here (only the namespace is used by
+    /// the game: a using in LocalAppSetting.cs).</summary>
+    public static class NotificationServices
+    {
+    }
+}

@@ -1,0 +1,1069 @@
+// Stand-in for the Unity player loop (the native engine core that runs scripts): the object
+// registry, the MonoBehaviour life cycle, coroutines, Invoke, the deferred Destroy, the deep copy
+// of Instantiate, pending scene loads and the placeholders that stand for prefab content.
+// This class is the stand-in's own (not Unity API): the host program drives it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// The engine's player loop, driven by the host program (stubs/Player, tests).
+    /// <para>Host API:</para>
+    /// <list type="bullet">
+    /// <item><c>Step(float deltaSeconds)</c>: runs one frame: advances Time (scaled by
+    /// Time.timeScale), performs pending scene loads, calls Start on new behaviours, FixedUpdate
+    /// (as many fixed steps as fit), Update, due Invokes, coroutines, LateUpdate, end-of-frame
+    /// coroutines and the deferred destroys.</item>
+    /// <item><c>SetBuildScenes(params string[] names)</c>: the build's scene list (build index =
+    /// position); a scene loaded by a name not in it is appended with the next index.</item>
+    /// <item><c>SceneBuilder</c>: called for each loaded scene after the old scene's objects
+    /// are destroyed and before SceneManager.sceneLoaded; the host creates the scene's objects in
+    /// it (scenes are not written).</item>
+    /// <item><c>CreatePlaceholder(name, parent)</c>: a scene object standing for one the scene
+    /// file held: asked for a component it lacks (GetComponent and kin) it adds a blank one whose
+    /// serialized fields are filled with placeholder children; Transform.Find/GetChild on it
+    /// make placeholder children. Objects made with new GameObject/AddComponent are plain.</item>
+    /// <item><c>PersistentDataPath</c>: the folder of Application.persistentDataPath (PlayerPrefs
+    /// file); <c>ResourcesPath</c>: folder whose files Resources.Load returns as TextAssets.</item>
+    /// <item><c>QuitRequested</c>: set by Application.Quit.</item>
+    /// <item><c>ExceptionCount</c>/<c>LastException</c>: exceptions thrown by scripts (logged
+    /// and swallowed, as Unity does).</item>
+    /// </list>
+    /// </summary>
+    public static class EngineHost
+    {
+        /// <summary>Number of elements given to an array/List field of a placeholder component
+        /// (the prefab's content is unknown). The views read indexes up to 7 in fixed-size slot
+        /// arrays (stars, tabs, team slots), so 8 covers them.</summary>
+        public static int PlaceholderArrayLength = 8;
+
+        const int MaxFillDepth = 3;
+        const int MaxFixedStepsPerFrame = 17;
+
+        static readonly List<GameObject> sObjects = new List<GameObject>();
+        static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour>();
+        static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
+        static readonly List<InvokeEntry> sInvokes = new List<InvokeEntry>();
+        static readonly List<Object> sPendingDestroys = new List<Object>();
+        static readonly List<KeyValuePair<Object, float>> sTimedDestroys = new List<KeyValuePair<Object, float>>();
+        static readonly HashSet<Component> sFillPending = new HashSet<Component>();
+        static readonly List<Type> sFillPath = new List<Type>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> sMethods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        static readonly Dictionary<string, Type> sTypesByName = new Dictionary<string, Type>();
+        static float sFixedAccumulator;
+
+        class InvokeEntry
+        {
+            public MonoBehaviour Owner;
+            public string Method;
+            public float Due;
+            public float Repeat;
+            public bool Cancelled;
+        }
+
+        // ------------------------------------------------------------------ host API
+
+        /// <summary>Called for each scene that is loaded, before SceneManager.sceneLoaded: the
+        /// host creates the scene's objects here.</summary>
+        public static Action<Scene, LoadSceneMode> SceneBuilder;
+
+        /// <summary>True once Application.Quit has been called.</summary>
+        public static bool QuitRequested { get; internal set; }
+
+        /// <summary>Exceptions thrown by script callbacks (logged and swallowed as in Unity).</summary>
+        public static int ExceptionCount { get; private set; }
+
+        public static Exception LastException { get; private set; }
+
+        /// <summary>Folder returned by Application.persistentDataPath (holds the PlayerPrefs
+        /// file). Default: ~/.local/share/UnityStandIn/&lt;productName&gt; (or the platform's
+        /// local application data folder). Setting it reloads PlayerPrefs from the new folder.</summary>
+        public static string PersistentDataPath
+        {
+            get { return Application.sPersistentDataPath; }
+            set
+            {
+                Application.sPersistentDataPath = value;
+                PlayerPrefs.Reload();
+            }
+        }
+
+        /// <summary>Folder searched by Resources.Load for real files (path + any extension),
+        /// returned as TextAssets. Default: Data/Resources beside the program.</summary>
+        public static string ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Data", "Resources");
+
+        /// <summary>Sets the build's scene list: build index = position in the list.</summary>
+        public static void SetBuildScenes(params string[] names)
+        {
+            SceneManager.sBuildScenes.Clear();
+            SceneManager.sBuildScenes.AddRange(names);
+        }
+
+        /// <summary>A scene object standing for one that the scene held (see the class summary).</summary>
+        public static GameObject CreatePlaceholder(string name, Transform parent)
+        {
+            GameObject go = new GameObject(name);
+            go.mPlaceholder = true;
+            if ((object)parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        /// <summary>Runs one frame of deltaSeconds (real seconds; scaled by Time.timeScale).</summary>
+        public static void Step(float deltaSeconds)
+        {
+            if (deltaSeconds < 0f) deltaSeconds = 0f;
+            Time.sFrameCount++;
+            Time.sUnscaledDeltaTime = deltaSeconds;
+            Time.sRealtime += deltaSeconds;
+            Time.sDeltaTime = deltaSeconds * Time.timeScale;
+            Time.sTime += Time.sDeltaTime;
+
+            SceneManager.ProcessPendingLoads();
+            RunPosted();
+            RunStarts();
+
+            // FixedUpdate: as many fixed steps as the scaled time allows.
+            sFixedAccumulator += Time.sDeltaTime;
+            int steps = 0;
+            while (sFixedAccumulator >= Time.fixedDeltaTime && steps < MaxFixedStepsPerFrame)
+            {
+                sFixedAccumulator -= Time.fixedDeltaTime;
+                Time.sFixedTime += Time.fixedDeltaTime;
+                steps++;
+                Time.sInFixedStep = true;
+                try
+                {
+                    CallAll("FixedUpdate");
+                    RunCoroutines(Phase.Fixed);
+                }
+                finally
+                {
+                    Time.sInFixedStep = false;
+                }
+            }
+            if (steps == MaxFixedStepsPerFrame) sFixedAccumulator = 0f;
+
+            CallAll("Update");
+            RunInvokes();
+            RunCoroutines(Phase.Update);
+            RunStarts();
+            CallAll("LateUpdate");
+            RunTimedDestroys();
+            ProcessDestroys();
+            RunCoroutines(Phase.EndOfFrame);
+            ProcessDestroys();
+        }
+
+        /// <summary>What TextEditor.Copy put on the clipboard.</summary>
+        public static string Clipboard { get; internal set; }
+
+        /// <summary>URLs passed to Application.OpenURL (recorded, not opened), oldest first.</summary>
+        public static IList<string> OpenedUrls { get { return Application.OpenedUrls.AsReadOnly(); } }
+
+        static readonly List<Action> sPosted = new List<Action>();
+
+        /// <summary>Runs the action at the start of the next frame (engine callbacks that Unity
+        /// delivers later, e.g. the store's answers).</summary>
+        internal static void Post(Action action) { sPosted.Add(action); }
+
+        static void RunPosted()
+        {
+            Action[] batch = sPosted.ToArray();
+            sPosted.Clear();
+            foreach (Action a in batch)
+            {
+                try
+                {
+                    a();
+                }
+                catch (Exception e)
+                {
+                    ReportException(e);
+                }
+            }
+        }
+
+        // ------------------------------------------------------------------ registry
+
+        internal static void Register(GameObject go)
+        {
+            if (go.mIsAsset) return;
+            go.mScene = SceneManager.GetActiveScene();
+            sObjects.Add(go);
+        }
+
+        internal static List<GameObject> LiveObjects() { return sObjects; }
+
+        internal static int RootIndex(Transform t)
+        {
+            int i = 0;
+            foreach (GameObject go in sObjects)
+            {
+                if ((object)go.transform.mParent != null) continue;
+                if ((object)go.transform == (object)t) return i;
+                i++;
+            }
+            return -1;
+        }
+
+        internal static Component CreateComponent(GameObject owner, Type type)
+        {
+            GameObject saved = Component.sPendingOwner;
+            Component.sPendingOwner = owner;
+            try
+            {
+                Component c = (Component)Activator.CreateInstance(type, true);
+                c.mGameObject = owner;
+                return c;
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException ?? e;
+            }
+            finally
+            {
+                Component.sPendingOwner = saved;
+            }
+        }
+
+        internal static Component AddComponent(GameObject go, Type type, bool fillPlaceholder)
+        {
+            if ((object)go == null || go.mDestroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface)
+            {
+                Debug.LogError("AddComponent asking for invalid type " + type);
+                return null;
+            }
+            if (type == typeof(Transform)) return go.transform;
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type r in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (r != null && (object)go.GetComponentNoPlaceholder(r) == null) AddComponent(go, ConcreteComponentType(r) ?? r, fillPlaceholder);
+                }
+            }
+            Component c = CreateComponent(go, type);
+            go.mComponents.Add(c);
+            MonoBehaviour mb = c as MonoBehaviour;
+            if ((object)mb != null) sBehaviours.Add(mb);
+            if (fillPlaceholder) FillPlaceholder(c);
+            if ((object)mb != null) RefreshBehaviour(mb);
+            return c;
+        }
+
+        // ------------------------------------------------------------------ life cycle
+
+        /// <summary>Brings the behaviours under root in line with their active/enabled state:
+        /// Awake when first active, OnEnable/OnDisable on change; coroutines stop when an object
+        /// goes inactive.</summary>
+        internal static void RefreshLifeCycle(GameObject root, bool deactivating)
+        {
+            List<GameObject> subtree = new List<GameObject>();
+            Collect(root.transform, subtree);
+            foreach (GameObject go in subtree)
+            {
+                if (go.mDestroyed) continue;
+                bool active = go.activeInHierarchy;
+                foreach (Component c in go.mComponents.ToArray())
+                {
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if ((object)mb == null || mb.mDestroyed) continue;
+                    if (!active) StopCoroutines(mb, co => true);
+                    RefreshBehaviour(mb);
+                }
+            }
+        }
+
+        static void Collect(Transform t, List<GameObject> into)
+        {
+            into.Add(t.gameObject);
+            foreach (Transform c in t.mChildren.ToArray()) Collect(c, into);
+        }
+
+        static void RefreshBehaviour(MonoBehaviour mb)
+        {
+            if (mb.mDestroyed || mb.mDestroying || (object)mb.mGameObject == null || mb.mGameObject.mDestroying) return;
+            bool active = mb.mGameObject.activeInHierarchy;
+            if (active && !mb.mAwoken)
+            {
+                mb.mAwoken = true;
+                Call(mb, "Awake");
+                if (mb.mDestroyed) return;
+                active = mb.mGameObject.activeInHierarchy;
+            }
+            bool shouldBeEnabled = active && mb.mEnabled;
+            if (shouldBeEnabled && !mb.mOnEnableCalled)
+            {
+                mb.mOnEnableCalled = true;
+                Call(mb, "OnEnable");
+            }
+            else if (!shouldBeEnabled && mb.mOnEnableCalled)
+            {
+                mb.mOnEnableCalled = false;
+                Call(mb, "OnDisable");
+            }
+        }
+
+        static void RunStarts()
+        {
+            for (int i = 0; i < sBehaviours.Count; i++)
+            {
+                MonoBehaviour mb = sBehaviours[i];
+                if (mb.mStarted || mb.mDestroyed || !mb.mAwoken || !mb.isActiveAndEnabled) continue;
+                mb.mStarted = true;
+                object result = Call(mb, "Start");
+                IEnumerator routine = result as IEnumerator;
+                if (routine != null) StartCoroutine(mb, routine, null);
+            }
+        }
+
+        static void CallAll(string message)
+        {
+            foreach (MonoBehaviour mb in sBehaviours.ToArray())
+            {
+                if (!mb.mStarted || mb.mDestroyed || !mb.mEnabled || !mb.mGameObject.activeInHierarchy) continue;
+                Call(mb, message);
+            }
+        }
+
+        /// <summary>The most-derived method of that name with no parameters (any access), as
+        /// Unity finds its messages; null when the type has none.</summary>
+        internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
+        {
+            Dictionary<string, MethodInfo> byName;
+            if (!sMethods.TryGetValue(type, out byName))
+            {
+                byName = new Dictionary<string, MethodInfo>();
+                sMethods[type] = byName;
+            }
+            string key = name + "/" + parameterCount;
+            MethodInfo found;
+            if (byName.TryGetValue(key, out found)) return found;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name == name && m.GetParameters().Length == parameterCount && !m.ContainsGenericParameters)
+                    {
+                        found = m;
+                        break;
+                    }
+                }
+                if (found != null) break;
+            }
+            byName[key] = found;
+            return found;
+        }
+
+        internal static object Call(MonoBehaviour mb, string name)
+        {
+            MethodInfo m = FindMethod(mb.GetType(), name, 0);
+            if (m == null) return null;
+            return Invoke(m, mb, null);
+        }
+
+        static object Invoke(MethodInfo m, object target, object[] args)
+        {
+            try
+            {
+                return m.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                ReportException(e.InnerException ?? e);
+                return null;
+            }
+        }
+
+        internal static void ReportException(Exception e)
+        {
+            ExceptionCount++;
+            LastException = e;
+            Debug.LogException(e);
+        }
+
+        /// <summary>Calls methodName on every MonoBehaviour of the object (one parameter taking
+        /// value, or none); true if any had it.</summary>
+        internal static bool SendMessage(GameObject go, string methodName, object value)
+        {
+            if (go.mDestroyed || !go.activeInHierarchy) return false;
+            bool received = false;
+            foreach (Component c in go.mComponents.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if ((object)mb == null || mb.mDestroyed) continue;
+                MethodInfo m = FindMethod(mb.GetType(), methodName, 1);
+                if (m != null && (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
+                {
+                    received = true;
+                    Invoke(m, mb, new object[] { value });
+                    continue;
+                }
+                m = FindMethod(mb.GetType(), methodName, 0);
+                if (m != null)
+                {
+                    received = true;
+                    Invoke(m, mb, null);
+                }
+            }
+            return received;
+        }
+
+        // ------------------------------------------------------------------ coroutines
+
+        enum Phase { Fixed, Update, EndOfFrame }
+
+        internal static IEnumerator CallForCoroutine(MonoBehaviour mb, string methodName, object value)
+        {
+            MethodInfo m = FindMethod(mb.GetType(), methodName, value == null ? 0 : 1) ?? FindMethod(mb.GetType(), methodName, 1);
+            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) return null;
+            object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
+            try
+            {
+                return (IEnumerator)m.Invoke(mb, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                ReportException(e.InnerException ?? e);
+                return null;
+            }
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (owner.mDestroyed || !owner.mGameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
+            Coroutine c = new Coroutine();
+            c.mOwner = owner;
+            c.mRoutine = routine;
+            c.mMethodName = methodName;
+            c.mStack.Push(routine);
+            sCoroutines.Add(c);
+            Advance(c);
+            return c;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
+        {
+            foreach (Coroutine c in sCoroutines)
+            {
+                if (!c.mDone && ReferenceEquals(c.mOwner, owner) && match(c)) c.mDone = true;
+            }
+        }
+
+        static void Advance(Coroutine c)
+        {
+            c.mLastRunFrame = Time.frameCount;
+            c.mWaitFor = null;
+            while (!c.mDone)
+            {
+                IEnumerator top = c.mStack.Peek();
+                bool more;
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    ReportException(e);
+                    c.mDone = true;
+                    return;
+                }
+                if (c.mDone) return;
+                if (!more)
+                {
+                    c.mStack.Pop();
+                    if (c.mStack.Count == 0) c.mDone = true;
+                    continue;
+                }
+                object y = top.Current;
+                IEnumerator nested = y as IEnumerator;
+                if (nested != null)
+                {
+                    c.mStack.Push(nested);
+                    continue;
+                }
+                Coroutine other = y as Coroutine;
+                if ((object)other != null && other.mDone) continue;
+                WaitForSeconds wait = y as WaitForSeconds;
+                if (wait != null) c.mResumeTime = Time.time + wait.mSeconds;
+                c.mWaitFor = y;
+                return;
+            }
+        }
+
+        static bool IsReady(Coroutine c, Phase phase)
+        {
+            object w = c.mWaitFor;
+            if (w is WaitForFixedUpdate) return phase == Phase.Fixed;
+            if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
+            if (phase != Phase.Update || c.mLastRunFrame >= Time.frameCount) return false;
+            if (w is WaitForSeconds) return Time.time >= c.mResumeTime;
+            Coroutine other = w as Coroutine;
+            if ((object)other != null) return other.mDone;
+            AsyncOperation op = w as AsyncOperation;
+            if (op != null) return op.isDone;
+            return true;
+        }
+
+        static void RunCoroutines(Phase phase)
+        {
+            foreach (Coroutine c in sCoroutines.ToArray())
+            {
+                if (c.mDone) continue;
+                if (c.mOwner.mDestroyed)
+                {
+                    c.mDone = true;
+                    continue;
+                }
+                if (IsReady(c, phase)) Advance(c);
+            }
+            sCoroutines.RemoveAll(c => c.mDone);
+        }
+
+        // ------------------------------------------------------------------ Invoke
+
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        {
+            InvokeEntry e = new InvokeEntry();
+            e.Owner = owner;
+            e.Method = methodName;
+            e.Due = Time.time + Math.Max(0f, time);
+            e.Repeat = repeatRate;
+            sInvokes.Add(e);
+        }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        {
+            foreach (InvokeEntry e in sInvokes)
+            {
+                if (ReferenceEquals(e.Owner, owner) && (methodName == null || e.Method == methodName)) e.Cancelled = true;
+            }
+        }
+
+        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
+        {
+            foreach (InvokeEntry e in sInvokes)
+            {
+                if (!e.Cancelled && ReferenceEquals(e.Owner, owner) && (methodName == null || e.Method == methodName)) return true;
+            }
+            return false;
+        }
+
+        static void RunInvokes()
+        {
+            foreach (InvokeEntry e in sInvokes.ToArray())
+            {
+                if (e.Cancelled || e.Due > Time.time) continue;
+                if (e.Owner.mDestroyed)
+                {
+                    e.Cancelled = true;
+                    continue;
+                }
+                if (e.Repeat > 0f) e.Due += e.Repeat;
+                else e.Cancelled = true;
+                MethodInfo m = FindMethod(e.Owner.GetType(), e.Method, 0);
+                if (m == null) Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
+                else Invoke(m, e.Owner, null);
+            }
+            sInvokes.RemoveAll(e => e.Cancelled);
+        }
+
+        // ------------------------------------------------------------------ destroy
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            if (obj.mDestroyed) return;
+            if (delay > 0f)
+            {
+                sTimedDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+                return;
+            }
+            if (obj.mDestroyPending) return;
+            obj.mDestroyPending = true;
+            sPendingDestroys.Add(obj);
+        }
+
+        static void RunTimedDestroys()
+        {
+            for (int i = sTimedDestroys.Count - 1; i >= 0; i--)
+            {
+                if (sTimedDestroys[i].Value > Time.time) continue;
+                Object o = sTimedDestroys[i].Key;
+                sTimedDestroys.RemoveAt(i);
+                ScheduleDestroy(o, 0f);
+            }
+        }
+
+        static void ProcessDestroys()
+        {
+            while (sPendingDestroys.Count > 0)
+            {
+                Object[] batch = sPendingDestroys.ToArray();
+                sPendingDestroys.Clear();
+                foreach (Object o in batch) DestroyNow(o);
+            }
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj.mDestroyed || obj.mDestroying) return;
+            GameObject go = obj as GameObject;
+            if ((object)go != null)
+            {
+                DestroyGameObject(go);
+                return;
+            }
+            if (obj is Transform)
+            {
+                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                obj.mDestroyPending = false;
+                return;
+            }
+            Component c = obj as Component;
+            if ((object)c != null)
+            {
+                DestroyComponent(c);
+                return;
+            }
+            obj.mDestroyed = true;
+        }
+
+        static void DestroyComponent(Component c)
+        {
+            MonoBehaviour mb = c as MonoBehaviour;
+            c.mDestroying = true;
+            if ((object)mb != null)
+            {
+                if (mb.mOnEnableCalled)
+                {
+                    mb.mOnEnableCalled = false;
+                    Call(mb, "OnDisable");
+                }
+                if (mb.mAwoken) Call(mb, "OnDestroy");
+                Forget(mb);
+            }
+            c.mDestroyed = true;
+            sFillPending.Remove(c);
+            if ((object)c.mGameObject != null) c.mGameObject.mComponents.Remove(c);
+        }
+
+        static void DestroyGameObject(GameObject go)
+        {
+            List<GameObject> subtree = new List<GameObject>();
+            Collect(go.transform, subtree);
+            foreach (GameObject g in subtree)
+            {
+                g.mDestroying = true;
+                foreach (Component c in g.mComponents) c.mDestroying = true;
+            }
+            foreach (GameObject g in subtree)
+            {
+                foreach (Component c in g.mComponents.ToArray())
+                {
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if ((object)mb != null && mb.mOnEnableCalled && !mb.mDestroyed)
+                    {
+                        mb.mOnEnableCalled = false;
+                        Call(mb, "OnDisable");
+                    }
+                }
+            }
+            foreach (GameObject g in subtree)
+            {
+                foreach (Component c in g.mComponents.ToArray())
+                {
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if ((object)mb != null && mb.mAwoken && !mb.mDestroyed) Call(mb, "OnDestroy");
+                }
+            }
+            Transform parent = go.transform.mParent;
+            if ((object)parent != null) parent.mChildren.Remove(go.transform);
+            go.transform.mParent = null;
+            foreach (GameObject g in subtree)
+            {
+                g.mDestroyed = true;
+                foreach (Component c in g.mComponents)
+                {
+                    c.mDestroyed = true;
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if ((object)mb != null) Forget(mb);
+                    sFillPending.Remove(c);
+                }
+                sObjects.Remove(g);
+            }
+        }
+
+        static void Forget(MonoBehaviour mb)
+        {
+            mb.mDestroyed = true;
+            StopCoroutines(mb, c => true);
+            CancelInvoke(mb, null);
+            sBehaviours.Remove(mb);
+        }
+
+        // ------------------------------------------------------------------ Instantiate
+
+        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, bool hasPose, Vector3 position, Quaternion rotation)
+        {
+            if ((object)original == null || original.mDestroyed) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject srcGo = original as GameObject;
+            if ((object)srcGo == null && original is Component) srcGo = ((Component)original).gameObject;
+            if ((object)srcGo == null) return original.CloneAsset();
+
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            List<GameObject> clones = new List<GameObject>();
+            GameObject root = CloneObjects(srcGo, map, clones);
+            root.name = srcGo.name + "(Clone)";
+            foreach (KeyValuePair<Object, Object> pair in map)
+            {
+                Component src = pair.Key as Component;
+                if ((object)src != null && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
+            }
+
+            Transform rt = root.transform;
+            if (hasPose)
+            {
+                Link(rt, parent);
+                rt.position = position;
+                rt.rotation = rotation;
+            }
+            else if ((object)parent != null && !worldPositionStays)
+            {
+                Link(rt, parent);
+            }
+            else
+            {
+                Vector3 wp = srcGo.transform.position;
+                Quaternion wr = srcGo.transform.rotation;
+                Link(rt, parent);
+                rt.position = wp;
+                rt.rotation = wr;
+            }
+
+            foreach (GameObject g in clones)
+            {
+                foreach (Component c in g.mComponents)
+                {
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if ((object)mb != null) sBehaviours.Add(mb);
+                }
+            }
+            RefreshLifeCycle(root, false);
+            return original is Component ? map[original] : root;
+        }
+
+        static void Link(Transform child, Transform parent)
+        {
+            if ((object)parent == null) return;
+            child.mParent = parent;
+            parent.mChildren.Add(child);
+        }
+
+        static GameObject CloneObjects(GameObject src, Dictionary<Object, Object> map, List<GameObject> clones)
+        {
+            GameObject go = new GameObject(src.name);
+            clones.Add(go);
+            go.mActiveSelf = src.mActiveSelf;
+            go.mPlaceholder = src.mPlaceholder;
+            go.tag = src.tag;
+            go.layer = src.layer;
+            go.transform.CopyLocalFrom(src.transform);
+            map[src] = go;
+            map[src.transform] = go.transform;
+            foreach (Component c in src.mComponents)
+            {
+                if (c is Transform || c.mDestroyed) continue;
+                Component copy = CreateComponent(go, c.GetType());
+                go.mComponents.Add(copy);
+                map[c] = copy;
+            }
+            foreach (Transform child in src.transform.mChildren)
+            {
+                if (child.gameObject.mDestroyed) continue;
+                GameObject cc = CloneObjects(child.gameObject, map, clones);
+                cc.transform.mParent = go.transform;
+                go.transform.mChildren.Add(cc.transform);
+            }
+            return go;
+        }
+
+        static readonly Assembly sEngineAssembly = typeof(Object).Assembly;
+
+        /// <summary>Copies a component's state as Unity's serialization does: every field of the
+        /// engine's own components, and the serialized fields (public or [SerializeField]) of
+        /// script components; references inside the copied tree point to the copies.</summary>
+        static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
+        {
+            for (Type t = src.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+            {
+                if (t == typeof(MonoBehaviour)) continue;
+                if (t == typeof(Behaviour))
+                {
+                    ((Behaviour)dst).mEnabled = ((Behaviour)src).mEnabled;
+                    continue;
+                }
+                bool engine = t.Assembly == sEngineAssembly;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly) continue;
+                    object value = f.GetValue(src);
+                    if (engine)
+                    {
+                        Object o = value as Object;
+                        Object mapped;
+                        if ((object)o != null && map.TryGetValue(o, out mapped)) value = mapped;
+                        f.SetValue(dst, value);
+                    }
+                    else if (IsSerializedField(f))
+                    {
+                        f.SetValue(dst, CloneSerialized(value, f.FieldType, map, 0));
+                    }
+                }
+            }
+        }
+
+        internal static bool IsSerializedField(FieldInfo f)
+        {
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+            if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
+            return IsSerializableType(f.FieldType, true);
+        }
+
+        static bool IsSerializableType(Type t, bool allowCollection)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
+            if (typeof(Object).IsAssignableFrom(t)) return true;
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t == typeof(object)) return false;
+            if (t.IsArray) return allowCollection && t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType(), false);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return allowCollection && IsSerializableType(t.GetGenericArguments()[0], false);
+            if (t.Assembly == sEngineAssembly && t.IsValueType) return true;
+            return (t.IsDefined(typeof(SerializableAttribute), false) || t.IsEnum) && !t.IsGenericTypeDefinition;
+        }
+
+        static object CloneSerialized(object value, Type type, Dictionary<Object, Object> map, int depth)
+        {
+            if (value == null) return null;
+            Object o = value as Object;
+            if ((object)o != null)
+            {
+                Object mapped;
+                return map.TryGetValue(o, out mapped) ? mapped : o;
+            }
+            Type vt = value.GetType();
+            if (vt.IsPrimitive || vt.IsEnum || value is string || (vt.IsValueType && vt.Assembly == sEngineAssembly)) return value;
+            if (depth > 10) return null;
+            Array array = value as Array;
+            if (array != null)
+            {
+                Array copy = Array.CreateInstance(vt.GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++) copy.SetValue(CloneSerialized(array.GetValue(i), vt.GetElementType(), map, depth + 1), i);
+                return copy;
+            }
+            if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList list = (IList)Activator.CreateInstance(vt);
+                Type et = vt.GetGenericArguments()[0];
+                foreach (object item in (IList)value) list.Add(CloneSerialized(item, et, map, depth + 1));
+                return list;
+            }
+            object clone = NewSerializable(vt);
+            foreach (FieldInfo f in AllFields(vt))
+            {
+                if (IsSerializedField(f)) f.SetValue(clone, CloneSerialized(f.GetValue(value), f.FieldType, map, depth + 1));
+            }
+            return clone;
+        }
+
+        static object NewSerializable(Type t)
+        {
+            if (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                return Activator.CreateInstance(t, true);
+            }
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+        }
+
+        static IEnumerable<FieldInfo> AllFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) yield return f;
+            }
+        }
+
+        // ------------------------------------------------------------------ placeholders
+
+        /// <summary>An asset placeholder (loaded prefab): not in the scene; its components get no
+        /// life cycle until it is instantiated.</summary>
+        internal static GameObject CreatePlaceholderAsset(string name)
+        {
+            GameObject go = new GameObject(name, true);
+            go.mPlaceholder = true;
+            return go;
+        }
+
+        /// <summary>Finds or makes a placeholder child of that name (one path level).</summary>
+        internal static Transform CreatePlaceholderChild(Transform parent, string name)
+        {
+            foreach (Transform c in parent.mChildren)
+            {
+                if (c.name == name) return c;
+            }
+            GameObject go = new GameObject(name, parent.gameObject.mIsAsset);
+            go.mPlaceholder = true;
+            go.layer = parent.gameObject.layer;
+            Link(go.transform, parent);
+            return go.transform;
+        }
+
+        /// <summary>The blank component a placeholder adds when asked for one it lacks; abstract
+        /// engine types get their usual concrete kind, interfaces and abstract script types none.</summary>
+        internal static Component AddPlaceholderComponent(GameObject go, Type type)
+        {
+            if (type == typeof(Transform) || type == typeof(GameObject)) return go.transform;
+            Type concrete = ConcreteComponentType(type);
+            if (concrete == null) return null;
+            return AddComponent(go, concrete, true);
+        }
+
+        static Type ConcreteComponentType(Type type)
+        {
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsInterface) return null;
+            if (!type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour)) return type;
+            if (type == typeof(Collider)) return typeof(BoxCollider);
+            if (type == typeof(Renderer)) return typeof(MeshRenderer);
+            return null;
+        }
+
+        internal static Type FindComponentType(string name)
+        {
+            Type found;
+            if (sTypesByName.TryGetValue(name, out found)) return found;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = a.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
+                foreach (Type t in types)
+                {
+                    if (t != null && t.Name == name && typeof(Component).IsAssignableFrom(t))
+                    {
+                        found = t;
+                        break;
+                    }
+                }
+                if (found != null) break;
+            }
+            sTypesByName[name] = found;
+            return found;
+        }
+
+        internal static void FillPendingPlaceholder(Component c)
+        {
+            if (sFillPending.Count > 0 && sFillPending.Remove(c)) FillPlaceholder(c);
+        }
+
+        /// <summary>Fills the null serialized fields of a placeholder's component with blank
+        /// placeholder children (named after the field), as Unity fills them from the prefab.
+        /// Nested fills go MaxFillDepth levels deep and never into a type already being filled;
+        /// deeper ones wait until the component is next asked for (GetComponent).</summary>
+        static void FillPlaceholder(Component c)
+        {
+            Type type = c.GetType();
+            if (sFillPath.Count >= MaxFillDepth || sFillPath.Contains(type))
+            {
+                sFillPending.Add(c);
+                return;
+            }
+            sFillPath.Add(type);
+            try
+            {
+                FillFields(c, type, c.transform, 0);
+            }
+            finally
+            {
+                sFillPath.RemoveAt(sFillPath.Count - 1);
+            }
+        }
+
+        static void FillFields(object target, Type type, Transform owner, int depth)
+        {
+            foreach (FieldInfo f in AllFields(type))
+            {
+                if (f.DeclaringType.Assembly == sEngineAssembly || !IsSerializedField(f)) continue;
+                object value = f.GetValue(target);
+                object filled = PlaceholderValue(value, f.FieldType, f.Name, owner, depth);
+                if (!ReferenceEquals(filled, value)) f.SetValue(target, filled);
+            }
+        }
+
+        static object PlaceholderValue(object value, Type type, string name, Transform owner, int depth)
+        {
+            if (type == typeof(string)) return value ?? string.Empty;
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                Object o = value as Object;
+                if ((object)o != null && !o.mDestroyed) return value;
+                if (type == typeof(GameObject)) return CreatePlaceholderChild(owner, name).gameObject;
+                if (typeof(Component).IsAssignableFrom(type))
+                {
+                    Transform child = CreatePlaceholderChild(owner, name);
+                    return child.gameObject.GetComponent(type);
+                }
+                return Assets.Placeholder(type, name);
+            }
+            if (depth > 2) return value;
+            if (type.IsArray)
+            {
+                Type et = type.GetElementType();
+                Array array = value as Array;
+                if (array == null || array.Length == 0) array = Array.CreateInstance(et, PlaceholderArrayLength);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    object item = array.GetValue(i);
+                    object filled = PlaceholderValue(item, et, name + i, owner, depth + 1);
+                    if (!ReferenceEquals(item, filled)) array.SetValue(filled, i);
+                }
+                return array;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                Type et = type.GetGenericArguments()[0];
+                IList list = value as IList ?? (IList)Activator.CreateInstance(type);
+                if (list.Count == 0)
+                {
+                    for (int i = 0; i < PlaceholderArrayLength; i++) list.Add(et.IsValueType ? Activator.CreateInstance(et) : null);
+                }
+                for (int i = 0; i < list.Count; i++)
+                {
+                    object item = list[i];
+                    object filled = PlaceholderValue(item, et, name + i, owner, depth + 1);
+                    if (!ReferenceEquals(item, filled)) list[i] = filled;
+                }
+                return list;
+            }
+            if (!type.IsValueType && IsSerializableType(type, false) && !type.IsPrimitive)
+            {
+                object inner = value ?? NewSerializable(type);
+                FillFields(inner, type, owner, depth + 1);
+                return inner;
+            }
+            return value;
+        }
+    }
+}

@@ -1,0 +1,514 @@
+// Stand-in for Unity's object model: UnityEngine.Object (identity, the implicit false and
+// == null of a destroyed object, Destroy/DestroyImmediate/Instantiate/DontDestroyOnLoad,
+// FindObjectOfType), GameObject, Component and Behaviour. The life cycle, the deferred destroy
+// and the deep copy of Instantiate are run by EngineHost.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int sNextInstanceId;
+
+        string mName = string.Empty;
+        readonly int mInstanceId = System.Threading.Interlocked.Increment(ref sNextInstanceId);
+        internal bool mDestroyed;
+        internal bool mDestroyPending;
+        internal bool mDestroying;
+
+        public string name
+        {
+            get { return GetName(); }
+            set { SetName(value); }
+        }
+
+        internal virtual string GetName() { return mName; }
+        internal virtual void SetName(string value) { mName = value; }
+
+        public int GetInstanceID() { return mInstanceId; }
+
+        /// <summary>True while the object exists (created and not yet destroyed).</summary>
+        internal bool IsAlive { get { return !mDestroyed; } }
+
+        static bool CompareBaseObjects(Object lhs, Object rhs)
+        {
+            bool lhsNull = (object)lhs == null || lhs.mDestroyed;
+            bool rhsNull = (object)rhs == null || rhs.mDestroyed;
+            if (lhsNull && rhsNull) return true;
+            if (lhsNull || rhsNull) return false;
+            return ReferenceEquals(lhs, rhs);
+        }
+
+        public static bool operator ==(Object x, Object y) { return CompareBaseObjects(x, y); }
+        public static bool operator !=(Object x, Object y) { return !CompareBaseObjects(x, y); }
+        public static implicit operator bool(Object exists) { return !CompareBaseObjects(exists, null); }
+
+        public override bool Equals(object other)
+        {
+            if (other != null && !(other is Object)) return false;
+            return CompareBaseObjects(this, other as Object);
+        }
+
+        public override int GetHashCode() { return mInstanceId; }
+
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+        /// <summary>Copy of a non-GameObject object (material, texture, clip ...): same data, new identity.</summary>
+        internal virtual Object CloneAsset()
+        {
+            Object copy = (Object)MemberwiseClone();
+            System.Reflection.FieldInfo idField = typeof(Object).GetField("mInstanceId", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            idField.SetValue(copy, System.Threading.Interlocked.Increment(ref sNextInstanceId));
+            copy.mName = mName + "(Clone)";
+            copy.mDestroyed = false;
+            copy.mDestroyPending = false;
+            return copy;
+        }
+
+        /// <summary>Destroys the object at the end of the current frame (or after t seconds), as Unity does.</summary>
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+
+        public static void Destroy(Object obj, float t)
+        {
+            if ((object)obj == null) return;
+            EngineHost.ScheduleDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
+
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if ((object)obj == null) return;
+            EngineHost.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if ((object)go == null && target is Component) go = ((Component)target).gameObject;
+            if ((object)go == null) return;
+            go.transform.root.gameObject.mDontDestroyOnLoad = true;
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            return EngineHost.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static Object Instantiate(Object original, Transform parent)
+        {
+            return EngineHost.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+        {
+            return EngineHost.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return EngineHost.Instantiate(original, null, false, true, position, rotation);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        {
+            return EngineHost.Instantiate(original, parent, false, true, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)EngineHost.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)EngineHost.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        {
+            return (T)EngineHost.Instantiate(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)EngineHost.Instantiate(original, null, false, true, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            return (T)EngineHost.Instantiate(original, parent, false, true, position, rotation);
+        }
+
+        /// <summary>First live component of the type on an active object (scene objects only, not assets).</summary>
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (GameObject go in EngineHost.LiveObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                Component c = go.GetComponentNoPlaceholder(type);
+                if ((object)c != null && (!(c is Behaviour) || ((Behaviour)c).enabled)) return c;
+            }
+            return null;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T));
+        }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = new List<Object>();
+            foreach (GameObject go in EngineHost.LiveObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.mComponents)
+                {
+                    if (type.IsInstanceOfType(c) && !c.mDestroyed) found.Add(c);
+                }
+            }
+            return found.ToArray();
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
+        }
+    }
+
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61
+    }
+
+    public class Component : Object
+    {
+        [ThreadStatic] internal static GameObject sPendingOwner;
+
+        internal GameObject mGameObject;
+
+        public Component()
+        {
+            // Components are made by AddComponent: the owner is known while the constructor runs.
+            mGameObject = sPendingOwner;
+        }
+
+        public GameObject gameObject { get { return mGameObject; } }
+        public Transform transform { get { return (object)mGameObject == null ? null : mGameObject.transform; } }
+
+        public string tag
+        {
+            get { return mGameObject.tag; }
+            set { mGameObject.tag = value; }
+        }
+
+        internal override string GetName() { return (object)mGameObject == null ? base.GetName() : mGameObject.name; }
+        internal override void SetName(string value) { if ((object)mGameObject == null) base.SetName(value); else mGameObject.name = value; }
+
+        public bool CompareTag(string tag) { return mGameObject.CompareTag(tag); }
+
+        public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
+        public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
+        public Component[] GetComponents(Type type) { return mGameObject.GetComponents(type); }
+        public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
+        public Component GetComponentInChildren(Type t) { return mGameObject.GetComponentInChildren(t, false); }
+        public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
+
+        public void SendMessage(string methodName) { mGameObject.SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { mGameObject.SendMessage(methodName, null, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, parameter, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool mEnabled = true;
+
+        public bool enabled
+        {
+            get { return mEnabled; }
+            set
+            {
+                if (mEnabled == value) return;
+                mEnabled = value;
+                if ((object)mGameObject != null && !mDestroyed) EngineHost.RefreshLifeCycle(mGameObject, false);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return mEnabled && (object)mGameObject != null && mGameObject.activeInHierarchy; } }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> mComponents = new List<Component>();
+        internal Transform mTransform;
+        internal bool mActiveSelf = true;
+        internal bool mDontDestroyOnLoad;
+        /// <summary>Stands for a prefab/scene object the engine would have loaded (see EngineHost).</summary>
+        internal bool mPlaceholder;
+        /// <summary>An asset (loaded prefab): not in the scene, no life cycle until instantiated.</summary>
+        internal bool mIsAsset;
+        internal SceneManagement.Scene mScene;
+        string mTag = "Untagged";
+        int mLayer;
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, false) { }
+
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        internal GameObject(string name, bool isAsset)
+        {
+            this.name = name;
+            mIsAsset = isAsset;
+            mTransform = (Transform)EngineHost.CreateComponent(this, typeof(Transform));
+            mComponents.Add(mTransform);
+            EngineHost.Register(this);
+        }
+
+        public Transform transform { get { return mTransform; } }
+        public GameObject gameObject { get { return this; } }
+        public SceneManagement.Scene scene { get { return mScene; } }
+
+        public bool activeSelf { get { return mActiveSelf; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (mDestroyed || mIsAsset) return false;
+                for (Transform t = mTransform; (object)t != null; t = t.mParent)
+                {
+                    if (!t.mGameObject.mActiveSelf) return false;
+                }
+                return true;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (mActiveSelf == value || mDestroyed) return;
+            mActiveSelf = value;
+            EngineHost.RefreshLifeCycle(this, !value);
+        }
+
+        public string tag
+        {
+            get { return mTag; }
+            set { mTag = value ?? "Untagged"; }
+        }
+
+        public int layer
+        {
+            get { return mLayer; }
+            set { mLayer = value; }
+        }
+
+        public bool CompareTag(string tag) { return mTag == tag; }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type componentType)
+        {
+            return EngineHost.AddComponent(this, componentType, false);
+        }
+
+        internal Component GetComponentNoPlaceholder(Type type)
+        {
+            foreach (Component c in mComponents)
+            {
+                if (!c.mDestroyed && type.IsInstanceOfType(c)) return c;
+            }
+            return null;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+
+        public Component GetComponent(Type type)
+        {
+            Component c = GetComponentNoPlaceholder(type);
+            if ((object)c == null && mPlaceholder) c = EngineHost.AddPlaceholderComponent(this, type);
+            else if ((object)c != null && mPlaceholder) EngineHost.FillPendingPlaceholder(c);
+            return c;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in mComponents)
+            {
+                if (!c.mDestroyed && c.GetType().Name == type) return c;
+            }
+            if (mPlaceholder)
+            {
+                Type t = EngineHost.FindComponentType(type);
+                if (t != null) return EngineHost.AddPlaceholderComponent(this, t);
+            }
+            return null;
+        }
+
+        public T[] GetComponents<T>() { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c); }
+
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> found = new List<Component>();
+            foreach (Component c in mComponents)
+            {
+                if (!c.mDestroyed && type.IsInstanceOfType(c)) found.Add(c);
+            }
+            return found.ToArray();
+        }
+
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+        public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            Component c = FindInChildren(mTransform, type, includeInactive);
+            if ((object)c == null && mPlaceholder) c = EngineHost.AddPlaceholderComponent(this, type);
+            return c;
+        }
+
+        static Component FindInChildren(Transform t, Type type, bool includeInactive)
+        {
+            if (!includeInactive && !t.mGameObject.activeInHierarchy && !t.mGameObject.mIsAsset) return null;
+            Component c = t.mGameObject.GetComponentNoPlaceholder(type);
+            if ((object)c != null) return c;
+            foreach (Transform child in t.mChildren.ToArray())
+            {
+                c = FindInChildren(child, type, includeInactive);
+                if ((object)c != null) return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> found = new List<T>();
+            CollectInChildren(mTransform, typeof(T), includeInactive, c => found.Add((T)(object)c));
+            return found.ToArray();
+        }
+
+        static void CollectInChildren(Transform t, Type type, bool includeInactive, Action<Component> add)
+        {
+            if (!includeInactive && !t.mGameObject.activeInHierarchy && !t.mGameObject.mIsAsset) return;
+            foreach (Component c in t.mGameObject.mComponents)
+            {
+                if (!c.mDestroyed && type.IsInstanceOfType(c)) add(c);
+            }
+            foreach (Transform child in t.mChildren.ToArray()) CollectInChildren(child, type, includeInactive, add);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = mTransform; (object)t != null; t = t.mParent)
+            {
+                if (!t.mGameObject.activeInHierarchy && !t.mGameObject.mIsAsset) continue;
+                Component c = t.mGameObject.GetComponentNoPlaceholder(typeof(T));
+                if ((object)c != null) return (T)(object)c;
+            }
+            return default(T);
+        }
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = EngineHost.SendMessage(this, methodName, value);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            bool received = BroadcastTo(mTransform, methodName, parameter);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        static bool BroadcastTo(Transform t, string methodName, object parameter)
+        {
+            bool received = EngineHost.SendMessage(t.mGameObject, methodName, parameter);
+            foreach (Transform child in t.mChildren.ToArray()) received |= BroadcastTo(child, methodName, parameter);
+            return received;
+        }
+
+        /// <summary>
+        /// Finds an active scene object by name; a name with '/' is a path (a leading '/' means
+        /// the first part is a root object).
+        /// </summary>
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            bool fromRoot = name.StartsWith("/");
+            string path = fromRoot ? name.Substring(1) : name;
+            int slash = path.IndexOf('/');
+            string first = slash < 0 ? path : path.Substring(0, slash);
+            string rest = slash < 0 ? null : path.Substring(slash + 1);
+            foreach (GameObject go in EngineHost.LiveObjects())
+            {
+                if (go.name != first || (fromRoot && (object)go.mTransform.mParent != null)) continue;
+                if (!go.activeInHierarchy) continue;
+                if (rest == null) return go;
+                Transform found = go.mTransform.FindPath(rest, false);
+                if ((object)found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+            }
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in EngineHost.LiveObjects())
+            {
+                if (go.mTag == tag && go.activeInHierarchy) return go;
+            }
+            return null;
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> found = new List<GameObject>();
+            foreach (GameObject go in EngineHost.LiveObjects())
+            {
+                if (go.mTag == tag && go.activeInHierarchy) found.Add(go);
+            }
+            return found.ToArray();
+        }
+    }
+}

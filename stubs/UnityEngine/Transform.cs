@@ -1,0 +1,292 @@
+// Stand-in for UnityEngine.Transform: the object tree (parent, children in sibling order, Find by
+// path, root) and real local/world position, rotation and scale. Enumerating a Transform gives
+// its children, as in Unity. Find/GetChild on a placeholder (see EngineHost) make the
+// placeholder children that its prefab would have held.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform mParent;
+        internal readonly List<Transform> mChildren = new List<Transform>();
+        Vector3 mLocalPosition = Vector3.zero;
+        Quaternion mLocalRotation = Quaternion.identity;
+        Vector3 mLocalScale = Vector3.one;
+
+        internal Transform() { }
+
+        // --- hierarchy ---
+
+        public Transform parent
+        {
+            get { return mParent; }
+            set { SetParent(value, true); }
+        }
+
+        public void SetParent(Transform parent) { SetParent(parent, true); }
+
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if ((object)parent == (object)mParent) return;
+            for (Transform t = parent; (object)t != null; t = t.mParent)
+            {
+                if ((object)t == this)
+                {
+                    Debug.LogError("Cannot set the parent of " + name + " to one of its own children.");
+                    return;
+                }
+            }
+            Vector3 worldPos = position;
+            Quaternion worldRot = rotation;
+            Vector3 worldScale = lossyScale;
+            bool wasActive = gameObject.activeInHierarchy;
+            if ((object)mParent != null) mParent.mChildren.Remove(this);
+            mParent = parent;
+            if ((object)parent != null) parent.mChildren.Add(this);
+            if (worldPositionStays)
+            {
+                position = worldPos;
+                rotation = worldRot;
+                Vector3 ps = (object)parent == null ? Vector3.one : parent.lossyScale;
+                mLocalScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
+            }
+            if (wasActive != gameObject.activeInHierarchy) EngineHost.RefreshLifeCycle(gameObject, wasActive);
+        }
+
+        static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while ((object)t.mParent != null) t = t.mParent;
+                return t;
+            }
+        }
+
+        public int childCount { get { return mChildren.Count; } }
+
+        public Transform GetChild(int index)
+        {
+            if (index >= mChildren.Count && index >= 0 && gameObject.mPlaceholder)
+            {
+                // The prefab this placeholder stands for held these children.
+                while (mChildren.Count <= index) EngineHost.CreatePlaceholderChild(this, "Child" + mChildren.Count);
+            }
+            if (index < 0 || index >= mChildren.Count) throw new UnityException("Transform child out of bounds");
+            return mChildren[index];
+        }
+
+        public Transform Find(string n)
+        {
+            return FindPath(n, gameObject.mPlaceholder);
+        }
+
+        public Transform FindChild(string n) { return Find(n); }
+
+        internal Transform FindPath(string path, bool makePlaceholders)
+        {
+            if (path == null) return null;
+            Transform t = this;
+            foreach (string part in path.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = null;
+                foreach (Transform c in t.mChildren)
+                {
+                    if (c.name == part)
+                    {
+                        next = c;
+                        break;
+                    }
+                }
+                if ((object)next == null && makePlaceholders) next = EngineHost.CreatePlaceholderChild(t, part);
+                if ((object)next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; (object)t != null; t = t.mParent)
+            {
+                if ((object)t == (object)parent) return true;
+            }
+            return false;
+        }
+
+        public void DetachChildren()
+        {
+            foreach (Transform c in mChildren.ToArray()) c.SetParent(null, true);
+        }
+
+        public int GetSiblingIndex() { return (object)mParent == null ? EngineHost.RootIndex(this) : mParent.mChildren.IndexOf(this); }
+
+        public void SetSiblingIndex(int index)
+        {
+            if ((object)mParent == null) return;
+            List<Transform> list = mParent.mChildren;
+            list.Remove(this);
+            index = Mathf.Clamp(index, 0, list.Count);
+            list.Insert(index, this);
+        }
+
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
+        public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
+
+        // --- local values ---
+
+        public Vector3 localPosition
+        {
+            get { return mLocalPosition; }
+            set { mLocalPosition = value; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return mLocalRotation; }
+            set { mLocalRotation = value; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return mLocalScale; }
+            set { mLocalScale = value; }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return mLocalRotation.eulerAngles; }
+            set { mLocalRotation = Quaternion.Euler(value); }
+        }
+
+        // --- world values ---
+
+        public Vector3 position
+        {
+            get { return (object)mParent == null ? mLocalPosition : mParent.TransformPoint(mLocalPosition); }
+            set { mLocalPosition = (object)mParent == null ? value : mParent.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return (object)mParent == null ? mLocalRotation : mParent.rotation * mLocalRotation; }
+            set { mLocalRotation = (object)mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        /// <summary>World scale as the product of the local scales (exact without skew, as in Unity).</summary>
+        public Vector3 lossyScale
+        {
+            get { return (object)mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale); }
+        }
+
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+            set { rotation = Quaternion.LookRotation(value); }
+        }
+
+        public Vector3 right { get { return rotation * Vector3.right; } }
+
+        public Vector3 up { get { return rotation * Vector3.up; } }
+
+        // --- conversions ---
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 v = mLocalPosition + mLocalRotation * Vector3.Scale(mLocalScale, p);
+            return (object)mParent == null ? v : mParent.TransformPoint(v);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 v = (object)mParent == null ? p : mParent.InverseTransformPoint(p);
+            v = Quaternion.Inverse(mLocalRotation) * (v - mLocalPosition);
+            return new Vector3(Div(v.x, mLocalScale.x), Div(v.y, mLocalScale.y), Div(v.z, mLocalScale.z));
+        }
+
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+
+        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+        // --- motion ---
+
+        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            if (relativeTo == Space.World) position = position + translation;
+            else position = position + TransformDirection(translation);
+        }
+
+        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotation = localRotation * q;
+            else rotation = q * rotation;
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
+
+        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+        }
+
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+
+        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+
+        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
+
+        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 dir = worldPosition - position;
+            if (dir.sqrMagnitude > 1E-10f) rotation = Quaternion.LookRotation(dir, worldUp);
+        }
+
+        internal void CopyLocalFrom(Transform other)
+        {
+            mLocalPosition = other.mLocalPosition;
+            mLocalRotation = other.mLocalRotation;
+            mLocalScale = other.mLocalScale;
+        }
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
+    }
+}
