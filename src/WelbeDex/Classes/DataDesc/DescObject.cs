@@ -34,6 +34,12 @@ namespace WelbeDex.Classes.DataDesc
             Unknown,
             White,
             Yello,
+            Common,
+            Epic,
+            GoldHero,
+            Immortal,
+            Legend,
+            Rare,
         }
 
         public int Idx;

@@ -1,6 +1,228 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.DataDesc.Serialize;
+
 namespace WelbeDex.Classes.Utils
 {
+    /// <summary>
+    /// Game rules shared by the screens: hero stats and experience, hero lists, costs, and the
+    /// loading of hero models.
+    /// </summary>
     public static class GameUtils
     {
+        /// <summary>Diamonds for one more challenge refresh after buyAmount refreshes today.</summary>
+        public static int GetChallengeRefreshDiamond(int buyAmount)
+        {
+            return 10 * (Math.Max(0, buyAmount) + 1);
+        }
+
+        /// <summary>Diamonds for one more guild shop refresh after refreshAmount refreshes today.</summary>
+        public static int GetGuildShopRefreshDiamond(int refreshAmount)
+        {
+            return 20 * (Math.Max(0, refreshAmount) + 1);
+        }
+
+        /// <summary>Works out the hero's stats for its level and the given equipment.</summary>
+        public static void CalculatedProperties(Hero hero, Equipment[] equips = null)
+        {
+            if (hero == null) return;
+            hero.CalculatedProperties(equips);
+        }
+
+        /// <summary>A copy of the equipment config row idx, or null.</summary>
+        public static Equipment GetEquipmentByIdx(int idx)
+        {
+            return Goods.GoodsFetcher.GetGoodsCopy(idx) as Equipment;
+        }
+
+        /// <summary>
+        /// The suit skills of the worn equipment (by eid): a piece's skills count once two or more
+        /// worn pieces belong to its suit. Each skill is given once.
+        /// </summary>
+        public static List<Skill> GetEquipSuitSkill(int[] equipmentList)
+        {
+            List<Skill> skills = new List<Skill>();
+            if (equipmentList == null) return skills;
+            List<Equipment> worn = new List<Equipment>();
+            Dictionary<string, int> suitCount = new Dictionary<string, int>();
+            foreach (int eid in equipmentList)
+            {
+                if (eid <= 0) continue;
+                Equipment equip = PlayerPrefsBridge.Instance.GetEquipmentByEid(eid);
+                if (equip == null || string.IsNullOrEmpty(equip.SuitName)) continue;
+                worn.Add(equip);
+                int count;
+                suitCount.TryGetValue(equip.SuitName, out count);
+                suitCount[equip.SuitName] = count + 1;
+            }
+            HashSet<int> added = new HashSet<int>();
+            foreach (Equipment equip in worn)
+            {
+                if (suitCount[equip.SuitName] < 2 || equip.Skills == null) continue;
+                foreach (int skillIdx in equip.Skills)
+                {
+                    if (!added.Add(skillIdx)) continue;
+                    Skill skill = Skill.SkillFetcher.GetSkillCopy(skillIdx);
+                    if (skill != null) skills.Add(skill);
+                }
+            }
+            return skills;
+        }
+
+        /// <summary>Experience that fills the given level: c0*L*L + c1*L + c2 of the hero's coefficients.</summary>
+        public static float GetHeroMaxExp(int level, Hero hero)
+        {
+            if (hero == null || hero.ExpCoefficient == null || hero.ExpCoefficient.Length < 3) return 0f;
+            return (int)(hero.ExpCoefficient[0] * level * level + hero.ExpCoefficient[1] * level + hero.ExpCoefficient[2]);
+        }
+
+        /// <summary>Experience that fills the given level of the hero heroIdx.</summary>
+        public static float GetHeroMaxExp(int level, int heroIdx)
+        {
+            return GetHeroMaxExp(level, Hero.HeroFetcher.GetHeroCopy(heroIdx));
+        }
+
+        /// <summary>Experience gained from (oriLv, oriExp) to (newLv, newExp) by the hero heroIdx.</summary>
+        public static int GetHeroAddExp(int oriLv, int oriExp, int newLv, int newExp, int heroIdx)
+        {
+            Hero hero = Hero.HeroFetcher.GetHeroCopy(heroIdx);
+            if (hero == null || newLv <= oriLv) return newExp - oriExp;
+            int add = (int)GetHeroMaxExp(oriLv, hero) - oriExp;
+            for (int lv = oriLv + 1; lv < newLv; lv++)
+            {
+                add += (int)GetHeroMaxExp(lv, hero);
+            }
+            return add + newExp;
+        }
+
+        /// <summary>
+        /// Level and experience the hero had before it gained addExp: {level, exp}. Walks back
+        /// from its current level, taking each level's full experience off.
+        /// </summary>
+        public static int[] GetHeroOriLvAndExp(Hero hero, int addExp)
+        {
+            int level = hero.Level;
+            int exp = hero.Exp - addExp;
+            while (exp < 0 && level > 1)
+            {
+                level--;
+                exp += (int)GetHeroMaxExp(level, hero);
+            }
+            return new int[] { level, Math.Max(0, exp) };
+        }
+
+        /// <summary>GetHeroOriLvAndExp for the heroes at the given team positions; null for an empty slot.</summary>
+        public static int[][] GetHerosOriLvAndExp(int[] heroPos, int[] addExps)
+        {
+            int[][] result = new int[heroPos.Length][];
+            for (int i = 0; i < heroPos.Length; i++)
+            {
+                Hero hero = PlayerPrefsBridge.Instance.GetHeroByPos(heroPos[i]);
+                int add = addExps != null && i < addExps.Length ? addExps[i] : 0;
+                result[i] = hero == null ? null : GetHeroOriLvAndExp(hero, add);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The recruit entry of hero idx: the player's hero if recruited, else the config hero with
+        /// the count of its fragments the player holds.
+        /// </summary>
+        public static HeroTrainingUIController.RecruitHero GetRecruitHero(int idx, HeroTrainingUIController.WarriorQueueType type, int pos)
+        {
+            HeroTrainingUIController.RecruitHero recruit = new HeroTrainingUIController.RecruitHero();
+            recruit.type = type;
+            recruit.Pos = pos;
+            Hero owned = PlayerPrefsBridge.Instance.GetHeroById(idx);
+            if (owned != null)
+            {
+                recruit.IsRecruit = true;
+                recruit.Current = owned;
+                recruit.NeedNum = owned.UpQualityGoods1 != null && owned.UpQualityGoods1.Length > 1 ? owned.UpQualityGoods1[1] : 0;
+            }
+            else
+            {
+                recruit.IsRecruit = false;
+                recruit.Current = Hero.HeroFetcher.GetHeroCopy(idx);
+                recruit.NeedNum = recruit.Current != null ? recruit.Current.FragmentAmount : 0;
+            }
+            Goods fragment = recruit.Current != null ? PlayerPrefsBridge.Instance.GetGoodsById(recruit.Current.FragmentIdx) : null;
+            recruit.SuipainNum = fragment != null ? fragment.Count : 0;
+            return recruit;
+        }
+
+        /// <summary>Sorts the list by the given key, best first; recruited heroes before the others.</summary>
+        public static List<HeroTrainingUIController.RecruitHero> ComepareHero(List<HeroTrainingUIController.RecruitHero> list, UI_SortElement_Logic.SortType type)
+        {
+            List<HeroTrainingUIController.RecruitHero> sorted = new List<HeroTrainingUIController.RecruitHero>(list);
+            sorted.Sort((a, b) =>
+            {
+                if (a.IsRecruit != b.IsRecruit) return a.IsRecruit ? -1 : 1;
+                if (a.Current == null || b.Current == null) return a.Current == null ? (b.Current == null ? 0 : 1) : -1;
+                Hero x = a.Current, y = b.Current;
+                switch (type)
+                {
+                    case UI_SortElement_Logic.SortType.Rarity: return y.HeroRarity.CompareTo(x.HeroRarity);
+                    case UI_SortElement_Logic.SortType.Char: return string.Compare(x.Name, y.Name, StringComparison.Ordinal);
+                    case UI_SortElement_Logic.SortType.Level: return y.Level.CompareTo(x.Level);
+                    case UI_SortElement_Logic.SortType.Quility: return y.SpriteQuality.CompareTo(x.SpriteQuality);
+                    case UI_SortElement_Logic.SortType.FightPoint: return y.FightingPoint.CompareTo(x.FightingPoint);
+                    case UI_SortElement_Logic.SortType.PhysicsAtkValue: return y.PhysicalAtk.CompareTo(x.PhysicalAtk);
+                    case UI_SortElement_Logic.SortType.PhysicsDefValue: return y.PhysicalDef.CompareTo(x.PhysicalDef);
+                    case UI_SortElement_Logic.SortType.MagicAtkValue: return y.MagicAtk.CompareTo(x.MagicAtk);
+                    case UI_SortElement_Logic.SortType.MagicDefValue: return y.MagicDef.CompareTo(x.MagicDef);
+                }
+                return a.Pos.CompareTo(b.Pos);
+            });
+            return sorted;
+        }
+
+        /// <summary>
+        /// Spawns the hero's model under parent at localPosition, named after its resource, with
+        /// its quality effect on and its widgets' depths starting at depth.
+        /// </summary>
+        public static GameObject LoadHero(Hero hero, Transform parent, Vector3 localPosition, int depth)
+        {
+            GameObject model = AssetsBridge.Instance.ImmediateSpawn<GameObject>(hero.ResName, parent);
+            if (model == null) return null;
+            model.name = hero.ResName;
+            model.transform.localPosition = localPosition;
+            ActiveHeroQualityEffect(model, hero);
+            NormalizeChildrenDepth(model.transform, depth);
+            return model;
+        }
+
+        /// <summary>
+        /// Shows the quality effect of the hero's quality on its model: of the children named
+        /// "Quality&lt;n&gt;", only the one whose n is the quality stays active.
+        /// </summary>
+        public static void ActiveHeroQualityEffect(GameObject model, Hero hero)
+        {
+            if (model == null || hero == null) return;
+            string active = "Quality" + (int)hero.SpriteQuality;
+            foreach (Transform child in model.GetComponentsInChildren<Transform>(true))
+            {
+                if (child.name.StartsWith("Quality", StringComparison.Ordinal))
+                {
+                    child.gameObject.SetActive(child.name == active);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Renumbers the depths of the widgets under root so the lowest is depth, keeping their
+        /// order.
+        /// </summary>
+        public static void NormalizeChildrenDepth(Transform root, int depth)
+        {
+            if (root == null) return;
+            UIWidget[] widgets = root.GetComponentsInChildren<UIWidget>(true);
+            if (widgets.Length == 0) return;
+            int min = int.MaxValue;
+            foreach (UIWidget widget in widgets) min = Math.Min(min, widget.depth);
+            foreach (UIWidget widget in widgets) widget.depth = widget.depth - min + depth;
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace WelbeDex.Classes.DataDesc.Guilds
         public int Idx;
         public int Level;
         public int MemberAmount;
-        public List<GuildMember> MemberList;
+        public ArrayList<GuildMember> MemberList;
         public string Name;
         public string Notice;
         public int ViceChairmanAmount;

@@ -178,12 +178,24 @@ public class ConfigDatabase : ILoader
             for (int i = 0; i < value.Count; i++) array.SetValue(ReadValue(value[i], element), i);
             return array;
         }
-        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+        if (type.IsGenericType && typeof(IList).IsAssignableFrom(type) && type.GetGenericArguments().Length == 1)
         {
             Type element = type.GetGenericArguments()[0];
             IList list = (IList)Activator.CreateInstance(type);
             for (int i = 0; i < value.Count; i++) list.Add(ReadValue(value[i], element));
             return list;
+        }
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+        {
+            Type keyType = type.GetGenericArguments()[0];
+            Type valueType = type.GetGenericArguments()[1];
+            IDictionary dict = (IDictionary)Activator.CreateInstance(type);
+            foreach (string key in value.Keys)
+            {
+                object k = keyType.IsEnum ? Enum.Parse(keyType, key) : Convert.ChangeType(key, keyType);
+                dict[k] = ReadValue(value[key], valueType);
+            }
+            return dict;
         }
         if (value.IsObject) return ReadObject(value, type);
         return Convert.ChangeType(Scalar(value), type);

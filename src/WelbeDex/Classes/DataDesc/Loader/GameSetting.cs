@@ -73,7 +73,7 @@ public class GameSetting
     public long[] ShortUpQualityCost;
     public int SkillBeforeProbability;
     public string StartAnimationBg;
-    public bool SuppressionFix;
+    public float SuppressionFix;
     public float SuppressionRatio;
     public string TwitterURL;
     public int UniqueSkillProbability;

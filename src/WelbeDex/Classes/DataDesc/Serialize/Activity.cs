@@ -19,6 +19,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             AT_Add_Period,
             AT_Per_Period,
             Facebook,
+            DailyCheckIn,
+            FBshare,
         }
 
         public int ChestIdx;

@@ -6,6 +6,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
     public class AltarEvent : BaseEvent
     {
         public Hero[] OwnerHero;
-        public int[] SpecialHaloList;
+        public int SpecialHaloList;
     }
 }

@@ -29,6 +29,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             WorkshopCompoundTime,
             handVigor,
             level,
+            CookingTurnstileCount,
+            CookingWaitingTurnstileCount,
         }
         /// <summary>Reads the Building table (one row per building type and level).</summary>
         public static class BuildingFetcher

@@ -55,7 +55,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public long[] ChangeTimeCost;
         public int ChapterQuality;
         public string Describtion;
-        public int[] DoubleDropHeroIdx;
+        public Hero.Profession[] DoubleDropHeroIdx;
         public int[] DungeonsIdx;
         public int FixLevel;
         public int[] ForceHero;

@@ -30,5 +30,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public Hero.Profession[] Professions;
         public Difficulty _Difficulty;
         public Type _Type;
+        public long BotTime;
+        public int HeroId;
+        public string Name;
+        public int[] Parameter;
+        public int Probability;
+        public long RecruitTime;
+        public string ResName;
+        public int[] UIRewards;
     }
 }

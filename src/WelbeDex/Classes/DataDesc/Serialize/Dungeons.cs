@@ -18,16 +18,16 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public string AssetsName;
         public string[] DungeonsBattleBgs;
         public string DungeonsBg;
-        public GroundGroup[] GroundGroups;
+        public Dictionary<Ground.GroundLayer, GroundGroup> GroundGroups;
         public int Idx;
         public string LevelName;
         public string Name;
 
         /// <summary>The ground group of a layer, or null.</summary>
-        public GroundGroup GetGroundGroupsByIdx(int layer)
+        public GroundGroup GetGroundGroupsByIdx(Ground.GroundLayer layer)
         {
-            if (GroundGroups == null || layer < 0 || layer >= GroundGroups.Length) return null;
-            return GroundGroups[layer];
+            GroundGroup group;
+            return GroundGroups != null && GroundGroups.TryGetValue(layer, out group) ? group : null;
         }
     }
 }

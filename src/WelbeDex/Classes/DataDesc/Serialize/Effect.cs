@@ -19,9 +19,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public string AssetsName;
         public int AudioClipIdx;
         public string BundleName;
-        public string ExtinctAnchor;
+        public Hero.BodyMask ExtinctAnchor;
         public int LifeTime; // GUESS
         public bool ParentDependencies;
-        public string SpawnAnchor;
+        public Hero.BodyMask SpawnAnchor;
     }
 }

@@ -71,5 +71,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             yield return new WaitForSeconds(delay);
             done(gameObject);
         }
+        public bool HasFragment;
     }
 }

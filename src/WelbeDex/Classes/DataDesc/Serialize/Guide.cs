@@ -30,6 +30,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             TriggerComplete_3,
             TriggerComplete_4,
             TriggerOpen_1,
+            TRIGGER_OPENUI,
         }
 
         public int Coefficient;

@@ -70,6 +70,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             unique_attack,
             wait,
             walk,
+            Fight01,
+            attack_2,
+            attack_4,
         }
         public enum BodyMask
         {
@@ -84,6 +87,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Waist,
             eBoneHead,
             head,
+            CameraLookAt,
         }
         /// <summary>Reads the Hero table.</summary>
         public static class HeroFetcher
@@ -155,6 +159,15 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             魔法攻击,
             魔法辅助,
             魔法防御,
+            Alchemist,
+            Caster,
+            Chemist,
+            Counselor,
+            Force,
+            Masic,
+            Ranger,
+            Runecaster,
+            Warlock,
         }
         public enum Race
         {
@@ -198,6 +211,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             nh,
             nha,
             ssr,
+            Common,
+            Famous,
+            Uncommon,
         }
         public enum Series
         {
@@ -249,7 +265,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public string DispTitle;
         public int[] EquipmentList; // members: CopyTo
         public int EventTipIdx;
-        public float Exp;
+        public int Exp;
         public float[] ExpCoefficient;
         public int FightingPoint;
         public int FragmentAmount; // members: CompareTo
@@ -294,6 +310,22 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int UpQualityGold;
         public int[] UpQualityGoods1;
         public int _Idx;
+
+        public Hero()
+        {
+        }
+
+        /// <summary>A copy of other, field by field (arrays are shared).</summary>
+        public Hero(Hero other)
+        {
+            for (Type type = typeof(Hero); type != typeof(object); type = type.BaseType)
+            {
+                foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    field.SetValue(this, field.GetValue(other));
+                }
+            }
+        }
 
         private bool mBaseSaved;
         private int mBaseHp;

@@ -51,6 +51,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             封印石,
             牛牛哞哞,
             食物,
+            Equipment,
         }
 
         public int[] AcquirePath;

@@ -40,5 +40,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         }
 
         public int Maxmember;
+        public string Name;
+        public int Idx;
     }
 }

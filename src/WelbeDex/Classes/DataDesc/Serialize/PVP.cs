@@ -14,7 +14,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int DoubleKillIdx;
         public int Level; // GUESS
         public int LoseIdx;
-        public string Name;
         public PvpLevel PVPLevel;
         public int[] Quality;
         public int SeasonStageId;

@@ -22,6 +22,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Luck,
             Mine,
             SHero,
+            Guild,
+            Normal,
+            Tower,
         }
 
         public int Count;

@@ -67,6 +67,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             TEAM,
             Ultimate,
             Unique,
+            None,
         }
         public enum UnlockType
         {

@@ -275,6 +275,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             TT_DeathTrigger,
             TT_OnKillHeroSucceed,
             Usuality,
+            USER_INITIATIVE_USE,
         }
 
         public int AffectTime;

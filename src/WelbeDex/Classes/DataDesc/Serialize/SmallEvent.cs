@@ -10,6 +10,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             COIN,
             Gold,
             Vit,
+            GOLD,
+            GOLD_DROP,
         }
 
         public SEvent Type;

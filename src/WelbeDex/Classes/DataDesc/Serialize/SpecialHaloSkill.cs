@@ -27,6 +27,15 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             PhysATK,
             PhysDEF,
             TotalHealthPersent,
+            ATK,
+            COST,
+            DEF,
+            FREQUENCY,
+            HEAL,
+            INIT_AP,
+            INT,
+            RES,
+            VIT,
         }
         /// <summary>Reads the SpecialHaloSkill table.</summary>
         public static class SpecialHaloSkillFetcher
@@ -39,6 +48,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         }
 
         public SkillState.ObjectiveType ObjectiveType;
-        public SpecialHalo[] SpecialHaloList;
+        public Dictionary<SpecialHalo, float> SpecialHaloList;
+        public string Description;
+        public string Icon;
     }
 }
