@@ -7,15 +7,15 @@ namespace WelbeDex.Classes.DataDesc.Guilds
     {
         public enum GuildMemberType
         {
+            Member,
+            ViceChairman,
+            Leader,
             Chairman,
             FuTuanZhang,
-            Leader,
             MEMBER,
-            Member,
             Normal,
             Officer,
             TuanZhang,
-            ViceChairman,
         }
 
         public int Glory;

@@ -7,6 +7,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
     {
         public enum AnimationName
         {
+            Idle,
             AN_DIE,
             AN_HOLD,
             AN_HURT,
@@ -33,7 +34,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Hit,
             IDLE,
             IDLE1,
-            Idle,
             IdleHit,
             None,
             Normal,
@@ -76,12 +76,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         }
         public enum BodyMask
         {
+            None,
             BODY,
             BODY_MASK_HEART,
             Body,
             Foot,
             Head,
-            None,
             Origin,
             ROLE_HEAD,
             Waist,
@@ -193,21 +193,21 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         }
         public enum Rarity
         {
+            N,
+            R,
+            SR,
+            SSR,
+            UR,
             A,
             B,
             Epic,
             Excellent,
-            N,
             Normal,
-            R,
             Rare,
             S,
-            SR,
             SS,
-            SSR,
             Senior_Epic,
             Senior_Legend_Epic,
-            UR,
             nh,
             nha,
             ssr,
@@ -227,6 +227,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         }
         public enum State
         {
+            Normal,
+            Idle,
+            PVE,
             ChangeHero,
             Clean,
             Dispatching,
@@ -243,11 +246,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             IN_WALL,
             IN_WANTED,
             Idel,
-            Idle,
             MakingLib,
             None,
-            Normal,
-            PVE,
             Potency,
             Recruit,
             Replaything,

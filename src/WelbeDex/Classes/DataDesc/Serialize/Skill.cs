@@ -34,6 +34,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         }
         public enum SkillType
         {
+            None,
             ATTACK,
             Active1,
             Active2,
@@ -67,7 +68,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             TEAM,
             Ultimate,
             Unique,
-            None,
         }
         public enum UnlockType
         {
