@@ -197,8 +197,11 @@ namespace UnityEngine
         internal string mName;
         internal float mNormalizedTime;
         internal float mLength;
+        internal float mSpeed;
 
         public bool IsName(string name) { return mName == name; }
+
+        public float speed { get { return mSpeed; } }
 
         public float normalizedTime { get { return mNormalizedTime; } }
 
@@ -224,6 +227,13 @@ namespace UnityEngine
         float mSpeed = 1f;
         AnimationClip mClip;
         public RuntimeAnimatorController runtimeAnimatorController;
+
+        internal override void FillAsPlaceholder()
+        {
+            if ((object)runtimeAnimatorController != null) return;
+            runtimeAnimatorController = new RuntimeAnimatorController();
+            runtimeAnimatorController.name = name;
+        }
 
         public float speed
         {
@@ -268,9 +278,13 @@ namespace UnityEngine
             AnimatorStateInfo info = new AnimatorStateInfo();
             info.mName = mState;
             info.mLength = 1f;
+            info.mSpeed = 1f;
             info.mNormalizedTime = (Time.time - mStateStart) * mSpeed;
             return info;
         }
+
+        /// <summary>The state being blended to: there are no transitions here, so none (a blank info).</summary>
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {

@@ -80,6 +80,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Read-only files shipped with the app: StreamingAssets beside the program.</summary>
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+
         /// <summary>No browser here: the URL is recorded (EngineHost-visible) and printed.</summary>
         public static void OpenURL(string url)
         {

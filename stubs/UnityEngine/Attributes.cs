@@ -6,7 +6,7 @@ using System;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    // No usage limit, as in Unity (UI_OfflineResult puts it on a property).
     public sealed class HideInInspector : Attribute
     {
     }

@@ -21,6 +21,13 @@ namespace UnityEngine
         public bool mute;
         public bool playOnAwake = true;
 
+        internal override void FillAsPlaceholder()
+        {
+            if ((object)clip != null) return;
+            clip = new AudioClip();
+            clip.name = name;
+        }
+
         public bool isPlaying
         {
             get

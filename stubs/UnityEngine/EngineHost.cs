@@ -993,6 +993,7 @@ namespace UnityEngine
             sFillPath.Add(type);
             try
             {
+                c.FillAsPlaceholder();
                 FillFields(c, type, c.transform, 0);
             }
             finally

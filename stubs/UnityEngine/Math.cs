@@ -477,8 +477,17 @@ namespace UnityEngine
         public Vector3 center { get { return mCenter; } set { mCenter = value; } }
         public Vector3 size { get { return mExtents * 2f; } set { mExtents = value * 0.5f; } }
         public Vector3 extents { get { return mExtents; } set { mExtents = value; } }
-        public Vector3 min { get { return mCenter - mExtents; } }
-        public Vector3 max { get { return mCenter + mExtents; } }
+        public Vector3 min
+        {
+            get { return mCenter - mExtents; }
+            set { SetMinMax(value, max); }
+        }
+
+        public Vector3 max
+        {
+            get { return mCenter + mExtents; }
+            set { SetMinMax(min, value); }
+        }
 
         public void SetMinMax(Vector3 min, Vector3 max)
         {
@@ -487,6 +496,12 @@ namespace UnityEngine
         }
 
         public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
+
+        public void Encapsulate(Bounds bounds)
+        {
+            Encapsulate(bounds.min);
+            Encapsulate(bounds.max);
+        }
 
         public bool Contains(Vector3 point)
         {

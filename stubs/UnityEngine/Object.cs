@@ -209,6 +209,10 @@ namespace UnityEngine
             mGameObject = sPendingOwner;
         }
 
+        /// <summary>Gives an engine component on a placeholder the assets its prefab held
+        /// (materials, mesh, controller ...); see EngineHost.</summary>
+        internal virtual void FillAsPlaceholder() { }
+
         public GameObject gameObject { get { return mGameObject; } }
         public Transform transform { get { return (object)mGameObject == null ? null : mGameObject.transform; } }
 

@@ -300,6 +300,13 @@ namespace UnityEngine
 
     public sealed class Mesh : Object
     {
+        internal Bounds mBounds;
+
+        public Bounds bounds
+        {
+            get { return mBounds; }
+            set { mBounds = value; }
+        }
     }
 
     public sealed class Font : Object
@@ -308,7 +315,7 @@ namespace UnityEngine
         public void RequestCharactersInTexture(string characters) { }
     }
 
-    public class Renderer : Component
+    public abstract class Renderer : Component
     {
         Material[] mSharedMaterials = new Material[0];
         bool mMaterialsInstanced;
@@ -379,6 +386,17 @@ namespace UnityEngine
             mMaterialsInstanced = true;
         }
 
+        internal override void FillAsPlaceholder()
+        {
+            if (mSharedMaterials.Length > 0) return;
+            Material m = new Material(Shader.Find("Standard"));
+            m.name = name;
+            sharedMaterial = m;
+        }
+
+        /// <summary>No static batching is done here.</summary>
+        public bool isPartOfStaticBatch { get { return false; } }
+
         /// <summary>World box: the object's position with its world scale as size.</summary>
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
@@ -390,6 +408,16 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh;
+
+        /// <summary>A placeholder's mesh: a unit box around its origin.</summary>
+        internal override void FillAsPlaceholder()
+        {
+            base.FillAsPlaceholder();
+            if ((object)sharedMesh != null) return;
+            sharedMesh = new Mesh();
+            sharedMesh.name = name;
+            sharedMesh.mBounds = new Bounds(Vector3.zero, Vector3.one);
+        }
     }
 
     public sealed class Light : Behaviour
@@ -443,6 +471,23 @@ namespace UnityEngine
 
     public struct LayerMask
     {
+        int m_Mask;
+
+        public int value
+        {
+            get { return m_Mask; }
+            set { m_Mask = value; }
+        }
+
+        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+
+        public static implicit operator LayerMask(int intVal)
+        {
+            LayerMask mask;
+            mask.m_Mask = intVal;
+            return mask;
+        }
+
         /// <summary>Unity's built-in layers plus the project's layer 8, "Sprite" (the hero models:
         /// UI_RecruitHero renders 1 &lt;&lt; 8 to show a hero, UI_HeroQualityUp shows the Sprite
         /// layer to show one). Unknown names give -1, as in Unity.</summary>

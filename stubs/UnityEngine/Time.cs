@@ -23,6 +23,9 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get { return sUnscaledDeltaTime; } }
 
+        /// <summary>Unscaled time since the start (the sum of the host's frame times).</summary>
+        public static float unscaledTime { get { return sRealtime; } }
+
         public static float realtimeSinceStartup { get { return sRealtime; } }
 
         public static float timeSinceLevelLoad { get { return sTime - sLevelLoadTime; } }
