@@ -1,0 +1,183 @@
+// Stand-in for NGUI's UICamera (Tasharen Entertainment's NGUI asset): the component on a UI
+// camera that turns touches into NGUI's events. There is no touch screen here; the host (the
+// start program) delivers each click through UICamera.Click, which sends the object OnPress(true),
+// OnPress(false) and OnClick by SendMessage, as NGUI does for a tap.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+    /// <summary>
+    /// One touch (or the mouse): where it is and what it is over and pressing.
+    /// </summary>
+    public class MouseOrTouch
+    {
+        public Vector2 pos;
+        public Vector2 lastPos;
+        public Vector2 delta;
+        public Vector2 totalDelta;
+        public GameObject current;
+        public GameObject pressed;
+        public GameObject dragged;
+        public float pressTime;
+    }
+
+    /// <summary>Every enabled UI camera.</summary>
+    public static List<UICamera> list = new List<UICamera>();
+
+    /// <summary>Touches that are down.</summary>
+    public static List<MouseOrTouch> activeTouches = new List<MouseOrTouch>();
+
+    /// <summary>The touch whose event is being sent; null between events.</summary>
+    public static MouseOrTouch currentTouch;
+
+    /// <summary>What the last raycast of a touch hit.</summary>
+    public static RaycastHit lastHit;
+
+    /// <summary>The object the last touch was over.</summary>
+    public static GameObject hoveredObject;
+
+    static Camera mCurrentCamera;
+
+    /// <summary>
+    /// The camera that sent the last event; before any event, the first UI camera's.
+    /// </summary>
+    public static Camera currentCamera
+    {
+        get
+        {
+            if (mCurrentCamera == null && list.Count > 0) mCurrentCamera = list[0].cachedCamera;
+            return mCurrentCamera;
+        }
+        set { mCurrentCamera = value; }
+    }
+
+    /// <summary>Whether a touch that is down is over a UI object.</summary>
+    public static bool isOverUI
+    {
+        get
+        {
+            for (int i = 0; i < activeTouches.Count; ++i)
+                if (activeTouches[i].current != null) return true;
+            return false;
+        }
+    }
+
+    /// <summary>Layers whose colliders receive the events.</summary>
+    public LayerMask eventReceiverMask = -1;
+
+    Camera mCam;
+
+    public Camera cachedCamera
+    {
+        get
+        {
+            if (mCam == null) mCam = GetComponent<Camera>();
+            return mCam;
+        }
+    }
+
+    void OnEnable()
+    {
+        if (!list.Contains(this)) list.Add(this);
+    }
+
+    void OnDisable()
+    {
+        list.Remove(this);
+        if (mCurrentCamera == mCam) mCurrentCamera = null;
+    }
+
+    /// <summary>
+    /// Casts a ray from the screen position through each UI camera that shows that point and
+    /// keeps the first collider hit in lastHit and hoveredObject. Returns whether one was hit.
+    /// </summary>
+    public static bool Raycast(Vector3 inPos)
+    {
+        for (int i = 0; i < list.Count; ++i)
+        {
+            UICamera uc = list[i];
+            Camera cam = uc.cachedCamera;
+            if (cam == null || !uc.enabled || !uc.gameObject.activeInHierarchy) continue;
+
+            Vector3 vp = cam.ScreenToViewportPoint(inPos);
+            if (vp.x < 0f || vp.x > 1f || vp.y < 0f || vp.y > 1f) continue;
+
+            Ray ray = cam.ScreenPointToRay(inPos);
+            int mask = cam.cullingMask & (int)uc.eventReceiverMask;
+            float dist = cam.farClipPlane - cam.nearClipPlane;
+            RaycastHit hit;
+            if (Physics.Raycast(ray, out hit, dist, mask))
+            {
+                lastHit = hit;
+                hoveredObject = hit.collider.gameObject;
+                currentCamera = cam;
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Clicks the object as a tap on it would. The host (the start program) calls this for each
+    /// "click" it is given. The touch is placed at the object's screen position under the UI
+    /// camera that shows its layer, with currentTouch, currentCamera, hoveredObject and lastHit
+    /// set as NGUI sets them; then the object is sent OnPress(true), OnPress(false) and OnClick by
+    /// SendMessage, which reach UIEventListener and every other component that handles them.
+    /// Nothing is sent to an inactive object. currentTouch is null again afterwards.
+    /// </summary>
+    public static void Click(GameObject go)
+    {
+        if (go == null || !go.activeInHierarchy) return;
+
+        MouseOrTouch touch = new MouseOrTouch();
+        touch.current = go;
+        touch.pressed = go;
+        touch.pressTime = Time.unscaledTime;
+
+        Camera cam = FindCameraFor(go.layer);
+        if (cam != null)
+        {
+            currentCamera = cam;
+            Vector3 sp = cam.WorldToScreenPoint(go.transform.position);
+            touch.pos = new Vector2(sp.x, sp.y);
+            touch.lastPos = touch.pos;
+            Raycast(sp);
+            currentCamera = cam;
+        }
+        hoveredObject = go;
+
+        activeTouches.Add(touch);
+        currentTouch = touch;
+        try
+        {
+            Notify(go, "OnPress", true);
+            Notify(go, "OnPress", false);
+            Notify(go, "OnClick", null);
+        }
+        finally
+        {
+            activeTouches.Remove(touch);
+            currentTouch = null;
+        }
+    }
+
+    /// <summary>The UI camera that shows the layer, else any camera that does.</summary>
+    static Camera FindCameraFor(int layer)
+    {
+        int layerMask = 1 << layer;
+        for (int i = 0; i < list.Count; ++i)
+        {
+            Camera c = list[i].cachedCamera;
+            if (c != null && (c.cullingMask & layerMask) != 0) return c;
+        }
+        return NGUITools.FindCameraForLayer(layer);
+    }
+
+    /// <summary>Sends the message to an active object, whether or not it handles it.</summary>
+    static void Notify(GameObject go, string funcName, object obj)
+    {
+        if (go != null && go.activeInHierarchy)
+            go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+    }
+}
