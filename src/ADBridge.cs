@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ElvaZoEngine.Net.Http;
 using ElvaZoEngine.Utils;
-using ElvaZoEngine.Pojo.Json;
 using WelbeDex.Classes.Net.Protocol;
 /// <summary>
 /// 广告牌

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using ElvaZoEngine.Utils;
-using ElvaZoEngine.Pojo.Json;
 using ElvaZoEngine.Base;
 using ElvaZoEngine.Net.Http;
 using WelbeDex.Classes;

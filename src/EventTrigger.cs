@@ -1,4 +1,3 @@
-using ElvaZoEngine.LitJson;
 using UnityEngine;
 using ElvaZoEngine.Net.Http;
 

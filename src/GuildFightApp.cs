@@ -1,16 +1,10 @@
-using ElvaZoEngine.Handle;
-using ElvaZoEngine.IO;
-using ElvaZoEngine.Res;
 using ElvaZoEngine.Net;
 using UnityEngine;
-using ElvaZoEngine.Unity.Graphics;
 using System.IO;
 using WelbeDex.Classes.Interface; 
 using WelbeDex.Service;
 using WelbeDex.Net;
 using WelbeDex.Classes.DataDesc.Serialize;
-using ElvaZoEngine.Core;
-using ElvaZoEngine.Unity.UI;
 using WelbeDex.Classes.Logic;
 using WelbeDex.Classes.Enums;
 

@@ -1,5 +1,3 @@
-using ElvaZoEngine.Handle;
-using ElvaZoEngine.Unity.UI;
 
 /// <summary>
 /// Lobby scene app; all behaviour comes from BaseApp.

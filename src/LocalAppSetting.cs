@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ElvaZoEngine.Pojo.Json;
 #if UNITY_IPHONE
 using UnityEngine.iOS;
 #endif

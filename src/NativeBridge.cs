@@ -1,5 +1,4 @@
 using UnityEngine;
-using ElvaZoEngine.Pojo.Json;
 
 public class NativeBridge : MonoBehaviour {
 	private bool mIsShow = false;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ElvaZoEngine.Base;
-using ElvaZoEngine.Pojo.Json;
 using ElvaZoEngine.Utils;
 using ElvaZoEngine.Net;
 using WelbeDex.Classes.UserModule;

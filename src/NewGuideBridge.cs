@@ -1,6 +1,4 @@
 using LitJson;
-using ElvaZoEngine.Preload;
-using ElvaZoEngine.Resource;
 using UnityEngine;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
@@ -9,7 +7,6 @@ using WelbeDex.Classes.Net;
 using WelbeDex.Classes.Net.Protocol;
 using DG;
 using WelbeDex.Classes.Battle;
-using ElvaZoEngine.Language;
 using WelbeDex;
 using WelbeDex.Classes.DataDesc;
 using static WelbeDex.Classes.DataDesc.Serialize.Building;

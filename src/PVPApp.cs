@@ -7,7 +7,6 @@ using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.NetWork;
-using ElvaZoEngine.Core;
 using ElvaZoEngine.Net;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;

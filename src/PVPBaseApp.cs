@@ -9,7 +9,6 @@ using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.NetWork;
-using ElvaZoEngine.Core;
 using ElvaZoEngine.Net;
 using Pathfinding.Serialization.JsonFx;
 using WelbeDex.Classes.Net.Protocol;

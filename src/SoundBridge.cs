@@ -1,6 +1,5 @@
 using UnityEngine;
 using ElvaZoEngine;
-using ElvaZoEngine.External;
 
 
 public class SoundBridge {

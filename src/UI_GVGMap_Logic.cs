@@ -9,7 +9,6 @@ using WelbeDex.Classes.DataDesc.Guilds;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.NetworkAdapter;
 using WelbeDex.Classes.Gameplay.Guild;
-using ElvaZoEngine.Components.Diagram.Sprites;
 using WelbeDex.Services;
 using WelbeDex.Services.GameNetProto;
 

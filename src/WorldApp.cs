@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ElvaZoEngine.Net;
-using ElvaZoEngine.Notification;
 using ElvaZoEngine.Utils;
 using WelbeDex.Classes;
 using WelbeDex.Classes.Net.Protocol;

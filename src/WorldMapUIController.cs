@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ElvaZoEngine.Localization;
-using ElvaZoEngine.Launcher;
 using WelbeDex.Logic;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
