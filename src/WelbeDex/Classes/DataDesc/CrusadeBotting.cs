@@ -10,5 +10,15 @@ namespace WelbeDex.Classes.DataDesc
         public CrusadeTask CrusadeTask; // members: AiJoinTime BotTime Level Name Parameter Probability Professions RecruitTime ResName UIRewards _Difficulty
         public int PlayerPos;
         public long StartTime;
+
+        public CrusadeBotting()
+        {
+        }
+
+        /// <summary>A copy of other, field by field.</summary>
+        public CrusadeBotting(CrusadeBotting other)
+        {
+            ConfigDatabase.CopyFields(other, this);
+        }
     }
 }

@@ -7,5 +7,15 @@ namespace WelbeDex.Classes.DataDesc
     public class UpHeroBotting : BottingDesc
     {
         public CrusadeTask CrusadeTask;
+
+        public UpHeroBotting()
+        {
+        }
+
+        /// <summary>A copy of other, field by field.</summary>
+        public UpHeroBotting(UpHeroBotting other)
+        {
+            ConfigDatabase.CopyFields(other, this);
+        }
     }
 }

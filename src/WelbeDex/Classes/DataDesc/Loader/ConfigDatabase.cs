@@ -124,6 +124,19 @@ public class ConfigDatabase : ILoader
         return list;
     }
 
+    /// <summary>Copies every instance field of from into to (arrays and lists are shared).</summary>
+    public static void CopyFields(object from, object to)
+    {
+        for (Type type = from.GetType(); type != null && type != typeof(object); type = type.BaseType)
+        {
+            if (!type.IsInstanceOfType(to)) continue;
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                field.SetValue(to, field.GetValue(from));
+            }
+        }
+    }
+
     /// <summary>Fills a new object of the given type from a JSON object, field by field.</summary>
     public static object ReadObject(JsonData data, Type type)
     {

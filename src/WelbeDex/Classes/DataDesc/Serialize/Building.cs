@@ -101,5 +101,15 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int[] UpLevelGoodsAmount;
         public int UpLevelHeirloom;
         public long UpLevelTime;
+
+        public Building()
+        {
+        }
+
+        /// <summary>A copy of other, field by field.</summary>
+        public Building(Building other)
+        {
+            ConfigDatabase.CopyFields(other, this);
+        }
     }
 }

@@ -318,13 +318,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         /// <summary>A copy of other, field by field (arrays are shared).</summary>
         public Hero(Hero other)
         {
-            for (Type type = typeof(Hero); type != typeof(object); type = type.BaseType)
-            {
-                foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-                {
-                    field.SetValue(this, field.GetValue(other));
-                }
-            }
+            ConfigDatabase.CopyFields(other, this);
         }
 
         private bool mBaseSaved;
