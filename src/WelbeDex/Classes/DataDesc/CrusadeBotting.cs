@@ -7,7 +7,7 @@ namespace WelbeDex.Classes.DataDesc
     public class CrusadeBotting : BottingDesc
     {
         public int[,] AiInfo;
-        public CrusadeTask CrusadeTask; // members: AiJoinTime BotTime Level Name Parameter Probability Professions RecruitTime ResName UIRewards _Difficulty
+        public CrusadeTask CrusadeTask;
         public int PlayerPos;
         public long StartTime;
 

@@ -7,7 +7,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
     {
         public int[] Cost;
         public int[] CrowCount;
-        public int[] FunctionCard; // GUESS
+        public int[] FunctionCard;
         public int[][] FunctionCardProportion;
         public int[] JokerCard;
         public int[][] ShuffleCount;

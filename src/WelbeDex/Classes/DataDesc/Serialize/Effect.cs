@@ -20,7 +20,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int AudioClipIdx;
         public string BundleName;
         public Hero.BodyMask ExtinctAnchor;
-        public int LifeTime; // GUESS
+        public int LifeTime;
         public bool ParentDependencies;
         public Hero.BodyMask SpawnAnchor;
     }

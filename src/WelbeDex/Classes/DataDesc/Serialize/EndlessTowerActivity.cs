@@ -9,6 +9,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int FightPoint;
         public bool IsBoss;
         public int Level;
-        public int[] MonsterLevel; // GUESS
+        public int[] MonsterLevel;
     }
 }

@@ -263,12 +263,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public string Describe;
         public int[] DialogueIdx;
         public string DispTitle;
-        public int[] EquipmentList; // members: CopyTo
+        public int[] EquipmentList;
         public int EventTipIdx;
         public int Exp;
         public float[] ExpCoefficient;
         public int FightingPoint;
-        public int FragmentAmount; // members: CompareTo
+        public int FragmentAmount;
         public int FragmentIdx;
         public Race HRace;
         public RaceProfession HRaceProfession;
@@ -278,7 +278,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int Hp;
         public float[] HpCoefficient;
         public string Icon;
-        public int Level; // members: CompareTo
+        public int Level;
         public int LuckHeros;
         public int MagicAtk;
         public float[] MagicAtkCoefficient;

@@ -7,12 +7,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
     {
         public string[,] ChatDialogs;
         public int FailDialogIdx;
-        public int[] FixLevel; // GUESS
+        public int[] FixLevel;
         public int GainScore;
         public bool IsBoss;
         public int[] MonsterGroup;
         public long RebirthTime;
-        public int SuppressionCoeff; // GUESS
+        public int SuppressionCoeff;
         public int WinDialogIdx;
     }
 }

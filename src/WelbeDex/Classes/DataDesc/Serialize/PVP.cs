@@ -12,7 +12,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         }
 
         public int DoubleKillIdx;
-        public int Level; // GUESS
+        public int Level;
         public int LoseIdx;
         public PvpLevel PVPLevel;
         public int[] Quality;

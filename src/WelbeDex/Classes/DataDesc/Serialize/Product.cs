@@ -28,12 +28,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         }
 
         public int Count;
-        public int Glory; // GUESS
+        public int Glory;
         public int Gold;
         public int GoodsIdx;
         public int Idx;
         public int Level;
-        public int Luck; // GUESS
+        public int Luck;
         public ProductType Type;
     }
 }

@@ -21,6 +21,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         }
 
         public int Idx;
-        public int StoreIdx; // GUESS
+        public int StoreIdx;
     }
 }

@@ -81,7 +81,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public SkillState.SpecialEffect DamageEffect;
         public List<SkillState> DamageSkillState;
         public string Description;
-        public SkillState FirstDamageSkillState; // members: OType Team
+        public SkillState FirstDamageSkillState;
         public string Icon;
         public int Idx;
         public string Name;

@@ -5,11 +5,11 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class SpecialState
     {
-        public SkillState Attribute; // members: AssetName Coefficient TriggerProbality
+        public SkillState Attribute;
         public int LifeTime;
         public Skill Skill;
         public UnityEngine.GameObject SkillObject;
-        public Controller SpellCaster; // members: Sprite
+        public Controller SpellCaster;
         public SkillState.SpecialEffect Type;
 
         public SpecialState(Controller spellCaster, Skill skill, SkillState attribute, SkillState.SpecialEffect type, int lifeTime)

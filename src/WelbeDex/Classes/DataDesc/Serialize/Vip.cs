@@ -30,18 +30,18 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             }
         }
 
-        public int BuyCompoundQueueAmount; // GUESS
+        public int BuyCompoundQueueAmount;
         public int BuyGoldAmount;
-        public int BuyHeroChatAmount; // GUESS
-        public int BuyMaxCompoundAmount; // GUESS
-        public int BuyPvpAmount; // GUESS
+        public int BuyHeroChatAmount;
+        public int BuyMaxCompoundAmount;
+        public int BuyPvpAmount;
         public int BuyVigorAmount;
         public DescribeType[] DescribeTypes;
         public string[] Describes;
-        public int DiceAmount; // GUESS
-        public int[] GoodsAmount; // GUESS
+        public int DiceAmount;
+        public int[] GoodsAmount;
         public int[] GoodsIdx;
-        public int IncVigorMaxLimit; // GUESS
+        public int IncVigorMaxLimit;
         public int Level;
     }
 }
