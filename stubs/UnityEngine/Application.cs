@@ -67,8 +67,11 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        /// <summary>The machine's network is up (the game server runs on this machine).</summary>
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        internal static NetworkReachability sReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        /// <summary>The machine's network is up (the game server runs on this machine);
+        /// EngineHost.InternetReachability changes it.</summary>
+        public static NetworkReachability internetReachability { get { return sReachability; } }
 
         /// <summary>Folder for the player's saved files (PlayerPrefs); EngineHost.PersistentDataPath sets it.</summary>
         public static string persistentDataPath
@@ -121,10 +124,13 @@ namespace UnityEngine
 
     public static class Screen
     {
-        /// <summary>Screen size in pixels (a landscape phone screen); the host may change it.</summary>
-        public static int width { get; set; } = 1280;
+        internal static int sWidth = 1280;
+        internal static int sHeight = 720;
 
-        public static int height { get; set; } = 720;
+        /// <summary>Screen size in pixels (a landscape phone screen); EngineHost.SetScreenSize changes it.</summary>
+        public static int width { get { return sWidth; } }
+
+        public static int height { get { return sHeight; } }
 
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }

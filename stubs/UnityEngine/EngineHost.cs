@@ -29,16 +29,21 @@ namespace UnityEngine
     /// make placeholder children. Objects made with new GameObject/AddComponent are plain.</item>
     /// <item><c>PersistentDataPath</c>: the folder of Application.persistentDataPath (PlayerPrefs
     /// file); <c>ResourcesPath</c>: folder whose files Resources.Load returns as TextAssets.</item>
-    /// <item><c>QuitRequested</c>: set by Application.Quit.</item>
+    /// <item><c>SetScreenSize(w, h)</c>, <c>InternetReachability</c>: what Screen and
+    /// Application report.</item>
+    /// <item><c>QuitRequested</c>: set by Application.Quit. <c>OpenedUrls</c>: what
+    /// Application.OpenURL was given. <c>Clipboard</c>: what TextEditor.Copy copied.</item>
     /// <item><c>ExceptionCount</c>/<c>LastException</c>: exceptions thrown by scripts (logged
     /// and swallowed, as Unity does).</item>
     /// </list>
     /// </summary>
     public static class EngineHost
     {
-        /// <summary>Number of elements given to an array/List field of a placeholder component
-        /// (the prefab's content is unknown). The views read indexes up to 7 in fixed-size slot
-        /// arrays (stars, tabs, team slots), so 8 covers them.</summary>
+        /// <summary>Number of elements given to an empty or null array/List field of a
+        /// placeholder component (the prefab's content is unknown). The views read fixed indexes
+        /// up to 7 in such slot arrays (stars, tabs, team slots), so 8 covers them; arrays that
+        /// the field's initializer already sizes (new GameObject[9], new Transform[12]) keep
+        /// their size and get their empty slots filled.</summary>
         public static int PlaceholderArrayLength = 8;
 
         const int MaxFillDepth = 3;
@@ -95,6 +100,20 @@ namespace UnityEngine
         /// <summary>Folder searched by Resources.Load for real files (path + any extension),
         /// returned as TextAssets. Default: Data/Resources beside the program.</summary>
         public static string ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Data", "Resources");
+
+        /// <summary>Sets the screen size in pixels (default 1280 x 720).</summary>
+        public static void SetScreenSize(int width, int height)
+        {
+            Screen.sWidth = width;
+            Screen.sHeight = height;
+        }
+
+        /// <summary>What Application.internetReachability answers (default: local network).</summary>
+        public static NetworkReachability InternetReachability
+        {
+            get { return Application.sReachability; }
+            set { Application.sReachability = value; }
+        }
 
         /// <summary>Sets the build's scene list: build index = position in the list.</summary>
         public static void SetBuildScenes(params string[] names)
