@@ -416,6 +416,7 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
         public static float LerpAngle(float a, float b, float t)
         {
             float d = Repeat(b - a, 360f);
