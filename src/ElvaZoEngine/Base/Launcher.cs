@@ -28,14 +28,14 @@ namespace ElvaZoEngine.Base
 
         #region API unity_methods
         /// <summary>
-        /// The launcher's object becomes the game root unless one is still alive; then the
-        /// localization loads, as every prompt reads localized text.
+        /// The root of the launcher's object becomes the game root unless one is still alive;
+        /// then the localization loads, as every prompt reads localized text.
         /// </summary>
         protected virtual void Awake()
         {
             if (mGameRoot == null)
             {
-                mGameRoot = gameObject;
+                mGameRoot = transform.root.gameObject;
                 mLauncherStatus = STATUS_NONE;
             }
             InitLocalizaLanguage();
