@@ -57,7 +57,11 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> sTimedDestroys = new List<KeyValuePair<Object, float>>();
         static readonly HashSet<Component> sFillPending = new HashSet<Component>();
         static readonly List<Type> sFillPath = new List<Type>();
-        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> sMethods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>>[] sMethods =
+        {
+            new Dictionary<Type, Dictionary<string, MethodInfo>>(),
+            new Dictionary<Type, Dictionary<string, MethodInfo>>()
+        };
         static readonly Dictionary<string, Type> sTypesByName = new Dictionary<string, Type>();
         static float sFixedAccumulator;
 
@@ -349,19 +353,19 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The most-derived method of that name with no parameters (any access), as
-        /// Unity finds its messages; null when the type has none.</summary>
+        /// <summary>The most-derived method of that name with that many (0 or 1) parameters,
+        /// any access, as Unity finds its messages; null when the type has none.</summary>
         internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
         {
+            Dictionary<Type, Dictionary<string, MethodInfo>> byType = sMethods[parameterCount];
             Dictionary<string, MethodInfo> byName;
-            if (!sMethods.TryGetValue(type, out byName))
+            if (!byType.TryGetValue(type, out byName))
             {
                 byName = new Dictionary<string, MethodInfo>();
-                sMethods[type] = byName;
+                byType[type] = byName;
             }
-            string key = name + "/" + parameterCount;
             MethodInfo found;
-            if (byName.TryGetValue(key, out found)) return found;
+            if (byName.TryGetValue(name, out found)) return found;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -374,7 +378,7 @@ namespace UnityEngine
                 }
                 if (found != null) break;
             }
-            byName[key] = found;
+            byName[name] = found;
             return found;
         }
 
