@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc;
-using WelbeDex.Classes.UserModule;
 using ElvaZoEngine.Utils;
 using WelbeDex.Classes.DataDesc.Serialize;
 

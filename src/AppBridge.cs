@@ -6,7 +6,6 @@ using ElvaZoEngine.Utils;
 using System.IO;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Game.Bridge;
-using WelbeDex.Classes.Notification;
 
 
 public class AppBridge : GameClient

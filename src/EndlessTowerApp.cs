@@ -10,7 +10,6 @@ using WelbeDex.Classes;
 using UnityEngine;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.Data;
 using WelbeDex.Classes.Net.RequestDataCache;
 using Protocol = WelbeDex.Classes.Net.Protocol;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using WelbeDex.Classes.Utility;
-using WelbeDex.UI;
 using System.IO;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Protocol;
-using WelbeDex.Sound;
 
 /// <summary>
 /// Empty component with no members.

@@ -5,8 +5,6 @@ using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.NetWork;
 using WelbeDex.Classes.Session;
 using WelbeDex.Game.Bridge;
-using WelbeDex.Game.Commands.Mt;
-using WelbeDex.UI;
 using UnityEngine;
 using UnityEngine.Serialization;
 

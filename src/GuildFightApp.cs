@@ -1,12 +1,9 @@
 using ElvaZoEngine.Net;
 using UnityEngine;
 using System.IO;
-using WelbeDex.Classes.Interface; 
 using WelbeDex.Service;
 using WelbeDex.Net;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.Logic;
-using WelbeDex.Classes.Enums;
 
 /// <summary>
 /// Guild battle scene: the player's preset line-up against the opponent guild's heroes, reporting

@@ -4,7 +4,6 @@ using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
 using UnityEngine;
 using ElvaZoEngine.Utils;
-using WelbeDex.Classes.EnumSpace;
 using System.Collections.Generic;
 
 /// <summary>

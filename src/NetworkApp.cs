@@ -6,11 +6,9 @@ using UnityEngine;
 using ElvaZoEngine.Base;
 using ElvaZoEngine.Utils;
 using ElvaZoEngine.Net;
-using WelbeDex.Classes.UserModule;
 
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Game.Domain.GameWorld;
 using WelbeDex.Classes.Net.Protocol;
 
 

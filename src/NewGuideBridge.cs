@@ -6,7 +6,6 @@ using ElvaZoEngine.Utils;
 using WelbeDex.Classes.Net;
 using WelbeDex.Classes.Net.Protocol;
 using DG;
-using WelbeDex.Classes.Battle;
 using WelbeDex;
 using WelbeDex.Classes.DataDesc;
 using static WelbeDex.Classes.DataDesc.Serialize.Building;

@@ -2,7 +2,6 @@ using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
 using System.Collections;
 using System.Collections.Generic;
-using WelbeDex.Classes.Public;
 using Pathfinding;
 
 public class NewGuideHeroController : MonoBehaviour {

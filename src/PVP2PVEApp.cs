@@ -1,7 +1,5 @@
 using UnityEngine;
-using WelbeDex.Controller;
 using WelbeDex.Classes;
-using WelbeDex.Utils;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
@@ -9,9 +7,7 @@ using WelbeDex.NetWork;
 using ElvaZoEngine.Net;
 using Pathfinding.Serialization.JsonFx;
 using WelbeDex.Classes.Net.Protocol;
-using WelbeDex.Configs;
 using MovementEffects;
-using WelbeDex.Classes.User;
 
 /// <summary>
 /// PVP battle that reuses the PVE battle flow; the local side is chosen by mPlayerTeam, and the

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using WelbeDex.Controller;
 using WelbeDex.Classes;
-using WelbeDex.Utils;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;

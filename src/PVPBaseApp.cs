@@ -2,9 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.IO;
 using UnityEngine;
-using WelbeDex.Controller;
 using WelbeDex.Classes;
-using WelbeDex.Utils;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
@@ -12,7 +10,6 @@ using WelbeDex.NetWork;
 using ElvaZoEngine.Net;
 using Pathfinding.Serialization.JsonFx;
 using WelbeDex.Classes.Net.Protocol;
-using WelbeDex.Configs;
 using MovementEffects;
 
 public class PVPBaseApp : BattleApp

@@ -1,7 +1,6 @@
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc;
-using WelbeDex.Classes.UI;
 
 
  /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelbeDex.Classes.UI;
 
 /// <summary>
 /// Challenge level panel with enemies, special rules, energy cost and remaining tries.

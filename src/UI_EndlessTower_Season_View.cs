@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelbeDex.Classes.GameSystem.GameBasic;
 
 /// <summary>
 /// Bindings for the endless tower season panel: ranking, clear state and season treasures.

@@ -2,13 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using ElvaZoEngine.Utils;
-using WelbeDex.Classes.Gameplay.Utils;
-using WelbeDex.Classes.Gameplay;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc.Guilds;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.NetworkAdapter;
-using WelbeDex.Classes.Gameplay.Guild;
 using WelbeDex.Services;
 using WelbeDex.Services.GameNetProto;
 

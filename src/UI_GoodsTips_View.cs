@@ -3,7 +3,6 @@ using UnityEngine;
 using WelbeDex;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Data;
 
 /// <summary>
 /// 领取宝箱界面的显示.

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using WelbeDex.Classes.DataDesc.Guilds;
 using System.Collections.Generic;
-using WelbeDex.SubSystems;
-using WelbeDex.Classes.Gameplay.Guild;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.NetworkAdapter;
 using ElvaZoEngine.Utils;

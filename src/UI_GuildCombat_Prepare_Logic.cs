@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelbeDex.Classes.Ui;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc.Serialize;
 

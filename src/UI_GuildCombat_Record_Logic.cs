@@ -1,9 +1,7 @@
 using UnityEngine;
 
-using WelbeDex.Classes.Ui;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.Manager;
-using WelbeDex.Classes.Common;
 
 public class UI_GuildCombat_Record_Logic : MonoBehaviour
 {

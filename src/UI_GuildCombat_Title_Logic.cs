@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelbeDex.Classes.Ui;
 using WelbeDex.Classes.Utils;
 
 public class UI_GuildCombat_Title_Logic : MonoBehaviour

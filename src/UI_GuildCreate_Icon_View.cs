@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelbeDex.Classes.GUI;
 using WelbeDex.Classes.DataDesc.Serialize;
 using ElvaZoEngine.Utils;
 using WelbeDex.Classes;

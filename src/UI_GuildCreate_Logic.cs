@@ -1,7 +1,5 @@
 using UnityEngine;
-using WelbeDex.Classes.Ui;
 using WelbeDex.Classes.Utils;
-using WelbeDex.View.UITools;
 
 public class UI_GuildCreate_Logic : BaseUIView
 {

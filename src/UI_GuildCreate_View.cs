@@ -1,5 +1,4 @@
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.GUI;
 using ElvaZoEngine.Utils;
 
 using WelbeDex.Classes;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ElvaZoEngine.Utils;
 using WelbeDex.Classes;
-using WelbeDex.Classes.GUI;
 using WelbeDex.Classes.DataDesc.Serialize;
 
 public class UI_GuildGVGCombat_BottomTips_View : MonoBehaviour

@@ -1,6 +1,5 @@
 using WelbeDex.Classes.DataDesc.Serialize;
 using System;
-using WelbeDex.Mode;
 using static SceneBridge;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelbeDex.Mode;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc.Guilds;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.Controllers;
 using WelbeDex.Classes.Utils;
 
 public class UI_HeroDetail_Logic : BaseUIView

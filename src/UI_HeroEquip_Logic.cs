@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using WelbeDex.LT;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.View.System;
 
 
 /// <summary>

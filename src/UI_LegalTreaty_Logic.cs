@@ -1,7 +1,6 @@
 using UnityEngine;
  using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.View.System;
 using WelbeDex.Classes.Net.Protocol;
 
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using WelbeDex.Logic;
-using WelbeDex.Bridge;
 
 /// <summary>
 /// One-off prompt; either button runs its callback, if any, and then destroys this object.

@@ -1,4 +1,3 @@
-using WelbeDex.View;
 using UnityEngine;
 
 public class UI_PVPCountDwonView : MonoBehaviour

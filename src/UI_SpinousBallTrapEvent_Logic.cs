@@ -1,5 +1,4 @@
 using System.Collections;
-using WelbeDex.Logics;
 using UnityEngine;
 
 

@@ -1,4 +1,3 @@
-using WelbeDex.Classes.Condition;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using WelbeDex.Classes;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Utils;
-using WelbeDex.Timer;
 
 
 public class WorldApp : BaseApp

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using WelbeDex.Logic;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.GameCore;
-using WelbeDex.Classes.GameCore.master_server;
-using WelbeDex.Classes.GameCore.msg_client;
-using WelbeDex.Classes.GameCore.player;
 using ElvaZoEngine;
 
 public class WorldMapUIController : MonoBehaviour
