@@ -749,7 +749,9 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 Component src = pair.Key as Component;
-                if ((object)src != null && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
+                if ((object)src == null || src is Transform) continue;
+                CopyFields(src, (Component)pair.Value, map);
+                if (sFillPending.Contains(src)) sFillPending.Add((Component)pair.Value);
             }
 
             Transform rt = root.transform;

@@ -396,6 +396,7 @@ namespace UnityEngine
         {
             Component c = FindInChildren(mTransform, type, includeInactive);
             if ((object)c == null && mPlaceholder) c = EngineHost.AddPlaceholderComponent(this, type);
+            else if ((object)c != null && c.mGameObject.mPlaceholder) EngineHost.FillPendingPlaceholder(c);
             return c;
         }
 
