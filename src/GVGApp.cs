@@ -10,7 +10,6 @@ using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using static WelbeDex.Classes.DataDesc.Serialize.Dungeons;
 using static WelbeDex.Classes.DataDesc.Serialize.Hero;
-using NetPacket = WelbeDex.Classes.Net.Protocol.NetPacket;
 using WelbeDex.Classes.DataDesc.Guilds;
 
 public class GVGApp : MultiBaseApp

@@ -7,8 +7,6 @@ using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Helper;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
-using Serialize = WelbeDex.Classes.DataDesc.Serialize;
-using NetPacket = WelbeDex.Classes.Net.Protocol.NetPacket;
 
 /// <summary>
 /// 多人玩法中的小事件(罐子);

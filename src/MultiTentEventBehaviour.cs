@@ -6,7 +6,6 @@ using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Helper;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
-using Serialize = WelbeDex.Classes.DataDesc.Serialize;
 
 
 /// <summary>

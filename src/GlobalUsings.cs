@@ -1,0 +1,12 @@
+// Names that the first commit's files use for a namespace or a type under another name.
+
+// The dungeon scenes' follow camera is GameCamera; SceneUI, ChestController, UI_GVGEvent_Logic and
+// UI_SpinousBallTrapEvent_Logic call it by its older name DungeonsCamera (as MultiBaseApp does for
+// its GameCamera property).
+global using DungeonsCamera = GameCamera;
+
+// Many files name sub-namespaces by their last part only (Serialize.Goods, Guilds.GuildMember,
+// NetPacket.SnapshotPlayer) while importing just the parent namespace, which C# does not resolve.
+global using Serialize = WelbeDex.Classes.DataDesc.Serialize;
+global using Guilds = WelbeDex.Classes.DataDesc.Guilds;
+global using NetPacket = WelbeDex.Classes.Net.Protocol.NetPacket;
