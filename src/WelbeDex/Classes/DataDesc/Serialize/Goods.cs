@@ -53,17 +53,19 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         {
             Chest,
             Equipment,
-            FOOD,
             Food,
             Fragment,
             GemEquipment,
             GiftBox,
-            HEIRLOOM,
             Heirloom,
             Hero,
-            ITEM,
             Item,
             UEquipment,
+            // Other names of the same kinds.
+            FOOD = Food,
+            HEIRLOOM = Heirloom,
+            ITEM = Item,
+            GiftPack = GiftBox,
         }
 
         public int CompoundGold;

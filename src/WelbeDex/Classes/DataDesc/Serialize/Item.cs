@@ -19,8 +19,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             DrawCards,
             EquipmentDrop,
             EquipmentSignalFlag,
-            FOOD,
-            FRAGMENT,
             Food,
             Fragment,
             GodRune,
@@ -28,7 +26,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Hero,
             HeroElementSoul,
             HeroSoul,
-            ITEM,
             Material,
             Medicament,
             Money,
@@ -50,8 +47,14 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             失落材料,
             封印石,
             牛牛哞哞,
-            食物,
             Equipment,
+            /// <summary>Experience items (the storage shows their Exp).</summary>
+            Item,
+            // Other names of the same kinds.
+            ITEM = Item,
+            FOOD = Food,
+            食物 = Food,
+            FRAGMENT = Fragment,
         }
 
         public int[] AcquirePath;

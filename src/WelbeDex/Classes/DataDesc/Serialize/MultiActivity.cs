@@ -17,6 +17,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
                 return row == null ? null : (MultiActivity)row.MemberwiseClone();
             }
 
+            /// <summary>A copy of the activity idx as T (PVP, EndlessTowerActivity, BossActivity), or null if it is none or not a T.</summary>
+            public static T GetMultiActivityCopy<T>(int idx) where T : MultiActivity
+            {
+                return GetMultiActivityCopy(idx) as T;
+            }
+
             /// <summary>A copy of the arena row of the given level, or null.</summary>
             public static PVP GetPVPCopyByLevel(PVP.PvpLevel level)
             {
