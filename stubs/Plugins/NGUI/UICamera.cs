@@ -100,8 +100,8 @@ public class UICamera : MonoBehaviour
             Camera cam = uc.cachedCamera;
             if (cam == null || !uc.enabled || !uc.gameObject.activeInHierarchy) continue;
 
-            Vector3 vp = cam.ScreenToViewportPoint(inPos);
-            if (vp.x < 0f || vp.x > 1f || vp.y < 0f || vp.y > 1f) continue;
+            // The UI cameras cover the whole screen.
+            if (inPos.x < 0f || inPos.x > Screen.width || inPos.y < 0f || inPos.y > Screen.height) continue;
 
             Ray ray = cam.ScreenPointToRay(inPos);
             int mask = cam.cullingMask & (int)uc.eventReceiverMask;

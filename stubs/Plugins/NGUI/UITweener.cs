@@ -179,7 +179,7 @@ public abstract class UITweener : MonoBehaviour
             val = 1f - BounceLogic(1f - val);
         }
 
-        OnUpdate(animationCurve != null && animationCurve.length > 0 ? animationCurve.Evaluate(val) : val, isFinished);
+        OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
     }
 
     static float BounceLogic(float val)
