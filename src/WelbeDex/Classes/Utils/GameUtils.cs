@@ -12,6 +12,9 @@ namespace WelbeDex.Classes.Utils
     /// </summary>
     public static class GameUtils
     {
+        // Neither the code nor the data tells how these two costs grow (the shop's Tower and
+        // Normal refreshes are a flat 50, CommonShopApp); they rise by a fixed step a purchase.
+
         /// <summary>Diamonds for one more challenge refresh after buyAmount refreshes today.</summary>
         public static int GetChallengeRefreshDiamond(int buyAmount)
         {
@@ -38,30 +41,31 @@ namespace WelbeDex.Classes.Utils
         }
 
         /// <summary>
-        /// The suit skills of the worn equipment (by eid): a piece's skills count once two or more
-        /// worn pieces belong to its suit. Each skill is given once.
+        /// The suit skills of the worn equipment (by eid). Two worn pieces form a suit when both
+        /// have skills and their skill lists agree (the rule of UI_HeroDetail_Equip_View.IsFullSuit);
+        /// the skills of every piece that forms a suit with another count, each skill once.
         /// </summary>
         public static List<Skill> GetEquipSuitSkill(int[] equipmentList)
         {
             List<Skill> skills = new List<Skill>();
             if (equipmentList == null) return skills;
             List<Equipment> worn = new List<Equipment>();
-            Dictionary<string, int> suitCount = new Dictionary<string, int>();
             foreach (int eid in equipmentList)
             {
                 if (eid <= 0) continue;
                 Equipment equip = PlayerPrefsBridge.Instance.GetEquipmentByEid(eid);
-                if (equip == null || string.IsNullOrEmpty(equip.SuitName)) continue;
-                worn.Add(equip);
-                int count;
-                suitCount.TryGetValue(equip.SuitName, out count);
-                suitCount[equip.SuitName] = count + 1;
+                if (equip != null && equip.Skills != null && equip.Skills.Length > 0) worn.Add(equip);
             }
             HashSet<int> added = new HashSet<int>();
-            foreach (Equipment equip in worn)
+            for (int i = 0; i < worn.Count; i++)
             {
-                if (suitCount[equip.SuitName] < 2 || equip.Skills == null) continue;
-                foreach (int skillIdx in equip.Skills)
+                bool inSuit = false;
+                for (int j = 0; j < worn.Count && !inSuit; j++)
+                {
+                    inSuit = j != i && IsSameSuit(worn[i], worn[j]);
+                }
+                if (!inSuit) continue;
+                foreach (int skillIdx in worn[i].Skills)
                 {
                     if (!added.Add(skillIdx)) continue;
                     Skill skill = Skill.SkillFetcher.GetSkillCopy(skillIdx);
@@ -69,6 +73,15 @@ namespace WelbeDex.Classes.Utils
                 }
             }
             return skills;
+        }
+
+        private static bool IsSameSuit(Equipment a, Equipment b)
+        {
+            for (int i = 0; i < a.Skills.Length && i < b.Skills.Length; i++)
+            {
+                if (a.Skills[i] != b.Skills[i]) return false;
+            }
+            return true;
         }
 
         /// <summary>Experience that fills the given level: c0*L*L + c1*L + c2 of the hero's coefficients.</summary>
@@ -195,20 +208,18 @@ namespace WelbeDex.Classes.Utils
         }
 
         /// <summary>
-        /// Shows the quality effect of the hero's quality on its model: of the children named
-        /// "Quality&lt;n&gt;", only the one whose n is the quality stays active.
+        /// Shows the quality effect of the hero on its model as the battle does: the model's
+        /// TSprite (on the model or, for a model that is an empty holder, under it) takes the
+        /// hero's quality and turns on its epic effects from quality 3 up.
         /// </summary>
         public static void ActiveHeroQualityEffect(GameObject model, Hero hero)
         {
             if (model == null || hero == null) return;
-            string active = "Quality" + (int)hero.SpriteQuality;
-            foreach (Transform child in model.GetComponentsInChildren<Transform>(true))
-            {
-                if (child.name.StartsWith("Quality", StringComparison.Ordinal))
-                {
-                    child.gameObject.SetActive(child.name == active);
-                }
-            }
+            TSprite sprite = model.GetComponent<TSprite>();
+            if (sprite == null) sprite = model.GetComponentInChildren<TSprite>(true);
+            if (sprite == null) return;
+            sprite.Quality = hero.SpriteQuality;
+            sprite.ShowHerocQualityEffcet();
         }
 
         /// <summary>

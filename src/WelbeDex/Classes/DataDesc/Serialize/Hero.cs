@@ -374,6 +374,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             MagicAtk = (int)Math.Round(mAtk);
             PhysicalDef = pDef;
             MagicDef = mDef;
+            // Nothing in the code or data gives the fighting-point rule: a plain sum of the stats,
+            // the defences (fractions, shown as percents) counted per percent point.
             FightingPoint = (int)Math.Round(MaxHp / 10f + PhysicalAtk + MagicAtk + (PhysicalDef + MagicDef) * 100f);
         }
 
