@@ -7,13 +7,11 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
-        readonly string mClassName;
+        internal readonly string mClassName;
 
         public AndroidJavaObject(string className, params object[] args) { mClassName = className; }
-
-        internal string ClassName { get { return mClassName; } }
 
         public void Call(string methodName, params object[] args) { }
 
@@ -23,15 +21,7 @@ namespace UnityEngine
 
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName); }
 
-        public FieldType Get<FieldType>(string fieldName) { return Answer<FieldType>(fieldName); }
-
         public FieldType GetStatic<FieldType>(string fieldName) { return Answer<FieldType>(fieldName); }
-
-        public void Set<FieldType>(string fieldName, FieldType val) { }
-
-        public void SetStatic<FieldType>(string fieldName, FieldType val) { }
-
-        public void Dispose() { }
 
         static T Answer<T>(string member)
         {
@@ -48,8 +38,8 @@ namespace UnityEngine
 
     public class AndroidJavaProxy
     {
-        public readonly string javaInterfaceName;
+        internal readonly string mJavaInterface;
 
-        public AndroidJavaProxy(string javaInterface) { javaInterfaceName = javaInterface; }
+        public AndroidJavaProxy(string javaInterface) { mJavaInterface = javaInterface; }
     }
 }

@@ -1,37 +1,18 @@
 // Stand-in for Unity's animation: Animation/AnimationState/AnimationClip/AnimationEvent (legacy),
-// Animator/AnimatorStateInfo/AnimatorClipInfo/RuntimeAnimatorController/StateMachineBehaviour,
-// AnimationCurve/Keyframe and WrapMode. Nothing moves: clips are blank (length 0) and a played
-// state is "playing" until its length has passed (a looping one until stopped), on the engine
-// clock. On a placeholder object (see EngineHost) any state asked for exists, as the prefab's
-// clips would; on objects the code makes, only the clips added to them exist.
+// Animator/AnimatorStateInfo/AnimatorClipInfo/RuntimeAnimatorController/StateMachineBehaviour and
+// AnimationCurve/Keyframe. Nothing moves: clips are blank (length 0) and a played state is
+// "playing" until its time runs past its length (or back past 0), on the engine clock. On a
+// placeholder object (see EngineHost) any state asked for exists, as the prefab's clips would;
+// on objects the code makes, there are none. Animator controllers have no states here, so
+// nothing calls StateMachineBehaviour's messages.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode
-    {
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        Default = 0,
-        ClampForever = 8,
-        Clamp = 1
-    }
-
-    public enum PlayMode
-    {
-        StopSameLayer = 0,
-        StopAll = 4
-    }
-
     public sealed class AnimationEvent
     {
         public string stringParameter = string.Empty;
-        public float floatParameter;
-        public int intParameter;
-        public Object objectReferenceParameter;
         public string functionName = string.Empty;
         public float time;
     }
@@ -39,58 +20,56 @@ namespace UnityEngine
     public sealed class AnimationClip : Object
     {
         readonly List<AnimationEvent> mEvents = new List<AnimationEvent>();
-        public float length;
-        public WrapMode wrapMode = WrapMode.Default;
 
-        public AnimationClip() { }
+        internal AnimationClip() { }
 
-        public AnimationEvent[] events
-        {
-            get { return mEvents.ToArray(); }
-            set
-            {
-                mEvents.Clear();
-                if (value != null) mEvents.AddRange(value);
-            }
-        }
+        /// <summary>Blank clips have no frames.</summary>
+        public float length { get { return 0f; } }
+
+        public AnimationEvent[] events { get { return mEvents.ToArray(); } }
 
         public void AddEvent(AnimationEvent evt) { mEvents.Add(evt); }
     }
 
     public sealed class AnimationState
     {
-        internal float mStartTime;
+        readonly AnimationClip mClip;
+        internal readonly string mName;
         internal bool mPlaying;
-        public AnimationClip clip;
-        public string name;
-        public float speed = 1f;
-        public float weight = 1f;
-        public WrapMode wrapMode = WrapMode.Default;
+        float mTimeAtStart;
+        float mStartTime;
+        float mSpeed = 1f;
 
         internal AnimationState(AnimationClip clip, string name)
         {
-            this.clip = clip;
-            this.name = name;
+            mClip = clip;
+            mName = name;
         }
 
-        public float length { get { return clip.length; } }
+        public AnimationClip clip { get { return mClip; } }
+
+        public float length { get { return mClip.length; } }
+
+        public float speed
+        {
+            get { return mSpeed; }
+            set
+            {
+                Rebase(time);
+                mSpeed = value;
+            }
+        }
 
         public float time
         {
-            get { return mPlaying ? (Time.time - mStartTime) * speed : 0f; }
-            set { mStartTime = Time.time - (speed != 0f ? value / speed : 0f); }
+            get { return mTimeAtStart + (Time.time - mStartTime) * mSpeed; }
+            set { Rebase(value); }
         }
 
-        public float normalizedTime
+        void Rebase(float t)
         {
-            get { return length > 0f ? time / length : (mPlaying ? 1f : 0f); }
-            set { time = value * length; }
-        }
-
-        public bool enabled
-        {
-            get { return IsPlaying; }
-            set { mPlaying = value; }
+            mTimeAtStart = t;
+            mStartTime = Time.time;
         }
 
         internal bool IsPlaying
@@ -98,25 +77,22 @@ namespace UnityEngine
             get
             {
                 if (!mPlaying) return false;
-                WrapMode w = wrapMode != WrapMode.Default ? wrapMode : clip.wrapMode;
-                if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) return true;
-                return speed != 0f && time < length;
+                float t = time;
+                return mSpeed > 0f ? t < length : mSpeed < 0f && t > 0f;
             }
         }
     }
 
-    public sealed class Animation : Behaviour, IEnumerable
+    public sealed class Animation : Behaviour
     {
         readonly List<AnimationState> mStates = new List<AnimationState>();
-        public AnimationClip clip;
         public bool playAutomatically = true;
-        public WrapMode wrapMode = WrapMode.Default;
 
         AnimationState State(string name)
         {
             foreach (AnimationState s in mStates)
             {
-                if (s.name == name) return s;
+                if (s.mName == name) return s;
             }
             if ((object)gameObject == null || !gameObject.mPlaceholder) return null;
             AnimationClip c = new AnimationClip();
@@ -146,15 +122,6 @@ namespace UnityEngine
             return s != null && s.IsPlaying;
         }
 
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            AnimationState s = new AnimationState(clip, newName);
-            mStates.RemoveAll(x => x.name == newName);
-            mStates.Add(s);
-        }
-
-        public bool Play() { return (object)clip != null ? Play(clip.name) : false; }
-
         public bool Play(string animation)
         {
             AnimationState s = State(animation);
@@ -165,24 +132,14 @@ namespace UnityEngine
             }
             foreach (AnimationState other in mStates) other.mPlaying = false;
             s.mPlaying = true;
-            s.mStartTime = Time.time;
+            s.time = 0f;
             return true;
         }
-
-        public void CrossFade(string animation) { Play(animation); }
 
         public void Stop()
         {
             foreach (AnimationState s in mStates) s.mPlaying = false;
         }
-
-        public void Stop(string name)
-        {
-            AnimationState s = State(name);
-            if (s != null) s.mPlaying = false;
-        }
-
-        public IEnumerator GetEnumerator() { return mStates.ToArray().GetEnumerator(); }
     }
 
     public class RuntimeAnimatorController : Object
@@ -195,17 +152,11 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string mName;
-        internal float mNormalizedTime;
-        internal float mLength;
         internal float mSpeed;
 
         public bool IsName(string name) { return mName == name; }
 
         public float speed { get { return mSpeed; } }
-
-        public float normalizedTime { get { return mNormalizedTime; } }
-
-        public float length { get { return mLength; } }
     }
 
     public struct AnimatorClipInfo
@@ -213,17 +164,14 @@ namespace UnityEngine
         internal AnimationClip mClip;
 
         public AnimationClip clip { get { return mClip; } }
-
-        public float weight { get { return 1f; } }
     }
 
-    /// <summary>Holds the parameters the code sets and the state it plays; nothing advances
-    /// except the state's time (normalizedTime counts whole blank clips of 1 second).</summary>
+    /// <summary>Holds the parameters the code sets and the state it plays last; there are no
+    /// transitions, so no next state.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> mParameters = new Dictionary<string, object>();
+        readonly Dictionary<string, int> mIntegers = new Dictionary<string, int>();
         string mState = string.Empty;
-        float mStateStart;
         float mSpeed = 1f;
         AnimationClip mClip;
         public RuntimeAnimatorController runtimeAnimatorController;
@@ -241,14 +189,9 @@ namespace UnityEngine
             set { mSpeed = value; }
         }
 
-        public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
-
-        public void Play(string stateName, int layer, float normalizedTime)
+        public void Play(string stateName)
         {
             mState = stateName;
-            mStateStart = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
             mClip = null;
             if ((object)runtimeAnimatorController != null)
             {
@@ -264,26 +207,16 @@ namespace UnityEngine
             }
         }
 
-        public void SetTrigger(string name) { mParameters[name] = true; }
-        public void ResetTrigger(string name) { mParameters.Remove(name); }
-        public void SetBool(string name, bool value) { mParameters[name] = value; }
-        public bool GetBool(string name) { object v; return mParameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public void SetInteger(string name, int value) { mParameters[name] = value; }
-        public int GetInteger(string name) { object v; return mParameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
-        public void SetFloat(string name, float value) { mParameters[name] = value; }
-        public float GetFloat(string name) { object v; return mParameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+        public void SetInteger(string name, int value) { mIntegers[name] = value; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             AnimatorStateInfo info = new AnimatorStateInfo();
             info.mName = mState;
-            info.mLength = 1f;
             info.mSpeed = 1f;
-            info.mNormalizedTime = (Time.time - mStateStart) * mSpeed;
             return info;
         }
 
-        /// <summary>The state being blended to: there are no transitions here, so none (a blank info).</summary>
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
@@ -300,31 +233,21 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public struct Keyframe
     {
-        public float time;
-        public float value;
-        public float inTangent;
-        public float outTangent;
-
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-            inTangent = 0f;
-            outTangent = 0f;
-        }
+        internal float mTime;
+        internal float mValue;
+        internal float mInTangent;
+        internal float mOutTangent;
 
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
+            mTime = time;
+            mValue = value;
+            mInTangent = inTangent;
+            mOutTangent = outTangent;
         }
     }
 
@@ -337,37 +260,27 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys) { mKeys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone(); }
 
-        public AnimationCurve() : this(new Keyframe[0]) { }
-
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])mKeys.Clone(); }
-            set { mKeys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); }
-        }
-
-        public int length { get { return mKeys.Length; } }
-
         public float Evaluate(float time)
         {
             if (mKeys.Length == 0) return 0f;
-            if (time <= mKeys[0].time) return mKeys[0].value;
+            if (time <= mKeys[0].mTime) return mKeys[0].mValue;
             Keyframe last = mKeys[mKeys.Length - 1];
-            if (time >= last.time) return last.value;
+            if (time >= last.mTime) return last.mValue;
             for (int i = 0; i < mKeys.Length - 1; i++)
             {
                 Keyframe a = mKeys[i], b = mKeys[i + 1];
-                if (time > b.time) continue;
-                float dt = b.time - a.time;
-                if (dt <= 0f) return b.value;
-                float t = (time - a.time) / dt;
+                if (time > b.mTime) continue;
+                float dt = b.mTime - a.mTime;
+                if (dt <= 0f) return b.mValue;
+                float t = (time - a.mTime) / dt;
                 float t2 = t * t, t3 = t2 * t;
                 float h00 = 2f * t3 - 3f * t2 + 1f;
                 float h10 = t3 - 2f * t2 + t;
                 float h01 = -2f * t3 + 3f * t2;
                 float h11 = t3 - t2;
-                return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
+                return h00 * a.mValue + h10 * dt * a.mOutTangent + h01 * b.mValue + h11 * dt * b.mInTangent;
             }
-            return last.value;
+            return last.mValue;
         }
     }
 }

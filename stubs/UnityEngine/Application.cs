@@ -10,14 +10,9 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        LinuxPlayer = 13
     }
 
     public enum NetworkReachability
@@ -30,7 +25,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -161,10 +155,6 @@ namespace UnityEngine
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
 
         public static void LogError(object message) { Write(LogType.Error, message); }
-
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 
         public static void LogException(Exception exception)
         {

@@ -1,8 +1,9 @@
 // Stand-in for Unity's asset loading: UnityEngine.Resources, AssetBundle, TextAsset and the
 // load requests. The game's prefabs, textures, clips and bundles are not here: a loaded asset is
 // a blank placeholder named after its key (a prefab is a placeholder GameObject that stands for
-// what it held, see EngineHost). Resources.Load returns a real file from EngineHost.ResourcesPath
-// as a TextAsset when one exists under that key (the text data the game ships in Resources).
+// what it held, see EngineHost). Text data is real when a file for its key exists under
+// EngineHost.ResourcesPath: Resources.Load returns it as a TextAsset, and so does a bundle asked
+// for a TextAsset (file <bundle>/<name>.*).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,20 +15,13 @@ namespace UnityEngine
     {
         internal byte[] mBytes = new byte[0];
 
-        public TextAsset() { }
+        internal TextAsset() { }
 
         public string text { get { return Encoding.UTF8.GetString(mBytes); } }
 
         public byte[] bytes { get { return mBytes; } }
 
         public override string ToString() { return text; }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object mAsset;
-
-        public Object asset { get { return mAsset; } }
     }
 
     public class AssetBundleRequest : AsyncOperation
@@ -105,35 +99,14 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
-        public static Object Load(string path, Type systemTypeInstance)
+        /// <summary>The file under that key when there is one (a TextAsset), else a blank prefab
+        /// placeholder: an untyped load cannot tell a texture or material from a prefab, and the
+        /// code loads its prefabs this way.</summary>
+        public static Object Load(string path)
         {
-            if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(TextAsset))
-            {
-                TextAsset file = Assets.FromFile(path);
-                if ((object)file != null) return file;
-            }
-            return Assets.Placeholder(systemTypeInstance, path);
-        }
-
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest request = new ResourceRequest();
-            request.mAsset = Load(path, type);
-            request.Complete();
-            return request;
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
+            TextAsset file = Assets.FromFile(path);
+            if ((object)file != null) return file;
+            return Assets.Placeholder(typeof(GameObject), path);
         }
     }
 
@@ -155,9 +128,18 @@ namespace UnityEngine
             return request;
         }
 
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(GameObject)); }
-
-        public Object LoadAsset(string name, Type type) { return Assets.Placeholder(type, this.name + "/" + name); }
+        /// <summary>A TextAsset comes from the file &lt;bundle&gt;/&lt;name&gt;.* under
+        /// EngineHost.ResourcesPath when there is one (data the game keeps in bundles, such as
+        /// the dungeon levels); every other asset is a placeholder.</summary>
+        Object LoadAsset(string name, Type type)
+        {
+            if (type == typeof(TextAsset))
+            {
+                TextAsset file = Assets.FromFile(this.name + "/" + name);
+                if ((object)file != null) return file;
+            }
+            return Assets.Placeholder(type, this.name + "/" + name);
+        }
 
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 

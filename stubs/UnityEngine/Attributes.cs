@@ -19,38 +19,16 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
+        public RangeAttribute(float min, float max) { }
     }
 
-    /// <summary>AddComponent first adds the listed components when the object lacks them.</summary>
+    /// <summary>AddComponent first adds the named component when the object lacks it.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
+        internal readonly Type m_Type0;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 }
 
@@ -61,11 +39,7 @@ namespace UnityEngine.Serialization
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
     public class FormerlySerializedAsAttribute : Attribute
     {
-        readonly string mOldName;
-
-        public FormerlySerializedAsAttribute(string oldName) { mOldName = oldName; }
-
-        public string oldName { get { return mOldName; } }
+        public FormerlySerializedAsAttribute(string oldName) { }
     }
 }
 

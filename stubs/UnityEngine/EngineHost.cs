@@ -62,7 +62,6 @@ namespace UnityEngine
             new Dictionary<Type, Dictionary<string, MethodInfo>>(),
             new Dictionary<Type, Dictionary<string, MethodInfo>>()
         };
-        static readonly Dictionary<string, Type> sTypesByName = new Dictionary<string, Type>();
         static float sFixedAccumulator;
 
         class InvokeEntry
@@ -70,7 +69,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public float Due;
-            public float Repeat;
             public bool Cancelled;
         }
 
@@ -161,7 +159,6 @@ namespace UnityEngine
                 try
                 {
                     CallAll("FixedUpdate");
-                    RunCoroutines(Phase.Fixed);
                 }
                 finally
                 {
@@ -221,18 +218,6 @@ namespace UnityEngine
 
         internal static List<GameObject> LiveObjects() { return sObjects; }
 
-        internal static int RootIndex(Transform t)
-        {
-            int i = 0;
-            foreach (GameObject go in sObjects)
-            {
-                if ((object)go.transform.mParent != null) continue;
-                if ((object)go.transform == (object)t) return i;
-                i++;
-            }
-            return -1;
-        }
-
         internal static Component CreateComponent(GameObject owner, Type type)
         {
             GameObject saved = Component.sPendingOwner;
@@ -264,10 +249,8 @@ namespace UnityEngine
             if (type == typeof(Transform)) return go.transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type r in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (r != null && (object)go.GetComponentNoPlaceholder(r) == null) AddComponent(go, ConcreteComponentType(r) ?? r, fillPlaceholder);
-                }
+                Type r = req.m_Type0;
+                if (r != null && (object)go.GetComponentNoPlaceholder(r) == null) AddComponent(go, ConcreteComponentType(r) ?? r, fillPlaceholder);
             }
             Component c = CreateComponent(go, type);
             go.mComponents.Add(c);
@@ -438,16 +421,15 @@ namespace UnityEngine
 
         // ------------------------------------------------------------------ coroutines
 
-        enum Phase { Fixed, Update, EndOfFrame }
+        enum Phase { Update, EndOfFrame }
 
-        internal static IEnumerator CallForCoroutine(MonoBehaviour mb, string methodName, object value)
+        internal static IEnumerator CallForCoroutine(MonoBehaviour mb, string methodName)
         {
-            MethodInfo m = FindMethod(mb.GetType(), methodName, value == null ? 0 : 1) ?? FindMethod(mb.GetType(), methodName, 1);
+            MethodInfo m = FindMethod(mb.GetType(), methodName, 0);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) return null;
-            object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
             try
             {
-                return (IEnumerator)m.Invoke(mb, args);
+                return (IEnumerator)m.Invoke(mb, null);
             }
             catch (TargetInvocationException e)
             {
@@ -466,7 +448,6 @@ namespace UnityEngine
             }
             Coroutine c = new Coroutine();
             c.mOwner = owner;
-            c.mRoutine = routine;
             c.mMethodName = methodName;
             c.mStack.Push(routine);
             sCoroutines.Add(c);
@@ -526,7 +507,6 @@ namespace UnityEngine
         static bool IsReady(Coroutine c, Phase phase)
         {
             object w = c.mWaitFor;
-            if (w is WaitForFixedUpdate) return phase == Phase.Fixed;
             if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
             if (phase != Phase.Update || c.mLastRunFrame >= Time.frameCount) return false;
             if (w is WaitForSeconds) return Time.time >= c.mResumeTime;
@@ -554,13 +534,12 @@ namespace UnityEngine
 
         // ------------------------------------------------------------------ Invoke
 
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time)
         {
             InvokeEntry e = new InvokeEntry();
             e.Owner = owner;
             e.Method = methodName;
             e.Due = Time.time + Math.Max(0f, time);
-            e.Repeat = repeatRate;
             sInvokes.Add(e);
         }
 
@@ -570,15 +549,6 @@ namespace UnityEngine
             {
                 if (ReferenceEquals(e.Owner, owner) && (methodName == null || e.Method == methodName)) e.Cancelled = true;
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeEntry e in sInvokes)
-            {
-                if (!e.Cancelled && ReferenceEquals(e.Owner, owner) && (methodName == null || e.Method == methodName)) return true;
-            }
-            return false;
         }
 
         static void RunInvokes()
@@ -591,8 +561,7 @@ namespace UnityEngine
                     e.Cancelled = true;
                     continue;
                 }
-                if (e.Repeat > 0f) e.Due += e.Repeat;
-                else e.Cancelled = true;
+                e.Cancelled = true;
                 MethodInfo m = FindMethod(e.Owner.GetType(), e.Method, 0);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
                 else Invoke(m, e.Owner, null);
@@ -735,7 +704,7 @@ namespace UnityEngine
 
         // ------------------------------------------------------------------ Instantiate
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, bool hasPose, Vector3 position, Quaternion rotation)
+        internal static Object Instantiate(Object original, Transform parent, bool hasPose, Vector3 position, Quaternion rotation)
         {
             if ((object)original == null || original.mDestroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject;
@@ -761,7 +730,7 @@ namespace UnityEngine
                 rt.position = position;
                 rt.rotation = rotation;
             }
-            else if ((object)parent != null && !worldPositionStays)
+            else if ((object)parent != null)
             {
                 Link(rt, parent);
             }
@@ -967,35 +936,6 @@ namespace UnityEngine
             if (type == typeof(Collider)) return typeof(BoxCollider);
             if (type == typeof(Renderer)) return typeof(MeshRenderer);
             return null;
-        }
-
-        internal static Type FindComponentType(string name)
-        {
-            Type found;
-            if (sTypesByName.TryGetValue(name, out found)) return found;
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type[] types;
-                try
-                {
-                    types = a.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types;
-                }
-                foreach (Type t in types)
-                {
-                    if (t != null && t.Name == name && typeof(Component).IsAssignableFrom(t))
-                    {
-                        found = t;
-                        break;
-                    }
-                }
-                if (found != null) break;
-            }
-            sTypesByName[name] = found;
-            return found;
         }
 
         internal static void FillPendingPlaceholder(Component c)

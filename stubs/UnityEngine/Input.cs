@@ -6,23 +6,10 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
-    }
-
+    /// <summary>A finger on the screen; there are none here (Input.touchCount is 0).</summary>
     public struct Touch
     {
-        internal Vector2 mPosition;
-        internal TouchPhase mPhase;
-
-        public Vector2 position { get { return mPosition; } }
-
-        public TouchPhase phase { get { return mPhase; } }
+        public Vector2 position { get { return Vector2.zero; } }
     }
 
     public static class Input

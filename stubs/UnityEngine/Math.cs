@@ -15,15 +15,7 @@ namespace UnityEngine
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
         public static Vector2 one { get { return new Vector2(1f, 1f); } }
         public static Vector2 up { get { return new Vector2(0f, 1f); } }
-        public static Vector2 down { get { return new Vector2(0f, -1f); } }
         public static Vector2 right { get { return new Vector2(1f, 0f); } }
-        public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-
-        public float this[int index]
-        {
-            get { return index == 0 ? x : index == 1 ? y : throw new IndexOutOfRangeException("Invalid Vector2 index!"); }
-            set { if (index == 0) x = value; else if (index == 1) y = value; else throw new IndexOutOfRangeException("Invalid Vector2 index!"); }
-        }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
@@ -31,25 +23,6 @@ namespace UnityEngine
         {
             get { float m = magnitude; return m > 1E-05f ? this / m : zero; }
         }
-
-        public void Set(float newX, float newY) { x = newX; y = newY; }
-        public void Normalize() { this = normalized; }
-
-        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-        public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            Vector2 d = target - current;
-            float m = d.magnitude;
-            if (m <= maxDistanceDelta || m == 0f) return target;
-            return current + d / m * maxDistanceDelta;
-        }
-        public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -69,7 +42,7 @@ namespace UnityEngine
 
     public struct Vector3
     {
-        public const float kEpsilon = 1E-05f;
+        const float kEpsilon = 1E-05f;
         public float x;
         public float y;
         public float z;
@@ -114,17 +87,14 @@ namespace UnityEngine
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public Vector3 normalized { get { return Normalize(this); } }
 
-        public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
-        public void Normalize() { this = Normalize(this); }
-
-        public static Vector3 Normalize(Vector3 value)
+        static Vector3 Normalize(Vector3 value)
         {
             float m = value.magnitude;
             return m > kEpsilon ? value / m : zero;
         }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-        public static Vector3 Cross(Vector3 a, Vector3 b)
+        internal static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
@@ -148,11 +118,6 @@ namespace UnityEngine
             return current + d / m * maxDistanceDelta;
         }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sq = Dot(onNormal, onNormal);
-            return sq < Mathf.Epsilon ? zero : onNormal * Dot(vector, onNormal) / sq;
-        }
         public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
         public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 
@@ -236,9 +201,9 @@ namespace UnityEngine
         public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
         public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+        static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
-        public static Quaternion Inverse(Quaternion q)
+        internal static Quaternion Inverse(Quaternion q)
         {
             float n = Dot(q, q);
             if (n < 1E-12f) return identity;
@@ -309,10 +274,9 @@ namespace UnityEngine
             return Normalize(q);
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
+            t = Mathf.Clamp01(t);
             float cos = Dot(a, b);
             if (cos < 0f)
             {
@@ -387,14 +351,11 @@ namespace UnityEngine
     {
         public const float PI = 3.14159274f;
         public const float Deg2Rad = 0.0174532924f;
-        public const float Rad2Deg = 57.29578f;
-        public const float Infinity = float.PositiveInfinity;
-        public static readonly float Epsilon = float.Epsilon;
+        internal const float Rad2Deg = 57.29578f;
 
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Abs(float f) { return Math.Abs(f); }
@@ -416,56 +377,18 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
         public static float LerpAngle(float a, float b, float t)
         {
             float d = Repeat(b - a, 360f);
             if (d > 180f) d -= 360f;
             return a + d * Clamp01(t);
         }
-        public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
-        }
-        public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
-        }
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
+        static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
     }
 
+    /// <summary>A screen rectangle; the code only declares a field of this type (UI_ProgressBar_Logic.mShowRects).</summary>
     public struct Rect
     {
-        float mX;
-        float mY;
-        float mWidth;
-        float mHeight;
-
-        public Rect(float x, float y, float width, float height) { mX = x; mY = y; mWidth = width; mHeight = height; }
-
-        public float x { get { return mX; } set { mX = value; } }
-        public float y { get { return mY; } set { mY = value; } }
-        public float width { get { return mWidth; } set { mWidth = value; } }
-        public float height { get { return mHeight; } set { mHeight = value; } }
-        public float xMin { get { return mX; } set { float xm = xMax; mX = value; mWidth = xm - mX; } }
-        public float yMin { get { return mY; } set { float ym = yMax; mY = value; mHeight = ym - mY; } }
-        public float xMax { get { return mX + mWidth; } set { mWidth = value - mX; } }
-        public float yMax { get { return mY + mHeight; } set { mHeight = value - mY; } }
-        public Vector2 center { get { return new Vector2(mX + mWidth / 2f, mY + mHeight / 2f); } }
-        public Vector2 size { get { return new Vector2(mWidth, mHeight); } }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", mX, mY, mWidth, mHeight); }
     }
 
     public struct Bounds
@@ -490,7 +413,7 @@ namespace UnityEngine
             set { SetMinMax(min, value); }
         }
 
-        public void SetMinMax(Vector3 min, Vector3 max)
+        internal void SetMinMax(Vector3 min, Vector3 max)
         {
             mExtents = (max - min) * 0.5f;
             mCenter = min + mExtents;
@@ -520,7 +443,7 @@ namespace UnityEngine
 
         public Vector3 origin { get { return mOrigin; } set { mOrigin = value; } }
         public Vector3 direction { get { return mDirection; } set { mDirection = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return mOrigin + mDirection * distance; }
+        internal Vector3 GetPoint(float distance) { return mOrigin + mDirection * distance; }
     }
 
     /// <summary>
@@ -530,6 +453,7 @@ namespace UnityEngine
     {
         static System.Random mRandom = new System.Random();
 
+        /// <summary>Seeds the generator (the host's or a test's call, for repeatable runs).</summary>
         public static void InitState(int seed) { mRandom = new System.Random(seed); }
 
         /// <summary>Integer range: min inclusive, max exclusive (returns min when max &lt;= min).</summary>
@@ -537,7 +461,5 @@ namespace UnityEngine
 
         /// <summary>Float range: min and max inclusive.</summary>
         public static float Range(float min, float max) { return min + (float)mRandom.NextDouble() * (max - min); }
-
-        public static float value { get { return (float)mRandom.NextDouble(); } }
     }
 }

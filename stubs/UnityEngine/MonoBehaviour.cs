@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine.MonoBehaviour (coroutines, Invoke/InvokeRepeating/CancelInvoke) and
-// the yield instructions (Coroutine, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate,
-// CustomYieldInstruction). The messages (Awake, OnEnable, Start, Update, LateUpdate,
-// FixedUpdate, OnDisable, OnDestroy) are found by name and called by EngineHost, as Unity does.
+// Stand-in for UnityEngine.MonoBehaviour (coroutines, Invoke/CancelInvoke) and the yield
+// instructions (Coroutine, WaitForSeconds, WaitForEndOfFrame). The messages (Awake, OnEnable,
+// Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy) are found by name and called by
+// EngineHost, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,11 +19,9 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine, null);
         }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            IEnumerator routine = EngineHost.CallForCoroutine(this, methodName, value);
+            IEnumerator routine = EngineHost.CallForCoroutine(this, methodName);
             if (routine == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -32,27 +30,15 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, c => c.mRoutine == routine); }
-
-        public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => ReferenceEquals(c, routine)); }
-
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, c => c.mMethodName == methodName); }
 
         public void StopAllCoroutines() { EngineHost.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 
         public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
 
         public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
-
-        public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction
@@ -63,7 +49,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour mOwner;
-        internal IEnumerator mRoutine;
         internal string mMethodName;
         internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
         internal object mWaitFor;
@@ -84,20 +69,5 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    /// <summary>Yielding one waits, a frame at a time, while keepWaiting is true.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current { get { return null; } }
-
-        public bool MoveNext() { return keepWaiting; }
-
-        public virtual void Reset() { }
-    }
 }
+

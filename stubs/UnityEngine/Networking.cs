@@ -1,114 +1,18 @@
-// Stand-in for Unity's networking helpers: UnityEngine.WWW (real HTTP through System.Net.Http,
-// file:// read from disk; completes on its own, yieldable in a coroutine), UnityEngine.Ping (a
+// Stand-in for Unity's networking helpers: UnityEngine.WWW (URL escaping), UnityEngine.Ping (a
 // real ICMP echo) and UnityEngine.JsonUtility (fills public/[SerializeField] fields by name).
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Net.Http;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    /// <summary>Unity's old web request; the game only uses its URL escaping (its HTTP goes
+    /// through ElvaZoEngine's HttpHelper).</summary>
+    public class WWW
     {
-        static readonly HttpClient sClient = new HttpClient();
-
-        readonly string mUrl;
-        readonly Task mTask;
-        byte[] mBytes = new byte[0];
-        string mError;
-        Dictionary<string, string> mResponseHeaders = new Dictionary<string, string>();
-
-        public WWW(string url) : this(url, null, null) { }
-
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            mUrl = url;
-            mTask = Task.Run(() => Fetch(url, postData, headers));
-        }
-
-        async Task Fetch(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            try
-            {
-                Uri uri = new Uri(url);
-                if (uri.IsFile)
-                {
-                    mBytes = System.IO.File.ReadAllBytes(uri.LocalPath);
-                    return;
-                }
-                HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
-                if (postData != null)
-                {
-                    request.Content = new ByteArrayContent(postData);
-                    request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-                }
-                if (headers != null)
-                {
-                    foreach (KeyValuePair<string, string> h in headers)
-                    {
-                        if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null)
-                        {
-                            request.Content.Headers.Remove(h.Key);
-                            request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-                        }
-                    }
-                }
-                using (HttpResponseMessage response = await sClient.SendAsync(request).ConfigureAwait(false))
-                {
-                    Dictionary<string, string> rh = new Dictionary<string, string>();
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers) rh[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers) rh[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    rh["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
-                    mResponseHeaders = rh;
-                    mBytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    if (!response.IsSuccessStatusCode) mError = (int)response.StatusCode + " " + response.ReasonPhrase;
-                }
-            }
-            catch (Exception e)
-            {
-                mError = e.InnerException != null ? e.InnerException.Message : e.Message;
-            }
-        }
-
-        public string url { get { return mUrl; } }
-
-        public bool isDone { get { return mTask.IsCompleted; } }
-
-        public override bool keepWaiting { get { return !mTask.IsCompleted; } }
-
-        public float progress { get { return mTask.IsCompleted ? 1f : 0f; } }
-
-        /// <summary>Null on success, as in Unity; the failure text otherwise.</summary>
-        public string error { get { return mTask.IsCompleted ? mError : null; } }
-
-        public byte[] bytes { get { return mTask.IsCompleted ? mBytes : new byte[0]; } }
-
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
-
-        public Dictionary<string, string> responseHeaders { get { return mResponseHeaders; } }
-
-        /// <summary>A texture placeholder named after the address (nothing is drawn).</summary>
-        public Texture2D texture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(2, 2);
-                t.name = System.IO.Path.GetFileNameWithoutExtension(mUrl);
-                return t;
-            }
-        }
-
-        /// <summary>A bundle placeholder named after the address.</summary>
-        public AssetBundle assetBundle { get { return AssetBundle.LoadFromFile(new Uri(mUrl).AbsolutePath); } }
-
-        public void Dispose() { }
-
         /// <summary>Escapes as a form value (space becomes '+').</summary>
         public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
     }
@@ -117,13 +21,11 @@ namespace UnityEngine
     {
         volatile bool mIsDone;
         int mTime = -1;
-        readonly string mIp;
 
         /// <summary>Sends one echo request; isDone turns true when it is answered (an unreachable
         /// address never completes, as in Unity).</summary>
         public Ping(string address)
         {
-            mIp = address;
             Task.Run(async () =>
             {
                 try
@@ -149,8 +51,6 @@ namespace UnityEngine
 
         /// <summary>Round trip in milliseconds, -1 until answered.</summary>
         public int time { get { return mIsDone ? mTime : -1; } }
-
-        public string ip { get { return mIp; } }
     }
 
     public static class JsonUtility

@@ -26,8 +26,6 @@ namespace UnityEngine
         internal virtual string GetName() { return mName; }
         internal virtual void SetName(string value) { mName = value; }
 
-        public int GetInstanceID() { return mInstanceId; }
-
         /// <summary>True while the object exists (created and not yet destroyed).</summary>
         internal bool IsAlive { get { return !mDestroyed; } }
 
@@ -93,56 +91,36 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return EngineHost.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
+            return EngineHost.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
         }
 
         public static Object Instantiate(Object original, Transform parent)
         {
-            return EngineHost.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return EngineHost.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
+            return EngineHost.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return EngineHost.Instantiate(original, null, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return EngineHost.Instantiate(original, parent, false, true, position, rotation);
+            return EngineHost.Instantiate(original, null, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)EngineHost.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
+            return (T)EngineHost.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)EngineHost.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)EngineHost.Instantiate(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
+            return (T)EngineHost.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)EngineHost.Instantiate(original, null, false, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)EngineHost.Instantiate(original, parent, false, true, position, rotation);
+            return (T)EngineHost.Instantiate(original, null, true, position, rotation);
         }
 
         /// <summary>First live component of the type on an active object (scene objects only, not assets).</summary>
-        public static Object FindObjectOfType(Type type)
+        static Object FindObjectOfType(Type type)
         {
             foreach (GameObject go in EngineHost.LiveObjects())
             {
@@ -158,43 +136,12 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>();
-            foreach (GameObject go in EngineHost.LiveObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.mComponents)
-                {
-                    if (type.IsInstanceOfType(c) && !c.mDestroyed) found.Add(c);
-                }
-            }
-            return found.ToArray();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-        }
     }
 
     public enum SendMessageOptions
     {
         RequireReceiver = 0,
         DontRequireReceiver = 1
-    }
-
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 
     public class Component : Object
@@ -216,34 +163,21 @@ namespace UnityEngine
         public GameObject gameObject { get { return mGameObject; } }
         public Transform transform { get { return (object)mGameObject == null ? null : mGameObject.transform; } }
 
-        public string tag
-        {
-            get { return mGameObject.tag; }
-            set { mGameObject.tag = value; }
-        }
+        public string tag { get { return mGameObject.tag; } }
 
         internal override string GetName() { return (object)mGameObject == null ? base.GetName() : mGameObject.name; }
         internal override void SetName(string value) { if ((object)mGameObject == null) base.SetName(value); else mGameObject.name = value; }
 
-        public bool CompareTag(string tag) { return mGameObject.CompareTag(tag); }
-
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return mGameObject.GetComponents(type); }
         public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type t) { return mGameObject.GetComponentInChildren(t, false); }
         public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
 
-        public void SendMessage(string methodName) { mGameObject.SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { mGameObject.SendMessage(methodName, null, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, parameter, options); }
     }
 
     public class Behaviour : Component
@@ -362,23 +296,9 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in mComponents)
-            {
-                if (!c.mDestroyed && c.GetType().Name == type) return c;
-            }
-            if (mPlaceholder)
-            {
-                Type t = EngineHost.FindComponentType(type);
-                if (t != null) return EngineHost.AddPlaceholderComponent(this, t);
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>() { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c); }
 
-        public Component[] GetComponents(Type type)
+        internal Component[] GetComponents(Type type)
         {
             List<Component> found = new List<Component>();
             foreach (Component c in mComponents)
@@ -392,7 +312,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive)
+        Component GetComponentInChildren(Type type, bool includeInactive)
         {
             Component c = FindInChildren(mTransform, type, includeInactive);
             if ((object)c == null && mPlaceholder) c = EngineHost.AddPlaceholderComponent(this, type);
@@ -443,10 +363,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = EngineHost.SendMessage(this, methodName, value);
@@ -454,22 +370,6 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = BroadcastTo(mTransform, methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        static bool BroadcastTo(Transform t, string methodName, object parameter)
-        {
-            bool received = EngineHost.SendMessage(t.mGameObject, methodName, parameter);
-            foreach (Transform child in t.mChildren.ToArray()) received |= BroadcastTo(child, methodName, parameter);
-            return received;
         }
 
         /// <summary>
@@ -493,27 +393,6 @@ namespace UnityEngine
                 if ((object)found != null && found.gameObject.activeInHierarchy) return found.gameObject;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in EngineHost.LiveObjects())
-            {
-                if (go.mTag == tag && go.activeInHierarchy) return go;
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
-            foreach (GameObject go in EngineHost.LiveObjects())
-            {
-                if (go.mTag == tag && go.activeInHierarchy) found.Add(go);
-            }
-            return found.ToArray();
         }
     }
 }

@@ -113,7 +113,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool useGravity = true;
-        public bool isKinematic;
     }
 
     public struct RaycastHit
@@ -132,7 +131,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
+        /// <summary>Every layer but "Ignore Raycast".</summary>
+        const int DefaultRaycastLayers = ~(1 << 2);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
 

@@ -73,10 +73,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
-        public static void DeleteKey(string key) { Values.Remove(key); }
-
-        public static void DeleteAll() { Values.Clear(); }
-
         public static void SetInt(string key, int value) { Values[key] = value; }
 
         public static void SetFloat(string key, float value) { Values[key] = value; }

@@ -11,9 +11,7 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable = 0,
-        NonConsumable = 1,
-        Subscription = 2
+        Consumable = 0
     }
 
     public enum PurchaseProcessingResult
@@ -24,21 +22,12 @@ namespace UnityEngine.Purchasing
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable = 0,
-        NoProductsAvailable = 1,
-        AppNotKnown = 2
+        PurchasingUnavailable = 0
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable = 0,
-        ExistingPurchasePending = 1,
-        ProductUnavailable = 2,
-        SignatureInvalid = 3,
-        UserCancelled = 4,
-        PaymentDeclined = 5,
-        DuplicateTransaction = 6,
-        Unknown = 7
+        PurchasingUnavailable = 0
     }
 
     public interface IPurchasingModule
@@ -92,18 +81,15 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
 
         public string id { get; private set; }
 
-        public string storeSpecificId { get; private set; }
-
-        public ProductType type { get; private set; }
+        /// <summary>The store's id: the same as the game's id here.</summary>
+        public string storeSpecificId { get { return id; } }
     }
 
     /// <summary>No store answered, so no localized price is known.</summary>
@@ -146,7 +132,6 @@ namespace UnityEngine.Purchasing
             return null;
         }
 
-        public Product[] all { get { return mProducts.ToArray(); } }
     }
 
     public class PurchaseEventArgs
@@ -186,7 +171,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            mProducts.Add(new ProductDefinition(id, id, type));
+            mProducts.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -220,9 +205,6 @@ namespace UnityEngine.Purchasing
         /// <summary>TEST-ONLY: lets the next purchase succeed (ProcessPurchase is called with a
         /// made-up transaction). Nothing in src or stubs/Player may call this.</summary>
         public static void ApproveNextPurchase() { sApprovals++; }
-
-        /// <summary>Products whose purchase went through and awaits ConfirmPendingPurchase.</summary>
-        public IList<Product> PendingPurchases { get { return mPending.AsReadOnly(); } }
 
         public ProductCollection products { get { return mProducts; } }
 

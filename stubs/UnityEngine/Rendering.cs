@@ -10,7 +10,6 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        SolidColor = 2,
         Depth = 3,
         Nothing = 4
     }
@@ -18,38 +17,29 @@ namespace UnityEngine
     public enum FontStyle
     {
         Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3
+        Italic = 2
     }
 
     public enum FogMode
     {
-        Linear = 1,
-        Exponential = 2,
         ExponentialSquared = 3
     }
 
     public enum LightType
     {
-        Spot = 0,
         Directional = 1,
-        Point = 2,
-        Area = 3
+        Point = 2
     }
 
     public enum LightShadows
     {
-        None = 0,
-        Hard = 1,
-        Soft = 2
+        None = 0
     }
 
     public enum LightRenderMode
     {
         Auto = 0,
-        ForcePixel = 1,
-        ForceVertex = 2
+        ForcePixel = 1
     }
 
     public sealed class Camera : Behaviour
@@ -58,12 +48,10 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public bool orthographic;
-        public float orthographicSize = 5f;
+        internal float orthographicSize = 5f;
         public float depth;
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
-        public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
 
         /// <summary>The first enabled camera tagged "MainCamera" on an active object.</summary>
@@ -96,11 +84,8 @@ namespace UnityEngine
             }
         }
 
-        public float pixelWidth { get { return Screen.width * rect.width; } }
-
-        public float pixelHeight { get { return Screen.height * rect.height; } }
-
-        public float aspect { get { return pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; } }
+        /// <summary>Width over height of the view (cameras render to the whole screen here).</summary>
+        float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 
         /// <summary>Half extents of the view at distance z in front of the camera.</summary>
         void HalfExtents(float z, out float halfWidth, out float halfHeight)
@@ -132,12 +117,12 @@ namespace UnityEngine
 
         public Vector3 ViewportToScreenPoint(Vector3 position)
         {
-            return new Vector3(rect.x * Screen.width + position.x * pixelWidth, rect.y * Screen.height + position.y * pixelHeight, position.z);
+            return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
+        Vector3 ScreenToViewportPoint(Vector3 position)
         {
-            return new Vector3((position.x - rect.x * Screen.width) / pixelWidth, (position.y - rect.y * Screen.height) / pixelHeight, position.z);
+            return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
         }
 
         public Ray ScreenPointToRay(Vector3 position)
@@ -230,10 +215,10 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { mProperties[name] = value; }
         public float GetFloat(string name) { return Get(name, 0f); }
         public void SetTexture(string name, Texture value) { mProperties[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
+        Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { mProperties[name + "_ST.offset"] = value; }
         public void SetTextureScale(string name, Vector2 value) { mProperties[name + "_ST.scale"] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
+        Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
     }
 
     public class Texture : Object
@@ -340,16 +325,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])mSharedMaterials.Clone(); }
-            set
-            {
-                mSharedMaterials = value == null ? new Material[0] : (Material[])value.Clone();
-                mMaterialsInstanced = false;
-            }
-        }
-
         /// <summary>As in Unity: the first access makes this renderer's own copies of its shared materials.</summary>
         public Material material
         {
@@ -368,7 +343,6 @@ namespace UnityEngine
                 InstanceMaterials();
                 return (Material[])mSharedMaterials.Clone();
             }
-            set { sharedMaterials = value; }
         }
 
         void InstanceMaterials()

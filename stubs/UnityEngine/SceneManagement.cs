@@ -11,17 +11,10 @@ namespace UnityEngine
     {
         internal bool mIsDone;
         internal float mProgress;
-        bool mAllowSceneActivation = true;
 
         public bool isDone { get { return mIsDone; } }
 
         public float progress { get { return mProgress; } }
-
-        public bool allowSceneActivation
-        {
-            get { return mAllowSceneActivation; }
-            set { mAllowSceneActivation = value; }
-        }
 
         internal void Complete()
         {
@@ -54,7 +47,7 @@ namespace UnityEngine.SceneManagement
 
         public int buildIndex { get { return mBuildIndex; } }
 
-        public bool IsValid() { return mName != null; }
+        internal bool IsValid() { return mName != null; }
 
         public static bool operator ==(Scene lhs, Scene rhs) { return lhs.mName == rhs.mName && lhs.mBuildIndex == rhs.mBuildIndex; }
         public static bool operator !=(Scene lhs, Scene rhs) { return !(lhs == rhs); }
@@ -80,21 +73,11 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return sActive; }
 
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName, mode); }
-
-        public static void LoadScene(int sceneBuildIndex) { Queue(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
+        public static void LoadScene(string sceneName) { Queue(sceneName, LoadSceneMode.Single); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName, mode); }
-
-        static string NameOf(int buildIndex)
-        {
-            if (buildIndex < 0 || buildIndex >= sBuildScenes.Count) throw new ArgumentException("Scene with build index " + buildIndex + " is not in the build.");
-            return sBuildScenes[buildIndex];
-        }
 
         static AsyncOperation Queue(string name, LoadSceneMode mode)
         {
@@ -117,18 +100,12 @@ namespace UnityEngine.SceneManagement
             return index;
         }
 
-        /// <summary>Performs the loads queued before this frame (held back while an async
-        /// load's allowSceneActivation is false, with progress at 0.9 as in Unity).</summary>
+        /// <summary>Performs the loads queued before this frame, in order.</summary>
         internal static void ProcessPendingLoads()
         {
             while (sPending.Count > 0)
             {
                 PendingLoad load = sPending[0];
-                if (!load.Operation.allowSceneActivation)
-                {
-                    load.Operation.mProgress = 0.9f;
-                    return;
-                }
                 sPending.RemoveAt(0);
                 Load(load);
             }

@@ -8,12 +8,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform mParent;
@@ -126,13 +120,6 @@ namespace UnityEngine
             return false;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in mChildren.ToArray()) c.SetParent(null, true);
-        }
-
-        public int GetSiblingIndex() { return (object)mParent == null ? EngineHost.RootIndex(this) : mParent.mChildren.IndexOf(this); }
-
         public void SetSiblingIndex(int index)
         {
             if ((object)mParent == null) return;
@@ -225,56 +212,16 @@ namespace UnityEngine
             return new Vector3(Div(v.x, mLocalScale.x), Div(v.y, mLocalScale.y), Div(v.z, mLocalScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+        internal Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         // --- motion ---
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+        public void LookAt(Transform target) { LookAt(target.position); }
 
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position = position + translation;
-            else position = position + TransformDirection(translation);
-        }
-
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-
-        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Vector3 worldPosition)
         {
             Vector3 dir = worldPosition - position;
-            if (dir.sqrMagnitude > 1E-10f) rotation = Quaternion.LookRotation(dir, worldUp);
+            if (dir.sqrMagnitude > 1E-10f) rotation = Quaternion.LookRotation(dir, Vector3.up);
         }
 
         internal void CopyLocalFrom(Transform other)
