@@ -31,7 +31,8 @@ namespace UnityEngine
     /// file); <c>ResourcesPath</c>: folder whose files Resources.Load returns as TextAssets.</item>
     /// <item><c>SetScreenSize(w, h)</c>, <c>InternetReachability</c>: what Screen and
     /// Application report.</item>
-    /// <item><c>QuitRequested</c>: set by Application.Quit. <c>OpenedUrls</c>: what
+    /// <item><c>Quit()</c>: ends the app (OnApplicationQuit, PlayerPrefs saved, every object
+    /// destroyed). <c>QuitRequested</c>: set by Application.Quit and Quit(). <c>OpenedUrls</c>: what
     /// Application.OpenURL was given. <c>Clipboard</c>: what TextEditor.Copy copied.</item>
     /// <item><c>ExceptionCount</c>/<c>LastException</c>: exceptions thrown by scripts (logged
     /// and swallowed, as Unity does).</item>
@@ -205,6 +206,25 @@ namespace UnityEngine
                     ReportException(e);
                 }
             }
+        }
+
+        /// <summary>Ends the application as the player does: OnApplicationQuit to every
+        /// behaviour of an active object, PlayerPrefs saved, then every object destroyed
+        /// (OnDisable, OnDestroy). Sets QuitRequested.</summary>
+        public static void Quit()
+        {
+            QuitRequested = true;
+            foreach (MonoBehaviour mb in sBehaviours.ToArray())
+            {
+                if (!mb.mDestroyed && mb.mAwoken && mb.mGameObject.activeInHierarchy) Call(mb, "OnApplicationQuit");
+            }
+            PlayerPrefs.Save();
+            foreach (GameObject go in sObjects.ToArray())
+            {
+                if (!go.mDestroyed && (object)go.transform.mParent == null) DestroyNow(go);
+            }
+            sPendingDestroys.Clear();
+            sTimedDestroys.Clear();
         }
 
         // ------------------------------------------------------------------ registry
