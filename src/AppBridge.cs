@@ -29,6 +29,11 @@ public class AppBridge : GameClient
     private ADBridge mADBridge;
     private NativeNotification mLocalNotification;
 
+    /// <summary>
+    /// When the app last went to the background (ms, TUtils.CurrentTimeMillis); 0 while in front.
+    /// </summary>
+    public long BackgroundTime { get; set; }
+
     public AppBridge()
     {
 

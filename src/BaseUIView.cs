@@ -17,9 +17,31 @@ public class BaseUIView : MonoBehaviour {
         Reverse
     }
 
+    public enum UI_Type
+    {
+        UI_Normal,
+        UI_CanNotBeCovered
+    }
+
+    public enum UI_CacheType
+    {
+        UI_Cache,
+        UI_NotCache
+    }
+
     private MoveState mState=MoveState.None;
     protected UI_PlayTween mPlayTween=null;
     private Dictionary<GameObject, UIEventListener.VoidDelegate> mClickEventDic=null;
+    protected UI_Type mUIType;
+    protected UI_CacheType mCacheType;
+
+    public BaseUIView() { }
+
+    public BaseUIView(UI_Type uiType, UI_CacheType cacheType)
+    {
+        mUIType = uiType;
+        mCacheType = cacheType;
+    }
 
 	protected virtual void Awake(){
         mPlayTween = gameObject.GetComponent<UI_PlayTween>();

@@ -19,7 +19,10 @@ public abstract class Controller : MonoBehaviour
     public enum HTeam
     {
         Player,
-        Monster
+        Monster,
+        Attacker = Player,
+        Defender = Monster,
+        InitialTeam
     }
 
     public enum BattleBubbleType
@@ -136,7 +139,7 @@ public abstract class Controller : MonoBehaviour
                 // table's first dimension show nothing.
                 if (TeamIdx == (int)HTeam.Monster && pveapp.ChatDialogs != null && pveapp.BattleRound - 1 < pveapp.ChatDialogs.GetLongLength(0))
                 {
-                    pveapp.mOnFightView.ShowDialogue(this, pveapp.ChatDialogs[pveapp.BattleRound - 1, Pos], true, isSkill: isSkill);
+                    pveapp.mOnFightView.ShowDialogue(this, pveapp.ChatDialogs[pveapp.BattleRound - 1, Pos], true, isSkil: isSkill);
                 }
 
                 if (skill.Type == Skill.SkillType.Normal)

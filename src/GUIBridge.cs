@@ -1480,7 +1480,7 @@ public class GUIBridge : MonoBehaviour
     /// <summary>
     /// UI执行移动动画
     /// </summary>
-    public void UIAnimMove(GameObject animPart, Vector3 oriPos, Vector3 targetPos, float delay, bool bounce)
+    public void UIAnimMove(GameObject animPart, Vector3 oriPos, Vector3 targetPos, float delay, bool bounce = false)
     {
         iTween.Stop(animPart);
         float time = 0;
@@ -1553,7 +1553,7 @@ public class GUIBridge : MonoBehaviour
     /// <summary>
     /// 取消一个 btn 的效果
     /// </summary>
-    public static void DeactiveBtn(GameObject btn, bool deactiveLabel, Color labelColoer)
+    public static void DeactiveBtn(GameObject btn, bool deactiveLabel = false, Color labelColoer = default(Color))
     {
         Transform btnView = btn.transform;
         List<UIWidget> widgets = new List<UIWidget>();
@@ -1597,7 +1597,7 @@ public class GUIBridge : MonoBehaviour
     /// <summary>
     /// 激活一个 btn 的效果
     /// </summary>
-    public static void ActiveBtn(GameObject btn, bool activeLabel, Color labelColoer)
+    public static void ActiveBtn(GameObject btn, bool activeLabel = false, Color labelColoer = default(Color))
     {
         Transform btnView = btn.transform;
         List<UIWidget> widgets = new List<UIWidget>();
@@ -2624,7 +2624,7 @@ public class GUIBridge : MonoBehaviour
         return go;
     }
 
-    public List<UI_Goods_Element> CreateGoodsElementList(Transform parent, int goodsCount, float scale = 1.0f)
+    public List<UI_Goods_Element> CreateGoodsElementList(Transform parent, int goodsCount = 3, float scale = 1.0f)
     {
         List<UI_Goods_Element> list = new List<UI_Goods_Element>();
         UI_Goods_Element origin = null;
@@ -2764,7 +2764,7 @@ public class GUIBridge : MonoBehaviour
         return list;
     }
 
-    public void OpenDialogueUI(int conversationID, UIEventListener.VoidDelegate endCallBack, bool autoPlay = false, bool showSkip = false)
+    public void OpenDialogueUI(int conversationID, UIEventListener.VoidDelegate endCallBack = null, bool autoPlay = false, bool showSkip = false)
     {
         // A dialogue that is still showing blocks a new one. The caller's end callback fires
         // straight away so flows waiting on it carry on.

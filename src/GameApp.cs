@@ -598,7 +598,7 @@ public class GameApp : BaseApp
     /// feature clears its dot. For locked Building and Kitchen the method returns without touching
     /// the icon.
     /// </summary>
-    public void CheckInfoTipsByType(RedStateType type, bool isActiveTips)
+    public void CheckInfoTipsByType(RedStateType type, bool isActiveTips = true)
     {
         if(mMainView == null)
             return;

@@ -645,7 +645,7 @@ public class GameCamera : MonoBehaviour
 	{
 	}
 
-	public void MoveToTargetPos(Vector3 targetPos, float moveTime)
+	public void MoveToTargetPos(Vector3 targetPos, float moveTime = 0.4f)
 	{
 		Hashtable moveParam = new Hashtable();
 		IfReleaseCameraControl = true;		

@@ -1633,7 +1633,7 @@ public class HeroTrainingUIController : MonoBehaviour
 	public void _OnHeroQualityUpDelegate(GameObject btn)
 	{
 		//如果该英雄不能升品质
-		if (mRecruitHero.Current.SpriteQuality >= 4)
+		if ((int)mRecruitHero.Current.SpriteQuality >= 4)
 		{
 			GUIBridge.Instance.ShowSystemTips(Vector3.zero, LTLocalization.Get (928010027), null, false);
 			return;

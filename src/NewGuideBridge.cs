@@ -519,7 +519,7 @@ public class NewGuideBridge : MonoBehaviour
     /// <param name="type">引导类型</param>
     /// <param name="coff">引导系数</param>
     /// <param name="uiname">UI界面名称标志</param>
-    public void SetCurGuide(Guide.TriggerType type, int coff, string uiname)
+    public void SetCurGuide(Guide.TriggerType type, int coff, string uiname = "")
     {
         // In every branch, guides already listed as completed are skipped and IsAddable drops
         // duplicates. TriggerOpen_1/_2/_3 replace both queues. TriggerComplete_4 replaces only the
@@ -816,7 +816,7 @@ public class NewGuideBridge : MonoBehaviour
     /// 界面关闭后触发的方法用于检查引导记录
     /// </summary>
     /// <param name="uiname">关闭的界面名</param>
-    public void OnCloseFunction(Guide.TriggerType type, int coff, string uiname)
+    public void OnCloseFunction(Guide.TriggerType type, int coff, string uiname = "")
     {
         bool needcheck = true;
         if (mFunctionGuideList != null && mFunctionGuideList.Count > 0)

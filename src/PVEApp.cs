@@ -120,7 +120,7 @@ public class PVEApp : BattleApp {
     /// pre-fight and in-fight UIs. heros must have at least MAX_QUEUE_NUMBER entries, since every
     /// player slot is indexed; enemies may be shorter.
     /// </summary>
-    public virtual void InitApp(Hero[] heros, Hero[] enemies, float suppressionCoeff, bool isBoss, GameObject root, int[] specialHaloList, int chapterFixLevel = -1) {
+    public virtual void InitApp(Hero[] heros, Hero[] enemies, float suppressionCoeff, bool isBoss, GameObject root, int[] specialHaloList = null, int chapterFixLevel = -1) {
         mGameRoot = root;
         mIsBoss = isBoss;
 

@@ -10,6 +10,12 @@ using DataDesc = WelbeDex.Classes.DataDesc;
 
 public class TSprite : MonoBehaviour
 {
+    public enum InfluenceType
+    {
+        Physical = 1,
+        Magic
+    }
+
     public int Idx;//Idx
     public string Name;//角色名称
     public int PhysicalAtk;//物理攻击力

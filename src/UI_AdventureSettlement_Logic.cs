@@ -84,7 +84,7 @@ public class UI_AdventureSettlement_Logic : BaseUIView
 
             for (int i = 0; i < droplist.Count; i++)
             {
-                item = WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsFetcher.GetGoodsCopy(keys[i]);
+                item = WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsFetcher.GetGoodsCopy(keys[i]) as WelbeDex.Classes.DataDesc.Serialize.Item;
                 if (item != null)
                 {
                     ((WelbeDex.Classes.DataDesc.Serialize.Goods)item).Count = droplist[keys[i]];

@@ -20,6 +20,7 @@ public class UI_BossLevel_View : UI_WorldMap_View
     public GameObject Tips;
 
     public UILabel ExploreFoundTitle;
+    public Transform DropParent;
 
 
    

@@ -205,8 +205,8 @@ public class UI_BuildingDevelop_BuildingInfo : MonoBehaviour {
 			TimeLabel.text = GUIBridge.ConvertToTimeString(
 				this.EndTime,
 				GameClient.ServerTime,
-				addTimeZoneBias: false,
-				timeFormat: GUIBridge.TimeFormat.HHMMSS);
+				false,
+				GUIBridge.TimeFormat.HHMMSS);
 			// Fill goes from 1 to 0 as time runs out, e.g. 300 left of 1200 gives 0.25.
 			long leftTime = (long)Mathf.Max(this.EndTime - GameClient.ServerTime,0);
 			MaskIcon.fillAmount = (float)leftTime/(float)Totletime;

@@ -84,6 +84,7 @@ public class UI_BuyGold_Logic : BaseUIView
 
 	public enum ModeState
 	{
+		NormalMode,
 		EnterCreazyMode,
 		KeepCreazyMode,
 		KeepNormalMode,

@@ -13,7 +13,7 @@ public class UI_ChangeTeam_HeroHp_View : MonoBehaviour
     public UILabel HpLabel;
     public GameObject HpAddBtn;
 
-    public void SetHeroHP(Hero heroObj, int nowHP, UIEventListener.VoidDelegate addHeroHp)
+    public void SetHeroHP(Hero heroObj, int nowHP, UIEventListener.VoidDelegate addHeroHp = null)
     {
         // A null hero skips all setup and only hides the bar at the end.
         if (heroObj != null)

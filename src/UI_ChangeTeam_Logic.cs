@@ -63,7 +63,7 @@ public class UI_ChangeTeam_Logic : BaseUIView
         mHeroPack.InitWidget(UI_HeroQueue_Logic.UIType.ChooseHero, quitDelegate, null, ClearTeamHero);
     }
 
-    public void CloseUI(float delay)
+    public void CloseUI(float delay = 1)
     {
 
         mHeroPack.Close();

@@ -15,4 +15,5 @@ public class UI_ChanllengeLevel_View : UI_WorldMap_View
     public GameObject NotVigor;
 
     public UILabel ResiduCount;
+    public Transform DropParent;
 }

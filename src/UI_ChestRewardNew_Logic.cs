@@ -65,7 +65,7 @@ public class UI_ChestRewardNew_Logic : BaseUIView
 		OpenUI(ch, visibility, onFinishDelegate, null, playerHeros);
 	}
 	
-	public void OpenUI(List<Chest> chestList, bool visibility, ChestUIOnFinishDelegate onFinishDelegate, ChestUIOnOpenDelegate onOpenDelegate, List<Hero> playerHeros = null)
+	public void OpenUI(List<Chest> chestList, bool visibility, ChestUIOnFinishDelegate onFinishDelegate, ChestUIOnOpenDelegate onOpenDelegate = null, List<Hero> playerHeros = null)
 	{
 		//打开UI到开始播放各种动画
 		base.OpenUI();

@@ -199,7 +199,7 @@ public class UI_ChoosMap_New_Logic : BaseUIView
     }
 
     // 关闭选择难度界面
-    public void CloseDifficulty(GameObject go)
+    public void CloseDifficulty(GameObject go = null)
     {
         if (mView.DifficultyParent != null)
         {

@@ -113,7 +113,7 @@ public class UI_GuildCombat_Logic : BaseUIView {
     /// All handlers come from the caller. If the view is missing, the window closes at once through
     /// closeUI(null).
     /// </summary>
-    public void OpenUI(UIEventListener.VoidDelegate closeUI, UIEventListener.VoidDelegate signUp, UIEventListener.VoidDelegate openRecord,UIEventListener.VoidDelegate openShop, UIEventListener.VoidDelegate openEnemy, UIEventListener.VoidDelegate openFight,  UIEventListener.VoidDelegate chooseHero,UIEventListener.VoidDelegate chooseHeirloom, UIEventListener.VoidDelegate enterFight, UIEventListener.VoidDelegate addGuildGold)
+    public void OpenUI(UIEventListener.VoidDelegate closeUI, UIEventListener.VoidDelegate signUp, UIEventListener.VoidDelegate openRecord,UIEventListener.VoidDelegate openShop, UIEventListener.VoidDelegate openEnemy, UIEventListener.VoidDelegate openFight,  UIEventListener.VoidDelegate chooseHero,UIEventListener.VoidDelegate chooseHeirloom, UIEventListener.VoidDelegate enterFight, UIEventListener.VoidDelegate addGuildGold = null)
     {
         OpenUI();
         mView = GetComponent<UI_GuildCombat_View>();

@@ -116,7 +116,7 @@ public class UI_GuildHall_Logic : BaseUIView
             return;
         }
         string text = string.Empty;
-        if (chatType == UI_GuildChat_Logic.ChatType.HornChat)
+        if (chatType == UI_GuildChat_Logic.ChatType.WorldChat)
         {
             // Builds the channel prefix with empty content; if the message already contains that
             // prefix, it is shown as is, so the prefix is not added twice.
@@ -185,7 +185,7 @@ public class UI_GuildHall_Logic : BaseUIView
         this.mView.GuildTask.SetActive(true);
     }
 
-    public void RefeshGuildCombat(UI_GuildHall_Logic.GuildApplyState mState, long time, bool isBeAttacked)
+    public void RefeshGuildCombat(UI_GuildHall_Logic.GuildApplyState mState, long time, bool isBeAttacked = false)
     {
         // The battle state is drawn on the component found on TaskBtn, not on ChampionshipBtn as
         // the error text says.

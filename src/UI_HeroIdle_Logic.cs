@@ -6,7 +6,7 @@ public class UI_HeroIdle_Logic : MonoBehaviour
     UI_HeroIdle_View mView;
     Hero mHero;
     bool isChooseIdle = false;
-    public void SetValue(Hero hero, UIEventListener.VoidDelegate onclick)
+    public void SetValue(Hero hero, UIEventListener.VoidDelegate onclick = null)
     {
         mView = GetComponent<UI_HeroIdle_View>();
 

@@ -501,7 +501,7 @@ public class UI_HeroLvUp_Logic : BaseUIView {
 	public void RefreshFoodList() {
 		List<Item> goodsList = new List<Item>();
 		for (int i = 0; i < PlayerPrefsBridge.Instance.GoodsCount; i ++) {
-			Item goods = PlayerPrefsBridge.Instance.GetGoodsByPos(i) ;
+			Item goods = PlayerPrefsBridge.Instance.GetGoodsByPos(i) as Item;
 			if (goods != null && goods.IType == Item.Type.Food) {
 				goodsList.Add(goods);
 			}

@@ -29,7 +29,7 @@ public class UI_Hero_Element_Logic : MonoBehaviour
         view = GetComponent<UI_Hero_Element_View>();
     }
 
-	public void SetValue(Hero hero, bool showState, bool canClickWhenBusy, UIEventListener.VoidDelegate onClickedFrame)
+	public void SetValue(Hero hero, bool showState = false, bool canClickWhenBusy = true, UIEventListener.VoidDelegate onClickedFrame = null)
     {
         if (view == null)
         {
@@ -41,6 +41,7 @@ public class UI_Hero_Element_Logic : MonoBehaviour
         Reset();
 
         mhero = hero;
+        this.canClickWhenBusy = canClickWhenBusy;
 
         if (hero == null)
         {

@@ -53,5 +53,6 @@ public class UI_Main_LobbyIcon_View : MonoBehaviour {
         ActivityList,
         TimeChest,//健康游戏系统
         DiamondShop,//钻石商店(新礼包)
+        StrategyActivity,
     }
 }

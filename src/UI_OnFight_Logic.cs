@@ -158,7 +158,7 @@ public class UI_OnFight_Logic : BaseUIView
     }
 
     public void OpenUI(UIEventListener.VoidDelegate fleeDelegate,
-        UIEventListener.VoidDelegate skillTagetDelegate, UIEventListener.VoidDelegate swichGameSpeed,UIEventListener.VoidDelegate autoFight)
+        UIEventListener.VoidDelegate skillTagetDelegate, UIEventListener.VoidDelegate swichGameSpeed = null,UIEventListener.VoidDelegate autoFight = null)
     {
         if (mView == null)
             mView = gameObject.GetComponent<UI_OnFight_View>();

@@ -417,7 +417,7 @@ public class UI_OnHook_CompoundElement : MonoBehaviour
                     {
                         if (!mSpeedNeedDiamond.gameObject.activeSelf)
                             mSpeedNeedDiamond.gameObject.SetActive(true);
-                        WelbeDex.Classes.DataDesc.Serialize.Item curMyItem = FoodList[i];
+                        WelbeDex.Classes.DataDesc.Serialize.Item curMyItem = (WelbeDex.Classes.DataDesc.Serialize.Item)FoodList[i];
                         // Remaining ms divided by ShortenTime and multiplied by ShortenTimeGold,
                         // then divided by 1000. With integer types each step truncates.
                         mSpeedNeedDiamond.text = LTLocalization.Get(920000009, overTime / curMyItem.ShortenTime * curMyItem.ShortenTimeGold / 1000);

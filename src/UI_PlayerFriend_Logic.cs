@@ -226,7 +226,7 @@ public class UI_PlayerFriend_Logic : BaseUIView {
 	/// The search list reuses its existing child slots: every slot is hidden first, then results
 	/// fill them in order. Results beyond the number of slots are dropped.
 	/// </summary>
-	public void RefeshSearchList(List<FriendBridge.FriendInfo> friends, UIEventListener.VoidDelegate applydelegate){
+	public void RefeshSearchList(List<FriendBridge.FriendInfo> friends, UIEventListener.VoidDelegate applydelegate = null){
 		if( mView == null ){
 			return ;
 		}

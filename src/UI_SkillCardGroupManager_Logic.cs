@@ -705,7 +705,7 @@ public class UI_SkillCardGroupManager_Logic:MonoBehaviour
     /// </summary>
     /// <param name="orignType">移除类型</param>
     /// <param name="targetType"> 添加类型</param>
-    public void AutoExchangCard(SkillType orignType, SkillType targetType, UIEventListener.VoidDelegate callBack)
+    public void AutoExchangCard(SkillType orignType, SkillType targetType, UIEventListener.VoidDelegate callBack = null)
     {
         if (mMoveCard == null)
         {

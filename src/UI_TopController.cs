@@ -37,7 +37,7 @@ public class UI_TopController : MonoBehaviour
     /// <summary>
     /// 显示确认增加体力页面
     /// </summary>
-    public void ShowAddVigorTips(BaseApp baseApp, UIEventListener.VoidDelegate onCloseDelegate, UIEventListener.VoidDelegate reciveLobbyVigorDelegate, int lobbyVigor)
+    public void ShowAddVigorTips(BaseApp baseApp, UIEventListener.VoidDelegate onCloseDelegate, UIEventListener.VoidDelegate reciveLobbyVigorDelegate = null, int lobbyVigor = 0)
     {
         GUIBridge.Instance.TopController.MyVeiw.ShowUI();
 

@@ -21,7 +21,7 @@ public class UI_Waiting_Logic : BaseUIView
     /// </summary>
     private float mShowDropTipsTime = 30f;
 
-    public void OpenUI(string tips, UIEventListener.VoidDelegate callback)
+    public void OpenUI(string tips, UIEventListener.VoidDelegate callback = null)
     {
         mView = gameObject.GetComponent<UI_Waiting_View>();
         mOnTimeOut = callback;
