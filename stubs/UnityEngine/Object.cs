@@ -136,6 +136,22 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
+        /// <summary>The live components of the type on active objects (scene objects only).</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject go in EngineHost.LiveObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.mComponents)
+                {
+                    T t = c as T;
+                    if ((object)t != null && !c.mDestroyed) found.Add(t);
+                }
+            }
+            return found.ToArray();
+        }
+
     }
 
     public enum SendMessageOptions

@@ -75,6 +75,12 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) { Queue(sceneName, LoadSceneMode.Single); }
 
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            if (sceneBuildIndex < 0 || sceneBuildIndex >= sBuildScenes.Count) throw new ArgumentException("Scene with build index " + sceneBuildIndex + " is not in the build.");
+            Queue(sBuildScenes[sceneBuildIndex], LoadSceneMode.Single);
+        }
+
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName, mode); }
