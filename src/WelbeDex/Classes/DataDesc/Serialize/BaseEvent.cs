@@ -18,7 +18,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Begining,
             DESTROIED,
             Delay,
-            Doing,
             Effective,
             FREQUENCY,
             Ineffective,
@@ -32,7 +31,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             battling,
             invisible,
             unopen,
+            // Other spellings of the same values.
+            Doing = DOING,
         }
+        /// <summary>
+        /// Kinds of dungeon event. The dungeon loader names them in capitals (CHEST, MONSTER, ...),
+        /// the dungeon screens by word (Chest, Monster, ...): the two names of a kind share its value.
+        /// </summary>
         public enum EType
         {
             ACTIVE_GROUND,
@@ -46,9 +51,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             CHALLENGE_BOSS_GAME,
             CHEST,
             CHESTMONSTER,
-            Card,
-            Chest,
-            ChestMonster,
             Choose,
             ELITE_MONSTER,
             END,
@@ -57,12 +59,10 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             ET_TRAP,
             End_1,
             HEIRLOOM,
-            Heirloom,
             INVISIABLE,
             MONSTER,
             MULTICARD,
             M_ATTR,
-            Monster,
             MonsterEvent,
             MouseTrap,
             NORMAL_GAME,
@@ -70,8 +70,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             RECOVERY,
             RebornPoint,
             SMALL,
-            ShootBat,
-            SmallEvent,
             StartEvent,
             StrongPointEvent,
             TENT,
@@ -80,13 +78,21 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             TRANSMITPORTAL,
             TRANSPARENT,
             TRAP,
-            TransmitPortal,
-            Trap,
             WARRIOR,
-            Warrior,
-            Warror,
             WormHole,
             WormHoleOutlet,
+            // Other names of the same kinds.
+            Card = CARD,
+            Chest = CHEST,
+            ChestMonster = CHESTMONSTER,
+            Heirloom = HEIRLOOM,
+            Monster = MONSTER,
+            SmallEvent = SMALL,
+            Trap = TRAP,
+            ShootBat = BAT,
+            TransmitPortal = TRANSMITPORTAL,
+            Warrior = WARRIOR,
+            Warror = WARRIOR,
         }
         /// <summary>Reads the event tables, one a kind of event.</summary>
         public static class EventFetcher

@@ -16,8 +16,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             VipLevel,
             WARRIOR,
             WULI,
-            Warrior,
             ZHIXIN,
+            // Other spellings of the same values.
+            Warrior = WARRIOR,
         }
         /// <summary>Reads the foster tables (WarriorEventFoster, CardEventFoster, ShootBatEventFoster, IceEventFoster).</summary>
         public static class EventFosterFetcher
@@ -38,7 +39,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             {
                 switch (type)
                 {
-                    case EType.Warrior:
                     case EType.WARRIOR:
                         return ConfigDatabase.Instance.GetList<WarriorEventFoster>().ConvertAll(f => (EventFoster)f);
                     case EType.CardEvent:

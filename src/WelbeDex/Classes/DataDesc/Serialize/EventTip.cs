@@ -15,6 +15,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             }
         }
 
+        /// <summary>Key of the row in the EventTip table.</summary>
+        public int Idx;
         public string ArticuloMortisDialogue;
         public string AttackBeforeDialogue;
         public string BattleStartDialogue;

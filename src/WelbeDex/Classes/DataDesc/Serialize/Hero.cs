@@ -210,10 +210,11 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Senior_Legend_Epic,
             nh,
             nha,
-            ssr,
             Common,
             Famous,
             Uncommon,
+            // Other spellings of the same values.
+            ssr = SSR,
         }
         public enum Series
         {

@@ -15,6 +15,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             }
         }
 
+        /// <summary>Key of the row in the PVPSeason table.</summary>
+        public int Idx;
         public int LevelRewardIdx;
         public int NextLevelRewardIdx;
         public int SeasonHeroIdx;

@@ -18,9 +18,10 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public enum ObjectiveTeam
         {
             ALLY,
-            Ally,
             ENEMY,
             Ours,
+            // Other spellings of the same values.
+            Ally = ALLY,
         }
         public enum ObjectiveType
         {
@@ -32,9 +33,10 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             RANDOM,
             SELF,
             SIDE,
-            Self,
             Single,
             TargetTeammate,
+            // Other spellings of the same values.
+            Self = SELF,
         }
         public enum SpecialEffect
         {
@@ -93,7 +95,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Desperation,
             Devouring,
             Dispel,
-            Dizziness,
             Dodged,
             DoubleAttack,
             DrawSkillCards,
@@ -258,6 +259,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Undead,
             Will_Increase,
             Will_Reduce,
+            // Other spellings of the same values.
+            Dizziness = DIZZINESS,
         }
         public enum TriggerType
         {
@@ -278,6 +281,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             USER_INITIATIVE_USE,
         }
 
+        /// <summary>Key of the row in the SkillState table (Skill.SkillStateIdx names it).</summary>
+        public int Idx;
         public int AffectTime;
         public string AssetName;
         public float Coefficient;

@@ -10,8 +10,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             COIN,
             Gold,
             Vit,
-            GOLD,
             GOLD_DROP,
+            // Other spellings of the same values.
+            GOLD = Gold,
         }
 
         public SEvent Type;

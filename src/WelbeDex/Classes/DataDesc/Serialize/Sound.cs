@@ -15,6 +15,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             }
         }
 
+        /// <summary>Key of the row in the Sound table.</summary>
+        public int Idx;
         public string Bundle;
         public string ResName;
         public string Type;

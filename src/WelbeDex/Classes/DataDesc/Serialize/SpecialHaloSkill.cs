@@ -47,6 +47,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             }
         }
 
+        /// <summary>Key of the row in the SpecialHaloSkill table.</summary>
+        public int Idx;
         public SkillState.ObjectiveType ObjectiveType;
         public Dictionary<SpecialHalo, float> SpecialHaloList;
         public string Description;

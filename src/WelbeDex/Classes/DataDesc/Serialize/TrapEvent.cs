@@ -8,12 +8,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public enum TEType
         {
             FROZEN,
-            Frozen,
             IFRIT,
             Lurker,
             TET_LurKerTrap,
             TET_RangeArea,
             TET_Trap,
+            // Other spellings of the same values.
+            Frozen = FROZEN,
         }
 
         public TEType Type;

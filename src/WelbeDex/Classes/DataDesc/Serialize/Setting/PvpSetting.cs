@@ -32,7 +32,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize.Setting
         public int LevelLimit;
         /// <summary>Most tickets held at once.</summary>
         public int MaxTicket;
-        /// <summary>Seconds for one ticket to come back.</summary>
+        /// <summary>Time (ms, as the server clock) for one ticket to come back.</summary>
         public long TicketRecoverSpeed;
 
         /// <summary>Reads the settings file into this object.</summary>
