@@ -263,6 +263,16 @@ public class EventDelegate
         }
     }
 
+    /// <summary>Replaces what the list holds with the callback alone; returns its delegate.</summary>
+    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null) return null;
+        EventDelegate del = new EventDelegate(callback);
+        list.Clear();
+        list.Add(del);
+        return del;
+    }
+
     /// <summary>Adds the callback unless the list holds it already; returns its delegate.</summary>
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {

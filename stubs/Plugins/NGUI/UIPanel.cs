@@ -86,6 +86,23 @@ public class UIPanel : UIRect
         }
     }
 
+    public override Vector4 GetSides(Transform relativeTo)
+    {
+        Vector4 cr = finalClipRegion;
+        float x0 = cr.x - 0.5f * cr.z;
+        float y0 = cr.y - 0.5f * cr.w;
+        return SidesOf(x0, y0, x0 + cr.z, y0 + cr.w, relativeTo);
+    }
+
+    /// <summary>An anchored panel clips to the region between the edges.</summary>
+    protected override void OnAnchor(float left, float bottom, float right, float top)
+    {
+        Vector3 pos = cachedTransform.localPosition;
+        float cx = (left + right) * 0.5f - pos.x - mClipOffset.x;
+        float cy = (bottom + top) * 0.5f - pos.y - mClipOffset.y;
+        baseClipRegion = new Vector4(cx, cy, right - left, top - bottom);
+    }
+
     /// <summary>
     /// Corners of the region the panel shows, in world space: bottom-left, top-left, top-right,
     /// bottom-right.

@@ -4,10 +4,31 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of widgets and panels: cached references and an alpha.
+/// Base of widgets and panels: cached references, an alpha, the rect above it and the anchors
+/// that tie its sides to another object's.
 /// </summary>
 public abstract class UIRect : MonoBehaviour
 {
+    /// <summary>
+    /// One side's tie: the side sits at "relative" of the way across the target (0 its left or
+    /// bottom, 1 its right or top), moved by "absolute" pixels.
+    /// </summary>
+    public class AnchorPoint
+    {
+        public Transform target;
+        public float relative = 0f;
+        public int absolute = 0;
+
+        public AnchorPoint() { }
+
+        public AnchorPoint(float relative) { this.relative = relative; }
+    }
+
+    public AnchorPoint leftAnchor = new AnchorPoint();
+    public AnchorPoint rightAnchor = new AnchorPoint(1f);
+    public AnchorPoint bottomAnchor = new AnchorPoint();
+    public AnchorPoint topAnchor = new AnchorPoint(1f);
+
     GameObject mGo;
     Transform mTrans;
 
@@ -16,6 +37,119 @@ public abstract class UIRect : MonoBehaviour
     public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
 
     public abstract float alpha { get; set; }
+
+    /// <summary>The nearest rect above this one; null at the top.</summary>
+    public UIRect parent
+    {
+        get
+        {
+            for (Transform t = cachedTransform.parent; t != null; t = t.parent)
+            {
+                UIRect[] rects = t.GetComponents<UIRect>();
+                if (rects.Length > 0) return rects[0];
+            }
+            return null;
+        }
+    }
+
+    /// <summary>Whether any side is tied to a target.</summary>
+    public bool isAnchored
+    {
+        get { return leftAnchor.target != null || rightAnchor.target != null || bottomAnchor.target != null || topAnchor.target != null; }
+    }
+
+    /// <summary>Ties all four sides to the target's edges, keeping each side's offsets.</summary>
+    public void SetAnchor(Transform t)
+    {
+        leftAnchor.target = t;
+        rightAnchor.target = t;
+        topAnchor.target = t;
+        bottomAnchor.target = t;
+        UpdateAnchors();
+    }
+
+    /// <summary>
+    /// Ties the sides to the object's edges (left and bottom to its left and bottom, right and top
+    /// to its right and top) moved by the given pixels.
+    /// </summary>
+    public void SetAnchor(GameObject go, int left, int bottom = 0, int right = 0, int top = 0)
+    {
+        Transform t = go != null ? go.transform : null;
+        leftAnchor.target = t;
+        rightAnchor.target = t;
+        bottomAnchor.target = t;
+        topAnchor.target = t;
+        leftAnchor.relative = 0f;
+        rightAnchor.relative = 1f;
+        bottomAnchor.relative = 0f;
+        topAnchor.relative = 1f;
+        leftAnchor.absolute = left;
+        rightAnchor.absolute = right;
+        bottomAnchor.absolute = bottom;
+        topAnchor.absolute = top;
+        UpdateAnchors();
+    }
+
+    /// <summary>Anchored rects follow their targets every frame.</summary>
+    protected virtual void Update()
+    {
+        if (isAnchored) UpdateAnchors();
+    }
+
+    /// <summary>
+    /// Places the tied sides on their targets, in the space of this rect's parent transform, and
+    /// hands the result to OnAnchor.
+    /// </summary>
+    public void UpdateAnchors()
+    {
+        if (!isAnchored) return;
+        Transform space = cachedTransform.parent;
+        Vector4 own = GetSides(space);
+
+        float left = leftAnchor.target != null ? Side(leftAnchor, space, true) : own.x;
+        float bottom = bottomAnchor.target != null ? Side(bottomAnchor, space, false) : own.y;
+        float right = rightAnchor.target != null ? Side(rightAnchor, space, true) : own.z;
+        float top = topAnchor.target != null ? Side(topAnchor, space, false) : own.w;
+        OnAnchor(left, bottom, right, top);
+    }
+
+    float Side(AnchorPoint ap, Transform space, bool horizontal)
+    {
+        Vector4 edges;
+        UIRect[] rects = ap.target.GetComponents<UIRect>();
+        if (rects.Length > 0 && rects[0] != this)
+        {
+            edges = rects[0].GetSides(space);
+        }
+        else
+        {
+            Vector3 p = ap.target.position;
+            if (space != null) p = space.InverseTransformPoint(p);
+            edges = new Vector4(p.x, p.y, p.x, p.y);
+        }
+        float v = horizontal ? Mathf.Lerp(edges.x, edges.z, ap.relative) : Mathf.Lerp(edges.y, edges.w, ap.relative);
+        return v + ap.absolute;
+    }
+
+    /// <summary>This rect's left, bottom, right and top edges in the given space.</summary>
+    public abstract Vector4 GetSides(Transform relativeTo);
+
+    /// <summary>Moves and sizes this rect so its edges are the given ones (parent space).</summary>
+    protected abstract void OnAnchor(float left, float bottom, float right, float top);
+
+    /// <summary>The box around four local corners, in the given space.</summary>
+    protected Vector4 SidesOf(float x0, float y0, float x1, float y1, Transform relativeTo)
+    {
+        Transform t = cachedTransform;
+        Vector3 a = t.TransformPoint(new Vector3(x0, y0, 0f));
+        Vector3 b = t.TransformPoint(new Vector3(x1, y1, 0f));
+        if (relativeTo != null)
+        {
+            a = relativeTo.InverseTransformPoint(a);
+            b = relativeTo.InverseTransformPoint(b);
+        }
+        return new Vector4(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y));
+    }
 }
 
 /// <summary>
@@ -116,6 +250,28 @@ public class UIWidget : UIRect
 
     /// <summary>Offset of the pivot within the rectangle: (0,0) bottom-left to (1,1) top-right.</summary>
     public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
+
+    public override Vector4 GetSides(Transform relativeTo)
+    {
+        Vector2 po = pivotOffset;
+        float x0 = -po.x * mWidth;
+        float y0 = -po.y * mHeight;
+        return SidesOf(x0, y0, x0 + mWidth, y0 + mHeight, relativeTo);
+    }
+
+    /// <summary>Takes the size between the edges and sits on them by its pivot.</summary>
+    protected override void OnAnchor(float left, float bottom, float right, float top)
+    {
+        int w = Mathf.Max(Mathf.RoundToInt(right - left), minWidth);
+        int h = Mathf.Max(Mathf.RoundToInt(top - bottom), minHeight);
+        mWidth = w;
+        mHeight = h;
+        Vector2 po = pivotOffset;
+        Vector3 pos = cachedTransform.localPosition;
+        pos.x = Mathf.Lerp(left, right, po.x);
+        pos.y = Mathf.Lerp(bottom, top, po.y);
+        cachedTransform.localPosition = pos;
+    }
 
     /// <summary>
     /// Fits the object's box collider to the widget's rectangle, around its pivot.
