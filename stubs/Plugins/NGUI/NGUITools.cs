@@ -40,8 +40,13 @@ public static class NGUITools
     /// </summary>
     public static T FindInParents<T>(GameObject go) where T : Component
     {
-        if (go == null) return null;
-        Transform t = go.transform;
+        return go == null ? null : FindInParents<T>(go.transform);
+    }
+
+    /// <summary>The first component of type T on the transform's object or its nearest parent that has one.</summary>
+    public static T FindInParents<T>(Transform trans) where T : Component
+    {
+        Transform t = trans;
         while (t != null)
         {
             T[] comps = t.GetComponents<T>();

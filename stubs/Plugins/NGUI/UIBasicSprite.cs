@@ -32,9 +32,9 @@ public abstract class UIBasicSprite : UIWidget
         Both,
     }
 
-    protected Type mType = Type.Simple;
-    protected Flip mFlip = Flip.Nothing;
-    protected float mFillAmount = 1f;
+    [SerializeField] protected Type mType = Type.Simple;
+    [SerializeField] protected Flip mFlip = Flip.Nothing;
+    [SerializeField] protected float mFillAmount = 1f;
 
     /// <summary>How the right edge of an advanced sprite is drawn.</summary>
     public AdvancedType rightType = AdvancedType.Sliced;
@@ -76,7 +76,7 @@ public abstract class UIBasicSprite : UIWidget
 public class UISprite : UIBasicSprite
 {
     UIAtlas mAtlas;
-    string mSpriteName;
+    [SerializeField] string mSpriteName;
 
     public UIAtlas atlas
     {
@@ -98,7 +98,7 @@ public class UITexture : UIBasicSprite
 {
     Texture mTexture;
     Material mMat;
-    Vector4 mBorder = Vector4.zero;
+    [SerializeField] Vector4 mBorder = Vector4.zero;
 
     public Texture mainTexture
     {

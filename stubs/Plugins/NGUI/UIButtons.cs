@@ -79,7 +79,7 @@ public class UIToggle : MonoBehaviour
     /// <summary>Called each time the state changes.</summary>
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    bool mIsActive = false;
+    [SerializeField] bool mIsActive = false;
 
     public bool value
     {

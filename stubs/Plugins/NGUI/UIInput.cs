@@ -19,8 +19,8 @@ public class UIInput : MonoBehaviour
     /// <summary>Called each time the value changes.</summary>
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    string mValue = string.Empty;
-    string mDefaultText;
+    [SerializeField] string mValue = string.Empty;
+    [SerializeField] string mDefaultText;
 
     /// <summary>Text shown while the value is empty.</summary>
     public string defaultText

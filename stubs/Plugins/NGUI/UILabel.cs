@@ -21,21 +21,21 @@ public class UILabel : UIWidget
         ResizeHeight,
     }
 
-    string mText = string.Empty;
-    int mFontSize = 16;
+    [SerializeField] string mText = string.Empty;
+    [SerializeField] int mFontSize = 16;
     UIFont mFont;
-    FontStyle mFontStyle = FontStyle.Normal;
-    NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
-    Overflow mOverflow = Overflow.ShrinkContent;
-    int mSpacingX = 0;
-    int mSpacingY = 0;
-    int mMaxLineCount = 0;
-    bool mApplyGradient = false;
-    Color mGradientTop = Color.white;
-    Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
-    Effect mEffectStyle = Effect.None;
-    Color mEffectColor = Color.black;
-    Vector2 mEffectDistance = Vector2.one;
+    [SerializeField] FontStyle mFontStyle = FontStyle.Normal;
+    [SerializeField] NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
+    [SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
+    [SerializeField] int mSpacingX = 0;
+    [SerializeField] int mSpacingY = 0;
+    [SerializeField] int mMaxLineCount = 0;
+    [SerializeField] bool mApplyGradient = false;
+    [SerializeField] Color mGradientTop = Color.white;
+    [SerializeField] Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
+    [SerializeField] Effect mEffectStyle = Effect.None;
+    [SerializeField] Color mEffectColor = Color.black;
+    [SerializeField] Vector2 mEffectDistance = Vector2.one;
 
     /// <summary>The label's text, markup included.</summary>
     public string text

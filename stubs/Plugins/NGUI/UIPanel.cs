@@ -10,12 +10,12 @@ public class UIPanel : UIRect
     /// <summary>Called each time the clip offset changes (a scroll).</summary>
     public OnClippingMoved onClipMove;
 
-    float mAlpha = 1f;
-    int mDepth = 0;
-    UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
-    Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
-    Vector2 mClipOffset = Vector2.zero;
-    Vector2 mClipSoftness = new Vector2(4f, 4f);
+    [SerializeField] float mAlpha = 1f;
+    [SerializeField] int mDepth = 0;
+    [SerializeField] UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
+    [SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
+    [SerializeField] Vector2 mClipOffset = Vector2.zero;
+    [SerializeField] Vector2 mClipSoftness = new Vector2(4f, 4f);
 
     /// <summary>First render queue of the panel's draw calls.</summary>
     public int startingRenderQueue = 3000;

@@ -22,7 +22,7 @@ public class UIProgressBar : MonoBehaviour
 
     // The game's bars show their value with a sprite, as the prefabs made them.
     [SerializeField] protected UISprite mFG;
-    protected float mValue = 1f;
+    [SerializeField] protected float mValue = 1f;
 
     /// <summary>Widget that shows the value.</summary>
     public UIWidget foregroundWidget { get { return mFG; } }
@@ -89,7 +89,7 @@ public class UISlider : UIProgressBar
 /// <summary>A slider whose foreground also shows how much of the content is visible.</summary>
 public class UIScrollBar : UISlider
 {
-    float mSize = 1f;
+    [SerializeField] float mSize = 1f;
 
     /// <summary>Visible part of the content, from 0 to 1.</summary>
     public float barSize

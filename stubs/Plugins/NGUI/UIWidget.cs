@@ -177,11 +177,11 @@ public class UIWidget : UIRect
         BasedOnHeight,
     }
 
-    protected Color mColor = Color.white;
-    protected Pivot mPivot = Pivot.Center;
-    protected int mWidth = 100;
-    protected int mHeight = 100;
-    protected int mDepth = 0;
+    [SerializeField] protected Color mColor = Color.white;
+    [SerializeField] protected Pivot mPivot = Pivot.Center;
+    [SerializeField] protected int mWidth = 100;
+    [SerializeField] protected int mHeight = 100;
+    [SerializeField] protected int mDepth = 0;
 
     /// <summary>How the size follows the aspect ratio when one side changes.</summary>
     public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
