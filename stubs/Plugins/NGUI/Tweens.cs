@@ -93,23 +93,22 @@ public class TweenAlpha : UITweener
     UIRect mRect;
     Material mMat;
 
+    /// <summary>Finds what the alpha goes to; looked for again later while there is nothing.</summary>
     void Cache()
     {
-        mCached = true;
         UIRect[] rects = GetComponents<UIRect>();
-        if (rects.Length > 0)
-        {
-            mRect = rects[0];
-            return;
-        }
-        Renderer[] renderers = GetComponents<Renderer>();
-        if (renderers.Length > 0)
-        {
-            mMat = renderers[0].material;
-            if (mMat != null) return;
-        }
-        rects = GetComponentsInChildren<UIRect>(true);
         if (rects.Length > 0) mRect = rects[0];
+        else
+        {
+            Renderer[] renderers = GetComponents<Renderer>();
+            if (renderers.Length > 0) mMat = renderers[0].material;
+            if (mMat == null)
+            {
+                rects = GetComponentsInChildren<UIRect>(true);
+                if (rects.Length > 0) mRect = rects[0];
+            }
+        }
+        mCached = mRect != null || mMat != null;
     }
 
     public float value
@@ -177,17 +176,17 @@ public class TweenColor : UITweener
     UIWidget mWidget;
     Material mMat;
 
+    /// <summary>Finds what the colour goes to; looked for again later while there is nothing.</summary>
     void Cache()
     {
-        mCached = true;
         UIWidget[] widgets = GetComponents<UIWidget>();
-        if (widgets.Length > 0)
+        if (widgets.Length > 0) mWidget = widgets[0];
+        else
         {
-            mWidget = widgets[0];
-            return;
+            Renderer[] renderers = GetComponents<Renderer>();
+            if (renderers.Length > 0) mMat = renderers[0].material;
         }
-        Renderer[] renderers = GetComponents<Renderer>();
-        if (renderers.Length > 0) mMat = renderers[0].material;
+        mCached = mWidget != null || mMat != null;
     }
 
     public Color value
