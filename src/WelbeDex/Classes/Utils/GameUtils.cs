@@ -223,10 +223,30 @@ namespace WelbeDex.Classes.Utils
         }
 
         /// <summary>
+        /// The depth layers that the widgets under root take (highest depth less lowest, plus one),
+        /// counted with the two roots above them, the object's own and the UI root, as the skill
+        /// card rack counts them: it takes 2 off to get the depth step between two cards.
+        /// </summary>
+        public static int GetRootDifferenceDepth(this Transform root)
+        {
+            if (root == null) return 2;
+            UIWidget[] widgets = root.GetComponentsInChildren<UIWidget>(true);
+            if (widgets.Length == 0) return 2;
+            int min = int.MaxValue;
+            int max = int.MinValue;
+            foreach (UIWidget widget in widgets)
+            {
+                min = Math.Min(min, widget.depth);
+                max = Math.Max(max, widget.depth);
+            }
+            return max - min + 1 + 2;
+        }
+
+        /// <summary>
         /// Renumbers the depths of the widgets under root so the lowest is depth, keeping their
         /// order.
         /// </summary>
-        public static void NormalizeChildrenDepth(Transform root, int depth)
+        public static void NormalizeChildrenDepth(this Transform root, int depth)
         {
             if (root == null) return;
             UIWidget[] widgets = root.GetComponentsInChildren<UIWidget>(true);

@@ -78,7 +78,7 @@ public class GameSetting
     public string TwitterURL;
     public int UniqueSkillProbability;
     public int UnlockAutoBtn;
-    public int UnlockFallingBtn;
+    public string UnlockFallingBtn;
     public int UnlockQuickBattle;
     public int UnlockQuitBtn;
     public int VigorBagGoodsId;

@@ -53,7 +53,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int BottingTime;
         public int ChallengePid;
         public long[] ChangeTimeCost;
-        public int ChapterQuality;
+        public DescObject.Quality ChapterQuality;
         public string Describtion;
         public Hero.Profession[] DoubleDropHeroIdx;
         public int[] DungeonsIdx;
