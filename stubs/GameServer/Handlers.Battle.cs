@@ -1,0 +1,480 @@
+// Stand-in for the game server's world map, challenge, arena, endless tower and boss requests (see
+// Program.cs). Fights run on the client; the server takes the result it reports. This server holds
+// one player, so the arena's opponent is the player's own team (a shadow match).
+using System;
+using System.Collections.Generic;
+using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Serialize.Setting;
+using WelbeDex.Classes.Net.Protocol.HandleMessage;
+using NetPacket = WelbeDex.Classes.Net.Protocol.NetPacket;
+
+namespace GameServer
+{
+    public static partial class Handlers
+    {
+        private const int CHALLENGE_TRIES = 3;
+        /// <summary>The stand-in's price of one more challenge try, in diamonds (no table holds one).</summary>
+        private const int CHALLENGE_TRY_DIAMONDS = 20;
+        private const long PVP_SEASON = 7 * PlayerState.DAY;
+        private const int PVP_RANK_PAGE = 20;
+
+        #region world map and challenges
+        /// <summary>The world map: the teams last taken, the main chapter's exploration.</summary>
+        static void ChapterInfo(Session s, NetPacket.ChapterInfo p)
+        {
+            PlayerState st = s.State;
+            p.S_MainChapterMembers = st.MainMembers;
+            p.S_TreasureMembers = st.TreasureMembers;
+            p.S_ChallengMembers = st.ChallengeMembers;
+            p.S_LayerState = st.LayerState;
+            p.S_Fragment = st.Fragment;
+            p.S_FallingActiveList = new int[0, 2];
+        }
+
+        /// <summary>Claims a section's chest (SectionChestIdx) once its chapters are behind the player; a bit per section.</summary>
+        static void SectionReward(Session s, NetPacket.SectionReward p)
+        {
+            PlayerState st = s.State;
+            List<Chapters> chapters = Chapters.ChaptersFetcher.GetChaptersBySection(p.Section);
+            int bit = 1 << p.Section;
+            if (chapters.Count == 0 || (st.Player.SectionReward & bit) != 0 || chapters.Exists(c => c.Idx >= st.Player.MainChapterIdx))
+            {
+                throw PlayerState.Refuse("section " + p.Section + " has no chest to claim");
+            }
+            st.Player.SectionReward |= bit;
+            st.PushAttribute(s, SnapGamePlayer.SectionReward, st.Player.SectionReward);
+            p.S_Chest = st.OpenChest(s, chapters[0].SectionChestIdx);
+        }
+
+        private static int[] Challenge(PlayerState st, int pid)
+        {
+            int[] state;
+            if (!st.Challenges.TryGetValue(pid, out state))
+            {
+                state = new int[] { -1, 0, CHALLENGE_TRIES };
+                st.Challenges[pid] = state;
+            }
+            return state;
+        }
+
+        /// <summary>A challenge's best difficulty, tries bought and left; IsBuy buys one more try first.</summary>
+        static void ChallengeInfo(Session s, NetPacket.ChallengeInfo p)
+        {
+            PlayerState st = s.State;
+            int[] state = Challenge(st, p.Pid);
+            if (p.IsBuy)
+            {
+                st.Pay(s, 0, CHALLENGE_TRY_DIAMONDS * (state[1] + 1));
+                state[1]++;
+                state[2]++;
+            }
+            p.S_MaxIdx = state[0];
+            p.S_BuyAmount = state[1];
+            p.S_LeftAmount = state[2];
+        }
+
+        /// <summary>Enters a challenge level: one try and the chapter's vigor.</summary>
+        static void ChallengeLevels(Session s, NetPacket.ChallengeLevels p)
+        {
+            PlayerState st = s.State;
+            Chapters chapter = Chapters.ChaptersFetcher.GetChaptersCopy(p.ChapterIdx);
+            int[] state = Challenge(st, p.Pid);
+            if (chapter == null || state[2] <= 0)
+            {
+                throw PlayerState.Refuse("no challenge try left");
+            }
+            st.PayVigor(s, chapter.Vigor);
+            state[2]--;
+            st.ChallengeMembers = p.HerosQueue ?? new int[0];
+        }
+
+        /// <summary>A won challenge level gives its chest and raises the best difficulty beaten.</summary>
+        static void ChallengeLevelsPassed(Session s, NetPacket.ChallengeLevelsPassed p)
+        {
+            PlayerState st = s.State;
+            Chapters chapter = Chapters.ChaptersFetcher.GetChaptersCopy(p.ChapterIdx);
+            if (chapter == null || !p.IsWin)
+            {
+                return;
+            }
+            int[] state = Challenge(st, p.Pid);
+            state[0] = Math.Max(state[0], (int)chapter.ChapterQuality);
+            if (chapter.Idx > st.ChallengeIdx)
+            {
+                st.ChallengeIdx = chapter.Idx;
+                st.PushAttribute(s, SnapGamePlayer.ChallengeIdx, st.ChallengeIdx);
+            }
+            if (chapter.UIChestIdx != null && chapter.UIChestIdx.Length > 0)
+            {
+                p.S_Chest = st.OpenChest(s, chapter.UIChestIdx[0]);
+            }
+        }
+        #endregion
+
+        #region arena
+        private static List<PVP> Arenas()
+        {
+            return ConfigDatabase.Instance.GetList<PVP>();
+        }
+
+        /// <summary>Tickets refill one per TicketRecoverSpeed; the player record keeps the count.</summary>
+        private static long TicketFullTime(PlayerState st)
+        {
+            return (long)Math.Max(0, PvpSetting.Instance.MaxTicket - st.Player.PvpTicket) * PvpSetting.Instance.TicketRecoverSpeed;
+        }
+
+        static void PVPInfo(Session s, NetPacket.PVPInfo p)
+        {
+            PlayerState st = s.State;
+            if (st.Player.PVPIdx == 0 && Arenas().Count > 0)
+            {
+                st.Player.PVPIdx = Arenas()[0].Idx;
+            }
+            if (PlayerState.Now >= st.PvpSeasonEnd)
+            {
+                st.PvpSeasonEnd = PlayerState.Now + PVP_SEASON;
+            }
+            st.MaxPvpIdx = Math.Max(st.MaxPvpIdx, st.Player.PVPIdx);
+            p.S_Rank = st.PvpRank;
+            p.S_RemainTime = st.PvpSeasonEnd;
+            p.S_PvpIdx = st.Player.PVPIdx;
+            p.S_MaxPvpLevelIdx = st.MaxPvpIdx;
+            p.S_TicketMaxTime = TicketFullTime(st);
+        }
+
+        /// <summary>
+        /// Looks for a match for one ticket. The only player here is the player, so the opponent
+        /// is the same team (a shadow match); both queues are [hero idx, level] rows.
+        /// </summary>
+        static void EnterPvp(Session s, NetPacket.EnterPvp p)
+        {
+            PlayerState st = s.State;
+            if (st.Player.PvpTicket <= 0)
+            {
+                throw PlayerState.Refuse("no arena ticket");
+            }
+            List<int[]> rows = new List<int[]>();
+            foreach (int heroIdx in p.Team ?? new int[0])
+            {
+                Hero hero = st.HeroByIdx(heroIdx);
+                if (hero != null)
+                {
+                    rows.Add(new int[] { hero.Idx, hero.Level });
+                }
+            }
+            if (rows.Count == 0)
+            {
+                throw PlayerState.Refuse("no team");
+            }
+            st.Player.PvpTicket--;
+            st.PushAttribute(s, SnapGamePlayer.PVPTicketAmount, st.Player.PvpTicket, TicketFullTime(st));
+            int[,] queue = new int[rows.Count, 2];
+            for (int i = 0; i < rows.Count; i++)
+            {
+                queue[i, 0] = rows[i][0];
+                queue[i, 1] = rows[i][1];
+            }
+            p.S_AttackerDispTitle = st.Player.Name;
+            p.S_AttackerPvpIdx = st.Player.PVPIdx;
+            p.S_AttackerQueue = queue;
+            p.S_DefenderDispTitle = st.Player.Name;
+            p.S_DefenderPvpIdx = st.Player.PVPIdx;
+            p.S_DefenderQueue = (int[,])queue.Clone();
+            p.S_FightTime = PlayerState.Now;
+            st.PvpMatch = p;
+        }
+
+        static void PvpCancel(Session s, NetPacket.PvpCancel p)
+        {
+            s.State.PvpMatch = null;
+        }
+
+        /// <summary>
+        /// The arena result: a win moves the player one arena up (a loss one down) and gives the
+        /// arena's first chest; the fight goes into the history.
+        /// </summary>
+        static void PVPResult(Session s, NetPacket.PVPResult p)
+        {
+            PlayerState st = s.State;
+            NetPacket.EnterPvp match = st.PvpMatch;
+            st.PvpMatch = null;
+            List<PVP> arenas = Arenas();
+            int at = arenas.FindIndex(a => a.Idx == st.Player.PVPIdx);
+            p.S_LastPvpIdx = st.Player.PVPIdx;
+            if (at >= 0)
+            {
+                int next = Math.Max(0, Math.Min(arenas.Count - 1, at + (p.IsWin ? 1 : -1)));
+                st.Player.PVPIdx = arenas[next].Idx;
+            }
+            st.MaxPvpIdx = Math.Max(st.MaxPvpIdx, st.Player.PVPIdx);
+            p.S_PvpIdx = st.Player.PVPIdx;
+            p.S_MaxPvpIdx = st.MaxPvpIdx;
+            p.S_IsDoubleWin = false;
+            if (p.IsWin)
+            {
+                List<Chest> chests = ConfigDatabase.Instance.GetList<Chest>();
+                if (chests.Count > 0)
+                {
+                    p.S_WinChestReward = st.OpenChest(s, chests[0].Idx);
+                }
+            }
+            PVPBattleResult record = new PVPBattleResult();
+            record.PvpIdx = p.S_LastPvpIdx;
+            record.Result = p.IsWin ? PVPBattleResult.FightResult.WIN : PVPBattleResult.FightResult.Lose;
+            record.EnemyName = match != null ? match.S_DefenderDispTitle : string.Empty;
+            record.FightTime = p.FightTime;
+            st.PvpHistory.Insert(0, record);
+        }
+
+        static void PVPBattleHistory(Session s, NetPacket.PVPBattleHistory p)
+        {
+            p.S_HistoryList = new List<PVPBattleResult>(s.State.PvpHistory);
+        }
+
+        /// <summary>The arena ranking: the player alone, at rank 0.</summary>
+        static void PVPRank(Session s, NetPacket.PVPRank p)
+        {
+            PlayerState st = s.State;
+            p.S_Index = Math.Max(0, p.Page);
+            p.S_RankList = new List<PVPUIController.PVPRankInfo>();
+            if (p.S_Index == 0)
+            {
+                PVPUIController.PVPRankInfo me = new PVPUIController.PVPRankInfo();
+                me.PlayerIdx = st.Player.Idx;
+                me.PlayerName = st.Player.Name;
+                me.PlayerIcon = st.Player.IconIdx;
+                me.GuildName = st.Player.GuildName;
+                me.Rank = st.PvpRank;
+                p.S_RankList.Add(me);
+            }
+        }
+
+        /// <summary>Last season's rewards: none until a season has ended.</summary>
+        static void PVPSeasonReward(Session s, NetPacket.PVPSeasonReward p)
+        {
+            p.S_LastPVPIdx = s.State.Player.PVPIdx;
+            p.S_Rewards = new int[0, 2];
+        }
+
+        /// <summary>BuyTicketAmount tickets for BuyTicketCost diamonds.</summary>
+        static void BuyPVPTicket(Session s, NetPacket.BuyPVPTicket p)
+        {
+            PlayerState st = s.State;
+            st.Pay(s, 0, PvpSetting.Instance.BuyTicketCost);
+            st.Player.PvpTicket += PvpSetting.Instance.BuyTicketAmount;
+            st.PushAttribute(s, SnapGamePlayer.PVPTicketAmount, st.Player.PvpTicket, TicketFullTime(st));
+        }
+        #endregion
+
+        #region endless tower
+        private static List<EndlessTowerActivity> Floors()
+        {
+            return ConfigDatabase.Instance.GetList<EndlessTowerActivity>();
+        }
+
+        /// <summary>
+        /// A floor's monsters, one per MonsterLevel slot, as [hero idx, hp] rows (hp 0: full):
+        /// the heroes no player can recruit (no recruit price), in turn.
+        /// </summary>
+        private static int[,] FloorMonsters(EndlessTowerActivity floor)
+        {
+            List<Hero> monsters = ConfigDatabase.Instance.GetList<Hero>().FindAll(h => h.RecruitGold <= 0);
+            int count = floor.MonsterLevel != null ? floor.MonsterLevel.Length : 0;
+            int[,] rows = new int[monsters.Count > 0 ? count : 0, 2];
+            for (int i = 0; i < rows.GetLength(0); i++)
+            {
+                rows[i, 0] = monsters[i % monsters.Count].Idx;
+            }
+            return rows;
+        }
+
+        static void EndlessTowerMemberInfo(Session s, NetPacket.EndlessTowerMemberInfo p)
+        {
+            PlayerState st = s.State;
+            p.S_EndTime = (PlayerState.Today + 7 - PlayerState.Today % 7) * PlayerState.DAY;
+            p.S_Rank = st.EndlessTowerIdx > 0 ? 1 : 0;
+            p.S_Zone = 1;
+            p.S_EndlessTowerIdx = st.EndlessTowerIdx;
+            p.S_MonsterList = st.EndlessTowerMonsters;
+            p.S_HeirloomSpellList = new List<int>(st.Heirlooms.Keys).ToArray();
+            p.S_SpecialHaloList = new int[0];
+        }
+
+        /// <summary>Signs up on the first floor, with all heroes at full hp.</summary>
+        static void EndlessTowerSignUp(Session s, NetPacket.EndlessTowerSignUp p)
+        {
+            PlayerState st = s.State;
+            List<EndlessTowerActivity> floors = Floors();
+            if (floors.Count == 0)
+            {
+                throw PlayerState.Refuse("no endless tower");
+            }
+            st.EndlessTowerIdx = floors[0].Idx;
+            st.EndlessTowerMonsters = FloorMonsters(floors[0]);
+            st.EndlessTowerHeroHp.Clear();
+            s.Push(st.SnapshotEndlessTower());
+            p.S_LevelIdx = st.EndlessTowerIdx;
+            p.S_MonsterList = st.EndlessTowerMonsters;
+            p.S_SpecialHaloList = new int[0];
+        }
+
+        /// <summary>The tower ranking, player name to floor reached: the player alone.</summary>
+        static void EndlessTowerRankInfo(Session s, NetPacket.EndlessTowerRankInfo p)
+        {
+            p.S_RankInfo = new Dictionary<string, int>();
+            if (s.State.EndlessTowerIdx > 0)
+            {
+                p.S_RankInfo[s.State.Player.Name] = s.State.EndlessTowerBest;
+            }
+        }
+
+        /// <summary>Heals a hero to full for EndlessHPDiamond diamonds per missing hp (at least one).</summary>
+        static void RecoverEndlessTowerHeroHp(Session s, NetPacket.RecoverEndlessTowerHeroHp p)
+        {
+            PlayerState st = s.State;
+            Hero hero = st.HeroByIdx(p.HeroIdx);
+            int hp;
+            if (hero == null || !st.EndlessTowerHeroHp.TryGetValue(p.HeroIdx, out hp))
+            {
+                throw PlayerState.Refuse("hero " + p.HeroIdx + " needs no healing");
+            }
+            st.Pay(s, 0, Math.Max(1, (int)Math.Ceiling((hero.MaxHp - hp) * GameSetting.Instance.EndlessHPDiamond)));
+            st.EndlessTowerHeroHp.Remove(p.HeroIdx);
+            s.Push(new NetPacket.SnapshotEndlessTowerActivity { EndlessTowerActivityId = st.EndlessTowerIdx, HeroList = new Dictionary<int, int> { { p.HeroIdx, int.MaxValue } } });
+            p.S_HeroIdx = p.HeroIdx;
+        }
+
+        /// <summary>
+        /// A floor's result: the heroes' hp ([hero idx, hp] rows, 0 down) and the monsters' (-1
+        /// dead) are kept. A won floor leads to the next one and offers up to three of the
+        /// player's heirlooms to pick from; the last floor gives its chest.
+        /// </summary>
+        static void EndlessTowerResult(Session s, NetPacket.EndlessTowerResult p)
+        {
+            PlayerState st = s.State;
+            List<EndlessTowerActivity> floors = Floors();
+            int at = floors.FindIndex(f => f.Idx == p.TowerIdx);
+            if (at < 0 || p.TowerIdx != st.EndlessTowerIdx)
+            {
+                throw PlayerState.Refuse("not on floor " + p.TowerIdx);
+            }
+            Dictionary<int, int> hp = new Dictionary<int, int>();
+            for (int i = 0; p.Heros != null && i < p.Heros.GetLength(0); i++)
+            {
+                st.EndlessTowerHeroHp[p.Heros[i, 0]] = p.Heros[i, 1];
+                hp[p.Heros[i, 0]] = p.Heros[i, 1];
+            }
+            s.Push(new NetPacket.SnapshotEndlessTowerActivity { EndlessTowerActivityId = st.EndlessTowerIdx, HeroList = hp });
+            if (!p.IsWin)
+            {
+                for (int i = 0; p.Monsters != null && i < p.Monsters.Length && i < st.EndlessTowerMonsters.GetLength(0); i++)
+                {
+                    st.EndlessTowerMonsters[i, 1] = p.Monsters[i];
+                }
+                return;
+            }
+            st.EndlessTowerBest = Math.Max(st.EndlessTowerBest, at + 1);
+            if (at + 1 >= floors.Count)
+            {
+                p.S_Chest = floors[at].ChestIdx > 0 ? st.OpenChest(s, floors[at].ChestIdx) : null;
+                return;
+            }
+            st.EndlessTowerIdx = floors[at + 1].Idx;
+            st.EndlessTowerMonsters = FloorMonsters(floors[at + 1]);
+            s.Push(new NetPacket.SnapshotEndlessTowerActivity { EndlessTowerActivityId = st.EndlessTowerIdx, HeroList = new Dictionary<int, int>() });
+            List<int> offer = new List<int>(st.Heirlooms.Keys);
+            st.EndlessTowerOffer = offer.GetRange(0, Math.Min(3, offer.Count)).ToArray();
+            p.S_Range = st.EndlessTowerOffer;
+        }
+
+        /// <summary>Picks the offered heirloom at Pos.</summary>
+        static void ChooseEndlessHeirloom(Session s, NetPacket.ChooseEndlessHeirloom p)
+        {
+            PlayerState st = s.State;
+            if (p.Pos < 0 || p.Pos >= st.EndlessTowerOffer.Length)
+            {
+                throw PlayerState.Refuse("no heirloom offered at " + p.Pos);
+            }
+            st.EndlessTowerOffer = new int[0];
+        }
+        #endregion
+
+        #region boss activity
+        private static BossActivity Boss()
+        {
+            List<BossActivity> bosses = ConfigDatabase.Instance.GetList<BossActivity>();
+            if (bosses.Count == 0)
+            {
+                throw PlayerState.Refuse("no boss activity");
+            }
+            return bosses[0];
+        }
+
+        /// <summary>The boss activity (the first of its table): the damage dealt so far and the boss's hp left.</summary>
+        static void BossActivityInfo(Session s, NetPacket.BossActivityInfo p)
+        {
+            BossActivity boss = Boss();
+            Hero bossHero = Hero.HeroFetcher.GetHeroCopy(boss.BossIdx);
+            if (bossHero != null)
+            {
+                bossHero.CalculatedProperties();
+            }
+            p.S_ActivityIdx = boss.Idx;
+            p.S_Rank = s.State.BossDamage > 0 ? 1 : 0;
+            p.S_Damage = s.State.BossDamage;
+            p.S_BossHp = Math.Max(0, (bossHero != null ? bossHero.MaxHp : 0) - s.State.BossDamage);
+        }
+
+        static void BossActivityRanks(Session s, NetPacket.BossActivityRanks p)
+        {
+            p.S_Ranks = new Dictionary<string, int>();
+            if (s.State.BossDamage > 0)
+            {
+                p.S_Ranks[s.State.Player.Name] = s.State.BossDamage;
+            }
+        }
+
+        /// <summary>
+        /// Enters the boss fight of an endless tower floor (ActivityIdx) with a team of hero idxs:
+        /// the player's heroes against the floor's monsters at its MonsterLevel.
+        /// </summary>
+        static void EnterEndlessTower(Session s, NetPacket.EnterEndlessTower p)
+        {
+            PlayerState st = s.State;
+            EndlessTowerActivity floor = Floors().Find(f => f.Idx == p.ActivityIdx);
+            if (floor == null || p.ActivityIdx != st.EndlessTowerIdx)
+            {
+                throw PlayerState.Refuse("not on floor " + p.ActivityIdx);
+            }
+            List<Hero> team = new List<Hero>();
+            foreach (int heroIdx in p.Team ?? new int[0])
+            {
+                Hero hero = st.HeroByIdx(heroIdx);
+                if (hero != null)
+                {
+                    team.Add(hero);
+                }
+            }
+            List<Hero> enemies = new List<Hero>();
+            for (int i = 0; i < st.EndlessTowerMonsters.GetLength(0); i++)
+            {
+                Hero monster = Hero.HeroFetcher.GetHeroCopy(st.EndlessTowerMonsters[i, 0]);
+                if (monster != null)
+                {
+                    monster.Level = floor.MonsterLevel[i];
+                    monster.CalculatedProperties();
+                    enemies.Add(monster);
+                }
+            }
+            if (team.Count == 0 || enemies.Count == 0)
+            {
+                throw PlayerState.Refuse("no team or no monsters");
+            }
+            p.S_AttackerQueue = team.ToArray();
+            p.S_DefenderQueue = enemies.ToArray();
+            p.S_MaxWaitTime = 3000;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,535 @@
+// Stand-in for the game server's co-op dungeon and guild-against-guild requests (see Program.cs).
+// The player explores a chapter's dungeon alone: the dungeon table's ground groups are its rooms,
+// their grounds with an event are what the player meets. Guild against guild needs a second
+// guild, which a one-player server never has.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Game.Net;
+using NetPacket = WelbeDex.Classes.Net.Protocol.NetPacket;
+
+namespace GameServer
+{
+    /// <summary>The dungeon the player is in: its rooms in order, what is explored and what is done.</summary>
+    public class DungeonRun
+    {
+        public Chapters Chapter;
+        public Dungeons Dungeon;
+        /// <summary>The dungeon's rooms by number: LAYER1 is room 0, as the client orders them.</summary>
+        public SortedDictionary<int, Ground.GroundLayer> Rooms = new SortedDictionary<int, Ground.GroundLayer>();
+        /// <summary>A bit per room, set while it is not explored (the client's layout).</summary>
+        public int LayerState = -1;
+        /// <summary>A bit per room, set while its toggle (the way into the next room) is locked.</summary>
+        public int ToggleState = -1;
+        public HashSet<int> DoneEvents = new HashSet<int>();
+        public Vector3 Position;
+        public int TreasureNum;
+        public Ground Current;
+        public List<Chest> Rewards = new List<Chest>();
+        public bool Settled;
+    }
+
+    public static partial class Handlers
+    {
+        /// <summary>How near (world units) a stop must be to an event ground to trigger it.</summary>
+        private const float EVENT_REACH = 0.5f;
+        /// <summary>The stand-in's exp for a won dungeon fight, per chapter level (no table holds it).</summary>
+        private const int FIGHT_EXP = 10;
+
+        private static DungeonRun Run(Session s)
+        {
+            if (s.Dungeon == null)
+            {
+                throw PlayerState.Refuse("not in a dungeon");
+            }
+            return s.Dungeon;
+        }
+
+        private static int Room(Ground.GroundLayer layer)
+        {
+            int number;
+            string name = layer.ToString();
+            return name.StartsWith("LAYER") && int.TryParse(name.Substring(5), out number) ? number - 1 : -1;
+        }
+
+        private static MultiDungeonsMSG Me(Session s, DungeonRun run, MultiDungeonsMSG.PlayerStatus status)
+        {
+            PlayerState st = s.State;
+            MultiDungeonsMSG me = new MultiDungeonsMSG();
+            me.Idx = st.Player.Idx;
+            me.Name = st.Player.Name;
+            me.HeroIdx = st.MainMembers.Length > 0 ? st.MainMembers[0] : st.Player.IconIdx;
+            me.Position = run.Position;
+            me.Status = status;
+            return me;
+        }
+
+        private static List<Ground> RoomGrounds(DungeonRun run, int room)
+        {
+            GroundGroup group;
+            Ground.GroundLayer layer;
+            if (!run.Rooms.TryGetValue(room, out layer) || !run.Dungeon.GroundGroups.TryGetValue(layer, out group) || group.GroundChild == null)
+            {
+                return new List<Ground>();
+            }
+            return group.GroundChild;
+        }
+
+        /// <summary>The grounds of explored rooms whose event is not done yet.</summary>
+        private static List<Ground> OpenEvents(DungeonRun run, int onlyRoom = -1)
+        {
+            List<Ground> grounds = new List<Ground>();
+            foreach (int room in run.Rooms.Keys)
+            {
+                if ((run.LayerState & (1 << room)) != 0 || (onlyRoom >= 0 && room != onlyRoom))
+                {
+                    continue;
+                }
+                foreach (Ground ground in RoomGrounds(run, room))
+                {
+                    if (ground.EventIdx > 0 && !run.DoneEvents.Contains(ground.Idx))
+                    {
+                        grounds.Add(ground);
+                    }
+                }
+            }
+            return grounds;
+        }
+
+        /// <summary>Marks the current event done; with none left, the dungeon is settled.</summary>
+        private static void EndEvent(Session s, DungeonRun run)
+        {
+            if (run.Current != null)
+            {
+                run.DoneEvents.Add(run.Current.Idx);
+                run.Current = null;
+            }
+            if (!run.Settled && OpenEvents(run).Count == 0)
+            {
+                run.Settled = true;
+                s.PushAfter(new Settlement());
+            }
+        }
+
+        /// <summary>The settlement push (no payload): the client stops sending moves and sums up.</summary>
+        private class Settlement : WelbeDex.Classes.Net.Protocol.SendPacket
+        {
+            public Settlement() : base(WelbeDex.Classes.Net.Protocol.ProtocolCategory.REQUEST, (short)ProtocolCode.S2C_MULTIDUNGEONS_SETTLEMENT) { }
+        }
+
+        #region co-op dungeon
+        /// <summary>
+        /// Enters a chapter's dungeon (its first DungeonsIdx) for the chapter's vigor, with the
+        /// team of hero idxs: the first room explored, the player on its first ground.
+        /// </summary>
+        static void MultiDungeonsEnter(Session s, NetPacket.MultiDungeonsEnter p)
+        {
+            PlayerState st = s.State;
+            Chapters chapter = Chapters.ChaptersFetcher.GetChaptersCopy(p.ChapterIdx);
+            Dungeons dungeon = chapter != null && chapter.DungeonsIdx != null && chapter.DungeonsIdx.Length > 0
+                ? Dungeons.DungeonsFetcher.GetDungeonsCopy(chapter.DungeonsIdx[0]) : null;
+            if (dungeon == null)
+            {
+                throw PlayerState.Refuse("chapter " + p.ChapterIdx + " has no dungeon");
+            }
+            st.PayVigor(s, chapter.Vigor);
+
+            DungeonRun run = new DungeonRun();
+            run.Chapter = chapter;
+            run.Dungeon = dungeon;
+            foreach (Ground.GroundLayer layer in dungeon.GroundGroups.Keys)
+            {
+                if (Room(layer) >= 0)
+                {
+                    run.Rooms[Room(layer)] = layer;
+                }
+            }
+            int firstRoom = -1;
+            foreach (int room in run.Rooms.Keys)
+            {
+                firstRoom = room;
+                break;
+            }
+            run.LayerState = firstRoom >= 0 ? ~(1 << firstRoom) : -1;
+            List<Ground> first = RoomGrounds(run, firstRoom);
+            run.Position = first.Count > 0 ? first[0].Position : Vector3.zero;
+            p.S_IsFirst = !st.EnteredChapters.Contains(chapter.Idx);
+            st.EnteredChapters.Add(chapter.Idx);
+            if (chapter.Idx == st.Player.MainChapterIdx)
+            {
+                st.MainMembers = p.Members ?? new int[0];
+            }
+            else
+            {
+                st.TreasureMembers = p.Members ?? new int[0];
+            }
+            s.Dungeon = run;
+
+            p.S_DungeonsIdx = dungeon.Idx;
+            p.S_GIdx = firstRoom >= 0 ? (int)run.Rooms[firstRoom] : 0;
+            p.S_LayerState = run.LayerState;
+            p.S_EventGrounds = OpenEvents(run);
+            p.S_ToggleState = run.ToggleState;
+            p.S_PlayerList = new MultiDungeonsMSG[] { Me(s, run, MultiDungeonsMSG.PlayerStatus.NORMAL_JOIN) };
+            p.S_TreasureNum = run.TreasureNum;
+            if (p.S_EventGrounds.Count == 0)
+            {
+                EndEvent(s, run);
+            }
+        }
+
+        static void MultiDungeonsStartMove(Session s, NetPacket.MultiDungeonsStartMove p)
+        {
+            DungeonRun run = Run(s);
+            run.Position = p.Position;
+            p.S_PlayerIdx = s.State.Player.Idx;
+        }
+
+        /// <summary>
+        /// The player stopped at Position. If EventPosition holds an open event, it is triggered:
+        /// the trigger, then what the event holds (a chest's loot, a jar's, the monsters of a
+        /// fight, the heirloom at the end) follow the reply.
+        /// </summary>
+        static void MultiDungeonsResetMove(Session s, NetPacket.MultiDungeonsResetMove p)
+        {
+            PlayerState st = s.State;
+            DungeonRun run = Run(s);
+            run.Position = p.Position;
+            p.S_PlayerIdx = st.Player.Idx;
+            p.S_Position = p.Position;
+            Ground ground = OpenEvents(run).Find(g => Vector3.Distance(g.Position, p.EventPosition) < EVENT_REACH);
+            if (ground == null)
+            {
+                return;
+            }
+            BaseEvent ev = BaseEvent.EventFetcher.GetEventCopy(ground.EventIdx);
+            run.Current = ground;
+            s.PushAfter(new NetPacket.MultiDungeonsTriggerEvent { Idx = ground.Idx, PlayerIdx = st.Player.Idx });
+            if (ev == null)
+            {
+                return;
+            }
+            switch (ev.EventType)
+            {
+                case BaseEvent.EType.CHEST:
+                    {
+                        Chest chest = GiveDrop(s, run);
+                        run.TreasureNum += ground.HasFragment ? 1 : 0;
+                        s.PushAfter(new NetPacket.MultiDungeonsChestEvent { S_PlayerIdx = st.Player.Idx, S_GId = ground.GId, S_Idx = ground.Idx, S_TreasureNum = run.TreasureNum, S_Chest = chest });
+                        EndEvent(s, run);
+                        break;
+                    }
+                case BaseEvent.EType.SMALL:
+                    {
+                        Chest chest = GiveDrop(s, run);
+                        run.TreasureNum += ground.HasFragment ? 1 : 0;
+                        s.PushAfter(new NetPacket.MultiDungeonsSmallEvent { S_PlayerIdx = st.Player.Idx, S_Chest = chest, S_TreasureNum = run.TreasureNum });
+                        EndEvent(s, run);
+                        break;
+                    }
+                case BaseEvent.EType.MONSTER:
+                    s.PushAfter(new NetPacket.MultiDungeonsMonsterEvent { S_Heros = run.Chapter.BattleHero });
+                    break;
+                case BaseEvent.EType.CHESTMONSTER:
+                    s.PushAfter(new NetPacket.MultiDungeonsChestMonsterEvent { S_Heros = run.Chapter.BattleHero, S_Vigor = run.Chapter.Vigor });
+                    break;
+                case BaseEvent.EType.END:
+                case BaseEvent.EType.HEIRLOOM:
+                    {
+                        List<Heirloom> heirlooms = Goods.GoodsFetcher.GetAllHeirloom();
+                        if (heirlooms.Count > 0)
+                        {
+                            Heirloom heirloom = heirlooms[PlayerState.Rand.Next(heirlooms.Count)];
+                            st.Give(s, heirloom.Idx, 1);
+                            s.PushAfter(new NetPacket.MultiDungeonsHeirloomEvent { HeirloomIdx = heirloom.Idx, Add = 1 });
+                        }
+                        EndEvent(s, run);
+                        break;
+                    }
+            }
+        }
+
+        /// <summary>A dungeon event's loot: the chapter's UiDropIdx goods, shown as the chapter's section chest.</summary>
+        private static Chest GiveDrop(Session s, DungeonRun run)
+        {
+            Chest chest = s.State.GiveAsChest(s, run.Chapter.SectionChestIdx, run.Chapter.UiDropIdx);
+            run.Rewards.Add(chest);
+            return chest;
+        }
+
+        /// <summary>
+        /// Leaves the dungeon. A settled main-chapter dungeon counts as passed: the main chapter
+        /// moves on to the next chapter.
+        /// </summary>
+        static void MultiDungeonsLogout(Session s, NetPacket.MultiDungeonsLogout p)
+        {
+            PlayerState st = s.State;
+            DungeonRun run = Run(s);
+            s.Dungeon = null;
+            if (run.Settled && run.Chapter.Idx == st.Player.MainChapterIdx)
+            {
+                Chapters next = null;
+                foreach (Chapters chapter in ConfigDatabase.Instance.GetList<Chapters>())
+                {
+                    if (chapter.Idx > run.Chapter.Idx && (next == null || chapter.Idx < next.Idx))
+                    {
+                        next = chapter;
+                    }
+                }
+                if (next != null)
+                {
+                    st.Player.MainChapterIdx = next.Idx;
+                    st.LayerState = -1;
+                    st.Fragment = 0;
+                    s.Push(st.SnapshotDungeons());
+                }
+            }
+            else if (run.Chapter.Idx == st.Player.MainChapterIdx)
+            {
+                st.LayerState = run.LayerState;
+                st.Fragment = run.TreasureNum;
+            }
+        }
+
+        /// <summary>An emoticon, shown over the player.</summary>
+        static void MultiDungeonsFace(Session s, NetPacket.MultiDungeonsFace p)
+        {
+            Run(s);
+            p.S_PlayerIdx = s.State.Player.Idx;
+        }
+
+        /// <summary>
+        /// Opens the toggle of the current event: the next room is explored; its grounds follow as
+        /// the area's info.
+        /// </summary>
+        static void MultiDungeonsToggleEvent(Session s, NetPacket.MultiDungeonsToggleEvent p)
+        {
+            PlayerState st = s.State;
+            DungeonRun run = Run(s);
+            if (run.Current == null)
+            {
+                throw PlayerState.Refuse("no toggle here");
+            }
+            st.PayVigor(s, run.Chapter.Vigor);
+            int room = Room(run.Current.Layer);
+            int next = -1;
+            foreach (int key in run.Rooms.Keys)
+            {
+                if (key > room)
+                {
+                    next = key;
+                    break;
+                }
+            }
+            if (room >= 0)
+            {
+                run.ToggleState &= ~(1 << room);
+            }
+            EndEvent(s, run);
+            if (next < 0)
+            {
+                return;
+            }
+            run.LayerState &= ~(1 << next);
+            run.Settled = false;
+            s.PushAfter(new NetPacket.MultiDungeonsSyncAreaState { Gid = (int)run.Rooms[next], State = true });
+            s.PushAfter(new NetPacket.MultiDungeonsAreaInfo
+            {
+                GIdx = (int)run.Rooms[next],
+                PlayerList = new MultiDungeonsMSG[] { Me(s, run, MultiDungeonsMSG.PlayerStatus.RECONNECT) },
+                EventGrounds = OpenEvents(run, next),
+            });
+        }
+
+        /// <summary>Steps back from a toggle: the event stays open; the player goes to Position.</summary>
+        static void MultiDungeonsCancelEvent(Session s, NetPacket.MultiDungeonsCancelEvent p)
+        {
+            DungeonRun run = Run(s);
+            run.Current = null;
+            run.Position = p.Position;
+        }
+
+        /// <summary>
+        /// One level of a mini-game (crossbow or cards): a passed level wins the chest of the
+        /// level (the section chest) and names the next level's; a lost one can be paid again
+        /// with diamonds (IsDiamond).
+        /// </summary>
+        private static void MiniGameLevel(Session s, bool passed, out int chestIdx, out int nextChestIdx)
+        {
+            DungeonRun run = Run(s);
+            if (run.Current == null)
+            {
+                throw PlayerState.Refuse("no game here");
+            }
+            chestIdx = passed ? run.Chapter.SectionChestIdx : 0;
+            nextChestIdx = passed ? run.Chapter.SectionChestIdx : 0;
+            if (passed)
+            {
+                Chest chest = Goods.GoodsFetcher.GetGoodsCopy(chestIdx) as Chest;
+                if (chest != null)
+                {
+                    run.Rewards.Add(chest);
+                }
+            }
+        }
+
+        /// <summary>Ends a mini-game: taken (Result) the chests won are opened; the event is done either way.</summary>
+        private static Chest[] MiniGameEnd(Session s, bool take, out int gid, out int idx)
+        {
+            PlayerState st = s.State;
+            DungeonRun run = Run(s);
+            if (run.Current == null)
+            {
+                throw PlayerState.Refuse("no game here");
+            }
+            gid = run.Current.GId;
+            idx = run.Current.Idx;
+            List<Chest> opened = new List<Chest>();
+            if (take)
+            {
+                foreach (Chest chest in run.Rewards)
+                {
+                    opened.Add(st.OpenChest(s, chest.Idx));
+                }
+            }
+            run.Rewards.Clear();
+            EndEvent(s, run);
+            return opened.ToArray();
+        }
+
+        static void MultiDungeonsShootBatEvent(Session s, NetPacket.MultiDungeonsShootBatEvent p)
+        {
+            if (p.IsDiamond)
+            {
+                s.State.Pay(s, 0, GameSetting.Instance.MultidungeonsBattleRebirthCost);
+            }
+            MiniGameLevel(s, p.Passed, out p.S_ChestIdx, out p.S_NextChestIdx);
+        }
+
+        static void MultiDungeonsShootBatEventReward(Session s, NetPacket.MultiDungeonsShootBatEventReward p)
+        {
+            p.S_Rewards = MiniGameEnd(s, p.Result, out p.S_Gid, out p.S_Idx);
+        }
+
+        static void MultiDungeonsCardEvent(Session s, NetPacket.MultiDungeonsCardEvent p)
+        {
+            if (p.IsDiamond)
+            {
+                s.State.Pay(s, 0, GameSetting.Instance.MultidungeonsBattleRebirthCost);
+            }
+            MiniGameLevel(s, p.Passed, out p.S_ChestIdx, out p.S_NextChestIdx);
+        }
+
+        static void MultiDungeonsCardEventReward(Session s, NetPacket.MultiDungeonsCardEventReward p)
+        {
+            p.S_Rewards = MiniGameEnd(s, p.Result, out p.S_Gid, out p.S_Idx);
+        }
+
+        /// <summary>A trap game's result: won, the trap is cleared; lost, it costs the chapter's vigor.</summary>
+        static void MultiDungeonsTrapEvent(Session s, NetPacket.MultiDungeonsTrapEvent p)
+        {
+            DungeonRun run = Run(s);
+            if (!p.IsWin)
+            {
+                s.State.PayVigor(s, Math.Min(run.Chapter.Vigor, s.State.Vigor));
+            }
+            EndEvent(s, run);
+        }
+
+        /// <summary>
+        /// A dungeon fight's result (Report 1: won): a win gives the chapter's drop, exp per the
+        /// chapter's level, and the ground's treasure piece.
+        /// </summary>
+        static void MultiDungeonsMonsterBattleReport(Session s, NetPacket.MultiDungeonsMonsterBattleReport p)
+        {
+            DungeonRun run = Run(s);
+            if (p.Report == 1)
+            {
+                p.S_Chest = GiveDrop(s, run);
+                p.S_Exp = Math.Max(1, run.Chapter.FixLevel) * FIGHT_EXP;
+                run.TreasureNum += run.Current != null && run.Current.HasFragment ? 1 : 0;
+                p.S_TreasureNum = run.TreasureNum;
+                EndEvent(s, run);
+            }
+            else
+            {
+                p.S_TreasureNum = run.TreasureNum;
+            }
+        }
+
+        /// <summary>Revives the team in a lost dungeon fight for MultidungeonsBattleRebirthCost diamonds.</summary>
+        static void MultiDungeonsBattleRebirth(Session s, NetPacket.MultiDungeonsBattleRebirth p)
+        {
+            Run(s);
+            s.State.Pay(s, 0, GameSetting.Instance.MultidungeonsBattleRebirthCost);
+            p.S_SkillIdx = 0;
+        }
+        #endregion
+
+        #region guild against guild
+        /// <summary>The guild's GVG: there is no second guild, so none is on (its end time is past).</summary>
+        static void GVGDungeonsInfo(Session s, NetPacket.GVGDungeonsInfo p)
+        {
+            PlayerState st = s.State;
+            MyGuild(st);
+            p.S_GVGIdx = 0;
+            p.S_SettlementTime = 0;
+            p.S_PlayerCD = 0;
+            p.S_GuildName = new string[] { string.Empty, st.Player.GuildName };
+            p.S_GuildScore = new int[] { 0, 0 };
+        }
+
+        static void GVGDungeonsEnter(Session s, NetPacket.GVGDungeonsEnter p)
+        {
+            throw PlayerState.Refuse("no guild against guild on");
+        }
+
+        static void GVGDungeonsStartMove(Session s, NetPacket.GVGDungeonsStartMove p)
+        {
+            throw PlayerState.Refuse("not in guild against guild");
+        }
+
+        static void GVGDungeonsResetMove(Session s, NetPacket.GVGDungeonsResetMove p)
+        {
+            throw PlayerState.Refuse("not in guild against guild");
+        }
+
+        static void GVGDungeonsBattleReport(Session s, NetPacket.GVGDungeonsBattleReport p)
+        {
+            throw PlayerState.Refuse("not in guild against guild");
+        }
+
+        static void GVGStrongPointEvent(Session s, NetPacket.GVGStrongPointEvent p)
+        {
+            throw PlayerState.Refuse("not in guild against guild");
+        }
+
+        static void GVGStrongPointEventResult(Session s, NetPacket.GVGStrongPointEventResult p)
+        {
+            throw PlayerState.Refuse("not in guild against guild");
+        }
+
+        static void GVGMonsterEvent(Session s, NetPacket.GVGMonsterEvent p)
+        {
+            throw PlayerState.Refuse("not in guild against guild");
+        }
+
+        static void GVGMonsterEventResult(Session s, NetPacket.GVGMonsterEventResult p)
+        {
+            throw PlayerState.Refuse("not in guild against guild");
+        }
+
+        static void GVGAltarEvent(Session s, NetPacket.GVGAltarEvent p)
+        {
+            throw PlayerState.Refuse("not in guild against guild");
+        }
+
+        static void GVGAltarEventResult(Session s, NetPacket.GVGAltarEventResult p)
+        {
+            throw PlayerState.Refuse("not in guild against guild");
+        }
+        #endregion
+    }
+}
