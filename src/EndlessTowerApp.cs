@@ -10,8 +10,6 @@ using WelbeDex.Classes;
 using UnityEngine;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.Net.RequestDataCache;
-using Protocol = WelbeDex.Classes.Net.Protocol;
 
 /// <summary>
 /// Runs one endless tower floor: builds both teams from saved prefs, reports the result, then shows

@@ -52,6 +52,43 @@ public abstract class EventBehaviour : MonoBehaviour
     }
 
     /// <summary>
+    /// Id of the event's record, 0 for a behaviour without an event.
+    /// </summary>
+    public int EventIdx
+    {
+        get
+        {
+            return mEvent != null ? mEvent.Idx : 0;
+        }
+    }
+
+    /// <summary>
+    /// Tint of the event's ground marks (its shadow); white shows no tint.
+    /// </summary>
+    public Color Color
+    {
+        get
+        {
+            return mColor;
+        }
+        set
+        {
+            mColor = value;
+            if (mEvent == null || mEvent.Ground == null)
+            {
+                return;
+            }
+            Renderer[] renderers = mEvent.Ground.GetComponentsInChildren<Renderer>();
+            for (int i = 0; i < renderers.Length; i++)
+            {
+                renderers[i].material.color = value;
+            }
+        }
+    }
+
+    private Color mColor = Color.white;
+
+    /// <summary>
     /// Factor by which a battle started from this event weakens enemies that are much stronger
     /// than the player's heroes; events without their own factor use the game's fixed one.
     /// </summary>

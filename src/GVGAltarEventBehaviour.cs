@@ -1,6 +1,5 @@
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
-using WelbeDex.Classes.NetWork;
 using WelbeDex.Game.Bridge;
 using ElvaZoEngine.Utils;
 using System.IO;

@@ -2,8 +2,6 @@ using System.IO;
 using WelbeDex.Classes;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
-using WelbeDex.Classes.NetWork;
-using WelbeDex.Classes.Session;
 using WelbeDex.Game.Bridge;
 using UnityEngine;
 using UnityEngine.Serialization;

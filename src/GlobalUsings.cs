@@ -6,7 +6,9 @@
 global using DungeonsCamera = GameCamera;
 
 // Many files name sub-namespaces by their last part only (Serialize.Goods, Guilds.GuildMember,
-// NetPacket.SnapshotPlayer) while importing just the parent namespace, which C# does not resolve.
+// NetPacket.SnapshotPlayer, Protocol.ProtocolBridge) while importing just the parent namespace,
+// which C# does not resolve.
 global using Serialize = WelbeDex.Classes.DataDesc.Serialize;
 global using Guilds = WelbeDex.Classes.DataDesc.Guilds;
 global using NetPacket = WelbeDex.Classes.Net.Protocol.NetPacket;
+global using Protocol = WelbeDex.Classes.Net.Protocol;

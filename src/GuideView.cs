@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelbeDex.Services;
 
 /// <summary>
 /// Inspector-filled list of guide steps; the class holds data only and runs no logic.

@@ -1,8 +1,6 @@
 using ElvaZoEngine.Net;
 using UnityEngine;
 using System.IO;
-using WelbeDex.Service;
-using WelbeDex.Net;
 using WelbeDex.Classes.DataDesc.Serialize;
 
 /// <summary>

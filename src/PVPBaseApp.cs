@@ -11,6 +11,7 @@ using ElvaZoEngine.Net;
 using Pathfinding.Serialization.JsonFx;
 using WelbeDex.Classes.Net.Protocol;
 using MovementEffects;
+using static Controller;
 
 public class PVPBaseApp : BattleApp
 {

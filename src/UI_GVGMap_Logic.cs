@@ -5,9 +5,6 @@ using ElvaZoEngine.Utils;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc.Guilds;
 using WelbeDex.Classes.DataDesc;
-using WelbeDex.Classes.NetworkAdapter;
-using WelbeDex.Services;
-using WelbeDex.Services.GameNetProto;
 
 public class UI_GVGMap_Logic : BaseUIView
 {

@@ -3,10 +3,7 @@ using System;
 using WelbeDex.Classes.DataDesc.Guilds;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc;
-using WelbeDex.Classes.NetworkAdapter;
 using ElvaZoEngine.Utils;
-using WelbeDex.Services.GameNetProto;
-using WelbeDex.Services;
 
 public class UI_GuildApply_Logic : BaseUIView
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.Framework.Networking;
 using System.Security.Permissions;
 using System.Security.Policy;
 using System;

@@ -5,8 +5,6 @@ using System;
 using System.Security.Cryptography;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
-using WelbeDex.Classes.Net.Protocol.ServPacket;
-using WelbeDex.Game.MessageCenter;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using WelbeDex;
-using WelbeDex.Classes.Proto;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.DataDesc.Serialize;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
 
-using UpdateList = WelbeDex.Classes.DataDesc.DescUpdaterList<UI_Hero_Element>;
-using UpdateHelper = WelbeDex.Classes.DataDesc.DescUpdaterHelper<UI_Hero_Element>;
 
 /// <summary>
 /// Card for one auto-battle chapter. SetRakeValue shows a running botting with a live timer, and

@@ -26,7 +26,7 @@ public class UI_PlayTween : MonoBehaviour
         }
         if (mLongest != null)
         {
-            EventDelegate.Set(mLongest.onFinished, OnFinished);
+            mLongest.AddOnFinished(OnFinished);
         }
     }
 

@@ -6,7 +6,6 @@ using System;
 using WelbeDex.Classes.DataDesc;
 
 using ElvaZoEngine.Utils;
-using WelbeDex.Classes.PacketCmd;
 
 
 

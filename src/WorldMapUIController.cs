@@ -224,7 +224,7 @@ public class WorldMapUIController : MonoBehaviour
                             else
                             {
                                 levellist[i].gameObject.SetActive(false);
-                                Utils.TLog.Trace("章节信息有误！前置章节不存在！", "idx:{0}", curChapter);
+                                ElvaZoEngine.Utils.TLog.Trace("章节信息有误！前置章节不存在！", "idx:{0}", curChapter);
                             }
                         }
                     }
