@@ -23,7 +23,19 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Weapon,
         }
 
-        public Equipment Affix;
+        /// <summary>
+        /// The extra attributes of a piece (its affix), shown beside its own; whole amounts,
+        /// the _p kinds in percent. A piece without one has an affix with no attributes.
+        /// </summary>
+        public class EquipAffix
+        {
+            public DescObject.Quality ColorQuality;
+            public AttrTypes[] AttrType = new AttrTypes[0];
+            public int[] AttrAmount = new int[0];
+        }
+
+        public EquipAffix Affix = new EquipAffix();
+        /// <summary>Amounts of AttrType, the _p kinds in percent (10 is +10%).</summary>
         public float[] AttrAmount;
         public AttrTypes[] AttrType;
         public DescObject.Quality ColorQuality;

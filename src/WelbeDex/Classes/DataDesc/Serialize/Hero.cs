@@ -353,19 +353,23 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             float mDef = mBaseMagicDef + Growth(MagicDefCoefficient) * levels;
             if (equips != null)
             {
+                // Percent kinds (Atk_p, Def_p) are in percent, as the equipment view shows them
+                // ("+10%"); Atk and Def raise the physical and the magic value alike.
                 foreach (Equipment equip in equips)
                 {
-                    if (equip == null || equip.AttrType == null || equip.AttrAmount == null) continue;
-                    for (int i = 0; i < equip.AttrType.Length && i < equip.AttrAmount.Length; i++)
+                    if (equip == null) continue;
+                    if (equip.AttrType != null && equip.AttrAmount != null)
                     {
-                        float amount = equip.AttrAmount[i];
-                        switch (equip.AttrType[i])
+                        for (int i = 0; i < equip.AttrType.Length && i < equip.AttrAmount.Length; i++)
                         {
-                            case Equipment.AttrTypes.HP: hp += amount; break;
-                            case Equipment.AttrTypes.Atk: pAtk += amount; mAtk += amount; break;
-                            case Equipment.AttrTypes.Atk_p: pAtk *= 1f + amount; mAtk *= 1f + amount; break;
-                            case Equipment.AttrTypes.Def: pDef += amount; mDef += amount; break;
-                            case Equipment.AttrTypes.Def_p: pDef *= 1f + amount; mDef *= 1f + amount; break;
+                            AddAttr(equip.AttrType[i], equip.AttrAmount[i], ref hp, ref pAtk, ref mAtk, ref pDef, ref mDef);
+                        }
+                    }
+                    if (equip.Affix != null && equip.Affix.AttrType != null && equip.Affix.AttrAmount != null)
+                    {
+                        for (int i = 0; i < equip.Affix.AttrType.Length && i < equip.Affix.AttrAmount.Length; i++)
+                        {
+                            AddAttr(equip.Affix.AttrType[i], equip.Affix.AttrAmount[i], ref hp, ref pAtk, ref mAtk, ref pDef, ref mDef);
                         }
                     }
                 }
@@ -385,6 +389,18 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         {
             CalculatedProperties();
             Hp = MaxHp;
+        }
+
+        private static void AddAttr(Equipment.AttrTypes type, float amount, ref float hp, ref float pAtk, ref float mAtk, ref float pDef, ref float mDef)
+        {
+            switch (type)
+            {
+                case Equipment.AttrTypes.HP: hp += amount; break;
+                case Equipment.AttrTypes.Atk: pAtk += amount; mAtk += amount; break;
+                case Equipment.AttrTypes.Atk_p: pAtk *= 1f + amount / 100f; mAtk *= 1f + amount / 100f; break;
+                case Equipment.AttrTypes.Def: pDef += amount; mDef += amount; break;
+                case Equipment.AttrTypes.Def_p: pDef *= 1f + amount / 100f; mDef *= 1f + amount / 100f; break;
+            }
         }
 
         private static float Growth(float[] coefficient)
