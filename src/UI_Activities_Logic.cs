@@ -4,7 +4,6 @@ using System.Linq;
 using ActivityType = WelbeDex.Classes.DataDesc.Serialize.Activity.ActivityType;
 using GoodsFetcher = WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsFetcher;
 using WelbeDex.Classes.Utils;
-using ElvaZoEngine.Utils;
 using WelbeDex.Classes.DataDesc.Serialize;
 using UnityEngine;
 

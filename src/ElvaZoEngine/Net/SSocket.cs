@@ -146,7 +146,7 @@ namespace ElvaZoEngine.Net
             Socket socket;
             try
             {
-                socket = new Socket(ipe.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+                socket = new Socket(ipe.AddressFamily, SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
                 socket.NoDelay = true;
             }
             catch (Exception e)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 // Global: the files name ArrayList<T> with no using of ElvaZoEngine.Utils (most of them import
 // System.Collections, whose ArrayList takes no type argument, so the two never clash).
@@ -14,5 +15,19 @@ public class ArrayList<T> : List<T>
 
     public ArrayList(IEnumerable<T> collection) : base(collection)
     {
+    }
+
+    /// <summary>
+    /// Puts the items in a random order (every order equally likely).
+    /// </summary>
+    public void Shuffle()
+    {
+        for (int i = Count - 1; i > 0; i--)
+        {
+            int j = Random.Range(0, i + 1);
+            T item = this[i];
+            this[i] = this[j];
+            this[j] = item;
+        }
     }
 }
