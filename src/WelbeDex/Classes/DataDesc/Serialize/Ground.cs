@@ -42,7 +42,8 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             LAYER9,
         }
 
-        public List<string> AssetList;
+        /// <summary>The level objects standing on this ground (MultiDungeonsHelper hangs them here).</summary>
+        public List<BinaryObject> AssetList = new List<BinaryObject>();
         public int EventIdx;
         public int GId;
         public BaseEvent GroundEvent;
