@@ -19,7 +19,13 @@ public abstract class GameClient : MonoBehaviour
     protected GameObject mAppRoot;
 
     /// <summary>
-    /// Server time of the last login verification, 0 when none.
+    /// Interval of the periodic token check, in milliseconds.
+    /// </summary>
+    private const long VerifyLoginInterval = 5 * 60 * 1000;
+
+    /// <summary>
+    /// Server time at which the token check timer started; a token reply resets it to 0
+    /// (AppBridge.VerifyLoginTime), which restarts the count.
     /// </summary>
     protected long mVerifyLoginTime;
 
@@ -49,6 +55,31 @@ public abstract class GameClient : MonoBehaviour
     {
         mSnapshotServerTime = LocalTime;
         mSnapshotRealTime = Time.realtimeSinceStartup;
+    }
+
+    /// <summary>
+    /// The periodic token check: while a signed-in player is connected, the token is verified
+    /// again each VerifyLoginInterval (AppLaucher.S2C_VerifyToken logs the player out when the
+    /// server refuses it).
+    /// </summary>
+    protected virtual void Update()
+    {
+        if (mVerifyLoginTime == 0)
+        {
+            mVerifyLoginTime = ServerTime;
+            return;
+        }
+        if (ServerTime - mVerifyLoginTime < VerifyLoginInterval)
+        {
+            return;
+        }
+        if (NetworkApp.Instance == null || !NetworkApp.Instance.IsNetConnected
+            || PlayerPrefsBridge.Instance.PlayerIdx <= 0 || string.IsNullOrEmpty(PlayerPrefsBridge.Instance.Token))
+        {
+            return;
+        }
+        NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.VerifyToken(PlayerPrefsBridge.Instance.PlayerIdx, PlayerPrefsBridge.Instance.Token));
+        mVerifyLoginTime = ServerTime;
     }
 
     protected virtual void OnDestroy()
