@@ -104,8 +104,15 @@ public abstract class EventBehaviour : MonoBehaviour
     {
     }
 
+    /// <summary>
+    /// Runs the event's per-frame work once Init has set it up.
+    /// </summary>
     protected virtual void Update()
     {
+        if (mBaseApp == null)
+        {
+            return;
+        }
         Doing();
     }
 
