@@ -55,8 +55,9 @@ namespace ElvaZoEngine.Utils
         }
 
         /// <summary>
-        /// string.Format that never throws: a format that does not fit its arguments (such as an
-        /// int[] passed for three placeholders) is printed with the arguments appended.
+        /// string.Format that never throws: a format without placeholders, or one that does not fit
+        /// its arguments (such as an int[] passed for three placeholders), is printed with the
+        /// arguments appended.
         /// </summary>
         private static string Format(string format, object[] args)
         {
@@ -64,30 +65,34 @@ namespace ElvaZoEngine.Utils
                 format = string.Empty;
             if (args == null || args.Length == 0)
                 return format;
-            try
+            if (format.IndexOf('{') >= 0)
             {
-                return string.Format(format, args);
-            }
-            catch (FormatException)
-            {
-                string[] parts = new string[args.Length];
-                for (int i = 0; i < args.Length; i++)
+                try
                 {
-                    Array array = args[i] as Array;
-                    if (array != null)
-                    {
-                        string[] items = new string[array.Length];
-                        for (int j = 0; j < array.Length; j++)
-                            items[j] = Convert.ToString(array.GetValue(j));
-                        parts[i] = "[" + string.Join(", ", items) + "]";
-                    }
-                    else
-                    {
-                        parts[i] = Convert.ToString(args[i]);
-                    }
+                    return string.Format(format, args);
                 }
-                return format + " " + string.Join(" ", parts);
+                catch (FormatException)
+                {
+                }
             }
+
+            string[] parts = new string[args.Length];
+            for (int i = 0; i < args.Length; i++)
+            {
+                Array array = args[i] as Array;
+                if (array != null)
+                {
+                    string[] items = new string[array.Length];
+                    for (int j = 0; j < array.Length; j++)
+                        items[j] = Convert.ToString(array.GetValue(j));
+                    parts[i] = "[" + string.Join(", ", items) + "]";
+                }
+                else
+                {
+                    parts[i] = Convert.ToString(args[i]);
+                }
+            }
+            return format + " " + string.Join(" ", parts);
         }
     }
 }
