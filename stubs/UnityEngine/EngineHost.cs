@@ -26,7 +26,10 @@ namespace UnityEngine
     /// <item><c>CreatePlaceholder(name, parent)</c>: a scene object standing for one the scene
     /// file held: asked for a component it lacks (GetComponent and kin) it adds a blank one whose
     /// serialized fields are filled with placeholder children; Transform.Find/GetChild on it
-    /// make placeholder children. Objects made with new GameObject/AddComponent are plain.</item>
+    /// make placeholder children. Objects made with new GameObject/AddComponent are plain. So a
+    /// script that the scene carries is added with GetComponent&lt;T&gt;() on the placeholder (it
+    /// comes with its serialized fields filled, as the scene file held them); AddComponent adds
+    /// it plain, as the code's own AddComponent does.</item>
     /// <item><c>PersistentDataPath</c>: the folder of Application.persistentDataPath (PlayerPrefs
     /// file); <c>ResourcesPath</c>: folder whose files Resources.Load returns as TextAssets.</item>
     /// <item><c>SetScreenSize(w, h)</c>, <c>InternetReachability</c>: what Screen and
