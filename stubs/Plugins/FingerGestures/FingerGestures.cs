@@ -244,9 +244,6 @@ public abstract class FingerGesture
 
     public GestureRecognitionState PreviousState { get { return mPrevState; } }
 
-    /// <summary>Seconds since the gesture started.</summary>
-    public float ElapsedTime { get { return Time.time - StartTime; } }
-
     /// <summary>Finds what is under the gesture's position.</summary>
     internal void PickSelection(ScreenRaycaster raycaster)
     {

@@ -13,13 +13,9 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public Vector2 pos;
-        public Vector2 lastPos;
         public Vector2 delta;
-        public Vector2 totalDelta;
         public GameObject current;
         public GameObject pressed;
-        public GameObject dragged;
-        public float pressTime;
     }
 
     /// <summary>Every enabled UI camera.</summary>
@@ -133,7 +129,6 @@ public class UICamera : MonoBehaviour
         MouseOrTouch touch = new MouseOrTouch();
         touch.current = go;
         touch.pressed = go;
-        touch.pressTime = Time.unscaledTime;
 
         Camera cam = FindCameraFor(go.layer);
         if (cam != null)
@@ -141,7 +136,6 @@ public class UICamera : MonoBehaviour
             currentCamera = cam;
             Vector3 sp = cam.WorldToScreenPoint(go.transform.position);
             touch.pos = new Vector2(sp.x, sp.y);
-            touch.lastPos = touch.pos;
             Raycast(sp);
             currentCamera = cam;
         }
