@@ -5,6 +5,10 @@
 // own protocol code (Assembly-CSharp's NetPacket classes, framed by ElvaZoEngine.Net.PacketFrame)
 // on 127.0.0.1, at the ports of Data/ServerSetting.json, and reads the same config tables as the
 // client (Data/Config through ConfigDatabase).
+//
+// Usage: GameServer [account password [name]] — starts with that user-name account already
+// registered (and its player named, so it signs in straight to the lobby); without arguments the
+// store is empty until the client registers an account or signs in through the platform SDK.
 using System;
 using System.Threading;
 
@@ -22,6 +26,17 @@ namespace GameServer
 
             ServerSetting setting = ServerSetting.Instance;
             PlayerState state = new PlayerState();
+            if (args.Length >= 2)
+            {
+                state.NewPlayer();
+                state.Account = args[0];
+                state.Password = args[1];
+                if (args.Length >= 3)
+                {
+                    state.Player.Name = args[2];
+                }
+                Console.WriteLine("GameServer: account {0} registered{1}", args[0], args.Length >= 3 ? ", player " + args[2] : string.Empty);
+            }
             GateServer gate = new GateServer(setting.GateServPort, state);
             WebServer web = new WebServer(setting.NoticeURL, setting.NewsInfo, state);
             gate.Start();
