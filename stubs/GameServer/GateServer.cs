@@ -82,7 +82,8 @@ namespace GameServer
     /// (category, code), runs the handler of that class under the player state's lock, then
     /// writes the pushes the handler queued and the reply frame, which carries the request's own
     /// category and code (the request packet with its reply fields filled, or the packet the
-    /// handler returned). Pushes queued with PushAfter follow the reply.
+    /// handler returned; a status instead of a payload when the handler refused). Pushes queued
+    /// with PushAfter follow the reply.
     /// </summary>
     public class Session
     {
@@ -199,13 +200,13 @@ namespace GameServer
             }
             else
             {
-                SendPacket request = (SendPacket)Activator.CreateInstance(type);
-                using (BinaryReader reader = new BinaryReader(new MemoryStream(payload ?? new byte[0])))
-                {
-                    request.Read(reader);
-                }
                 try
                 {
+                    SendPacket request = (SendPacket)Activator.CreateInstance(type);
+                    using (BinaryReader reader = new BinaryReader(new MemoryStream(payload ?? new byte[0])))
+                    {
+                        request.Read(reader);
+                    }
                     lock (mState)
                     {
                         object result = handler.Invoke(null, new object[] { this, request });
@@ -214,11 +215,20 @@ namespace GameServer
                 }
                 catch (TargetInvocationException e) when (e.InnerException is Refusal)
                 {
+                    // What the handler changed before it refused still goes out, so the
+                    // client's copy of the player stays the server's.
                     Refusal refusal = (Refusal)e.InnerException;
                     status = refusal.Status;
-                    mBefore.Clear();
-                    mAfter.Clear();
                     Console.WriteLine("GameServer: {0} refused: {1}", type.Name, refusal.Message);
+                }
+                catch (Exception e)
+                {
+                    // A fault of the server's own (or a request it cannot read): the client is
+                    // told the request failed, and the session goes on.
+                    Exception cause = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                    status = WelbeDex.Classes.Utils.LocalizeUtils.Common_Error_QingQiuFuWuQiShiBai;
+                    reply = null;
+                    Console.WriteLine("GameServer: {0} failed: {1}", type.Name, cause);
                 }
                 Console.WriteLine("GameServer: {0} -> {1}", type.Name, status == PacketFrame.STATUS_OK ? "ok" : status.ToString());
             }

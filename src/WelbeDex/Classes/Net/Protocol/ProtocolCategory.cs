@@ -2,10 +2,10 @@ namespace WelbeDex.Classes.Net.Protocol
 {
     /// <summary>
     /// The category half of a frame's key (category, code). The game server keeps one message
-    /// table for everything played in a scene (GameScene, numbered 1..255, so the status handler
-    /// registry can look a code up on its own); the names below GameScene are the module names
-    /// the features register that table under. Sign-in, the periodic snapshots and a few system
-    /// pushes have their own tables, whose codes overlap GameScene's.
+    /// table for everything played in a scene (GameScene: every code in it is distinct, so the
+    /// status handler registry can look a code up on its own); the names below GameScene are the
+    /// module names the features register that table under. Sign-in, the periodic snapshots and a
+    /// few system pushes have their own tables, whose codes overlap GameScene's.
     /// </summary>
     public enum ProtocolCategory : short
     {
