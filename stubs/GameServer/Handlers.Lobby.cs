@@ -181,6 +181,11 @@ namespace GameServer
         static void BuyGold(Session s, NetPacket.BuyGold p)
         {
             PlayerState st = s.State;
+            int[] slots = GameSetting.Instance.BuyGoldGoods;
+            if (slots == null || slots.Length == 0)
+            {
+                throw PlayerState.Refuse("no gold machine goods");
+            }
             int free = Math.Max(0, st.Coeff(Building.AttributeType.AddGold_Free));
             if (st.Player.FreeBuyGoldAmount < free)
             {
@@ -194,7 +199,6 @@ namespace GameServer
             }
             st.PushAttribute(s, SnapGamePlayer.SGOLD_AMOUNT, st.Player.FreeBuyGoldAmount, st.Player.BuyGoldAmount);
 
-            int[] slots = GameSetting.Instance.BuyGoldGoods;
             p.S_IsRock = PlayerState.Rand.Next(10) == 0;
             p.S_DropPos = new int[3];
             Dictionary<int, int> drops = new Dictionary<int, int>();

@@ -132,7 +132,8 @@ namespace GameServer
         /// <summary>
         /// Starts a new player with no name (the client then runs the new-player guide): level 1
         /// of every building, every hero that can be recruited (has a recruit price) at level 1,
-        /// full vigor and arena tickets, the first chapter, every task of the task table.
+        /// MaxVigor vigor (or the spring's, if more), full arena tickets, the first chapter, every
+        /// task of the task table.
         /// </summary>
         public void NewPlayer()
         {
@@ -203,7 +204,7 @@ namespace GameServer
                 }
             }
             KitchenSlots = Math.Max(1, Coeff(Building.AttributeType.CookingTurnstileCount));
-            SetVigor(MaxVigor);
+            SetVigor(Math.Max(MaxVigor, GameSetting.Instance.MaxVigor));
             LayerState = -1;
             Fragment = 0;
         }
@@ -267,7 +268,10 @@ namespace GameServer
         #endregion
 
         #region vigor
-        /// <summary>The spring's vigor attribute, as the client reads it.</summary>
+        /// <summary>
+        /// The spring's vigor attribute, as the client reads it (0 without a spring: vigor then
+        /// does not refill and is whatever the record holds).
+        /// </summary>
         public int MaxVigor
         {
             get
@@ -280,7 +284,7 @@ namespace GameServer
                         return spring.AttributeCoeff[i];
                     }
                 }
-                return GameSetting.Instance.MaxVigor;
+                return 0;
             }
         }
 
