@@ -791,6 +791,7 @@ namespace UnityEngine
             clones.Add(go);
             go.mActiveSelf = src.mActiveSelf;
             go.mPlaceholder = src.mPlaceholder;
+            go.mFieldGroup = src.mFieldGroup;
             go.tag = src.tag;
             go.layer = src.layer;
             go.transform.CopyLocalFrom(src.transform);
@@ -996,25 +997,51 @@ namespace UnityEngine
             {
                 if (f.DeclaringType.Assembly == sEngineAssembly || !IsSerializedField(f)) continue;
                 object value = f.GetValue(target);
-                object filled = PlaceholderValue(value, f.FieldType, f.Name, owner, depth);
+                object filled = PlaceholderValue(value, f.FieldType, f.Name, owner, false, depth);
                 if (!ReferenceEquals(filled, value)) f.SetValue(target, filled);
             }
         }
 
-        static object PlaceholderValue(object value, Type type, string name, Transform owner, int depth)
+        /// <summary>The object made for a field: an existing child of that name (made by an
+        /// earlier Find), else a new one in its own container "(field)". In a prefab the objects
+        /// that fields point at sit in sub-containers, and the code hides, fills or walks those
+        /// through field.transform.parent; the container keeps that from reaching the whole
+        /// object.</summary>
+        static Transform FieldChild(Transform owner, string name)
+        {
+            Transform found = owner.ChildNamed(name);
+            return (object)found != null ? found : CreatePlaceholderChild(FieldGroup(owner, name), name);
+        }
+
+        /// <summary>True when a placeholder value of this type is an object of the tree (a
+        /// GameObject, a component or a [Serializable] class holding them).</summary>
+        static bool MakesObjects(Type type)
+        {
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return true;
+            return !type.IsValueType && type != typeof(string) && !typeof(Object).IsAssignableFrom(type) && IsSerializableType(type, false);
+        }
+
+        static Transform FieldGroup(Transform owner, string name)
+        {
+            Transform group = CreatePlaceholderChild(owner, "(" + name + ")");
+            group.gameObject.mFieldGroup = true;
+            return group;
+        }
+
+        /// <summary>The value a placeholder's serialized field gets. Elements of an array or
+        /// List share one container (name0, name1 ... inside "(name)"); a [Serializable] class
+        /// gets its own object, under which its fields are filled.</summary>
+        static object PlaceholderValue(object value, Type type, string name, Transform owner, bool element, int depth)
         {
             if (type == typeof(string)) return value ?? string.Empty;
             if (typeof(Object).IsAssignableFrom(type))
             {
                 Object o = value as Object;
                 if ((object)o != null && !o.mDestroyed) return value;
-                if (type == typeof(GameObject)) return CreatePlaceholderChild(owner, name).gameObject;
-                if (typeof(Component).IsAssignableFrom(type))
-                {
-                    Transform child = CreatePlaceholderChild(owner, name);
-                    return child.gameObject.GetComponent(type);
-                }
-                return Assets.Placeholder(type, name);
+                if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return Assets.Placeholder(type, name);
+                Transform child = element ? CreatePlaceholderChild(owner, name) : FieldChild(owner, name);
+                if (type == typeof(GameObject)) return child.gameObject;
+                return child.gameObject.GetComponent(type);
             }
             if (depth > 2) return value;
             if (type.IsArray)
@@ -1022,10 +1049,11 @@ namespace UnityEngine
                 Type et = type.GetElementType();
                 Array array = value as Array;
                 if (array == null || array.Length == 0) array = Array.CreateInstance(et, PlaceholderArrayLength);
+                Transform group = MakesObjects(et) ? FieldGroup(owner, name) : owner;
                 for (int i = 0; i < array.Length; i++)
                 {
                     object item = array.GetValue(i);
-                    object filled = PlaceholderValue(item, et, name + i, owner, depth + 1);
+                    object filled = PlaceholderValue(item, et, name + i, group, true, depth + 1);
                     if (!ReferenceEquals(item, filled)) array.SetValue(filled, i);
                 }
                 return array;
@@ -1038,10 +1066,11 @@ namespace UnityEngine
                 {
                     for (int i = 0; i < PlaceholderArrayLength; i++) list.Add(et.IsValueType ? Activator.CreateInstance(et) : null);
                 }
+                Transform group = MakesObjects(et) ? FieldGroup(owner, name) : owner;
                 for (int i = 0; i < list.Count; i++)
                 {
                     object item = list[i];
-                    object filled = PlaceholderValue(item, et, name + i, owner, depth + 1);
+                    object filled = PlaceholderValue(item, et, name + i, group, true, depth + 1);
                     if (!ReferenceEquals(item, filled)) list[i] = filled;
                 }
                 return list;
@@ -1049,7 +1078,8 @@ namespace UnityEngine
             if (!type.IsValueType && IsSerializableType(type, false) && !type.IsPrimitive)
             {
                 object inner = value ?? NewSerializable(type);
-                FillFields(inner, type, owner, depth + 1);
+                Transform holder = element ? CreatePlaceholderChild(owner, name) : FieldChild(owner, name);
+                FillFields(inner, type, holder, depth + 1);
                 return inner;
             }
             return value;

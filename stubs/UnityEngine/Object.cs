@@ -222,6 +222,9 @@ namespace UnityEngine
         internal bool mDontDestroyOnLoad;
         /// <summary>Stands for a prefab/scene object the engine would have loaded (see EngineHost).</summary>
         internal bool mPlaceholder;
+        /// <summary>A placeholder's container "(field)" holding the objects made for one field:
+        /// paths look through it (see Transform.Find).</summary>
+        internal bool mFieldGroup;
         /// <summary>An asset (loaded prefab): not in the scene, no life cycle until instantiated.</summary>
         internal bool mIsAsset;
         internal SceneManagement.Scene mScene;

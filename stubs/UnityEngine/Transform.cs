@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Transform: the object tree (parent, children in sibling order, Find by
 // path, root) and real local/world position, rotation and scale. Enumerating a Transform gives
 // its children, as in Unity. Find/GetChild on a placeholder (see EngineHost) make the
-// placeholder children that its prefab would have held.
+// placeholder children that its prefab would have held; paths look through the containers
+// "(field)" that hold the objects made for a placeholder's fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -95,20 +96,31 @@ namespace UnityEngine
             foreach (string part in path.Split('/'))
             {
                 if (part.Length == 0) continue;
-                Transform next = null;
-                foreach (Transform c in t.mChildren)
-                {
-                    if (c.name == part)
-                    {
-                        next = c;
-                        break;
-                    }
-                }
+                Transform next = t.ChildNamed(part);
                 if ((object)next == null && makePlaceholders) next = EngineHost.CreatePlaceholderChild(t, part);
                 if ((object)next == null) return null;
                 t = next;
             }
             return t;
+        }
+
+        /// <summary>The direct child of that name, else one inside a placeholder's field
+        /// container "(field)": such containers are not part of paths.</summary>
+        internal Transform ChildNamed(string n)
+        {
+            foreach (Transform c in mChildren)
+            {
+                if (c.name == n) return c;
+            }
+            foreach (Transform g in mChildren)
+            {
+                if (!g.gameObject.mFieldGroup) continue;
+                foreach (Transform c in g.mChildren)
+                {
+                    if (c.name == n) return c;
+                }
+            }
+            return null;
         }
 
         public bool IsChildOf(Transform parent)
