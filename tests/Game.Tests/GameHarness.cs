@@ -1,0 +1,331 @@
+// The shared harness of the game tests.
+//
+// How to write a job test:
+//   [Collection(GameCollection.Name)]
+//   public class LobbyFeatureTests
+//   {
+//       readonly GameHarness G;
+//       public LobbyFeatureTests(GameHarness g) { G = g; }
+//
+//       [Fact]
+//       public void F16_MailOpensFromTheLobby()
+//       {
+//           G.InLobby();                                   // signed in, GameApp loaded
+//           G.Click(G.Find("UI_Main").transform.Find("MailBtn").gameObject);
+//           G.RunUntil(() => G.Find("UI_Mail") != null, "the mail screen opens");
+//           Assert.Equal("...", G.Label("UI_Mail", "Title"));
+//       }
+//   }
+// - Every game test is in the one collection "Game": the engine and the game's singletons are
+//   static, so the tests run one after another on one game, in any order. Start each test from a
+//   state helper (AtLogin, InLobby, Restart), never from what another test left.
+// - Frames run only inside Step/RunUntil (fixed dt, no sleeping). Wait on what the screen shows,
+//   with RunUntil(condition, what); it fails with `what`, the scene and the last script exception.
+// - Clicks go through NGUI's UICamera.Click, as the Player's `click` does; typed text goes into
+//   the UIInput's value.
+// - The server stand-in runs in-process (Server, Web, State: its one player); the billing
+//   stand-in answers unpaid unless a test itself makes a purchase succeed.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ElvaZoEngine.Base;
+using GameServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    [CollectionDefinition(Name)]
+    public class GameCollection : ICollectionFixture<GameHarness>
+    {
+        public const string Name = "Game";
+    }
+
+    public sealed class GameHarness : IDisposable
+    {
+        /// <summary>One frame at the game's own rate (AppLaucher sets 45 fps).</summary>
+        public const float Dt = 1f / 45f;
+
+        /// <summary>Password of the accounts the harness registers.</summary>
+        public const string Password = "pw1234";
+
+        public readonly string DataPath;
+        public readonly PlayerState State = new PlayerState();
+        public readonly GateServer Server;
+        public WebServer Web { get; private set; }
+        public readonly List<string> Log = new List<string>();
+
+        int mAccounts;
+
+        public GameHarness()
+        {
+            DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(DataPath);
+            EngineHost.PersistentDataPath = DataPath;
+            Application.logMessageReceived += (text, stack, type) =>
+            {
+                lock (Log) Log.Add(type + " " + text);
+            };
+
+            Assert.True(ConfigDatabase.Instance.Init(), "config tables under " + ConfigDatabase.ConfigPath);
+            ServerSetting setting = ServerSetting.Instance;
+            Server = new GateServer(setting.GateServPort, State);
+            Web = new WebServer(setting.NoticeURL, setting.NewsInfo, State);
+            // The ports are the shipped settings' own: a server that another program still runs
+            // there is waited out.
+            Stopwatch clock = Stopwatch.StartNew();
+            while (true)
+            {
+                try
+                {
+                    Server.Start();
+                    break;
+                }
+                catch (System.Net.Sockets.SocketException) when (clock.Elapsed.TotalSeconds < 120)
+                {
+                    System.Threading.Thread.Sleep(500);
+                }
+            }
+            while (true)
+            {
+                try
+                {
+                    Web.Start();
+                    break;
+                }
+                catch (System.Net.HttpListenerException) when (clock.Elapsed.TotalSeconds < 120)
+                {
+                    System.Threading.Thread.Sleep(500);
+                    Web = new WebServer(setting.NoticeURL, setting.NewsInfo, State);
+                }
+            }
+
+            Boot();
+            RunUntil(() => LoginScreen != null, "the login screen after the logo", 30);
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Quit();
+            Server.Stop();
+            Web.Stop();
+            try { Directory.Delete(DataPath, true); } catch (IOException) { }
+        }
+
+        // ------------------------------------------------------------ frames
+
+        /// <summary>Runs n frames of Dt.</summary>
+        public void Step(int frames = 1)
+        {
+            for (int i = 0; i < frames; i++) EngineHost.Step(Dt);
+        }
+
+        /// <summary>Runs frames for the given game seconds.</summary>
+        public void Wait(float seconds)
+        {
+            Step(Mathf.CeilToInt(seconds / Dt));
+        }
+
+        /// <summary>
+        /// Runs frames until condition holds; fails after timeout wall-clock seconds with what was
+        /// awaited, the active scene and the last exception a script threw.
+        /// </summary>
+        public void RunUntil(Func<bool> condition, string what, double timeout = 10)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            int exceptions = EngineHost.ExceptionCount;
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > timeout)
+                {
+                    Exception e = EngineHost.LastException;
+                    Assert.Fail("Timed out waiting for " + what + " (scene " + SceneManager.GetActiveScene().name
+                        + ", launcher status " + Launcher.LauncherStatus + ", " + (EngineHost.ExceptionCount - exceptions)
+                        + " script exceptions meanwhile; last: " + (e == null ? "none" : e.ToString()) + ")");
+                }
+                EngineHost.Step(Dt);
+            }
+        }
+
+        // ------------------------------------------------------------ the screen
+
+        /// <summary>The active object at this path (GameObject.Find), or the active screen named so under UI Root.</summary>
+        public GameObject Find(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            if (go != null) return go;
+            Transform root = UIRoot;
+            if (root == null) return null;
+            foreach (Transform child in root)
+            {
+                if (!child.gameObject.activeInHierarchy) continue;
+                string name = child.name.Replace("(Clone)", string.Empty);
+                int slash = path.IndexOf('/');
+                string first = slash < 0 ? path : path.Substring(0, slash);
+                if (!string.Equals(name, first, StringComparison.OrdinalIgnoreCase)) continue;
+                if (slash < 0) return child.gameObject;
+                Transform found = child.Find(path.Substring(slash + 1));
+                if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+            }
+            return null;
+        }
+
+        public Transform UIRoot
+        {
+            get
+            {
+                GameObject go = GameObject.Find("UI Root");
+                return go == null ? null : go.transform;
+            }
+        }
+
+        /// <summary>The text of the label at path (see Find), null when it is not shown.</summary>
+        public string Label(string path)
+        {
+            GameObject go = Find(path);
+            UILabel label = go == null ? null : go.GetComponent<UILabel>();
+            return label == null ? null : label.text;
+        }
+
+        /// <summary>Every label text shown under the object (the Player's `tree` view of it).</summary>
+        public List<string> Texts(GameObject go)
+        {
+            List<string> texts = new List<string>();
+            if (go == null) return texts;
+            foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
+            {
+                if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text)) texts.Add(label.text);
+            }
+            return texts;
+        }
+
+        /// <summary>A touch on the object, as the Player's `click` sends it.</summary>
+        public void Click(GameObject go)
+        {
+            Assert.True(go != null && go.activeInHierarchy, "clicked object is not shown");
+            UICamera.Click(go);
+            Step();
+        }
+
+        public void Click(string path)
+        {
+            GameObject go = Find(path);
+            Assert.True(go != null, "no active object " + path);
+            Click(go);
+        }
+
+        /// <summary>Text typed into an input field.</summary>
+        public void Type(UIInput input, string text)
+        {
+            input.value = text;
+        }
+
+        /// <summary>The confirm/warning dialog, when shown.</summary>
+        public UI_WarningTips_Logic Warning
+        {
+            get { return UnityEngine.Object.FindObjectOfType<UI_WarningTips_Logic>(); }
+        }
+
+        // ------------------------------------------------------------ game states
+
+        /// <summary>The login screen's logic while its screen is shown.</summary>
+        public UI_Login_Logic LoginScreen
+        {
+            get
+            {
+                UI_Login_Logic login = UnityEngine.Object.FindObjectOfType<UI_Login_Logic>();
+                return login != null && login.gameObject.activeInHierarchy ? login : null;
+            }
+        }
+
+        public UI_Login_View LoginView
+        {
+            get { return LoginScreen == null ? null : LoginScreen.GetComponent<UI_Login_View>(); }
+        }
+
+        /// <summary>The app of the loaded scene once it reports loaded, else null.</summary>
+        public BaseApp App
+        {
+            get
+            {
+                BaseApp app = SceneBridge.Instance == null ? null : SceneBridge.Instance.BaseApp;
+                return app != null && app.AppLoaded ? app : null;
+            }
+        }
+
+        /// <summary>
+        /// Starts the game as the Player does: the build's scene list, the scene builder and scene 0
+        /// (the logo). A game that runs is ended first as logging out ends it (GAME_ROOT destroyed).
+        /// </summary>
+        public void Boot()
+        {
+            if (Launcher.GAME_ROOT != null) UnityEngine.Object.DestroyImmediate(Launcher.GAME_ROOT);
+            MethodInfo boot = typeof(global::Player).GetMethod("Boot", BindingFlags.Public | BindingFlags.Static);
+            if (boot != null)
+            {
+                boot.Invoke(null, null);
+                return;
+            }
+            // Until the Player has a public boot entry: its own scene list and builder.
+            FieldInfo scenes = typeof(global::Player).GetField("BuildScenes", BindingFlags.NonPublic | BindingFlags.Static);
+            MethodInfo builder = typeof(global::Player).GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static);
+            EngineHost.SetBuildScenes((string[])scenes.GetValue(null));
+            EngineHost.SceneBuilder = (Action<Scene, LoadSceneMode>)Delegate.CreateDelegate(typeof(Action<Scene, LoadSceneMode>), builder);
+            SceneManager.LoadScene(0);
+        }
+
+        /// <summary>The game on its login screen: relaunches when it is elsewhere.</summary>
+        public void AtLogin()
+        {
+            if (LoginScreen != null && LoginView.LoginInputBox.activeInHierarchy && SceneBridge.Instance.BaseApp == null && Warning == null) return;
+            Relaunch();
+        }
+
+        /// <summary>
+        /// Back to the launcher as the game's own logout does it (AppLaucher.OnLogout: GameLaucher
+        /// reloaded, GAME_ROOT destroyed), up to its login screen.
+        /// </summary>
+        public void Relaunch()
+        {
+            UnityEngine.Object.FindObjectOfType<AppLaucher>().OnLogout(null);
+            RunUntil(() => LoginScreen != null && Launcher.LauncherStatus == Launcher.STATUS_READY, "the login screen after logout", 20);
+        }
+
+        /// <summary>A fresh account name.</summary>
+        public string NewAccount()
+        {
+            return "tester" + (++mAccounts);
+        }
+
+        /// <summary>
+        /// Registers the account through the login screen (register panel, legal treaty, agree);
+        /// the game then signs in with it.
+        /// </summary>
+        public void Register(string account)
+        {
+            AtLogin();
+            UI_Login_View view = LoginView;
+            Click(view.RegestBtnListener);
+            Type(view.RegestAccountInput, account);
+            Type(view.RegestPasswordInput, Password);
+            Click(view.EnSureRegestBtn);
+            UI_LegalTreaty_Logic treaty = null;
+            RunUntil(() => (treaty = UnityEngine.Object.FindObjectOfType<UI_LegalTreaty_Logic>()) != null && treaty.gameObject.activeInHierarchy, "the legal treaty of registration");
+            Click(treaty.GetComponent<UI_LegalTreaty_View>().SureBtn);
+        }
+
+        /// <summary>Signs in with account/password from the login screen.</summary>
+        public void SignIn(string account, string password = Password)
+        {
+            AtLogin();
+            UI_Login_View view = LoginView;
+            Type(view.AccountInput, account);
+            Type(view.PasswordInput, password);
+            Click(view.LoginBtnListener);
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System.Linq;
+using ElvaZoEngine.Base;
+using ElvaZoEngine.Net.Http;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The launcher jobs L1-L10 (JOBS.md), each through its entry as the program runs it.</summary>
+    [Collection(GameCollection.Name)]
+    public class LauncherTests
+    {
+        readonly GameHarness G;
+
+        public LauncherTests(GameHarness g)
+        {
+            G = g;
+        }
+
+        [Fact]
+        public void L1_LogoLoadsTheLauncherAfterItsTime()
+        {
+            G.Boot();
+            float start = Time.time;
+            G.Wait(6.3f);
+            Assert.Equal(global::Player.Logo, SceneManager.GetActiveScene().name);
+            G.RunUntil(() => SceneManager.GetActiveScene().name == SceneBridge.AppLaucher, "GameLaucher after the logo");
+            Assert.True(Time.time - start >= 7.3f, "the logo shows 6.3 s and fades 1 s");
+        }
+
+        [Fact]
+        public void L2_BootSetsTheFrameRateAndKeepsTheGameRoot()
+        {
+            Application.targetFrameRate = -1;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
+            G.Boot();
+            G.RunUntil(() => Object.FindObjectOfType<AppLaucher>() != null, "the launcher");
+            Assert.Equal(45, Application.targetFrameRate);
+            Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+            Assert.True(GUIBridge.Instance.IsShowWaitingBar, "the waiting bar shows while booting");
+            Assert.NotNull(Object.FindObjectOfType<UI_Patch_Logic>());
+            GameObject root = Launcher.GAME_ROOT;
+            G.RunUntil(() => G.LoginScreen != null, "the login screen");
+            Assert.True(root != null && root == Launcher.GAME_ROOT, "GAME_ROOT stays the launcher's root");
+        }
+
+        [Fact]
+        public void L3_ReadyStatusShowsLoadedAndOpensLogin()
+        {
+            G.Relaunch();
+            Assert.Equal(Launcher.STATUS_READY, Launcher.LauncherStatus);
+            UI_Patch_View patch = G.UIRoot.Find("UI_Patch").GetComponent<UI_Patch_View>();
+            Assert.Equal(LTLocalization.Get(920010016), patch.LoadingTips.text);
+            Assert.False(patch.gameObject.activeSelf, "the patch screen is hidden behind login");
+            Assert.True(G.LoginView.LoginInputBox.activeSelf, "without the SDK the account box shows");
+            Assert.False(G.LoginView.EnterGameObject.activeSelf);
+        }
+
+        [Fact]
+        public void L5_NoticeBoardShowsOncePerVersion()
+        {
+            int version = PlayerPrefs.GetInt("NoticeVersion") + 1;
+            G.Web.NoticeVersion = version;
+            G.Web.Notices.Clear();
+            G.Web.Notices.Add(new[] { "Title A", "Body A" });
+            G.Web.Notices.Add(new[] { "Title B", "Body B" });
+            G.Relaunch();
+            UI_Notice_Logic notice = null;
+            G.RunUntil(() => (notice = Object.FindObjectOfType<UI_Notice_Logic>()) != null && notice.gameObject.activeInHierarchy, "the notice board");
+            Assert.Equal(new[] { "Title A", "Body A", "Title B", "Body B" }, G.Texts(notice.gameObject).Where(t => t.Contains(" A") || t.Contains(" B")));
+            Assert.Equal(version, PlayerPrefs.GetInt("NoticeVersion"));
+
+            G.Relaunch();
+            bool answered = false;
+            HttpHelper.HttpRequest.StartHttpRequest(ServerSetting.Instance.NoticeURL, w => answered = true, w => answered = true);
+            G.RunUntil(() => answered, "a notice request after the launcher's");
+            G.Step(5);
+            notice = Object.FindObjectOfType<UI_Notice_Logic>();
+            Assert.True(notice == null || !notice.gameObject.activeInHierarchy, "a seen version shows no notice");
+        }
+
+        [Fact]
+        public void L6_RegisteringSignsInAndRemembersTheAccount()
+        {
+            string account = G.NewAccount();
+            G.Register(account);
+            G.RunUntil(() => G.App != null || SceneBridge.Instance.BaseApp != null, "the first scene after sign-in", 20);
+            Assert.Equal(account, PlayerPrefs.GetString("Username"));
+            Assert.Equal(GameHarness.Password, PlayerPrefs.GetString("Password"));
+            Assert.Equal(G.State.Token, PlayerPrefsBridge.Instance.Token);
+            // A new account has no name yet: the tutorial, not the lobby.
+            Assert.IsType<NewGuideApp>(SceneBridge.Instance.BaseApp);
+            Assert.Null(G.LoginScreen);
+            Assert.Contains(G.State.Log, l => l.Contains("EnterNewGuideApp"));
+        }
+
+        [Fact]
+        public void L7_FirstPlatformLoginShowsTheLegalTreaty()
+        {
+            G.AtLogin();
+            NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.VerifyAccount("never-seen"));
+            UI_LegalTreaty_Logic treaty = null;
+            G.RunUntil(() => (treaty = Object.FindObjectOfType<UI_LegalTreaty_Logic>()) != null && treaty.gameObject.activeInHierarchy, "the legal treaty");
+            UI_LegalTreaty_View view = treaty.GetComponent<UI_LegalTreaty_View>();
+            Assert.True(view.SureBtn.activeInHierarchy, "the treaty asks to agree");
+            // The basic-use law is a web page: it opens in the browser.
+            Assert.Equal(WelbeDex.Classes.DataDesc.Serialize.Law.LawFetcher.GetAllLaw()[0].Url, EngineHost.OpenedUrls.Last());
+            G.RunUntil(() => G.LoginScreen == null, "the login screen hides behind the treaty");
+        }
+    }
+}
