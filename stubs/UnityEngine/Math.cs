@@ -1,6 +1,6 @@
 // Stand-in for Unity's math value types (UnityEngine.Vector2/3/4, Quaternion, Mathf, Rect,
-// Bounds, Ray, Matrix4x4-free) and UnityEngine.Random: real math, same conventions as Unity
-// (left-handed, Euler angles in degrees applied Z, then X, then Y).
+// Bounds, Ray) and UnityEngine.Random: real math, same conventions as Unity (left-handed, Euler
+// angles in degrees applied Z, then X, then Y).
 using System;
 
 namespace UnityEngine
