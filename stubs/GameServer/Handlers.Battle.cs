@@ -80,7 +80,11 @@ namespace GameServer
             PlayerState st = s.State;
             Chapters chapter = Chapters.ChaptersFetcher.GetChaptersCopy(p.ChapterIdx);
             int[] state = Challenge(st, p.Pid);
-            if (chapter == null || state[2] <= 0)
+            if (chapter == null)
+            {
+                throw PlayerState.Refuse("no chapter " + p.ChapterIdx);
+            }
+            if (state[2] <= 0)
             {
                 throw PlayerState.Refuse("no challenge try left");
             }
