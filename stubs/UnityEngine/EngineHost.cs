@@ -34,6 +34,8 @@ namespace UnityEngine
     /// file); <c>ResourcesPath</c>: folder whose files Resources.Load returns as TextAssets.</item>
     /// <item><c>SetScreenSize(w, h)</c>, <c>InternetReachability</c>: what Screen and
     /// Application report.</item>
+    /// <item><c>Pause(bool paused)</c>: the app goes to the background / comes back
+    /// (OnApplicationPause; PlayerPrefs saved on pause).</item>
     /// <item><c>Quit()</c>: ends the app (OnApplicationQuit, PlayerPrefs saved, every object
     /// destroyed). <c>QuitRequested</c>: set by Application.Quit and Quit(). <c>OpenedUrls</c>: what
     /// Application.OpenURL was given. <c>Clipboard</c>: what TextEditor.Copy copied.</item>
@@ -228,6 +230,20 @@ namespace UnityEngine
             }
             sPendingDestroys.Clear();
             sTimedDestroys.Clear();
+        }
+
+        /// <summary>The app goes to the background (true) or comes back (false), as the player
+        /// reports it: OnApplicationPause(paused) to every behaviour of an active object, and
+        /// PlayerPrefs saved when it pauses.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour mb in sBehaviours.ToArray())
+            {
+                if (mb.mDestroyed || !mb.mAwoken || !mb.mGameObject.activeInHierarchy) continue;
+                MethodInfo m = FindMethod(mb.GetType(), "OnApplicationPause", 1);
+                if (m != null && m.GetParameters()[0].ParameterType == typeof(bool)) Invoke(m, mb, new object[] { paused });
+            }
+            if (paused) PlayerPrefs.Save();
         }
 
         // ------------------------------------------------------------------ registry
@@ -943,8 +959,8 @@ namespace UnityEngine
             return go.transform;
         }
 
-        /// <summary>The blank component a placeholder adds when asked for one it lacks; abstract
-        /// engine types get their usual concrete kind, interfaces and abstract script types none.</summary>
+        /// <summary>The blank component a placeholder adds when asked for one it lacks (of the
+        /// kind ConcreteComponentType gives).</summary>
         internal static Component AddPlaceholderComponent(GameObject go, Type type)
         {
             if (type == typeof(Transform) || type == typeof(GameObject)) return go.transform;
@@ -953,13 +969,40 @@ namespace UnityEngine
             return AddComponent(go, concrete, true);
         }
 
+        static readonly Dictionary<Type, Type> sConcreteTypes = new Dictionary<Type, Type>();
+
+        /// <summary>The kind of component a placeholder adds for a type: the type itself, or for
+        /// an abstract one the kind its prefab's object surely was: the usual engine kind
+        /// (Collider: BoxCollider, Renderer: MeshRenderer), else the first concrete subclass by
+        /// name (UITweener: TweenAlpha). None for interfaces and the bare base classes.</summary>
         static Type ConcreteComponentType(Type type)
         {
             if (!typeof(Component).IsAssignableFrom(type) || type.IsInterface) return null;
-            if (!type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour)) return type;
+            if (type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) return null;
+            if (!type.IsAbstract) return type;
             if (type == typeof(Collider)) return typeof(BoxCollider);
             if (type == typeof(Renderer)) return typeof(MeshRenderer);
-            return null;
+            Type found;
+            if (sConcreteTypes.TryGetValue(type, out found)) return found;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = a.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
+                foreach (Type t in types)
+                {
+                    if (t == null || t.IsAbstract || t.ContainsGenericParameters || !type.IsAssignableFrom(t)) continue;
+                    if (found == null || string.CompareOrdinal(t.Name, found.Name) < 0) found = t;
+                }
+            }
+            sConcreteTypes[type] = found;
+            return found;
         }
 
         internal static void FillPendingPlaceholder(Component c)
