@@ -33,6 +33,7 @@ namespace GameServer
     {
         private readonly int mPort;
         private readonly PlayerState mState;
+        private readonly List<Session> mSessions = new List<Session>();
         private TcpListener mListener;
 
         public GateServer(int port, PlayerState state)
@@ -51,6 +52,23 @@ namespace GameServer
         public void Stop()
         {
             mListener.Stop();
+        }
+
+        /// <summary>
+        /// Cuts every open client connection, as a server restart or a network fault would; the
+        /// listener stays open, so the client can connect again.
+        /// </summary>
+        public void DropConnections()
+        {
+            Session[] open;
+            lock (mSessions)
+            {
+                open = mSessions.ToArray();
+            }
+            foreach (Session session in open)
+            {
+                session.Close();
+            }
         }
 
         private void AcceptLoop()
@@ -72,7 +90,18 @@ namespace GameServer
                 }
                 client.NoDelay = true;
                 Session session = new Session(client, mState);
-                new Thread(session.Run) { IsBackground = true, Name = "session" }.Start();
+                lock (mSessions)
+                {
+                    mSessions.Add(session);
+                }
+                new Thread(() =>
+                {
+                    session.Run();
+                    lock (mSessions)
+                    {
+                        mSessions.Remove(session);
+                    }
+                }) { IsBackground = true, Name = "session" }.Start();
             }
         }
     }
@@ -157,6 +186,12 @@ namespace GameServer
         public void PushAfter(SendPacket packet)
         {
             mAfter.Add(packet);
+        }
+
+        /// <summary>Closes the connection; Run then ends.</summary>
+        public void Close()
+        {
+            mClient.Close();
         }
 
         public void Run()
