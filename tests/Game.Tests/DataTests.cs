@@ -1,0 +1,113 @@
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using ElvaZoEngine.Net.Http;
+using LitJson;
+using UnityEngine;
+using WelbeDex.Classes.DataDesc.Serialize;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The data the jobs read (ConfigDatabase and its fetchers, LTLocalization, ServerSetting) and
+    /// the HTTP helper the notice board and news use.
+    /// </summary>
+    [Collection(GameCollection.Name)]
+    public class DataTests
+    {
+        readonly GameHarness G;
+
+        public DataTests(GameHarness g)
+        {
+            G = g;
+        }
+
+        [Fact]
+        public void Config_RowsComeFromTheShippedTable()
+        {
+            JsonData rows = JsonMapper.ToObject(File.ReadAllText(Path.Combine(ConfigDatabase.ConfigPath, "Item.json")));
+            Assert.Equal(rows.Count, ConfigDatabase.Instance.GetList<Item>().Count);
+            foreach (JsonData row in rows)
+            {
+                Item item = ConfigDatabase.Instance.Get<Item>((int)row["Idx"]);
+                Assert.Equal((string)row["Name"], item.Name);
+                Assert.Equal(System.Enum.Parse(typeof(Item.Type), (string)row["IType"]), item.IType);
+                if (row.ContainsKey("CompoundMaterial1"))
+                {
+                    Assert.Equal(new[] { (int)row["CompoundMaterial1"][0], (int)row["CompoundMaterial1"][1] }, item.CompoundMaterial1);
+                }
+            }
+            Assert.Null(ConfigDatabase.Instance.Get<Item>(-1));
+        }
+
+        [Fact]
+        public void Config_FetchersHandOutCopiesFromEveryGoodsTable()
+        {
+            Item row = ConfigDatabase.Instance.GetList<Item>()[0];
+            Goods copy = Goods.GoodsFetcher.GetGoodsCopy(row.Idx);
+            Assert.NotSame(row, copy);
+            copy.Name = "changed";
+            Assert.NotEqual("changed", Goods.GoodsFetcher.GetGoodsCopy(row.Idx).Name);
+
+            Chest chest = ConfigDatabase.Instance.GetList<Chest>()[0];
+            Assert.IsType<Chest>(Goods.GoodsFetcher.GetGoodsCopy(chest.Idx));
+            Assert.Null(Goods.GoodsFetcher.GetGoodsCopy(-1));
+
+            Hero hero = ConfigDatabase.Instance.GetList<Hero>()[0];
+            Hero heroCopy = Hero.HeroFetcher.GetHeroCopy(hero.Idx);
+            Assert.Equal(hero.SkillId.Length, heroCopy.SkillList.Length);
+            Assert.Equal(hero.SkillId[0], heroCopy.SkillList[0].Idx);
+        }
+
+        [Fact]
+        public void Localization_FormatsArgumentsAndShowsAMissingId()
+        {
+            Assert.Equal("Ratio Lv Info 3 x", LTLocalization.Get(920000011, 3, "x"));
+            Assert.Equal("Ratio Lv Info {0} {1}", LTLocalization.Get(920000011));
+            // Too few arguments for the places: the text unformatted.
+            Assert.Equal("Ratio Lv Info {0} {1}", LTLocalization.Get(920000011, 3));
+            Assert.Equal("123", LTLocalization.Get(123));
+        }
+
+        [Fact]
+        public void ServerSetting_AStoppedServerShowsItsStatusOnConnect()
+        {
+            int running = ServerSetting.Instance.ServStatus;
+            ServerSetting.Instance.ServStatus = 920010009;
+            try
+            {
+                G.Register(G.NewAccount());
+                G.RunUntil(() => G.Warning != null, "the server status message");
+                Assert.Contains(LTLocalization.Get(920010009), G.Texts(G.Warning.gameObject));
+            }
+            finally
+            {
+                ServerSetting.Instance.ServStatus = running;
+            }
+        }
+
+        [Fact]
+        public void Http_AFailedRequestCallsOnlyTheFailureCallback()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            int discarded = HttpHelper.HttpRequest.DiscardRequestCount;
+            WWWRequest failed = null;
+            bool succeeded = false;
+            int thread = 0;
+            HttpHelper.HttpRequest.StartHttpRequest("http://127.0.0.1:" + port + "/notice",
+                w => succeeded = true,
+                w => { failed = w; thread = Thread.CurrentThread.ManagedThreadId; });
+            G.RunUntil(() => failed != null, "the failure callback");
+            Assert.False(succeeded);
+            Assert.NotNull(failed.Error);
+            Assert.Equal(string.Empty, failed.Text);
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, thread);
+            Assert.Equal(discarded + 1, HttpHelper.HttpRequest.DiscardRequestCount);
+        }
+    }
+}
