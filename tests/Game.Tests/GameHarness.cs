@@ -230,6 +230,23 @@ namespace Game.Tests
             get { return UnityEngine.Object.FindObjectOfType<UI_WarningTips_Logic>(); }
         }
 
+        /// <summary>Clicks the confirm button of the shown confirm/warning dialog.</summary>
+        public void ConfirmWarning()
+        {
+            Assert.True(Warning != null, "no confirm dialog is shown");
+            Click(Warning.GetComponent<UI_WarningTips_View>().ConfirmBtn);
+        }
+
+        /// <summary>The texts of the shown system tip (the NPC bubble), once it has typed them.</summary>
+        public List<string> TipTexts
+        {
+            get
+            {
+                UI_SystemNPCTips_Logic tip = UnityEngine.Object.FindObjectOfType<UI_SystemNPCTips_Logic>();
+                return tip == null ? new List<string>() : Texts(tip.gameObject);
+            }
+        }
+
         // ------------------------------------------------------------ game states
 
         /// <summary>The login screen's logic while its screen is shown.</summary>
@@ -316,6 +333,18 @@ namespace Game.Tests
             UI_LegalTreaty_Logic treaty = null;
             RunUntil(() => (treaty = UnityEngine.Object.FindObjectOfType<UI_LegalTreaty_Logic>()) != null && treaty.gameObject.activeInHierarchy, "the legal treaty of registration");
             Click(treaty.GetComponent<UI_LegalTreaty_View>().SureBtn);
+        }
+
+        /// <summary>
+        /// A signed-in player in a game scene: registers a new account unless one is signed in
+        /// and connected.
+        /// </summary>
+        public void SignedIn()
+        {
+            if (SceneBridge.Instance.BaseApp != null && NetworkApp.Instance.IsNetConnected && State.Player != null
+                && PlayerPrefsBridge.Instance.PlayerIdx == State.Player.Idx && PlayerPrefsBridge.Instance.Token == State.Token && Warning == null) return;
+            Register(NewAccount());
+            RunUntil(() => SceneBridge.Instance.BaseApp != null, "the first scene after sign-in", 20);
         }
 
         /// <summary>Signs in with account/password from the login screen.</summary>

@@ -92,7 +92,43 @@ namespace Game.Tests
             // A new account has no name yet: the tutorial, not the lobby.
             Assert.IsType<NewGuideApp>(SceneBridge.Instance.BaseApp);
             Assert.Null(G.LoginScreen);
-            Assert.Contains(G.State.Log, l => l.Contains("EnterNewGuideApp"));
+            lock (G.State) Assert.Contains(G.State.Log, l => l.Contains("EnterNewGuideApp"));
+        }
+
+        [Fact]
+        public void L10_AFailedTokenCheckLogsOutToTheLauncher()
+        {
+            G.SignedIn();
+            GameObject root = Launcher.GAME_ROOT;
+            // The account signs in on another device: the server hands out a new token.
+            string account, token;
+            lock (G.State) account = G.State.Account;
+            using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient("127.0.0.1", ServerSetting.Instance.GateServPort))
+            {
+                ElvaZoEngine.Net.IPacket request = WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.Login(account, GameHarness.Password, "127.0.0.1");
+                byte[] login = ElvaZoEngine.Net.PacketFrame.EncodeRequest(request);
+                other.GetStream().Write(login, 0, login.Length);
+                short category, code;
+                int status;
+                byte[] payload;
+                do
+                {
+                    Assert.True(ElvaZoEngine.Net.PacketFrame.ReadReply(other.GetStream(), out category, out code, out status, out payload));
+                } while (code != request.Code);
+                Assert.Equal(ElvaZoEngine.Net.PacketFrame.STATUS_OK, status);
+            }
+            lock (G.State) token = G.State.Token;
+            Assert.NotEqual(token, PlayerPrefsBridge.Instance.Token);
+
+            // The periodic check (every 5 minutes) finds the token refused.
+            G.Wait(301);
+            G.RunUntil(() => G.Warning != null, "the logout dialog");
+            Assert.Contains(LTLocalization.Get(920850001), G.Texts(G.Warning.gameObject));
+            G.ConfirmWarning();
+            G.RunUntil(() => G.LoginScreen != null, "the login screen after logout", 20);
+            Assert.Equal(SceneBridge.AppLaucher, SceneManager.GetActiveScene().name);
+            Assert.True(root == null, "the old GAME_ROOT is destroyed");
+            Assert.NotNull(Launcher.GAME_ROOT);
         }
 
         [Fact]
