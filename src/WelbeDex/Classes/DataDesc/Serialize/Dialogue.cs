@@ -5,14 +5,18 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class Dialogue
     {
-        /// <summary>Reads the Dialogue table: the lines of a dialogue are the rows that share its Idx, in order.</summary>
+        /// <summary>Reads the Dialogue table: the entries of a dialogue are the rows that share its Idx, in order.</summary>
         public static class DialogueFetcher
         {
-            /// <summary>Line number step (from 0) of the dialogue idx, or null.</summary>
+            /// <summary>
+            /// Entry step of the dialogue idx, or null. Entries are numbered from 1 in file order
+            /// (every caller starts a dialogue at step 1), and NextIdx holds the numbers of the
+            /// entries that follow.
+            /// </summary>
             public static Dialogue GetDialogueByIdx(int idx, int step)
             {
                 List<Dialogue> lines = ConfigDatabase.Instance.GetList<Dialogue>().FindAll(d => d.Idx == idx);
-                return step >= 0 && step < lines.Count ? lines[step] : null;
+                return step >= 1 && step <= lines.Count ? lines[step - 1] : null;
             }
         }
 
