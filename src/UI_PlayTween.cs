@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Open and close animation of a window: BaseUIView plays the tweens on the window's object
 /// forward when the window opens or shows and in reverse when it closes or hides, and is called
-/// back once the longest of them has finished (on the next frame when the window has none).
+/// back once the longest of them has finished (on the next frame when the window has none, at
+/// once when the window is inactive).
 /// </summary>
 public class UI_PlayTween : MonoBehaviour
 {
@@ -32,6 +33,13 @@ public class UI_PlayTween : MonoBehaviour
 
     public void Play(bool isForward)
     {
+        // Nothing plays on an inactive object (a window closed or hidden while already hidden):
+        // there is nothing to wait for, so the window is called back at once.
+        if (!gameObject.activeInHierarchy)
+        {
+            OnFinished();
+            return;
+        }
         if (mLongest == null)
         {
             StartCoroutine(FinishNextFrame());
