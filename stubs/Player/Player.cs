@@ -44,9 +44,7 @@ public static class Player
 
     public static void Main(string[] args)
     {
-        EngineHost.SetBuildScenes(BuildScenes);
-        EngineHost.SceneBuilder = BuildScene;
-        SceneManager.LoadScene(0);
+        Boot();
 
         Thread reader = new Thread(ReadInput);
         reader.IsBackground = true;
@@ -71,6 +69,17 @@ public static class Player
             if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
         }
         EngineHost.Quit();
+    }
+
+    /// <summary>
+    /// Starts the game as the player does: the build's scene list, the scene builder and the
+    /// load of scene 0 (done by the next frame). Tests boot the game in-process with it.
+    /// </summary>
+    public static void Boot()
+    {
+        EngineHost.SetBuildScenes(BuildScenes);
+        EngineHost.SceneBuilder = BuildScene;
+        SceneManager.LoadScene(0);
     }
 
     /// <summary>Standard input, line by line; its end quits as `quit` does.</summary>
