@@ -145,13 +145,32 @@ namespace Game.Tests
                     Exception e = EngineHost.LastException;
                     Assert.Fail("Timed out waiting for " + what + " (scene " + SceneManager.GetActiveScene().name
                         + ", launcher status " + Launcher.LauncherStatus + ", " + (EngineHost.ExceptionCount - exceptions)
-                        + " script exceptions meanwhile; last: " + (e == null ? "none" : e.ToString()) + ")");
+                        + " script exceptions meanwhile; last: " + (e == null ? "none" : e.ToString()) + "; shown: " + Shown() + "; log: " + string.Join(" / ", LogTail(12)) + ")");
                 }
                 EngineHost.Step(Dt);
             }
         }
 
         // ------------------------------------------------------------ the screen
+
+        /// <summary>The last lines the game logged.</summary>
+        public string[] LogTail(int lines)
+        {
+            lock (Log) return Log.Skip(Math.Max(0, Log.Count - lines)).ToArray();
+        }
+
+        /// <summary>The screens shown under UI Root with their texts, for failure messages.</summary>
+        public string Shown()
+        {
+            Transform root = UIRoot;
+            if (root == null) return "no UI Root";
+            List<string> screens = new List<string>();
+            foreach (Transform child in root)
+            {
+                if (child.gameObject.activeInHierarchy) screens.Add(child.name + " [" + string.Join(" | ", Texts(child.gameObject)) + "]");
+            }
+            return string.Join(", ", screens);
+        }
 
         /// <summary>The active object at this path (GameObject.Find), or the active screen named so under UI Root.</summary>
         public GameObject Find(string path)
@@ -242,9 +261,17 @@ namespace Game.Tests
         {
             get
             {
-                UI_SystemNPCTips_Logic tip = UnityEngine.Object.FindObjectOfType<UI_SystemNPCTips_Logic>();
-                return tip == null ? new List<string>() : Texts(tip.gameObject);
+                return UnityEngine.Object.FindObjectsOfType<UI_SystemNPCTips_Logic>().SelectMany(t => Texts(t.gameObject)).ToList();
             }
+        }
+
+        /// <summary>
+        /// Waits until no system tip is shown: a tip asked for while another one scales in is
+        /// dropped (UI_SystemNPCTips_Logic.ShowNpcTips), so a test awaiting a tip starts without one.
+        /// </summary>
+        public void NoTip()
+        {
+            RunUntil(() => TipTexts.Count == 0, "the shown tip to close");
         }
 
         // ------------------------------------------------------------ game states

@@ -96,6 +96,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void L9_ReconnectsAfterTheServerDropsTheConnection()
+        {
+            G.SignedIn();
+            BaseApp app = SceneBridge.Instance.BaseApp;
+            G.Server.DropConnections();
+            G.RunUntil(() => G.Warning != null, "the reconnect dialog");
+            Assert.Contains(LTLocalization.Get(920020032), G.Texts(G.Warning.gameObject));
+            Assert.False(NetworkApp.Instance.IsNetConnected);
+            G.ConfirmWarning();
+            G.RunUntil(() => NetworkApp.Instance.IsNetConnected && NetworkApp.Instance.SentProtocolCode == 0, "the reconnect");
+            Assert.Null(G.Warning);
+
+            // Dropped while in the background: coming back reconnects without asking.
+            G.Server.DropConnections();
+            G.RunUntil(() => !NetworkApp.Instance.IsNetConnected, "the drop");
+            EngineHost.Pause(true);
+            EngineHost.Pause(false);
+            G.RunUntil(() => NetworkApp.Instance.IsNetConnected && NetworkApp.Instance.SentProtocolCode == 0, "the reconnect on resume");
+            G.Step(5);
+            Assert.Null(G.Warning);
+            Assert.Same(app, SceneBridge.Instance.BaseApp);
+            Assert.Equal(G.State.Token, PlayerPrefsBridge.Instance.Token);
+        }
+
+        [Fact]
         public void L10_AFailedTokenCheckLogsOutToTheLauncher()
         {
             G.SignedIn();

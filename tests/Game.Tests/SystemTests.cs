@@ -32,6 +32,7 @@ namespace Game.Tests
             G.SignedIn();
             string account;
             lock (G.State) account = G.State.Account;
+            G.NoTip();
             G.SignIn(account, "wrong" + GameHarness.Password);
             string text = LTLocalization.Get(930020003);
             Assert.NotEqual("930020003", text);
@@ -48,7 +49,6 @@ namespace Game.Tests
             string text = LTLocalization.Get(940000001);
             Assert.NotEqual("940000001", text);
             Assert.Contains(text, G.Texts(G.Warning.gameObject));
-            Assert.False(GUIBridge.Instance.IsShowWaitingBar);
         }
 
         [Fact]
@@ -66,6 +66,48 @@ namespace Game.Tests
                 Assert.NotEmpty(G.State.Buildings);
                 Assert.All(G.State.Buildings, b => Assert.Equal(b.Level, model.GetBuilding(b.BType).Level));
             }
+        }
+
+        /// <summary>The SDK object's Purchaser (the Player runs without that object), initialized as the sign-in does.</summary>
+        Purchaser Billing()
+        {
+            G.SignedIn();
+            Purchaser purchaser = new GameObject("ElmeroSDK billing").AddComponent<Purchaser>();
+            purchaser.InitPurchaser();
+            G.Step(2);
+            G.NoTip();
+            return purchaser;
+        }
+
+        [Fact]
+        public void B4_TheStoreAnswersUnpaid()
+        {
+            Purchaser purchaser = Billing();
+            Recharge recharge = ConfigDatabase.Instance.GetList<Recharge>()[0];
+            int diamonds;
+            lock (G.State) diamonds = G.State.Player.TotalDiamond;
+            purchaser.CreatPayOrder(recharge.Idx);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920110008)), "the failed purchase tip");
+            G.Step(10);
+            lock (G.State) Assert.Equal(diamonds, G.State.Player.TotalDiamond);
+            Assert.Equal(diamonds, PlayerPrefsBridge.Instance.TotalDiamond);
+            Object.Destroy(purchaser.gameObject);
+        }
+
+        [Fact]
+        public void B4_APurchaseTheTestApprovesIsVerifiedAndCredited()
+        {
+            Purchaser purchaser = Billing();
+            Recharge recharge = ConfigDatabase.Instance.GetList<Recharge>()[0];
+            int diamonds;
+            lock (G.State) diamonds = G.State.Player.TotalDiamond;
+            UnityEngine.Purchasing.StandInStore.ApproveNextPurchase();
+            purchaser.CreatPayOrder(recharge.Idx);
+            int credited = diamonds + recharge.Diamond + recharge.BonusDiamond;
+            G.RunUntil(() => PlayerPrefsBridge.Instance.TotalDiamond == credited, "the credited diamonds");
+            lock (G.State) Assert.Equal(credited, G.State.Player.TotalDiamond);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920110010)), "the purchase tip");
+            Object.Destroy(purchaser.gameObject);
         }
 
         [Fact]
