@@ -38,7 +38,8 @@ namespace UnityEngine
     /// (OnApplicationPause; PlayerPrefs saved on pause).</item>
     /// <item><c>Quit()</c>: ends the app (OnApplicationQuit, PlayerPrefs saved, every object
     /// destroyed). <c>QuitRequested</c>: set by Application.Quit and Quit(). <c>OpenedUrls</c>: what
-    /// Application.OpenURL was given. <c>Clipboard</c>: what TextEditor.Copy copied.</item>
+    /// Application.OpenURL was given. <c>NativeCalls</c>: the Java calls (AndroidJavaObject).
+    /// <c>Clipboard</c>: what TextEditor.Copy copied.</item>
     /// <item><c>ExceptionCount</c>/<c>LastException</c>: exceptions thrown by scripts (logged
     /// and swallowed, as Unity does).</item>
     /// </list>
@@ -186,6 +187,10 @@ namespace UnityEngine
 
         /// <summary>What TextEditor.Copy put on the clipboard.</summary>
         public static string Clipboard { get; internal set; }
+
+        /// <summary>The calls that reached the native side through AndroidJavaObject /
+        /// AndroidJavaClass (Call, CallStatic), oldest first: "class.Method(arg, arg, ...)".</summary>
+        public static IList<string> NativeCalls { get { return AndroidJavaObject.sCalls.AsReadOnly(); } }
 
         /// <summary>URLs passed to Application.OpenURL (recorded, not opened), oldest first.</summary>
         public static IList<string> OpenedUrls { get { return Application.OpenedUrls.AsReadOnly(); } }
@@ -1016,6 +1021,7 @@ namespace UnityEngine
         /// deeper ones wait until the component is next asked for (GetComponent).</summary>
         static void FillPlaceholder(Component c)
         {
+            ApplyKind(c);
             Type type = c.GetType();
             if (sFillPath.Count >= MaxFillDepth || sFillPath.Contains(type))
             {
@@ -1056,6 +1062,77 @@ namespace UnityEngine
             return (object)found != null ? found : CreatePlaceholderChild(FieldGroup(owner, name), name);
         }
 
+        static FieldInfo sKindField;
+        static object sKindValue;
+
+        /// <summary>The kind field of a script component class: its first public enum field
+        /// whose enum has at least PlaceholderArrayLength values (UI_Main_LobbyIcon_View.Type,
+        /// LobbyBuilding.TitleType, UI_GifEmoticon.Type); null when it has none. Smaller enums
+        /// are states or sides, not kinds.</summary>
+        static FieldInfo KindField(Type type)
+        {
+            if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly == sEngineAssembly) return null;
+            foreach (FieldInfo f in AllFields(type))
+            {
+                if (f.IsPublic && f.FieldType.IsEnum && IsSerializedField(f) && EnumValues(f.FieldType).Length >= PlaceholderArrayLength) return f;
+            }
+            return null;
+        }
+
+        static Array EnumValues(Type enumType)
+        {
+            List<object> distinct = new List<object>();
+            foreach (object v in Enum.GetValues(enumType))
+            {
+                if (!distinct.Contains(v)) distinct.Add(v);
+            }
+            Array values = Array.CreateInstance(enumType, distinct.Count);
+            for (int i = 0; i < distinct.Count; i++) values.SetValue(distinct[i], i);
+            return values;
+        }
+
+        /// <summary>Sets the kind an array element is to have on the component made for it,
+        /// before its Awake (as deserialization does).</summary>
+        static void ApplyKind(Component c)
+        {
+            if (sKindField == null || !sKindField.DeclaringType.IsInstanceOfType(c)) return;
+            sKindField.SetValue(c, sKindValue);
+            sKindField = null;
+            sKindValue = null;
+        }
+
+        /// <summary>The placeholder elements of an empty array or List: PlaceholderArrayLength
+        /// of them, or, for script components with a kind field, one per kind with the field
+        /// set to it, as a prefab lists one object per kind (UI_Main's Icons: one per
+        /// IconType).</summary>
+        static object[] ElementKinds(Type elementType, out FieldInfo kindField)
+        {
+            kindField = KindField(elementType);
+            if (kindField == null) return new object[PlaceholderArrayLength];
+            Array values = EnumValues(kindField.FieldType);
+            object[] kinds = new object[values.Length];
+            for (int i = 0; i < kinds.Length; i++) kinds[i] = values.GetValue(i);
+            return kinds;
+        }
+
+        static object KindElement(Type et, string name, Transform group, FieldInfo kindField, object kind, int depth)
+        {
+            sKindField = kindField;
+            sKindValue = kind;
+            try
+            {
+                object made = PlaceholderValue(null, et, name, group, true, depth);
+                Component c = made as Component;
+                if ((object)c != null) ApplyKind(c);
+                return made;
+            }
+            finally
+            {
+                sKindField = null;
+                sKindValue = null;
+            }
+        }
+
         /// <summary>True when a placeholder value of this type is an object of the tree (a
         /// GameObject, a component or a [Serializable] class holding them).</summary>
         static bool MakesObjects(Type type)
@@ -1091,8 +1168,18 @@ namespace UnityEngine
             {
                 Type et = type.GetElementType();
                 Array array = value as Array;
-                if (array == null || array.Length == 0) array = Array.CreateInstance(et, PlaceholderArrayLength);
                 Transform group = MakesObjects(et) ? FieldGroup(owner, name) : owner;
+                if (array == null || array.Length == 0)
+                {
+                    FieldInfo kindField;
+                    object[] kinds = ElementKinds(et, out kindField);
+                    array = Array.CreateInstance(et, kinds.Length);
+                    if (kindField != null)
+                    {
+                        for (int i = 0; i < kinds.Length; i++) array.SetValue(KindElement(et, name + i, group, kindField, kinds[i], depth + 1), i);
+                        return array;
+                    }
+                }
                 for (int i = 0; i < array.Length; i++)
                 {
                     object item = array.GetValue(i);
@@ -1105,11 +1192,18 @@ namespace UnityEngine
             {
                 Type et = type.GetGenericArguments()[0];
                 IList list = value as IList ?? (IList)Activator.CreateInstance(type);
+                Transform group = MakesObjects(et) ? FieldGroup(owner, name) : owner;
                 if (list.Count == 0)
                 {
-                    for (int i = 0; i < PlaceholderArrayLength; i++) list.Add(et.IsValueType ? Activator.CreateInstance(et) : null);
+                    FieldInfo kindField;
+                    object[] kinds = ElementKinds(et, out kindField);
+                    if (kindField != null)
+                    {
+                        for (int i = 0; i < kinds.Length; i++) list.Add(KindElement(et, name + i, group, kindField, kinds[i], depth + 1));
+                        return list;
+                    }
+                    for (int i = 0; i < kinds.Length; i++) list.Add(et.IsValueType ? Activator.CreateInstance(et) : null);
                 }
-                Transform group = MakesObjects(et) ? FieldGroup(owner, name) : owner;
                 for (int i = 0; i < list.Count; i++)
                 {
                     object item = list[i];
