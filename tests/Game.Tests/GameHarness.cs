@@ -30,7 +30,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ElvaZoEngine.Base;
 using GameServer;
 using UnityEngine;
@@ -308,18 +307,7 @@ namespace Game.Tests
         public void Boot()
         {
             if (Launcher.GAME_ROOT != null) UnityEngine.Object.DestroyImmediate(Launcher.GAME_ROOT);
-            MethodInfo boot = typeof(global::Player).GetMethod("Boot", BindingFlags.Public | BindingFlags.Static);
-            if (boot != null)
-            {
-                boot.Invoke(null, null);
-                return;
-            }
-            // Until the Player has a public boot entry: its own scene list and builder.
-            FieldInfo scenes = typeof(global::Player).GetField("BuildScenes", BindingFlags.NonPublic | BindingFlags.Static);
-            MethodInfo builder = typeof(global::Player).GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static);
-            EngineHost.SetBuildScenes((string[])scenes.GetValue(null));
-            EngineHost.SceneBuilder = (Action<Scene, LoadSceneMode>)Delegate.CreateDelegate(typeof(Action<Scene, LoadSceneMode>), builder);
-            SceneManager.LoadScene(0);
+            global::Player.Boot();
         }
 
         /// <summary>The game on its login screen: relaunches when it is elsewhere.</summary>
