@@ -150,6 +150,16 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// Runs frames until no request has awaited its reply for 10 frames in a row (the screens
+        /// that replies open are then shown).
+        /// </summary>
+        public void Settle()
+        {
+            int quiet = 0;
+            RunUntil(() => (quiet = NetworkApp.Instance.SentProtocolCode == 0 ? quiet + 1 : 0) >= 10, "the replies to the requests sent");
+        }
+
         // ------------------------------------------------------------ the screen
 
         /// <summary>The last lines the game logged.</summary>
@@ -171,25 +181,14 @@ namespace Game.Tests
             return string.Join(", ", screens);
         }
 
-        /// <summary>The active object at this path (GameObject.Find), or the active screen named so under UI Root.</summary>
+        /// <summary>
+        /// The active object at this path (GameObject.Find: a path as the Player's `tree` shows it,
+        /// field groups left out), or at this path under UI Root ("UI_Top/GoldNum"). Never makes
+        /// placeholder children (Transform.Find on a placeholder would).
+        /// </summary>
         public GameObject Find(string path)
         {
-            GameObject go = GameObject.Find(path);
-            if (go != null) return go;
-            Transform root = UIRoot;
-            if (root == null) return null;
-            foreach (Transform child in root)
-            {
-                if (!child.gameObject.activeInHierarchy) continue;
-                string name = child.name.Replace("(Clone)", string.Empty);
-                int slash = path.IndexOf('/');
-                string first = slash < 0 ? path : path.Substring(0, slash);
-                if (!string.Equals(name, first, StringComparison.OrdinalIgnoreCase)) continue;
-                if (slash < 0) return child.gameObject;
-                Transform found = child.Find(path.Substring(slash + 1));
-                if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-            }
-            return null;
+            return GameObject.Find(path) ?? GameObject.Find("UI Root/" + path);
         }
 
         public Transform UIRoot
@@ -360,6 +359,47 @@ namespace Game.Tests
                 && PlayerPrefsBridge.Instance.PlayerIdx == State.Player.Idx && PlayerPrefsBridge.Instance.Token == State.Token && Warning == null) return;
             Register(NewAccount());
             RunUntil(() => SceneBridge.Instance.BaseApp != null, "the first scene after sign-in", 20);
+        }
+
+        /// <summary>The lobby's app once loaded, else null.</summary>
+        public GameApp Lobby
+        {
+            get { return App as GameApp; }
+        }
+
+        /// <summary>
+        /// A named player in the lobby (GameApp loaded, the daily sign-in closed): a new account
+        /// registered on the login screen, named with the naming request the game's naming screen
+        /// sends (SetDispTitle; the guide that leads there needs the level's trigger colliders),
+        /// then signed in again from the login screen.
+        /// </summary>
+        public void InLobby()
+        {
+            if (Lobby != null && NetworkApp.Instance.IsNetConnected && Warning == null && PlayerPrefsBridge.Instance.Token == State.Token)
+            {
+                CloseDailySignIn();
+                return;
+            }
+            string account = NewAccount();
+            Register(account);
+            RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
+            NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.SetDispTitle("Hero" + mAccounts));
+            RunUntil(() => { lock (State) return State.Player.Name == "Hero" + mAccounts; }, "the name on the server");
+            SignIn(account);
+            RunUntil(() => Lobby != null, "the lobby", 20);
+            CloseDailySignIn();
+        }
+
+        /// <summary>Closes the daily sign-in that a first lobby visit of the day opens.</summary>
+        public void CloseDailySignIn()
+        {
+            Settle();
+            GameObject quit = Find("UI_Activities/Quit");
+            if (quit != null)
+            {
+                Click(quit);
+                RunUntil(() => Find("UI_Activities") == null, "the daily sign-in to close");
+            }
         }
 
         /// <summary>Signs in with account/password from the login screen.</summary>

@@ -157,6 +157,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void L8_ANamedPlayerEntersTheLobbyWithTheServersFigures()
+        {
+            G.InLobby();
+            G.Relaunch();
+            string account;
+            lock (G.State)
+            {
+                account = G.State.Account;
+                G.State.Player.Gold = 12345;
+            }
+            G.SignIn(account);
+            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
+            G.CloseDailySignIn();
+            Assert.Equal(SceneBridge.Lobby, SceneManager.GetActiveScene().name);
+            G.RunUntil(() => G.Label("UI_Top/GoldNum") == "12345", "the gold in the lobby's top bar");
+            lock (G.State) Assert.Equal(G.State.Player.Name, G.Label("UI_Top/PlyerName"));
+            Assert.Equal(LTLocalization.Get(920000007, PlayerPrefsBridge.Instance.GetBuilding(WelbeDex.Classes.DataDesc.Serialize.Building.Type.House).Level), G.Label("UI_Top/WorldTreeLv"));
+            Assert.Null(G.LoginScreen);
+            Assert.Null(Object.FindObjectOfType<UI_Patch_Logic>());
+        }
+
+        [Fact]
         public void L7_FirstPlatformLoginShowsTheLegalTreaty()
         {
             G.AtLogin();
