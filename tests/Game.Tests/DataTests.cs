@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -64,10 +65,14 @@ namespace Game.Tests
         [Fact]
         public void Localization_FormatsArgumentsAndShowsAMissingId()
         {
-            Assert.Equal("Ratio Lv Info 3 x", LTLocalization.Get(920000011, 3, "x"));
-            Assert.Equal("Ratio Lv Info {0} {1}", LTLocalization.Get(920000011));
+            JsonData texts = JsonMapper.ToObject(File.ReadAllText(LTLocalization.FilePath))["Texts"];
+            string twoPlaces = texts.Keys.First(k => ((string)texts[k]).Contains("{1}") && !((string)texts[k]).Contains("{2}"));
+            string text = (string)texts[twoPlaces];
+            int id = int.Parse(twoPlaces);
+            Assert.Equal(string.Format(text, 3, "x"), LTLocalization.Get(id, 3, "x"));
+            Assert.Equal(text, LTLocalization.Get(id));
             // Too few arguments for the places: the text unformatted.
-            Assert.Equal("Ratio Lv Info {0} {1}", LTLocalization.Get(920000011, 3));
+            Assert.Equal(text, LTLocalization.Get(id, 3));
             Assert.Equal("123", LTLocalization.Get(123));
         }
 

@@ -111,6 +111,81 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void B1_TheLobbyPlaysItsMusicAndVolumesPersist()
+        {
+            G.InLobby();
+            G.RunUntil(() => LocalAppSetting.Instance.BGMPlayer.clip != null, "the lobby's music");
+            string clip = LocalAppSetting.Instance.BGMPlayer.clip.name;
+            Assert.True(clip.Contains(LocalAppSetting.BGM_MainCity) || clip.Contains(LocalAppSetting.BGM_MainCityNight), clip);
+
+            float volume = LocalAppSetting.Instance.CurVolume;
+            LocalAppSetting.Instance.ChangeBGMVolume(0.25f);
+            try
+            {
+                EngineHost.PersistentDataPath = G.DataPath;
+                G.Relaunch();
+                Assert.Equal(0.25f, LocalAppSetting.Instance.CurVolume);
+                Assert.Equal(0.25f, LocalAppSetting.Instance.BGMPlayer.volume);
+            }
+            finally
+            {
+                LocalAppSetting.Instance.ChangeBGMVolume(volume);
+            }
+        }
+
+        [Fact]
+        public void B2_PausingSchedulesTheRemindersUnlessTurnedOff()
+        {
+            const string helper = "com.LanmeNex.nativehelper.UnityNotificationManager";
+            G.InLobby();
+            if (!LocalAppSetting.Instance.IsOpenNotify) LocalAppSetting.Instance.ChangeNotifyState();
+            string hours = ServerSetting.Instance.NotificationTime;
+            ServerSetting.Instance.NotificationTime = "0-24";
+            try
+            {
+                int before = EngineHost.NativeCalls.Count;
+                EngineHost.Pause(true);
+                string vigor = new WelbeDex.Classes.DataDesc.VigorNotification().Message;
+                Assert.Contains(EngineHost.NativeCalls.Skip(before), c => c.StartsWith(helper + ".SetNotification(") && c.Contains(vigor));
+                before = EngineHost.NativeCalls.Count;
+                EngineHost.Pause(false);
+                Assert.Contains(helper + ".CancelAll()", EngineHost.NativeCalls.Skip(before));
+
+                LocalAppSetting.Instance.ChangeNotifyState();
+                before = EngineHost.NativeCalls.Count;
+                EngineHost.Pause(true);
+                EngineHost.Pause(false);
+                Assert.DoesNotContain(EngineHost.NativeCalls.Skip(before), c => c.StartsWith(helper + ".SetNotification("));
+            }
+            finally
+            {
+                ServerSetting.Instance.NotificationTime = hours;
+                if (!LocalAppSetting.Instance.IsOpenNotify) LocalAppSetting.Instance.ChangeNotifyState();
+            }
+        }
+
+        [Fact]
+        public void B10_SettingsSurviveARestart()
+        {
+            G.AtLogin();
+            bool notify = LocalAppSetting.Instance.IsOpenNotify;
+            LocalAppSetting.ChargeType quality = LocalAppSetting.Instance.ChangeChargeType();
+            LocalAppSetting.Instance.ChangeNotifyState();
+            try
+            {
+                // A new start reads the preferences file again.
+                EngineHost.PersistentDataPath = G.DataPath;
+                G.Relaunch();
+                Assert.Equal(!notify, LocalAppSetting.Instance.IsOpenNotify);
+                Assert.Equal((int)quality, QualitySettings.GetQualityLevel());
+            }
+            finally
+            {
+                if (LocalAppSetting.Instance.IsOpenNotify != notify) LocalAppSetting.Instance.ChangeNotifyState();
+            }
+        }
+
+        [Fact]
         public void B3_EnteringTheGameLoadsTheNewsBanners()
         {
             G.SignedIn();
