@@ -14,7 +14,6 @@ namespace GameServer
         private const int NAME_LENGTH = 12;
         private const int BOX_CARD_SLOTS = 20;
         private const int SEVEN_DAY_POINTS = 25;
-        private const int SIGN_CHESTS = 4;
 
         #region player
         /// <summary>Names the player (a new player has no name until the guide asks for one).</summary>
@@ -447,7 +446,15 @@ namespace GameServer
             p.S_RewardState = st.SignRewardState;
         }
 
-        /// <summary>Signs today in; the day's chest is the SevenDaySign row of the day of the week.</summary>
+        /// <summary>The sign-in rows of an Activity type, by Step (as the sign-in screen shows them).</summary>
+        private static List<Activity> SignRows(Activity.ActivityType type)
+        {
+            List<Activity> rows = Activity.ActivityFetcher.GetActivitysByType(type);
+            rows.Sort((x, y) => x.Step.CompareTo(y.Step));
+            return rows;
+        }
+
+        /// <summary>Signs today in; the day's chest is the AT_Per_Period row of the day in the seven-day cycle.</summary>
         static void EveryDaySignReward(Session s, NetPacket.EveryDaySignReward p)
         {
             PlayerState st = s.State;
@@ -455,36 +462,34 @@ namespace GameServer
             {
                 throw PlayerState.Refuse("signed in today already");
             }
+            List<Activity> days = SignRows(Activity.ActivityType.AT_Per_Period);
+            if (days.Count == 0)
+            {
+                throw PlayerState.Refuse("no sign-in days");
+            }
+            p.S_Chest = st.OpenChest(s, days[st.SignPassed % days.Count].ChestIdx);
             st.SignDay = PlayerState.Today;
             st.SignPassed++;
             st.Player.Signed = true;
-            List<SevenDaySign> days = ConfigDatabase.Instance.GetList<SevenDaySign>();
-            if (days.Count > 0)
-            {
-                p.S_Chest = st.OpenChest(s, days[(st.SignPassed - 1) % days.Count].ChestIdx);
-            }
             p.S_Signed = true;
             p.S_Passed = st.SignPassed;
         }
 
         /// <summary>
-        /// Claims cumulative chest BoxPos (0..3), open after 7 * (BoxPos + 1) days signed in; its
-        /// chest is the SevenDaySign row of that week's last day.
+        /// Claims cumulative chest BoxPos: the AT_Add_Period row at that place, open once the
+        /// player has signed in its Step days.
         /// </summary>
         static void SignAmountReward(Session s, NetPacket.SignAmountReward p)
         {
             PlayerState st = s.State;
+            List<Activity> boxes = SignRows(Activity.ActivityType.AT_Add_Period);
             int bit = 1 << p.BoxPos;
-            if (p.BoxPos < 0 || p.BoxPos >= SIGN_CHESTS || (st.SignRewardState & bit) != 0 || st.SignPassed < 7 * (p.BoxPos + 1))
+            if (p.BoxPos < 0 || p.BoxPos >= boxes.Count || (st.SignRewardState & bit) != 0 || st.SignPassed < boxes[p.BoxPos].Step)
             {
                 throw PlayerState.Refuse("sign chest " + p.BoxPos + " not open");
             }
             st.SignRewardState |= bit;
-            List<SevenDaySign> days = ConfigDatabase.Instance.GetList<SevenDaySign>();
-            if (days.Count > 0)
-            {
-                p.S_Chest = st.OpenChest(s, days[days.Count - 1].ChestIdx);
-            }
+            p.S_Chest = st.OpenChest(s, boxes[p.BoxPos].ChestIdx);
             p.S_RewardState = st.SignRewardState;
         }
 
