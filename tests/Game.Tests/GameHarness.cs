@@ -368,37 +368,53 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A named player in the lobby (GameApp loaded, the daily sign-in closed): a new account
-        /// registered on the login screen, named with the naming request the game's naming screen
-        /// sends (SetDispTitle; the guide that leads there needs the level's trigger colliders),
-        /// then signed in again from the login screen.
+        /// A named player in the lobby, its main screen shown (GameApp loaded, the daily sign-in
+        /// done): the server's named player signed in again from the login screen, or else a new
+        /// account registered on the login screen, named with the naming request the game's naming
+        /// screen sends (SetDispTitle; the guide that leads there needs the level's trigger
+        /// colliders), then signed in. Tests close the windows they open.
         /// </summary>
         public void InLobby()
         {
             if (Lobby != null && NetworkApp.Instance.IsNetConnected && Warning == null && PlayerPrefsBridge.Instance.Token == State.Token)
             {
                 CloseDailySignIn();
-                return;
+                if (Find("UI_Main") != null) return;
             }
-            string account = NewAccount();
-            Register(account);
-            RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
-            NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.SetDispTitle("Hero" + mAccounts));
-            RunUntil(() => { lock (State) return State.Player.Name == "Hero" + mAccounts; }, "the name on the server");
+            string account;
+            bool named;
+            lock (State)
+            {
+                account = State.Account;
+                named = account != null && State.Player != null && !string.IsNullOrEmpty(State.Player.Name) && State.Password == Password;
+            }
+            if (!named)
+            {
+                account = NewAccount();
+                Register(account);
+                RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
+                NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.SetDispTitle("Hero" + mAccounts));
+                RunUntil(() => { lock (State) return State.Player.Name == "Hero" + mAccounts; }, "the name on the server");
+            }
             SignIn(account);
             RunUntil(() => Lobby != null, "the lobby", 20);
             CloseDailySignIn();
+            RunUntil(() => Find("UI_Main") != null, "the lobby's main screen");
         }
 
-        /// <summary>Closes the daily sign-in that a first lobby visit of the day opens.</summary>
+        /// <summary>
+        /// Gets past the daily sign-in that a lobby visit opens while today's sign-in is
+        /// unclaimed: it closes only once today is signed and its chests claimed (a tap on the
+        /// window does each, UI_DailySignin_Logic._OnClickBlackBulr), so it signs, closes the
+        /// reward tips and quits, until the lobby's main screen shows.
+        /// </summary>
         public void CloseDailySignIn()
         {
-            Settle();
-            GameObject quit = Find("UI_Activities/Quit");
-            if (quit != null)
+            for (int i = 0; i < 10 && Find("UI_Activities") != null; i++)
             {
-                Click(quit);
-                RunUntil(() => Find("UI_Activities") == null, "the daily sign-in to close");
+                Settle();
+                GameObject next = Find("UI_RewardTips/QuitBtn") ?? Find("UI_Activities/Quit") ?? Find("UI_Activities/BlackBtn");
+                if (next != null) Click(next);
             }
         }
 

@@ -185,6 +185,70 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Opens the chat from the lobby's chat button and sends text on the page chosen by tab.</summary>
+        UI_GuildChat_View Chat()
+        {
+            G.InLobby();
+            G.Click("UI_Main/Chat");
+            UI_GuildChat_View chat = null;
+            G.RunUntil(() => G.Find(GUIBridge.UI_GuildChat) != null, "the chat window");
+            chat = G.Find(GUIBridge.UI_GuildChat).GetComponent<UI_GuildChat_View>();
+            return chat;
+        }
+
+        void Send(UI_GuildChat_View chat, string text)
+        {
+            G.Type(chat.ChatContent, text);
+            G.Click(chat.SendContentBtn);
+        }
+
+        [Fact]
+        public void B8_WorldChatReachesTheServerAndComesBackAsHistory()
+        {
+            UI_GuildChat_View chat = Chat();
+            G.Click(chat.WorldChatTag.NotChooseState.activeInHierarchy ? chat.WorldChatTag.NotChooseState : chat.WorldChatTag.ChooseState);
+            string line = "hello " + G.NewAccount();
+            Send(chat, line);
+            Assert.Equal(line, AppBridge.Instance.ChatUIBridge.WorldChatList.Last().Context);
+            G.RunUntil(() => { lock (G.State) return G.State.WorldChat.Any(l => l[1] == line); }, "the line on the server");
+            G.Click(chat.QuitBtn);
+
+            // A new start asks for the history.
+            string account;
+            lock (G.State) account = G.State.Account;
+            G.Relaunch();
+            G.SignIn(account);
+            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
+            G.RunUntil(() => AppBridge.Instance.ChatUIBridge.WorldChatList != null && AppBridge.Instance.ChatUIBridge.WorldChatList.Any(c => c.Context == line), "the history");
+        }
+
+        [Fact]
+        public void B9_CommandTabRunsGMCommands()
+        {
+            UI_GuildChat_View chat = Chat();
+            Assert.False(chat.CommandTag.gameObject.activeSelf, "only a GM has the command tab");
+            // An operator makes the player a GM; the next sign-in brings the level.
+            string account;
+            lock (G.State)
+            {
+                account = G.State.Account;
+                G.State.Player.GMLevel = 1;
+            }
+            G.Relaunch();
+            G.SignIn(account);
+            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
+            chat = Chat();
+            G.Click(chat.CommandTag.NotChooseState.activeInHierarchy ? chat.CommandTag.NotChooseState : chat.CommandTag.ChooseState);
+            int gold = PlayerPrefsBridge.Instance.Gold;
+            Send(chat, "gold 500");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold + 500, "the gold from the command");
+            G.RunUntil(() => AppBridge.Instance.ChatUIBridge.CommandList.Any(c => c.Context.Contains("gold " + (gold + 500))), "the command's answer");
+
+            Send(chat, "notice Server restarts soon");
+            G.RunUntil(() => Object.FindObjectsOfType<UI_RollNotification_Logic>().Any(n => G.Texts(n.gameObject).Contains("Server restarts soon")), "the roll notice");
+            G.Click(chat.QuitBtn);
+        }
+
         [Fact]
         public void B3_EnteringTheGameLoadsTheNewsBanners()
         {
