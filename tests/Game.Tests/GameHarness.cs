@@ -410,11 +410,12 @@ namespace Game.Tests
         /// </summary>
         public void CloseDailySignIn()
         {
+            Settle();
             for (int i = 0; i < 10 && Find("UI_Activities") != null; i++)
             {
-                Settle();
                 GameObject next = Find("UI_RewardTips/QuitBtn") ?? Find("UI_Activities/Quit") ?? Find("UI_Activities/BlackBtn");
                 if (next != null) Click(next);
+                Settle();
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -174,6 +175,43 @@ namespace Game.Tests
             mSocket.Connect(closed, new Raw { Category = ProtocolCategory.System, Code = 1 });
             G.RunUntil(() => mSocket.Stage == SStage.FAILED, "the failed connect");
             Assert.False(mSocket.IsConnected);
+        }
+
+        // ------------------------------------------------------------ packets
+
+        [Fact]
+        public void Codec_RecordsTravelWholeWithSharedAndMissingEntries()
+        {
+            WelbeDex.Classes.DataDesc.Serialize.Hero hero = WelbeDex.Classes.DataDesc.Serialize.Hero.HeroFetcher.GetHeroCopy(ConfigDatabase.Instance.GetList<WelbeDex.Classes.DataDesc.Serialize.Hero>()[0].Idx);
+            hero.Level = 7;
+            hero.Exp = 1234;
+            WelbeDex.Classes.Net.Protocol.NetPacket.SyncHero sent = new WelbeDex.Classes.Net.Protocol.NetPacket.SyncHero
+            {
+                LuckHeros = new Dictionary<int, int> { { 3, 4 } },
+                HeroList = new[] { hero, null, hero },
+            };
+            MemoryStream wire = new MemoryStream();
+            sent.Write(new BinaryWriter(wire));
+            wire.Position = 0;
+            WelbeDex.Classes.Net.Protocol.NetPacket.SyncHero got = new WelbeDex.Classes.Net.Protocol.NetPacket.SyncHero();
+            got.Read(new BinaryReader(wire));
+
+            Assert.Equal(wire.Length, wire.Position);
+            Assert.Equal(4, got.LuckHeros[3]);
+            Assert.Equal(3, got.HeroList.Length);
+            Assert.Null(got.HeroList[1]);
+            Assert.Same(got.HeroList[0], got.HeroList[2]);
+            Assert.Equal((hero.Idx, hero.Name, 7, 1234), (got.HeroList[0].Idx, got.HeroList[0].Name, got.HeroList[0].Level, got.HeroList[0].Exp));
+            Assert.Equal(hero.SkillList.Select(k => k.Idx), got.HeroList[0].SkillList.Select(k => k.Idx));
+
+            GamePlayer player = new GamePlayer { Name = "p", Gold = 9 };
+            player.ExpFoster[1, 1] = 5;
+            MemoryStream snapshot = new MemoryStream();
+            new WelbeDex.Classes.Net.Protocol.NetPacket.SnapshotPlayer { Player = player }.Write(new BinaryWriter(snapshot));
+            snapshot.Position = 0;
+            WelbeDex.Classes.Net.Protocol.NetPacket.SnapshotPlayer back = new WelbeDex.Classes.Net.Protocol.NetPacket.SnapshotPlayer();
+            back.Read(new BinaryReader(snapshot));
+            Assert.Equal(("p", 9, 5), (back.Player.Name, back.Player.Gold, back.Player.ExpFoster[1, 1]));
         }
 
         // ------------------------------------------------------------ status codes

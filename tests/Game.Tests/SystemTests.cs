@@ -52,6 +52,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void B6_TheWaitingBarShowsWhileARequestAwaitsItsReply()
+        {
+            G.SignedIn();
+            G.Settle();
+            Assert.False(GUIBridge.Instance.IsShowWaitingBar);
+            // The server answers once the test lets go of the player's state.
+            lock (G.State)
+            {
+                NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.LogRecord("TestWait"));
+                G.Step(3);
+                Assert.True(GUIBridge.Instance.IsShowWaitingBar);
+            }
+            G.RunUntil(() => !GUIBridge.Instance.IsShowWaitingBar, "the waiting bar to hide after the reply");
+        }
+
+        [Fact]
         public void B7_SignInFillsThePlayerModel()
         {
             G.SignedIn();
