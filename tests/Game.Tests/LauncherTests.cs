@@ -81,6 +81,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void L5_ABoardWithATitleWithoutContentIsSkipped()
+        {
+            int version = PlayerPrefs.GetInt("NoticeVersion");
+            G.Web.NoticeVersion = version + 1;
+            G.Web.Notices.Clear();
+            G.Web.Notices.Add(new[] { "Title#Body", "Orphan title" });
+            G.Relaunch();
+            bool answered = false;
+            HttpHelper.HttpRequest.StartHttpRequest(ServerSetting.Instance.NoticeURL, w => answered = true, w => answered = true);
+            G.RunUntil(() => answered, "a notice request after the launcher's");
+            G.Step(5);
+            UI_Notice_Logic notice = Object.FindObjectOfType<UI_Notice_Logic>();
+            Assert.True(notice == null || !notice.gameObject.activeInHierarchy, "a malformed board shows no notice");
+            Assert.Equal(version, PlayerPrefs.GetInt("NoticeVersion"));
+        }
+
+        [Fact]
         public void L6_RegisteringSignsInAndRemembersTheAccount()
         {
             string account = G.NewAccount();
@@ -176,6 +193,23 @@ namespace Game.Tests
             Assert.Equal(LTLocalization.Get(920000007, PlayerPrefsBridge.Instance.GetBuilding(WelbeDex.Classes.DataDesc.Serialize.Building.Type.House).Level), G.Label("UI_Top/WorldTreeLv"));
             Assert.Null(G.LoginScreen);
             Assert.Null(Object.FindObjectOfType<UI_Patch_Logic>());
+        }
+
+        [Fact]
+        public void L6_AccountFieldsAreCheckedBeforeAnythingIsSent()
+        {
+            G.AtLogin();
+            G.NoTip();
+            string token;
+            lock (G.State) token = G.State.Token;
+            G.SignIn("", "");
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920020023)), "the empty-fields tip");
+            G.NoTip();
+            G.SignIn("no spaces", GameHarness.Password);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920020025)), "the bad-account tip");
+            G.Settle();
+            lock (G.State) Assert.Equal(token, G.State.Token);
+            Assert.NotNull(G.LoginScreen);
         }
 
         [Fact]
