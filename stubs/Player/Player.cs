@@ -6,10 +6,12 @@
 // and quitting (quit).
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using WelbeDex.Classes.DataDesc.Serialize;
 
 public static class Player
 {
@@ -209,8 +211,23 @@ public static class Player
         }
         else if (name == SceneBridge.WorldMap)
         {
+            // WorldMapUIController reads the map's sections as the children of
+            // WorldMapRoot/UI_WorldMap, in section order ("S" names are the main ones), and each
+            // section's levels as children carrying a LevelInfo named "<prefix>_<chapter Idx>":
+            // the scene held one level per chapter of the config table.
             MainCamera();
-            EngineHost.CreatePlaceholder("WorldMapRoot", null);
+            GameObject worldMap = EngineHost.CreatePlaceholder("WorldMapRoot", null);
+            Transform sections = EngineHost.CreatePlaceholder("UI_WorldMap", worldMap.transform).transform;
+            List<Chapters> chapters = ConfigDatabase.Instance.GetList<Chapters>();
+            int lastSection = -1;
+            foreach (Chapters chapter in chapters) lastSection = Math.Max(lastSection, chapter.SectionIdx);
+            for (int i = 0; i <= lastSection; i++) EngineHost.CreatePlaceholder("S" + i, sections);
+            List<GameObject> levels = new List<GameObject>();
+            foreach (Chapters chapter in chapters)
+            {
+                levels.Add(EngineHost.CreatePlaceholder("Level_" + chapter.Idx, sections.GetChild(chapter.SectionIdx)));
+            }
+            foreach (GameObject level in levels) level.GetComponent<LevelInfo>();
         }
         else if (name == SceneBridge.Pvp || name == SceneBridge.EndLessTower1 || name == SceneBridge.EndLessTower2)
         {
