@@ -10,21 +10,28 @@
 //       [Fact]
 //       public void F16_MailOpensFromTheLobby()
 //       {
-//           G.InLobby();                                   // signed in, GameApp loaded
-//           G.Click(G.Find("UI_Main").transform.Find("MailBtn").gameObject);
-//           G.RunUntil(() => G.Find("UI_Mail") != null, "the mail screen opens");
-//           Assert.Equal("...", G.Label("UI_Mail", "Title"));
+//           G.InLobby();                                   // named player, lobby's main screen shown
+//           G.Click("UI_Main/Mail");                       // a path as the Player's `tree` shows it
+//           G.RunUntil(() => G.Find("UI_Mail") != null, "the mail screen");
+//           Assert.Equal("...", G.Label("UI_Mail/Title"));
+//           G.Click("UI_Mail/QuitBtn");                    // close what the test opened
 //       }
 //   }
 // - Every game test is in the one collection "Game": the engine and the game's singletons are
 //   static, so the tests run one after another on one game, in any order. Start each test from a
-//   state helper (AtLogin, InLobby, Restart), never from what another test left.
-// - Frames run only inside Step/RunUntil (fixed dt, no sleeping). Wait on what the screen shows,
-//   with RunUntil(condition, what); it fails with `what`, the scene and the last script exception.
+//   state helper (AtLogin, SignedIn, InLobby, Relaunch, Boot), never from what another test left,
+//   and close the windows the test opens.
+// - Frames run only inside Step/Wait/RunUntil/Settle (fixed dt, no sleeping): game time runs far
+//   ahead of the wall clock. Wait on what the screen shows, with RunUntil(condition, what); it
+//   fails with `what`, the scene, the last script exception, the shown screens and the log's
+//   tail. Settle waits until no request awaits its reply; NoTip until no system tip is shown (a
+//   tip asked for while another scales in is dropped by the game).
+// - Find/Label/Texts never make placeholder children; Transform.Find on a placeholder would.
 // - Clicks go through NGUI's UICamera.Click, as the Player's `click` does; typed text goes into
-//   the UIInput's value.
-// - The server stand-in runs in-process (Server, Web, State: its one player); the billing
-//   stand-in answers unpaid unless a test itself makes a purchase succeed.
+//   the UIInput's value (Type).
+// - The server stand-in runs in-process (Server, Web, State: its one player; lock State to read
+//   or change it); the billing stand-in answers unpaid unless a test itself makes a purchase
+//   succeed (UnityEngine.Purchasing.StandInStore.ApproveNextPurchase).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
