@@ -78,40 +78,32 @@ namespace Game.Tests
             };
 
             Assert.True(ConfigDatabase.Instance.Init(), "config tables under " + ConfigDatabase.ConfigPath);
+            // The client reads its servers from the shipped settings (127.0.0.1); the in-process
+            // servers take free ports there, so that test runs don't wait on each other.
             ServerSetting setting = ServerSetting.Instance;
+            string web = new Uri(setting.NoticeURL).GetLeftPart(UriPartial.Authority);
+            string freeWeb = "http://" + setting.GateServHost + ":" + FreePort();
+            setting.GateServPort = FreePort();
+            setting.NoticeURL = setting.NoticeURL.Replace(web, freeWeb);
+            setting.NewsInfo = setting.NewsInfo.Replace(web, freeWeb);
+            setting.AppStoreUrl = setting.AppStoreUrl.Replace(web, freeWeb);
+            setting.AppDownloadRedirect = setting.AppDownloadRedirect.Replace(web, freeWeb);
             Server = new GateServer(setting.GateServPort, State);
             Web = new WebServer(setting.NoticeURL, setting.NewsInfo, State);
-            // The ports are the shipped settings' own: a server that another program still runs
-            // there is waited out.
-            Stopwatch clock = Stopwatch.StartNew();
-            while (true)
-            {
-                try
-                {
-                    Server.Start();
-                    break;
-                }
-                catch (System.Net.Sockets.SocketException) when (clock.Elapsed.TotalSeconds < 120)
-                {
-                    System.Threading.Thread.Sleep(500);
-                }
-            }
-            while (true)
-            {
-                try
-                {
-                    Web.Start();
-                    break;
-                }
-                catch (System.Net.HttpListenerException) when (clock.Elapsed.TotalSeconds < 120)
-                {
-                    System.Threading.Thread.Sleep(500);
-                    Web = new WebServer(setting.NoticeURL, setting.NewsInfo, State);
-                }
-            }
+            Server.Start();
+            Web.Start();
 
             Boot();
             RunUntil(() => LoginScreen != null, "the login screen after the logo", 30);
+        }
+
+        static int FreePort()
+        {
+            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public void Dispose()
