@@ -476,20 +476,22 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Claims cumulative chest BoxPos: the AT_Add_Period row at that place, open once the
-        /// player has signed in its Step days.
+        /// Claims the cumulative chest whose Step is BoxPos (the client sends the chest's day
+        /// count, UI_DailySignin_Logic.BoxPos): the AT_Add_Period row open once the player has
+        /// signed in its Step days; its place in the Step order is its reward-state bit.
         /// </summary>
         static void SignAmountReward(Session s, NetPacket.SignAmountReward p)
         {
             PlayerState st = s.State;
             List<Activity> boxes = SignRows(Activity.ActivityType.AT_Add_Period);
-            int bit = 1 << p.BoxPos;
-            if (p.BoxPos < 0 || p.BoxPos >= boxes.Count || (st.SignRewardState & bit) != 0 || st.SignPassed < boxes[p.BoxPos].Step)
+            int pos = boxes.FindIndex(b => b.Step == p.BoxPos);
+            int bit = 1 << pos;
+            if (pos < 0 || (st.SignRewardState & bit) != 0 || st.SignPassed < boxes[pos].Step)
             {
                 throw PlayerState.Refuse("sign chest " + p.BoxPos + " not open");
             }
             st.SignRewardState |= bit;
-            p.S_Chest = st.OpenChest(s, boxes[p.BoxPos].ChestIdx);
+            p.S_Chest = st.OpenChest(s, boxes[pos].ChestIdx);
             p.S_RewardState = st.SignRewardState;
         }
 

@@ -1,32 +1,270 @@
+// Tests of the lobby features F18-F34 (JOBS.md section 3) and the rules they rest on.
 using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
+using WelbeDex.Classes.Net.Protocol;
 using Xunit;
+
 namespace Game.Tests
 {
     [Collection(GameCollection.Name)]
     public class LobbyMoreTests
     {
         readonly GameHarness G;
-        public LobbyMoreTests(GameHarness g) { G = g; }
 
-        static void Dump(Transform t, string indent, List<string> o, int depth)
+        public LobbyMoreTests(GameHarness g)
         {
-            if (depth > 4) return;
-            var comps = string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name));
-            var label = t.GetComponent<UILabel>();
-            o.Add(indent + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " {" + comps + "}" + (label != null ? " '" + label.text + "'" : ""));
-            foreach (Transform c in t) Dump(c, indent + "  ", o, depth + 1);
+            G = g;
+        }
+
+        UI_Main_View Main
+        {
+            get { return G.Find("UI_Main").GetComponent<UI_Main_View>(); }
+        }
+
+        /// <summary>The lobby icon of this kind (UI_Main_View.Icons, one per kind).</summary>
+        GameObject Icon(UI_Main_LobbyIcon_View.IconType type)
+        {
+            return Main.Icons.First(i => i.Type == type).gameObject;
+        }
+
+        static T Shown<T>() where T : Component
+        {
+            T c = Object.FindObjectOfType<T>();
+            return c != null && c.gameObject.activeInHierarchy ? c : null;
+        }
+
+        /// <summary>The window once shown and its opening over (BaseUIView ignores clicks till then).</summary>
+        T Opened<T>(string what) where T : Component
+        {
+            T c = null;
+            G.RunUntil(() => (c = Shown<T>()) != null, what);
+            G.Step(2);
+            return c;
+        }
+
+        // ------------------------------------------------------------ F18 chat
+
+        UI_GuildChat_View OpenChat()
+        {
+            G.InLobby();
+            G.Click("UI_Main/Chat");
+            UI_GuildChat_View chat = Opened<UI_GuildChat_View>("the chat window");
+            Assert.Null(G.Find("UI_Main"));
+            return chat;
+        }
+
+        static void Send(GameHarness g, UI_GuildChat_View chat, string text)
+        {
+            g.Type(chat.ChatContent, text);
+            g.Click(chat.SendContentBtn);
         }
 
         [Fact]
-        public void Explore()
+        public void F18_ChatOpensFromTheLobbyAndItsLastLineShowsThereAfterClosing()
         {
-            var o = new List<string>();
-            try { G.InLobby(); } catch (System.Exception e) { o.Add(e.Message); }
-            Dump(G.UIRoot, "", o, 0);
-            File.WriteAllLines("/tmp/fb/explore.log", o);
+            UI_GuildChat_View chat = OpenChat();
+            string line = "hi from " + G.NewAccount();
+            Send(G, chat, line);
+            Assert.Contains(G.Texts(chat.gameObject), t => t.Contains(line));
+            G.Click(chat.QuitBtn);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the chat");
+            Assert.Contains(line, G.Label("UI_Main/ChatLabel"));
+            Assert.Contains(PlayerPrefsBridge.Instance.PlayerName, G.Label("UI_Main/ChatLabel"));
+        }
+
+        [Fact]
+        public void F18_LinksAreMaskedOnTheScreenButSentAsTyped()
+        {
+            UI_GuildChat_View chat = OpenChat();
+            string line = "see http://example.com " + G.NewAccount();
+            Send(G, chat, line);
+            Assert.Contains("***************", G.Texts(chat.gameObject));
+            Assert.DoesNotContain(G.Texts(chat.gameObject), t => t.Contains("http"));
+            G.RunUntil(() => { lock (G.State) return G.State.WorldChat.Any(l => l[1] == line); }, "the raw line on the server");
+            G.Click(chat.QuitBtn);
+        }
+
+        [Fact]
+        public void F18_ABlankLineIsNotSent()
+        {
+            UI_GuildChat_View chat = OpenChat();
+            int lines;
+            lock (G.State) lines = G.State.WorldChat.Count;
+            G.NoTip();
+            Send(G, chat, "");
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010063)), "the empty-line tip");
+            G.Settle();
+            lock (G.State) Assert.Equal(lines, G.State.WorldChat.Count);
+            G.Click(chat.QuitBtn);
+        }
+
+        // ------------------------------------------------------------ F29 daily sign-in
+
+        /// <summary>
+        /// The daily sign-in opened from its lobby icon on a new day (the server's last sign-in
+        /// moved back; passed: the days signed before).
+        /// </summary>
+        UI_DailySignin_View OpenSignIn(int passed)
+        {
+            G.InLobby();
+            lock (G.State)
+            {
+                G.State.SignDay = -1;
+                G.State.SignPassed = passed;
+                G.State.SignRewardState = 0;
+            }
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Activity));
+            UI_DailySignin_View view = Opened<UI_DailySignin_View>("the daily sign-in");
+            G.Settle();
+            Assert.False(view.Quit.activeInHierarchy);
+            return view;
+        }
+
+        [Fact]
+        public void F29_ATapOnTheSignInSignsTodayAndGivesTheDaysChest()
+        {
+            UI_DailySignin_View view = OpenSignIn(0);
+            Assert.Equal(LTLocalization.Get(920360041), view.WordTitle.text);
+            int gold = PlayerPrefsBridge.Instance.Gold;
+            G.Click(view.BlackBtn);
+            G.RunUntil(() => G.Find("UI_RewardTips") != null, "the day's reward");
+            lock (G.State)
+            {
+                Assert.Equal(GameServer.PlayerState.Today, G.State.SignDay);
+                Assert.Equal(1, G.State.SignPassed);
+                Assert.Equal(G.State.Player.Gold, PlayerPrefsBridge.Instance.Gold);
+            }
+            Assert.True(PlayerPrefsBridge.Instance.Gold > gold);
+            Assert.True(PlayerPrefsBridge.Instance.Signed);
+            G.Click("UI_RewardTips/QuitBtn");
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby once signed");
+        }
+
+        [Fact]
+        public void F29_TheFirstCumulativeChestOpensOnItsDay()
+        {
+            UI_DailySignin_View view = OpenSignIn(6);
+            G.Click(view.BlackBtn);
+            G.RunUntil(() => G.Find("UI_RewardTips") != null, "the day's reward");
+            G.Click("UI_RewardTips/QuitBtn");
+            // Seven days signed: the first chest waits, so the window stays without its quit.
+            Assert.NotNull(Shown<UI_DailySignin_View>());
+            Assert.False(view.Quit.activeInHierarchy);
+            G.Click(view.BlackBtn);
+            G.RunUntil(() => { lock (G.State) return G.State.SignRewardState == 1; }, "the first chest claimed on the server");
+            G.RunUntil(() => Shown<UI_ChestRewardNew_Logic>() != null, "the chest");
+            G.RunUntil(() => Shown<UI_DailySignin_View>() == null, "the sign-in closed with no chest left");
+        }
+
+        // ------------------------------------------------------------ F32 online time chest
+
+        [Fact]
+        public void F32_TheTimeChestGivesItsChestOnceItsTimeHasCome()
+        {
+            lock (G.State) G.State.Player.NextOnlineChestTime = GameServer.PlayerState.Now - 1000;
+            G.Relaunch();
+            G.InLobby();
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.TimeChest));
+            G.RunUntil(() => G.Find("UI_RewardTips") != null, "the chest's reward");
+            long next;
+            lock (G.State) next = G.State.Player.NextOnlineChestTime;
+            Assert.True(next > GameServer.PlayerState.Now);
+            Assert.Equal(next, PlayerPrefsBridge.Instance.NextChestTime);
+            G.Click("UI_RewardTips/QuitBtn");
+
+            // Not yet time: a tip instead of a chest.
+            G.NoTip();
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.TimeChest));
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920640033)), "the wait tip");
+            G.Settle();
+            Assert.Null(G.Find("UI_RewardTips"));
+        }
+
+        // ------------------------------------------------------------ F34 external links
+
+        [Fact]
+        public void F34_TheTwitterAndSurveyButtonsOpenTheirPagesAndAreLogged()
+        {
+            G.InLobby();
+            G.Click("UI_Main/Twitter");
+            Assert.Equal(GameSetting.Instance.TwitterURL, EngineHost.OpenedUrls.Last());
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Questionnaire));
+            Assert.Equal(GameSetting.Instance.QuestionURL, EngineHost.OpenedUrls.Last());
+            G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("ClickURLTwitter")) && G.State.Log.Any(l => l.Contains("ClickQuestionnaire")); }, "both clicks logged");
+        }
+
+        [Fact]
+        public void F34_AnUnsetSurveyOpensNothingButIsLogged()
+        {
+            G.InLobby();
+            string url = GameSetting.Instance.QuestionURL;
+            GameSetting.Instance.QuestionURL = null;
+            try
+            {
+                int opened = EngineHost.OpenedUrls.Count;
+                int logged;
+                lock (G.State) logged = G.State.Log.Count(l => l.Contains("ClickQuestionnaire"));
+                G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Questionnaire));
+                G.RunUntil(() => { lock (G.State) return G.State.Log.Count(l => l.Contains("ClickQuestionnaire")) > logged; }, "the click logged");
+                Assert.Equal(opened, EngineHost.OpenedUrls.Count);
+            }
+            finally
+            {
+                GameSetting.Instance.QuestionURL = url;
+            }
+        }
+
+        // ------------------------------------------------------------ F31 activities list
+
+        UI_ActivitiesList_View OpenActivities()
+        {
+            G.InLobby();
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.ActivityList));
+            return Opened<UI_ActivitiesList_View>("the activities list");
+        }
+
+        [Fact]
+        public void F31_TheActivitiesListShowsTheNewsAndOpensAnEntry()
+        {
+            ADBridge.ADInfo news = G.Web.News[0];
+            UI_ActivitiesList_View list = OpenActivities();
+            Assert.Contains(news.name, G.Texts(list.gameObject));
+            Assert.Contains(news.time, G.Texts(list.gameObject));
+            Assert.DoesNotContain(news.content, G.Texts(list.gameObject));
+
+            G.Click(list.ActivitiesParent.GetComponentInChildren<UI_ActivitiesElement_View>().BgTexture.gameObject);
+            Assert.True(list.ContentParent.activeInHierarchy);
+            Assert.Contains(news.content, G.Texts(list.ContentParent));
+            Assert.False(list.ActivitiesParent.gameObject.activeInHierarchy);
+
+            // The first close goes back to the list, the second to the lobby.
+            G.Click(list.Quit);
+            Assert.True(list.ActivitiesParent.gameObject.activeInHierarchy);
+            G.Click(list.Quit);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the list");
+        }
+
+        [Fact]
+        public void F31_TheListsMarkOpensItAtTheNextEntryThatDay()
+        {
+            UI_ActivitiesList_View list = OpenActivities();
+            Assert.False(list.IsShowSprit.activeSelf);
+            G.Click(list.ChooseSprit);
+            Assert.True(list.IsShowSprit.activeSelf);
+            G.Click(list.Quit);
+
+            string account;
+            lock (G.State) account = G.State.Account;
+            G.Relaunch();
+            G.SignIn(account);
+            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
+            list = Opened<UI_ActivitiesList_View>("the list on entry");
+            Assert.True(list.IsShowSprit.activeSelf);
+            G.Click(list.ChooseSprit);
+            Assert.Equal(PlayerPrefsBridge.ShowActivity.Always, PlayerPrefsBridge.Instance.ShowActivityState);
+            G.Click(list.Quit);
         }
     }
 }
