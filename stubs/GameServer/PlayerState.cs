@@ -194,7 +194,9 @@ namespace GameServer
             p.MainChapterIdx = chapters.Count > 0 ? chapters[0].Idx : 0;
             foreach (Task task in ConfigDatabase.Instance.GetList<Task>())
             {
-                if (task.Type == Task.TaskType.EveryDay)
+                // The table names a daily task Day (the client claims those with
+                // EveryDayTaskReward, GameApp._GetDailyTaskReward); EveryDay is the packets' name.
+                if (task.Type == Task.TaskType.Day || task.Type == Task.TaskType.EveryDay)
                 {
                     DailyTasks[task.Idx] = 0;
                 }

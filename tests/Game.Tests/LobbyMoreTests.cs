@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
+using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
 using Xunit;
 
@@ -16,6 +17,11 @@ namespace Game.Tests
         public LobbyMoreTests(GameHarness g)
         {
             G = g;
+        }
+
+        static ConfigDatabase Data
+        {
+            get { return ConfigDatabase.Instance; }
         }
 
         UI_Main_View Main
@@ -265,6 +271,126 @@ namespace Game.Tests
             G.Click(list.ChooseSprit);
             Assert.Equal(PlayerPrefsBridge.ShowActivity.Always, PlayerPrefsBridge.Instance.ShowActivityState);
             G.Click(list.Quit);
+        }
+
+        // ------------------------------------------------------------ F28 daily and guide tasks
+
+        /// <summary>The task screen from its lobby icon and the row of task idx on it.</summary>
+        UI_DailyTaskView_Task_View OpenTasks(int idx, out UI_DailyTask_View view)
+        {
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask));
+            view = Opened<UI_DailyTask_View>("the task screen");
+            return view.DailyTaskParent.GetComponentsInChildren<UI_DailyTaskView_Task_View>().Single(r => r.name == idx.ToString());
+        }
+
+        [Fact]
+        public void F28_AFinishedGuideTaskIsClaimedFromTheTaskScreen()
+        {
+            G.InLobby();
+            WelbeDex.Classes.DataDesc.Serialize.Task task = Data.GetList<WelbeDex.Classes.DataDesc.Serialize.Task>()
+                .First(t => t.Type == WelbeDex.Classes.DataDesc.Serialize.Task.TaskType.Guide);
+            lock (G.State) G.State.GuideTasks[task.Idx] = task.Objective1;
+            UI_DailyTask_View view;
+            UI_DailyTaskView_Task_View row = OpenTasks(task.Idx, out view);
+            Assert.Contains(task.Name, G.Texts(row.gameObject));
+            int gold = PlayerPrefsBridge.Instance.Gold;
+            G.Click(row.ReciveBtnListener);
+            G.RunUntil(() => G.Find("UI_RewardTips") != null, "the task's reward");
+            lock (G.State) Assert.False(G.State.GuideTasks.ContainsKey(task.Idx));
+            Assert.True(row.CompletedIcon.activeInHierarchy);
+            Assert.False(row.ReciveBtnListener.activeInHierarchy);
+            Assert.True(PlayerPrefsBridge.Instance.Gold > gold);
+            G.Click("UI_RewardTips/QuitBtn");
+            G.Click(view.Quit);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the tasks");
+        }
+
+        // ------------------------------------------------------------ F25 boss fight activity
+
+        [Fact]
+        public void F25_TheBossIconShowsTheBossAndThePlayersRank()
+        {
+            G.InLobby();
+            lock (G.State) G.State.BossDamage = 1234;
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.BossFight));
+            UI_BossFight_View view = Opened<UI_BossFight_View>("the boss fight screen");
+            BossActivity boss = Data.GetList<BossActivity>()[0];
+            Assert.Equal(Hero.HeroFetcher.GetHeroCopy(boss.BossIdx).Name, view.BossName.text);
+            Assert.True(view.RankingObj.activeInHierarchy);
+            Assert.Equal("1", view.Ranking.text);
+            Assert.False(view.NoRanking.activeInHierarchy);
+            G.Click(view.QuitBtn);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the boss screen");
+        }
+
+        // ------------------------------------------------------------ F33 settings
+
+        UI_Setting_View OpenSettings()
+        {
+            G.InLobby();
+            G.Click("UI_Main/Setting");
+            return Opened<UI_Setting_View>("the settings");
+        }
+
+        static string QualityWord(int level)
+        {
+            return LTLocalization.Get(level == (int)LocalAppSetting.ChargeType.fantasy ? 920030003
+                : level == (int)LocalAppSetting.ChargeType.fluency ? 920030004 : 920030005);
+        }
+
+        [Fact]
+        public void F33_TheSettingsScreenStepsTheQualityAndLogsIt()
+        {
+            UI_Setting_View view = OpenSettings();
+            int level = QualitySettings.GetQualityLevel();
+            Assert.Equal(QualityWord(level), view.DisplaySettingWord.text);
+            int logged;
+            lock (G.State) logged = G.State.Log.Count(l => l.Contains("ChangeQualityModle"));
+
+            G.Click(view.PictureBtnListener);
+            int next = level < (int)LocalAppSetting.ChargeType.fantasy ? level + 1 : (int)LocalAppSetting.ChargeType.fluency;
+            Assert.Equal(next, QualitySettings.GetQualityLevel());
+            Assert.Equal(QualityWord(next), view.DisplaySettingWord.text);
+            G.RunUntil(() => { lock (G.State) return G.State.Log.Count(l => l.Contains("ChangeQualityModle")) > logged; }, "the change logged");
+
+            for (int i = 0; i < 3 && QualitySettings.GetQualityLevel() != level; i++) G.Click(view.PictureBtnListener);
+            G.Click(view.QuitListener);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the settings");
+        }
+
+        /// <summary>
+        /// The shown warning dialog that holds this text, alone or as its first line (a closing
+        /// one may linger beside it).
+        /// </summary>
+        UI_WarningTips_View WarningWith(int id)
+        {
+            string text = LTLocalization.Get(id);
+            UI_WarningTips_View view = null;
+            G.RunUntil(() => (view = Object.FindObjectsOfType<UI_WarningTips_View>().FirstOrDefault(w => w.gameObject.activeInHierarchy
+                && G.Texts(w.gameObject).Any(t => t == text || t.StartsWith(text + "\r\n")))) != null, "the warning " + text);
+            G.Step(2);
+            return view;
+        }
+
+        [Fact]
+        public void F33_DeletingTheAccountAsksTwiceThenEndsThePlayerAndLogsOut()
+        {
+            UI_Setting_View view = OpenSettings();
+            G.Click(view.ExitLoginListener);
+            G.Click(WarningWith(920000019).ConfirmBtn);
+            // The second warning swaps its buttons: its confirm only closes it.
+            UI_WarningTips_View again = WarningWith(920000020);
+            G.Click(again.ConfirmBtn);
+            G.RunUntil(() => !again || !again.gameObject.activeInHierarchy, "the second warning closed");
+            G.Settle();
+            lock (G.State) Assert.NotNull(G.State.Player);
+
+            G.Click(view.ExitLoginListener);
+            G.Click(WarningWith(920000019).ConfirmBtn);
+            G.Click(WarningWith(920000020).CancleBtn);
+            G.RunUntil(() => { lock (G.State) return G.State.Player == null; }, "the player ended on the server");
+            G.Click(WarningWith(920010005).ConfirmBtn);
+            G.RunUntil(() => G.LoginScreen != null, "the login screen", 20);
         }
     }
 }
