@@ -20,13 +20,16 @@ namespace GameServer
         private const int PVP_RANK_PAGE = 20;
 
         #region world map and challenges
-        /// <summary>The world map: the teams last taken, the main chapter's exploration.</summary>
+        /// <summary>
+        /// The world map: the teams last taken (a slot per team place, 0 while empty: the client
+        /// fills and swaps them by slot), the main chapter's exploration.
+        /// </summary>
         static void ChapterInfo(Session s, NetPacket.ChapterInfo p)
         {
             PlayerState st = s.State;
-            p.S_MainChapterMembers = st.MainMembers;
-            p.S_TreasureMembers = st.TreasureMembers;
-            p.S_ChallengMembers = st.ChallengeMembers;
+            p.S_MainChapterMembers = TeamSlots(st.MainMembers);
+            p.S_TreasureMembers = TeamSlots(st.TreasureMembers);
+            p.S_ChallengMembers = TeamSlots(st.ChallengeMembers);
             p.S_LayerState = st.LayerState;
             p.S_Fragment = st.Fragment;
             p.S_FallingActiveList = new int[0, 2];
@@ -45,6 +48,13 @@ namespace GameServer
             st.Player.SectionReward |= bit;
             st.PushAttribute(s, SnapGamePlayer.SectionReward, st.Player.SectionReward);
             p.S_Chest = st.OpenChest(s, chapters[0].SectionChestIdx);
+        }
+
+        private static int[] TeamSlots(int[] team)
+        {
+            int[] slots = new int[Math.Max(BattleData.MAX_QUEUE_NUMBER, team.Length)];
+            Array.Copy(team, slots, team.Length);
+            return slots;
         }
 
         private static int[] Challenge(PlayerState st, int pid)

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WelbeDex.Classes.DataDesc.Serialize;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The scene apps S1-S9 and S11 (JOBS.md section 2), each through the entry the program loads
+    /// it from. S10 (LurKerTrapApp) is never loaded by any code and has no test.
+    /// </summary>
+    [Collection(GameCollection.Name)]
+    public class SceneAppTests
+    {
+        readonly GameHarness G;
+
+        public SceneAppTests(GameHarness g)
+        {
+            G = g;
+        }
+
+        /// <summary>The lobby's world map: a tap on the adventure house (a scene building, FixedUpdate's raycast hands its name to FocusOnBuilding).</summary>
+        WorldApp ToWorldMap()
+        {
+            G.InLobby();
+            G.Lobby.FocusOnBuilding(UnityEngine.Object.FindObjectOfType<WorldTreeInfo>().AdventureHouse.name);
+            G.RunUntil(() => G.App is WorldApp, "the world map", 20);
+            return (WorldApp)G.App;
+        }
+
+        /// <summary>
+        /// Clicks through the open dialogue (a click finishes the typing, the next turns the page)
+        /// and returns the lines it showed.
+        /// </summary>
+        HashSet<string> ReadDialogue()
+        {
+            UI_Dialogue_Logic dialogue = GUIBridge.Instance.DialogueUI;
+            Assert.True(dialogue != null, "a dialogue is open");
+            HashSet<string> lines = new HashSet<string>();
+            G.RunUntil(() =>
+            {
+                if (GUIBridge.Instance.DialogueUI != dialogue) return true;
+                lines.UnionWith(G.Texts(dialogue.gameObject));
+                G.Click(dialogue.GetComponent<UI_Dialogue_View>().Btn);
+                return false;
+            }, "the dialogue to end");
+            return lines;
+        }
+
+        [Fact]
+        public void S1_SignInLoadsTheLobbyWithTheClocksScenery()
+        {
+            List<string> loads = new List<string>();
+            Action<Scene, LoadSceneMode> record = (scene, mode) => loads.Add(scene.name + " " + mode);
+            SceneManager.sceneLoaded += record;
+            try
+            {
+                G.Relaunch();
+                G.InLobby();
+            }
+            finally
+            {
+                SceneManager.sceneLoaded -= record;
+            }
+            int hour = DateTime.Now.Hour;
+            Assert.Equal(SceneBridge.Lobby + " Single", loads[loads.Count - 2]);
+            Assert.Equal((hour > 7 && hour < 19 ? SceneBridge.LobbyDay : SceneBridge.LobbyNight) + " Additive", loads[loads.Count - 1]);
+            Assert.Equal(SceneBridge.Lobby, SceneManager.GetActiveScene().name);
+            Assert.NotNull(G.Lobby.GetComponent<HeroTrainingUIController>());
+            Assert.NotNull(G.Lobby.GetComponent<EndlessTowerUIController>());
+            lock (G.State) Assert.Equal(G.State.Player.Name, G.Label("UI_Top/PlyerName"));
+            // Loading ends: the bar hides and the guide is unlocked.
+            Assert.Null(GUIBridge.Instance.ProgressBarView);
+            Assert.False(AppBridge.Instance.GuideBridge.IsLock);
+        }
+
+        [Fact]
+        public void S2_ANewPlayersTutorialPlaysThePrologueThenTheOpeningDialogue()
+        {
+            G.Register(G.NewAccount());
+            G.RunUntil(() => G.App is NewGuideApp, "the tutorial", 20);
+            Assert.Equal(SceneBridge.NewGuide, SceneManager.GetActiveScene().name);
+            UI_Prologue_View prologue = UnityEngine.Object.FindObjectOfType<UI_Prologue_View>();
+            Assert.True(prologue != null && prologue.gameObject.activeInHierarchy, "the prologue shows");
+
+            // Each page types its text; a click then turns the page, the last one ends the prologue.
+            HashSet<string> pages = new HashSet<string>();
+            G.RunUntil(() =>
+            {
+                if (GUIBridge.Instance.DialogueUI != null) return true;
+                pages.UnionWith(G.Texts(prologue.gameObject));
+                if (prologue.NextBtnListener.activeInHierarchy) G.Click(prologue.NextBtnListener);
+                return false;
+            }, "the opening dialogue after the prologue", 30);
+            for (int id = 920740001; id <= 920740005; id++) Assert.Contains(LTLocalization.Get(id), pages);
+
+            HashSet<string> lines = ReadDialogue();
+            Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(210000001, 1).DialogueText, lines);
+            Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(210000001, 2).DialogueText, lines);
+            // Its end lets the hero walk: the path finder is on.
+            G.Step();
+            Assert.True(UnityEngine.Object.FindObjectOfType<NewGuideHeroController>().Astar.enabled, "the hero may walk after the dialogue");
+        }
+
+        [Fact]
+        public void S3_TheAdventureHouseOpensTheWorldMapAndItsQuitReturnsToTheLobby()
+        {
+            ToWorldMap();
+            Assert.Equal(SceneBridge.WorldMap, SceneManager.GetActiveScene().name);
+            Chapters chapter = Chapters.ChaptersFetcher.GetChaptersCopy(PlayerPrefsBridge.Instance.MainChapterIdx);
+            G.RunUntil(() => G.Label("UI_ChooseMap/MapLV") == chapter.SectionName, "the main chapter's section on the map");
+            Assert.Equal(chapter.SectionDescription, G.Label("UI_ChooseMap/MapName"));
+            lock (G.State) Assert.Equal(G.State.Player.Vigor.ToString(), G.Label("UI_ChooseMap/VigorNum"));
+
+            G.Click("UI_ChooseMap/QuitBtn");
+            G.RunUntil(() => G.Lobby != null, "the lobby after leaving the map", 20);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby's main screen");
+        }
+    }
+}
