@@ -41,45 +41,56 @@ namespace WelbeDex.Classes.DataDesc.Serialize
                 return row == null ? null : (Building)row.MemberwiseClone();
             }
         }
+        /// <summary>
+        /// The player's buildings. The building screen and the lobby count them 0 to BuildCount - 1
+        /// and take the number as the type (UI_BuildingDevelop_Logic.Refresh: "the order of the
+        /// list above must match the enum order"; UI_BuildingQueue_Logic names 0 to 5 World,
+        /// Barracks, Vigor, Gold, Kitchen, Dungeons), so the six are numbered in that order. The
+        /// code's other names are the same six: the two lobby switches on a button name
+        /// (GameApp.OnBuildingTips, BuildingUIController._OnSelectIconDelegate) spell each one
+        /// twice, and the rest follow from what their callers read of them (the player's level,
+        /// the heroes' level cap, vigor, gold, cooking, the adventure's botting).
+        /// </summary>
         public enum Type
         {
-            AddGold,
-            Altar,
-            BELLATOR,
-            BUILDING_HEADQUARTERS,
-            Barracks,
-            COMPOUND,
-            Chapter,
-            DarkVigorValue,
-            Dungeons,
-            EmpirerHall,
-            FOOD,
-            FeverGoldValue,
-            FitnessBureau,
-            FormationQueue,
-            Gold,
-            GoldSource,
-            GrainGranary,
-            House,
-            Island,
-            Kitchen,
-            Market,
-            MarvelousAdventure,
-            MaxTeamLifeValue,
-            Riches,
-            Spring,
-            Storage,
-            Swimming,
-            T_COK,
-            Tavern,
-            TheDungeon,
-            VigorSpring,
-            Vigour,
-            WarriorTower,
-            Workshop,
-            World,
-            WorldTree,
-            commander,
+            WorldTree = 0,
+            WarriorTower = 1,
+            VigorSpring = 2,
+            GoldSource = 3,
+            Kitchen = 4,
+            MarvelousAdventure = 5,
+            // Other names of the same buildings.
+            World = WorldTree,
+            EmpirerHall = WorldTree,
+            Riches = WorldTree,
+            House = WorldTree,
+            BUILDING_HEADQUARTERS = WorldTree,
+            Altar = WorldTree,
+            T_COK = WorldTree,
+            commander = WorldTree,
+            Barracks = WarriorTower,
+            Chapter = WarriorTower,
+            Tavern = WarriorTower,
+            BELLATOR = WarriorTower,
+            Spring = VigorSpring,
+            Vigour = VigorSpring,
+            FitnessBureau = VigorSpring,
+            MaxTeamLifeValue = VigorSpring,
+            Storage = VigorSpring,
+            Island = VigorSpring,
+            Gold = GoldSource,
+            AddGold = GoldSource,
+            FeverGoldValue = GoldSource,
+            GrainGranary = Kitchen,
+            FOOD = Kitchen,
+            Workshop = Kitchen,
+            Market = Kitchen,
+            COMPOUND = Kitchen,
+            Dungeons = MarvelousAdventure,
+            TheDungeon = MarvelousAdventure,
+            DarkVigorValue = MarvelousAdventure,
+            Swimming = MarvelousAdventure,
+            FormationQueue = MarvelousAdventure,
         }
 
         public AttributeType[] AttrType;
