@@ -305,6 +305,45 @@ namespace Game.Tests
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the tasks");
         }
 
+        /// <summary>The player's main chapter set on the server and signed in again (the sign-in syncs it).</summary>
+        void AtChapter(int chapter)
+        {
+            lock (G.State) G.State.Player.MainChapterIdx = chapter;
+            G.Relaunch();
+            G.InLobby();
+        }
+
+        [Fact]
+        public void F28_TheDailyTabOpensAtItsChapterAndADailyTasksGoLeadsToItsPlace()
+        {
+            WelbeDex.Classes.DataDesc.Serialize.Task task = Data.GetList<WelbeDex.Classes.DataDesc.Serialize.Task>()
+                .First(t => t.Type == WelbeDex.Classes.DataDesc.Serialize.Task.TaskType.Day && t.Goto == "BuyGold");
+            int unlock = GameSetting.Instance.EverydayTaskUnlock;
+            try
+            {
+                AtChapter(unlock - 1);
+                G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask));
+                UI_DailyTask_View view = Opened<UI_DailyTask_View>("the task screen");
+                Assert.False(view.TaskTag[1].gameObject.activeInHierarchy);
+                G.Click(view.Quit);
+
+                AtChapter(unlock);
+                lock (G.State) G.State.DailyTasks[task.Idx] = 0;
+                G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask));
+                view = Opened<UI_DailyTask_View>("the task screen");
+                G.Click(view.TaskTag[1].gameObject);
+                UI_DailyTaskView_Task_View row = view.DailyTaskParent.GetComponentsInChildren<UI_DailyTaskView_Task_View>().Single(r => r.name == task.Idx.ToString());
+                Assert.Contains(task.Name, G.Texts(row.gameObject));
+                G.Click(row.GotoBtnListener);
+                Opened<UI_BuyGold_View>("the gold machine");
+                Assert.Null(Shown<UI_DailyTask_View>());
+            }
+            finally
+            {
+                lock (G.State) G.State.Player.MainChapterIdx = Data.GetList<Chapters>()[0].Idx;
+            }
+        }
+
         // ------------------------------------------------------------ F25 boss fight activity
 
         [Fact]
@@ -391,6 +430,59 @@ namespace Game.Tests
             G.RunUntil(() => { lock (G.State) return G.State.Player == null; }, "the player ended on the server");
             G.Click(WarningWith(920010005).ConfirmBtn);
             G.RunUntil(() => G.LoginScreen != null, "the login screen", 20);
+        }
+
+        // ------------------------------------------------------------ F30 seven-day snatch
+
+        /// <summary>How many of the goods the client holds.</summary>
+        static int Held(int goodsIdx)
+        {
+            Goods goods = PlayerPrefsBridge.Instance.GetGoodsById(goodsIdx);
+            return goods == null ? 0 : goods.Count;
+        }
+
+        [Fact]
+        public void F30_ADiceThrowOnTheSnatchBoardMovesOnAndSpendsTheDice()
+        {
+            G.InLobby();
+            int dice = GameSetting.Instance.SevenDayGoodsIdx;
+            int held = Held(dice);
+            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand("goods " + dice + " 1"));
+            G.RunUntil(() => Held(dice) == held + 1, "a dice in the bag");
+            int pos;
+            lock (G.State) pos = G.State.SevenDayPos;
+
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.SevenDaySnatch));
+            UI_Snatch7Days_View view = Opened<UI_Snatch7Days_View>("the snatch board");
+            G.Settle();
+            G.Click(view.ThrowDiceBtn);
+            G.RunUntil(() => Held(dice) == held, "the dice spent");
+            lock (G.State) Assert.NotEqual(pos, G.State.SevenDayPos);
+        }
+
+        // ------------------------------------------------------------ B11 newbie guide overlay
+
+        [Fact]
+        public void B11_AWindowsGuideStepsPointAtTheirTargetsAndAreSyncedWhenDone()
+        {
+            List<Guide> steps = Data.GetList<Guide>().Where(g => g.TType == Guide.TriggerType.TRIGGER_OPENUI && g.TriggerObj.Contains("UI_DailyTask")).OrderBy(g => g.Idx).ToList();
+            Guide tap = steps.First(g => g.Duration == 0);
+            Guide timed = steps.First(g => g.Idx == tap.NextIdx && g.Duration > 0);
+            // A player who has not been through them: the server's record cleared and signed in again.
+            lock (G.State) G.State.OffShootGuides.RemoveAll(gid => gid == tap.Gid || gid == timed.Gid);
+            G.Relaunch();
+            G.InLobby();
+
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask));
+            UI_NewbieGuide_View overlay = null;
+            G.RunUntil(() => (overlay = Shown<UI_NewbieGuide_View>()) != null && overlay.Talk.text == tap.Dialogue, "the first step on the task screen");
+            lock (G.State) Assert.DoesNotContain(tap.Gid, G.State.OffShootGuides);
+            G.Click(overlay.Target);
+            G.RunUntil(() => { lock (G.State) return G.State.OffShootGuides.Contains(tap.Gid); }, "the tapped step synced");
+
+            G.RunUntil(() => Shown<UI_NewbieGuide_View>() != null && overlay.Talk.text == timed.Dialogue, "the timed step");
+            G.RunUntil(() => { lock (G.State) return G.State.OffShootGuides.Contains(timed.Gid); }, "the timed step over and synced");
+            G.RunUntil(() => Shown<UI_NewbieGuide_View>() == null, "the overlay gone");
         }
     }
 }
