@@ -344,6 +344,121 @@ namespace Game.Tests
             }
         }
 
+        // ------------------------------------------------------------ F19-F24 houses behind a heirloom
+
+        /// <summary>The house's heirloom handed out with the game's own GM command (B9), as a find would.</summary>
+        void Unlock(GameApp.LobbyFunction function)
+        {
+            G.InLobby();
+            if (GameApp.JudgeFunctionUnlock(function)) return;
+            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand("goods " + (int)function + " 1"));
+            G.RunUntil(() => GameApp.JudgeFunctionUnlock(function), "the heirloom of " + function);
+        }
+
+        // The lobby's houses are 3D scene objects that a tap reaches through GameApp.FixedUpdate's
+        // physics ray; the placeholder scene's houses carry no collider, so the tests call
+        // FocusOnBuilding, the ray's own target, with the house's name as the wheel icons carry it.
+
+        [Fact]
+        public void F19_TheGuildHouseOpensTheJoinScreenForAPlayerWithoutAGuild()
+        {
+            Unlock(GameApp.LobbyFunction.Guild);
+            G.Lobby.FocusOnBuilding("guild");
+            UI_GuildJoin_View join = Opened<UI_GuildJoin_View>("the guild join screen");
+            Assert.Null(G.Find("UI_Main"));
+            // A new player's world tree is below the founding level: the requirement shows in red.
+            Assert.Equal(LTLocalization.Get(920370051, "[FF5353]Lv." + GameSetting.Instance.CreateGuildLevel + "[-]"), join.TreeLevel.text);
+            G.NoTip();
+            G.Click(join.CreateUnionBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920370003)), "the founding level tip");
+            Assert.Null(Shown<UI_GuildCreate_View>());
+            G.Click(join.Quit);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the guild");
+        }
+
+        [Fact]
+        public void F19_ALockedHouseShowsItsHeirloomsHintInstead()
+        {
+            G.InLobby();
+            int key = (int)GameApp.LobbyFunction.Guild;
+            lock (G.State) G.State.Heirlooms.Remove(key);
+            G.Relaunch();
+            G.InLobby();
+            G.NoTip();
+            G.Lobby.FocusOnBuilding("guild");
+            Heirloom heirloom = (Heirloom)Goods.GoodsFetcher.GetGoodsCopy(key);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010023, "[ff0000]" + heirloom.Description3 + "[-]")), "the heirloom's hint");
+            G.Settle();
+            Assert.Null(Shown<UI_GuildJoin_View>());
+            Assert.NotNull(G.Find("UI_Main"));
+        }
+
+        [Fact]
+        public void F24_TheTowerSignsANewChallengerUpOnItsFirstFloor()
+        {
+            Unlock(GameApp.LobbyFunction.EndlessTowar);
+            lock (G.State) G.State.EndlessTowerIdx = 0;
+            G.Lobby.FocusOnBuilding("EndLessTower");
+            UI_EndlessTower_View view = Opened<UI_EndlessTower_View>("the endless tower");
+            G.Settle();
+            Assert.True(view.StartEndless.activeInHierarchy);
+            G.Click(view.GoToBtn);
+            int first = Data.GetList<EndlessTowerActivity>()[0].Idx;
+            G.RunUntil(() => { lock (G.State) return G.State.EndlessTowerIdx == first; }, "the sign-up on the server");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.EndlessTowerActivityIdx == first, "the first floor on the client");
+            Assert.True(view.Loading.activeInHierarchy);
+            G.Click(view.QuitBtnListener);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the tower");
+        }
+
+        // ------------------------------------------------------------ F27 on-hook manager
+
+        UI_OnHookManager_View OpenOnHook()
+        {
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.OnHookManager));
+            UI_OnHookManager_View view = Opened<UI_OnHookManager_View>("the on-hook manager");
+            G.Settle();
+            return view;
+        }
+
+        [Fact]
+        public void F27_TheOnHookManagerOpensOnItsChapterPageWhichOffersTheClearedChapters()
+        {
+            try
+            {
+                AtChapter(2);
+                Unlock(GameApp.LobbyFunction.Dungeons);
+                UI_OnHookManager_View view = OpenOnHook();
+                Chapters chapter = Chapters.ChaptersFetcher.GetBotChapters().First(c => c.Idx < 2);
+                Assert.True(view.RakeFreeBtn.activeInHierarchy);
+                G.Click(view.RakeFreeBtn);
+                UI_OnHook_ChapterBottingItem item = view.MapTemple.transform.parent.GetComponentsInChildren<UI_OnHook_ChapterBottingItem>()
+                    .Single(i => i.gameObject != view.MapTemple);
+                Assert.Equal(chapter.Idx.ToString(), item.name);
+                Assert.Equal(chapter.Name.Split(' ')[0], item.MapName.text);
+                G.Click(view.QuitBtnListener);
+                G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the on-hook manager");
+            }
+            finally
+            {
+                lock (G.State) G.State.Player.MainChapterIdx = Data.GetList<Chapters>()[0].Idx;
+            }
+        }
+
+        [Fact]
+        public void F27_TheTabsNotOpenYetOnlyTellSo()
+        {
+            G.InLobby();
+            UI_OnHookManager_View view = OpenOnHook();
+            foreach (GameObject tab in new[] { view.FormTeamTag.Btn, view.SmithyTag.Btn, view.EndlessTowerTag.Btn })
+            {
+                G.NoTip();
+                G.Click(tab);
+                G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010066)), "the not-open tip of " + tab.name);
+            }
+            G.Click(view.QuitBtnListener);
+        }
+
         // ------------------------------------------------------------ F25 boss fight activity
 
         [Fact]
