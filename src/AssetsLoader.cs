@@ -13,7 +13,7 @@ using ElvaZoEngine.Utils;
 /// </summary>
 public class AssetsLoader : MonoBehaviour, ILoader
 {
-    private const string BUNDLE_FOLDER = "AssetBundles";
+    public const string BUNDLE_FOLDER = "AssetBundles";
 
     private static AssetsLoader mInstance;
 

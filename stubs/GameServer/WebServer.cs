@@ -1,12 +1,15 @@
 // Stand-in for the game's web server (see Program.cs): the notice board, the news banners and their
-// pictures, and the plain pages the client opens in a browser (store, terms, questionnaire ...).
+// pictures, the patch source (version manifest and resource files), and the plain pages the client
+// opens in a browser (store, terms, questionnaire ...).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using ElvaZoEngine.Base;
 using LitJson;
 
 namespace GameServer
@@ -14,7 +17,9 @@ namespace GameServer
     /// <summary>
     /// Serves, on the host and port of the settings' NoticeURL: the notice board at NoticeURL's
     /// path ("version|title#content#title#content"), the news list at NewsInfo's path (the JSON
-    /// ADBridge reads) with a picture per entry, and a plain page for any other path.
+    /// ADBridge reads) with a picture per entry, the patch manifest at PatchURL's path (the JSON
+    /// of ElvaZoEngine.Base.PatchManifest, from the fields below) with the resource files beside
+    /// it (404 for a file it does not hold), and a plain page for any other path.
     /// </summary>
     public class WebServer
     {
@@ -23,6 +28,8 @@ namespace GameServer
 
         private readonly string mNoticePath;
         private readonly string mNewsPath;
+        private readonly string mPatchPath;
+        private readonly string mPatchFolder;
         private readonly PlayerState mState;
         private readonly HttpListener mListener = new HttpListener();
         private static uint[] sCrcTable;
@@ -37,13 +44,28 @@ namespace GameServer
         /// <summary>News banners.</summary>
         public readonly List<ADBridge.ADInfo> News = new List<ADBridge.ADInfo>();
 
-        public WebServer(string noticeUrl, string newsUrl, PlayerState state)
+        /// <summary>
+        /// Patch manifest: the current and the oldest allowed app version (by default the
+        /// client's own), the resource version and its files by name (none by default, so a
+        /// launch goes straight on), and whether they need a restart. Lock Resources to change
+        /// them while the client may ask.
+        /// </summary>
+        public string AppVersion = UnityEngine.Application.version;
+        public string MinAppVersion = UnityEngine.Application.version;
+        public long ResVersion;
+        public bool ResRestart;
+        public readonly Dictionary<string, byte[]> Resources = new Dictionary<string, byte[]>();
+
+        public WebServer(string noticeUrl, string newsUrl, string patchUrl, PlayerState state)
         {
             Uri notice = new Uri(noticeUrl);
             Uri news = new Uri(newsUrl);
+            Uri patch = new Uri(patchUrl);
             Prefix = notice.GetLeftPart(UriPartial.Authority) + "/";
             mNoticePath = notice.AbsolutePath;
             mNewsPath = news.AbsolutePath;
+            mPatchPath = patch.AbsolutePath;
+            mPatchFolder = mPatchPath.Substring(0, mPatchPath.LastIndexOf('/') + 1);
             mState = state;
             News.Add(new ADBridge.ADInfo
             {
@@ -101,7 +123,28 @@ namespace GameServer
             string path = context.Request.Url.AbsolutePath;
             byte[] body;
             string type;
-            if (path == mNoticePath)
+            int status = 200;
+            if (path == mPatchPath)
+            {
+                body = Encoding.UTF8.GetBytes(Manifest());
+                type = "application/json";
+            }
+            else if (path.StartsWith(mPatchFolder))
+            {
+                string name = Uri.UnescapeDataString(path.Substring(mPatchFolder.Length));
+                lock (Resources)
+                {
+                    Resources.TryGetValue(name, out body);
+                }
+                type = "application/octet-stream";
+                if (body == null)
+                {
+                    status = 404;
+                    body = Encoding.UTF8.GetBytes("no resource " + name);
+                    type = "text/plain; charset=utf-8";
+                }
+            }
+            else if (path == mNoticePath)
             {
                 StringBuilder text = new StringBuilder();
                 text.Append(NoticeVersion).Append('|');
@@ -133,11 +176,28 @@ namespace GameServer
                 body = Encoding.UTF8.GetBytes("<html><body><h1>" + WebUtility.HtmlEncode(path) + "</h1><p>Page of the local stand-in server, for " + WebUtility.HtmlEncode(who) + ".</p></body></html>");
                 type = "text/html; charset=utf-8";
             }
-            Console.WriteLine("GameServer: web {0}", path);
+            Console.WriteLine("GameServer: web {0}{1}", path, status == 200 ? string.Empty : " " + status);
+            context.Response.StatusCode = status;
             context.Response.ContentType = type;
             context.Response.ContentLength64 = body.Length;
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
+        }
+
+        /// <summary>The patch manifest of the fields above, each file with its size and MD5.</summary>
+        private string Manifest()
+        {
+            PatchManifest manifest = new PatchManifest { version = AppVersion, minVersion = MinAppVersion, resVersion = ResVersion, restart = ResRestart };
+            List<PatchManifest.PatchFile> files = new List<PatchManifest.PatchFile>();
+            lock (Resources)
+            {
+                foreach (KeyValuePair<string, byte[]> resource in Resources)
+                {
+                    files.Add(new PatchManifest.PatchFile { name = resource.Key, size = resource.Value.Length, md5 = Convert.ToHexString(MD5.HashData(resource.Value)).ToLowerInvariant() });
+                }
+            }
+            manifest.files = files.ToArray();
+            return JsonMapper.ToJson(manifest);
         }
 
         /// <summary>A banner picture: a PNG in one colour taken from the banner's name.</summary>

@@ -86,10 +86,11 @@ namespace Game.Tests
             setting.GateServPort = FreePort();
             setting.NoticeURL = setting.NoticeURL.Replace(web, freeWeb);
             setting.NewsInfo = setting.NewsInfo.Replace(web, freeWeb);
+            setting.PatchURL = setting.PatchURL.Replace(web, freeWeb);
             setting.AppStoreUrl = setting.AppStoreUrl.Replace(web, freeWeb);
             setting.AppDownloadRedirect = setting.AppDownloadRedirect.Replace(web, freeWeb);
             Server = new GateServer(setting.GateServPort, State);
-            Web = new WebServer(setting.NoticeURL, setting.NewsInfo, State);
+            Web = new WebServer(setting.NoticeURL, setting.NewsInfo, setting.PatchURL, State);
             Server.Start();
             Web.Start();
 

@@ -12,6 +12,7 @@ namespace ElvaZoEngine.Net.Http
         internal HttpHelper.HttpRequest.RequestMethod mMethod;
         internal HttpHelper.HttpRequest.OnRequestDone mSuccess;
         internal HttpHelper.HttpRequest.OnRequestDone mFailure;
+        internal long mSize;
         internal byte[] mBytes;
         internal string mError;
         internal string mText = string.Empty;

@@ -43,6 +43,9 @@ public class ServerSetting
     public string NoticeURL;
     /// <summary>Address of the news page.</summary>
     public string NewsInfo;
+    /// <summary>Address of the patch source's version manifest (ElvaZoEngine.Base.PatchManifest,
+    /// read by the launcher before the local data); empty: no update check.</summary>
+    public string PatchURL;
     /// <summary>Store id of the app.</summary>
     public string AppID;
     /// <summary>Store page of the app.</summary>
