@@ -1,33 +1,431 @@
-using System.IO;
 using System.Linq;
-using System.Collections.Generic;
 using UnityEngine;
+using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Net.Protocol;
 using Xunit;
 
 namespace Game.Tests
 {
+    /// <summary>The lobby features F1-F17 (JOBS.md section 3), each through the tap that opens it.</summary>
     [Collection(GameCollection.Name)]
     public class LobbyTests
     {
         readonly GameHarness G;
-        public LobbyTests(GameHarness g) { G = g; }
 
-        static void Dump(Transform t, string indent, List<string> o)
+        public LobbyTests(GameHarness g)
         {
-            if (!t.gameObject.activeInHierarchy) return;
-            UILabel l = t.GetComponent<UILabel>();
-            string comps = string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name).Where(n => n != "Transform"));
-            o.Add(indent + t.name + " {" + comps + "}" + (l != null ? " \"" + l.text + "\"" : ""));
-            foreach (Transform c in t) Dump(c, indent + "  ", o);
+            G = g;
+        }
+
+        /// <summary>The lobby icon of a kind (the placeholder HUD holds one icon per kind).</summary>
+        UI_Main_LobbyIcon_View Icon(UI_Main_LobbyIcon_View.IconType type)
+        {
+            return Object.FindObjectOfType<UI_Main_View>().Icons.First(i => i.Type == type);
+        }
+
+        /// <summary>The shown window of a logic type, else null.</summary>
+        static T Shown<T>() where T : Component
+        {
+            return Object.FindObjectsOfType<T>().FirstOrDefault(ui => ui.gameObject.activeInHierarchy);
+        }
+
+        /// <summary>Taps the shown dialogue until it ends.</summary>
+        void ReadDialogue()
+        {
+            for (int i = 0; i < 20 && GUIBridge.Instance.DialogueUI != null; i++)
+            {
+                G.Click(GUIBridge.Instance.DialogueUI.GetComponent<UI_Dialogue_View>().Btn);
+                G.Step(3);
+            }
+            Assert.Null(GUIBridge.Instance.DialogueUI);
+        }
+
+        /// <summary>Signs out as the game does (AppLaucher.Logout: mail cache cleared, confirm) and back in.</summary>
+        void SignInAgain(bool toMainScreen = true)
+        {
+            string account;
+            lock (G.State) account = G.State.Account;
+            Object.FindObjectOfType<AppLaucher>().Logout("bye");
+            G.ConfirmWarning();
+            G.RunUntil(() => G.LoginScreen != null && ElvaZoEngine.Base.Launcher.LauncherStatus == ElvaZoEngine.Base.Launcher.STATUS_READY, "the login screen after logout", 20);
+            G.SignIn(account);
+            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
+            if (toMainScreen) G.CloseDailySignIn();
+        }
+
+        static readonly string[] Hud = { "UI Camera", "BlackPanel", "UI_Waiting", "UI_Top", "UI_Main", "UI_SystemTips", "UI_RewardTips" };
+
+        /// <summary>
+        /// The lobby's main screen with no feature window open: a window another test left open
+        /// starts a new player instead.
+        /// </summary>
+        void InLobby()
+        {
+            G.InLobby();
+            if (G.Find("UI_Main") != null && G.UIRoot.Cast<Transform>().All(t => !t.gameObject.activeInHierarchy || Hud.Contains(t.name))) return;
+            NewPlayerInLobby();
+        }
+
+        /// <summary>A new player in the lobby, for a test that changes what others rely on.</summary>
+        void NewPlayerInLobby()
+        {
+            G.Register(G.NewAccount());
+            G.RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
+            string name = "Fa" + (++mPlayers);
+            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.SetDispTitle(name));
+            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == name; }, "the name on the server");
+            G.InLobby();
+        }
+
+        static int mPlayers;
+
+
+        /// <summary>
+        /// Closes the lobby's icon wheel as the prefab holds it at start (its CenterParent hidden
+        /// until BottomWheel opens it; placeholder objects start shown): a tap on a wheel icon
+        /// then calls its target at once (UI_Main_Logic.Play) instead of after the closing tweens,
+        /// which placeholders lack.
+        /// </summary>
+        void CloseWheel()
+        {
+            Object.FindObjectOfType<UI_Main_View>().CenterParent.SetActive(false);
+        }
+
+        /// <summary>A GM command (the chat's Command tab sends it), for a test's setup.</summary>
+        void Gm(string command)
+        {
+            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand(command));
+            G.Settle();
         }
 
         [Fact]
-        public void ExploreFA()
+        public void F1_TheHudShowsLockedHousesAndTheFinishedTaskDot()
         {
-            var o = new List<string>();
-            try { G.InLobby(); } catch (System.Exception e) { o.Add(e.Message); }
-            foreach (GameObject go in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject)) Dump(go.transform, "", o);
-            File.WriteAllLines("/tmp/fa/tree.log", o);
+            InLobby();
+            UI_Main_LobbyIcon_View tasks = Icon(UI_Main_LobbyIcon_View.IconType.DailyTask);
+            Assert.False(tasks.NewMsgTips.gameObject.activeSelf, "no task finished yet");
+            Task task = ConfigDatabase.Instance.GetList<Task>()[0];
+            lock (G.State)
+            {
+                if (G.State.DailyTasks.ContainsKey(task.Idx)) G.State.DailyTasks[task.Idx] = task.Objective1;
+                else G.State.GuideTasks[task.Idx] = task.Objective1;
+            }
+            SignInAgain();
+            Assert.True(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask).NewMsgTips.gameObject.activeSelf, "a finished task lights the task icon");
+            // Without its heirloom the card house is locked, the champions icon never is.
+            UI_Main_LobbyIcon_View card = Icon(UI_Main_LobbyIcon_View.IconType.DrawCard);
+            Assert.True(card.LockIcon.activeSelf);
+            Assert.Contains(LTLocalization.Get(920640036), card.TipsLabel.text);
+            Assert.False(Icon(UI_Main_LobbyIcon_View.IconType.Champions).LockIcon.activeSelf);
+            lock (G.State) Assert.Equal(G.State.Player.Name, G.Label("UI_Top/PlyerName"));
+        }
+
+        [Fact]
+        public void F2_AFirstLobbyVisitAsksForTheNameAndSendsIt()
+        {
+            G.Register(G.NewAccount());
+            G.RunUntil(() => SceneBridge.Instance.BaseApp is NewGuideApp, "the new player's guide", 20);
+            // The guide's scripted fight ends with this load (NewGuideBattleApp.EnterLobby); the
+            // walk to that fight needs the level's trigger colliders, which placeholders lack.
+            SceneBridge.Instance.OnLoadLevel(SceneBridge.Lobby, LevelType.LobbyApp, null);
+            G.RunUntil(() => G.Lobby != null && GUIBridge.Instance.DialogueUI != null, "the lobby's naming dialogue", 20);
+            ReadDialogue();
+            UI_Login_View naming = null;
+            G.RunUntil(() => (naming = Shown<UI_Login_View>()) != null && naming.SetNameWnd.activeInHierarchy, "the naming window");
+            G.Type(naming.DispTitleInput, "Newcomer");
+            G.Click(naming.IntitleBtnListener);
+            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == "Newcomer"; }, "the name on the server");
+            G.RunUntil(() => GUIBridge.Instance.DialogueUI != null, "the welcome dialogue");
+            ReadDialogue();
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby's main screen");
+            Assert.Equal("Newcomer", G.Label("UI_Top/PlyerName"));
+            Assert.Equal("Newcomer", PlayerPrefsBridge.Instance.PlayerName);
+        }
+
+        [Fact]
+        public void F2_AMarkedNameMustBeReplacedAndHashesAreRefused()
+        {
+            NewPlayerInLobby();
+            lock (G.State) G.State.Player.Name = "Old#1";
+            SignInAgain();
+            G.RunUntil(() => G.Warning != null, "the rename notice");
+            Assert.Contains(G.Texts(G.Warning.gameObject), t => t.Contains("Old#1"));
+            Assert.Null(G.Find("UI_Main"));
+            G.ConfirmWarning();
+            UI_Login_View naming = null;
+            G.RunUntil(() => (naming = Shown<UI_Login_View>()) != null && naming.SetNameWnd.activeInHierarchy, "the naming window");
+            G.NoTip();
+            G.Type(naming.DispTitleInput, "Still#Bad");
+            G.Click(naming.IntitleBtnListener);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920020025)), "the bad name tip");
+            Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
+            G.Type(naming.DispTitleInput, "Renamed");
+            G.Click(naming.IntitleBtnListener);
+            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == "Renamed"; }, "the new name on the server");
+        }
+
+        [Fact]
+        public void F3_AfterAFightTheLobbyOpensTheFixItNamed()
+        {
+            InLobby();
+            // A lost fight's shortcut (WorldApp.GotoBuyGold, MultiMonsterEventBehaviour's hints)
+            // names the fix and leaves for the lobby; the lobby, entered here by signing in,
+            // opens that fix.
+            try
+            {
+                SceneBridge.FailedBattle = "Gold";
+                SignInAgain(false);
+                G.RunUntil(() => Shown<UI_BuyGold_View>() != null, "the gold machine");
+                Assert.Equal(string.Empty, SceneBridge.FailedBattle);
+                Assert.Null(Shown<UI_Activities_View>());
+
+                SceneBridge.FailedBattle = "levelup";
+                SignInAgain(false);
+                G.RunUntil(() => Shown<UI_WarriorQueue_Logic>() != null, "the hero house");
+                // The hero house takes the reason once it opens (HeroTrainingUIController.OpenHeroTrainingUI).
+                Assert.Equal(string.Empty, SceneBridge.FailedBattle);
+            }
+            finally
+            {
+                SceneBridge.FailedBattle = string.Empty;
+            }
+        }
+
+        [Fact]
+        public void F4_PlayerInfoShowsThePlayerAndSavesTheIntroduction()
+        {
+            InLobby();
+            G.Click("UI_Top/ShowPlayerInfo");
+            UI_PlayerInfo_View info = null;
+            G.RunUntil(() => (info = Shown<UI_PlayerInfo_View>()) != null, "the player info");
+            Assert.Equal(PlayerPrefsBridge.Instance.PlayerName, info.PlayerName.text);
+            Assert.Equal(LTLocalization.Get(920090015, PlayerPrefsBridge.Instance.PlayerIdx), info.PlayerID.text);
+            G.Click(info.PlayerAbout);
+            G.Type(info.PlayerAbout.GetComponent<UIInput>(), "I like cake");
+            G.Click(info.sureBtn);
+            G.RunUntil(() => { lock (G.State) return G.State.Player.Info == "I like cake"; }, "the introduction on the server");
+            Assert.Equal("I like cake", PlayerPrefsBridge.Instance.PlayerInfo);
+        }
+
+        [Fact]
+        public void F4_ThePortraitPickerSetsTheIcon()
+        {
+            InLobby();
+            G.Click("UI_Top/ShowPlayerInfo");
+            UI_PlayerInfo_View info = null;
+            G.RunUntil(() => (info = Shown<UI_PlayerInfo_View>()) != null, "the player info");
+            G.Click(info.PlayerIcon.gameObject);
+            UI_PlayerIcon_View picker = null;
+            G.RunUntil(() => (picker = Shown<UI_PlayerIcon_View>()) != null, "the portrait picker");
+            int current = PlayerPrefsBridge.Instance.IconIdx;
+            UI_Hero_Element_Logic other = picker.GetComponentsInChildren<UI_Hero_Element_Logic>().First(h => h.HeroPos >= 0 && h.hero.Idx != current);
+            G.Click(other.gameObject);
+            G.Click(picker.ConfirmBtn);
+            G.RunUntil(() => PlayerPrefsBridge.Instance.IconIdx == other.hero.Idx, "the new icon");
+            lock (G.State) Assert.Equal(other.hero.Idx, G.State.Player.IconIdx);
+            Assert.Null(Shown<UI_PlayerIcon_View>());
+        }
+
+        [Fact]
+        public void F5_DiamondsBuyVigor()
+        {
+            NewPlayerInLobby();
+            // The add buttons open once the player is past chapter UnlockQuitBtn (GUIBridge.SetCloseQuit).
+            lock (G.State) G.State.Player.MainChapterIdx = GameSetting.Instance.UnlockQuitBtn + 1;
+            SignInAgain();
+            int vigor = PlayerPrefsBridge.Instance.Vigor, diamonds = PlayerPrefsBridge.Instance.TotalDiamond;
+            int bought = PlayerPrefsBridge.Instance.BuyVigorAmount;
+            G.Click("UI_Top/AddVigorBtn");
+            UI_AddVigorTips_View tips = null;
+            G.RunUntil(() => (tips = Shown<UI_AddVigorTips_View>()) != null, "the add-vigor window");
+            G.Click(tips.DiamondVigor);
+            G.ConfirmWarning();
+            int added = GameSetting.Instance.BuyVigorNum[bought], cost = GameSetting.Instance.BuyVigorCost[bought];
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Vigor == vigor + added, "the bought vigor");
+            Assert.Equal(diamonds - cost, PlayerPrefsBridge.Instance.TotalDiamond);
+            lock (G.State) Assert.Equal(diamonds - cost, G.State.Player.TotalDiamond);
+            Assert.Equal((vigor + added) + "/" + PlayerPrefsBridge.Instance.MaxVigor, G.Label("UI_Top/VigorNum"));
+        }
+
+        [Fact]
+        public void F5_TheAddButtonsAreLockedBeforeTheSecondChapter()
+        {
+            NewPlayerInLobby();
+            G.NoTip();
+            G.Click("UI_Top/AddVigorBtn");
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928130008)), "the locked tip");
+            Assert.Null(Shown<UI_AddVigorTips_View>());
+            Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
+        }
+
+        [Fact]
+        public void F6_TheGoldMachineSpinsOnTheServer()
+        {
+            InLobby();
+            // The top bar's add-gold button hands its prefab object's name "addGold" on
+            // (MainIconDelegate → FocusOnBuilding), which the placeholder button does not carry.
+            G.Lobby.FocusOnBuilding("addGold");
+            UI_BuyGold_View machine = null;
+            G.RunUntil(() => (machine = Shown<UI_BuyGold_View>()) != null, "the gold machine");
+            PlayerPrefsBridge model = PlayerPrefsBridge.Instance;
+            int spins = model.FreeBuyGoldAmount + model.BuyGoldAmount;
+            G.Click(machine.BeginGameBtn);
+            G.RunUntil(() => model.FreeBuyGoldAmount + model.BuyGoldAmount == spins + 1, "the spin counted");
+            lock (G.State)
+            {
+                Assert.Equal(G.State.Player.FreeBuyGoldAmount, model.FreeBuyGoldAmount);
+                Assert.Equal(G.State.Player.BuyGoldAmount, model.BuyGoldAmount);
+                Assert.Equal(G.State.Player.Gold, model.Gold);
+                Assert.Equal(G.State.Player.TotalDiamond, model.TotalDiamond);
+            }
+        }
+
+        [Fact]
+        public void F6_NoSpinsLeftTodayIsRefusedBeforeSending()
+        {
+            NewPlayerInLobby();
+            lock (G.State) G.State.Player.BuyGoldAmount = Vip.VipFetcher.GetVipCopy(G.State.Player.VIP).BuyGoldAmount;
+            SignInAgain();
+            G.Lobby.FocusOnBuilding("addGold");
+            UI_BuyGold_View machine = null;
+            G.RunUntil(() => (machine = Shown<UI_BuyGold_View>()) != null, "the gold machine");
+            G.NoTip();
+            G.Click(machine.BeginGameBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010054)), "the no-spins tip");
+            Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
+        }
+
+        [Fact]
+        public void F7_TheDiamondShopListsThePacksAndTheStoreAnswersUnpaid()
+        {
+            InLobby();
+            CloseWheel();
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DiamondShop).gameObject);
+            UI_RechargeShop_New_View shop = null;
+            G.RunUntil(() => (shop = Shown<UI_RechargeShop_New_View>()) != null, "the diamond shop");
+            foreach (Recharge pack in Recharge.RechargeFether.GetAllRecharges()) Assert.Contains(pack.Price.ToString(), G.Texts(shop.gameObject));
+            // The SDK object carries the store (AppLaucher.Awake); the Player runs without it.
+            Purchaser purchaser = new GameObject("ElmeroSDK billing").AddComponent<Purchaser>();
+            purchaser.InitPurchaser();
+            AppBridge.Instance.Purchaser = purchaser;
+            try
+            {
+                G.Step(2);
+                G.NoTip();
+                int diamonds = PlayerPrefsBridge.Instance.TotalDiamond;
+                UI_RechargeShop_Goods_View pack = shop.GetComponentsInChildren<UI_RechargeShop_Goods_View>().First(g => g.gameObject.activeInHierarchy && g.name != "0");
+                G.Click(pack.BuyBtn);
+                G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920110008)), "the failed purchase tip");
+                G.Settle();
+                Assert.Equal(diamonds, PlayerPrefsBridge.Instance.TotalDiamond);
+                lock (G.State) Assert.Equal(diamonds, G.State.Player.TotalDiamond);
+            }
+            finally
+            {
+                AppBridge.Instance.Purchaser = null;
+                Object.Destroy(purchaser.gameObject);
+            }
+        }
+
+        [Fact]
+        public void F8_TheCardHouseIsLockedWithoutItsHeirloom()
+        {
+            InLobby();
+            Assert.Null(PlayerPrefsBridge.Instance.GetHeirloomById((int)GameApp.LobbyFunction.DrawCard));
+            G.NoTip();
+            // A tap on the card house (FixedUpdate's raycast hands its name on; placeholders have no colliders).
+            G.Lobby.FocusOnBuilding("Card");
+            string tip = LTLocalization.Get(928010016, G.Lobby.HeirloomTipList[GameApp.LobbyFunction.DrawCard]);
+            G.RunUntil(() => G.TipTexts.Contains(tip), "the locked house tip");
+            Assert.Null(Shown<UI_ChestShopJapan_Logic>());
+            Assert.NotNull(G.Find("UI_Main"));
+        }
+
+        [Fact]
+        public void F14_StorageListsTheBagWithoutFood()
+        {
+            InLobby();
+            Gm("goods 1004 2");
+            Gm("goods 1003 1");
+            // The storage icon routes by its prefab object's name ("storage", FocusOnBuilding), which
+            // a placeholder icon does not carry: the name the tap hands on is given here.
+            G.Lobby.FocusOnBuilding("storage");
+            UI_Storage_Logic storage = null;
+            G.RunUntil(() => (storage = Shown<UI_Storage_Logic>()) != null, "the storage");
+            Assert.Contains(Goods.GoodsFetcher.GetGoodsCopy(1004).Name, G.Texts(storage.gameObject));
+            Assert.DoesNotContain(Goods.GoodsFetcher.GetGoodsCopy(1003).Name, G.Texts(storage.gameObject));
+        }
+    
+        [Fact]
+        public void F15_TheHeirloomScreenShowsOwnedHeirlooms()
+        {
+            InLobby();
+            Heirloom banner = ConfigDatabase.Instance.GetList<Heirloom>()[0];
+            Gm("goods " + banner.Idx + " 1");
+            Assert.NotNull(PlayerPrefsBridge.Instance.GetHeirloomById(banner.Idx));
+            // The heirloom icon routes by its prefab object's name ("Heirloom", FocusOnBuilding).
+            G.Lobby.FocusOnBuilding("Heirloom");
+            UI_Heirloom_View view = null;
+            G.RunUntil(() => (view = Shown<UI_Heirloom_View>()) != null, "the heirloom screen");
+            G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenHeirloom")); }, "the click log on the server");
+            Assert.Contains(view.GetComponentsInChildren<UI_HeirloomElement_Logic>(), e => e.gameObject.activeInHierarchy && e.heirloom != null && e.heirloom.Idx == banner.Idx);
+        }
+
+        [Fact]
+        public void F16_MailCountShowsAndReceivingTakesItsRewards()
+        {
+            InLobby();
+            Gm("mail Welcome");
+            SignInAgain();
+            UI_Main_LobbyIcon_View mail = Icon(UI_Main_LobbyIcon_View.IconType.Mail);
+            G.RunUntil(() => mail.Label.gameObject.activeSelf && mail.Label.text == "1", "the mail count on the icon");
+            int gold = PlayerPrefsBridge.Instance.Gold;
+            G.Click(mail.gameObject);
+            UI_Mail_View view = null;
+            G.RunUntil(() => (view = Shown<UI_Mail_View>()) != null, "the mail screen");
+            UI_Mail_Detail item = view.GetComponentsInChildren<UI_Mail_Detail>().First(d => d.name.StartsWith("mail_"));
+            G.Click(item.gameObject);
+            UI_Mail_Detail detail = view.Details.First(d => d.gameObject.activeInHierarchy);
+            G.Click(detail.ReceiveBtn);
+            G.RunUntil(() => { lock (G.State) return G.State.Mails.Count == 0; }, "the mail taken on the server");
+            Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(ConfigDatabase.Instance.GetList<Chest>()[0].Idx);
+            int loot = chest.Loots.Where(l => l.Idx == 1001).Sum(l => l.Amount);
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold + loot, "the mail's gold");
+            G.Click(view.BackBtn);
+            G.Click(view.BackBtn);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby again");
+            Assert.False(mail.Label.gameObject.activeSelf, "no mail left to count");
+        }
+
+        [Fact]
+        public void F17_FriendSearchFindsNoOtherPlayer()
+        {
+            InLobby();
+            G.Click("UI_Main/Friend");
+            UI_PlayerFriend_View friends = null;
+            G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
+            G.Settle();
+            G.Click(friends.Tag[2]);
+            G.Type(friends.SearchInput, "Stranger");
+            G.Click(friends.SearchBtn);
+            // The server holds one player: a search finds nobody (FindFriends answers an empty list).
+            G.RunUntil(() => friends.S_NoSuchPlayer.activeInHierarchy, "the no-such-player hint");
+        }
+
+        [Fact]
+        public void F17_SearchingOneselfIsRefusedBeforeSending()
+        {
+            InLobby();
+            G.Click("UI_Main/Friend");
+            UI_PlayerFriend_View friends = null;
+            G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
+            G.Settle();
+            G.NoTip();
+            G.Click(friends.Tag[2]);
+            G.Type(friends.SearchInput, PlayerPrefsBridge.Instance.PlayerName);
+            G.Click(friends.SearchBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(930040012)), "the tip");
+            Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
         }
     }
 }
