@@ -227,23 +227,25 @@ namespace GameServer
 
         #region chests and lucky box
         /// <summary>
-        /// Draws the chest of a draw-card row: for its fragments or diamonds, or free once a day
-        /// (the free-chest times of the player record).
+        /// Draws the chest of a draw-card row (ChestIdx carries the row's Idx, the name of the
+        /// client's confirm button): for its fragments or diamonds, or free once a day for the
+        /// single draws the client offers free (BRONZE fragment, SILVER diamond; the free-chest
+        /// times of the player record).
         /// </summary>
         static void BuyChest(Session s, NetPacket.BuyChest p)
         {
             PlayerState st = s.State;
-            DrawCard draw = ConfigDatabase.Instance.GetList<DrawCard>().Find(d => d.ChestIdx == p.ChestIdx);
+            DrawCard draw = ConfigDatabase.Instance.GetList<DrawCard>().Find(d => d.Idx == p.ChestIdx);
             if (draw == null)
             {
-                throw PlayerState.Refuse("no draw of chest " + p.ChestIdx);
+                throw PlayerState.Refuse("no draw " + p.ChestIdx);
             }
             long now = PlayerState.Now;
-            if (draw.FragmentCost > 0 && now >= st.Player.FreeFragmentChest)
+            if (draw.FragmentCost > 0 && draw.Quality == DescObject.Quality.BRONZE && now >= st.Player.FreeFragmentChest)
             {
                 st.Player.FreeFragmentChest = now + PlayerState.DAY;
             }
-            else if (draw.FragmentCost == 0 && draw.DiamondCost > 0 && now >= st.Player.FreeDiamondChest)
+            else if (draw.FragmentCost == 0 && draw.DiamondCost > 0 && draw.Quality == DescObject.Quality.SILVER && now >= st.Player.FreeDiamondChest)
             {
                 st.Player.FreeDiamondChest = now + PlayerState.DAY;
             }
@@ -258,7 +260,7 @@ namespace GameServer
                 st.Pay(s, 0, draw.DiamondCost);
             }
             st.PushAttribute(s, SnapGamePlayer.FreeChest, st.Player.FreeFragmentChest, st.Player.FreeDiamondChest);
-            p.S_Chest = st.OpenChest(s, p.ChestIdx);
+            p.S_Chest = st.OpenChest(s, draw.ChestIdx);
         }
 
         /// <summary>

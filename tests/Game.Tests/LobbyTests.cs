@@ -1,5 +1,7 @@
 using System.Linq;
+using GameServer;
 using UnityEngine;
+using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
 using Xunit;
@@ -325,6 +327,52 @@ namespace Game.Tests
                 AppBridge.Instance.Purchaser = null;
                 Object.Destroy(purchaser.gameObject);
             }
+        }
+
+        /// <summary>
+        /// The card house's draw buttons as the prefab holds them, one per draw (their quality
+        /// names the draw; placeholder buttons all have the first quality).
+        /// </summary>
+        UI_ChestJapanButton_View DrawButton(UI_ChestShopJapan_View shop, DescObject.Quality quality)
+        {
+            UI_ChestJapanButton_View button = shop.LotteryButton[(int)quality].GetComponent<UI_ChestJapanButton_View>();
+            button.BtnQuality = quality;
+            return button;
+        }
+
+        [Fact]
+        public void F8_TheDailyFreeDrawOpensItsChest()
+        {
+            NewPlayerInLobby();
+            Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
+            G.Lobby.FocusOnBuilding("Card");
+            UI_ChestShopJapan_View shop = null;
+            G.RunUntil(() => (shop = Shown<UI_ChestShopJapan_View>()) != null, "the card house");
+            int diamonds = PlayerPrefsBridge.Instance.TotalDiamond, fragments = PlayerPrefsBridge.Instance.Fragment;
+            Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(DrawCard.DrawCardFetcher.GetDrawCardCopy(DescObject.Quality.SILVER).ChestIdx);
+            G.Click(DrawButton(shop, DescObject.Quality.SILVER).gameObject);
+            G.ConfirmWarning();
+            G.RunUntil(() => Shown<UI_ChestRewardNew_Logic>() != null, "the drawn chest");
+            lock (G.State) Assert.True(G.State.Player.FreeDiamondChest > PlayerState.Now, "today's free draw is used");
+            Assert.Equal(diamonds, PlayerPrefsBridge.Instance.TotalDiamond);
+            int loot = chest.Loots.Where(l => ((Goods.GoodsFetcher.GetGoodsCopy(l.Idx) as Item) ?? new Item()).IType == Item.Type.Fragment).Sum(l => l.Amount);
+            Assert.Equal(fragments + loot, PlayerPrefsBridge.Instance.Fragment);
+        }
+
+        [Fact]
+        public void F8_OnlyTheSingleDrawIsFreeOnceADay()
+        {
+            NewPlayerInLobby();
+            Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
+            G.Lobby.FocusOnBuilding("Card");
+            UI_ChestShopJapan_View shop = null;
+            G.RunUntil(() => (shop = Shown<UI_ChestShopJapan_View>()) != null, "the card house");
+            int diamonds = PlayerPrefsBridge.Instance.TotalDiamond;
+            DrawCard eleven = DrawCard.DrawCardFetcher.GetDrawCardCopy(DescObject.Quality.RED);
+            G.Click(DrawButton(shop, DescObject.Quality.RED).gameObject);
+            G.ConfirmWarning();
+            G.RunUntil(() => PlayerPrefsBridge.Instance.TotalDiamond == diamonds - eleven.DiamondCost, "the draw paid");
+            lock (G.State) Assert.Equal(diamonds - eleven.DiamondCost, G.State.Player.TotalDiamond);
         }
 
         [Fact]
