@@ -50,6 +50,9 @@ public class CommonShopApp
         mOpenDelegate = openDelegate;
         mCloseDelegate = closeDelegate;
         mShopType = shopType;
+        // Registered on each open (as CommonMailApp.Init): a logout replaces NetworkApp.
+        NetworkApp.Instance.RegisterProtocolHandler(default(ProtocolCategory), 47, S2C_ShopInfo);
+        NetworkApp.Instance.RegisterProtocolHandler(default(ProtocolCategory), 48, S2C_BoughtProduct);
         // The shop UI opens only when the server's shop info arrives.
         NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.ShopInfo(mShopType, false));
         GUIBridge.Instance.SetMsgColliderState(true, 2.0f);

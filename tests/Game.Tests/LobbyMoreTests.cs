@@ -58,6 +58,8 @@ namespace Game.Tests
             G.Click("UI_Main/Chat");
             UI_GuildChat_View chat = Opened<UI_GuildChat_View>("the chat window");
             Assert.Null(G.Find("UI_Main"));
+            // The chat opens on the channel used last: the world page chosen.
+            G.Click(chat.WorldChatTag.NotChooseState.activeInHierarchy ? chat.WorldChatTag.NotChooseState : chat.WorldChatTag.ChooseState);
             return chat;
         }
 
@@ -359,9 +361,23 @@ namespace Game.Tests
         // physics ray; the placeholder scene's houses carry no collider, so the tests call
         // FocusOnBuilding, the ray's own target, with the house's name as the wheel icons carry it.
 
+        /// <summary>The player out of any guild, free to found one, signed in again.</summary>
+        void OutOfGuild()
+        {
+            G.InLobby();
+            lock (G.State)
+            {
+                G.State.Guild = null;
+                G.State.Player.GuildName = string.Empty;
+                G.State.Player.NextApplyGuildTime = 0;
+            }
+            G.Relaunch();
+        }
+
         [Fact]
         public void F19_TheGuildHouseOpensTheJoinScreenForAPlayerWithoutAGuild()
         {
+            OutOfGuild();
             Unlock(GameApp.LobbyFunction.Guild);
             G.Lobby.FocusOnBuilding("guild");
             UI_GuildJoin_View join = Opened<UI_GuildJoin_View>("the guild join screen");
@@ -391,6 +407,108 @@ namespace Game.Tests
             G.Settle();
             Assert.Null(Shown<UI_GuildJoin_View>());
             Assert.NotNull(G.Find("UI_Main"));
+        }
+
+        /// <summary>
+        /// Founds a guild through the guild house (join screen, create, banner, name), the world
+        /// tree raised to the founding level on the server for it, and returns its hall.
+        /// </summary>
+        UI_GuildHall_View Found(string name)
+        {
+            Unlock(GameApp.LobbyFunction.Guild);
+            int[] charter = GameSetting.Instance.CreateGuildItem;
+            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand("goods " + charter[0] + " " + charter[1]));
+            G.RunUntil(() => Held(charter[0]) >= charter[1], "the guild charter");
+            Building tree;
+            int level;
+            lock (G.State)
+            {
+                tree = G.State.Buildings.Find(b => b.BType == Building.Type.BUILDING_HEADQUARTERS);
+                level = tree.Level;
+                tree.Level = GameSetting.Instance.CreateGuildLevel;
+            }
+            try
+            {
+                G.Relaunch();
+                G.InLobby();
+                G.Lobby.FocusOnBuilding("guild");
+                G.Click(Opened<UI_GuildJoin_View>("the guild join screen").CreateUnionBtn);
+                UI_GuildCreate_View create = Opened<UI_GuildCreate_View>("the founding screen");
+                G.Click(create.ChangeIconBtn);
+                UI_GuildBanner_View banner = Opened<UI_GuildBanner_View>("the banners");
+                G.Click(banner.IconGrid.GetComponentsInChildren<UI_GuildCreate_Icon_View>().First().gameObject);
+                G.Click(banner.ChooseIconBtn);
+                G.Type(create.UnionName, name);
+                G.Click(create.CreateUnionBtn);
+                return Opened<UI_GuildHall_View>("the guild hall");
+            }
+            finally
+            {
+                lock (G.State) tree.Level = level;
+            }
+        }
+
+        /// <summary>The player's guild hall, the guild founded first when the player has none.</summary>
+        UI_GuildHall_View InGuild()
+        {
+            G.InLobby();
+            bool member;
+            lock (G.State) member = G.State.Guild != null;
+            if (!member) return Found("Wolves");
+            Unlock(GameApp.LobbyFunction.Guild);
+            G.Lobby.FocusOnBuilding("guild");
+            return Opened<UI_GuildHall_View>("the guild hall");
+        }
+
+        [Fact]
+        public void F19_FoundingAGuildSpendsTheCharterAndGoldAndOpensItsHall()
+        {
+            OutOfGuild();
+            G.InLobby();
+            int[] charter = GameSetting.Instance.CreateGuildItem;
+            int gold;
+            lock (G.State) gold = G.State.Player.Gold;
+            UI_GuildHall_View hall = Found("Otters");
+            lock (G.State)
+            {
+                Assert.Equal("Otters", G.State.Guild.Name);
+                Assert.Equal(G.State.Player.Idx, G.State.Guild.MemberList.Single().Idx);
+                Assert.Equal(gold - GameSetting.Instance.CreateGuildGold, G.State.Player.Gold);
+            }
+            Assert.Equal("Otters", hall.GuildName.text);
+            Assert.Equal("Otters", PlayerPrefsBridge.Instance.GuildName);
+            G.RunUntil(() => Held(charter[0]) == 0, "the charter spent");
+            G.Click(hall.Quit);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the hall");
+        }
+
+        [Fact]
+        public void F22_GuildAgainstGuildWithNoWarOnOnlyTellsSo()
+        {
+            // One player on the server: no other guild, so its war state is none.
+            UI_GuildHall_View hall = InGuild();
+            G.NoTip();
+            G.Click(hall.TaskBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920980032)), "the no-war tip");
+            Assert.Null(Shown<UI_GuildGVG_View>());
+            Assert.True(hall.gameObject.activeInHierarchy);
+            G.Click(hall.Quit);
+        }
+
+        [Fact]
+        public void F18_InTheGuildTheChatOpensOnTheGuildPageAndItsLinesGoToTheGuild()
+        {
+            UI_GuildHall_View hall = InGuild();
+            G.Click(hall.GuildChatBtn);
+            UI_GuildChat_View chat = Opened<UI_GuildChat_View>("the guild chat");
+            Assert.True(chat.GuildChatTag.gameObject.activeInHierarchy);
+            string line = "guild line " + G.NewAccount();
+            Send(G, chat, line);
+            G.RunUntil(() => { lock (G.State) return G.State.GuildChat.Any(l => l[1] == line); }, "the line in the guild's chat");
+            lock (G.State) Assert.DoesNotContain(G.State.WorldChat, l => l[1] == line);
+            G.Click(chat.QuitBtn);
+            G.RunUntil(() => hall.gameObject.activeInHierarchy, "the hall after the chat");
+            G.Click(hall.Quit);
         }
 
         [Fact]
