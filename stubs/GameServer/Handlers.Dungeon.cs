@@ -157,13 +157,23 @@ namespace GameServer
             run.Position = first.Count > 0 ? first[0].Position : Vector3.zero;
             p.S_IsFirst = !st.EnteredChapters.Contains(chapter.Idx);
             st.EnteredChapters.Add(chapter.Idx);
+            // The client clears the slots the chapter locks (WorldApp.CheckIfShortHero): their
+            // heroes are the chapter's LockHero.
+            int[] members = p.Members ?? new int[0];
+            for (int i = 0; chapter.LockHero != null && i < members.Length && i < chapter.LockHero.GetLength(0); i++)
+            {
+                if (chapter.LockHero[i, 0] > 0)
+                {
+                    members[i] = chapter.LockHero[i, 0];
+                }
+            }
             if (chapter.Idx == st.Player.MainChapterIdx)
             {
-                st.MainMembers = p.Members ?? new int[0];
+                st.MainMembers = members;
             }
             else
             {
-                st.TreasureMembers = p.Members ?? new int[0];
+                st.TreasureMembers = members;
             }
             s.Dungeon = run;
 

@@ -105,7 +105,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void S3_TheAdventureHouseOpensTheWorldMapAndItsQuitReturnsToTheLobby()
+        public void S3_TheAdventureHouseOpensTheWorldMapWhereALevelOpensItsScreen()
         {
             ToWorldMap();
             Assert.Equal(SceneBridge.WorldMap, SceneManager.GetActiveScene().name);
@@ -114,9 +114,44 @@ namespace Game.Tests
             Assert.Equal(chapter.SectionDescription, G.Label("UI_ChooseMap/MapName"));
             lock (G.State) Assert.Equal(G.State.Player.Vigor.ToString(), G.Label("UI_ChooseMap/VigorNum"));
 
+            G.Click("WorldMapRoot/UI_WorldMap/S0/Level_" + chapter.Idx);
+            G.RunUntil(() => G.Label("UI_MainLevel/Title") == chapter.Name, "the main level's screen");
+        }
+
+        /// <summary>The map signed in again with the server's main chapter at mainChapter.</summary>
+        void ToWorldMapAtChapter(int mainChapter)
+        {
+            G.InLobby();
+            G.Relaunch();
+            string account;
+            lock (G.State)
+            {
+                account = G.State.Account;
+                G.State.Player.MainChapterIdx = mainChapter;
+            }
+            G.SignIn(account);
+            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
+            G.CloseDailySignIn();
+            ToWorldMap();
+        }
+
+        [Fact]
+        public void S3_TheMapHoldsNewPlayersUntilTheFirstChapterIsPassed()
+        {
+            // On the first chapter the map can't be left and the next level is locked.
+            ToWorldMapAtChapter(1);
+            G.NoTip();
+            G.Click("UI_ChooseMap/QuitBtn");
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928130008)), "the quit's lock tip");
+            G.NoTip();
+            G.Click("WorldMapRoot/UI_WorldMap/S0/Level_2");
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928090008)), "the locked level's tip");
+            Assert.IsType<WorldApp>(G.App);
+
+            // Past it, the quit goes back to the lobby.
+            ToWorldMapAtChapter(2);
             G.Click("UI_ChooseMap/QuitBtn");
             G.RunUntil(() => G.Lobby != null, "the lobby after leaving the map", 20);
-            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby's main screen");
         }
     }
 }
