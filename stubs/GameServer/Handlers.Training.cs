@@ -371,12 +371,12 @@ namespace GameServer
         #endregion
 
         #region kitchen
-        /// <summary>Cooks FoodNum of a food at a kitchen slot: its CompoundGold and materials per piece, CompoundTime seconds each.</summary>
+        /// <summary>Cooks FoodNum of a food at an idle kitchen station: its CompoundGold and materials per piece, CompoundTime seconds each.</summary>
         static void AddCompoundGoods(Session s, NetPacket.AddCompoundGoods p)
         {
             PlayerState st = s.State;
             Item food = Goods.GoodsFetcher.GetGoodsCopy(p.FoodIdx) as Item;
-            if (food == null || !food.IsCompound || p.FoodNum <= 0 || st.KitchenBots.Count >= st.KitchenSlots)
+            if (food == null || !food.IsCompound || p.FoodNum <= 0 || p.Pos < 0 || p.Pos >= st.KitchenBots.Count || st.KitchenBots[p.Pos].GoodsIdx > 0)
             {
                 throw PlayerState.Refuse("cannot cook " + p.FoodIdx);
             }
@@ -388,16 +388,13 @@ namespace GameServer
                 }
             }
             st.Pay(s, food.CompoundGold * p.FoodNum, 0);
-            KitchenBotting bot = new KitchenBotting();
-            bot.Idx = st.NextBotIdx++;
-            bot.Type = Notification.NType.Kitchen;
+            KitchenBotting bot = st.KitchenBots[p.Pos];
             bot.GoodsIdx = p.FoodIdx;
             bot.GoodsAmount = p.FoodNum;
             bot.Capacity = p.Pos;
             bot.EndTime = PlayerState.Now + food.CompoundTime * 1000L * p.FoodNum;
             bot.AlarmTime = bot.EndTime;
-            st.KitchenBots.Add(bot);
-            s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.Kitchen, Operator = 0, Pos = st.KitchenBots.Count - 1, Botting = bot });
+            s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.Kitchen, Operator = 1, Pos = p.Pos, Botting = bot });
         }
 
         /// <summary>One more kitchen slot for ExpandCompoundQueueCost diamonds, up to KitchenMaxCapacity.</summary>
@@ -410,12 +407,14 @@ namespace GameServer
             }
             st.Pay(s, 0, GameSetting.Instance.ExpandCompoundQueueCost);
             st.KitchenSlots++;
+            st.KitchenBots.Add(st.IdleKitchen());
+            s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.Kitchen, Operator = 0, Pos = st.KitchenBots.Count - 1, Botting = st.KitchenBots[st.KitchenBots.Count - 1] });
         }
 
         static void ShortenCompoundGoods(Session s, NetPacket.ShortenCompoundGoods p)
         {
             PlayerState st = s.State;
-            if (p.CompoundPos < 0 || p.CompoundPos >= st.KitchenBots.Count)
+            if (p.CompoundPos < 0 || p.CompoundPos >= st.KitchenBots.Count || st.KitchenBots[p.CompoundPos].GoodsIdx <= 0)
             {
                 throw PlayerState.Refuse("nothing cooking at " + p.CompoundPos);
             }
@@ -429,13 +428,13 @@ namespace GameServer
         static void ReceiveCompoundGoods(Session s, NetPacket.ReceiveCompoundGoods p)
         {
             PlayerState st = s.State;
-            if (p.CompoundPos < 0 || p.CompoundPos >= st.KitchenBots.Count || st.KitchenBots[p.CompoundPos].EndTime > PlayerState.Now)
+            if (p.CompoundPos < 0 || p.CompoundPos >= st.KitchenBots.Count || st.KitchenBots[p.CompoundPos].GoodsIdx <= 0 || st.KitchenBots[p.CompoundPos].EndTime > PlayerState.Now)
             {
                 throw PlayerState.Refuse("nothing cooked at " + p.CompoundPos);
             }
             KitchenBotting bot = st.KitchenBots[p.CompoundPos];
-            st.KitchenBots.RemoveAt(p.CompoundPos);
-            s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.Kitchen, Operator = 2, Pos = p.CompoundPos, Botting = bot });
+            st.KitchenBots[p.CompoundPos] = st.IdleKitchen();
+            s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.Kitchen, Operator = 1, Pos = p.CompoundPos, Botting = st.KitchenBots[p.CompoundPos] });
             p.S_Chest = st.GiveAsChest(s, 0, new int[,] { { bot.GoodsIdx, bot.GoodsAmount } });
         }
         #endregion

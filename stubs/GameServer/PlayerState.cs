@@ -48,6 +48,7 @@ namespace GameServer
         public int NextEid = 1;
         public List<Building> Buildings = new List<Building>();
         public List<ChapterBotting> ChapterBots = new List<ChapterBotting>();
+        /// <summary>The cooking stations, one a slot (the client lists a station per entry).</summary>
         public List<KitchenBotting> KitchenBots = new List<KitchenBotting>();
         public List<UpHeroBotting> UpHeroBots = new List<UpHeroBotting>();
         public int KitchenSlots;
@@ -206,9 +207,22 @@ namespace GameServer
                 }
             }
             KitchenSlots = Math.Max(1, Coeff(Building.AttributeType.CookingTurnstileCount));
+            for (int i = 0; i < KitchenSlots; i++)
+            {
+                KitchenBots.Add(IdleKitchen());
+            }
             SetVigor(Math.Max(MaxVigor, GameSetting.Instance.MaxVigor));
             LayerState = -1;
             Fragment = 0;
+        }
+
+        /// <summary>A cooking station with nothing on it (GoodsIdx 0: the client shows its add button).</summary>
+        public KitchenBotting IdleKitchen()
+        {
+            KitchenBotting bot = new KitchenBotting();
+            bot.Idx = NextBotIdx++;
+            bot.Type = Notification.NType.Kitchen;
+            return bot;
         }
 
         public Hero AddHero(int heroIdx)

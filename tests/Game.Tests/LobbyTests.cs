@@ -390,6 +390,74 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void F11_TheSmithyListsTheBagsEquipment()
+        {
+            InLobby();
+            Gm("goods " + (int)GameApp.LobbyFunction.Smithy + " 1");
+            Equipment sword = ConfigDatabase.Instance.GetList<Equipment>()[0];
+            Gm("goods " + sword.Idx + " 1");
+            // A tap on the smithy house (its name, as FixedUpdate's raycast hands it on).
+            G.Lobby.FocusOnBuilding("Smithy");
+            UI_EquipSmithing_Logic smithy = null;
+            G.RunUntil(() => (smithy = Shown<UI_EquipSmithing_Logic>()) != null, "the smithy");
+            G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenSmithy")); }, "the click log on the server");
+            System.IO.File.WriteAllText("/tmp/fa/f11.log", string.Join(" | ", G.Texts(smithy.gameObject)) + "\n" + EngineHost.LastException);
+            Assert.Contains(smithy.GetComponentsInChildren<UI_Equip_Element>(), e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Idx == sword.Idx);
+        }
+
+        [Fact]
+        public void F12_TheKitchenCooksADishAtAStation()
+        {
+            InLobby();
+            Gm("goods " + (int)GameApp.LobbyFunction.Kitchen + " 1");
+            foreach (Item food in ConfigDatabase.Instance.GetList<Item>().Where(i => i.IsCompound && i.IType == Item.Type.COMMON))
+            {
+                foreach (int[] material in new[] { food.CompoundMaterial1, food.CompoundMaterial2, food.CompoundMaterial3 })
+                {
+                    if (material != null && material[0] > 0) Gm("goods " + material[0] + " " + material[1] * GameSetting.Instance.KitchenFoodAmount);
+                }
+            }
+            // A tap on the kitchen house (its name, as FixedUpdate's raycast hands it on).
+            G.Lobby.FocusOnBuilding("Kitchen");
+            UI_KitchenNew_Logic kitchen = null;
+            G.RunUntil(() => (kitchen = Shown<UI_KitchenNew_Logic>()) != null, "the kitchen");
+            int slots;
+            lock (G.State) slots = G.State.KitchenSlots;
+            Assert.Equal(slots, kitchen.KitchensList.Count);
+            UI_KitchenNew_Temp_View station = kitchen.KitchensList[0].GetComponent<UI_KitchenNew_Temp_View>();
+            Assert.True(station.AddFoodBtn.activeSelf, "an idle station offers to cook");
+            G.Click(station.AddFoodBtn);
+            UI_KitchenNew_CookTemp_Logic dish = null;
+            G.RunUntil(() => (dish = kitchen.GetComponentsInChildren<UI_KitchenNew_CookTemp_Logic>().FirstOrDefault(d => d.gameObject.activeInHierarchy)) != null, "the recipes");
+            G.Click(dish.gameObject);
+            int gold = PlayerPrefsBridge.Instance.Gold;
+            int count = kitchen.CookFoodView.KitchenFoodNum;
+            G.Click(kitchen.GetComponent<UI_KitchenNew_View>().BeginBtn);
+            G.RunUntil(() => { lock (G.State) return G.State.KitchenBots[0].GoodsIdx == dish.Goods.Idx; }, "the dish cooking on the server");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold - dish.Goods.CompoundGold * count, "the cooking paid");
+        }
+
+        [Fact]
+        public void F13_ABuildingUpgradeStartsOnTheServer()
+        {
+            NewPlayerInLobby();
+            Gm("goods " + (int)GameApp.LobbyFunction.Building + " 1");
+            CloseWheel();
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Building).gameObject);
+            UI_BuildingDevelop_View view = null;
+            G.RunUntil(() => (view = Shown<UI_BuildingDevelop_View>()) != null, "the building screen");
+            Building tree = PlayerPrefsBridge.Instance.GetBuilding(Building.Type.WorldTree);
+            int gold = PlayerPrefsBridge.Instance.Gold;
+            // The building icons route by their prefab objects' names (BuildingUIController._OnSelectIconDelegate).
+            view.WorldTree.ParentNode.name = "World";
+            G.Click(view.WorldTree.ParentNode);
+            G.RunUntil(() => view.BuildingDetailWnd.activeInHierarchy, "the building's page");
+            G.Click(view.LvUpBtn);
+            G.RunUntil(() => { lock (G.State) return G.State.BuildingOf(Building.Type.WorldTree).EndTime > 0; }, "the upgrade on the server");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold - tree.UpLevelGold, "the upgrade paid");
+        }
+
+        [Fact]
         public void F14_StorageListsTheBagWithoutFood()
         {
             InLobby();
