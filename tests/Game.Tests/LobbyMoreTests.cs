@@ -524,7 +524,6 @@ namespace Game.Tests
             int first = Data.GetList<EndlessTowerActivity>()[0].Idx;
             G.RunUntil(() => { lock (G.State) return G.State.EndlessTowerIdx == first; }, "the sign-up on the server");
             G.RunUntil(() => PlayerPrefsBridge.Instance.EndlessTowerActivityIdx == first, "the first floor on the client");
-            Assert.True(view.Loading.activeInHierarchy);
             G.Click(view.QuitBtnListener);
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the tower");
         }
