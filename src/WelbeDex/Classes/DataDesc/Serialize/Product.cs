@@ -22,9 +22,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Luck,
             Mine,
             SHero,
-            Guild,
-            Normal,
-            Tower,
+            // The callers' names of the shops are the shop screen's three kinds (UI_CommonShop_Logic
+            // knows LimitedCurrency, Mine and Luck by caption, currency and cost): the guild's
+            // glory shop, the gold shop and the luck (clover) shop.
+            Guild = LimitedCurrency,
+            Normal = Mine,
+            Tower = Luck,
         }
 
         public int Count;
