@@ -153,5 +153,43 @@ namespace Game.Tests
             G.Click("UI_ChooseMap/QuitBtn");
             G.RunUntil(() => G.Lobby != null, "the lobby after leaving the map", 20);
         }
+
+        /// <summary>
+        /// The guild against guild (GVG) entry. The one-player server has no other guild, so no war
+        /// is ever on (EnterGuild's war status None): the hall's war button reads "sign up next
+        /// time" and taps on it show the missed-sign-up tip; GVGDungeonsInfo/Enter are never sent
+        /// and GVGApp is not loaded. The guild war round (S8, GuildFightApp) has no entry at all
+        /// here: its screen opens only on the return from a guild fight.
+        /// </summary>
+        [Fact]
+        public void S9_TheGuildHallsWarButtonSaysNoWarIsOn()
+        {
+            G.InLobby();
+            G.Relaunch();
+            string account;
+            lock (G.State)
+            {
+                account = G.State.Account;
+                G.State.Heirlooms[(int)GameApp.LobbyFunction.Guild] = 1;
+                G.State.Items[GameSetting.Instance.CreateGuildItem[0]] = 1;
+            }
+            G.SignIn(account);
+            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
+            G.CloseDailySignIn();
+            // A player in a guild (founded with the founding screen's request).
+            NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.CreateGuild("Knights", 1));
+            G.Settle();
+
+            G.Lobby.FocusOnBuilding(UnityEngine.Object.FindObjectOfType<WorldTreeInfo>().UnionHouse.name);
+            UI_GuildHall_View hall = null;
+            G.RunUntil(() => (hall = UnityEngine.Object.FindObjectOfType<UI_GuildHall_View>()) != null && hall.gameObject.activeInHierarchy, "the guild hall");
+            G.RunUntil(() => G.Texts(hall.gameObject).Contains(LTLocalization.Get(920980004)), "the war button's state");
+            G.NoTip();
+            G.Click(hall.TaskBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920980032)), "the missed-sign-up tip");
+            G.Settle();
+            Assert.Null(UnityEngine.Object.FindObjectOfType<UI_GuildGVG_Logic>());
+            Assert.Same(G.Lobby, SceneBridge.Instance.BaseApp);
+        }
     }
 }
