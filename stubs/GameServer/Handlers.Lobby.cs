@@ -359,7 +359,10 @@ namespace GameServer
             return shop;
         }
 
-        /// <summary>Buys the product at Pos for its gold, glory and luck price.</summary>
+        /// <summary>
+        /// Buys the product at Pos for its price in its shop's currency (gold, glory or luck), unit
+        /// price times count, as the shop screen shows and checks it (UI_CommonShop_Logic).
+        /// </summary>
         static void BuyProduct(Session s, NetPacket.BuyProduct p)
         {
             PlayerState st = s.State;
@@ -369,19 +372,22 @@ namespace GameServer
                 throw PlayerState.Refuse("product " + p.Idx + " not on sale at " + p.Pos);
             }
             Product product = shop.Products[p.Pos];
-            if (product.Glory > st.Player.Glory || product.Luck > st.Player.Luck)
+            int gold = product.Type == Product.ProductType.Mine ? product.Gold * product.Count : 0;
+            int glory = product.Type == Product.ProductType.LimitedCurrency ? product.Glory * product.Count : 0;
+            int luck = product.Type == Product.ProductType.Luck ? product.Luck * product.Count : 0;
+            if (glory > st.Player.Glory || luck > st.Player.Luck)
             {
                 throw PlayerState.Refuse("glory or luck short for " + p.Idx);
             }
-            st.Pay(s, product.Gold, 0);
-            if (product.Glory > 0)
+            st.Pay(s, gold, 0);
+            if (glory > 0)
             {
-                st.Player.Glory -= product.Glory;
+                st.Player.Glory -= glory;
                 s.Push(new NetPacket.SnapshotGuild { Glory = st.Player.Glory, GuildName = st.Player.GuildName, NextApplyGuildTime = st.Player.NextApplyGuildTime });
             }
-            if (product.Luck > 0)
+            if (luck > 0)
             {
-                st.Player.Luck -= product.Luck;
+                st.Player.Luck -= luck;
                 st.PushAttribute(s, SnapGamePlayer.SLUCK, st.Player.Luck);
             }
             st.Give(s, product.GoodsIdx, Math.Max(1, product.Count));

@@ -483,6 +483,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void F20_TheGuildShopSellsItsGoodsForGlory()
+        {
+            Product product = Data.GetList<Product>().First(p => p.Type == Product.ProductType.Guild);
+            int cost = product.Glory * product.Count;
+            G.InLobby();
+            // The glory (and luck) the player earned, on the server, synced by a new sign-in.
+            lock (G.State)
+            {
+                G.State.Player.Glory = cost;
+                G.State.Player.Luck = System.Math.Max(G.State.Player.Luck, product.Luck);
+            }
+            G.Relaunch();
+            UI_GuildHall_View hall = InGuild();
+            int held = Held(product.GoodsIdx);
+            G.Click(hall.ShopBtn);
+            UI_CommonShop_View shop = Opened<UI_CommonShop_View>("the guild shop");
+            Assert.Equal(LTLocalization.Get(920370053), shop.Caption.text);
+            UI_CommonShop_Element_View item = shop.GetComponentsInChildren<UI_CommonShop_Element_View>().First(e => e.name == "item_0");
+            Assert.Equal(cost.ToString(), item.Cast.text);
+            G.Click(item.BuyBtnListener);
+            G.Click(WarningWith(920370098).ConfirmBtn);
+            G.RunUntil(() => Held(product.GoodsIdx) == held + product.Count, "the bought goods in the bag");
+            lock (G.State) Assert.Equal(0, G.State.Player.Glory);
+            G.Click(shop.QuitShopListener);
+            G.RunUntil(() => hall.gameObject.activeInHierarchy, "the hall after the shop");
+            G.Click(hall.Quit);
+        }
+
+        [Fact]
         public void F22_GuildAgainstGuildWithNoWarOnOnlyTellsSo()
         {
             // One player on the server: no other guild, so its war state is none.
