@@ -95,6 +95,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void F18_AChannelKeepsItsLastFiftyLines()
+        {
+            UI_GuildChat_View chat = OpenChat();
+            string tag = G.NewAccount();
+            for (int i = 0; i < 51; i++) Send(G, chat, tag + " " + i);
+            List<ChatUIBridge.ChatInfo> lines = AppBridge.Instance.ChatUIBridge.WorldChatList;
+            Assert.Equal(50, lines.Count);
+            Assert.Equal(tag + " 1", lines[0].Context);
+            Assert.Equal(tag + " 50", lines[49].Context);
+            G.Click(chat.QuitBtn);
+        }
+
+        [Fact]
         public void F18_ABlankLineIsNotSent()
         {
             UI_GuildChat_View chat = OpenChat();
