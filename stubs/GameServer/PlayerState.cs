@@ -436,7 +436,8 @@ namespace GameServer
         /// <summary>
         /// Gives goods of any kind: currencies and vigor go to the player record, heroes to the
         /// hero list, heirlooms, figures, equipment and ores to their inventories, chests are
-        /// opened, and anything else goes to the bag.
+        /// opened, and anything else goes to the bag (a hero's fragments too: recruiting and
+        /// quality-up take them from there).
         /// </summary>
         public void Give(Session s, int goodsIdx, int amount)
         {
@@ -524,10 +525,6 @@ namespace GameServer
                 case Item.Type.Diamond:
                     Player.FreeDiamond += amount;
                     PushDiamond(s);
-                    return true;
-                case Item.Type.Fragment:
-                    Player.Fragment += amount;
-                    PushAttribute(s, SnapGamePlayer.SFRAGMENT, Player.Fragment);
                     return true;
                 case Item.Type.VIGOR:
                     SetVigor(Vigor + amount);

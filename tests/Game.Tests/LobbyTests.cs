@@ -348,15 +348,18 @@ namespace Game.Tests
             G.Lobby.FocusOnBuilding("Card");
             UI_ChestShopJapan_View shop = null;
             G.RunUntil(() => (shop = Shown<UI_ChestShopJapan_View>()) != null, "the card house");
-            int diamonds = PlayerPrefsBridge.Instance.TotalDiamond, fragments = PlayerPrefsBridge.Instance.Fragment;
+            int diamonds = PlayerPrefsBridge.Instance.TotalDiamond;
             Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(DrawCard.DrawCardFetcher.GetDrawCardCopy(DescObject.Quality.SILVER).ChestIdx);
+            GoodsToDrop fragment = chest.Loots.First(l => Goods.GoodsFetcher.GetGoodsCopy(l.Idx) is Item);
+            Goods held = PlayerPrefsBridge.Instance.GetGoodsById(fragment.Idx);
+            int before = held == null ? 0 : held.Count;
             G.Click(DrawButton(shop, DescObject.Quality.SILVER).gameObject);
             G.ConfirmWarning();
             G.RunUntil(() => Shown<UI_ChestRewardNew_Logic>() != null, "the drawn chest");
             lock (G.State) Assert.True(G.State.Player.FreeDiamondChest > PlayerState.Now, "today's free draw is used");
             Assert.Equal(diamonds, PlayerPrefsBridge.Instance.TotalDiamond);
-            int loot = chest.Loots.Where(l => ((Goods.GoodsFetcher.GetGoodsCopy(l.Idx) as Item) ?? new Item()).IType == Item.Type.Fragment).Sum(l => l.Amount);
-            Assert.Equal(fragments + loot, PlayerPrefsBridge.Instance.Fragment);
+            // The chest's hero fragments go to the bag, where recruiting takes them from.
+            Assert.Equal(before + fragment.Amount, PlayerPrefsBridge.Instance.GetGoodsById(fragment.Idx).Count);
         }
 
         [Fact]
@@ -387,6 +390,68 @@ namespace Game.Tests
             G.RunUntil(() => G.TipTexts.Contains(tip), "the locked house tip");
             Assert.Null(Shown<UI_ChestShopJapan_Logic>());
             Assert.NotNull(G.Find("UI_Main"));
+        }
+
+        /// <summary>
+        /// The hero house (a tap on it: FocusOnBuilding("Warrior")) built without a fault, then a
+        /// tap on the hero's card there: the hero's page.
+        /// </summary>
+        UI_HeroDetail_Logic OpenHeroPage(int heroIdx)
+        {
+            int faults = EngineHost.ExceptionCount;
+            G.Lobby.FocusOnBuilding("Warrior");
+            G.RunUntil(() => Shown<UI_WarriorQueue_Logic>() != null, "the hero house");
+            G.Step(5);
+            Assert.True(faults == EngineHost.ExceptionCount, "the hero house builds: " + EngineHost.LastException);
+            UI_Hero_Element_Logic card = Object.FindObjectsOfType<UI_Hero_Element_Logic>().FirstOrDefault(e => e.gameObject.activeInHierarchy && e.hero != null && e.hero.Idx == heroIdx);
+            Assert.True(card != null, "the hero house lists hero " + heroIdx);
+            G.Click(card.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
+            UI_HeroDetail_Logic page = null;
+            G.RunUntil(() => (page = Shown<UI_HeroDetail_Logic>()) != null, "the hero's page");
+            return page;
+        }
+
+        [Fact]
+        public void F9_FoodLevelsAHeroUpFromTheHeroHouse()
+        {
+            InLobby();
+            int heroIdx, exp, level;
+            lock (G.State)
+            {
+                heroIdx = G.State.Heroes[0].Idx;
+                exp = G.State.Heroes[0].Exp;
+                level = G.State.Heroes[0].Level;
+            }
+            Item cake = (Item)Goods.GoodsFetcher.GetGoodsCopy(1003);
+            Gm("goods " + cake.Idx + " 1");
+            UI_HeroDetail_Logic page = OpenHeroPage(heroIdx);
+            G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().LvUpBtn);
+            UI_HeroLvUp_Logic feeding = null;
+            G.RunUntil(() => (feeding = Shown<UI_HeroLvUp_Logic>()) != null, "the feeding page");
+            G.Click(feeding.GetComponentsInChildren<UI_Goods_Element>().First(g => g.gameObject.activeInHierarchy && g.GoodsInfo != null && g.GoodsInfo.Idx == cake.Idx).gameObject);
+            G.Click(feeding.GetComponent<UI_HeroLvUp_View>().EatBtn);
+            G.RunUntil(() => { lock (G.State) return G.State.Heroes[0].Exp != exp || G.State.Heroes[0].Level != level; }, "the hero fed on the server");
+            G.RunUntil(() => { lock (G.State) return PlayerPrefsBridge.Instance.GetHeroById(heroIdx).Exp == G.State.Heroes[0].Exp; }, "the hero's new experience");
+        }
+
+        [Fact]
+        public void F10_AQualityUpStartsTheHerosTraining()
+        {
+            NewPlayerInLobby();
+            Hero hero;
+            lock (G.State) hero = G.State.Heroes[0];
+            Gm("goods " + hero.UpQualityGoods1[0] + " " + hero.UpQualityGoods1[1]);
+            int gold = PlayerPrefsBridge.Instance.Gold;
+            UI_HeroDetail_Logic page = OpenHeroPage(hero.Idx);
+            G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().QualityUpBtn);
+            UI_HeroQualityUp_InfoPage_View info = null;
+            G.RunUntil(() => (info = Shown<UI_HeroQualityUp_InfoPage_View>()) != null, "the quality-up page");
+            G.Click(info.DoTaskBtn);
+            G.ConfirmWarning();
+            G.RunUntil(() => { lock (G.State) return G.State.UpHeroBots.Any(b => b.HeroPos[0] == 0); }, "the training on the server");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.GetNotificationList(WelbeDex.Classes.DataDesc.Notification.NType.UpgradeHero).Count == 1, "the training in the model");
+            Assert.Equal(gold - hero.UpQualityGold, PlayerPrefsBridge.Instance.Gold);
+            Assert.Null(PlayerPrefsBridge.Instance.GetGoodsById(hero.UpQualityGoods1[0]));
         }
 
         [Fact]
