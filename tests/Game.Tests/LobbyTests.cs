@@ -103,7 +103,7 @@ namespace Game.Tests
         [Fact]
         public void F1_TheHudShowsLockedHousesAndTheFinishedTaskDot()
         {
-            InLobby();
+            NewPlayerInLobby();
             UI_Main_LobbyIcon_View tasks = Icon(UI_Main_LobbyIcon_View.IconType.DailyTask);
             Assert.False(tasks.NewMsgTips.gameObject.activeSelf, "no task finished yet");
             Task task = ConfigDatabase.Instance.GetList<Task>()[0];
@@ -117,7 +117,7 @@ namespace Game.Tests
             // Without its heirloom the card house is locked, the champions icon never is.
             UI_Main_LobbyIcon_View card = Icon(UI_Main_LobbyIcon_View.IconType.DrawCard);
             Assert.True(card.LockIcon.activeSelf);
-            Assert.Contains(LTLocalization.Get(920640036), card.TipsLabel.text);
+            Assert.Contains(((Heirloom)Goods.GoodsFetcher.GetGoodsCopy((int)GameApp.LobbyFunction.DrawCard)).Description3, card.TipsLabel.text);
             Assert.False(Icon(UI_Main_LobbyIcon_View.IconType.Champions).LockIcon.activeSelf);
             lock (G.State) Assert.Equal(G.State.Player.Name, G.Label("UI_Top/PlyerName"));
         }
@@ -229,24 +229,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F5_DiamondsBuyVigor()
+        public void F5_DiamondsOrAVigorBagRefillVigor()
         {
             NewPlayerInLobby();
             // The add buttons open once the player is past chapter UnlockQuitBtn (GUIBridge.SetCloseQuit).
             lock (G.State) G.State.Player.MainChapterIdx = GameSetting.Instance.UnlockQuitBtn + 1;
             SignInAgain();
-            int vigor = PlayerPrefsBridge.Instance.Vigor, diamonds = PlayerPrefsBridge.Instance.TotalDiamond;
-            int bought = PlayerPrefsBridge.Instance.BuyVigorAmount;
+            PlayerPrefsBridge model = PlayerPrefsBridge.Instance;
+            int vigor = model.Vigor, diamonds = model.TotalDiamond;
+            int bought = model.BuyVigorAmount;
             G.Click("UI_Top/AddVigorBtn");
             UI_AddVigorTips_View tips = null;
             G.RunUntil(() => (tips = Shown<UI_AddVigorTips_View>()) != null, "the add-vigor window");
             G.Click(tips.DiamondVigor);
             G.ConfirmWarning();
             int added = GameSetting.Instance.BuyVigorNum[bought], cost = GameSetting.Instance.BuyVigorCost[bought];
-            G.RunUntil(() => PlayerPrefsBridge.Instance.Vigor == vigor + added, "the bought vigor");
-            Assert.Equal(diamonds - cost, PlayerPrefsBridge.Instance.TotalDiamond);
+            G.RunUntil(() => model.Vigor == vigor + added, "the bought vigor");
+            Assert.Equal(diamonds - cost, model.TotalDiamond);
             lock (G.State) Assert.Equal(diamonds - cost, G.State.Player.TotalDiamond);
-            Assert.Equal((vigor + added) + "/" + PlayerPrefsBridge.Instance.MaxVigor, G.Label("UI_Top/VigorNum"));
+            Assert.Equal((vigor + added) + "/" + model.MaxVigor, G.Label("UI_Top/VigorNum"));
+
+            vigor = model.Vigor;
+            Gm("goods " + GameSetting.Instance.VigorBagGoodsId + " 1");
+            G.Click("UI_Top/AddVigorBtn");
+            G.RunUntil(() => (tips = Shown<UI_AddVigorTips_View>()) != null, "the add-vigor window again");
+            G.Click(tips.WaterBag);
+            G.ConfirmWarning();
+            G.RunUntil(() => model.Vigor == vigor + GameSetting.Instance.VigorBagRecoverAmout, "the bag's vigor");
+            Assert.Null(model.GetGoodsById(GameSetting.Instance.VigorBagGoodsId));
+            G.RunUntil(() => Shown<UI_AddVigorTips_View>() == null && G.Find("UI_Main") != null, "the lobby after drinking");
         }
 
         [Fact]
