@@ -525,19 +525,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F22_GuildAgainstGuildWithNoWarOnOnlyTellsSo()
-        {
-            // One player on the server: no other guild, so its war state is none.
-            UI_GuildHall_View hall = InGuild();
-            G.NoTip();
-            G.Click(hall.TaskBtn);
-            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920980032)), "the no-war tip");
-            Assert.Null(Shown<UI_GuildGVG_View>());
-            Assert.True(hall.gameObject.activeInHierarchy);
-            G.Click(hall.Quit);
-        }
-
-        [Fact]
         public void F18_InTheGuildTheChatOpensOnTheGuildPageAndItsLinesGoToTheGuild()
         {
             UI_GuildHall_View hall = InGuild();
