@@ -118,6 +118,52 @@ namespace Game.Tests
             G.RunUntil(() => G.Label("UI_MainLevel/Title") == chapter.Name, "the main level's screen");
         }
 
+        /// <summary>
+        /// A tap on the dungeon floor at pos: the tap's raycast onto the ground layers (10, 11) handed
+        /// to the camera's click handler, as GameCamera's tap gesture does.
+        /// </summary>
+        void TapGround(Vector3 pos)
+        {
+            RaycastHit hit;
+            Assert.True(Physics.Raycast(new Ray(pos + Vector3.up * 10f, Vector3.down), out hit, 100f, (1 << 10) | (1 << 11)), "a floor tile at " + pos);
+            GameCamera.Instance.OnClick(hit);
+        }
+
+        [Fact]
+        public void S4_AMainLevelEntersItsDungeonWhereAChestGivesItsLoot()
+        {
+            ToWorldMap();
+            Chapters chapter = Chapters.ChaptersFetcher.GetChaptersCopy(PlayerPrefsBridge.Instance.MainChapterIdx);
+            G.Click("WorldMapRoot/UI_WorldMap/S0/Level_" + chapter.Idx);
+            G.RunUntil(() => G.Label("UI_MainLevel/Title") == chapter.Name, "the main level's screen");
+            G.Click(UnityEngine.Object.FindObjectOfType<UI_WorldMap_View>().EnterBtn);
+            G.RunUntil(() => G.App is MultiDungeonsApp, "the dungeon", 20);
+            Dungeons dungeon = Dungeons.DungeonsFetcher.GetDungeonsCopy(chapter.DungeonsIdx[0]);
+            Assert.Equal(dungeon.LevelName, SceneManager.GetActiveScene().name);
+            Assert.Contains(dungeon.Name, G.Texts(G.Find("UI_MultiDungeons")));
+            // A first visit opens with the chapter's dialogue.
+            G.RunUntil(() => GUIBridge.Instance.DialogueUI != null, "the chapter's opening dialogue");
+            Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(chapter.OnEnterDialogIdx, 1).DialogueText, ReadDialogue());
+
+            int gold, cakes;
+            lock (G.State)
+            {
+                gold = G.State.Player.Gold;
+                cakes = G.State.ItemCount(chapter.UiDropIdx[1, 0]);
+            }
+            TapGround(UnityEngine.Object.FindObjectOfType<MultiChestEventBehaviour>().Event.Position);
+            G.RunUntil(() =>
+            {
+                if (GUIBridge.Instance.DialogueUI != null) G.Click(GUIBridge.Instance.DialogueUI.GetComponent<UI_Dialogue_View>().Btn);
+                return UnityEngine.Object.FindObjectOfType<UI_ChestRewardNew_Logic>() != null;
+            }, "the chest's reward");
+            lock (G.State)
+            {
+                Assert.Equal(gold + chapter.UiDropIdx[0, 1], G.State.Player.Gold);
+                Assert.Equal(cakes + chapter.UiDropIdx[1, 1], G.State.ItemCount(chapter.UiDropIdx[1, 0]));
+            }
+        }
+
         /// <summary>The map signed in again with the server's main chapter at mainChapter.</summary>
         void ToWorldMapAtChapter(int mainChapter)
         {
