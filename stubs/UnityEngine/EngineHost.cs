@@ -25,8 +25,9 @@ namespace UnityEngine
     /// it (scenes are not written).</item>
     /// <item><c>CreatePlaceholder(name, parent)</c>: a scene object standing for one the scene
     /// file held: asked for a component it lacks (GetComponent and kin) it adds a blank one whose
-    /// serialized fields are filled with placeholder children; Transform.Find/GetChild on it
-    /// make placeholder children. Objects made with new GameObject/AddComponent are plain. So a
+    /// serialized fields are filled with placeholder children (a prefab named N gives N_View
+    /// for a base class of it); GetComponentInChildren adds a missing one on a child named after
+    /// the type; Transform.Find/GetChild on it make placeholder children. Objects made with new GameObject/AddComponent are plain. So a
     /// script that the scene carries is added with GetComponent&lt;T&gt;() on the placeholder (it
     /// comes with its serialized fields filled, as the scene file held them); AddComponent adds
     /// it plain, as the code's own AddComponent does.</item>
@@ -804,15 +805,18 @@ namespace UnityEngine
             if ((object)parent == null) return;
             child.mParent = parent;
             parent.mChildren.Add(child);
+            parent.gameObject.mStandsForGroup = false;
         }
 
         static GameObject CloneObjects(GameObject src, Dictionary<Object, Object> map, List<GameObject> clones)
         {
-            GameObject go = new GameObject(src.name);
+            GameObject go = new GameObject(src.StoredName);
             clones.Add(go);
             go.mActiveSelf = src.mActiveSelf;
             go.mPlaceholder = src.mPlaceholder;
             go.mFieldGroup = src.mFieldGroup;
+            go.mNamedAfterHolder = src.mNamedAfterHolder;
+            go.mStandsForGroup = src.mStandsForGroup;
             go.tag = src.tag;
             go.layer = src.layer;
             go.transform.CopyLocalFrom(src.transform);
@@ -955,7 +959,7 @@ namespace UnityEngine
         {
             foreach (Transform c in parent.mChildren)
             {
-                if (c.name == name) return c;
+                if (c.gameObject.StoredName == name) return c;
             }
             GameObject go = new GameObject(name, parent.gameObject.mIsAsset);
             go.mPlaceholder = true;
@@ -969,12 +973,49 @@ namespace UnityEngine
         internal static Component AddPlaceholderComponent(GameObject go, Type type)
         {
             if (type == typeof(Transform) || type == typeof(GameObject)) return go.transform;
-            Type concrete = ConcreteComponentType(type);
+            Type concrete = PrefabViewType(go.name, type) ?? ConcreteComponentType(type);
             if (concrete == null) return null;
             return AddComponent(go, concrete, true);
         }
 
         static readonly Dictionary<Type, Type> sConcreteTypes = new Dictionary<Type, Type>();
+        static Dictionary<string, Type> sTypesByName;
+
+        /// <summary>The loaded types by name (the first one of each name).</summary>
+        static Dictionary<string, Type> TypesByName()
+        {
+            if (sTypesByName != null) return sTypesByName;
+            sTypesByName = new Dictionary<string, Type>();
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = a.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
+                foreach (Type t in types)
+                {
+                    if (t != null && !sTypesByName.ContainsKey(t.Name)) sTypesByName[t.Name] = t;
+                }
+            }
+            return sTypesByName;
+        }
+
+        /// <summary>A prefab named N carries its own view, the script class N_View: asked for a
+        /// base class of it (UI_WorldMap_View on the prefab UI_MainLevel), a placeholder named N
+        /// (or a copy of it, "N(Clone)") adds N_View. Null when no such subclass exists.</summary>
+        static Type PrefabViewType(string name, Type type)
+        {
+            if (string.IsNullOrEmpty(name) || !typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
+            while (name.EndsWith("(Clone)")) name = name.Substring(0, name.Length - "(Clone)".Length).TrimEnd();
+            Type view;
+            if (!TypesByName().TryGetValue(name + "_View", out view)) return null;
+            return view != type && type.IsAssignableFrom(view) && !view.IsAbstract && !view.ContainsGenericParameters ? view : null;
+        }
 
         /// <summary>The kind of component a placeholder adds for a type: the type itself, or for
         /// an abstract one the kind its prefab's object surely was: the usual engine kind
@@ -1047,7 +1088,7 @@ namespace UnityEngine
                 if (f.DeclaringType.Assembly == sEngineAssembly || !IsSerializedField(f)) continue;
                 object value = f.GetValue(target);
                 object filled = PlaceholderValue(value, f.FieldType, f.Name, owner, false, depth);
-                if (!ReferenceEquals(filled, value)) f.SetValue(target, filled);
+                if (f.FieldType.IsValueType || !ReferenceEquals(filled, value)) f.SetValue(target, filled);
             }
         }
 
@@ -1055,11 +1096,27 @@ namespace UnityEngine
         /// earlier Find), else a new one in its own container "(field)". In a prefab the objects
         /// that fields point at sit in sub-containers, and the code hides, fills or walks those
         /// through field.transform.parent; the container keeps that from reaching the whole
-        /// object.</summary>
+        /// object. Read by name, the container is the object holding the field (the code names a
+        /// view and reads the name back from its button's parent), until the code names
+        /// it.</summary>
         static Transform FieldChild(Transform owner, string name)
         {
             Transform found = owner.ChildNamed(name);
-            return (object)found != null ? found : CreatePlaceholderChild(FieldGroup(owner, name), name);
+            if ((object)found != null) return found;
+            Transform group = CreatePlaceholderChild(owner, "(" + name + ")");
+            group.gameObject.mFieldGroup = true;
+            group.gameObject.mNamedAfterHolder = true;
+            return CreatePlaceholderChild(group, name);
+        }
+
+        /// <summary>The container of element i of an array or List field, "field_i": in a prefab
+        /// each slot of such a list sits in a parent of its own, which the code hides, moves or
+        /// names (and reads back the number after '_') slot by slot.</summary>
+        static Transform ElementSlot(Transform owner, string name, int i)
+        {
+            Transform slot = CreatePlaceholderChild(owner, name + "_" + i);
+            slot.gameObject.mFieldGroup = true;
+            return slot;
         }
 
         static FieldInfo sKindField;
@@ -1067,24 +1124,27 @@ namespace UnityEngine
 
         /// <summary>The kind field of a script component class: its first public enum field
         /// whose enum has at least PlaceholderArrayLength values (UI_Main_LobbyIcon_View.Type,
-        /// LobbyBuilding.TitleType, UI_GifEmoticon.Type); null when it has none. Smaller enums
-        /// are states or sides, not kinds.</summary>
+        /// LobbyBuilding.TitleType, UI_GifEmoticon.Type), or that is named after its enum, the
+        /// element's own title (UI_Heirloom_Tag_View.TagTitle); null when it has none. Other
+        /// smaller enums are states or sides, not kinds.</summary>
         static FieldInfo KindField(Type type)
         {
             if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly == sEngineAssembly) return null;
             foreach (FieldInfo f in AllFields(type))
             {
-                if (f.IsPublic && f.FieldType.IsEnum && IsSerializedField(f) && EnumValues(f.FieldType).Length >= PlaceholderArrayLength) return f;
+                if (!f.IsPublic || !f.FieldType.IsEnum || !IsSerializedField(f)) continue;
+                if (EnumValues(f.FieldType).Length >= PlaceholderArrayLength || f.Name == f.FieldType.Name) return f;
             }
             return null;
         }
 
+        /// <summary>The distinct values of a kind enum, but "None" (no kind: no element stands for it).</summary>
         static Array EnumValues(Type enumType)
         {
             List<object> distinct = new List<object>();
             foreach (object v in Enum.GetValues(enumType))
             {
-                if (!distinct.Contains(v)) distinct.Add(v);
+                if (!distinct.Contains(v) && v.ToString() != "None") distinct.Add(v);
             }
             Array values = Array.CreateInstance(enumType, distinct.Count);
             for (int i = 0; i < distinct.Count; i++) values.SetValue(distinct[i], i);
@@ -1115,13 +1175,13 @@ namespace UnityEngine
             return kinds;
         }
 
-        static object KindElement(Type et, string name, Transform group, FieldInfo kindField, object kind, int depth)
+        static object KindElement(Type et, string name, int i, Transform owner, FieldInfo kindField, object kind, int depth)
         {
             sKindField = kindField;
             sKindValue = kind;
             try
             {
-                object made = PlaceholderValue(null, et, name, group, true, depth);
+                object made = ElementValue(null, et, name, i, owner, depth);
                 Component c = made as Component;
                 if ((object)c != null) ApplyKind(c);
                 return made;
@@ -1138,19 +1198,22 @@ namespace UnityEngine
         static bool MakesObjects(Type type)
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return true;
-            return !type.IsValueType && type != typeof(string) && !typeof(Object).IsAssignableFrom(type) && IsSerializableType(type, false);
+            return IsSerializableClass(type);
         }
 
-        static Transform FieldGroup(Transform owner, string name)
+        /// <summary>A [Serializable] class or struct of the scripts, whose fields are filled in
+        /// turn (UIAnimator.ScaleAnimator's Target).</summary>
+        static bool IsSerializableClass(Type type)
         {
-            Transform group = CreatePlaceholderChild(owner, "(" + name + ")");
-            group.gameObject.mFieldGroup = true;
-            return group;
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) return false;
+            if (type.IsArray || type.Assembly == sEngineAssembly) return false;
+            return IsSerializableType(type, false);
         }
 
-        /// <summary>The value a placeholder's serialized field gets. Elements of an array or
-        /// List share one container (name0, name1 ... inside "(name)"); a [Serializable] class
-        /// gets its own object, under which its fields are filled.</summary>
+        /// <summary>The value a placeholder's serialized field gets. Each element of an array
+        /// or List sits in its own slot (name0 inside "name_0", see ElementSlot); a
+        /// [Serializable] class or struct gets its own object, under which its fields are
+        /// filled.</summary>
         static object PlaceholderValue(object value, Type type, string name, Transform owner, bool element, int depth)
         {
             if (type == typeof(string)) return value ?? string.Empty;
@@ -1160,6 +1223,7 @@ namespace UnityEngine
                 if ((object)o != null && !o.mDestroyed) return value;
                 if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return Assets.Placeholder(type, name);
                 Transform child = element ? CreatePlaceholderChild(owner, name) : FieldChild(owner, name);
+                if (!element && (type == typeof(GameObject) || type == typeof(Transform))) child.gameObject.mStandsForGroup = true;
                 if (type == typeof(GameObject)) return child.gameObject;
                 return child.gameObject.GetComponent(type);
             }
@@ -1168,7 +1232,6 @@ namespace UnityEngine
             {
                 Type et = type.GetElementType();
                 Array array = value as Array;
-                Transform group = MakesObjects(et) ? FieldGroup(owner, name) : owner;
                 if (array == null || array.Length == 0)
                 {
                     FieldInfo kindField;
@@ -1176,15 +1239,15 @@ namespace UnityEngine
                     array = Array.CreateInstance(et, kinds.Length);
                     if (kindField != null)
                     {
-                        for (int i = 0; i < kinds.Length; i++) array.SetValue(KindElement(et, name + i, group, kindField, kinds[i], depth + 1), i);
+                        for (int i = 0; i < kinds.Length; i++) array.SetValue(KindElement(et, name, i, owner, kindField, kinds[i], depth + 1), i);
                         return array;
                     }
                 }
                 for (int i = 0; i < array.Length; i++)
                 {
                     object item = array.GetValue(i);
-                    object filled = PlaceholderValue(item, et, name + i, group, true, depth + 1);
-                    if (!ReferenceEquals(item, filled)) array.SetValue(filled, i);
+                    object filled = ElementValue(item, et, name, i, owner, depth + 1);
+                    if (et.IsValueType || !ReferenceEquals(item, filled)) array.SetValue(filled, i);
                 }
                 return array;
             }
@@ -1192,14 +1255,13 @@ namespace UnityEngine
             {
                 Type et = type.GetGenericArguments()[0];
                 IList list = value as IList ?? (IList)Activator.CreateInstance(type);
-                Transform group = MakesObjects(et) ? FieldGroup(owner, name) : owner;
                 if (list.Count == 0)
                 {
                     FieldInfo kindField;
                     object[] kinds = ElementKinds(et, out kindField);
                     if (kindField != null)
                     {
-                        for (int i = 0; i < kinds.Length; i++) list.Add(KindElement(et, name + i, group, kindField, kinds[i], depth + 1));
+                        for (int i = 0; i < kinds.Length; i++) list.Add(KindElement(et, name, i, owner, kindField, kinds[i], depth + 1));
                         return list;
                     }
                     for (int i = 0; i < kinds.Length; i++) list.Add(et.IsValueType ? Activator.CreateInstance(et) : null);
@@ -1207,12 +1269,12 @@ namespace UnityEngine
                 for (int i = 0; i < list.Count; i++)
                 {
                     object item = list[i];
-                    object filled = PlaceholderValue(item, et, name + i, group, true, depth + 1);
-                    if (!ReferenceEquals(item, filled)) list[i] = filled;
+                    object filled = ElementValue(item, et, name, i, owner, depth + 1);
+                    if (et.IsValueType || !ReferenceEquals(item, filled)) list[i] = filled;
                 }
                 return list;
             }
-            if (!type.IsValueType && IsSerializableType(type, false) && !type.IsPrimitive)
+            if (IsSerializableClass(type))
             {
                 object inner = value ?? NewSerializable(type);
                 Transform holder = element ? CreatePlaceholderChild(owner, name) : FieldChild(owner, name);
@@ -1220,6 +1282,16 @@ namespace UnityEngine
                 return inner;
             }
             return value;
+        }
+
+        /// <summary>Element i of an array or List field, in its own slot when it is an object of
+        /// the tree; a live object already there is kept.</summary>
+        static object ElementValue(object item, Type et, string name, int i, Transform owner, int depth)
+        {
+            Object o = item as Object;
+            if ((object)o != null && !o.mDestroyed) return item;
+            Transform holder = MakesObjects(et) ? ElementSlot(owner, name, i) : owner;
+            return PlaceholderValue(item, et, name + i, holder, true, depth);
         }
     }
 }

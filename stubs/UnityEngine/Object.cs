@@ -26,6 +26,9 @@ namespace UnityEngine
         internal virtual string GetName() { return mName; }
         internal virtual void SetName(string value) { mName = value; }
 
+        /// <summary>The name as last set (GameObject.name may stand for another's, see mNamedAfterHolder).</summary>
+        internal string StoredName { get { return mName; } }
+
         /// <summary>True while the object exists (created and not yet destroyed).</summary>
         internal bool IsAlive { get { return !mDestroyed; } }
 
@@ -222,9 +225,17 @@ namespace UnityEngine
         internal bool mDontDestroyOnLoad;
         /// <summary>Stands for a prefab/scene object the engine would have loaded (see EngineHost).</summary>
         internal bool mPlaceholder;
-        /// <summary>A placeholder's container "(field)" holding the objects made for one field:
-        /// paths look through it (see Transform.Find).</summary>
+        /// <summary>A placeholder's container "(field)" or "field_i" holding the object made for
+        /// one field or array element: paths look through it (see Transform.Find).</summary>
         internal bool mFieldGroup;
+        /// <summary>A single field's container: it is part of the object holding the field and
+        /// bears that object's name until the code names it (see EngineHost.FieldChild).</summary>
+        internal bool mNamedAfterHolder;
+        /// <summary>A placeholder made for a GameObject/Transform field (not an array element: a
+        /// slot of its own): while it has held no child
+        /// and carries no component, reading its childCount gives it the children its prefab
+        /// held (see Transform.childCount).</summary>
+        internal bool mStandsForGroup;
         /// <summary>An asset (loaded prefab): not in the scene, no life cycle until instantiated.</summary>
         internal bool mIsAsset;
         internal SceneManagement.Scene mScene;
@@ -247,6 +258,18 @@ namespace UnityEngine
             mTransform = (Transform)EngineHost.CreateComponent(this, typeof(Transform));
             mComponents.Add(mTransform);
             EngineHost.Register(this);
+        }
+
+        internal override string GetName()
+        {
+            if (mNamedAfterHolder && (object)mTransform != null && (object)mTransform.mParent != null) return mTransform.mParent.gameObject.name;
+            return base.GetName();
+        }
+
+        internal override void SetName(string value)
+        {
+            mNamedAfterHolder = false;
+            base.SetName(value);
         }
 
         public Transform transform { get { return mTransform; } }
@@ -334,7 +357,8 @@ namespace UnityEngine
         Component GetComponentInChildren(Type type, bool includeInactive)
         {
             Component c = FindInChildren(mTransform, type, includeInactive);
-            if ((object)c == null && mPlaceholder) c = EngineHost.AddPlaceholderComponent(this, type);
+            // The prefab held it on a child (named here after the type).
+            if ((object)c == null && mPlaceholder) c = EngineHost.CreatePlaceholderChild(mTransform, type.Name).gameObject.GetComponent(type);
             else if ((object)c != null && c.mGameObject.mPlaceholder) EngineHost.FillPendingPlaceholder(c);
             return c;
         }
@@ -405,7 +429,7 @@ namespace UnityEngine
             string rest = slash < 0 ? null : path.Substring(slash + 1);
             foreach (GameObject go in EngineHost.LiveObjects())
             {
-                if (go.name != first || (fromRoot && (object)go.mTransform.mParent != null)) continue;
+                if (go.mNamedAfterHolder || go.name != first || (fromRoot && (object)go.mTransform.mParent != null)) continue;
                 if (!go.activeInHierarchy) continue;
                 if (rest == null) return go;
                 Transform found = go.mTransform.FindPath(rest, false);

@@ -1,8 +1,9 @@
 // Stand-in for UnityEngine.Transform: the object tree (parent, children in sibling order, Find by
 // path, root) and real local/world position, rotation and scale. Enumerating a Transform gives
-// its children, as in Unity. Find/GetChild on a placeholder (see EngineHost) make the
-// placeholder children that its prefab would have held; paths look through the containers
-// "(field)" that hold the objects made for a placeholder's fields.
+// its children, as in Unity. Find/GetChild on a placeholder (see EngineHost), and childCount on
+// one standing for a group, make the placeholder children that its prefab would have held; paths
+// look through the containers ("(field)", "field_i") that hold the objects made for a
+// placeholder's fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,7 +47,11 @@ namespace UnityEngine
             bool wasActive = gameObject.activeInHierarchy;
             if ((object)mParent != null) mParent.mChildren.Remove(this);
             mParent = parent;
-            if ((object)parent != null) parent.mChildren.Add(this);
+            if ((object)parent != null)
+            {
+                parent.mChildren.Add(this);
+                parent.gameObject.mStandsForGroup = false;
+            }
             if (worldPositionStays)
             {
                 position = worldPos;
@@ -69,7 +74,23 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return mChildren.Count; } }
+        /// <summary>The number of children. A placeholder made for a GameObject field that has
+        /// held no child and carries no component stands for a group whose children the code
+        /// walks: it first gets the children its prefab held (PlaceholderArrayLength of them, as
+        /// arrays do; they make none themselves).</summary>
+        public int childCount
+        {
+            get
+            {
+                GameObject go = gameObject;
+                if (go.mStandsForGroup && mChildren.Count == 0 && go.mComponents.Count == 1)
+                {
+                    go.mStandsForGroup = false;
+                    while (mChildren.Count < EngineHost.PlaceholderArrayLength) EngineHost.CreatePlaceholderChild(this, "Child" + mChildren.Count);
+                }
+                return mChildren.Count;
+            }
+        }
 
         public Transform GetChild(int index)
         {
@@ -105,12 +126,12 @@ namespace UnityEngine
         }
 
         /// <summary>The direct child of that name, else one inside a placeholder's field
-        /// container "(field)": such containers are not part of paths.</summary>
+        /// container ("(field)", "field_i"): such containers are not part of paths.</summary>
         internal Transform ChildNamed(string n)
         {
             foreach (Transform c in mChildren)
             {
-                if (c.name == n) return c;
+                if (c.name == n && !c.gameObject.mNamedAfterHolder) return c;
             }
             foreach (Transform g in mChildren)
             {
