@@ -204,8 +204,14 @@ public static class Player
         }
         else if (name == SceneBridge.NewGuide)
         {
+            // NewGuideApp walks the hero where a tap's ray meets the floor (layer 10, the layer
+            // its path graph also stands on): one plain flat floor at height 0.
             MainCamera();
-            MainScene();
+            GameObject floor = EngineHost.CreatePlaceholder("Floor", MainScene());
+            floor.layer = 10;
+            BoxCollider box = floor.AddComponent<BoxCollider>();
+            box.center = new Vector3(0f, -0.5f, 0f);
+            box.size = new Vector3(1000f, 1f, 1000f);
             EngineHost.CreatePlaceholder("zhizhudingwei", null);
             EngineHost.CreatePlaceholder("BattleScene", null);
         }
@@ -254,9 +260,10 @@ public static class Player
         go.AddComponent<Camera>();
     }
 
-    static void MainScene()
+    /// <summary>The scene's MainScene/GroundLayer (the apps find the ground there); returns GroundLayer.</summary>
+    static Transform MainScene()
     {
         GameObject mainScene = EngineHost.CreatePlaceholder("MainScene", null);
-        EngineHost.CreatePlaceholder("GroundLayer", mainScene.transform);
+        return EngineHost.CreatePlaceholder("GroundLayer", mainScene.transform).transform;
     }
 }
