@@ -168,10 +168,11 @@ namespace GameServer
             {
                 throw PlayerState.Refuse("no arena ticket");
             }
+            // The team comes as hero positions in the player's collection (PVPUIController.C2S_EnterPvp).
             List<int[]> rows = new List<int[]>();
-            foreach (int heroIdx in p.Team ?? new int[0])
+            foreach (int pos in p.Team ?? new int[0])
             {
-                Hero hero = st.HeroByIdx(heroIdx);
+                Hero hero = pos >= 0 && pos < st.Heroes.Count ? st.Heroes[pos] : null;
                 if (hero != null)
                 {
                     rows.Add(new int[] { hero.Idx, hero.Level });
@@ -450,7 +451,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Enters the boss fight of an endless tower floor (ActivityIdx) with a team of hero idxs:
+        /// Enters the boss fight of an endless tower floor (ActivityIdx) with a team of hero positions:
         /// the player's heroes against the floor's monsters at its MonsterLevel.
         /// </summary>
         static void EnterEndlessTower(Session s, NetPacket.EnterEndlessTower p)
@@ -461,10 +462,11 @@ namespace GameServer
             {
                 throw PlayerState.Refuse("not on floor " + p.ActivityIdx);
             }
+            // The team comes as hero positions in the player's collection (GameApp._EnterBossFight).
             List<Hero> team = new List<Hero>();
-            foreach (int heroIdx in p.Team ?? new int[0])
+            foreach (int pos in p.Team ?? new int[0])
             {
-                Hero hero = st.HeroByIdx(heroIdx);
+                Hero hero = pos >= 0 && pos < st.Heroes.Count ? st.Heroes[pos] : null;
                 if (hero != null)
                 {
                     team.Add(hero);
