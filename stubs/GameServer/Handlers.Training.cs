@@ -12,16 +12,19 @@ namespace GameServer
 {
     public static partial class Handlers
     {
-        // Timed tasks are sped up for diamonds: ShortBuildingCost / ShortUpQualityCost are
-        // [diamonds, seconds]: that many diamonds per that many seconds left (rounded up).
+        // Timed tasks are sped up for diamonds at the price the client shows: whole steps of
+        // the time left times the diamonds a step, plus one (BuildingUIController._OnAddSpeed:
+        // ShortBuildingCost [seconds, diamonds]; HeroQualityUpUIController.OnShortenUpHeroCD:
+        // ShortUpQualityCost [milliseconds, diamonds]; UI_KitchenNew_Temp_Logic.ShortCost: the
+        // dish's ShortenTime (milliseconds) and ShortenTimeGold).
 
-        private static int SpeedUpCost(Array rate, long leftMs)
+        private static int SpeedUpCost(long stepMs, long diamonds, long leftMs)
         {
-            if (leftMs <= 0 || rate == null || rate.Length < 2 || Convert.ToInt64(rate.GetValue(1)) <= 0)
+            if (leftMs <= 0 || stepMs <= 0)
             {
                 return 0;
             }
-            return (int)(Math.Ceiling(leftMs / 1000.0 / Convert.ToInt64(rate.GetValue(1))) * Convert.ToInt64(rate.GetValue(0)));
+            return (int)(leftMs / stepMs * diamonds + 1);
         }
 
         private static void PushHero(Session s, int pos)
@@ -172,13 +175,15 @@ namespace GameServer
         static void ShortenUpHeroCD(Session s, NetPacket.ShortenUpHeroCD p)
         {
             PlayerState st = s.State;
-            int pos = st.UpHeroBots.FindIndex(b => b.Idx == p.Idx);
-            if (pos < 0)
+            // The client sends the task's place in its quality-up list (C2S_ShortenUpHeroCD).
+            int pos = p.Idx;
+            if (pos < 0 || pos >= st.UpHeroBots.Count)
             {
                 throw PlayerState.Refuse("no quality-up " + p.Idx);
             }
             UpHeroBotting bot = st.UpHeroBots[pos];
-            st.Pay(s, 0, SpeedUpCost(GameSetting.Instance.ShortUpQualityCost, bot.EndTime - PlayerState.Now));
+            long[] rate = GameSetting.Instance.ShortUpQualityCost;
+            st.Pay(s, 0, SpeedUpCost(rate[0], rate[1], bot.EndTime - PlayerState.Now));
             bot.EndTime = PlayerState.Now;
             bot.AlarmTime = bot.EndTime;
             p.S_NewTime = bot.EndTime;
@@ -352,7 +357,8 @@ namespace GameServer
             }
             if (p.IsSpeedUp)
             {
-                st.Pay(s, 0, SpeedUpCost(GameSetting.Instance.ShortBuildingCost, building.EndTime - PlayerState.Now));
+                int[] rate = GameSetting.Instance.ShortBuildingCost;
+                st.Pay(s, 0, SpeedUpCost(rate[0] * 1000L, rate[1], building.EndTime - PlayerState.Now));
                 building.EndTime = PlayerState.Now;
             }
             if (building.EndTime > PlayerState.Now)
@@ -419,7 +425,8 @@ namespace GameServer
                 throw PlayerState.Refuse("nothing cooking at " + p.CompoundPos);
             }
             KitchenBotting bot = st.KitchenBots[p.CompoundPos];
-            st.Pay(s, 0, SpeedUpCost(GameSetting.Instance.ShortBuildingCost, bot.EndTime - PlayerState.Now));
+            Item food = Goods.GoodsFetcher.GetGoodsCopy(bot.GoodsIdx) as Item;
+            st.Pay(s, 0, food == null ? 0 : SpeedUpCost(food.ShortenTime, food.ShortenTimeGold, bot.EndTime - PlayerState.Now));
             bot.EndTime = PlayerState.Now;
             bot.AlarmTime = bot.EndTime;
             s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.Kitchen, Operator = 1, Pos = p.CompoundPos, Botting = bot });

@@ -482,7 +482,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F12_TheKitchenCooksADishAtAStation()
+        public void F12_TheKitchenCooksADishSpeedsItUpAndServesIt()
         {
             InLobby();
             Gm("goods " + (int)GameApp.LobbyFunction.Kitchen + " 1");
@@ -511,10 +511,26 @@ namespace Game.Tests
             G.Click(kitchen.GetComponent<UI_KitchenNew_View>().BeginBtn);
             G.RunUntil(() => { lock (G.State) return G.State.KitchenBots[0].GoodsIdx == dish.Goods.Idx; }, "the dish cooking on the server");
             G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold - dish.Goods.CompoundGold * count, "the cooking paid");
+
+            // Sped up for the diamonds the station shows, then served into the bag.
+            UI_KitchenNew_Temp_Logic cooking = kitchen.KitchensList[0];
+            G.RunUntil(() => station.WaitFoodBtn.activeInHierarchy, "the cooking station");
+            int diamonds = PlayerPrefsBridge.Instance.TotalDiamond, price = cooking.ShortCost;
+            G.Click(station.WaitFoodBtn);
+            G.ConfirmWarning();
+            G.RunUntil(() => { lock (G.State) return G.State.KitchenBots[0].EndTime <= PlayerState.Now; }, "the dish done on the server");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.TotalDiamond < diamonds, "the speed-up paid");
+            Assert.InRange(diamonds - PlayerPrefsBridge.Instance.TotalDiamond, price - dish.Goods.ShortenTimeGold, price);
+            G.RunUntil(() => station.GetFoodBtn.activeInHierarchy, "the dish to take");
+            Goods served = PlayerPrefsBridge.Instance.GetGoodsById(dish.Goods.Idx);
+            int held = served == null ? 0 : served.Count;
+            G.Click(station.GetFoodBtn);
+            G.RunUntil(() => (served = PlayerPrefsBridge.Instance.GetGoodsById(dish.Goods.Idx)) != null && served.Count == held + count, "the dish in the bag");
+            lock (G.State) Assert.Equal(0, G.State.KitchenBots[0].GoodsIdx);
         }
 
         [Fact]
-        public void F13_ABuildingUpgradeStartsOnTheServer()
+        public void F13_ABuildingUpgradeIsPaidThenSpedUpWithDiamonds()
         {
             NewPlayerInLobby();
             Gm("goods " + (int)GameApp.LobbyFunction.Building + " 1");
@@ -531,6 +547,17 @@ namespace Game.Tests
             G.Click(view.LvUpBtn);
             G.RunUntil(() => { lock (G.State) return G.State.BuildingOf(Building.Type.WorldTree).EndTime > 0; }, "the upgrade on the server");
             G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold - tree.UpLevelGold, "the upgrade paid");
+
+            PlayerPrefsBridge model = PlayerPrefsBridge.Instance;
+            int diamonds = model.TotalDiamond;
+            G.Click(view.AccelerateLvUpBtn);
+            long left = model.GetBuilding(Building.Type.WorldTree).EndTime - GameClient.ServerTime;
+            int price = (int)(left / (GameSetting.Instance.ShortBuildingCost[0] * 1000) * GameSetting.Instance.ShortBuildingCost[1] + 1);
+            G.RunUntil(() => G.Warning != null && G.Texts(G.Warning.gameObject).Contains(LTLocalization.Get(928010042, price)), "the speed-up's price " + price);
+            G.ConfirmWarning();
+            G.RunUntil(() => model.GetBuilding(Building.Type.WorldTree).Level == tree.Level + 1, "the next level");
+            Assert.Equal(diamonds - price, model.TotalDiamond);
+            lock (G.State) Assert.Equal(diamonds - price, G.State.Player.TotalDiamond);
         }
 
         [Fact]
