@@ -6,8 +6,16 @@ namespace WelbeDex.Classes.DataDesc.Serialize
 {
     public class BaseEvent : DescObject
     {
+        /// <summary>
+        /// An event starts invisible (the value a loaded row holds) until its behaviour's Visible()
+        /// shows it; shown and not yet triggered it is NOT_TRIGGER, the state the dungeon's trigger
+        /// reply runs the event from (MultiDungeonsApp.S2C_MultiDungeonsTriggerEvent). Each
+        /// behaviour's Visible() names that state its own way (Visible, unopen, Triggerable,
+        /// STARTED, Opened, Over, Delay), and a cancelled event goes back to it (ShootBat: Over).
+        /// </summary>
         public enum EState
         {
+            invisible = 0,
             NOT_TRIGGER,
             CanTrigger,
             DOING,
@@ -17,22 +25,21 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Begin,
             Begining,
             DESTROIED,
-            Delay,
             Effective,
             FREQUENCY,
             Ineffective,
             Invalid,
-            Opened,
-            Over,
-            STARTED,
-            Triggerable,
             Undoing,
-            Visible,
             battling,
-            invisible,
-            unopen,
             // Other spellings of the same values.
             Doing = DOING,
+            Visible = NOT_TRIGGER,
+            unopen = NOT_TRIGGER,
+            Triggerable = NOT_TRIGGER,
+            STARTED = NOT_TRIGGER,
+            Opened = NOT_TRIGGER,
+            Over = NOT_TRIGGER,
+            Delay = NOT_TRIGGER,
         }
         /// <summary>
         /// Kinds of dungeon event. The dungeon loader names them in capitals (CHEST, MONSTER, ...),
