@@ -466,7 +466,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F11_TheSmithyListsTheBagsEquipment()
+        public void F11_TheSmithyTakesEquipmentApartForItsGoods()
         {
             InLobby();
             Gm("goods " + (int)GameApp.LobbyFunction.Smithy + " 1");
@@ -477,8 +477,15 @@ namespace Game.Tests
             UI_EquipSmithing_Logic smithy = null;
             G.RunUntil(() => (smithy = Shown<UI_EquipSmithing_Logic>()) != null, "the smithy");
             G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenSmithy")); }, "the click log on the server");
-            System.IO.File.WriteAllText("/tmp/fa/f11.log", string.Join(" | ", G.Texts(smithy.gameObject)) + "\n" + EngineHost.LastException);
-            Assert.Contains(smithy.GetComponentsInChildren<UI_Equip_Element>(), e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Idx == sword.Idx);
+            UI_Equip_Element piece = smithy.GetComponentsInChildren<UI_Equip_Element>().First(e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Idx == sword.Idx);
+            int eid = piece.EquipData.Eid, gold = PlayerPrefsBridge.Instance.Gold;
+            G.Click(piece.gameObject);
+            UI_HeroEquip_Detail_View detail = null;
+            G.RunUntil(() => (detail = Shown<UI_HeroEquip_Detail_View>()) != null, "the equipment's page");
+            G.Click(detail.FitOrOutBtn);
+            G.ConfirmWarning();
+            G.RunUntil(() => { lock (G.State) return !G.State.Equipments.Any(e => e.Eid == eid); }, "the equipment taken apart on the server");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold + sword.UnpackAmount[1], "its gold");
         }
 
         [Fact]
@@ -593,18 +600,14 @@ namespace Game.Tests
         [Fact]
         public void F16_MailCountShowsAndReceivingTakesItsRewards()
         {
-            InLobby();
+            NewPlayerInLobby();
             Gm("mail Welcome");
             SignInAgain();
             UI_Main_LobbyIcon_View mail = Icon(UI_Main_LobbyIcon_View.IconType.Mail);
             G.RunUntil(() => mail.Label.gameObject.activeSelf && mail.Label.text == "1", "the mail count on the icon");
             int gold = PlayerPrefsBridge.Instance.Gold;
-            G.Click(mail.gameObject);
-            UI_Mail_View view = null;
-            G.RunUntil(() => (view = Shown<UI_Mail_View>()) != null, "the mail screen");
-            UI_Mail_Detail item = view.GetComponentsInChildren<UI_Mail_Detail>().First(d => d.name.StartsWith("mail_"));
-            G.Click(item.gameObject);
-            UI_Mail_Detail detail = view.Details.First(d => d.gameObject.activeInHierarchy);
+            UI_Mail_View view;
+            UI_Mail_Detail detail = OpenOnlyMail(out view);
             G.Click(detail.ReceiveBtn);
             G.RunUntil(() => { lock (G.State) return G.State.Mails.Count == 0; }, "the mail taken on the server");
             Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(ConfigDatabase.Instance.GetList<Chest>()[0].Idx);
@@ -614,6 +617,34 @@ namespace Game.Tests
             G.Click(view.BackBtn);
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby again");
             Assert.False(mail.Label.gameObject.activeSelf, "no mail left to count");
+        }
+
+        [Fact]
+        public void F16_AnExpiredMailIsDroppedWithoutAsking()
+        {
+            NewPlayerInLobby();
+            Gm("mail Old news");
+            lock (G.State) G.State.Mails[0].LifeTime = PlayerState.Now - 1000;
+            SignInAgain();
+            UI_Mail_View view;
+            UI_Mail_Detail detail = OpenOnlyMail(out view);
+            G.NoTip();
+            G.Click(detail.ReceiveBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010044)), "the expired mail tip");
+            Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
+            Assert.Equal(0, CommonMailApp.Instance.NewMailNumber);
+            lock (G.State) Assert.Single(G.State.Mails);
+        }
+
+        /// <summary>The mail icon's screen, then a tap on its one mail: that mail's page.</summary>
+        UI_Mail_Detail OpenOnlyMail(out UI_Mail_View view)
+        {
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Mail).gameObject);
+            UI_Mail_View shown = null;
+            G.RunUntil(() => (shown = Shown<UI_Mail_View>()) != null, "the mail screen");
+            view = shown;
+            G.Click(view.GetComponentsInChildren<UI_Mail_Detail>().First(d => d.name.StartsWith("mail_")).gameObject);
+            return view.Details.First(d => d.gameObject.activeInHierarchy);
         }
 
         [Fact]
