@@ -58,7 +58,7 @@ namespace UnityEngine
             else if (typeof(Component).IsAssignableFrom(type))
             {
                 GameObject go = (GameObject)Placeholder(typeof(GameObject), key);
-                asset = go.GetComponent(type);
+                asset = go.PlaceholderComponent(type);
             }
             else
             {

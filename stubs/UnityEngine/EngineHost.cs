@@ -1225,7 +1225,7 @@ namespace UnityEngine
                 Transform child = element ? CreatePlaceholderChild(owner, name) : FieldChild(owner, name);
                 if (!element && (type == typeof(GameObject) || type == typeof(Transform))) child.gameObject.mStandsForGroup = true;
                 if (type == typeof(GameObject)) return child.gameObject;
-                return child.gameObject.GetComponent(type);
+                return child.gameObject.PlaceholderComponent(type);
             }
             if (depth > 2) return value;
             if (type.IsArray)

@@ -330,7 +330,23 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
+        /// <summary>The component of that type; a placeholder lacking one adds it (see
+        /// EngineHost), unless it is a game script that one of its parents carries: the prefab
+        /// had it on that parent, and the code asks the tapped part first, then its parents.</summary>
         public Component GetComponent(Type type)
+        {
+            if (mPlaceholder && (object)GetComponentNoPlaceholder(type) == null && type.Assembly.GetName().Name == "Assembly-CSharp")
+            {
+                for (Transform t = mTransform.mParent; (object)t != null; t = t.mParent)
+                {
+                    if ((object)t.mGameObject.GetComponentNoPlaceholder(type) != null) return null;
+                }
+            }
+            return PlaceholderComponent(type);
+        }
+
+        /// <summary>The component of that type; a placeholder lacking one adds it.</summary>
+        internal Component PlaceholderComponent(Type type)
         {
             Component c = GetComponentNoPlaceholder(type);
             if ((object)c == null && mPlaceholder) c = EngineHost.AddPlaceholderComponent(this, type);
@@ -358,7 +374,7 @@ namespace UnityEngine
         {
             Component c = FindInChildren(mTransform, type, includeInactive);
             // The prefab held it on a child (named here after the type).
-            if ((object)c == null && mPlaceholder) c = EngineHost.CreatePlaceholderChild(mTransform, type.Name).gameObject.GetComponent(type);
+            if ((object)c == null && mPlaceholder) c = EngineHost.CreatePlaceholderChild(mTransform, type.Name).gameObject.PlaceholderComponent(type);
             else if ((object)c != null && c.mGameObject.mPlaceholder) EngineHost.FillPendingPlaceholder(c);
             return c;
         }
