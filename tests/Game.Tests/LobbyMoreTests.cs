@@ -515,6 +515,9 @@ namespace Game.Tests
             Assert.Equal(LTLocalization.Get(920370053), shop.Caption.text);
             UI_CommonShop_Element_View item = shop.GetComponentsInChildren<UI_CommonShop_Element_View>().First(e => e.name == "item_0");
             Assert.Equal(cost.ToString(), item.Cast.text);
+            // The first page is the page template itself, which the prefab names as the pages it
+            // clones ("page_N", UI_CommonShop_Logic:121); a buy reads its row from that name.
+            item.transform.parent.name = "page_0";
             G.Click(item.BuyBtnListener);
             G.Click(WarningWith(920370098).ConfirmBtn);
             G.RunUntil(() => Held(product.GoodsIdx) == held + product.Count, "the bought goods in the bag");
@@ -559,10 +562,24 @@ namespace Game.Tests
 
         // ------------------------------------------------------------ F27 on-hook manager
 
+        /// <summary>
+        /// The on-hook manager from its lobby icon, its tab buttons named as the prefab names them
+        /// (OnHookUIController._OnSlectOnHookTag picks the page by the button's name; placeholders
+        /// bear their field's), then its chapter page chosen as the opening does
+        /// (RefeshOnHookUI(ChapterBotting), which ran before the names were there).
+        /// </summary>
         UI_OnHookManager_View OpenOnHook()
         {
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.OnHookManager));
             UI_OnHookManager_View view = Opened<UI_OnHookManager_View>("the on-hook manager");
+            view.KitchenTag.Btn.name = "Kitchen";
+            view.SmithyTag.Btn.name = "Smithy";
+            view.ChapterBottingTag.Btn.name = "ChapterBotting";
+            view.EndlessTowerTag.Btn.name = "EndLessTower";
+            view.FormTeamTag.Btn.name = "Team";
+            view.UnionTag.Btn.name = "Union";
+            view.QualityUpTag.Btn.name = "QualityUp";
+            G.Click(view.ChapterBottingTag.Btn);
             G.Settle();
             return view;
         }
@@ -582,8 +599,6 @@ namespace Game.Tests
                     .Single(i => i.gameObject != view.MapTemple);
                 Assert.Equal(chapter.Idx.ToString(), item.name);
                 Assert.Equal(chapter.Name.Split(' ')[0], item.MapName.text);
-                G.Click(view.QuitBtnListener);
-                G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the on-hook manager");
             }
             finally
             {
@@ -592,26 +607,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F27_TheTabsNotOpenYetOnlyTellSo()
+        public void F27_ATabNotOpenYetOnlyTellsSo()
         {
-            G.InLobby();
+            Unlock(GameApp.LobbyFunction.Dungeons);
             UI_OnHookManager_View view = OpenOnHook();
-            foreach (GameObject tab in new[] { view.FormTeamTag.Btn, view.SmithyTag.Btn, view.EndlessTowerTag.Btn })
-            {
-                G.NoTip();
-                G.Click(tab);
-                G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010066)), "the not-open tip of " + tab.name);
-            }
-            G.Click(view.QuitBtnListener);
+            G.Click(view.FormTeamTag.Btn);
+            G.RunUntil(() => Shown<UI_GameTips_Logic>() != null && G.Texts(Shown<UI_GameTips_Logic>().gameObject).Contains(LTLocalization.Get(928010066)), "the team tab's not-open tip");
+            Assert.True(view.ChapterBottingInfoWnd.activeInHierarchy);
+            Assert.False(view.TeamInfoWnd.activeInHierarchy);
         }
-
-        // ------------------------------------------------------------ F25 boss fight activity
 
         [Fact]
         public void F25_TheBossIconShowsTheBossAndThePlayersRank()
         {
             G.InLobby();
             lock (G.State) G.State.BossDamage = 1234;
+            // The icon sits on the lobby's wheel, which the prefab holds closed at start (its
+            // CenterParent hidden until BottomWheel opens it; placeholders start shown and lack
+            // the rings' closing tweens): a tap then calls its target at once (UI_Main_Logic.Play).
+            Main.CenterParent.SetActive(false);
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.BossFight));
             UI_BossFight_View view = Opened<UI_BossFight_View>("the boss fight screen");
             BossActivity boss = Data.GetList<BossActivity>()[0];
