@@ -88,6 +88,11 @@ namespace GameServer
                 {
                     return;
                 }
+                catch (InvalidOperationException)
+                {
+                    // Stopped before this loop got to accept ("Not listening").
+                    return;
+                }
                 client.NoDelay = true;
                 Session session = new Session(client, mState);
                 lock (mSessions)

@@ -543,6 +543,63 @@ namespace Game.Tests
             G.Click(hall.Quit);
         }
 
+        /// <summary>The arena from its house (F23), on the normal arena's page.</summary>
+        UI_NormalPVP_View OpenArena()
+        {
+            Unlock(GameApp.LobbyFunction.PVP);
+            G.Lobby.FocusOnBuilding("JJC");
+            // The page holds a team row per PVP preset (the five the page is given,
+            // PVPUIController.S2C_PVPInfo); placeholder arrays hold eight, and the prefab's rows
+            // past the fifth don't exist.
+            UI_NormalPVP_View page = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView;
+            page.BattleTeam = page.BattleTeam.Take(5).ToArray();
+            return Opened<UI_NormalPVP_View>("the arena page");
+        }
+
+        [Fact]
+        public void F23_TheArenaShowsThePlayersStageAndTickets()
+        {
+            UI_NormalPVP_View page = OpenArena();
+            int tickets;
+            lock (G.State)
+            {
+                Assert.Equal(G.State.Player.PVPIdx, PlayerPrefsBridge.Instance.PVPIdx);
+                tickets = G.State.Player.PvpTicket;
+            }
+            PVP arena = (PVP)MultiActivity.MultiActivityFetcher.GetMultiActivityCopy(PlayerPrefsBridge.Instance.PVPIdx);
+            Assert.Equal(0, (int)arena.PVPLevel);
+            Assert.Equal(LTLocalization.Get(920150058) + arena.Level, page.CurStageInfo.text);
+            Assert.Equal("x" + System.Math.Min(tickets, page.PvpKeys.Length), page.RemainsKeyNum.text);
+        }
+
+        [Fact]
+        public void F23_ASearchWantsAFullTeamThenSpendsATicket()
+        {
+            UI_NormalPVP_View page = OpenArena();
+            int tickets;
+            lock (G.State) tickets = G.State.Player.PvpTicket;
+            PlayerPrefsBridge.Instance.SavePVPPresetQueue(0, new int[4]);
+            G.NoTip();
+            G.Click(page.StartSearchBtnListener);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010090)), "the empty-place tip");
+
+            // A team of four: the player's heroes, with heroes of the table (not the goblin, a
+            // dungeon monster) handed out by GM command until there are four.
+            foreach (Hero hero in Data.GetList<Hero>().Where(h => PlayerPrefsBridge.Instance.GetHeroById(h.Idx) == null && h.Idx != 901).ToList())
+            {
+                if (PlayerPrefsBridge.Instance.HerosCount >= 4) break;
+                int count = PlayerPrefsBridge.Instance.HerosCount;
+                NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand("hero " + hero.Idx));
+                G.RunUntil(() => PlayerPrefsBridge.Instance.HerosCount > count, "hero " + hero.Idx);
+            }
+            int[] team;
+            lock (G.State) team = G.State.Heroes.Take(4).Select(h => h.Idx).ToArray();
+            Assert.Equal(4, team.Length);
+            PlayerPrefsBridge.Instance.SavePVPPresetQueue(0, team);
+            G.Click(page.StartSearchBtnListener);
+            G.RunUntil(() => { lock (G.State) return G.State.Player.PvpTicket == tickets - 1; }, "the ticket the match took");
+        }
+
         [Fact]
         public void F24_TheTowerSignsANewChallengerUpOnItsFirstFloor()
         {
