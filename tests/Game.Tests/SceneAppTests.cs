@@ -84,6 +84,11 @@ namespace Game.Tests
             Assert.Equal(SceneBridge.NewGuide, SceneManager.GetActiveScene().name);
             UI_Prologue_View prologue = UnityEngine.Object.FindObjectOfType<UI_Prologue_View>();
             Assert.True(prologue != null && prologue.gameObject.activeInHierarchy, "the prologue shows");
+            // Prefab content the stand-in can't carry: the prologue's five pages (UI_Prologue_Logic
+            // fills five texts, "the view's StoryTex and StoryContent arrays must hold at least
+            // five items"); placeholder arrays hold eight.
+            Array.Resize(ref prologue.StoryTex, 5);
+            Array.Resize(ref prologue.StoryContent, 5);
 
             // Each page types its text; a click then turns the page, the last one ends the prologue.
             HashSet<string> pages = new HashSet<string>();
@@ -144,6 +149,9 @@ namespace Game.Tests
             // A first visit opens with the chapter's dialogue.
             G.RunUntil(() => GUIBridge.Instance.DialogueUI != null, "the chapter's opening dialogue");
             Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(chapter.OnEnterDialogIdx, 1).DialogueText, ReadDialogue());
+
+            MultiDungeonsController hero = (MultiDungeonsController)((MultiDungeonsApp)G.App).Controller;
+            G.RunUntil(() => !hero.IsForbidenMove, "the hero free to walk after its entrance");
 
             int gold, cakes;
             lock (G.State)
