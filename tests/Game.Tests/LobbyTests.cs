@@ -81,7 +81,6 @@ namespace Game.Tests
 
         static int mPlayers;
 
-
         /// <summary>
         /// Closes the lobby's icon wheel as the prefab holds it at start (its CenterParent hidden
         /// until BottomWheel opens it; placeholder objects start shown): a tap on a wheel icon
