@@ -570,6 +570,8 @@ namespace Game.Tests
             Assert.Equal(0, (int)arena.PVPLevel);
             Assert.Equal(LTLocalization.Get(920150058) + arena.Level, page.CurStageInfo.text);
             Assert.Equal("x" + System.Math.Min(tickets, page.PvpKeys.Length), page.RemainsKeyNum.text);
+            G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the arena");
         }
 
         [Fact]
@@ -598,6 +600,9 @@ namespace Game.Tests
             PlayerPrefsBridge.Instance.SavePVPPresetQueue(0, team);
             G.Click(page.StartSearchBtnListener);
             G.RunUntil(() => { lock (G.State) return G.State.Player.PvpTicket == tickets - 1; }, "the ticket the match took");
+            G.RunUntil(() => G.App is PVPApp, "the arena fight (S7)", 20);
+            // Out of the fight before it plays on into the next test.
+            G.Relaunch();
         }
 
         [Fact]
