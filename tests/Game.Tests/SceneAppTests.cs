@@ -21,6 +21,17 @@ namespace Game.Tests
             G = g;
         }
 
+        /// <summary>A new player (registered, then named with the naming screen's request) in the lobby.</summary>
+        void NewPlayerInLobby()
+        {
+            G.Register(G.NewAccount());
+            G.RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
+            string name = "S" + G.NewAccount();
+            NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.SetDispTitle(name));
+            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == name; }, "the name on the server");
+            G.InLobby();
+        }
+
         /// <summary>The lobby's world map: a tap on the adventure house (a scene building, FixedUpdate's raycast hands its name to FocusOnBuilding).</summary>
         WorldApp ToWorldMap()
         {
@@ -137,6 +148,8 @@ namespace Game.Tests
         [Fact]
         public void S4_AMainLevelEntersItsDungeonWhereAChestGivesItsLoot()
         {
+            // A new player: the first chapter, its dungeon not yet visited.
+            NewPlayerInLobby();
             ToWorldMap();
             Chapters chapter = Chapters.ChaptersFetcher.GetChaptersCopy(PlayerPrefsBridge.Instance.MainChapterIdx);
             G.Click("WorldMapRoot/UI_WorldMap/S0/Level_" + chapter.Idx);
@@ -218,7 +231,7 @@ namespace Game.Tests
         [Fact]
         public void S9_TheGuildHallsWarButtonSaysNoWarIsOn()
         {
-            G.InLobby();
+            NewPlayerInLobby();
             G.Relaunch();
             string account;
             lock (G.State)
