@@ -779,13 +779,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F30_ADiceThrowOnTheSnatchBoardMovesOnAndSpendsTheDice()
+        public void F30_ADiceThrowMovesOnTheServersBoard()
         {
             G.InLobby();
             int dice = GameSetting.Instance.SevenDayGoodsIdx;
             int held = Held(dice);
             NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand("goods " + dice + " 1"));
-            G.RunUntil(() => Held(dice) == held + 1, "a dice in the bag");
+            G.RunUntil(() => Held(dice) == held + 1, "one more dice in the bag");
             int pos;
             lock (G.State) pos = G.State.SevenDayPos;
 
@@ -793,8 +793,36 @@ namespace Game.Tests
             UI_Snatch7Days_View view = Opened<UI_Snatch7Days_View>("the snatch board");
             G.Settle();
             G.Click(view.ThrowDiceBtn);
-            G.RunUntil(() => Held(dice) == held, "the dice spent");
-            lock (G.State) Assert.NotEqual(pos, G.State.SevenDayPos);
+            G.RunUntil(() => { lock (G.State) return G.State.SevenDayPos != pos; }, "the move on the server's board");
+            // The throw takes a dice; the points passed may give chests, which hold dice too.
+            int left;
+            lock (G.State) { G.State.Items.TryGetValue(dice, out left); }
+            G.RunUntil(() => Held(dice) == left, "the bag's dice as the server counts them");
+        }
+
+        [Fact]
+        public void F30_WithoutDiceTheBoardOnlyTellsSo()
+        {
+            G.InLobby();
+            int dice = GameSetting.Instance.SevenDayGoodsIdx;
+            int pos;
+            lock (G.State)
+            {
+                G.State.Items.Remove(dice);
+                pos = G.State.SevenDayPos;
+            }
+            G.Relaunch();
+            G.InLobby();
+            Assert.Equal(0, Held(dice));
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.SevenDaySnatch));
+            UI_Snatch7Days_View view = Opened<UI_Snatch7Days_View>("the snatch board");
+            G.Settle();
+            G.NoTip();
+            G.Click(view.ThrowDiceBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(929990091)), "the no-dice tip");
+            G.Settle();
+            lock (G.State) Assert.Equal(pos, G.State.SevenDayPos);
+            G.Click(view.QuitBtn);
         }
 
         // ------------------------------------------------------------ B11 newbie guide overlay
