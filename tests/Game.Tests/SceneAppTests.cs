@@ -185,20 +185,26 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The map signed in again with the server's main chapter at mainChapter.</summary>
-        void ToWorldMapAtChapter(int mainChapter)
+        /// <summary>The player signed in again after change made its server state.</summary>
+        void SignInAgain(Action<GameServer.PlayerState> change)
         {
-            G.InLobby();
             G.Relaunch();
             string account;
             lock (G.State)
             {
                 account = G.State.Account;
-                G.State.Player.MainChapterIdx = mainChapter;
+                change(G.State);
             }
             G.SignIn(account);
             G.RunUntil(() => G.Lobby != null, "the lobby", 20);
             G.CloseDailySignIn();
+        }
+
+        /// <summary>The map signed in again with the server's main chapter at mainChapter.</summary>
+        void ToWorldMapAtChapter(int mainChapter)
+        {
+            G.InLobby();
+            SignInAgain(st => st.Player.MainChapterIdx = mainChapter);
             ToWorldMap();
         }
 
@@ -232,17 +238,11 @@ namespace Game.Tests
         public void S9_TheGuildHallsWarButtonSaysNoWarIsOn()
         {
             NewPlayerInLobby();
-            G.Relaunch();
-            string account;
-            lock (G.State)
+            SignInAgain(st =>
             {
-                account = G.State.Account;
-                G.State.Heirlooms[(int)GameApp.LobbyFunction.Guild] = 1;
-                G.State.Items[GameSetting.Instance.CreateGuildItem[0]] = 1;
-            }
-            G.SignIn(account);
-            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
-            G.CloseDailySignIn();
+                st.Heirlooms[(int)GameApp.LobbyFunction.Guild] = 1;
+                st.Items[GameSetting.Instance.CreateGuildItem[0]] = 1;
+            });
             // A player in a guild (founded with the founding screen's request).
             NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.CreateGuild("Knights", 1));
             G.Settle();
@@ -257,6 +257,65 @@ namespace Game.Tests
             G.Settle();
             Assert.Null(UnityEngine.Object.FindObjectOfType<UI_GuildGVG_Logic>());
             Assert.Same(G.Lobby, SceneBridge.Instance.BaseApp);
+        }
+
+        /// <summary>Picks the first count heroes of the team window's pool and deploys them.</summary>
+        void ChooseTeam(int count)
+        {
+            UI_ChangeTeam_Logic window = null;
+            G.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<UI_ChangeTeam_Logic>()) != null, "the team window");
+            UI_HeroQueue_Logic pool = window.GetComponentInChildren<UI_HeroQueue_Logic>();
+            List<UI_Hero_Element_Logic> heroes = new List<UI_Hero_Element_Logic>(pool.GetComponentsInChildren<UI_Hero_Element_Logic>()).FindAll(e => e.hero != null && e.gameObject.activeInHierarchy);
+            Assert.True(heroes.Count >= count, "the pool holds " + count + " heroes");
+            for (int i = 0; i < count; i++) G.Click(heroes[i].GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
+            G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
+        }
+
+        /// <summary>A player with the arena's key heirloom and three heroes.</summary>
+        void ArenaPlayer()
+        {
+            NewPlayerInLobby();
+            SignInAgain(st =>
+            {
+                st.Heirlooms[(int)GameApp.LobbyFunction.PVP] = 1;
+                st.AddHero(110003005);
+            });
+        }
+
+        /// <summary>The arena house's screen (a tap on the PVP house) with a team of three set.</summary>
+        UI_NormalPVP_View ToArena()
+        {
+            G.Lobby.FocusOnBuilding(UnityEngine.Object.FindObjectOfType<WorldTreeInfo>().PVPHouse.name);
+            UI_NormalPVP_View arena = UnityEngine.Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
+            // Prefab content the stand-in can't carry: the five preset teams' rows
+            // (PVPUIController.S2C_PVPInfo hands the view five presets); placeholder arrays hold eight.
+            Array.Resize(ref arena.BattleTeam, 5);
+            G.Settle();
+            G.Click(arena.ChooseHeroBtnListener);
+            ChooseTeam(3);
+            return arena;
+        }
+
+        [Fact]
+        public void S7_AnArenaSearchFindsAMatchAndLoadsTheArena()
+        {
+            ArenaPlayer();
+            UI_NormalPVP_View arena = ToArena();
+            int tickets;
+            lock (G.State) tickets = G.State.Player.PvpTicket;
+            G.Click(arena.StartSearchBtnListener);
+            // The search shows for 5-9 s before it asks the server; the arena loads with both teams.
+            G.RunUntil(() => G.App is PVPApp, "the arena", 30);
+            Assert.Equal(SceneBridge.Pvp, SceneManager.GetActiveScene().name);
+            UI_BeforeFight_Logic before = null;
+            G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
+            lock (G.State)
+            {
+                Assert.Equal(tickets - 1, G.State.Player.PvpTicket);
+                // The match's team is the player's chosen heroes (sent as their places in the collection).
+                int[,] team = G.State.PvpMatch.S_AttackerQueue;
+                for (int i = 0; i < team.GetLength(0); i++) Assert.Contains(G.State.Heroes, h => h.Idx == team[i, 0]);
+            }
         }
     }
 }
