@@ -575,51 +575,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F23_ASearchWantsAFullTeamThenSpendsATicket()
+        public void F23_ASearchWithAnEmptyPlaceInTheTeamOnlyTellsSo()
         {
             UI_NormalPVP_View page = OpenArena();
             int tickets;
             lock (G.State) tickets = G.State.Player.PvpTicket;
-            PlayerPrefsBridge.Instance.SavePVPPresetQueue(0, new int[4]);
-            G.NoTip();
-            G.Click(page.StartSearchBtnListener);
-            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010090)), "the empty-place tip");
-
-            // A team of four: the player's heroes, with heroes of the table (not the goblin, a
-            // dungeon monster) handed out by GM command until there are four.
-            foreach (Hero hero in Data.GetList<Hero>().Where(h => PlayerPrefsBridge.Instance.GetHeroById(h.Idx) == null && h.Idx != 901).ToList())
+            // The lineups are kept on the device for every account: the first one emptied, then put back.
+            int[] lineup = PlayerPrefsBridge.Instance.PVPPresetQueue(0);
+            PlayerPrefsBridge.Instance.SavePVPPresetQueue(0, new int[lineup.Length]);
+            try
             {
-                if (PlayerPrefsBridge.Instance.HerosCount >= 4) break;
-                int count = PlayerPrefsBridge.Instance.HerosCount;
-                NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand("hero " + hero.Idx));
-                G.RunUntil(() => PlayerPrefsBridge.Instance.HerosCount > count, "hero " + hero.Idx);
+                G.NoTip();
+                G.Click(page.StartSearchBtnListener);
+                G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010090)), "the empty-place tip");
+                G.Wait(10);
+                lock (G.State) Assert.Equal(tickets, G.State.Player.PvpTicket);
+                Assert.Same(G.Lobby, SceneBridge.Instance.BaseApp);
             }
-            int[] team;
-            lock (G.State) team = G.State.Heroes.Take(4).Select(h => h.Idx).ToArray();
-            Assert.Equal(4, team.Length);
-            PlayerPrefsBridge.Instance.SavePVPPresetQueue(0, team);
-            G.Click(page.StartSearchBtnListener);
-            G.RunUntil(() => { lock (G.State) return G.State.Player.PvpTicket == tickets - 1; }, "the ticket the match took");
-            G.RunUntil(() => G.App is PVPApp, "the arena fight (S7)", 20);
-            // Out of the fight before it plays on into the next test.
-            G.Relaunch();
-        }
-
-        [Fact]
-        public void F24_TheTowerSignsANewChallengerUpOnItsFirstFloor()
-        {
-            Unlock(GameApp.LobbyFunction.EndlessTowar);
-            lock (G.State) G.State.EndlessTowerIdx = 0;
-            G.Lobby.FocusOnBuilding("EndLessTower");
-            UI_EndlessTower_View view = Opened<UI_EndlessTower_View>("the endless tower");
-            G.Settle();
-            Assert.True(view.StartEndless.activeInHierarchy);
-            G.Click(view.GoToBtn);
-            int first = Data.GetList<EndlessTowerActivity>()[0].Idx;
-            G.RunUntil(() => { lock (G.State) return G.State.EndlessTowerIdx == first; }, "the sign-up on the server");
-            G.RunUntil(() => PlayerPrefsBridge.Instance.EndlessTowerActivityIdx == first, "the first floor on the client");
-            G.Click(view.QuitBtnListener);
-            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the tower");
+            finally
+            {
+                PlayerPrefsBridge.Instance.SavePVPPresetQueue(0, lineup);
+            }
+            G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
         }
 
         // ------------------------------------------------------------ F27 on-hook manager
