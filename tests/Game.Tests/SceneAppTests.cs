@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using WelbeDex.Classes.DataDesc.Serialize;
@@ -263,10 +264,13 @@ namespace Game.Tests
         void ChooseTeam(int count)
         {
             UI_ChangeTeam_Logic window = null;
-            G.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<UI_ChangeTeam_Logic>()) != null, "the team window");
-            UI_HeroQueue_Logic pool = window.GetComponentInChildren<UI_HeroQueue_Logic>();
-            List<UI_Hero_Element_Logic> heroes = new List<UI_Hero_Element_Logic>(pool.GetComponentsInChildren<UI_Hero_Element_Logic>()).FindAll(e => e.hero != null && e.gameObject.activeInHierarchy);
-            Assert.True(heroes.Count >= count, "the pool holds " + count + " heroes");
+            List<UI_Hero_Element_Logic> heroes = null;
+            G.RunUntil(() =>
+            {
+                window = UnityEngine.Object.FindObjectsOfType<UI_ChangeTeam_Logic>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
+                heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
+                return heroes != null && heroes.Count >= count;
+            }, "the team window with " + count + " heroes");
             for (int i = 0; i < count; i++) G.Click(heroes[i].GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
             G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
         }
@@ -316,6 +320,33 @@ namespace Game.Tests
                 int[,] team = G.State.PvpMatch.S_AttackerQueue;
                 for (int i = 0; i < team.GetLength(0); i++) Assert.Contains(G.State.Heroes, h => h.Idx == team[i, 0]);
             }
+        }
+
+        [Fact]
+        public void S6_TheTowerSignsUpAndEntersItsFirstFloorWithTheChosenTeam()
+        {
+            NewPlayerInLobby();
+            SignInAgain(st =>
+            {
+                st.Heirlooms[(int)GameApp.LobbyFunction.EndlessTowar] = 1;
+                st.AddHero(110003005);
+            });
+            G.Lobby.FocusOnBuilding("EndLessTower");
+            G.Settle();
+            UI_EndlessTower_View tower = UnityEngine.Object.FindObjectOfType<UI_EndlessTower_View>();
+            G.Click(tower.GoToBtn);
+            G.Settle();
+            lock (G.State) Assert.Equal(ConfigDatabase.Instance.GetList<EndlessTowerActivity>()[0].Idx, G.State.EndlessTowerIdx);
+            // Three living heroes are needed: the first entry asks for the team.
+            G.Click(tower.EnterFightBtn);
+            ChooseTeam(3);
+            G.RunUntil(() => tower.EnterFightBtn.activeInHierarchy, "the tower's challenge again");
+            G.Click(tower.EnterFightBtn);
+            G.RunUntil(() => G.App is EndlessTowerApp, "the tower's floor", 20);
+            Assert.Equal(SceneBridge.EndLessTower1, SceneManager.GetActiveScene().name);
+            UI_BeforeFight_Logic before = null;
+            G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
+            lock (G.State) Assert.Equal(G.State.EndlessTowerIdx, PlayerPrefsBridge.Instance.EndlessTowerActivityIdx);
         }
     }
 }
