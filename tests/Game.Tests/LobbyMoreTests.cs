@@ -1,5 +1,5 @@
-// Tests of the lobby features F18-F34 (JOBS.md section 3) and the rules they rest on.
-using System.IO;
+// Tests of the lobby features F18-F34 (JOBS.md section 3) and the newbie guide overlay (B11),
+// and the rules they rest on.
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
@@ -359,7 +359,7 @@ namespace Game.Tests
             }
         }
 
-        // ------------------------------------------------------------ F19-F24 houses behind a heirloom
+        // ------------------------------------------------------------ F19-F23 houses behind a heirloom
 
         /// <summary>The house's heirloom handed out with the game's own GM command (B9), as a find would.</summary>
         void Unlock(GameApp.LobbyFunction function)
