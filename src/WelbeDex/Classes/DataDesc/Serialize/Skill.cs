@@ -93,16 +93,19 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public string UniqueSkillCamera;
         public int[] UnlockSkillType;
 
-        /// <summary>The states of this skill that fire on the given trigger, in order.</summary>
+        /// <summary>
+        /// The states of this skill that fire on the given trigger, in order; null when none does
+        /// (the callers read null as "the skill has no such trigger").
+        /// </summary>
         public ArrayList<SkillState> GetSkillState(SkillState.TriggerType trigger)
         {
+            if (DamageSkillState == null) return null;
             ArrayList<SkillState> states = new ArrayList<SkillState>();
-            if (DamageSkillState == null) return states;
             foreach (SkillState state in DamageSkillState)
             {
                 if (state.Trigger == trigger) states.Add(state);
             }
-            return states;
+            return states.Count > 0 ? states : null;
         }
         public int[] SkillStateIdx;
     }
