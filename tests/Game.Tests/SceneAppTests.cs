@@ -348,5 +348,35 @@ namespace Game.Tests
             G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
             lock (G.State) Assert.Equal(G.State.EndlessTowerIdx, PlayerPrefsBridge.Instance.EndlessTowerActivityIdx);
         }
+
+        [Fact]
+        public void S5_AChallengeLevelIsFoughtWithTheChosenTeam()
+        {
+            NewPlayerInLobby();
+            SignInAgain(st => st.AddHero(110003005));
+            ToWorldMap();
+            Chapters challenge = ConfigDatabase.Instance.GetList<Chapters>().First(c => c.Idx >= 152000000 && c.Idx < 153100000);
+            G.Click("WorldMapRoot/UI_WorldMap/S" + challenge.SectionIdx + "/Level_" + challenge.Idx);
+            UI_WorldMap_View screen = null;
+            G.RunUntil(() => (screen = UnityEngine.Object.FindObjectOfType<UI_ChanllengeLevel_View>()) != null && screen.gameObject.activeInHierarchy, "the challenge's screen");
+            G.Settle();
+            Assert.Contains(challenge.Name, G.Texts(screen.gameObject));
+            int vigor;
+            lock (G.State) vigor = G.State.Player.Vigor;
+            // A new player's challenge team is empty: entering asks for it first.
+            G.Click(screen.EnterBtn);
+            ChooseTeam(3);
+            G.Click(screen.EnterBtn);
+            G.RunUntil(() => G.App is ChallengeApp, "the challenge fight", 20);
+            Assert.Contains(SceneManager.GetActiveScene().name, new[] { SceneBridge.EndLessTower1, SceneBridge.EndLessTower2 });
+            UI_BeforeFight_Logic before = null;
+            G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
+            lock (G.State)
+            {
+                Assert.Equal(vigor - challenge.Vigor, G.State.Player.Vigor);
+                Assert.Equal(2, G.State.Challenges[challenge.ChallengePid][2]);
+                Assert.All(G.State.ChallengeMembers, idx => Assert.Contains(G.State.Heroes, h => h.Idx == idx));
+            }
+        }
     }
 }
