@@ -126,7 +126,7 @@ namespace UnityEngine
         }
 
         /// <summary>The direct child of that name, else one inside a placeholder's field
-        /// container ("(field)", "field_i"): such containers are not part of paths.</summary>
+        /// container ("(field)", "field_i"): such containers need not be part of paths.</summary>
         internal Transform ChildNamed(string n)
         {
             foreach (Transform c in mChildren)
@@ -140,6 +140,11 @@ namespace UnityEngine
                 {
                     if (c.name == n) return c;
                 }
+            }
+            // A path written as `tree` shows it names the container by its holder's name.
+            foreach (Transform c in mChildren)
+            {
+                if (c.name == n) return c;
             }
             return null;
         }
