@@ -204,14 +204,25 @@ public static class Player
         }
         else if (name == SceneBridge.NewGuide)
         {
-            // NewGuideApp walks the hero where a tap's ray meets the floor (layer 10, the layer
-            // its path graph also stands on): one plain flat floor at height 0.
+            // NewGuideApp walks the hero to the floor tile that a tap's ray meets (layer 10, to
+            // the tile's own position), over the path graph of NewGuideHeroController.InitPlayer
+            // (2-unit nodes, 50 x 20 of them around (41, 0, 1), standing on layer 10): one plain
+            // flat tile per node, top at height 0.
             MainCamera();
-            GameObject floor = EngineHost.CreatePlaceholder("Floor", MainScene());
-            floor.layer = 10;
-            BoxCollider box = floor.AddComponent<BoxCollider>();
-            box.center = new Vector3(0f, -0.5f, 0f);
-            box.size = new Vector3(1000f, 1f, 1000f);
+            Transform floor = EngineHost.CreatePlaceholder("Floor", MainScene()).transform;
+            for (int x = -8; x <= 90; x += 2)
+            {
+                for (int z = -18; z <= 20; z += 2)
+                {
+                    GameObject tile = new GameObject(x + "_" + z);
+                    tile.layer = 10;
+                    tile.transform.SetParent(floor, false);
+                    tile.transform.localPosition = new Vector3(x, 0f, z);
+                    BoxCollider box = tile.AddComponent<BoxCollider>();
+                    box.center = new Vector3(0f, -0.5f, 0f);
+                    box.size = new Vector3(2f, 1f, 2f);
+                }
+            }
             EngineHost.CreatePlaceholder("zhizhudingwei", null);
             EngineHost.CreatePlaceholder("BattleScene", null);
         }
