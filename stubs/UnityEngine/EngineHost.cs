@@ -27,10 +27,12 @@ namespace UnityEngine
     /// file held: asked for a component it lacks (GetComponent and kin) it adds a blank one whose
     /// serialized fields are filled with placeholder children (a prefab named N gives N_View
     /// for a base class of it); GetComponentInChildren adds a missing one on a child named after
-    /// the type; Transform.Find/GetChild on it make placeholder children. Objects made with new GameObject/AddComponent are plain. So a
-    /// script that the scene carries is added with GetComponent&lt;T&gt;() on the placeholder (it
-    /// comes with its serialized fields filled, as the scene file held them); AddComponent adds
-    /// it plain, as the code's own AddComponent does.</item>
+    /// the type; Transform.Find/GetChild on it make placeholder children. Objects made with new
+    /// GameObject/AddComponent are plain. So a script that the scene carries is added with
+    /// GetComponent&lt;T&gt;() on the placeholder (it comes with its serialized fields filled, as
+    /// the scene file held them); AddComponent adds it plain, as the code's own AddComponent
+    /// does. <c>IsFieldContainer(t)</c>: t only holds the objects made for a field (paths look
+    /// through it).</item>
     /// <item><c>PersistentDataPath</c>: the folder of Application.persistentDataPath (PlayerPrefs
     /// file); <c>ResourcesPath</c>: folder whose files Resources.Load returns as TextAssets.</item>
     /// <item><c>SetScreenSize(w, h)</c>, <c>InternetReachability</c>: what Screen and
@@ -110,6 +112,13 @@ namespace UnityEngine
         /// <summary>Folder searched by Resources.Load for real files (path + any extension),
         /// returned as TextAssets. Default: Data/Resources beside the program.</summary>
         public static string ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Data", "Resources");
+
+        /// <summary>True for a container that holds the objects made for a placeholder's field
+        /// ("(field)", "field_i"): paths look through it, so a host listing the tree may too.</summary>
+        public static bool IsFieldContainer(Transform t)
+        {
+            return (object)t != null && t.gameObject.mFieldGroup;
+        }
 
         /// <summary>Sets the screen size in pixels (default 1280 x 720).</summary>
         public static void SetScreenSize(int width, int height)
