@@ -137,10 +137,19 @@ public static class Player
         }
     }
 
-    /// <summary>An active object and its active children, one a line, with its labels' text.</summary>
+    /// <summary>An active object and its active children, one a line, with its labels' text. The
+    /// containers of a placeholder's fields are left out (paths look through them).</summary>
     static void Print(Transform t, int depth)
     {
         if (!t.gameObject.activeInHierarchy) return;
+        if (EngineHost.IsFieldContainer(t))
+        {
+            foreach (Transform child in t)
+            {
+                Print(child, depth);
+            }
+            return;
+        }
         string line = new string(' ', depth * 2) + t.name;
         foreach (UILabel label in t.GetComponents<UILabel>())
         {
