@@ -271,7 +271,11 @@ namespace Game.Tests
                 heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
                 return heroes != null && heroes.Count >= count;
             }, "the team window with " + count + " heroes");
-            for (int i = 0; i < count; i++) G.Click(heroes[i].GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
+            // Heroes the device remembers in the team come picked already (a tap would take them out).
+            foreach (UI_Hero_Element_Logic hero in heroes.Where(e => !e.IsChoosing).Take(count - heroes.Count(e => e.IsChoosing)).ToList())
+            {
+                G.Click(hero.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
+            }
             G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
         }
 
@@ -322,14 +326,19 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void S6_TheTowerSignsUpAndEntersItsFirstFloorWithTheChosenTeam()
+        /// <summary>
+        /// A new player with the tower's key heirloom and three heroes, signed up on the tower's
+        /// first floor (the tower house's screen) and entered with a team of three: the floor's
+        /// fight before its first round.
+        /// </summary>
+        UI_BeforeFight_Logic EnterTowerFloor(int mainChapter = 1)
         {
             NewPlayerInLobby();
             SignInAgain(st =>
             {
                 st.Heirlooms[(int)GameApp.LobbyFunction.EndlessTowar] = 1;
                 st.AddHero(110003005);
+                st.Player.MainChapterIdx = mainChapter;
             });
             G.Lobby.FocusOnBuilding("EndLessTower");
             G.Settle();
@@ -337,16 +346,56 @@ namespace Game.Tests
             G.Click(tower.GoToBtn);
             G.Settle();
             lock (G.State) Assert.Equal(ConfigDatabase.Instance.GetList<EndlessTowerActivity>()[0].Idx, G.State.EndlessTowerIdx);
-            // Three living heroes are needed: the first entry asks for the team.
-            G.Click(tower.EnterFightBtn);
+            // The floor to challenge (its card's button, after the sign-up's loading) opens the team
+            // panel, whose button picks the three heroes (three living ones are needed).
+            string floorName = LTLocalization.Get(920050022, ConfigDatabase.Instance.GetList<EndlessTowerActivity>()[0].Level.ToString());
+            UI_EndlessTower_FightPanel current = null;
+            G.RunUntil(() => (current = UnityEngine.Object.FindObjectsOfType<UI_EndlessTower_FightPanel>().FirstOrDefault(f => f.Level.text == floorName && f.Btn.activeInHierarchy)) != null, "the first floor's card");
+            G.Click(current.Btn);
+            G.Click(tower.Teampanel.ChangePlayerBtn);
             ChooseTeam(3);
-            G.RunUntil(() => tower.EnterFightBtn.activeInHierarchy, "the tower's challenge again");
+            G.RunUntil(() => tower.EnterFightBtn.activeInHierarchy, "the tower's challenge");
             G.Click(tower.EnterFightBtn);
             G.RunUntil(() => G.App is EndlessTowerApp, "the tower's floor", 20);
-            Assert.Equal(SceneBridge.EndLessTower1, SceneManager.GetActiveScene().name);
             UI_BeforeFight_Logic before = null;
             G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
+            return before;
+        }
+
+        [Fact]
+        public void S6_TheTowerSignsUpAndEntersItsFirstFloorWithTheChosenTeam()
+        {
+            EnterTowerFloor();
+            Assert.Equal(SceneBridge.EndLessTower1, SceneManager.GetActiveScene().name);
             lock (G.State) Assert.Equal(G.State.EndlessTowerIdx, PlayerPrefsBridge.Instance.EndlessTowerActivityIdx);
+        }
+
+        /// <summary>
+        /// The fight engine's flee (S11): leaving before the fight settles it as lost. The tower
+        /// reports the loss with the team at 0 hp (only a won floor keeps their hp), the server
+        /// keeps the floor, and the lobby comes back.
+        /// </summary>
+        [Fact]
+        public void S11_FleeingSettlesTheFightAsLostAndReportsIt()
+        {
+            // Past the first chapter: a first-chapter player can't leave a fight (the flee button
+            // only tells so, GUIBridge.SetCloseQuit).
+            UI_BeforeFight_Logic before = EnterTowerFloor(2);
+            int floor;
+            lock (G.State) floor = G.State.EndlessTowerIdx;
+            G.Click(before.GetComponent<UI_BeforeFight_View>().FleeBtnListener);
+            UI_AfterFight_View after = null;
+            G.RunUntil(() => (after = UnityEngine.Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
+            Assert.True(after.FailedUI.activeInHierarchy, "the result shows the defeat");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            G.RunUntil(() => G.Lobby != null, "the lobby after the tower", 20);
+            lock (G.State)
+            {
+                Assert.Equal(floor, G.State.EndlessTowerIdx);
+                Assert.Equal(3, G.State.EndlessTowerHeroHp.Count);
+                Assert.All(G.State.EndlessTowerHeroHp.Values, hp => Assert.Equal(0, hp));
+            }
         }
 
         [Fact]
