@@ -32,14 +32,24 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             BattleOpening,
             SHC_OnHeroDie,
         }
+        /// <summary>
+        /// A hero's skills in SkillId order are its base attack and its three cards, and the code takes
+        /// the number as the position (UI_SkillCardGroupManager_Logic: SkillList[(int)SkillType.Normal],
+        /// [(int)Unique], [(int)Super]; UI_HeroLvUp_Logic: the three cards from SkillCard1; PVEApp's
+        /// guide steps cast 1 to a normal card), so Base 0, Normal 1, Unique 2, Super 3. The third card
+        /// also goes by Finally (TSprite files it as the ultimate) and Ultimate (PVEApp checks it so).
+        /// </summary>
         public enum SkillType
         {
+            Base = 0,
+            Normal = 1,
+            Unique = 2,
+            Super = 3,
             None,
             ATTACK,
             Active1,
             Active2,
             Awakened,
-            Base,
             Buff,
             CHALLENGE,
             CampPassiveSkill,
@@ -49,25 +59,23 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Die,
             Enter,
             FIND,
-            Finally,
             GroupSkill,
             HeroSkill,
             Magic,
             Master,
-            Normal,
             Passive,
             PassiveAtk,
             PassiveDef,
             PassiveHp,
             ProfessionPassiveSkill,
             ReceivePassiveSkill,
-            SkillCard1,
-            SkillCard2,
-            SkillCard3,
-            Super,
             TEAM,
-            Ultimate,
-            Unique,
+            // Other names of the same kinds.
+            Finally = Super,
+            Ultimate = Super,
+            SkillCard1 = Normal,
+            SkillCard2 = Unique,
+            SkillCard3 = Super,
         }
         public enum UnlockType
         {
