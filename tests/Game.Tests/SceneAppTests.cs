@@ -89,7 +89,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void S2_ANewPlayersTutorialPlaysThePrologueThenTheOpeningDialogue()
+        public void S2_ANewPlayersTutorialPlaysThePrologueAndDialogueThenWalksWhereTapped()
         {
             G.Register(G.NewAccount());
             G.RunUntil(() => G.App is NewGuideApp, "the tutorial", 20);
@@ -116,9 +116,14 @@ namespace Game.Tests
             HashSet<string> lines = ReadDialogue();
             Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(210000001, 1).DialogueText, lines);
             Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(210000001, 2).DialogueText, lines);
-            // Its end lets the hero walk: the path finder is on.
-            G.Step();
-            Assert.True(UnityEngine.Object.FindObjectOfType<NewGuideHeroController>().Astar.enabled, "the hero may walk after the dialogue");
+            // Its end lets the hero walk: a tap on a floor tile (the tap's ray onto the floor layer,
+            // handed to the app as its Update does) walks the hero there.
+            NewGuideHeroController hero = UnityEngine.Object.FindObjectOfType<NewGuideHeroController>();
+            Vector3 tile = hero.transform.position + new Vector3(6f, 0f, 0f);
+            RaycastHit hit;
+            Assert.True(Physics.Raycast(new Ray(tile + Vector3.up * 10f, Vector3.down), out hit, 200f, 1 << 10), "a floor tile ahead");
+            ((NewGuideApp)G.App).OnHeroMove(hit);
+            G.RunUntil(() => Vector3.Distance(hero.transform.position, tile) < 0.01f, "the hero at the tapped tile");
         }
 
         [Fact]
