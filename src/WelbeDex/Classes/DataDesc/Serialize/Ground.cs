@@ -52,7 +52,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public int EventIdx;
         public int GId;
         public BaseEvent GroundEvent;
-        public static float GroundWidth;
+        /// <summary>
+        /// Width of one ground tile: the dungeon and tutorial grids are laid out in 2-unit tiles
+        /// ("every waypoint must lie on even X and Z", NewGuideHeroController); the walkers' speed
+        /// is a tile per walk time.
+        /// </summary>
+        public static float GroundWidth = 2f;
         public int Idx;
         public GroundLayer Layer;
         public Vector3 Position;
