@@ -27,18 +27,13 @@ public class FingerGestures : MonoBehaviour
     /// <summary>One finger (touch) on the screen.</summary>
     public class Finger
     {
-        int mIndex;
         bool mIsDown;
         bool mWasDown;
         Vector2 mStartPosition;
         Vector2 mPosition;
         Vector2 mPreviousPosition;
 
-        public Finger(int index) { mIndex = index; }
-
-        public int Index { get { return mIndex; } }
         public bool IsDown { get { return mIsDown; } }
-        public bool WasDown { get { return mWasDown; } }
         public Vector2 StartPosition { get { return mStartPosition; } }
         public Vector2 Position { get { return mPosition; } }
         public Vector2 PreviousPosition { get { return mPreviousPosition; } }
@@ -65,7 +60,6 @@ public class FingerGestures : MonoBehaviour
         int Count { get; }
         Finger this[int index] { get; }
         Vector2 GetAveragePosition();
-        Vector2 GetAveragePreviousPosition();
         Vector2 GetAverageStartPosition();
         bool AllMoving();
         bool MovingInSameDirection(float tolerance);
@@ -85,13 +79,6 @@ public class FingerGestures : MonoBehaviour
         {
             Vector2 sum = Vector2.zero;
             for (int i = 0; i < mList.Count; ++i) sum += mList[i].Position;
-            return mList.Count > 0 ? sum / mList.Count : sum;
-        }
-
-        public Vector2 GetAveragePreviousPosition()
-        {
-            Vector2 sum = Vector2.zero;
-            for (int i = 0; i < mList.Count; ++i) sum += mList[i].PreviousPosition;
             return mList.Count > 0 ? sum / mList.Count : sum;
         }
 
@@ -140,7 +127,7 @@ public class FingerGestures : MonoBehaviour
     void Awake()
     {
         mInstance = this;
-        for (int i = 0; i < MaxFingers; ++i) mFingers[i] = new Finger(i);
+        for (int i = 0; i < MaxFingers; ++i) mFingers[i] = new Finger();
     }
 
     void Start()

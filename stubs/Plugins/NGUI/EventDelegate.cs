@@ -17,10 +17,6 @@ public class EventDelegate
         public Type expectedType = typeof(void);
         object mValue;
 
-        public Parameter() { }
-
-        public Parameter(Type type) { expectedType = type; }
-
         /// <summary>The value passed: the one set, else obj.</summary>
         public object value
         {
@@ -261,16 +257,6 @@ public class EventDelegate
             if (del.oneShot) list.RemoveAt(i);
             else ++i;
         }
-    }
-
-    /// <summary>Replaces what the list holds with the callback alone; returns its delegate.</summary>
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return null;
-        EventDelegate del = new EventDelegate(callback);
-        list.Clear();
-        list.Add(del);
-        return del;
     }
 
     /// <summary>Adds the callback unless the list holds it already; returns its delegate.</summary>

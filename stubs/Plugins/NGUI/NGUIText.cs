@@ -14,7 +14,6 @@ public static class NGUIText
         Left,
         Center,
         Right,
-        Justified,
     }
 
     /// <summary>Settings of the label being measured, loaded by UILabel.UpdateNGUIText.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIBasicSprite, UISprite, UITexture, UIAtlas and UIFont (Tasharen
 // Entertainment's NGUI asset). Sprites keep their atlas, sprite name, type, flip and fill amount;
-// textures keep their texture, material and border. Nothing is drawn.
+// textures keep their texture and material. Nothing is drawn.
 using UnityEngine;
 
 /// <summary>
@@ -12,7 +12,6 @@ public abstract class UIBasicSprite : UIWidget
     {
         Simple,
         Sliced,
-        Tiled,
         Filled,
         Advanced,
     }
@@ -21,7 +20,6 @@ public abstract class UIBasicSprite : UIWidget
     {
         Invisible,
         Sliced,
-        Tiled,
     }
 
     public enum Flip
@@ -60,13 +58,13 @@ public abstract class UIBasicSprite : UIWidget
 
     /// <summary>
     /// Border sizes of a sliced image: left, bottom, right, top. A sprite's border comes from its
-    /// atlas; the atlases are blank placeholders that define no sprites, so a sprite's border is
-    /// zero, as NGUI gives for an unknown sprite. A texture keeps the border it is given.
+    /// atlas, a texture's from its prefab; the atlases are blank placeholders that define no
+    /// sprites and the prefabs are not written, so the border is zero, as NGUI gives for an
+    /// unknown sprite.
     /// </summary>
-    public virtual Vector4 border
+    public Vector4 border
     {
         get { return Vector4.zero; }
-        set { }
     }
 }
 
@@ -98,7 +96,6 @@ public class UITexture : UIBasicSprite
 {
     Texture mTexture;
     Material mMat;
-    [SerializeField] Vector4 mBorder = Vector4.zero;
 
     public Texture mainTexture
     {
@@ -110,12 +107,6 @@ public class UITexture : UIBasicSprite
     {
         get { return mMat; }
         set { mMat = value; }
-    }
-
-    public override Vector4 border
-    {
-        get { return mBorder; }
-        set { mBorder = value; }
     }
 
     /// <summary>
@@ -155,9 +146,16 @@ public class UIFont : MonoBehaviour
 {
     Font mDynamicFont;
 
+    /// <summary>
+    /// The dynamic font it wraps, which the prefab names; as the prefabs are not written, a blank
+    /// placeholder font named after this one, made when first asked for.
+    /// </summary>
     public Font dynamicFont
     {
-        get { return mDynamicFont; }
-        set { mDynamicFont = value; }
+        get
+        {
+            if (mDynamicFont == null) mDynamicFont = new Font { name = name };
+            return mDynamicFont;
+        }
     }
 }

@@ -30,9 +30,6 @@ public class UICamera : MonoBehaviour
     /// <summary>What the last raycast of a touch hit.</summary>
     public static RaycastHit lastHit;
 
-    /// <summary>The object the last touch was over.</summary>
-    public static GameObject hoveredObject;
-
     static Camera mCurrentCamera;
 
     /// <summary>
@@ -86,7 +83,7 @@ public class UICamera : MonoBehaviour
 
     /// <summary>
     /// Casts a ray from the screen position through each UI camera that shows that point and
-    /// keeps the first collider hit in lastHit and hoveredObject. Returns whether one was hit.
+    /// keeps the first collider hit in lastHit. Returns whether one was hit.
     /// </summary>
     public static bool Raycast(Vector3 inPos)
     {
@@ -106,7 +103,6 @@ public class UICamera : MonoBehaviour
             if (Physics.Raycast(ray, out hit, dist, mask))
             {
                 lastHit = hit;
-                hoveredObject = hit.collider.gameObject;
                 currentCamera = cam;
                 return true;
             }
@@ -117,9 +113,9 @@ public class UICamera : MonoBehaviour
     /// <summary>
     /// Clicks the object as a tap on it would. The host (the start program) calls this for each
     /// "click" it is given. The touch is placed at the object's screen position under the UI
-    /// camera that shows its layer, with currentTouch, currentCamera, hoveredObject and lastHit
-    /// set as NGUI sets them; then the object is sent OnPress(true), OnPress(false) and OnClick by
-    /// SendMessage, which reach UIEventListener and every other component that handles them.
+    /// camera that shows its layer, with currentTouch, currentCamera and lastHit set as NGUI sets
+    /// them; then the object is sent OnPress(true), OnPress(false) and OnClick by SendMessage,
+    /// which reach UIEventListener and every other component that handles them.
     /// Nothing is sent to an inactive object. currentTouch is null again afterwards.
     /// </summary>
     public static void Click(GameObject go)
@@ -139,7 +135,6 @@ public class UICamera : MonoBehaviour
             Raycast(sp);
             currentCamera = cam;
         }
-        hoveredObject = go;
 
         activeTouches.Add(touch);
         currentTouch = touch;

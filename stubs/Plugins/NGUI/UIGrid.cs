@@ -10,24 +10,14 @@ using UnityEngine;
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-    public delegate void OnReposition();
-
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
     public enum Sorting
     {
         None,
         Alphabetic,
         Horizontal,
         Vertical,
-        Custom,
     }
 
-    public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
     public int maxPerLine = 0;
@@ -42,12 +32,6 @@ public class UIGrid : MonoBehaviour
 
     /// <summary>Whether the content is kept inside the scroll view after a reposition.</summary>
     public bool keepWithinPanel = false;
-
-    /// <summary>Called after each reposition.</summary>
-    public OnReposition onReposition;
-
-    /// <summary>Order of the children for Sorting.Custom.</summary>
-    public System.Comparison<Transform> onCustomSort;
 
     bool mReposition = false;
     bool mStarted = false;
@@ -68,7 +52,12 @@ public class UIGrid : MonoBehaviour
     /// <summary>The children that take part, in their sorted order.</summary>
     public List<Transform> GetChildList()
     {
-        Transform myTrans = transform;
+        return ChildList(transform, hideInactive, sorting);
+    }
+
+    /// <summary>The children of a grid or table (the active ones only if asked), sorted as asked.</summary>
+    internal static List<Transform> ChildList(Transform myTrans, bool hideInactive, Sorting sorting)
+    {
         List<Transform> list = new List<Transform>();
         for (int i = 0; i < myTrans.childCount; ++i)
         {
@@ -76,13 +65,9 @@ public class UIGrid : MonoBehaviour
             if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
         }
 
-        if (sorting != Sorting.None)
-        {
-            if (sorting == Sorting.Alphabetic) StableSort(list, SortByName);
-            else if (sorting == Sorting.Horizontal) StableSort(list, SortHorizontal);
-            else if (sorting == Sorting.Vertical) StableSort(list, SortVertical);
-            else if (onCustomSort != null) StableSort(list, onCustomSort);
-        }
+        if (sorting == Sorting.Alphabetic) StableSort(list, SortByName);
+        else if (sorting == Sorting.Horizontal) StableSort(list, SortHorizontal);
+        else if (sorting == Sorting.Vertical) StableSort(list, SortVertical);
         return list;
     }
 
@@ -159,10 +144,7 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < list.Count; ++i)
         {
             Transform t = list[i];
-            Vector3 pos = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z)
-                : new Vector3(cellWidth * y, -cellHeight * x, t.localPosition.z);
-            Place(t, pos);
+            Place(t, new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z));
 
             maxX = Mathf.Max(maxX, x);
             maxY = Mathf.Max(maxY, y);
@@ -177,17 +159,8 @@ public class UIGrid : MonoBehaviour
         if (pivot != UIWidget.Pivot.TopLeft)
         {
             Vector2 po = NGUIMath.GetPivotOffset(pivot);
-            float fx, fy;
-            if (arrangement == Arrangement.Horizontal)
-            {
-                fx = Mathf.Lerp(0f, maxX * cellWidth, po.x);
-                fy = Mathf.Lerp(-maxY * cellHeight, 0f, po.y);
-            }
-            else
-            {
-                fx = Mathf.Lerp(0f, maxY * cellWidth, po.x);
-                fy = Mathf.Lerp(-maxX * cellHeight, 0f, po.y);
-            }
+            float fx = Mathf.Lerp(0f, maxX * cellWidth, po.x);
+            float fy = Mathf.Lerp(-maxY * cellHeight, 0f, po.y);
 
             for (int i = 0; i < list.Count; ++i)
             {
@@ -209,7 +182,6 @@ public class UIGrid : MonoBehaviour
         }
 
         if (keepWithinPanel) UIPanel.KeepInsidePanel(transform);
-        if (onReposition != null) onReposition();
     }
 
     void Place(Transform t, Vector3 pos)
@@ -233,14 +205,7 @@ public class UITable : MonoBehaviour
 {
     public delegate void OnReposition();
 
-    public enum Direction
-    {
-        Down,
-        Up,
-    }
-
     public int columns = 0;
-    public Direction direction = Direction.Down;
     public UIGrid.Sorting sorting = UIGrid.Sorting.None;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
     public UIWidget.Pivot cellAlignment = UIWidget.Pivot.TopLeft;
@@ -250,9 +215,6 @@ public class UITable : MonoBehaviour
 
     /// <summary>Called after each reposition.</summary>
     public OnReposition onReposition;
-
-    /// <summary>Order of the children for Sorting.Custom.</summary>
-    public System.Comparison<Transform> onCustomSort;
 
     bool mReposition = false;
     bool mStarted = false;
@@ -273,22 +235,7 @@ public class UITable : MonoBehaviour
     /// <summary>The children that take part, in their sorted order.</summary>
     public List<Transform> GetChildList()
     {
-        Transform myTrans = transform;
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < myTrans.childCount; ++i)
-        {
-            Transform t = myTrans.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        }
-
-        if (sorting != UIGrid.Sorting.None)
-        {
-            if (sorting == UIGrid.Sorting.Alphabetic) UIGrid.StableSort(list, UIGrid.SortByName);
-            else if (sorting == UIGrid.Sorting.Horizontal) UIGrid.StableSort(list, UIGrid.SortHorizontal);
-            else if (sorting == UIGrid.Sorting.Vertical) UIGrid.StableSort(list, UIGrid.SortVertical);
-            else if (onCustomSort != null) UIGrid.StableSort(list, onCustomSort);
-        }
-        return list;
+        return UIGrid.ChildList(transform, hideInactive, sorting);
     }
 
     void Start()
@@ -376,16 +323,8 @@ public class UITable : MonoBehaviour
             pos.x = xOffset + b.extents.x - b.center.x;
             pos.x -= Mathf.Lerp(0f, b.max.x - b.min.x - br.max.x + br.min.x, po.x) - padding.x;
 
-            if (direction == Direction.Down)
-            {
-                pos.y = -yOffset - b.extents.y - b.center.y;
-                pos.y += Mathf.Lerp(b.max.y - b.min.y - bc.max.y + bc.min.y, 0f, po.y) - padding.y;
-            }
-            else
-            {
-                pos.y = yOffset + b.extents.y - b.center.y;
-                pos.y -= Mathf.Lerp(0f, b.max.y - b.min.y - bc.max.y + bc.min.y, po.y) - padding.y;
-            }
+            pos.y = -yOffset - b.extents.y - b.center.y;
+            pos.y += Mathf.Lerp(b.max.y - b.min.y - bc.max.y + bc.min.y, 0f, po.y) - padding.y;
 
             xOffset += br.size.x + padding.x * 2f;
             t.localPosition = pos;

@@ -8,15 +8,12 @@ public class UILabel : UIWidget
     public enum Effect
     {
         None,
-        Shadow,
-        Outline,
         Outline8,
     }
 
     public enum Overflow
     {
         ShrinkContent,
-        ClampContent,
         ResizeFreely,
         ResizeHeight,
     }

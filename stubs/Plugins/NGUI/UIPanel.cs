@@ -66,7 +66,6 @@ public class UIPanel : UIRect
     public Vector2 clipSoftness
     {
         get { return mClipSoftness; }
-        set { mClipSoftness = value; }
     }
 
     /// <summary>

@@ -27,9 +27,7 @@ namespace AnimationOrTween
 
     public enum DisableCondition
     {
-        DisableAfterReverse = -1,
         DoNotDisable = 0,
-        DisableAfterForward = 1,
     }
 }
 
@@ -53,7 +51,6 @@ public class UIPlayTween : MonoBehaviour
     /// <summary>Called when every played tween has finished.</summary>
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-    UITweener[] mTweens;
     int mActive = 0;
     bool mFinishing = false;
 
@@ -65,33 +62,6 @@ public class UIPlayTween : MonoBehaviour
     void OnPress(bool isPressed)
     {
         if (enabled && trigger == AnimationOrTween.Trigger.OnPress) Play(isPressed);
-    }
-
-    /// <summary>Deactivates the target once its tweens are done in the direction asked for.</summary>
-    void Update()
-    {
-        if (disableWhenFinished == AnimationOrTween.DisableCondition.DoNotDisable || mTweens == null) return;
-
-        bool isFinished = true;
-        bool properDirection = true;
-        for (int i = 0; i < mTweens.Length; ++i)
-        {
-            UITweener tw = mTweens[i];
-            if (tw == null || tw.tweenGroup != tweenGroup) continue;
-            if (tw.enabled)
-            {
-                isFinished = false;
-                break;
-            }
-            int dir = tw.amountPerDelta < 0f ? -1 : 1;
-            if (dir != (int)disableWhenFinished) properDirection = false;
-        }
-
-        if (isFinished)
-        {
-            if (properDirection) Target.SetActive(false);
-            mTweens = null;
-        }
     }
 
     GameObject Target { get { return tweenTarget == null ? gameObject : tweenTarget; } }
@@ -112,19 +82,13 @@ public class UIPlayTween : MonoBehaviour
             go.SetActive(true);
         }
 
-        mTweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
-
-        if (mTweens.Length == 0)
-        {
-            if (disableWhenFinished != AnimationOrTween.DisableCondition.DoNotDisable) go.SetActive(false);
-            return;
-        }
+        UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
 
         if (playDirection == AnimationOrTween.Direction.Reverse) forward = !forward;
 
-        for (int i = 0; i < mTweens.Length; ++i)
+        for (int i = 0; i < tweens.Length; ++i)
         {
-            UITweener tw = mTweens[i];
+            UITweener tw = tweens[i];
             if (tw.tweenGroup != tweenGroup) continue;
 
             ++mActive;

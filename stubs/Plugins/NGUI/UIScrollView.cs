@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIScrollView, UIDragScrollView, SpringPanel and UICenterOnChild (Tasharen
 // Entertainment's NGUI asset). A scroll view sits on a clipped panel and scrolls its content by
 // moving the panel and shifting the panel's clip offset the other way, so the visible region
-// stays put; its scroll bars follow the content and the content follows its scroll bars. A spring
+// stays put; its scroll bar follows the content and the content follows its scroll bar. A spring
 // panel moves a scroll view to a target through the frame loop; a center-on-child springs the
 // scroll view so that one child sits in the middle.
 using UnityEngine;
@@ -21,7 +21,6 @@ public class UIScrollView : MonoBehaviour
     {
         Always,
         OnlyIfNeeded,
-        WhenDragging,
     }
 
     public Movement movement = Movement.Horizontal;
@@ -31,8 +30,7 @@ public class UIScrollView : MonoBehaviour
     /// <summary>How much of a drag carries on as momentum after release.</summary>
     public float momentumAmount = 35f;
 
-    /// <summary>Scroll bars that show and set the scroll position; none if null.</summary>
-    [System.NonSerialized] public UIProgressBar horizontalScrollBar;
+    /// <summary>Scroll bar that shows and sets the scroll position; none if null.</summary>
     [System.NonSerialized] public UIProgressBar verticalScrollBar;
 
     /// <summary>The center-on-child below this scroll view, if one is active.</summary>
@@ -48,7 +46,6 @@ public class UIScrollView : MonoBehaviour
     bool mPressed = false;
     bool mDragStarted = false;
     bool mIgnoreCallbacks = false;
-    UIProgressBar mHookedHorizontal;
     UIProgressBar mHookedVertical;
 
     /// <summary>The panel the scroll view moves.</summary>
@@ -104,14 +101,9 @@ public class UIScrollView : MonoBehaviour
         UpdateScrollbars(true);
     }
 
-    /// <summary>Lets scroll bars assigned since the last call move the content.</summary>
+    /// <summary>Lets a scroll bar assigned since the last call move the content.</summary>
     void HookScrollBars()
     {
-        if (horizontalScrollBar != mHookedHorizontal)
-        {
-            mHookedHorizontal = horizontalScrollBar;
-            if (horizontalScrollBar != null) EventDelegate.Add(horizontalScrollBar.onChange, OnScrollBar);
-        }
         if (verticalScrollBar != mHookedVertical)
         {
             mHookedVertical = verticalScrollBar;
@@ -124,9 +116,8 @@ public class UIScrollView : MonoBehaviour
     {
         if (mIgnoreCallbacks) return;
         mIgnoreCallbacks = true;
-        float x = horizontalScrollBar != null ? horizontalScrollBar.value : 0f;
         float y = verticalScrollBar != null ? verticalScrollBar.value : 0f;
-        SetDragAmount(x, y, false);
+        SetDragAmount(0f, y, false);
         mIgnoreCallbacks = false;
     }
 
@@ -165,41 +156,37 @@ public class UIScrollView : MonoBehaviour
         if (springs.Length > 0) springs[0].enabled = false;
     }
 
-    /// <summary>Sets the scroll bars from where the content stands.</summary>
+    /// <summary>Sets the scroll bar from where the content stands.</summary>
     public void UpdateScrollbars() { UpdateScrollbars(true); }
 
     /// <summary>
-    /// Sets each scroll bar's value (how far the content is scrolled) and size (how much of it
+    /// Sets the scroll bar's value (how far the content is scrolled) and size (how much of it
     /// shows) from where the content stands in the panel's region.
     /// </summary>
     public void UpdateScrollbars(bool recalculateBounds)
     {
         HookScrollBars();
-        if (horizontalScrollBar == null && verticalScrollBar == null) return;
+        if (verticalScrollBar == null) return;
 
         Bounds b = bounds;
         Vector2 bmin = b.min;
         Vector2 bmax = b.max;
         Vector4 clip = panel.finalClipRegion;
 
-        if (horizontalScrollBar != null && bmax.x > bmin.x)
-        {
-            float half = clip.z * 0.5f;
-            float contentMin = (clip.x - half) - bmin.x;
-            float contentMax = bmax.x - (clip.x + half);
-            UpdateScrollbars(horizontalScrollBar, contentMin, contentMax, bmax.x - bmin.x, clip.z, false);
-        }
-
-        if (verticalScrollBar != null && bmax.y > bmin.y)
+        if (bmax.y > bmin.y)
         {
             float half = clip.w * 0.5f;
             float contentMin = (clip.y - half) - bmin.y;
             float contentMax = bmax.y - (clip.y + half);
-            UpdateScrollbars(verticalScrollBar, contentMin, contentMax, bmax.y - bmin.y, clip.w, true);
+            UpdateScrollbars(verticalScrollBar, contentMin, contentMax, bmax.y - bmin.y, clip.w);
         }
     }
 
-    void UpdateScrollbars(UIProgressBar slider, float contentMin, float contentMax, float contentSize, float viewSize, bool inverted)
+    /// <summary>
+    /// Sets the bar from the content below (contentMin) and above (contentMax) the view: 0 at the
+    /// top, 1 at the bottom; a scroll bar's size is the part that shows.
+    /// </summary>
+    void UpdateScrollbars(UIProgressBar slider, float contentMin, float contentMax, float contentSize, float viewSize)
     {
         bool ignore = mIgnoreCallbacks;
         mIgnoreCallbacks = true;
@@ -210,18 +197,14 @@ public class UIScrollView : MonoBehaviour
             contentMin = Mathf.Clamp01(contentMin / contentSize);
             contentMax = Mathf.Clamp01(contentMax / contentSize);
             contentPadding = contentMin + contentMax;
-            slider.value = inverted
-                ? (contentPadding > 0.001f ? 1f - contentMin / contentPadding : 0f)
-                : (contentPadding > 0.001f ? contentMin / contentPadding : 1f);
+            slider.value = contentPadding > 0.001f ? 1f - contentMin / contentPadding : 0f;
         }
         else
         {
             contentMin = Mathf.Clamp01(-contentMin / contentSize);
             contentMax = Mathf.Clamp01(-contentMax / contentSize);
             contentPadding = contentMin + contentMax;
-            slider.value = inverted
-                ? (contentPadding > 0.001f ? 1f - contentMin / contentPadding : 0f)
-                : (contentPadding > 0.001f ? contentMin / contentPadding : 1f);
+            slider.value = contentPadding > 0.001f ? 1f - contentMin / contentPadding : 0f;
             if (contentSize > 0f)
             {
                 contentMin = Mathf.Clamp01(contentMin / contentSize);
@@ -292,14 +275,12 @@ public class UIScrollView : MonoBehaviour
         SetDragAmount(0f, 0f, true);
     }
 
-    /// <summary>Moves the content to where the scroll bars say.</summary>
+    /// <summary>Moves the content to where the scroll bar says.</summary>
     public void UpdatePosition()
     {
-        if (mIgnoreCallbacks || (horizontalScrollBar == null && verticalScrollBar == null)) return;
+        if (mIgnoreCallbacks || verticalScrollBar == null) return;
         mIgnoreCallbacks = true;
-        float x = horizontalScrollBar != null ? horizontalScrollBar.value : 0f;
-        float y = verticalScrollBar != null ? verticalScrollBar.value : 0f;
-        SetDragAmount(x, y, false);
+        SetDragAmount(0f, verticalScrollBar.value, false);
         UpdateScrollbars(true);
         mIgnoreCallbacks = false;
     }
@@ -418,13 +399,8 @@ public class UIDragScrollView : MonoBehaviour
 /// </summary>
 public class SpringPanel : MonoBehaviour
 {
-    public delegate void OnFinished();
-
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
-
-    /// <summary>Called when the panel has arrived.</summary>
-    public OnFinished onFinished;
 
     bool mTargetSet = false;
 
@@ -461,8 +437,6 @@ public class SpringPanel : MonoBehaviour
 
         UIScrollView[] views = GetComponents<UIScrollView>();
         if (views.Length > 0) views[0].UpdateScrollbars(false);
-
-        if (arrived && onFinished != null) onFinished();
     }
 
     /// <summary>Starts the object's spring (added if it has none) towards the local position.</summary>
@@ -473,7 +447,6 @@ public class SpringPanel : MonoBehaviour
         sp.mTargetSet = true;
         sp.target = pos;
         sp.strength = strength;
-        sp.onFinished = null;
         sp.enabled = true;
         return sp;
     }
@@ -488,9 +461,6 @@ public class UICenterOnChild : MonoBehaviour
     public delegate void OnCenterCallback(GameObject centeredObject);
 
     public float springStrength = 8f;
-
-    /// <summary>Called when the spring has brought the child to the middle.</summary>
-    public SpringPanel.OnFinished onFinished;
 
     /// <summary>Called with the child chosen each time one is centred.</summary>
     public OnCenterCallback onCenter;
@@ -587,7 +557,7 @@ public class UICenterOnChild : MonoBehaviour
             if (!mScrollView.canMoveVertically) localOffset.y = 0f;
             localOffset.z = 0f;
 
-            SpringPanel.Begin(panel.cachedGameObject, panelTrans.localPosition - localOffset, springStrength).onFinished = onFinished;
+            SpringPanel.Begin(panel.cachedGameObject, panelTrans.localPosition - localOffset, springStrength);
         }
         else mCenteredObject = null;
 

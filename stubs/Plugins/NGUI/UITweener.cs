@@ -66,13 +66,6 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    /// <summary>Progress from 0 (from) to 1 (to).</summary>
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     /// <summary>
     /// A tween starts where its object stands: a "from" and "to" still at their defaults take the
     /// object's current value, as NGUI sets them when the tween is added to an object.
@@ -150,8 +143,6 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>Adds a delegate called when the tween finishes.</summary>
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-
     /// <summary>Applies the value at that progress, shaped by the method and the curve.</summary>
     public void Sample(float factor, bool isFinished)
     {
@@ -192,8 +183,6 @@ public abstract class UITweener : MonoBehaviour
     }
 
     /// <summary>Plays forward from where the tween stands.</summary>
-    public void Play() { Play(true); }
-
     public void PlayForward() { Play(true); }
 
     public void PlayReverse() { Play(false); }

@@ -165,7 +165,6 @@ public class UIWidget : UIRect
         Left,
         Center,
         Right,
-        BottomLeft,
         Bottom,
         BottomRight,
     }
@@ -317,9 +316,7 @@ public class UIDrawCall : MonoBehaviour
     public enum Clipping
     {
         None = 0,
-        TextureMask = 1,
         SoftClip = 3,
-        ConstrainButDontClip = 4,
     }
 
     /// <summary>Render queue the batch is drawn with.</summary>

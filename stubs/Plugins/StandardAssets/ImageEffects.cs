@@ -16,13 +16,11 @@ public class FastBloom : MonoBehaviour
     public enum Resolution
     {
         Low = 0,
-        High = 1,
     }
 
     public enum BlurType
     {
         Standard = 0,
-        Sgx = 1,
     }
 
     public float threshhold = 0.25f;

@@ -92,11 +92,6 @@ public class iTween : MonoBehaviour
     /// <summary>Moves the object to "position" (or along "path") over the time.</summary>
     public static void MoveTo(GameObject target, Hashtable args) { Launch(target, args, "move", "to"); }
 
-    public static void MoveFrom(GameObject target, Vector3 position, float time)
-    {
-        MoveFrom(target, Hash("position", position, "time", time));
-    }
-
     /// <summary>Puts the object at "position" and moves it back to where it was.</summary>
     public static void MoveFrom(GameObject target, Hashtable args) { Launch(target, args, "move", "from"); }
 
@@ -124,18 +119,8 @@ public class iTween : MonoBehaviour
     /// <summary>Turns the object to the Euler angles "rotation" the short way round.</summary>
     public static void RotateTo(GameObject target, Hashtable args) { Launch(target, args, "rotate", "to"); }
 
-    public static void PunchPosition(GameObject target, Vector3 amount, float time)
-    {
-        PunchPosition(target, Hash("amount", amount, "time", time));
-    }
-
     /// <summary>Knocks the object by "amount" and lets it wobble back.</summary>
     public static void PunchPosition(GameObject target, Hashtable args) { Launch(target, args, "punch", "position"); }
-
-    public static void PunchRotation(GameObject target, Vector3 amount, float time)
-    {
-        PunchRotation(target, Hash("amount", amount, "time", time));
-    }
 
     /// <summary>Knocks the object's angles by "amount" and lets them wobble back.</summary>
     public static void PunchRotation(GameObject target, Hashtable args) { Launch(target, args, "punch", "rotation"); }
