@@ -31,7 +31,7 @@ namespace ElvaZoEngine.Base
     /// frame of Update and then plays on with the local resources; the next launch offers the
     /// download again. Without a PatchURL there is nothing to ask and the launch goes straight on.
     /// </summary>
-    public class Launcher : MonoBehaviour
+    public abstract class Launcher : MonoBehaviour
     {
         public const int STATUS_NONE = 0;
         public const int STATUS_LOADING = 1;
@@ -166,31 +166,23 @@ namespace ElvaZoEngine.Base
         }
 
         /// <summary>
-        /// Restarting the process is up to the platform; the plain launcher quits.
+        /// Restarts the app once downloaded resources need it (status 101); how is up to the
+        /// platform.
         /// </summary>
-        protected virtual void OnApplicationRestart()
-        {
-            Application.Quit();
-        }
+        protected abstract void OnApplicationRestart();
         #endregion
 
         #region API virtual_methods
-        protected virtual void InitLocalizaLanguage()
-        {
-        }
+        /// <summary>Loads the localization; sets GameLocalizaInited.</summary>
+        protected abstract void InitLocalizaLanguage();
 
-        protected virtual void InitLocalGameData()
-        {
-        }
+        /// <summary>Loads the local game data; sets GameDataInited.</summary>
+        protected abstract void InitLocalGameData();
 
-        protected virtual void InitLocalAssets()
-        {
-        }
+        /// <summary>Starts loading the local assets; GameBundleInited tells when they are ready.</summary>
+        protected abstract void InitLocalAssets();
 
-        protected virtual bool GameBundleInited
-        {
-            get { return true; }
-        }
+        protected abstract bool GameBundleInited { get; }
         #endregion
 
         #region inner_methods

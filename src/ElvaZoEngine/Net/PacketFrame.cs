@@ -139,14 +139,6 @@ namespace ElvaZoEngine.Net
             return count >= 4 + length ? 4 + length : 0;
         }
 
-        public static void DecodeRequest(byte[] frame, int offset, out short category, out short code, out byte[] payload)
-        {
-            int length = BinaryPrimitives.ReadInt32LittleEndian(new ReadOnlySpan<byte>(frame, offset, 4));
-            category = BinaryPrimitives.ReadInt16LittleEndian(new ReadOnlySpan<byte>(frame, offset + 4, 2));
-            code = BinaryPrimitives.ReadInt16LittleEndian(new ReadOnlySpan<byte>(frame, offset + 6, 2));
-            payload = Slice(frame, offset + 4 + REQUEST_HEAD, length - REQUEST_HEAD);
-        }
-
         public static void DecodeReply(byte[] frame, int offset, out short category, out short code, out int status, out byte[] payload)
         {
             int length = BinaryPrimitives.ReadInt32LittleEndian(new ReadOnlySpan<byte>(frame, offset, 4));

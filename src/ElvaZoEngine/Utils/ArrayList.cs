@@ -9,14 +9,6 @@ using UnityEngine;
 /// </summary>
 public class ArrayList<T> : List<T>
 {
-    public ArrayList()
-    {
-    }
-
-    public ArrayList(IEnumerable<T> collection) : base(collection)
-    {
-    }
-
     /// <summary>
     /// Puts the items in a random order (every order equally likely).
     /// </summary>

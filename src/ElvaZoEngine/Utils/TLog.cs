@@ -29,11 +29,6 @@ namespace ElvaZoEngine.Utils
             Debug.LogWarning(message);
         }
 
-        public static void Warning(string format, params object[] args)
-        {
-            Debug.LogWarning(Format(format, args));
-        }
-
         public static void Warning(string tag, string format, params object[] args)
         {
             Debug.LogWarning(tag + " " + Format(format, args));

@@ -46,11 +46,6 @@ public static class TUtils
         return (value >> index) & 1;
     }
 
-    public static int GetBit(long value, int index)
-    {
-        return (int)((value >> index) & 1L);
-    }
-
     /// <summary>
     /// Formats milliseconds with a DateTime format. A format with a date part ("yy/MM/dd
     /// HH:mm:ss") shows that moment in local time; one with only hours, minutes and seconds

@@ -31,7 +31,7 @@ namespace ElvaZoEngine.Net.Http
 
     /// <summary>
     /// Download of an image into a texture, named FileName; with the cache on, the image is kept
-    /// on disk per FileName and Version and read from there next time.
+    /// on disk per FileName and version and read from there next time.
     /// </summary>
     public class TextureRequest : WWWRequest
     {
@@ -42,8 +42,6 @@ namespace ElvaZoEngine.Net.Http
         internal Texture2D mWebTexture;
 
         public string FileName { get { return mFileName; } }
-
-        public long Version { get { return mVersion; } }
 
         public Texture2D WebTexture { get { return mWebTexture; } }
     }
