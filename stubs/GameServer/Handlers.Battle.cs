@@ -17,7 +17,6 @@ namespace GameServer
         /// <summary>The stand-in's price of one more challenge try, in diamonds (no table holds one).</summary>
         private const int CHALLENGE_TRY_DIAMONDS = 20;
         private const long PVP_SEASON = 7 * PlayerState.DAY;
-        private const int PVP_RANK_PAGE = 20;
 
         #region world map and challenges
         /// <summary>

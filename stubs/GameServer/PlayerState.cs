@@ -76,7 +76,6 @@ namespace GameServer
         public int SignRewardState;
         public int SevenDayPos = 1;
         public int SevenDayMark;
-        public long OnlineChestDay = -1;
         public Dictionary<int, int[]> BoxCards;
         public int BoxCardState;
         public Dictionary<Product.ProductType, ShopState> Shops = new Dictionary<Product.ProductType, ShopState>();

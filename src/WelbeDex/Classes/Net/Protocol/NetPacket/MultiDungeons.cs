@@ -74,8 +74,6 @@ namespace WelbeDex.Classes.Net.Protocol.NetPacket
     /// <summary>A campsite chat line.</summary>
     public class MultiDungeonsChat : SendPacket
     {
-        public string Context;
-
         public string S_DispTitle;
 
         public MultiDungeonsChat() : base(ProtocolCategory.REQUEST, (short)ProtocolCode.S2C_MULTIDINGEONS_CHAT) { }
