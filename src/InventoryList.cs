@@ -18,12 +18,13 @@ public class InventoryList
         Equipment
     }
 
-    private InventoryType mType;
     private List<DescObject> mGoods = new List<DescObject>();
 
+    /// <summary>
+    /// A bag of the given kind; every kind keeps its objects alike, so the kind only names it.
+    /// </summary>
     public InventoryList(InventoryType type)
     {
-        mType = type;
     }
 
     /// <summary>

@@ -9,9 +9,9 @@ public static class LocalizationGeneralType
     /// <summary>
     /// Difficulty names, easy to hell; the same rows as the main level panel shows.
     /// </summary>
-    public const int BottingChapterType0 = 920380018;
-    public const int BottingChapterType1 = 920380017;
-    public const int BottingChapterType2 = 920380019;
+    public const int BottingChapterType0 = LocalizeUtils.Guild_Easy;
+    public const int BottingChapterType1 = LocalizeUtils.Guild_Difficult;
+    public const int BottingChapterType2 = LocalizeUtils.Guild_Hell;
     /// <summary>
     /// Argument: the botting duration as text.
     /// </summary>

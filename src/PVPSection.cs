@@ -1,8 +1,7 @@
 /// <summary>
-/// The two sides of a battle as a team index: the player's own side and the other.
+/// A side of a battle as a team index: the player's own side.
 /// </summary>
 public enum PVPSection
 {
-    mine = 0,
-    enemy = 1
+    mine = 0
 }
