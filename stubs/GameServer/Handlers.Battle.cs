@@ -137,6 +137,11 @@ namespace GameServer
             return (long)Math.Max(0, PvpSetting.Instance.MaxTicket - st.Player.PvpTicket) * PvpSetting.Instance.TicketRecoverSpeed;
         }
 
+        /// <summary>
+        /// The arena: the player's arena (the first one on a first visit), the season's end (a
+        /// week on, renewed when past), the rank (0: the player is the only one ranked) and when
+        /// the tickets are full again.
+        /// </summary>
         static void PVPInfo(Session s, NetPacket.PVPInfo p)
         {
             PlayerState st = s.State;
@@ -149,7 +154,7 @@ namespace GameServer
                 st.PvpSeasonEnd = PlayerState.Now + PVP_SEASON;
             }
             st.MaxPvpIdx = Math.Max(st.MaxPvpIdx, st.Player.PVPIdx);
-            p.S_Rank = st.PvpRank;
+            p.S_Rank = 0;
             p.S_RemainTime = st.PvpSeasonEnd;
             p.S_PvpIdx = st.Player.PVPIdx;
             p.S_MaxPvpLevelIdx = st.MaxPvpIdx;
@@ -259,7 +264,7 @@ namespace GameServer
                 me.PlayerName = st.Player.Name;
                 me.PlayerIcon = st.Player.IconIdx;
                 me.GuildName = st.Player.GuildName;
-                me.Rank = st.PvpRank;
+                me.Rank = 0;
                 p.S_RankList.Add(me);
             }
         }

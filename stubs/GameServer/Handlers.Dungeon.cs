@@ -491,54 +491,13 @@ namespace GameServer
             p.S_GuildScore = new int[] { 0, 0 };
         }
 
+        /// <summary>
+        /// No GVG is on (GVGDungeonsInfo), so none is entered; the GVG scene's own requests (moves,
+        /// strong points, monsters, altars, battle reports) never come.
+        /// </summary>
         static void GVGDungeonsEnter(Session s, NetPacket.GVGDungeonsEnter p)
         {
             throw PlayerState.Refuse("no guild against guild on");
-        }
-
-        static void GVGDungeonsStartMove(Session s, NetPacket.GVGDungeonsStartMove p)
-        {
-            throw PlayerState.Refuse("not in guild against guild");
-        }
-
-        static void GVGDungeonsResetMove(Session s, NetPacket.GVGDungeonsResetMove p)
-        {
-            throw PlayerState.Refuse("not in guild against guild");
-        }
-
-        static void GVGDungeonsBattleReport(Session s, NetPacket.GVGDungeonsBattleReport p)
-        {
-            throw PlayerState.Refuse("not in guild against guild");
-        }
-
-        static void GVGStrongPointEvent(Session s, NetPacket.GVGStrongPointEvent p)
-        {
-            throw PlayerState.Refuse("not in guild against guild");
-        }
-
-        static void GVGStrongPointEventResult(Session s, NetPacket.GVGStrongPointEventResult p)
-        {
-            throw PlayerState.Refuse("not in guild against guild");
-        }
-
-        static void GVGMonsterEvent(Session s, NetPacket.GVGMonsterEvent p)
-        {
-            throw PlayerState.Refuse("not in guild against guild");
-        }
-
-        static void GVGMonsterEventResult(Session s, NetPacket.GVGMonsterEventResult p)
-        {
-            throw PlayerState.Refuse("not in guild against guild");
-        }
-
-        static void GVGAltarEvent(Session s, NetPacket.GVGAltarEvent p)
-        {
-            throw PlayerState.Refuse("not in guild against guild");
-        }
-
-        static void GVGAltarEventResult(Session s, NetPacket.GVGAltarEventResult p)
-        {
-            throw PlayerState.Refuse("not in guild against guild");
         }
         #endregion
     }

@@ -188,11 +188,6 @@ namespace GameServer
             }
         }
 
-        static void DeleteFriends(Session s, NetPacket.DeleteFriends p)
-        {
-            throw PlayerState.Refuse("no friend " + p.Idx);
-        }
-
         /// <summary>Gives gifts to friends (Idx 0: all); S_Count counts them.</summary>
         static void DonateFriendGift(Session s, NetPacket.DonateFriendGift p)
         {
@@ -312,11 +307,6 @@ namespace GameServer
             throw PlayerState.Refuse("no guild " + p.Name);
         }
 
-        static void CancelGuildApply(Session s, NetPacket.CancelGuildApply p)
-        {
-            throw PlayerState.Refuse("no application to " + p.Name);
-        }
-
         static void EnterGuild(Session s, NetPacket.EnterGuild p)
         {
             PlayerState st = s.State;
@@ -407,14 +397,10 @@ namespace GameServer
             p.S_EnemyList = new List<GuildMember>();
         }
 
-        static void GuildWarReportInfo(Session s, NetPacket.GuildWarReportInfo p)
-        {
-            throw PlayerState.Refuse("no enemy at " + p.Pos);
-        }
-
+        /// <summary>No war has been fought (there is no other guild), so there are no reports to list or open.</summary>
         static void GuildWarReportList(Session s, NetPacket.GuildWarReportList p)
         {
-            p.S_ReportList = new List<GuildWarReport>(s.State.GuildWarReports);
+            p.S_ReportList = new List<GuildWarReport>();
         }
         #endregion
     }

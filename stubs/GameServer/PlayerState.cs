@@ -82,7 +82,6 @@ namespace GameServer
         #endregion
 
         #region fights
-        public int PvpRank;
         public int MaxPvpIdx;
         public long PvpSeasonEnd;
         public List<PVPBattleResult> PvpHistory = new List<PVPBattleResult>();
@@ -99,7 +98,6 @@ namespace GameServer
         public List<string[]> WorldChat = new List<string[]>();
         public List<string[]> GuildChat = new List<string[]>();
         public Guild Guild;
-        public List<GuildWarReport> GuildWarReports = new List<GuildWarReport>();
         public List<string> Log = new List<string>();
         #endregion
 
