@@ -19,17 +19,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
                 return row == null ? null : (Goods)row.MemberwiseClone();
             }
 
-            /// <summary>Copies of the items of the given item type and quality.</summary>
-            public static List<Item> GetAllItemByQuality(Item.Type type, DescObject.Quality quality)
-            {
-                List<Item> list = new List<Item>();
-                foreach (Item item in ConfigDatabase.Instance.GetList<Item>())
-                {
-                    if (item.IType == type && item.GoodsQuality == quality) list.Add((Item)item.MemberwiseClone());
-                }
-                return list;
-            }
-
             /// <summary>Copies of the items of the given goods type and quality.</summary>
             public static List<Item> GetAllItemByQuality(GoodsType type, DescObject.Quality quality)
             {
