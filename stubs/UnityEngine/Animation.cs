@@ -104,18 +104,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return State(name); } }
 
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState s in mStates)
-                {
-                    if (s.IsPlaying) return true;
-                }
-                return false;
-            }
-        }
-
         public bool IsPlaying(string name)
         {
             AnimationState s = State(name);

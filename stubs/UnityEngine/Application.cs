@@ -61,11 +61,8 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        internal static NetworkReachability sReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-
-        /// <summary>The machine's network is up (the game server runs on this machine);
-        /// EngineHost.InternetReachability changes it.</summary>
-        public static NetworkReachability internetReachability { get { return sReachability; } }
+        /// <summary>The machine's network is up (the game server runs on this machine).</summary>
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         /// <summary>Folder for the player's saved files (PlayerPrefs); EngineHost.PersistentDataPath sets it.</summary>
         public static string persistentDataPath
@@ -118,13 +115,10 @@ namespace UnityEngine
 
     public static class Screen
     {
-        internal static int sWidth = 1280;
-        internal static int sHeight = 720;
+        /// <summary>Screen size in pixels (a landscape phone screen).</summary>
+        public static int width { get { return 1280; } }
 
-        /// <summary>Screen size in pixels (a landscape phone screen); EngineHost.SetScreenSize changes it.</summary>
-        public static int width { get { return sWidth; } }
-
-        public static int height { get { return sHeight; } }
+        public static int height { get { return 720; } }
 
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }

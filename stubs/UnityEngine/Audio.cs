@@ -1,6 +1,6 @@
 // Stand-in for Unity's audio and particles: AudioSource, AudioClip and ParticleSystem. No sound
 // is made and no particle drawn: these hold the values the code sets (a source's clip, volume,
-// pitch, loop, a system's start values, and whether Play/Stop left them playing).
+// pitch, loop, a system's start values); Play and Stop have nothing to sound or show.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -9,7 +9,6 @@ namespace UnityEngine
 
     public sealed class AudioSource : Behaviour
     {
-        internal bool mPlaying;
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
@@ -22,9 +21,10 @@ namespace UnityEngine
             clip.name = name;
         }
 
-        public void Play() { mPlaying = true; }
+        /// <summary>Nothing sounds here.</summary>
+        public void Play() { }
 
-        public void Stop() { mPlaying = false; }
+        public void Stop() { }
 
         /// <summary>A one-shot overlaps the source's own clip; with no sound there is nothing to keep.</summary>
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
@@ -32,13 +32,13 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        internal bool mPlaying;
         public float startSize = 1f;
         public Color startColor = Color.white;
         public bool playOnAwake = true;
         /// <summary>Unity's default system length, in seconds.</summary>
         public float duration = 5f;
 
-        public void Play() { mPlaying = true; }
+        /// <summary>Nothing is drawn here.</summary>
+        public void Play() { }
     }
 }

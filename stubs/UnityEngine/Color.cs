@@ -30,15 +30,11 @@ namespace UnityEngine
         }
 
         public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-        public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
-        public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
         public static Color operator *(Color a, float b) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
-        public static Color operator *(float b, Color a) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
         public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
         public static bool operator ==(Color lhs, Color rhs) { return (Vector4)lhs == (Vector4)rhs; }
         public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
         public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-        public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 
         public override bool Equals(object other) { return other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a); }
         public override int GetHashCode() { return ((Vector4)this).GetHashCode(); }
@@ -58,8 +54,6 @@ namespace UnityEngine
         {
             return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
         }
-
-        public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 
         static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
 

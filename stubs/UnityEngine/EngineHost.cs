@@ -35,8 +35,6 @@ namespace UnityEngine
     /// through it).</item>
     /// <item><c>PersistentDataPath</c>: the folder of Application.persistentDataPath (PlayerPrefs
     /// file); <c>ResourcesPath</c>: folder whose files Resources.Load returns as TextAssets.</item>
-    /// <item><c>SetScreenSize(w, h)</c>, <c>InternetReachability</c>: what Screen and
-    /// Application report.</item>
     /// <item><c>Pause(bool paused)</c>: the app goes to the background / comes back
     /// (OnApplicationPause; PlayerPrefs saved on pause).</item>
     /// <item><c>Quit()</c>: ends the app (OnApplicationQuit, PlayerPrefs saved, every object
@@ -118,20 +116,6 @@ namespace UnityEngine
         public static bool IsFieldContainer(Transform t)
         {
             return (object)t != null && t.gameObject.mFieldGroup;
-        }
-
-        /// <summary>Sets the screen size in pixels (default 1280 x 720).</summary>
-        public static void SetScreenSize(int width, int height)
-        {
-            Screen.sWidth = width;
-            Screen.sHeight = height;
-        }
-
-        /// <summary>What Application.internetReachability answers (default: local network).</summary>
-        public static NetworkReachability InternetReachability
-        {
-            get { return Application.sReachability; }
-            set { Application.sReachability = value; }
         }
 
         /// <summary>Sets the build's scene list: build index = position in the list.</summary>
@@ -266,7 +250,6 @@ namespace UnityEngine
         internal static void Register(GameObject go)
         {
             if (go.mIsAsset) return;
-            go.mScene = SceneManager.GetActiveScene();
             sObjects.Add(go);
         }
 
@@ -990,11 +973,9 @@ namespace UnityEngine
         static readonly Dictionary<Type, Type> sConcreteTypes = new Dictionary<Type, Type>();
         static Dictionary<string, Type> sTypesByName;
 
-        /// <summary>The loaded types by name (the first one of each name).</summary>
-        static Dictionary<string, Type> TypesByName()
+        /// <summary>The types of the loaded assemblies.</summary>
+        static IEnumerable<Type> LoadedTypes()
         {
-            if (sTypesByName != null) return sTypesByName;
-            sTypesByName = new Dictionary<string, Type>();
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] types;
@@ -1008,8 +989,19 @@ namespace UnityEngine
                 }
                 foreach (Type t in types)
                 {
-                    if (t != null && !sTypesByName.ContainsKey(t.Name)) sTypesByName[t.Name] = t;
+                    if (t != null) yield return t;
                 }
+            }
+        }
+
+        /// <summary>The loaded types by name (the first one of each name).</summary>
+        static Dictionary<string, Type> TypesByName()
+        {
+            if (sTypesByName != null) return sTypesByName;
+            sTypesByName = new Dictionary<string, Type>();
+            foreach (Type t in LoadedTypes())
+            {
+                if (!sTypesByName.ContainsKey(t.Name)) sTypesByName[t.Name] = t;
             }
             return sTypesByName;
         }
@@ -1039,22 +1031,10 @@ namespace UnityEngine
             if (type == typeof(Renderer)) return typeof(MeshRenderer);
             Type found;
             if (sConcreteTypes.TryGetValue(type, out found)) return found;
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Type t in LoadedTypes())
             {
-                Type[] types;
-                try
-                {
-                    types = a.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types;
-                }
-                foreach (Type t in types)
-                {
-                    if (t == null || t.IsAbstract || t.ContainsGenericParameters || !type.IsAssignableFrom(t)) continue;
-                    if (found == null || string.CompareOrdinal(t.Name, found.Name) < 0) found = t;
-                }
+                if (t.IsAbstract || t.ContainsGenericParameters || !type.IsAssignableFrom(t)) continue;
+                if (found == null || string.CompareOrdinal(t.Name, found.Name) < 0) found = t;
             }
             sConcreteTypes[type] = found;
             return found;

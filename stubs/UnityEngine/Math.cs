@@ -26,9 +26,7 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
         public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -146,14 +144,9 @@ namespace UnityEngine
 
         public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
 
-        public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
         public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
-        public static Vector4 operator *(Vector4 a, float d) { return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d); }
         public static bool operator ==(Vector4 a, Vector4 b) { Vector4 d = a - b; return d.x * d.x + d.y * d.y + d.z * d.z + d.w * d.w < 9.99999944E-11f; }
         public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
-        public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0f); }
-        public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
-        public static implicit operator Vector4(Vector2 v) { return new Vector4(v.x, v.y, 0f, 0f); }
 
         public override bool Equals(object other) { return other is Vector4 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z) && w.Equals(v.w); }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
@@ -398,9 +391,9 @@ namespace UnityEngine
 
         public Bounds(Vector3 center, Vector3 size) { mCenter = center; mExtents = size * 0.5f; }
 
-        public Vector3 center { get { return mCenter; } set { mCenter = value; } }
-        public Vector3 size { get { return mExtents * 2f; } set { mExtents = value * 0.5f; } }
-        public Vector3 extents { get { return mExtents; } set { mExtents = value; } }
+        public Vector3 center { get { return mCenter; } }
+        public Vector3 size { get { return mExtents * 2f; } }
+        public Vector3 extents { get { return mExtents; } }
         public Vector3 min
         {
             get { return mCenter - mExtents; }
@@ -426,12 +419,6 @@ namespace UnityEngine
             Encapsulate(bounds.min);
             Encapsulate(bounds.max);
         }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 a = min, b = max;
-            return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
-        }
     }
 
     public struct Ray
@@ -441,8 +428,8 @@ namespace UnityEngine
 
         public Ray(Vector3 origin, Vector3 direction) { mOrigin = origin; mDirection = direction.normalized; }
 
-        public Vector3 origin { get { return mOrigin; } set { mOrigin = value; } }
-        public Vector3 direction { get { return mDirection; } set { mDirection = value.normalized; } }
+        public Vector3 origin { get { return mOrigin; } }
+        public Vector3 direction { get { return mDirection; } }
         internal Vector3 GetPoint(float distance) { return mOrigin + mDirection * distance; }
     }
 
@@ -451,10 +438,7 @@ namespace UnityEngine
     /// </summary>
     public static class Random
     {
-        static System.Random mRandom = new System.Random();
-
-        /// <summary>Seeds the generator (the host's or a test's call, for repeatable runs).</summary>
-        public static void InitState(int seed) { mRandom = new System.Random(seed); }
+        static readonly System.Random mRandom = new System.Random();
 
         /// <summary>Integer range: min inclusive, max exclusive (returns min when max &lt;= min).</summary>
         public static int Range(int min, int max) { return max <= min ? min : mRandom.Next(min, max); }

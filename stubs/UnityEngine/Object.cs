@@ -29,9 +29,6 @@ namespace UnityEngine
         /// <summary>The name as last set (GameObject.name may stand for another's, see mNamedAfterHolder).</summary>
         internal string StoredName { get { return mName; } }
 
-        /// <summary>True while the object exists (created and not yet destroyed).</summary>
-        internal bool IsAlive { get { return !mDestroyed; } }
-
         static bool CompareBaseObjects(Object lhs, Object rhs)
         {
             bool lhsNull = (object)lhs == null || lhs.mDestroyed;
@@ -95,11 +92,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             return EngineHost.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return EngineHost.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -188,10 +180,8 @@ namespace UnityEngine
         internal override void SetName(string value) { if ((object)mGameObject == null) base.SetName(value); else mGameObject.name = value; }
 
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
@@ -238,18 +228,12 @@ namespace UnityEngine
         internal bool mStandsForGroup;
         /// <summary>An asset (loaded prefab): not in the scene, no life cycle until instantiated.</summary>
         internal bool mIsAsset;
-        internal SceneManagement.Scene mScene;
         string mTag = "Untagged";
         int mLayer;
 
         public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool isAsset)
         {
@@ -274,7 +258,6 @@ namespace UnityEngine
 
         public Transform transform { get { return mTransform; } }
         public GameObject gameObject { get { return this; } }
-        public SceneManagement.Scene scene { get { return mScene; } }
 
         public bool activeSelf { get { return mActiveSelf; } }
 

@@ -19,18 +19,16 @@ namespace UnityEngine
         }
 
         /// <summary>Distance along the ray to the first surface hit, or -1.</summary>
-        internal abstract float Intersect(Ray ray, out Vector3 normal);
+        internal abstract float Intersect(Ray ray);
 
         /// <summary>Slab test of a ray against a box in this object's local space.</summary>
-        internal float IntersectLocalBox(Ray ray, Vector3 center, Vector3 size, out Vector3 normal)
+        internal float IntersectLocalBox(Ray ray, Vector3 center, Vector3 size)
         {
-            normal = Vector3.zero;
             Transform t = transform;
             Vector3 o = t.InverseTransformPoint(ray.origin);
             Vector3 d = t.InverseTransformPoint(ray.origin + ray.direction) - o;
             Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
             float tNear = float.NegativeInfinity, tFar = float.PositiveInfinity;
-            int axis = -1;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(d[i]) < 1E-9f)
@@ -45,18 +43,11 @@ namespace UnityEngine
                     t1 = t2;
                     t2 = s;
                 }
-                if (t1 > tNear)
-                {
-                    tNear = t1;
-                    axis = i;
-                }
+                if (t1 > tNear) tNear = t1;
                 if (t2 < tFar) tFar = t2;
                 if (tNear > tFar || tFar < 0f) return -1f;
             }
             if (tNear < 0f) return 0f;
-            Vector3 n = Vector3.zero;
-            if (axis >= 0) n[axis] = d[axis] > 0f ? -1f : 1f;
-            normal = t.TransformDirection(n).normalized;
             // d is the local image of one world unit along the ray, so tNear is in world units.
             return tNear;
         }
@@ -67,7 +58,7 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
 
-        internal override float Intersect(Ray ray, out Vector3 normal) { return IntersectLocalBox(ray, center, size, out normal); }
+        internal override float Intersect(Ray ray) { return IntersectLocalBox(ray, center, size); }
     }
 
     public class SphereCollider : Collider
@@ -75,9 +66,8 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
 
-        internal override float Intersect(Ray ray, out Vector3 normal)
+        internal override float Intersect(Ray ray)
         {
-            normal = Vector3.zero;
             Vector3 s = transform.lossyScale;
             float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
             Vector3 c = transform.TransformPoint(center);
@@ -88,8 +78,6 @@ namespace UnityEngine
             if (disc < 0f) return -1f;
             float dist = -b - (float)Math.Sqrt(disc);
             if (dist < 0f) dist = q <= 0f ? 0f : -1f;
-            if (dist < 0f) return -1f;
-            normal = (ray.GetPoint(dist) - c).normalized;
             return dist;
         }
     }
@@ -102,11 +90,11 @@ namespace UnityEngine
         /// <summary>Axis of the capsule: 0 = X, 1 = Y, 2 = Z.</summary>
         public int direction = 1;
 
-        internal override float Intersect(Ray ray, out Vector3 normal)
+        internal override float Intersect(Ray ray)
         {
             Vector3 size = new Vector3(radius * 2f, radius * 2f, radius * 2f);
             size[direction] = Math.Max(height, radius * 2f);
-            return IntersectLocalBox(ray, center, size, out normal);
+            return IntersectLocalBox(ray, center, size);
         }
     }
 
@@ -119,14 +107,11 @@ namespace UnityEngine
     {
         internal Collider mCollider;
         internal Vector3 mPoint;
-        internal Vector3 mNormal;
         internal float mDistance;
 
         public Collider collider { get { return mCollider; } }
         public Transform transform { get { return (object)mCollider == null ? null : mCollider.transform; } }
         public Vector3 point { get { return mPoint; } }
-        public Vector3 normal { get { return mNormal; } }
-        public float distance { get { return mDistance; } }
     }
 
     public static class Physics
@@ -174,14 +159,12 @@ namespace UnityEngine
                 {
                     Collider col = c as Collider;
                     if ((object)col == null || !col.enabled || col.mDestroyed) continue;
-                    Vector3 normal;
-                    float d = col.Intersect(ray, out normal);
+                    float d = col.Intersect(ray);
                     if (d < 0f || d > maxDistance) continue;
                     RaycastHit hit = new RaycastHit();
                     hit.mCollider = col;
                     hit.mDistance = d;
                     hit.mPoint = ray.GetPoint(d);
-                    hit.mNormal = normal;
                     hits.Add(hit);
                 }
             }

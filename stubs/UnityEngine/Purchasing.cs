@@ -16,13 +16,11 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult
     {
-        Complete = 0,
         Pending = 1
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable = 0
     }
 
     public enum PurchaseFailureReason

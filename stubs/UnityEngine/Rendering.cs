@@ -212,8 +212,6 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { mProperties[name] = value; }
         public Color GetColor(string name) { return Get(name, Color.white); }
-        public void SetFloat(string name, float value) { mProperties[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
         public void SetTexture(string name, Texture value) { mProperties[name] = value; }
         Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { mProperties[name + "_ST.offset"] = value; }
@@ -226,9 +224,9 @@ namespace UnityEngine
         internal int mWidth;
         internal int mHeight;
 
-        public virtual int width { get { return mWidth; } set { mWidth = value; } }
+        public virtual int width { get { return mWidth; } }
 
-        public virtual int height { get { return mHeight; } set { mHeight = value; } }
+        public virtual int height { get { return mHeight; } }
     }
 
     public class Texture2D : Texture
@@ -275,8 +273,6 @@ namespace UnityEngine
             }
             return false;
         }
-
-        public void Apply() { }
     }
 
     public class RenderTexture : Texture
@@ -290,7 +286,6 @@ namespace UnityEngine
         public Bounds bounds
         {
             get { return mBounds; }
-            set { mBounds = value; }
         }
     }
 
@@ -304,15 +299,9 @@ namespace UnityEngine
     {
         Material[] mSharedMaterials = new Material[0];
         bool mMaterialsInstanced;
-        bool mEnabled = true;
         public int lightmapIndex = -1;
         public Vector4 lightmapScaleOffset = new Vector4(1f, 1f, 0f, 0f);
 
-        public bool enabled
-        {
-            get { return mEnabled; }
-            set { mEnabled = value; }
-        }
 
         public Material sharedMaterial
         {
@@ -370,9 +359,6 @@ namespace UnityEngine
 
         /// <summary>No static batching is done here.</summary>
         public bool isPartOfStaticBatch { get { return false; } }
-
-        /// <summary>World box: the object's position with its world scale as size.</summary>
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
     public class MeshRenderer : Renderer
@@ -447,11 +433,6 @@ namespace UnityEngine
     {
         int m_Mask;
 
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 

@@ -13,7 +13,7 @@ namespace UnityEngine
         internal static int sFrameCount;
         internal static bool sInFixedStep;
         static float sTimeScale = 1f;
-        static float sFixedDeltaTime = 0.02f;
+        static readonly float sFixedDeltaTime = 0.02f;
 
         /// <summary>Scaled time since the start, in seconds (in FixedUpdate: the fixed clock).</summary>
         public static float time { get { return sInFixedStep ? sFixedTime : sTime; } }
@@ -24,8 +24,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return sUnscaledDeltaTime; } }
 
         /// <summary>Unscaled time since the start (the sum of the host's frame times).</summary>
-        public static float unscaledTime { get { return sRealtime; } }
-
         public static float realtimeSinceStartup { get { return sRealtime; } }
 
         public static float timeSinceLevelLoad { get { return sTime - sLevelLoadTime; } }
@@ -41,7 +39,6 @@ namespace UnityEngine
         public static float fixedDeltaTime
         {
             get { return sFixedDeltaTime; }
-            set { sFixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
         }
     }
 }

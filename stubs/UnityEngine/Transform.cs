@@ -228,12 +228,9 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
         }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
-
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         // --- conversions ---
 
