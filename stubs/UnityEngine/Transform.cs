@@ -247,8 +247,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, mLocalScale.x), Div(v.y, mLocalScale.y), Div(v.z, mLocalScale.z));
         }
 
-        internal Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
         // --- motion ---
 
         public void LookAt(Transform target) { LookAt(target.position); }
