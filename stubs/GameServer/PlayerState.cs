@@ -645,9 +645,23 @@ namespace GameServer
             return new NetPacket.SnapshotPlayerDungeons { MainChapterIdx = Player.MainChapterIdx, TreasureIdx = Player.TreasureIdx, ChallengeIdx = ChallengeIdx };
         }
 
+        /// <summary>
+        /// The tower floor and every hero's tower hp: the client merges the list into what it
+        /// holds, so a hero without stored hp goes as int.MaxValue, the client's "no stored HP"
+        /// (full), not left out.
+        /// </summary>
         public NetPacket.SnapshotEndlessTowerActivity SnapshotEndlessTower()
         {
-            return new NetPacket.SnapshotEndlessTowerActivity { EndlessTowerActivityId = EndlessTowerIdx, HeroList = new Dictionary<int, int>(EndlessTowerHeroHp) };
+            Dictionary<int, int> hp = new Dictionary<int, int>();
+            foreach (Hero hero in Heroes)
+            {
+                hp[hero.Idx] = int.MaxValue;
+            }
+            foreach (KeyValuePair<int, int> stored in EndlessTowerHeroHp)
+            {
+                hp[stored.Key] = stored.Value;
+            }
+            return new NetPacket.SnapshotEndlessTowerActivity { EndlessTowerActivityId = EndlessTowerIdx, HeroList = hp };
         }
 
         /// <summary>

@@ -432,5 +432,32 @@ namespace Game.Tests
                 Assert.All(G.State.ChallengeMembers, idx => Assert.Contains(G.State.Heroes, h => h.Idx == idx));
             }
         }
+
+        /// <summary>
+        /// The fight engine's speed switch (S11, AppBridge.SetGameSpeed), open from the
+        /// UnlockQuickBattle chapter: it doubles the game's time scale and flips to its 2x button;
+        /// the result is played at normal speed, and the device keeps the choice for the next fight.
+        /// </summary>
+        [Fact]
+        public void S11_TheSpeedSwitchDoublesTheFightAndIsKeptForTheNext()
+        {
+            UI_BeforeFight_Logic before = EnterTowerFloor(GameSetting.Instance.UnlockQuickBattle);
+            GameObject fight = before.GetComponent<UI_BeforeFight_View>().FightBtnListener;
+            G.RunUntil(() => fight.activeInHierarchy, "the fight button");
+            G.Click(fight);
+            UI_OnFight_View onFight = null;
+            G.RunUntil(() => (onFight = UnityEngine.Object.FindObjectOfType<UI_OnFight_View>()) != null && onFight.SwichSpeed[0].activeInHierarchy, "the 1x speed switch");
+            Assert.Equal(1f, Time.timeScale);
+            G.Click(onFight.SwichSpeed[0]);
+            Assert.Equal(2f, Time.timeScale);
+            Assert.True(onFight.SwichSpeed[1].activeInHierarchy && !onFight.SwichSpeed[0].activeInHierarchy, "the switch shows 2x");
+
+            G.Click(onFight.FleeBtnListener);
+            Assert.Equal(1f, Time.timeScale);
+            string saved = "BattleSpeed|" + PlayerPrefsBridge.Instance.PlayerIdx;
+            Assert.Equal(2f, PlayerPrefsData.TryAndGetFloatValue(saved));
+            // The device's choice back to normal speed, for the fights of the other tests.
+            PlayerPrefsData.TryAndSetFloatValue(saved, BattleData.DEFAULT_SPEED);
+        }
     }
 }
