@@ -240,10 +240,10 @@ namespace GameServer
                         break;
                     }
                 case BaseEvent.EType.MONSTER:
-                    s.PushAfter(new NetPacket.MultiDungeonsMonsterEvent { S_Heros = run.Chapter.BattleHero });
+                    s.PushAfter(new NetPacket.MultiDungeonsMonsterEvent { S_Heros = MonsterRows(run.Chapter.BattleHero) });
                     break;
                 case BaseEvent.EType.CHESTMONSTER:
-                    s.PushAfter(new NetPacket.MultiDungeonsChestMonsterEvent { S_Heros = run.Chapter.BattleHero, S_Vigor = run.Chapter.Vigor });
+                    s.PushAfter(new NetPacket.MultiDungeonsChestMonsterEvent { S_Heros = MonsterRows(run.Chapter.BattleHero), S_Vigor = run.Chapter.Vigor });
                     break;
                 case BaseEvent.EType.END:
                 case BaseEvent.EType.HEIRLOOM:
@@ -259,6 +259,28 @@ namespace GameServer
                         break;
                     }
             }
+        }
+
+        /// <summary>
+        /// A fight event's monsters as the client reads them (GUIBridge.MultiDungeonsCaculateHeroProperties):
+        /// [hero idx, level, hp] rows, from the chapter's [hero idx, level] team at full hp.
+        /// </summary>
+        private static int[,] MonsterRows(int[,] team)
+        {
+            int[,] rows = new int[team.GetLength(0), 3];
+            for (int i = 0; i < rows.GetLength(0); i++)
+            {
+                rows[i, 0] = team[i, 0];
+                rows[i, 1] = team[i, 1];
+                Hero monster = Hero.HeroFetcher.GetHeroCopy(team[i, 0]);
+                if (monster != null)
+                {
+                    monster.Level = team[i, 1];
+                    monster.CalculatedProperties();
+                    rows[i, 2] = monster.Hp;
+                }
+            }
+            return rows;
         }
 
         /// <summary>A dungeon event's loot: the chapter's UiDropIdx goods, shown as the chapter's section chest.</summary>

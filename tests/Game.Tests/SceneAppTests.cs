@@ -22,6 +22,16 @@ namespace Game.Tests
             G = g;
         }
 
+        /// <summary>Runs frames until cond, tapping through any dialogue that opens meanwhile.</summary>
+        void ThroughDialogues(Func<bool> cond, string what)
+        {
+            G.RunUntil(() =>
+            {
+                if (GUIBridge.Instance.DialogueUI != null) G.Click(GUIBridge.Instance.DialogueUI.GetComponent<UI_Dialogue_View>().Btn);
+                return cond();
+            }, what);
+        }
+
         /// <summary>A new player (registered, then named with the naming screen's request) in the lobby.</summary>
         void NewPlayerInLobby()
         {
@@ -179,16 +189,53 @@ namespace Game.Tests
                 cakes = G.State.ItemCount(chapter.UiDropIdx[1, 0]);
             }
             TapGround(UnityEngine.Object.FindObjectOfType<MultiChestEventBehaviour>().Event.Position);
-            G.RunUntil(() =>
-            {
-                if (GUIBridge.Instance.DialogueUI != null) G.Click(GUIBridge.Instance.DialogueUI.GetComponent<UI_Dialogue_View>().Btn);
-                return UnityEngine.Object.FindObjectOfType<UI_ChestRewardNew_Logic>() != null;
-            }, "the chest's reward");
+            ThroughDialogues(() => UnityEngine.Object.FindObjectOfType<UI_ChestRewardNew_Logic>() != null, "the chest's reward");
             lock (G.State)
             {
                 Assert.Equal(gold + chapter.UiDropIdx[0, 1], G.State.Player.Gold);
                 Assert.Equal(cakes + chapter.UiDropIdx[1, 1], G.State.ItemCount(chapter.UiDropIdx[1, 0]));
             }
+        }
+
+        /// <summary>
+        /// The dungeon's monster (JOBS 2a MONSTER, MultiMonsterEventBehaviour) fights in the battle
+        /// scene with a PVEApp of its own; the fight's result goes to the server
+        /// (MonsterBattleReport) and only its reply ends the fight. Fled (past the first chapter,
+        /// whose fights can't be left), it is a loss: the dungeon comes back with the monster
+        /// still there.
+        /// </summary>
+        [Fact]
+        public void S4_ADungeonMonsterFightsAndAFledFightIsReportedAsLost()
+        {
+            NewPlayerInLobby();
+            ToWorldMapAtChapter(2);
+            G.Click("WorldMapRoot/UI_WorldMap/S0/Level_2");
+            G.RunUntil(() => G.Label("UI_MainLevel/Title") != null, "the main level's screen");
+            G.Click(UnityEngine.Object.FindObjectOfType<UI_WorldMap_View>().EnterBtn);
+            G.RunUntil(() => G.App is MultiDungeonsApp, "the dungeon", 20);
+            MultiDungeonsApp dungeon = (MultiDungeonsApp)G.App;
+            MultiDungeonsController hero = (MultiDungeonsController)dungeon.Controller;
+            ThroughDialogues(() => !hero.IsForbidenMove, "the hero free to walk");
+            // The chest on the way first.
+            TapGround(UnityEngine.Object.FindObjectOfType<MultiChestEventBehaviour>().Event.Position);
+            ThroughDialogues(() => UnityEngine.Object.FindObjectOfType<UI_ChestRewardNew_Logic>() != null, "the chest's reward");
+            G.RunUntil(() => !hero.IsForbidenMove, "the hero free again");
+
+            MultiMonsterEventBehaviour monster = UnityEngine.Object.FindObjectOfType<MultiMonsterEventBehaviour>();
+            TapGround(monster.Event.Position);
+            UI_BeforeFight_Logic before = null;
+            ThroughDialogues(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the monster's fight");
+            G.RunUntil(() => dungeon.CurrentBattleScene.activeInHierarchy, "the battle scene after the camera's flight");
+            GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
+            G.RunUntil(() => flee.activeInHierarchy, "the flee button");
+            G.Click(flee);
+            UI_AfterFight_View after = null;
+            G.RunUntil(() => (after = UnityEngine.Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result after the server's reply");
+            Assert.True(after.FailedUI.activeInHierarchy, "the result shows the defeat");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            G.RunUntil(() => !dungeon.CurrentBattleScene.activeInHierarchy && G.Find("UI_MultiDungeons") != null, "the dungeon again");
+            Assert.True(monster != null, "the monster is still there");
         }
 
         /// <summary>The player signed in again after change made its server state.</summary>
