@@ -332,13 +332,14 @@ namespace Game.Tests
         }
 
         /// <summary>A player with the arena's key heirloom and three heroes.</summary>
-        void ArenaPlayer()
+        void ArenaPlayer(int mainChapter = 1)
         {
             NewPlayerInLobby();
             SignInAgain(st =>
             {
                 st.Heirlooms[(int)GameApp.LobbyFunction.PVP] = 1;
                 st.AddHero(110003005);
+                st.Player.MainChapterIdx = mainChapter;
             });
         }
 
@@ -441,7 +442,12 @@ namespace Game.Tests
             Assert.True(after.FailedUI.activeInHierarchy, "the result shows the defeat");
             G.Wait(1.5f);
             G.Click(after.QuitBtnListener);
-            G.RunUntil(() => G.Lobby != null, "the lobby after the tower", 20);
+            // Back in the lobby the tower house opens again; its quit button closes it.
+            UI_EndlessTower_View tower = null;
+            G.RunUntil(() => G.Lobby != null && (tower = UnityEngine.Object.FindObjectOfType<UI_EndlessTower_View>()) != null && tower.QuitBtnListener.activeInHierarchy, "the tower house after the fight", 20);
+            G.Settle();
+            G.Click(tower.QuitBtnListener);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby's main screen");
             lock (G.State)
             {
                 Assert.Equal(floor, G.State.EndlessTowerIdx);
@@ -505,6 +511,41 @@ namespace Game.Tests
             Assert.Equal(2f, PlayerPrefsData.TryAndGetFloatValue(saved));
             // The device's choice back to normal speed, for the fights of the other tests.
             PlayerPrefsData.TryAndSetFloatValue(saved, BattleData.DEFAULT_SPEED);
+        }
+
+        /// <summary>
+        /// An arena fight's result goes to the server (PVPResult) and its reply decides the
+        /// popup: a fled fight (past the first chapter) is a loss, at the lowest arena no step
+        /// down, so the plain defeat popup; the server keeps the fight in the history; its quit
+        /// leads back to the lobby and its arena house.
+        /// </summary>
+        [Fact]
+        public void S7_AFledArenaFightIsReportedAsALossAndShownAsOne()
+        {
+            ArenaPlayer(2);
+            G.Click(ToArena().StartSearchBtnListener);
+            G.RunUntil(() => G.App is PVPApp, "the arena", 30);
+            UI_BeforeFight_Logic before = null;
+            G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
+            int arena;
+            lock (G.State) arena = G.State.Player.PVPIdx;
+            GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
+            G.RunUntil(() => flee.activeInHierarchy, "the flee button");
+            G.Click(flee);
+            UI_AfterFight_View after = null;
+            G.RunUntil(() => (after = UnityEngine.Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            UI_PVP_BattleFailPopup defeat = null;
+            G.RunUntil(() => (defeat = UnityEngine.Object.FindObjectOfType<UI_PVP_BattleFailPopup>()) != null && defeat.gameObject.activeInHierarchy, "the defeat popup after the server's reply");
+            lock (G.State)
+            {
+                Assert.Equal(arena, G.State.Player.PVPIdx);
+                Assert.Equal(WelbeDex.Classes.DataDesc.PVPBattleResult.FightResult.Lose, G.State.PvpHistory[0].Result);
+            }
+            G.Click(defeat.QuitBtn);
+            // Back in the lobby, which opens the arena house again.
+            G.RunUntil(() => G.Lobby != null && UnityEngine.Object.FindObjectOfType<UI_PVP_Logic>() != null, "the arena house after the fight", 20);
         }
     }
 }
