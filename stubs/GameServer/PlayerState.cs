@@ -169,6 +169,20 @@ namespace GameServer
             PvpHistory.Clear();
             EndlessTowerHeroHp.Clear();
             Guild = null;
+            // A new player has no teams, dungeon visits, tower floor or arena record of its own yet.
+            ChallengeIdx = 0;
+            EnteredChapters.Clear();
+            MainMembers = new int[0];
+            TreasureMembers = new int[0];
+            ChallengeMembers = new int[0];
+            MaxPvpIdx = 0;
+            PvpSeasonEnd = 0;
+            PvpMatch = null;
+            EndlessTowerIdx = 0;
+            EndlessTowerBest = 0;
+            EndlessTowerMonsters = new int[0, 2];
+            EndlessTowerOffer = new int[0];
+            BossDamage = 0;
 
             foreach (Building row in ConfigDatabase.Instance.GetList<Building>())
             {

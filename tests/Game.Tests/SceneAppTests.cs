@@ -456,33 +456,77 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void S5_AChallengeLevelIsFoughtWithTheChosenTeam()
+        /// <summary>
+        /// A new player with three heroes at mainChapter, in the challenge level's fight (the
+        /// world map's challenge level, its screen, the team window a new player's empty
+        /// challenge team opens, enter): the fight before its first round.
+        /// </summary>
+        UI_BeforeFight_Logic EnterChallenge(Chapters challenge, int mainChapter, out int vigorBefore)
         {
             NewPlayerInLobby();
-            SignInAgain(st => st.AddHero(110003005));
+            SignInAgain(st =>
+            {
+                st.AddHero(110003005);
+                st.Player.MainChapterIdx = mainChapter;
+            });
             ToWorldMap();
-            Chapters challenge = ConfigDatabase.Instance.GetList<Chapters>().First(c => c.Idx >= 152000000 && c.Idx < 153100000);
             G.Click("WorldMapRoot/UI_WorldMap/S" + challenge.SectionIdx + "/Level_" + challenge.Idx);
             UI_WorldMap_View screen = null;
             G.RunUntil(() => (screen = UnityEngine.Object.FindObjectOfType<UI_ChanllengeLevel_View>()) != null && screen.gameObject.activeInHierarchy, "the challenge's screen");
             G.Settle();
             Assert.Contains(challenge.Name, G.Texts(screen.gameObject));
-            int vigor;
-            lock (G.State) vigor = G.State.Player.Vigor;
-            // A new player's challenge team is empty: entering asks for it first.
+            lock (G.State) vigorBefore = G.State.Player.Vigor;
             G.Click(screen.EnterBtn);
             ChooseTeam(3);
             G.Click(screen.EnterBtn);
             G.RunUntil(() => G.App is ChallengeApp, "the challenge fight", 20);
-            Assert.Contains(SceneManager.GetActiveScene().name, new[] { SceneBridge.EndLessTower1, SceneBridge.EndLessTower2 });
             UI_BeforeFight_Logic before = null;
             G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
+            return before;
+        }
+
+        static Chapters Challenge
+        {
+            get { return ConfigDatabase.Instance.GetList<Chapters>().First(c => c.Idx >= 152000000 && c.Idx < 153100000); }
+        }
+
+        [Fact]
+        public void S5_AChallengeLevelIsFoughtWithTheChosenTeam()
+        {
+            int vigor;
+            EnterChallenge(Challenge, 1, out vigor);
+            Assert.Contains(SceneManager.GetActiveScene().name, new[] { SceneBridge.EndLessTower1, SceneBridge.EndLessTower2 });
             lock (G.State)
             {
-                Assert.Equal(vigor - challenge.Vigor, G.State.Player.Vigor);
-                Assert.Equal(2, G.State.Challenges[challenge.ChallengePid][2]);
+                Assert.Equal(vigor - Challenge.Vigor, G.State.Player.Vigor);
+                Assert.Equal(2, G.State.Challenges[Challenge.ChallengePid][2]);
                 Assert.All(G.State.ChallengeMembers, idx => Assert.Contains(G.State.Heroes, h => h.Idx == idx));
+            }
+        }
+
+        /// <summary>
+        /// A challenge's result goes to the server (ChallengeLevelsPassed) and, once answered, the
+        /// chapter info brings the world map back. Fled (past the first chapter), it is a loss:
+        /// no best difficulty is recorded and the try stays spent.
+        /// </summary>
+        [Fact]
+        public void S5_AFledChallengeIsReportedAndTheWorldMapComesBack()
+        {
+            int vigor;
+            UI_BeforeFight_Logic before = EnterChallenge(Challenge, 2, out vigor);
+            GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
+            G.RunUntil(() => flee.activeInHierarchy, "the flee button");
+            G.Click(flee);
+            UI_AfterFight_View after = null;
+            G.RunUntil(() => (after = UnityEngine.Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            G.RunUntil(() => G.App is WorldApp, "the world map after the challenge", 20);
+            lock (G.State)
+            {
+                int[] state = G.State.Challenges[Challenge.ChallengePid];
+                Assert.Equal(-1, state[0]);
+                Assert.Equal(2, state[2]);
             }
         }
 
