@@ -262,7 +262,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void S3_TheMapHoldsNewPlayersUntilTheFirstChapterIsPassed()
+        public void S3_TheMapsLevelsAndQuitFollowTheMainChapter()
         {
             // On the first chapter the map can't be left and the next level is locked.
             ToWorldMapAtChapter(1);
@@ -274,8 +274,13 @@ namespace Game.Tests
             G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928090008)), "the locked level's tip");
             Assert.IsType<WorldApp>(G.App);
 
-            // Past it, the quit goes back to the lobby.
+            // Past it, the passed (sweepable) first level asks for the sweep's heirloom, and the
+            // quit goes back to the lobby.
             ToWorldMapAtChapter(2);
+            G.NoTip();
+            G.Click("WorldMapRoot/UI_WorldMap/S0/Level_1");
+            Heirloom sweepKey = (Heirloom)Goods.GoodsFetcher.GetGoodsCopy((int)GameApp.LobbyFunction.Dungeons);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928090004, sweepKey.Description3)), "the sweep's heirloom tip");
             G.Click("UI_ChooseMap/QuitBtn");
             G.RunUntil(() => G.Lobby != null, "the lobby after leaving the map", 20);
         }
