@@ -39,7 +39,6 @@ namespace UnityEngine.Serialization
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
     public class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName) { }
     }
 }
 

@@ -68,8 +68,6 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreListener
     {
-        void OnInitializeFailed(InitializationFailureReason error);
-
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
 
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);

@@ -257,26 +257,19 @@ public struct ScreenRaycastData
 }
 
 /// <summary>
-/// Casts rays from screen positions through its cameras into the scene, skipping the layers of
-/// IgnoreLayerMask.
+/// Casts rays from screen positions through its object's cameras (or the main one) into the
+/// scene, skipping the layers of IgnoreLayerMask.
 /// </summary>
 public class ScreenRaycaster : MonoBehaviour
 {
-    /// <summary>Cameras to cast through; the object's own camera (or the main one) when empty.</summary>
-    [System.NonSerialized] public Camera[] Cameras;
-
     public LayerMask IgnoreLayerMask;
 
     /// <summary>The first thing hit through any camera; false when nothing is.</summary>
     public bool Raycast(Vector2 screenPos, out ScreenRaycastData hitData)
     {
         hitData = new ScreenRaycastData();
-        Camera[] cameras = Cameras;
-        if (cameras == null || cameras.Length == 0)
-        {
-            Camera[] own = GetComponents<Camera>();
-            cameras = own.Length > 0 ? own : (Camera.main != null ? new Camera[] { Camera.main } : new Camera[0]);
-        }
+        Camera[] cameras = GetComponents<Camera>();
+        if (cameras.Length == 0) cameras = Camera.main != null ? new Camera[] { Camera.main } : new Camera[0];
 
         for (int i = 0; i < cameras.Length; ++i)
         {
