@@ -32,16 +32,10 @@ public class BaseUIView : MonoBehaviour {
     private MoveState mState=MoveState.None;
     protected UI_PlayTween mPlayTween=null;
     private Dictionary<GameObject, UIEventListener.VoidDelegate> mClickEventDic=null;
-    protected UI_Type mUIType;
-    protected UI_CacheType mCacheType;
 
     public BaseUIView() { }
 
-    public BaseUIView(UI_Type uiType, UI_CacheType cacheType)
-    {
-        mUIType = uiType;
-        mCacheType = cacheType;
-    }
+    public BaseUIView(UI_Type uiType, UI_CacheType cacheType) { }
 
 	protected virtual void Awake(){
         mPlayTween = gameObject.GetComponent<UI_PlayTween>();

@@ -24,8 +24,7 @@ public class CommonShopApp
 
     public CommonShopApp()
     {
-        // Handlers for messages 47 and 48 are registered only when AppBridge exists; otherwise
-        // shop replies are not handled.
+        // Handlers for messages 47 and 48 are registered here only when AppBridge exists.
         if (AppBridge.Instance != null)
         {
             NetworkApp.Instance.RegisterProtocolHandler(default(ProtocolCategory), 47, S2C_ShopInfo);

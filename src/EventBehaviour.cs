@@ -63,17 +63,12 @@ public abstract class EventBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Tint of the event's ground marks (its shadow); white shows no tint.
+    /// Tints the event's ground marks (its shadow); white shows no tint.
     /// </summary>
     public Color Color
     {
-        get
-        {
-            return mColor;
-        }
         set
         {
-            mColor = value;
             if (mEvent == null || mEvent.Ground == null)
             {
                 return;
@@ -85,8 +80,6 @@ public abstract class EventBehaviour : MonoBehaviour
             }
         }
     }
-
-    private Color mColor = Color.white;
 
     /// <summary>
     /// Factor by which a battle started from this event weakens enemies that are much stronger
