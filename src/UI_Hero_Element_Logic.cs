@@ -41,7 +41,6 @@ public class UI_Hero_Element_Logic : MonoBehaviour
         Reset();
 
         mhero = hero;
-        this.canClickWhenBusy = canClickWhenBusy;
 
         if (hero == null)
         {
