@@ -210,21 +210,20 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The arena result: a win moves the player one arena up (a loss one down) and gives the
-        /// arena's first chest; the fight goes into the history.
+        /// The arena result: a win moves the player to the arena's WindIdx (a loss to its LoseIdx,
+        /// as the history screen shows them) and gives the chest table's first chest; the fight
+        /// goes into the history.
         /// </summary>
         static void PVPResult(Session s, NetPacket.PVPResult p)
         {
             PlayerState st = s.State;
             NetPacket.EnterPvp match = st.PvpMatch;
             st.PvpMatch = null;
-            List<PVP> arenas = Arenas();
-            int at = arenas.FindIndex(a => a.Idx == st.Player.PVPIdx);
+            PVP arena = Arenas().Find(a => a.Idx == st.Player.PVPIdx);
             p.S_LastPvpIdx = st.Player.PVPIdx;
-            if (at >= 0)
+            if (arena != null)
             {
-                int next = Math.Max(0, Math.Min(arenas.Count - 1, at + (p.IsWin ? 1 : -1)));
-                st.Player.PVPIdx = arenas[next].Idx;
+                st.Player.PVPIdx = p.IsWin ? arena.WindIdx : arena.LoseIdx;
             }
             st.MaxPvpIdx = Math.Max(st.MaxPvpIdx, st.Player.PVPIdx);
             p.S_PvpIdx = st.Player.PVPIdx;
@@ -316,7 +315,7 @@ namespace GameServer
             p.S_Zone = 1;
             p.S_EndlessTowerIdx = st.EndlessTowerIdx;
             p.S_MonsterList = st.EndlessTowerMonsters;
-            p.S_HeirloomSpellList = new List<int>(st.Heirlooms.Keys).ToArray();
+            p.S_HeirloomSpellList = st.EndlessTowerSpells.ToArray();
             p.S_SpecialHaloList = new int[0];
         }
 
@@ -332,6 +331,7 @@ namespace GameServer
             st.EndlessTowerIdx = floors[0].Idx;
             st.EndlessTowerMonsters = FloorMonsters(floors[0]);
             st.EndlessTowerHeroHp.Clear();
+            st.EndlessTowerSpells.Clear();
             s.Push(st.SnapshotEndlessTower());
             p.S_LevelIdx = st.EndlessTowerIdx;
             p.S_MonsterList = st.EndlessTowerMonsters;
@@ -366,8 +366,9 @@ namespace GameServer
 
         /// <summary>
         /// A floor's result: the heroes' hp ([hero idx, hp] rows, 0 down) and the monsters' (-1
-        /// dead) are kept. A won floor leads to the next one and offers up to three of the
-        /// player's heirlooms to pick from; the last floor gives its chest.
+        /// dead) are kept. A won floor leads to the next one and offers up to two of the
+        /// player's heirlooms to pick from (the pick screen's two sides, UI_ChooseHeirloom_Logic);
+        /// the last floor gives its chest.
         /// </summary>
         static void EndlessTowerResult(Session s, NetPacket.EndlessTowerResult p)
         {
@@ -403,11 +404,11 @@ namespace GameServer
             st.EndlessTowerMonsters = FloorMonsters(floors[at + 1]);
             s.Push(new NetPacket.SnapshotEndlessTowerActivity { EndlessTowerActivityId = st.EndlessTowerIdx, HeroList = new Dictionary<int, int>() });
             List<int> offer = new List<int>(st.Heirlooms.Keys);
-            st.EndlessTowerOffer = offer.GetRange(0, Math.Min(3, offer.Count)).ToArray();
+            st.EndlessTowerOffer = offer.GetRange(0, Math.Min(2, offer.Count)).ToArray();
             p.S_Range = st.EndlessTowerOffer;
         }
 
-        /// <summary>Picks the offered heirloom at Pos.</summary>
+        /// <summary>Picks the offered heirloom at Pos: it joins the tower's heirloom spells (EndlessTowerMemberInfo).</summary>
         static void ChooseEndlessHeirloom(Session s, NetPacket.ChooseEndlessHeirloom p)
         {
             PlayerState st = s.State;
@@ -415,6 +416,7 @@ namespace GameServer
             {
                 throw PlayerState.Refuse("no heirloom offered at " + p.Pos);
             }
+            st.EndlessTowerSpells.Add(st.EndlessTowerOffer[p.Pos]);
             st.EndlessTowerOffer = new int[0];
         }
         #endregion
@@ -493,7 +495,8 @@ namespace GameServer
             }
             p.S_AttackerQueue = team.ToArray();
             p.S_DefenderQueue = enemies.ToArray();
-            p.S_MaxWaitTime = 3000;
+            // The ready screen waits until this server time (UI_PVPReady_Logic.OpenUI).
+            p.S_MaxWaitTime = PlayerState.Now + 3000;
         }
         #endregion
     }

@@ -51,17 +51,19 @@ namespace GameServer
             }
         }
 
-        /// <summary>Opens one more heirloom slot for the diamonds of HeirloomUnlockCost.</summary>
+        /// <summary>
+        /// Opens one more heirloom slot for the gold of HeirloomUnlockCost at the slot count, the
+        /// last entry past the table's end (as GUIBridge.C2S_FreeHeirloomPos shows and checks it).
+        /// </summary>
         static void AddHeirloomQueue(Session s, NetPacket.AddHeirloomQueue p)
         {
             PlayerState st = s.State;
             int[] costs = GameSetting.Instance.HeirloomUnlockCost;
-            int step = st.Player.HeirloomQueueCount - 1;
-            if (costs == null || step < 0 || step >= costs.Length)
+            if (costs == null || costs.Length == 0)
             {
-                throw PlayerState.Refuse("no more heirloom slots");
+                throw PlayerState.Refuse("no heirloom slot prices");
             }
-            st.Pay(s, 0, costs[step]);
+            st.Pay(s, Math.Abs(costs[Math.Min(costs.Length - 1, st.Player.HeirloomQueueCount)]), 0);
             st.Player.HeirloomQueueCount++;
             st.PushAttribute(s, SnapGamePlayer.HeirloomQueueCount, st.Player.HeirloomQueueCount);
         }
@@ -167,20 +169,26 @@ namespace GameServer
             st.PushVigor(s);
         }
 
+        /// <summary>The gold screen opens in normal mode, without the crazy light (UI_BuyGold_Logic).</summary>
         static void BuyGoldInfo(Session s, NetPacket.BuyGoldInfo p)
         {
+            s.State.GoldCrazy = false;
+            s.State.GoldLight = false;
         }
 
         /// <summary>
         /// One spin of the gold machine: free while the gold building's free spins last, then
         /// BuyGoldCost diamonds. Three slots stop on a random goods of BuyGoldGoods (of
-        /// BuyRockGoldGoods in crazy mode, one spin in ten); every BuyGold row whose goods came up
-        /// often enough pays its gold, raised by the building's BuyGoldAdd percent.
+        /// BuyRockGoldGoods while the screen keeps crazy mode); every BuyGold row whose goods came
+        /// up often enough pays its gold, raised by the building's BuyGoldAdd percent. One spin in
+        /// ten rocks: the screen enters crazy mode (keeps it if its light is up already), or
+        /// keeps it while in it; a spin in crazy mode without a rock leaves it and puts the light
+        /// out (GameApp.S2C_BuyGold, UI_BuyGold_Logic.BeginGame).
         /// </summary>
         static void BuyGold(Session s, NetPacket.BuyGold p)
         {
             PlayerState st = s.State;
-            int[] slots = GameSetting.Instance.BuyGoldGoods;
+            int[] slots = st.GoldCrazy ? GameSetting.Instance.BuyRockGoldGoods : GameSetting.Instance.BuyGoldGoods;
             if (slots == null || slots.Length == 0)
             {
                 throw PlayerState.Refuse("no gold machine goods");
@@ -199,6 +207,9 @@ namespace GameServer
             st.PushAttribute(s, SnapGamePlayer.SGOLD_AMOUNT, st.Player.FreeBuyGoldAmount, st.Player.BuyGoldAmount);
 
             p.S_IsRock = PlayerState.Rand.Next(10) == 0;
+            bool crazy = st.GoldCrazy;
+            st.GoldCrazy = crazy ? p.S_IsRock : p.S_IsRock && st.GoldLight;
+            st.GoldLight = crazy ? p.S_IsRock : p.S_IsRock || st.GoldLight;
             p.S_DropPos = new int[3];
             Dictionary<int, int> drops = new Dictionary<int, int>();
             for (int i = 0; i < p.S_DropPos.Length; i++)
@@ -322,15 +333,16 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A shop's stock is every product of its type; it restocks each day, or now for 50
-        /// diamonds (the price the client shows).
+        /// A shop's stock is every product of its type; it restocks each day, or now for the
+        /// diamonds the client shows (CommonShopApp.S2C_ShopInfo: the guild shop's price grows
+        /// with the refreshes made, GetGuildShopRefreshDiamond; the others cost 50).
         /// </summary>
         static void ShopInfo(Session s, NetPacket.ShopInfo p)
         {
             PlayerState.ShopState shop = Shop(s.State, p.Type);
             if (p.IsRefresh)
             {
-                s.State.Pay(s, 0, 50);
+                s.State.Pay(s, 0, p.Type == Product.ProductType.Guild ? WelbeDex.Classes.Utils.GameUtils.GetGuildShopRefreshDiamond(shop.RefreshAmount) : 50);
                 shop.Bought = new bool[shop.Products.Count];
                 shop.RefreshAmount++;
             }

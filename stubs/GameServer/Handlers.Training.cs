@@ -132,11 +132,16 @@ namespace GameServer
             s.Push(st.SyncGoods());
         }
 
-        /// <summary>A talk with a hero costs its TalkGoods; a good outcome (StateIdx > 0) wins that much favour.</summary>
+        /// <summary>
+        /// A talk with a hero costs its TalkGoods; a good outcome (StateIdx > 0) wins that many of
+        /// the hero's fragments (the "+N" the talk screen shows by its fragment count). HeroIdx is
+        /// the hero's idx if the player has the hero, else its FragmentIdx
+        /// (UI_HeroConversine_Logic.GetMsgIdx).
+        /// </summary>
         static void HeroChatResult(Session s, NetPacket.HeroChatResult p)
         {
             PlayerState st = s.State;
-            Hero hero = st.HeroByIdx(p.HeroIdx);
+            Hero hero = st.HeroByIdx(p.HeroIdx) ?? ConfigDatabase.Instance.GetList<Hero>().Find(h => h.FragmentIdx == p.HeroIdx);
             if (hero == null)
             {
                 throw PlayerState.Refuse("no hero " + p.HeroIdx);
@@ -146,6 +151,10 @@ namespace GameServer
                 st.PayItem(s, hero.TalkGoods[0], hero.TalkGoods[1]);
             }
             p.S_AddAmount = Math.Max(0, p.StateIdx);
+            if (p.S_AddAmount > 0)
+            {
+                st.Give(s, hero.FragmentIdx, p.S_AddAmount);
+            }
         }
 
         /// <summary>Starts a hero's quality-up for UpQualityGold and UpQualityGoods1; it runs as long as the hero's level in minutes.</summary>
@@ -472,8 +481,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Ends a chapter farm (paying ChangeTimeCost [seconds, diamonds] per step left if sped
-        /// up): its UiDropIdx goods, and the chapter's FixLevel times 10 exp for each hero.
+        /// Ends a chapter farm (if sped up, paying ChangeTimeCost [seconds, diamonds] per whole
+        /// step left, plus one, as RakeMapUIController shows it): its UiDropIdx goods, and the
+        /// chapter's FixLevel times 10 exp for each hero.
         /// </summary>
         static void ReceiveChapterBot(Session s, NetPacket.ReceiveChapterBot p)
         {
@@ -493,7 +503,7 @@ namespace GameServer
                     throw PlayerState.Refuse("chapter farm not done");
                 }
                 long[] rate = chapter.ChangeTimeCost;
-                st.Pay(s, 0, rate != null && rate.Length > 1 && rate[0] > 0 ? (int)(Math.Ceiling(left / 1000.0 / rate[0]) * rate[1]) : 0);
+                st.Pay(s, 0, rate != null && rate.Length > 1 ? SpeedUpCost(rate[0] * 1000L, rate[1], left) : 0);
             }
             st.ChapterBots.RemoveAt(pos);
             s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.Chapter, Operator = 2, Pos = pos, Botting = bot });

@@ -78,6 +78,9 @@ namespace GameServer
         public int SevenDayMark;
         public Dictionary<int, int[]> BoxCards;
         public int BoxCardState;
+        /// <summary>The gold screen keeps crazy mode; its crazy light is up.</summary>
+        public bool GoldCrazy;
+        public bool GoldLight;
         public Dictionary<Product.ProductType, ShopState> Shops = new Dictionary<Product.ProductType, ShopState>();
         #endregion
 
@@ -91,6 +94,8 @@ namespace GameServer
         public Dictionary<int, int> EndlessTowerHeroHp = new Dictionary<int, int>();
         public int[,] EndlessTowerMonsters = new int[0, 2];
         public int[] EndlessTowerOffer = new int[0];
+        /// <summary>The heirlooms picked on the tower's floors this season.</summary>
+        public List<int> EndlessTowerSpells = new List<int>();
         public int BossDamage;
         #endregion
 
@@ -182,6 +187,7 @@ namespace GameServer
             EndlessTowerBest = 0;
             EndlessTowerMonsters = new int[0, 2];
             EndlessTowerOffer = new int[0];
+            EndlessTowerSpells.Clear();
             BossDamage = 0;
 
             foreach (Building row in ConfigDatabase.Instance.GetList<Building>())

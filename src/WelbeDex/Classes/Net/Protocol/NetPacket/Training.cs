@@ -43,7 +43,7 @@ namespace WelbeDex.Classes.Net.Protocol.NetPacket
         public ConsumeFigure() : base(ProtocolCategory.ECMD_HERO, (short)ECmdHero.ConsumeFigure) { }
     }
 
-    /// <summary>The outcome of a hero conversation; the reply gives the favour gained.</summary>
+    /// <summary>The outcome of a hero conversation; the reply gives the hero fragments gained.</summary>
     public class HeroChatResult : SendPacket
     {
         public int HeroIdx;
