@@ -13,7 +13,10 @@ namespace GameServer
     {
         private const int NAME_LENGTH = 12;
         private const int BOX_CARD_SLOTS = 20;
+        /// <summary>A lucky box card's price in diamonds, as the card screen asks it (UI_ChestShopJapan_Logic.OnOpenLuckBox).</summary>
+        private const int BOX_CARD_DIAMONDS = 100;
         private const int SEVEN_DAY_POINTS = 25;
+        private const int MUSHROOMS = 5;
 
         #region player
         /// <summary>Names the player (a new player has no name until the guide asks for one).</summary>
@@ -128,11 +131,17 @@ namespace GameServer
             p.S_NextChestTime = st.Player.NextOnlineChestTime;
         }
 
-        /// <summary>Takes the vigor the vigor building holds (its Vigour attribute).</summary>
+        /// <summary>
+        /// Takes the vigor the vigor building holds: its Vigour attribute less a point per
+        /// DungeonsVigorSpeed still to go to ReceiveVigorTime, as the lobby's claim window counts
+        /// it (GameApp._OnBuyVigorDelegate).
+        /// </summary>
         static void ReceiveWorldVigor(Session s, NetPacket.ReceiveWorldVigor p)
         {
             PlayerState st = s.State;
-            int add = Math.Max(0, st.Coeff(Building.AttributeType.Vigour));
+            long left = st.Player.ReceiveVigorTime - PlayerState.Now;
+            int missing = left > 0 ? (int)Math.Ceiling((double)left / Math.Max(1, GameSetting.Instance.DungeonsVigorSpeed)) : 0;
+            int add = Math.Max(0, st.Coeff(Building.AttributeType.Vigour) - missing);
             st.SetVigor(st.Vigor + add);
             st.PushVigor(s);
             p.S_AddVigor = add;
@@ -304,7 +313,7 @@ namespace GameServer
             p.S_State = st.BoxCardState;
         }
 
-        /// <summary>Opens one closed slot of the board and gives its goods.</summary>
+        /// <summary>Opens one closed slot of the board for BOX_CARD_DIAMONDS and gives its goods.</summary>
         static void BuyBoxCard(Session s, NetPacket.BuyBoxCard p)
         {
             PlayerState st = s.State;
@@ -312,6 +321,7 @@ namespace GameServer
             {
                 throw PlayerState.Refuse("box card " + p.Pos + " not closed");
             }
+            st.Pay(s, 0, BOX_CARD_DIAMONDS);
             int[] goods = st.BoxCards[p.Pos];
             st.Give(s, goods[0], goods[1]);
             st.BoxCardState |= 1 << p.Pos;
@@ -523,8 +533,11 @@ namespace GameServer
 
         /// <summary>
         /// Throws the die (one SevenDayGoodsIdx from the bag): 1 to 6 points on; the chests of the
-        /// SevenDaySign rows passed; one mushroom slot in three throws; the last point gives the
-        /// big reward (the first SevenDayCollectionAward chest) and starts the board over.
+        /// SevenDaySign rows passed. The last point ends the lap: the board starts over before
+        /// its first point and a mushroom of the five is found (DuobaoUIController: the lap's
+        /// final mushroom); a new one gives the SevenDayCollectionAward chest of the mushrooms
+        /// collected (all five start the collection over), one already held
+        /// SevenDaySameDiamondAward diamonds.
         /// </summary>
         static void SevenDaySignReward(Session s, NetPacket.SevenDaySignReward p)
         {
@@ -543,19 +556,34 @@ namespace GameServer
                     p.S_Rewards[i] = st.OpenChest(s, points[point].ChestIdx);
                 }
             }
-            p.S_Mark = PlayerState.Rand.Next(3) == 0 ? PlayerState.Rand.Next(5) : -1;
-            if (p.S_Mark >= 0)
-            {
-                st.SevenDayMark |= 1 << p.S_Mark;
-            }
+            p.S_Mark = -1;
             if (to >= SEVEN_DAY_POINTS)
             {
-                int[] awards = GameSetting.Instance.SevenDayCollectionAward;
-                if (awards != null && awards.Length > 0)
+                p.S_Mark = PlayerState.Rand.Next(MUSHROOMS);
+                if ((st.SevenDayMark & (1 << p.S_Mark)) != 0)
                 {
-                    p.S_BigReward = st.OpenChest(s, awards[0]);
+                    st.Player.FreeDiamond += GameSetting.Instance.SevenDaySameDiamondAward;
+                    st.PushDiamond(s);
                 }
-                st.SevenDayPos = 1;
+                else
+                {
+                    st.SevenDayMark |= 1 << p.S_Mark;
+                    int collected = 0;
+                    for (int i = 0; i < MUSHROOMS; i++)
+                    {
+                        collected += (st.SevenDayMark >> i) & 1;
+                    }
+                    int[] awards = GameSetting.Instance.SevenDayCollectionAward;
+                    if (awards != null && collected <= awards.Length)
+                    {
+                        p.S_BigReward = st.OpenChest(s, awards[collected - 1]);
+                    }
+                    if (collected == MUSHROOMS)
+                    {
+                        st.SevenDayMark = 0;
+                    }
+                }
+                st.SevenDayPos = 0;
                 p.S_SignIdx = 0;
             }
             else

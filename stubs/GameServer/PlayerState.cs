@@ -74,7 +74,8 @@ namespace GameServer
         public long SignDay = -1;
         public int SignPassed;
         public int SignRewardState;
-        public int SevenDayPos = 1;
+        /// <summary>The seven-day board's point reached, 1-based (0: before the first point).</summary>
+        public int SevenDayPos;
         public int SevenDayMark;
         public Dictionary<int, int[]> BoxCards;
         public int BoxCardState;
