@@ -14,8 +14,6 @@ namespace GameServer
     public static partial class Handlers
     {
         private const int CHALLENGE_TRIES = 3;
-        /// <summary>The stand-in's price of one more challenge try, in diamonds (no table holds one).</summary>
-        private const int CHALLENGE_TRY_DIAMONDS = 20;
         private const long PVP_SEASON = 7 * PlayerState.DAY;
 
         #region world map and challenges
@@ -67,14 +65,17 @@ namespace GameServer
             return state;
         }
 
-        /// <summary>A challenge's best difficulty, tries bought and left; IsBuy buys one more try first.</summary>
+        /// <summary>
+        /// A challenge's best difficulty, tries bought and left; IsBuy buys one more try first, for
+        /// the diamonds the client asks (GameUtils.GetChallengeRefreshDiamond).
+        /// </summary>
         static void ChallengeInfo(Session s, NetPacket.ChallengeInfo p)
         {
             PlayerState st = s.State;
             int[] state = Challenge(st, p.Pid);
             if (p.IsBuy)
             {
-                st.Pay(s, 0, CHALLENGE_TRY_DIAMONDS * (state[1] + 1));
+                st.Pay(s, 0, WelbeDex.Classes.Utils.GameUtils.GetChallengeRefreshDiamond(state[1]));
                 state[1]++;
                 state[2]++;
             }
@@ -348,7 +349,10 @@ namespace GameServer
             }
         }
 
-        /// <summary>Heals a hero to full for EndlessHPDiamond diamonds per missing hp (at least one).</summary>
+        /// <summary>
+        /// Heals a hero to full for EndlessHPDiamond diamonds times the share of hp missing,
+        /// rounded, at least one (the price EndlessTowerUIController shows).
+        /// </summary>
         static void RecoverEndlessTowerHeroHp(Session s, NetPacket.RecoverEndlessTowerHeroHp p)
         {
             PlayerState st = s.State;
@@ -358,7 +362,7 @@ namespace GameServer
             {
                 throw PlayerState.Refuse("hero " + p.HeroIdx + " needs no healing");
             }
-            st.Pay(s, 0, Math.Max(1, (int)Math.Ceiling((hero.MaxHp - hp) * GameSetting.Instance.EndlessHPDiamond)));
+            st.Pay(s, 0, Math.Max(1, (int)Math.Round(GameSetting.Instance.EndlessHPDiamond * (1 - (float)hp / hero.MaxHp))));
             st.EndlessTowerHeroHp.Remove(p.HeroIdx);
             s.Push(new NetPacket.SnapshotEndlessTowerActivity { EndlessTowerActivityId = st.EndlessTowerIdx, HeroList = new Dictionary<int, int> { { p.HeroIdx, int.MaxValue } } });
             p.S_HeroIdx = p.HeroIdx;

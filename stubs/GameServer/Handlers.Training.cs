@@ -199,12 +199,16 @@ namespace GameServer
             s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.UpgradeHero, Operator = 1, Pos = pos, Botting = bot });
         }
 
-        /// <summary>Ends a finished quality-up: the hero's quality goes up one step.</summary>
+        /// <summary>
+        /// Ends a finished quality-up, found by its place in the quality-up list as the client
+        /// sends it (HeroQualityUpUIController.OnUpgradeTimeOver): the hero's quality goes up one
+        /// step.
+        /// </summary>
         static void ReceiveUpHeroBot(Session s, NetPacket.ReceiveUpHeroBot p)
         {
             PlayerState st = s.State;
-            int pos = st.UpHeroBots.FindIndex(b => b.Idx == p.Idx);
-            if (pos < 0 || st.UpHeroBots[pos].EndTime > PlayerState.Now)
+            int pos = p.Idx;
+            if (pos < 0 || pos >= st.UpHeroBots.Count || st.UpHeroBots[pos].EndTime > PlayerState.Now)
             {
                 throw PlayerState.Refuse("quality-up " + p.Idx + " not done");
             }
