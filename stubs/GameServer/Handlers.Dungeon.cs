@@ -243,8 +243,13 @@ namespace GameServer
                     s.PushAfter(new NetPacket.MultiDungeonsMonsterEvent { S_Heros = MonsterRows(run.Chapter.BattleHero) });
                     break;
                 case BaseEvent.EType.CHESTMONSTER:
-                    s.PushAfter(new NetPacket.MultiDungeonsChestMonsterEvent { S_Heros = MonsterRows(run.Chapter.BattleHero), S_Vigor = run.Chapter.Vigor });
-                    break;
+                    {
+                        // The monster's ambush costs the chapter's vigor, which the client shows as lost.
+                        int vigor = Math.Min(run.Chapter.Vigor, st.Vigor);
+                        st.PayVigor(s, vigor);
+                        s.PushAfter(new NetPacket.MultiDungeonsChestMonsterEvent { S_Heros = MonsterRows(run.Chapter.BattleHero), S_Vigor = vigor });
+                        break;
+                    }
                 case BaseEvent.EType.END:
                 case BaseEvent.EType.HEIRLOOM:
                     {
@@ -333,7 +338,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Opens the toggle of the current event: the next room is explored; its grounds follow as
+        /// Opens the toggle of the current event for the vigor of its Coefficient, as the client
+        /// checks it (MultiToggleEventBehaviour): the next room is explored; its grounds follow as
         /// the area's info.
         /// </summary>
         static void MultiDungeonsToggleEvent(Session s, NetPacket.MultiDungeonsToggleEvent p)
@@ -344,7 +350,8 @@ namespace GameServer
             {
                 throw PlayerState.Refuse("no toggle here");
             }
-            st.PayVigor(s, run.Chapter.Vigor);
+            BaseEvent toggle = BaseEvent.EventFetcher.GetEventCopy(run.Current.EventIdx);
+            st.PayVigor(s, toggle != null ? Math.Abs(toggle.Coefficient) : 0);
             int room = Room(run.Current.Layer);
             int next = -1;
             foreach (int key in run.Rooms.Keys)
@@ -459,13 +466,17 @@ namespace GameServer
             p.S_Rewards = MiniGameEnd(s, p.Result, out p.S_Gid, out p.S_Idx);
         }
 
-        /// <summary>A trap game's result: won, the trap is cleared; lost, it costs the chapter's vigor.</summary>
+        /// <summary>
+        /// A trap game's result: won, the trap is cleared; lost, it costs the vigor of the event's
+        /// Coefficient, as the client shows the loss (MultiFrozenEventBehaviour).
+        /// </summary>
         static void MultiDungeonsTrapEvent(Session s, NetPacket.MultiDungeonsTrapEvent p)
         {
             DungeonRun run = Run(s);
-            if (!p.IsWin)
+            BaseEvent trap = run.Current != null ? BaseEvent.EventFetcher.GetEventCopy(run.Current.EventIdx) : null;
+            if (!p.IsWin && trap != null)
             {
-                s.State.PayVigor(s, Math.Min(run.Chapter.Vigor, s.State.Vigor));
+                s.State.PayVigor(s, Math.Min(Math.Abs(trap.Coefficient), s.State.Vigor));
             }
             EndEvent(s, run);
         }
