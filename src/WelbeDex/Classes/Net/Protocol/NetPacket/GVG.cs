@@ -136,7 +136,7 @@ namespace WelbeDex.Classes.Net.Protocol.NetPacket
         public GVGStrongPointEventResult() : base(ProtocolCategory.GameScene, 134) { }
     }
 
-    /// <summary>Touches a GVG monster; the reply has its team as [hero idx, level] rows.</summary>
+    /// <summary>Touches a GVG monster; the reply has its team as [hero idx, level, hp] rows.</summary>
     public class GVGMonsterEvent : SendPacket
     {
         public int[,] S_Heros;

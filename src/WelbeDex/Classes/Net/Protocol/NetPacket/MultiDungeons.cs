@@ -133,7 +133,7 @@ namespace WelbeDex.Classes.Net.Protocol.NetPacket
         public MultiDungeonsChestEvent() : base(ProtocolCategory.MULTI_MONSTER_CHEST_EVENT, (short)ProtocolDefineServ.EVENT_MULTI_MONSTER_CHEST_SERVID) { }
     }
 
-    /// <summary>A chest turned out a monster: its team as [hero idx, level] rows and the vigor it costs.</summary>
+    /// <summary>A chest turned out a monster: its team as [hero idx, level, hp] rows and the vigor it costs.</summary>
     public class MultiDungeonsChestMonsterEvent : SendPacket
     {
         public int[,] S_Heros;
@@ -231,7 +231,7 @@ namespace WelbeDex.Classes.Net.Protocol.NetPacket
         public MultiDungeonsHeirloomEvent() : base(ProtocolCategory.Cli_World, (short)MultiDungeonsProtocol.HeirloomEvent) { }
     }
 
-    /// <summary>A monster fight starts: the monsters as [hero idx, level] rows.</summary>
+    /// <summary>A monster fight starts: the monsters as [hero idx, level, hp] rows.</summary>
     public class MultiDungeonsMonsterEvent : SendPacket
     {
         public int[,] S_Heros;
