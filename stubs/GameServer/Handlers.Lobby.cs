@@ -13,7 +13,10 @@ namespace GameServer
     {
         private const int NAME_LENGTH = 12;
         private const int BOX_CARD_SLOTS = 20;
+        /// <summary>A lucky box card's price in diamonds, as the card screen asks it (UI_ChestShopJapan_Logic.OnOpenLuckBox).</summary>
+        private const int BOX_CARD_DIAMONDS = 100;
         private const int SEVEN_DAY_POINTS = 25;
+        private const int MUSHROOMS = 5;
 
         #region player
         /// <summary>Names the player (a new player has no name until the guide asks for one).</summary>
@@ -51,17 +54,19 @@ namespace GameServer
             }
         }
 
-        /// <summary>Opens one more heirloom slot for the diamonds of HeirloomUnlockCost.</summary>
+        /// <summary>
+        /// Opens one more heirloom slot for the gold of HeirloomUnlockCost at the slot count, the
+        /// last entry past the table's end (as GUIBridge.C2S_FreeHeirloomPos shows and checks it).
+        /// </summary>
         static void AddHeirloomQueue(Session s, NetPacket.AddHeirloomQueue p)
         {
             PlayerState st = s.State;
             int[] costs = GameSetting.Instance.HeirloomUnlockCost;
-            int step = st.Player.HeirloomQueueCount - 1;
-            if (costs == null || step < 0 || step >= costs.Length)
+            if (costs == null || costs.Length == 0)
             {
-                throw PlayerState.Refuse("no more heirloom slots");
+                throw PlayerState.Refuse("no heirloom slot prices");
             }
-            st.Pay(s, 0, costs[step]);
+            st.Pay(s, Math.Abs(costs[Math.Min(costs.Length - 1, st.Player.HeirloomQueueCount)]), 0);
             st.Player.HeirloomQueueCount++;
             st.PushAttribute(s, SnapGamePlayer.HeirloomQueueCount, st.Player.HeirloomQueueCount);
         }
@@ -126,11 +131,17 @@ namespace GameServer
             p.S_NextChestTime = st.Player.NextOnlineChestTime;
         }
 
-        /// <summary>Takes the vigor the vigor building holds (its Vigour attribute).</summary>
+        /// <summary>
+        /// Takes the vigor the vigor building holds: its Vigour attribute less a point per
+        /// DungeonsVigorSpeed still to go to ReceiveVigorTime, as the lobby's claim window counts
+        /// it (GameApp._OnBuyVigorDelegate).
+        /// </summary>
         static void ReceiveWorldVigor(Session s, NetPacket.ReceiveWorldVigor p)
         {
             PlayerState st = s.State;
-            int add = Math.Max(0, st.Coeff(Building.AttributeType.Vigour));
+            long left = st.Player.ReceiveVigorTime - PlayerState.Now;
+            int missing = left > 0 ? (int)Math.Ceiling((double)left / Math.Max(1, GameSetting.Instance.DungeonsVigorSpeed)) : 0;
+            int add = Math.Max(0, st.Coeff(Building.AttributeType.Vigour) - missing);
             st.SetVigor(st.Vigor + add);
             st.PushVigor(s);
             p.S_AddVigor = add;
@@ -167,20 +178,26 @@ namespace GameServer
             st.PushVigor(s);
         }
 
+        /// <summary>The gold screen opens in normal mode, without the crazy light (UI_BuyGold_Logic).</summary>
         static void BuyGoldInfo(Session s, NetPacket.BuyGoldInfo p)
         {
+            s.State.GoldCrazy = false;
+            s.State.GoldLight = false;
         }
 
         /// <summary>
         /// One spin of the gold machine: free while the gold building's free spins last, then
         /// BuyGoldCost diamonds. Three slots stop on a random goods of BuyGoldGoods (of
-        /// BuyRockGoldGoods in crazy mode, one spin in ten); every BuyGold row whose goods came up
-        /// often enough pays its gold, raised by the building's BuyGoldAdd percent.
+        /// BuyRockGoldGoods while the screen keeps crazy mode); every BuyGold row whose goods came
+        /// up often enough pays its gold, raised by the building's BuyGoldAdd percent. One spin in
+        /// ten rocks: the screen enters crazy mode (keeps it if its light is up already), or
+        /// keeps it while in it; a spin in crazy mode without a rock leaves it and puts the light
+        /// out (GameApp.S2C_BuyGold, UI_BuyGold_Logic.BeginGame).
         /// </summary>
         static void BuyGold(Session s, NetPacket.BuyGold p)
         {
             PlayerState st = s.State;
-            int[] slots = GameSetting.Instance.BuyGoldGoods;
+            int[] slots = st.GoldCrazy ? GameSetting.Instance.BuyRockGoldGoods : GameSetting.Instance.BuyGoldGoods;
             if (slots == null || slots.Length == 0)
             {
                 throw PlayerState.Refuse("no gold machine goods");
@@ -199,6 +216,9 @@ namespace GameServer
             st.PushAttribute(s, SnapGamePlayer.SGOLD_AMOUNT, st.Player.FreeBuyGoldAmount, st.Player.BuyGoldAmount);
 
             p.S_IsRock = PlayerState.Rand.Next(10) == 0;
+            bool crazy = st.GoldCrazy;
+            st.GoldCrazy = crazy ? p.S_IsRock : p.S_IsRock && st.GoldLight;
+            st.GoldLight = crazy ? p.S_IsRock : p.S_IsRock || st.GoldLight;
             p.S_DropPos = new int[3];
             Dictionary<int, int> drops = new Dictionary<int, int>();
             for (int i = 0; i < p.S_DropPos.Length; i++)
@@ -293,7 +313,7 @@ namespace GameServer
             p.S_State = st.BoxCardState;
         }
 
-        /// <summary>Opens one closed slot of the board and gives its goods.</summary>
+        /// <summary>Opens one closed slot of the board for BOX_CARD_DIAMONDS and gives its goods.</summary>
         static void BuyBoxCard(Session s, NetPacket.BuyBoxCard p)
         {
             PlayerState st = s.State;
@@ -301,6 +321,7 @@ namespace GameServer
             {
                 throw PlayerState.Refuse("box card " + p.Pos + " not closed");
             }
+            st.Pay(s, 0, BOX_CARD_DIAMONDS);
             int[] goods = st.BoxCards[p.Pos];
             st.Give(s, goods[0], goods[1]);
             st.BoxCardState |= 1 << p.Pos;
@@ -322,15 +343,16 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A shop's stock is every product of its type; it restocks each day, or now for 50
-        /// diamonds (the price the client shows).
+        /// A shop's stock is every product of its type; it restocks each day, or now for the
+        /// diamonds the client shows (CommonShopApp.S2C_ShopInfo: the guild shop's price grows
+        /// with the refreshes made, GetGuildShopRefreshDiamond; the others cost 50).
         /// </summary>
         static void ShopInfo(Session s, NetPacket.ShopInfo p)
         {
             PlayerState.ShopState shop = Shop(s.State, p.Type);
             if (p.IsRefresh)
             {
-                s.State.Pay(s, 0, 50);
+                s.State.Pay(s, 0, p.Type == Product.ProductType.Guild ? WelbeDex.Classes.Utils.GameUtils.GetGuildShopRefreshDiamond(shop.RefreshAmount) : 50);
                 shop.Bought = new bool[shop.Products.Count];
                 shop.RefreshAmount++;
             }
@@ -511,8 +533,11 @@ namespace GameServer
 
         /// <summary>
         /// Throws the die (one SevenDayGoodsIdx from the bag): 1 to 6 points on; the chests of the
-        /// SevenDaySign rows passed; one mushroom slot in three throws; the last point gives the
-        /// big reward (the first SevenDayCollectionAward chest) and starts the board over.
+        /// SevenDaySign rows passed. The last point ends the lap: the board starts over before
+        /// its first point and a mushroom of the five is found (DuobaoUIController: the lap's
+        /// final mushroom); a new one gives the SevenDayCollectionAward chest of the mushrooms
+        /// collected (all five start the collection over), one already held
+        /// SevenDaySameDiamondAward diamonds.
         /// </summary>
         static void SevenDaySignReward(Session s, NetPacket.SevenDaySignReward p)
         {
@@ -531,19 +556,34 @@ namespace GameServer
                     p.S_Rewards[i] = st.OpenChest(s, points[point].ChestIdx);
                 }
             }
-            p.S_Mark = PlayerState.Rand.Next(3) == 0 ? PlayerState.Rand.Next(5) : -1;
-            if (p.S_Mark >= 0)
-            {
-                st.SevenDayMark |= 1 << p.S_Mark;
-            }
+            p.S_Mark = -1;
             if (to >= SEVEN_DAY_POINTS)
             {
-                int[] awards = GameSetting.Instance.SevenDayCollectionAward;
-                if (awards != null && awards.Length > 0)
+                p.S_Mark = PlayerState.Rand.Next(MUSHROOMS);
+                if ((st.SevenDayMark & (1 << p.S_Mark)) != 0)
                 {
-                    p.S_BigReward = st.OpenChest(s, awards[0]);
+                    st.Player.FreeDiamond += GameSetting.Instance.SevenDaySameDiamondAward;
+                    st.PushDiamond(s);
                 }
-                st.SevenDayPos = 1;
+                else
+                {
+                    st.SevenDayMark |= 1 << p.S_Mark;
+                    int collected = 0;
+                    for (int i = 0; i < MUSHROOMS; i++)
+                    {
+                        collected += (st.SevenDayMark >> i) & 1;
+                    }
+                    int[] awards = GameSetting.Instance.SevenDayCollectionAward;
+                    if (awards != null && collected <= awards.Length)
+                    {
+                        p.S_BigReward = st.OpenChest(s, awards[collected - 1]);
+                    }
+                    if (collected == MUSHROOMS)
+                    {
+                        st.SevenDayMark = 0;
+                    }
+                }
+                st.SevenDayPos = 0;
                 p.S_SignIdx = 0;
             }
             else

@@ -74,10 +74,14 @@ namespace GameServer
         public long SignDay = -1;
         public int SignPassed;
         public int SignRewardState;
-        public int SevenDayPos = 1;
+        /// <summary>The seven-day board's point reached, 1-based (0: before the first point).</summary>
+        public int SevenDayPos;
         public int SevenDayMark;
         public Dictionary<int, int[]> BoxCards;
         public int BoxCardState;
+        /// <summary>The gold screen keeps crazy mode; its crazy light is up.</summary>
+        public bool GoldCrazy;
+        public bool GoldLight;
         public Dictionary<Product.ProductType, ShopState> Shops = new Dictionary<Product.ProductType, ShopState>();
         #endregion
 
@@ -91,6 +95,8 @@ namespace GameServer
         public Dictionary<int, int> EndlessTowerHeroHp = new Dictionary<int, int>();
         public int[,] EndlessTowerMonsters = new int[0, 2];
         public int[] EndlessTowerOffer = new int[0];
+        /// <summary>The heirlooms picked on the tower's floors this season.</summary>
+        public List<int> EndlessTowerSpells = new List<int>();
         public int BossDamage;
         #endregion
 
@@ -182,6 +188,7 @@ namespace GameServer
             EndlessTowerBest = 0;
             EndlessTowerMonsters = new int[0, 2];
             EndlessTowerOffer = new int[0];
+            EndlessTowerSpells.Clear();
             BossDamage = 0;
 
             foreach (Building row in ConfigDatabase.Instance.GetList<Building>())
