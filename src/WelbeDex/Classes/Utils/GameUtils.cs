@@ -141,7 +141,9 @@ namespace WelbeDex.Classes.Utils
 
         /// <summary>
         /// The recruit entry of hero idx: the player's hero if recruited, else the config hero with
-        /// the count of its fragments the player holds.
+        /// the count of its fragments the player holds. A recruited hero of the hero tab takes its
+        /// slot in the player's hero list as Pos (what the equipment and skill-card replies match);
+        /// other entries keep the pos given (a figure's slot, or -1).
         /// </summary>
         public static HeroTrainingUIController.RecruitHero GetRecruitHero(int idx, HeroTrainingUIController.WarriorQueueType type, int pos)
         {
@@ -153,7 +155,8 @@ namespace WelbeDex.Classes.Utils
             {
                 recruit.IsRecruit = true;
                 recruit.Current = owned;
-                recruit.NeedNum = owned.UpQualityGoods1 != null && owned.UpQualityGoods1.Length > 1 ? owned.UpQualityGoods1[1] : 0;
+                recruit.NeedNum = owned.FragmentAmount;
+                if (type == HeroTrainingUIController.WarriorQueueType.Hero) recruit.Pos = PlayerPrefsBridge.Instance.IndexOfHero(idx);
             }
             else
             {
@@ -186,6 +189,7 @@ namespace WelbeDex.Classes.Utils
                     case UI_SortElement_Logic.SortType.PhysicsDefValue: return y.PhysicalDef.CompareTo(x.PhysicalDef);
                     case UI_SortElement_Logic.SortType.MagicAtkValue: return y.MagicAtk.CompareTo(x.MagicAtk);
                     case UI_SortElement_Logic.SortType.MagicDefValue: return y.MagicDef.CompareTo(x.MagicDef);
+                    case UI_SortElement_Logic.SortType.LifeValue: return y.Hp.CompareTo(x.Hp);
                 }
                 return a.Pos.CompareTo(b.Pos);
             });

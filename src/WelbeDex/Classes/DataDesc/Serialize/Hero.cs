@@ -330,21 +330,26 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         private float mBaseMagicDef;
 
         /// <summary>
-        /// Works out the hero's stats for its level: each stat is its level-1 value plus its
-        /// growth coefficient for every level above 1, plus what the given equipment adds. The
-        /// fighting point follows from the stats.
+        /// Works out the hero's stats for its level: each stat is its level-1 value (its config
+        /// row's) plus its growth coefficient for every level above 1, plus what the given
+        /// equipment adds. The fighting point follows from the stats. A hero at full health (Hp
+        /// at MaxHp, or a config copy not worked out yet) stays at full health, so Hp is the
+        /// level's health that the hero pages show and a fight starts with; a wounded hero (a
+        /// tower hero, a dungeon monster, its Hp set before) keeps its Hp.
         /// </summary>
         public void CalculatedProperties(Equipment[] equips = null)
         {
             if (!mBaseSaved)
             {
-                mBaseHp = Hp;
-                mBasePhysicalAtk = PhysicalAtk;
-                mBaseMagicAtk = MagicAtk;
-                mBasePhysicalDef = PhysicalDef;
-                mBaseMagicDef = MagicDef;
+                Hero row = ConfigDatabase.Instance.Get<Hero>(Idx) ?? this;
+                mBaseHp = row.Hp;
+                mBasePhysicalAtk = row.PhysicalAtk;
+                mBaseMagicAtk = row.MagicAtk;
+                mBasePhysicalDef = row.PhysicalDef;
+                mBaseMagicDef = row.MagicDef;
                 mBaseSaved = true;
             }
+            bool full = MaxHp > 0 ? Hp >= MaxHp : Hp == mBaseHp;
             int levels = Math.Max(0, Level - 1);
             float hp = mBaseHp + Growth(HpCoefficient) * levels;
             float pAtk = mBasePhysicalAtk + Growth(PhysicalAtkCoefficient) * levels;
@@ -375,6 +380,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
                 }
             }
             MaxHp = (int)Math.Round(hp);
+            if (full) Hp = MaxHp;
             PhysicalAtk = (int)Math.Round(pAtk);
             MagicAtk = (int)Math.Round(mAtk);
             PhysicalDef = pDef;

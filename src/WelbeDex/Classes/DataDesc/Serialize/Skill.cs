@@ -8,7 +8,10 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         /// <summary>Reads the Skill table.</summary>
         public static class SkillFetcher
         {
-            /// <summary>A copy of the skill idx with its states filled in, or null.</summary>
+            /// <summary>
+            /// A copy of the skill idx with copies of its states filled in (a fight spends each
+            /// state's own MaxCount, Controller), or null.
+            /// </summary>
             public static Skill GetSkillCopy(int idx)
             {
                 Skill row = ConfigDatabase.Instance.Get<Skill>(idx);
@@ -20,7 +23,10 @@ namespace WelbeDex.Classes.DataDesc.Serialize
                     foreach (int stateIdx in skill.SkillStateIdx)
                     {
                         SkillState state = ConfigDatabase.Instance.Get<SkillState>(stateIdx);
-                        if (state != null) skill.DamageSkillState.Add(state);
+                        if (state == null) continue;
+                        SkillState copy = new SkillState();
+                        ConfigDatabase.CopyFields(state, copy);
+                        skill.DamageSkillState.Add(copy);
                     }
                 }
                 skill.FirstDamageSkillState = skill.DamageSkillState.Count > 0 ? skill.DamageSkillState[0] : null;
