@@ -226,10 +226,14 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Ocean,
             Snowfield,
         }
+        /// <summary>
+        /// What a hero is busy with; Normal is free. The screens also call a free hero Idle (the
+        /// hero page hides its busy tips for it) and Idel (only such a hero joins a kitchen or
+        /// chapter-bot team), so those share Normal's value.
+        /// </summary>
         public enum State
         {
             Normal,
-            Idle,
             PVE,
             ChangeHero,
             Clean,
@@ -246,7 +250,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             IN_TEAMTASK,
             IN_WALL,
             IN_WANTED,
-            Idel,
             MakingLib,
             None,
             Potency,
@@ -257,6 +260,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             SendToEscort,
             Smithing,
             Training,
+            // Other names of the same values.
+            Idle = Normal,
+            Idel = Normal,
         }
 
         public int[] AIBehaviour;
