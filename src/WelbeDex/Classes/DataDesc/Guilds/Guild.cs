@@ -22,13 +22,18 @@ namespace WelbeDex.Classes.DataDesc.Guilds
             return MemberList.Find(m => m.Type == GuildMember.GuildMemberType.Leader || m.Type == GuildMember.GuildMemberType.Chairman);
         }
 
-        /// <summary>Makes member the leader; the former leader becomes a vice chairman.</summary>
+        /// <summary>
+        /// Makes member the leader; the former leader becomes a vice chairman (found by its post,
+        /// as the caller may have given member the leader's post already).
+        /// </summary>
         public void SetLeader(GuildMember member)
         {
-            GuildMember old = GetLeader();
-            if (old != null && old != member)
+            if (MemberList != null)
             {
-                old.Type = GuildMember.GuildMemberType.ViceChairman;
+                foreach (GuildMember old in MemberList)
+                {
+                    if (old != member && old.Type == GuildMember.GuildMemberType.Leader) old.Type = GuildMember.GuildMemberType.ViceChairman;
+                }
             }
             member.Type = GuildMember.GuildMemberType.Leader;
         }
