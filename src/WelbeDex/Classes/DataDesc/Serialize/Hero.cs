@@ -364,8 +364,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             float mDef = mBaseMagicDef + Growth(MagicDefCoefficient) * levels;
             if (equips != null)
             {
-                // Percent kinds (Atk_p, Def_p) are in percent, as the equipment view shows them
-                // ("+10%"); Atk and Def raise the physical and the magic value alike.
+                // Each kind raises the stat the equipment view names it by (UI_HeroEquip_Detail_View:
+                // Atk physical attack, Def magic attack, HP health, "+N"; Atk_p physical and Def_p
+                // magic defence, "+N%", percent points of the defences, which are fractions).
                 foreach (Equipment equip in equips)
                 {
                     if (equip == null) continue;
@@ -408,10 +409,10 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             switch (type)
             {
                 case Equipment.AttrTypes.HP: hp += amount; break;
-                case Equipment.AttrTypes.Atk: pAtk += amount; mAtk += amount; break;
-                case Equipment.AttrTypes.Atk_p: pAtk *= 1f + amount / 100f; mAtk *= 1f + amount / 100f; break;
-                case Equipment.AttrTypes.Def: pDef += amount; mDef += amount; break;
-                case Equipment.AttrTypes.Def_p: pDef *= 1f + amount / 100f; mDef *= 1f + amount / 100f; break;
+                case Equipment.AttrTypes.Atk: pAtk += amount; break;
+                case Equipment.AttrTypes.Def: mAtk += amount; break;
+                case Equipment.AttrTypes.Atk_p: pDef += amount / 100f; break;
+                case Equipment.AttrTypes.Def_p: mDef += amount / 100f; break;
             }
         }
 
