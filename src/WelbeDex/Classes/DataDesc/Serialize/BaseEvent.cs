@@ -64,7 +64,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             ET_BOSS,
             ET_SHOOT_BAT_EVENT,
             ET_TRAP,
-            End_1,
             HEIRLOOM,
             INVISIABLE,
             MONSTER,
@@ -100,6 +99,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             TransmitPortal = TRANSMITPORTAL,
             Warrior = WARRIOR,
             Warror = WARRIOR,
+            // An end event's boss portal (MultiEndEventBehaviour; MultiDungeonsApp.CreateEndEvent
+            // makes the same portal for TRANSMITPORTAL).
+            End_1 = TRANSMITPORTAL,
         }
         /// <summary>Reads the event tables, one a kind of event.</summary>
         public static class EventFetcher
