@@ -316,7 +316,11 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public Profession Type;
         public int UpQualityGold;
         public int[] UpQualityGoods1;
-        public int _Idx;
+        /// <summary>The hero's id (Idx), by the name CrusadeTaskUIController reads it.</summary>
+        public int _Idx
+        {
+            get { return Idx; }
+        }
 
         public Hero()
         {
