@@ -226,10 +226,14 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Ocean,
             Snowfield,
         }
+        /// <summary>
+        /// What a hero is busy with; Normal is free. The screens also call a free hero Idle (the
+        /// hero page hides its busy tips for it) and Idel (only such a hero joins a kitchen or
+        /// chapter-bot team), so those share Normal's value.
+        /// </summary>
         public enum State
         {
             Normal,
-            Idle,
             PVE,
             ChangeHero,
             Clean,
@@ -246,7 +250,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             IN_TEAMTASK,
             IN_WALL,
             IN_WANTED,
-            Idel,
             MakingLib,
             None,
             Potency,
@@ -257,6 +260,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             SendToEscort,
             Smithing,
             Training,
+            // Other names of the same values.
+            Idle = Normal,
+            Idel = Normal,
         }
 
         public int[] AIBehaviour;
@@ -310,7 +316,11 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public Profession Type;
         public int UpQualityGold;
         public int[] UpQualityGoods1;
-        public int _Idx;
+        /// <summary>The hero's id (Idx), by the name CrusadeTaskUIController reads it.</summary>
+        public int _Idx
+        {
+            get { return Idx; }
+        }
 
         public Hero()
         {
@@ -330,21 +340,26 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         private float mBaseMagicDef;
 
         /// <summary>
-        /// Works out the hero's stats for its level: each stat is its level-1 value plus its
-        /// growth coefficient for every level above 1, plus what the given equipment adds. The
-        /// fighting point follows from the stats.
+        /// Works out the hero's stats for its level: each stat is its level-1 value (its config
+        /// row's) plus its growth coefficient for every level above 1, plus what the given
+        /// equipment adds. The fighting point follows from the stats. A hero at full health (Hp
+        /// at MaxHp, or a config copy not worked out yet) stays at full health, so Hp is the
+        /// level's health that the hero pages show and a fight starts with; a wounded hero (a
+        /// tower hero, a dungeon monster, its Hp set before) keeps its Hp.
         /// </summary>
         public void CalculatedProperties(Equipment[] equips = null)
         {
             if (!mBaseSaved)
             {
-                mBaseHp = Hp;
-                mBasePhysicalAtk = PhysicalAtk;
-                mBaseMagicAtk = MagicAtk;
-                mBasePhysicalDef = PhysicalDef;
-                mBaseMagicDef = MagicDef;
+                Hero row = ConfigDatabase.Instance.Get<Hero>(Idx) ?? this;
+                mBaseHp = row.Hp;
+                mBasePhysicalAtk = row.PhysicalAtk;
+                mBaseMagicAtk = row.MagicAtk;
+                mBasePhysicalDef = row.PhysicalDef;
+                mBaseMagicDef = row.MagicDef;
                 mBaseSaved = true;
             }
+            bool full = MaxHp > 0 ? Hp >= MaxHp : Hp == mBaseHp;
             int levels = Math.Max(0, Level - 1);
             float hp = mBaseHp + Growth(HpCoefficient) * levels;
             float pAtk = mBasePhysicalAtk + Growth(PhysicalAtkCoefficient) * levels;
@@ -353,8 +368,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             float mDef = mBaseMagicDef + Growth(MagicDefCoefficient) * levels;
             if (equips != null)
             {
-                // Percent kinds (Atk_p, Def_p) are in percent, as the equipment view shows them
-                // ("+10%"); Atk and Def raise the physical and the magic value alike.
+                // Each kind raises the stat the equipment view names it by (UI_HeroEquip_Detail_View:
+                // Atk physical attack, Def magic attack, HP health, "+N"; Atk_p physical and Def_p
+                // magic defence, "+N%", percent points of the defences, which are fractions).
                 foreach (Equipment equip in equips)
                 {
                     if (equip == null) continue;
@@ -375,6 +391,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
                 }
             }
             MaxHp = (int)Math.Round(hp);
+            if (full) Hp = MaxHp;
             PhysicalAtk = (int)Math.Round(pAtk);
             MagicAtk = (int)Math.Round(mAtk);
             PhysicalDef = pDef;
@@ -396,10 +413,10 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             switch (type)
             {
                 case Equipment.AttrTypes.HP: hp += amount; break;
-                case Equipment.AttrTypes.Atk: pAtk += amount; mAtk += amount; break;
-                case Equipment.AttrTypes.Atk_p: pAtk *= 1f + amount / 100f; mAtk *= 1f + amount / 100f; break;
-                case Equipment.AttrTypes.Def: pDef += amount; mDef += amount; break;
-                case Equipment.AttrTypes.Def_p: pDef *= 1f + amount / 100f; mDef *= 1f + amount / 100f; break;
+                case Equipment.AttrTypes.Atk: pAtk += amount; break;
+                case Equipment.AttrTypes.Def: mAtk += amount; break;
+                case Equipment.AttrTypes.Atk_p: pDef += amount / 100f; break;
+                case Equipment.AttrTypes.Def_p: mDef += amount / 100f; break;
             }
         }
 
