@@ -341,7 +341,7 @@ namespace GameServer
             return next == null ? null : Building.BuildingFetcher.GetBuildingByIdx(next.Idx);
         }
 
-        /// <summary>Starts upgrading a building for its UpLevelGold; it takes UpLevelTime seconds.</summary>
+        /// <summary>Starts upgrading a building for its UpLevelGold; it takes UpLevelTime milliseconds.</summary>
         static void UpgradeBuild(Session s, NetPacket.UpgradeBuild p)
         {
             PlayerState st = s.State;
@@ -352,7 +352,7 @@ namespace GameServer
                 throw PlayerState.Refuse("building " + p.BuildIdx + " cannot be upgraded");
             }
             st.Pay(s, building.UpLevelGold, 0);
-            building.EndTime = PlayerState.Now + building.UpLevelTime * 1000L;
+            building.EndTime = PlayerState.Now + building.UpLevelTime;
             p.S_EndTime = building.EndTime;
         }
 
