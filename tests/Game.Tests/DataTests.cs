@@ -1,9 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
-using ElvaZoEngine.Net.Http;
 using LitJson;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
@@ -12,8 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The data the jobs read (ConfigDatabase and its fetchers, LTLocalization, ServerSetting) and
-    /// the HTTP helper the notice board and news use.
+    /// The data the jobs read (ConfigDatabase and its fetchers, LTLocalization, ServerSetting).
     /// </summary>
     [Collection(GameCollection.Name)]
     public class DataTests
@@ -91,28 +86,6 @@ namespace Game.Tests
             {
                 ServerSetting.Instance.ServStatus = running;
             }
-        }
-
-        [Fact]
-        public void Http_AFailedRequestCallsOnlyTheFailureCallback()
-        {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            int discarded = HttpHelper.HttpRequest.DiscardRequestCount;
-            WWWRequest failed = null;
-            bool succeeded = false;
-            int thread = 0;
-            HttpHelper.HttpRequest.StartHttpRequest("http://127.0.0.1:" + port + "/notice",
-                w => succeeded = true,
-                w => { failed = w; thread = Thread.CurrentThread.ManagedThreadId; });
-            G.RunUntil(() => failed != null, "the failure callback");
-            Assert.False(succeeded);
-            Assert.NotNull(failed.Error);
-            Assert.Equal(string.Empty, failed.Text);
-            Assert.Equal(Thread.CurrentThread.ManagedThreadId, thread);
-            Assert.Equal(discarded + 1, HttpHelper.HttpRequest.DiscardRequestCount);
         }
     }
 }

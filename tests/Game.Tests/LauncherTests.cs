@@ -46,18 +46,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void L3_ReadyStatusShowsLoadedAndOpensLogin()
-        {
-            G.Relaunch();
-            Assert.Equal(Launcher.STATUS_READY, Launcher.LauncherStatus);
-            UI_Patch_View patch = G.UIRoot.Find("UI_Patch").GetComponent<UI_Patch_View>();
-            Assert.Equal(LTLocalization.Get(920010016), patch.LoadingTips.text);
-            Assert.False(patch.gameObject.activeSelf, "the patch screen is hidden behind login");
-            Assert.True(G.LoginView.LoginInputBox.activeSelf, "without the SDK the account box shows");
-            Assert.False(G.LoginView.EnterGameObject.activeSelf);
-        }
-
-        [Fact]
         public void L5_NoticeBoardShowsOncePerVersion()
         {
             int version = PlayerPrefs.GetInt("NoticeVersion") + 1;

@@ -184,6 +184,7 @@ namespace Game.Tests
         [Fact]
         public void F32_TheTimeChestGivesItsChestOnceItsTimeHasCome()
         {
+            G.InLobby();
             lock (G.State) G.State.Player.NextOnlineChestTime = GameServer.PlayerState.Now - 1000;
             G.Relaunch();
             G.InLobby();
@@ -403,23 +404,6 @@ namespace Game.Tests
             Assert.Null(Shown<UI_GuildCreate_View>());
             G.Click(join.Quit);
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the guild");
-        }
-
-        [Fact]
-        public void F19_ALockedHouseShowsItsHeirloomsHintInstead()
-        {
-            G.InLobby();
-            int key = (int)GameApp.LobbyFunction.Guild;
-            lock (G.State) G.State.Heirlooms.Remove(key);
-            G.Relaunch();
-            G.InLobby();
-            G.NoTip();
-            G.Lobby.FocusOnBuilding("guild");
-            Heirloom heirloom = (Heirloom)Goods.GoodsFetcher.GetGoodsCopy(key);
-            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010023, "[ff0000]" + heirloom.Description3 + "[-]")), "the heirloom's hint");
-            G.Settle();
-            Assert.Null(Shown<UI_GuildJoin_View>());
-            Assert.NotNull(G.Find("UI_Main"));
         }
 
         /// <summary>

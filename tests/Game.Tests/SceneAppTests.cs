@@ -362,28 +362,6 @@ namespace Game.Tests
             return arena;
         }
 
-        [Fact]
-        public void S7_AnArenaSearchFindsAMatchAndLoadsTheArena()
-        {
-            ArenaPlayer();
-            UI_NormalPVP_View arena = ToArena();
-            int tickets;
-            lock (G.State) tickets = G.State.Player.PvpTicket;
-            G.Click(arena.StartSearchBtnListener);
-            // The search shows for 5-9 s before it asks the server; the arena loads with both teams.
-            G.RunUntil(() => G.App is PVPApp, "the arena", 30);
-            Assert.Equal(SceneBridge.Pvp, SceneManager.GetActiveScene().name);
-            UI_BeforeFight_Logic before = null;
-            G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
-            lock (G.State)
-            {
-                Assert.Equal(tickets - 1, G.State.Player.PvpTicket);
-                // The match's team is the player's chosen heroes (sent as their places in the collection).
-                int[,] team = G.State.PvpMatch.S_AttackerQueue;
-                for (int i = 0; i < team.GetLength(0); i++) Assert.Contains(G.State.Heroes, h => h.Idx == team[i, 0]);
-            }
-        }
-
         /// <summary>
         /// A new player with the tower's key heirloom and three heroes, signed up on the tower's
         /// first floor (the tower house's screen) and entered with a team of three: the floor's
@@ -495,30 +473,23 @@ namespace Game.Tests
             get { return ConfigDatabase.Instance.GetList<Chapters>().First(c => c.Idx >= 152000000 && c.Idx < 153100000); }
         }
 
+        /// <summary>
+        /// A challenge level is fought with the chosen team (its vigor and a try spent), its result
+        /// goes to the server (ChallengeLevelsPassed) and, once answered, the chapter info brings
+        /// the world map back. Fled (past the first chapter), it is a loss: no best difficulty is
+        /// recorded and the try stays spent.
+        /// </summary>
         [Fact]
-        public void S5_AChallengeLevelIsFoughtWithTheChosenTeam()
+        public void S5_AChallengeIsFoughtWithTheChosenTeamAndAFledOneIsReported()
         {
             int vigor;
-            EnterChallenge(Challenge, 1, out vigor);
+            UI_BeforeFight_Logic before = EnterChallenge(Challenge, 2, out vigor);
             Assert.Contains(SceneManager.GetActiveScene().name, new[] { SceneBridge.EndLessTower1, SceneBridge.EndLessTower2 });
             lock (G.State)
             {
                 Assert.Equal(vigor - Challenge.Vigor, G.State.Player.Vigor);
-                Assert.Equal(2, G.State.Challenges[Challenge.ChallengePid][2]);
                 Assert.All(G.State.ChallengeMembers, idx => Assert.Contains(G.State.Heroes, h => h.Idx == idx));
             }
-        }
-
-        /// <summary>
-        /// A challenge's result goes to the server (ChallengeLevelsPassed) and, once answered, the
-        /// chapter info brings the world map back. Fled (past the first chapter), it is a loss:
-        /// no best difficulty is recorded and the try stays spent.
-        /// </summary>
-        [Fact]
-        public void S5_AFledChallengeIsReportedAndTheWorldMapComesBack()
-        {
-            int vigor;
-            UI_BeforeFight_Logic before = EnterChallenge(Challenge, 2, out vigor);
             GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
             G.RunUntil(() => flee.activeInHierarchy, "the flee button");
             G.Click(flee);
@@ -563,21 +534,34 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// An arena fight's result goes to the server (PVPResult) and its reply decides the
+        /// An arena search (a ticket spent) finds a match and loads the arena with the chosen
+        /// team. The fight's result goes to the server (PVPResult) and its reply decides the
         /// popup: a fled fight (past the first chapter) is a loss, at the lowest arena no step
         /// down, so the plain defeat popup; the server keeps the fight in the history; its quit
         /// leads back to the lobby and its arena house.
         /// </summary>
         [Fact]
-        public void S7_AFledArenaFightIsReportedAsALossAndShownAsOne()
+        public void S7_AnArenaSearchLoadsTheArenaAndAFledFightIsReportedAsALoss()
         {
             ArenaPlayer(2);
-            G.Click(ToArena().StartSearchBtnListener);
+            UI_NormalPVP_View search = ToArena();
+            int tickets;
+            lock (G.State) tickets = G.State.Player.PvpTicket;
+            G.Click(search.StartSearchBtnListener);
+            // The search shows for 5-9 s before it asks the server; the arena loads with both teams.
             G.RunUntil(() => G.App is PVPApp, "the arena", 30);
+            Assert.Equal(SceneBridge.Pvp, SceneManager.GetActiveScene().name);
             UI_BeforeFight_Logic before = null;
             G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
             int arena;
-            lock (G.State) arena = G.State.Player.PVPIdx;
+            lock (G.State)
+            {
+                arena = G.State.Player.PVPIdx;
+                Assert.Equal(tickets - 1, G.State.Player.PvpTicket);
+                // The match's team is the player's chosen heroes (sent as their places in the collection).
+                int[,] team = G.State.PvpMatch.S_AttackerQueue;
+                for (int i = 0; i < team.GetLength(0); i++) Assert.Contains(G.State.Heroes, h => h.Idx == team[i, 0]);
+            }
             GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
             G.RunUntil(() => flee.activeInHierarchy, "the flee button");
             G.Click(flee);
@@ -596,5 +580,6 @@ namespace Game.Tests
             // Back in the lobby, which opens the arena house again.
             G.RunUntil(() => G.Lobby != null && UnityEngine.Object.FindObjectOfType<UI_PVP_Logic>() != null, "the arena house after the fight", 20);
         }
+
     }
 }

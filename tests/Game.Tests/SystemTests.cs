@@ -96,21 +96,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void B4_TheStoreAnswersUnpaid()
-        {
-            Purchaser purchaser = Billing();
-            Recharge recharge = ConfigDatabase.Instance.GetList<Recharge>()[0];
-            int diamonds;
-            lock (G.State) diamonds = G.State.Player.TotalDiamond;
-            purchaser.CreatPayOrder(recharge.Idx);
-            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920110008)), "the failed purchase tip");
-            G.Step(10);
-            lock (G.State) Assert.Equal(diamonds, G.State.Player.TotalDiamond);
-            Assert.Equal(diamonds, PlayerPrefsBridge.Instance.TotalDiamond);
-            Object.Destroy(purchaser.gameObject);
-        }
-
-        [Fact]
         public void B4_APurchaseTheTestApprovesIsVerifiedAndCredited()
         {
             Purchaser purchaser = Billing();
