@@ -324,6 +324,7 @@ namespace Game.Tests
         /// <summary>The player's main chapter set on the server and signed in again (the sign-in syncs it).</summary>
         void AtChapter(int chapter)
         {
+            G.InLobby();
             lock (G.State) G.State.Player.MainChapterIdx = chapter;
             G.Relaunch();
             G.InLobby();

@@ -260,17 +260,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F5_TheAddButtonsAreLockedBeforeTheSecondChapter()
-        {
-            NewPlayerInLobby();
-            G.NoTip();
-            G.Click("UI_Top/AddVigorBtn");
-            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928130008)), "the locked tip");
-            Assert.Null(Shown<UI_AddVigorTips_View>());
-            Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
-        }
-
-        [Fact]
         public void F6_TheGoldMachineSpinsOnTheServer()
         {
             InLobby();

@@ -492,12 +492,15 @@ namespace Game.Tests
             }
             GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
             G.RunUntil(() => flee.activeInHierarchy, "the flee button");
+            float fled = Time.time;
             G.Click(flee);
             UI_AfterFight_View after = null;
             G.RunUntil(() => (after = UnityEngine.Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
             G.Wait(1.5f);
             G.Click(after.QuitBtnListener);
             G.RunUntil(() => G.App is WorldApp, "the world map after the challenge", 20);
+            // The reply brought it back, not ChallengeApp's 20 s wait for a lost reply.
+            Assert.True(Time.time - fled < 20f, "the map came back after " + (Time.time - fled) + " s");
             lock (G.State)
             {
                 int[] state = G.State.Challenges[Challenge.ChallengePid];
