@@ -754,8 +754,11 @@ namespace Game.Tests
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.SevenDaySnatch));
             UI_Snatch7Days_View view = Opened<UI_Snatch7Days_View>("the snatch board");
             G.Settle();
+            string[] points = view.PointArray.Select(p => p.CircleBG.spriteName).ToArray();
             G.Click(view.ThrowDiceBtn);
             G.RunUntil(() => { lock (G.State) return G.State.SevenDayPos != pos; }, "the move on the server's board");
+            // The reply walks the marker: the points it passes turn explored.
+            G.RunUntil(() => view.PointArray.Where((p, i) => p.CircleBG.spriteName != points[i]).Any(), "the points passed explored on the board");
             // The throw takes a dice; the points passed may give chests, which hold dice too.
             int left;
             lock (G.State) { G.State.Items.TryGetValue(dice, out left); }
