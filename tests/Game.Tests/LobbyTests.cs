@@ -262,7 +262,8 @@ namespace Game.Tests
         [Fact]
         public void F6_TheGoldMachineSpinsOnTheServer()
         {
-            InLobby();
+            // A new player: the lobby's player may have no spins left (F6_NoSpinsLeftToday's).
+            NewPlayerInLobby();
             // The top bar's add-gold button hands its prefab object's name "addGold" on
             // (MainIconDelegate → FocusOnBuilding), which the placeholder button does not carry.
             G.Lobby.FocusOnBuilding("addGold");
@@ -271,6 +272,8 @@ namespace Game.Tests
             PlayerPrefsBridge model = PlayerPrefsBridge.Instance;
             int spins = model.FreeBuyGoldAmount + model.BuyGoldAmount;
             G.Click(machine.BeginGameBtn);
+            // The reply starts the spin, which takes the button away while it plays.
+            G.RunUntil(() => !machine.BeginGameBtn.activeSelf, "the spin on the machine");
             G.RunUntil(() => model.FreeBuyGoldAmount + model.BuyGoldAmount == spins + 1, "the spin counted");
             lock (G.State)
             {
@@ -474,6 +477,9 @@ namespace Game.Tests
             G.ConfirmWarning();
             G.RunUntil(() => { lock (G.State) return !G.State.Equipments.Any(e => e.Eid == eid); }, "the equipment taken apart on the server");
             G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold + sword.UnpackAmount[1], "its gold");
+            // The reply shows what the piece gave.
+            G.RunUntil(() => G.Find("UI_RewardTips") != null, "the unpacked goods");
+            G.Click("UI_RewardTips/QuitBtn");
         }
 
         [Fact]
