@@ -452,6 +452,8 @@ namespace Game.Tests
             G.ConfirmWarning();
             G.RunUntil(() => { lock (G.State) return G.State.UpHeroBots.Any(b => b.HeroPos[0] == 0); }, "the training on the server");
             G.RunUntil(() => PlayerPrefsBridge.Instance.GetNotificationList(WelbeDex.Classes.DataDesc.Notification.NType.UpgradeHero).Count == 1, "the training in the model");
+            // The reply turns the page to the running training.
+            G.RunUntil(() => info.TaskPanel.activeInHierarchy && !info.RequirePanel.activeInHierarchy, "the training on the page");
             Assert.Equal(gold - hero.UpQualityGold, PlayerPrefsBridge.Instance.Gold);
             Assert.Null(PlayerPrefsBridge.Instance.GetGoodsById(hero.UpQualityGoods1[0]));
         }
@@ -557,6 +559,9 @@ namespace Game.Tests
             G.RunUntil(() => G.Warning != null && G.Texts(G.Warning.gameObject).Contains(LTLocalization.Get(928010042, price)), "the speed-up's price " + price);
             G.ConfirmWarning();
             G.RunUntil(() => model.GetBuilding(Building.Type.WorldTree).Level == tree.Level + 1, "the next level");
+            // The reply refreshes the building's page to its new level.
+            string level = LTLocalization.Get(920430012, "B5F029", (tree.Level + 1).ToString(), tree.MaxLevel.ToString());
+            G.RunUntil(() => view.LevelInfo.text == level, "the page at " + level);
             Assert.Equal(diamonds - price, model.TotalDiamond);
             lock (G.State) Assert.Equal(diamonds - price, G.State.Player.TotalDiamond);
         }
