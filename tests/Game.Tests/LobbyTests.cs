@@ -527,9 +527,13 @@ namespace Game.Tests
             G.RunUntil(() => station.GetFoodBtn.activeInHierarchy, "the dish to take");
             Goods served = PlayerPrefsBridge.Instance.GetGoodsById(dish.Goods.Idx);
             int held = served == null ? 0 : served.Count;
+            // The prefab holds the reward plate hidden until a dish is served; placeholders start shown.
+            GameObject plate = kitchen.GetComponent<UI_KitchenNew_View>().RewardNode;
+            plate.SetActive(false);
             G.Click(station.GetFoodBtn);
             G.RunUntil(() => (served = PlayerPrefsBridge.Instance.GetGoodsById(dish.Goods.Idx)) != null && served.Count == held + count, "the dish in the bag");
             lock (G.State) Assert.Equal(0, G.State.KitchenBots[0].GoodsIdx);
+            G.RunUntil(() => plate.activeInHierarchy, "the served dish on its plate");
         }
 
         [Fact]
@@ -655,6 +659,8 @@ namespace Game.Tests
             G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
             G.Settle();
             G.Click(friends.Tag[2]);
+            // The prefab holds the hint hidden until a search answers; placeholders start shown.
+            friends.S_NoSuchPlayer.SetActive(false);
             G.Type(friends.SearchInput, "Stranger");
             G.Click(friends.SearchBtn);
             // The server holds one player: a search finds nobody (FindFriends answers an empty list).
