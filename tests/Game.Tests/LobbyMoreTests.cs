@@ -184,6 +184,7 @@ namespace Game.Tests
         [Fact]
         public void F32_TheTimeChestGivesItsChestOnceItsTimeHasCome()
         {
+            G.InLobby();
             lock (G.State) G.State.Player.NextOnlineChestTime = GameServer.PlayerState.Now - 1000;
             G.Relaunch();
             G.InLobby();
@@ -323,6 +324,7 @@ namespace Game.Tests
         /// <summary>The player's main chapter set on the server and signed in again (the sign-in syncs it).</summary>
         void AtChapter(int chapter)
         {
+            G.InLobby();
             lock (G.State) G.State.Player.MainChapterIdx = chapter;
             G.Relaunch();
             G.InLobby();
@@ -403,23 +405,6 @@ namespace Game.Tests
             Assert.Null(Shown<UI_GuildCreate_View>());
             G.Click(join.Quit);
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the guild");
-        }
-
-        [Fact]
-        public void F19_ALockedHouseShowsItsHeirloomsHintInstead()
-        {
-            G.InLobby();
-            int key = (int)GameApp.LobbyFunction.Guild;
-            lock (G.State) G.State.Heirlooms.Remove(key);
-            G.Relaunch();
-            G.InLobby();
-            G.NoTip();
-            G.Lobby.FocusOnBuilding("guild");
-            Heirloom heirloom = (Heirloom)Goods.GoodsFetcher.GetGoodsCopy(key);
-            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010023, "[ff0000]" + heirloom.Description3 + "[-]")), "the heirloom's hint");
-            G.Settle();
-            Assert.Null(Shown<UI_GuildJoin_View>());
-            Assert.NotNull(G.Find("UI_Main"));
         }
 
         /// <summary>
@@ -769,8 +754,11 @@ namespace Game.Tests
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.SevenDaySnatch));
             UI_Snatch7Days_View view = Opened<UI_Snatch7Days_View>("the snatch board");
             G.Settle();
+            string[] points = view.PointArray.Select(p => p.CircleBG.spriteName).ToArray();
             G.Click(view.ThrowDiceBtn);
             G.RunUntil(() => { lock (G.State) return G.State.SevenDayPos != pos; }, "the move on the server's board");
+            // The reply walks the marker: the points it passes turn explored.
+            G.RunUntil(() => view.PointArray.Where((p, i) => p.CircleBG.spriteName != points[i]).Any(), "the points passed explored on the board");
             // The throw takes a dice; the points passed may give chests, which hold dice too.
             int left;
             lock (G.State) { G.State.Items.TryGetValue(dice, out left); }

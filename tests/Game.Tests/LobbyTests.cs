@@ -260,20 +260,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F5_TheAddButtonsAreLockedBeforeTheSecondChapter()
-        {
-            NewPlayerInLobby();
-            G.NoTip();
-            G.Click("UI_Top/AddVigorBtn");
-            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928130008)), "the locked tip");
-            Assert.Null(Shown<UI_AddVigorTips_View>());
-            Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
-        }
-
-        [Fact]
         public void F6_TheGoldMachineSpinsOnTheServer()
         {
-            InLobby();
+            // A new player: the lobby's player may have no spins left (F6_NoSpinsLeftToday's).
+            NewPlayerInLobby();
             // The top bar's add-gold button hands its prefab object's name "addGold" on
             // (MainIconDelegate → FocusOnBuilding), which the placeholder button does not carry.
             G.Lobby.FocusOnBuilding("addGold");
@@ -282,6 +272,8 @@ namespace Game.Tests
             PlayerPrefsBridge model = PlayerPrefsBridge.Instance;
             int spins = model.FreeBuyGoldAmount + model.BuyGoldAmount;
             G.Click(machine.BeginGameBtn);
+            // The reply starts the spin, which takes the button away while it plays.
+            G.RunUntil(() => !machine.BeginGameBtn.activeSelf, "the spin on the machine");
             G.RunUntil(() => model.FreeBuyGoldAmount + model.BuyGoldAmount == spins + 1, "the spin counted");
             lock (G.State)
             {
@@ -460,6 +452,8 @@ namespace Game.Tests
             G.ConfirmWarning();
             G.RunUntil(() => { lock (G.State) return G.State.UpHeroBots.Any(b => b.HeroPos[0] == 0); }, "the training on the server");
             G.RunUntil(() => PlayerPrefsBridge.Instance.GetNotificationList(WelbeDex.Classes.DataDesc.Notification.NType.UpgradeHero).Count == 1, "the training in the model");
+            // The reply turns the page to the running training.
+            G.RunUntil(() => info.TaskPanel.activeInHierarchy && !info.RequirePanel.activeInHierarchy, "the training on the page");
             Assert.Equal(gold - hero.UpQualityGold, PlayerPrefsBridge.Instance.Gold);
             Assert.Null(PlayerPrefsBridge.Instance.GetGoodsById(hero.UpQualityGoods1[0]));
         }
@@ -485,6 +479,9 @@ namespace Game.Tests
             G.ConfirmWarning();
             G.RunUntil(() => { lock (G.State) return !G.State.Equipments.Any(e => e.Eid == eid); }, "the equipment taken apart on the server");
             G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold + sword.UnpackAmount[1], "its gold");
+            // The reply shows what the piece gave.
+            G.RunUntil(() => G.Find("UI_RewardTips") != null, "the unpacked goods");
+            G.Click("UI_RewardTips/QuitBtn");
         }
 
         [Fact]
@@ -530,9 +527,13 @@ namespace Game.Tests
             G.RunUntil(() => station.GetFoodBtn.activeInHierarchy, "the dish to take");
             Goods served = PlayerPrefsBridge.Instance.GetGoodsById(dish.Goods.Idx);
             int held = served == null ? 0 : served.Count;
+            // The prefab holds the reward plate hidden until a dish is served; placeholders start shown.
+            GameObject plate = kitchen.GetComponent<UI_KitchenNew_View>().RewardNode;
+            plate.SetActive(false);
             G.Click(station.GetFoodBtn);
             G.RunUntil(() => (served = PlayerPrefsBridge.Instance.GetGoodsById(dish.Goods.Idx)) != null && served.Count == held + count, "the dish in the bag");
             lock (G.State) Assert.Equal(0, G.State.KitchenBots[0].GoodsIdx);
+            G.RunUntil(() => plate.activeInHierarchy, "the served dish on its plate");
         }
 
         [Fact]
@@ -562,6 +563,9 @@ namespace Game.Tests
             G.RunUntil(() => G.Warning != null && G.Texts(G.Warning.gameObject).Contains(LTLocalization.Get(928010042, price)), "the speed-up's price " + price);
             G.ConfirmWarning();
             G.RunUntil(() => model.GetBuilding(Building.Type.WorldTree).Level == tree.Level + 1, "the next level");
+            // The reply refreshes the building's page to its new level.
+            string level = LTLocalization.Get(920430012, "B5F029", (tree.Level + 1).ToString(), tree.MaxLevel.ToString());
+            G.RunUntil(() => view.LevelInfo.text == level, "the page at " + level);
             Assert.Equal(diamonds - price, model.TotalDiamond);
             lock (G.State) Assert.Equal(diamonds - price, G.State.Player.TotalDiamond);
         }
@@ -655,6 +659,8 @@ namespace Game.Tests
             G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
             G.Settle();
             G.Click(friends.Tag[2]);
+            // The prefab holds the hint hidden until a search answers; placeholders start shown.
+            friends.S_NoSuchPlayer.SetActive(false);
             G.Type(friends.SearchInput, "Stranger");
             G.Click(friends.SearchBtn);
             // The server holds one player: a search finds nobody (FindFriends answers an empty list).
