@@ -201,8 +201,10 @@ namespace GameServer
 
         /// <summary>
         /// Ends a finished quality-up, found by its place in the quality-up list as the client
-        /// sends it (HeroQualityUpUIController.OnUpgradeTimeOver): the hero's quality goes up one
-        /// step.
+        /// sends it (HeroQualityUpUIController.OnUpgradeTimeOver): the hero becomes its next star,
+        /// the hero row at Idx + 1 (UI_HeroQualityUp_InfoPage_Logic shows that row as the result;
+        /// a hero id keeps its quality in the last digit), with its level, exp, state, cards and
+        /// equipment. A hero without that row stays as it is.
         /// </summary>
         static void ReceiveUpHeroBot(Session s, NetPacket.ReceiveUpHeroBot p)
         {
@@ -216,11 +218,17 @@ namespace GameServer
             st.UpHeroBots.RemoveAt(pos);
             s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.UpgradeHero, Operator = 2, Pos = pos, Botting = bot });
             Hero hero = st.HeroAt(bot.HeroPos[0]);
-            p.S_Success = hero.SpriteQuality < DescObject.Quality.Red;
+            Hero next = Hero.HeroFetcher.GetHeroCopy(hero.Idx + 1);
+            p.S_Success = next != null;
             if (p.S_Success)
             {
-                hero.SpriteQuality = hero.SpriteQuality + 1;
-                hero.CalculatedProperties();
+                next.Level = hero.Level;
+                next.Exp = hero.Exp;
+                next.HeroState = hero.HeroState;
+                next.SkillCardPool = hero.SkillCardPool;
+                next.EquipmentList = hero.EquipmentList;
+                next.CalculatedProperties();
+                st.Heroes[bot.HeroPos[0]] = next;
                 s.Push(st.SyncHero());
             }
             p.S_HeroPos = bot.HeroPos[0];

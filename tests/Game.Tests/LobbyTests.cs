@@ -220,7 +220,7 @@ namespace Game.Tests
             G.RunUntil(() => (picker = Shown<UI_PlayerIcon_View>()) != null, "the portrait picker");
             int current = PlayerPrefsBridge.Instance.IconIdx;
             UI_Hero_Element_Logic other = picker.GetComponentsInChildren<UI_Hero_Element_Logic>().First(h => h.HeroPos >= 0 && h.hero.Idx != current);
-            G.Click(other.gameObject);
+            G.Click(other.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
             G.Click(picker.ConfirmBtn);
             G.RunUntil(() => PlayerPrefsBridge.Instance.IconIdx == other.hero.Idx, "the new icon");
             lock (G.State) Assert.Equal(other.hero.Idx, G.State.Player.IconIdx);
