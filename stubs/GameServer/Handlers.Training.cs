@@ -157,7 +157,11 @@ namespace GameServer
             }
         }
 
-        /// <summary>Starts a hero's quality-up for UpQualityGold and UpQualityGoods1; it runs as long as the hero's level in minutes.</summary>
+        /// <summary>
+        /// Starts a hero's quality-up for UpQualityGold and UpQualityGoods1: the trial of the
+        /// CrusadeTask row whose HeroId is the hero's next star (the quality-up page shows that
+        /// task's name, time, difficulty, success rate and hero), running for its BotTime.
+        /// </summary>
         static void UpgradeHeroQuality(Session s, NetPacket.UpgradeHeroQuality p)
         {
             PlayerState st = s.State;
@@ -165,6 +169,11 @@ namespace GameServer
             if (st.UpHeroBots.Exists(b => b.HeroPos != null && b.HeroPos.Length > 0 && b.HeroPos[0] == p.HeroPos))
             {
                 throw PlayerState.Refuse("hero at " + p.HeroPos + " is already training");
+            }
+            CrusadeTask trial = ConfigDatabase.Instance.GetList<CrusadeTask>().Find(t => t.HeroId == hero.Idx + 1);
+            if (trial == null)
+            {
+                throw PlayerState.Refuse("hero " + hero.Idx + " has no next star");
             }
             if (hero.UpQualityGoods1 != null && hero.UpQualityGoods1.Length > 1)
             {
@@ -175,7 +184,8 @@ namespace GameServer
             bot.Idx = st.NextBotIdx++;
             bot.Type = Notification.NType.UpgradeHero;
             bot.HeroPos = new int[] { p.HeroPos };
-            bot.EndTime = PlayerState.Now + hero.Level * 60000L;
+            bot.CrusadeTask = trial;
+            bot.EndTime = PlayerState.Now + trial.BotTime;
             bot.AlarmTime = bot.EndTime;
             st.UpHeroBots.Add(bot);
             s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.UpgradeHero, Operator = 0, Pos = st.UpHeroBots.Count - 1, Botting = bot });
@@ -201,10 +211,10 @@ namespace GameServer
 
         /// <summary>
         /// Ends a finished quality-up, found by its place in the quality-up list as the client
-        /// sends it (HeroQualityUpUIController.OnUpgradeTimeOver): the hero becomes its next star,
-        /// the hero row at Idx + 1 (UI_HeroQualityUp_InfoPage_Logic shows that row as the result;
-        /// a hero id keeps its quality in the last digit), with its level, exp, state, cards and
-        /// equipment. A hero without that row stays as it is.
+        /// sends it (HeroQualityUpUIController.OnUpgradeTimeOver): at the trial's success rate the
+        /// hero becomes its next star, the hero row at Idx + 1 (UI_HeroQualityUp_InfoPage_Logic
+        /// shows that row as the result; a hero id keeps its quality in the last digit), with its
+        /// level, exp, state, cards and equipment; a failed trial leaves it as it is.
         /// </summary>
         static void ReceiveUpHeroBot(Session s, NetPacket.ReceiveUpHeroBot p)
         {
@@ -219,7 +229,7 @@ namespace GameServer
             s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.UpgradeHero, Operator = 2, Pos = pos, Botting = bot });
             Hero hero = st.HeroAt(bot.HeroPos[0]);
             Hero next = Hero.HeroFetcher.GetHeroCopy(hero.Idx + 1);
-            p.S_Success = next != null;
+            p.S_Success = next != null && PlayerState.Rand.Next(100) < bot.CrusadeTask.Probability;
             if (p.S_Success)
             {
                 next.Level = hero.Level;

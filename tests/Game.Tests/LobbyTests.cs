@@ -437,7 +437,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F10_AQualityUpStartsTheHerosTraining()
+        public void F10_AQualityUpTrialTurnsTheHeroIntoItsNextStar()
         {
             NewPlayerInLobby();
             Hero hero;
@@ -456,6 +456,16 @@ namespace Game.Tests
             G.RunUntil(() => info.TaskPanel.activeInHierarchy && !info.RequirePanel.activeInHierarchy, "the training on the page");
             Assert.Equal(gold - hero.UpQualityGold, PlayerPrefsBridge.Instance.Gold);
             Assert.Null(PlayerPrefsBridge.Instance.GetGoodsById(hero.UpQualityGoods1[0]));
+
+            // Sped up with diamonds, then received: the hero becomes its next star, the row at Idx + 1.
+            UI_Expedition_QualityUp task = info.TaskPanel.GetComponentInChildren<UI_Expedition_QualityUp>();
+            G.Click(task.AddSpeedBtn);
+            G.ConfirmWarning();
+            G.RunUntil(() => { lock (G.State) return G.State.UpHeroBots[0].EndTime <= PlayerState.Now; }, "the training sped up");
+            G.RunUntil(() => task.CompleteExpeditionTips.activeInHierarchy, "the training's end on the page");
+            G.Click(task.CompleteExpeditionTips);
+            G.RunUntil(() => PlayerPrefsBridge.Instance.GetHeroByPos(0).Idx == hero.Idx + 1, "the next star");
+            Assert.Equal(hero.SpriteQuality + 1, PlayerPrefsBridge.Instance.GetHeroByPos(0).SpriteQuality);
         }
 
         [Fact]
