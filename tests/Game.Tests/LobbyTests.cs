@@ -342,14 +342,21 @@ namespace Game.Tests
             return button;
         }
 
-        [Fact]
-        public void F8_TheDailyFreeDrawOpensItsChest()
+        /// <summary>A new player with the card house's heirloom, in the card house.</summary>
+        UI_ChestShopJapan_View OpenCardHouse()
         {
             NewPlayerInLobby();
             Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
             G.Lobby.FocusOnBuilding("Card");
             UI_ChestShopJapan_View shop = null;
             G.RunUntil(() => (shop = Shown<UI_ChestShopJapan_View>()) != null, "the card house");
+            return shop;
+        }
+
+        [Fact]
+        public void F8_TheDailyFreeDrawOpensItsChest()
+        {
+            UI_ChestShopJapan_View shop = OpenCardHouse();
             int diamonds = PlayerPrefsBridge.Instance.TotalDiamond;
             Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(DrawCard.DrawCardFetcher.GetDrawCardCopy(DescObject.Quality.SILVER).ChestIdx);
             GoodsToDrop fragment = chest.Loots.First(l => Goods.GoodsFetcher.GetGoodsCopy(l.Idx) is Item);
@@ -367,11 +374,7 @@ namespace Game.Tests
         [Fact]
         public void F8_OnlyTheSingleDrawIsFreeOnceADay()
         {
-            NewPlayerInLobby();
-            Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
-            G.Lobby.FocusOnBuilding("Card");
-            UI_ChestShopJapan_View shop = null;
-            G.RunUntil(() => (shop = Shown<UI_ChestShopJapan_View>()) != null, "the card house");
+            UI_ChestShopJapan_View shop = OpenCardHouse();
             int diamonds = PlayerPrefsBridge.Instance.TotalDiamond;
             DrawCard eleven = DrawCard.DrawCardFetcher.GetDrawCardCopy(DescObject.Quality.RED);
             G.Click(DrawButton(shop, DescObject.Quality.RED).gameObject);

@@ -336,13 +336,13 @@ namespace Game.Tests
             G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
         }
 
-        /// <summary>A player with the arena's key heirloom and three heroes.</summary>
-        void ArenaPlayer(int mainChapter = 1)
+        /// <summary>A new player with the key heirloom of a house and three heroes.</summary>
+        void KeyPlayer(GameApp.LobbyFunction house, int mainChapter)
         {
             NewPlayerInLobby();
             SignInAgain(st =>
             {
-                st.Heirlooms[(int)GameApp.LobbyFunction.PVP] = 1;
+                st.Heirlooms[(int)house] = 1;
                 st.AddHero(110003005);
                 st.Player.MainChapterIdx = mainChapter;
             });
@@ -369,13 +369,7 @@ namespace Game.Tests
         /// </summary>
         UI_BeforeFight_Logic EnterTowerFloor(int mainChapter = 1)
         {
-            NewPlayerInLobby();
-            SignInAgain(st =>
-            {
-                st.Heirlooms[(int)GameApp.LobbyFunction.EndlessTowar] = 1;
-                st.AddHero(110003005);
-                st.Player.MainChapterIdx = mainChapter;
-            });
+            KeyPlayer(GameApp.LobbyFunction.EndlessTowar, mainChapter);
             G.Lobby.FocusOnBuilding("EndLessTower");
             G.Settle();
             UI_EndlessTower_View tower = UnityEngine.Object.FindObjectOfType<UI_EndlessTower_View>();
@@ -546,7 +540,7 @@ namespace Game.Tests
         [Fact]
         public void S7_AnArenaSearchLoadsTheArenaAndAFledFightIsReportedAsALoss()
         {
-            ArenaPlayer(2);
+            KeyPlayer(GameApp.LobbyFunction.PVP, 2);
             UI_NormalPVP_View search = ToArena();
             int tickets;
             lock (G.State) tickets = G.State.Player.PvpTicket;
