@@ -212,9 +212,8 @@ namespace GameServer
         /// <summary>
         /// Ends a finished quality-up, found by its place in the quality-up list as the client
         /// sends it (HeroQualityUpUIController.OnUpgradeTimeOver): at the trial's success rate the
-        /// hero becomes its next star, the hero row at Idx + 1 (UI_HeroQualityUp_InfoPage_Logic
-        /// shows that row as the result; a hero id keeps its quality in the last digit), with its
-        /// level, exp, state, cards and equipment; a failed trial leaves it as it is.
+        /// hero becomes the trial's hero, its next star (UpgradeHeroQuality picked the trial by
+        /// it), with its level, exp, state, cards and equipment; a failed trial leaves it as it is.
         /// </summary>
         static void ReceiveUpHeroBot(Session s, NetPacket.ReceiveUpHeroBot p)
         {
@@ -228,7 +227,7 @@ namespace GameServer
             st.UpHeroBots.RemoveAt(pos);
             s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.UpgradeHero, Operator = 2, Pos = pos, Botting = bot });
             Hero hero = st.HeroAt(bot.HeroPos[0]);
-            Hero next = Hero.HeroFetcher.GetHeroCopy(hero.Idx + 1);
+            Hero next = Hero.HeroFetcher.GetHeroCopy(bot.CrusadeTask.HeroId);
             p.S_Success = next != null && PlayerState.Rand.Next(100) < bot.CrusadeTask.Probability;
             if (p.S_Success)
             {
