@@ -232,6 +232,24 @@ public static class Player
                     box.size = new Vector3(2f, 1f, 2f);
                 }
             }
+            // The guide's trigger points (layer 11), met by the hero's trigger sphere in the order
+            // NewGuideHeroController.OnTriggerEnter takes them: the tunnel's entry, then, on the
+            // walk it starts to the boss point (70, 0, 0), the camera turn, the slow-down, the
+            // tunnel's exit and the boss. Their places are scene content: plain ones on the
+            // guide's floor, each one floor tile (top at height 0, so the path graph stays flat).
+            string[] points = { "EntryPoint", "RotateCameraPoint", "SlowDownPoint", "ExitPoint", "EnterBattle" };
+            int[] pointX = { 12, 30, 44, 54, 64 };
+            for (int i = 0; i < points.Length; i++)
+            {
+                GameObject point = new GameObject(points[i]);
+                point.layer = 11;
+                point.transform.SetParent(floor, false);
+                point.transform.localPosition = new Vector3(pointX[i], 0f, 0f);
+                BoxCollider box = point.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.center = new Vector3(0f, -0.5f, 0f);
+                box.size = new Vector3(2f, 1f, 2f);
+            }
             EngineHost.CreatePlaceholder("zhizhudingwei", null);
             EngineHost.CreatePlaceholder("BattleScene", null);
         }

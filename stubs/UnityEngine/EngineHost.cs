@@ -16,7 +16,7 @@ namespace UnityEngine
     /// <list type="bullet">
     /// <item><c>Step(float deltaSeconds)</c>: runs one frame: advances Time (scaled by
     /// Time.timeScale), performs pending scene loads, calls Start on new behaviours, FixedUpdate
-    /// (as many fixed steps as fit), Update, due Invokes, coroutines, LateUpdate, end-of-frame
+    /// and the trigger messages (as many fixed steps as fit), Update, due Invokes, coroutines, LateUpdate, end-of-frame
     /// coroutines and the deferred destroys.</item>
     /// <item><c>SetBuildScenes(params string[] names)</c>: the build's scene list (build index =
     /// position); a scene loaded by a name not in it is appended with the next index.</item>
@@ -160,6 +160,7 @@ namespace UnityEngine
                 try
                 {
                     CallAll("FixedUpdate");
+                    Physics.SendTriggerMessages();
                 }
                 finally
                 {

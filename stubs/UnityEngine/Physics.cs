@@ -1,7 +1,13 @@
 // Stand-in for Unity's physics: Collider, BoxCollider, SphereCollider, CapsuleCollider,
-// Rigidbody, RaycastHit and Physics.Raycast/RaycastAll. There is no simulation (no forces, no
-// contacts, no trigger messages); ray casts are real geometry against the enabled colliders of
-// active objects (boxes and spheres exactly, capsules by their bounding box), with layer masks.
+// Rigidbody, RaycastHit and Physics.Raycast/RaycastAll. There is no simulation of forces or
+// contacts; ray casts are real geometry against the enabled colliders of active objects (boxes and
+// spheres exactly, capsules by their bounding box), with layer masks. Trigger messages are sent as
+// Unity sends them after each fixed step (EngineHost calls SendTriggerMessages): a pair of enabled
+// colliders of active objects, at least one a trigger and at least one with a rigidbody (on its
+// object or a parent), that starts to overlap gets OnTriggerEnter on both sides, and one that stops
+// overlapping gets OnTriggerExit (a disabled or destroyed collider leaves its pairs without one).
+// Overlap is exact for a sphere against a sphere or a box; box and capsule pairs are tested by
+// their world-space bounding boxes.
 using System;
 using System.Collections.Generic;
 
@@ -20,6 +26,49 @@ namespace UnityEngine
 
         /// <summary>Distance along the ray to the first surface hit, or -1.</summary>
         internal abstract float Intersect(Ray ray);
+
+        /// <summary>Whether the collider meets the world-space sphere.</summary>
+        internal abstract bool OverlapSphere(Vector3 center, float radius);
+
+        /// <summary>The collider's world-space bounding box.</summary>
+        internal abstract Bounds WorldBounds();
+
+        /// <summary>The rigidbody on this object or on its nearest parent that has one (Unity's attachedRigidbody).</summary>
+        internal Rigidbody AttachedRigidbody()
+        {
+            for (Transform t = transform; (object)t != null; t = t.parent)
+            {
+                foreach (Component c in t.gameObject.mComponents)
+                {
+                    Rigidbody body = c as Rigidbody;
+                    if ((object)body != null && !body.mDestroyed) return body;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Whether the world-space sphere meets the box (center, size) in this object's local space.</summary>
+        internal bool LocalBoxOverlapsSphere(Vector3 center, Vector3 size, Vector3 sphereCenter, float radius)
+        {
+            Transform t = transform;
+            Vector3 local = t.InverseTransformPoint(sphereCenter);
+            Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
+            Vector3 nearest = Vector3.Min(Vector3.Max(local, min), max);
+            return Vector3.Distance(t.TransformPoint(nearest), sphereCenter) <= radius;
+        }
+
+        /// <summary>World-space bounding box of the box (center, size) in this object's local space.</summary>
+        internal Bounds LocalBoxBounds(Vector3 center, Vector3 size)
+        {
+            Transform t = transform;
+            Bounds bounds = new Bounds(t.TransformPoint(center), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
+                bounds.Encapsulate(t.TransformPoint(center + Vector3.Scale(corner, size)));
+            }
+            return bounds;
+        }
 
         /// <summary>Slab test of a ray against a box in this object's local space.</summary>
         internal float IntersectLocalBox(Ray ray, Vector3 center, Vector3 size)
@@ -59,6 +108,10 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
 
         internal override float Intersect(Ray ray) { return IntersectLocalBox(ray, center, size); }
+
+        internal override bool OverlapSphere(Vector3 sphereCenter, float sphereRadius) { return LocalBoxOverlapsSphere(center, size, sphereCenter, sphereRadius); }
+
+        internal override Bounds WorldBounds() { return LocalBoxBounds(center, size); }
     }
 
     public class SphereCollider : Collider
@@ -66,10 +119,26 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
 
+        /// <summary>World-space radius: the largest axis of the object's scale applies.</summary>
+        internal float WorldRadius
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            }
+        }
+
+        internal override bool OverlapSphere(Vector3 sphereCenter, float sphereRadius)
+        {
+            return Vector3.Distance(transform.TransformPoint(center), sphereCenter) <= WorldRadius + sphereRadius;
+        }
+
+        internal override Bounds WorldBounds() { return new Bounds(transform.TransformPoint(center), Vector3.one * (WorldRadius * 2f)); }
+
         internal override float Intersect(Ray ray)
         {
-            Vector3 s = transform.lossyScale;
-            float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            float r = WorldRadius;
             Vector3 c = transform.TransformPoint(center);
             Vector3 oc = ray.origin - c;
             float b = Vector3.Dot(oc, ray.direction);
@@ -90,17 +159,32 @@ namespace UnityEngine
         /// <summary>Axis of the capsule: 0 = X, 1 = Y, 2 = Z.</summary>
         public int direction = 1;
 
-        internal override float Intersect(Ray ray)
+        internal override float Intersect(Ray ray) { return IntersectLocalBox(ray, center, BoxSize()); }
+
+        internal override bool OverlapSphere(Vector3 sphereCenter, float sphereRadius) { return LocalBoxOverlapsSphere(center, BoxSize(), sphereCenter, sphereRadius); }
+
+        internal override Bounds WorldBounds() { return LocalBoxBounds(center, BoxSize()); }
+
+        /// <summary>Size of the capsule's bounding box in local space.</summary>
+        Vector3 BoxSize()
         {
             Vector3 size = new Vector3(radius * 2f, radius * 2f, radius * 2f);
             size[direction] = Math.Max(height, radius * 2f);
-            return IntersectLocalBox(ray, center, size);
+            return size;
         }
     }
 
     public class Rigidbody : Component
     {
+        /// <summary>Every rigidbody made, so that a step without one sends no trigger message at once.</summary>
+        internal static readonly List<Rigidbody> sAll = new List<Rigidbody>();
+
         public bool useGravity = true;
+
+        public Rigidbody()
+        {
+            sAll.Add(this);
+        }
     }
 
     public struct RaycastHit
@@ -145,6 +229,97 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layermask)
         {
             return Cast(new Ray(origin, direction), maxDistance, layermask).ToArray();
+        }
+
+        /// <summary>The trigger pairs that overlapped at the last fixed step.</summary>
+        static List<KeyValuePair<Collider, Collider>> sTouching = new List<KeyValuePair<Collider, Collider>>();
+
+        /// <summary>
+        /// Sends the trigger messages of one fixed step (called by EngineHost after FixedUpdate):
+        /// OnTriggerEnter for pairs that begin to overlap, OnTriggerExit for pairs that stopped.
+        /// </summary>
+        internal static void SendTriggerMessages()
+        {
+            Rigidbody.sAll.RemoveAll(body => body.mDestroyed);
+            if (sTouching.Count == 0 && !Rigidbody.sAll.Exists(body => body.gameObject.activeInHierarchy)) return;
+            List<Collider> colliders = new List<Collider>();
+            foreach (GameObject go in EngineHost.LiveObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.mComponents)
+                {
+                    Collider col = c as Collider;
+                    if ((object)col != null && col.enabled && !col.mDestroyed) colliders.Add(col);
+                }
+            }
+            List<Collider> bodies = colliders.FindAll(col => (object)col.AttachedRigidbody() != null);
+
+            List<KeyValuePair<Collider, Collider>> touching = new List<KeyValuePair<Collider, Collider>>();
+            List<KeyValuePair<Collider, Collider>> entered = new List<KeyValuePair<Collider, Collider>>();
+            foreach (Collider body in bodies)
+            {
+                Rigidbody rigidbody = body.AttachedRigidbody();
+                foreach (Collider other in colliders)
+                {
+                    if (ReferenceEquals(other, body) || (!body.isTrigger && !other.isTrigger)) continue;
+                    // A pair of two bodies is taken once; colliders of one rigidbody never meet.
+                    Rigidbody otherBody = other.AttachedRigidbody();
+                    if (ReferenceEquals(otherBody, rigidbody) || ((object)otherBody != null && bodies.IndexOf(other) < bodies.IndexOf(body))) continue;
+                    if (!Overlap(body, other)) continue;
+                    KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(body, other);
+                    touching.Add(pair);
+                    if (IndexOf(sTouching, pair) < 0) entered.Add(pair);
+                }
+            }
+            List<KeyValuePair<Collider, Collider>> exited = new List<KeyValuePair<Collider, Collider>>();
+            foreach (KeyValuePair<Collider, Collider> pair in sTouching)
+            {
+                if (IndexOf(touching, pair) < 0 && colliders.Contains(pair.Key) && colliders.Contains(pair.Value)) exited.Add(pair);
+            }
+            sTouching = touching;
+            foreach (KeyValuePair<Collider, Collider> pair in entered) Send(pair, "OnTriggerEnter");
+            foreach (KeyValuePair<Collider, Collider> pair in exited) Send(pair, "OnTriggerExit");
+        }
+
+        static int IndexOf(List<KeyValuePair<Collider, Collider>> pairs, KeyValuePair<Collider, Collider> pair)
+        {
+            for (int i = 0; i < pairs.Count; i++)
+            {
+                if (ReferenceEquals(pairs[i].Key, pair.Key) && ReferenceEquals(pairs[i].Value, pair.Value)) return i;
+            }
+            return -1;
+        }
+
+        static bool Overlap(Collider a, Collider b)
+        {
+            SphereCollider sphere = a as SphereCollider;
+            Collider other = b;
+            if ((object)sphere == null)
+            {
+                sphere = b as SphereCollider;
+                other = a;
+            }
+            if ((object)sphere != null) return other.OverlapSphere(sphere.transform.TransformPoint(sphere.center), sphere.WorldRadius);
+            Bounds x = a.WorldBounds(), y = b.WorldBounds();
+            Vector3 xMin = x.min, xMax = x.max, yMin = y.min, yMax = y.max;
+            return xMin.x <= yMax.x && yMin.x <= xMax.x && xMin.y <= yMax.y && yMin.y <= xMax.y && xMin.z <= yMax.z && yMin.z <= xMax.z;
+        }
+
+        /// <summary>The message to both sides, each told the other's collider: the collider's object
+        /// and, when the rigidbody is on a parent, the rigidbody's object.</summary>
+        static void Send(KeyValuePair<Collider, Collider> pair, string message)
+        {
+            SendTo(pair.Key, pair.Value, message);
+            SendTo(pair.Value, pair.Key, message);
+        }
+
+        static void SendTo(Collider self, Collider other, string message)
+        {
+            if (self.mDestroyed || other.mDestroyed) return;
+            GameObject go = self.gameObject;
+            EngineHost.SendMessage(go, message, other);
+            Rigidbody body = self.AttachedRigidbody();
+            if ((object)body != null && !ReferenceEquals(body.gameObject, go)) EngineHost.SendMessage(body.gameObject, message, other);
         }
 
         /// <summary>All hits within maxDistance, nearest first.</summary>

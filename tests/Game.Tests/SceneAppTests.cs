@@ -98,8 +98,13 @@ namespace Game.Tests
             Assert.False(AppBridge.Instance.GuideBridge.IsLock);
         }
 
+        /// <summary>
+        /// The new player's guide: the prologue, the opening dialogue, then a walk by taps onto the
+        /// tunnel's entry, whose trigger point sends the hero through the tunnel's points to the
+        /// boss; the boss conversation's end flies the camera into the guide's fight.
+        /// </summary>
         [Fact]
-        public void S2_ANewPlayersTutorialPlaysThePrologueAndDialogueThenWalksWhereTapped()
+        public void S2_ANewPlayersGuideWalksThroughItsTriggerPointsIntoTheBossFight()
         {
             G.Register(G.NewAccount());
             G.RunUntil(() => G.App is NewGuideApp, "the tutorial", 20);
@@ -128,12 +133,39 @@ namespace Game.Tests
             Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(210000001, 2).DialogueText, lines);
             // Its end lets the hero walk: a tap on a floor tile (the tap's ray onto the floor layer,
             // handed to the app as its Update does) walks the hero there.
+            NewGuideApp guide = (NewGuideApp)G.App;
             NewGuideHeroController hero = UnityEngine.Object.FindObjectOfType<NewGuideHeroController>();
             Vector3 tile = hero.transform.position + new Vector3(6f, 0f, 0f);
-            RaycastHit hit;
-            Assert.True(Physics.Raycast(new Ray(tile + Vector3.up * 10f, Vector3.down), out hit, 200f, 1 << 10), "a floor tile ahead");
-            ((NewGuideApp)G.App).OnHeroMove(hit);
+            TapGuideFloor(tile);
             G.RunUntil(() => Vector3.Distance(hero.transform.position, tile) < 0.01f, "the hero at the tapped tile");
+
+            // A tap on the tunnel's entry: the hero walks onto its trigger point, and the points on
+            // the way (the hero's trigger sphere meets each) lead it to the boss's conversation.
+            TapGuideFloor(GameObject.Find("EntryPoint").transform.position);
+            G.RunUntil(() => GUIBridge.Instance.DialogueUI != null, "the boss conversation", 30);
+            foreach (string point in new[] { "EntryPoint", "RotateCameraPoint", "SlowDownPoint", "ExitPoint", "EnterBattle" })
+            {
+                Assert.True(GameObject.Find(point) == null, point + " was met");
+            }
+            Assert.True(hero.transform.position.x > GameObject.Find("MainScene").transform.position.x + 60f, "the hero stopped before the boss");
+            lines = ReadDialogue();
+            Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(210000002, 1).DialogueText, lines);
+            Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(210000002, 2).DialogueText, lines);
+
+            // Its end flies the camera into the guide's fight.
+            G.RunUntil(() => guide.IsBattle && guide.BattleApp.PlayerController != null, "the guide's fight");
+            lock (G.State) Assert.Contains(G.State.Log, l => l.Contains("EnterNewGuideBoss"));
+            UI_BeforeFight_Logic before = null;
+            G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the fight's screen");
+            Assert.False(GameObject.Find("MainScene") != null, "the guide's floor is left for the fight scene");
+        }
+
+        /// <summary>A tap on the guide's floor tile at pos: the tap's ray onto the floor layer handed to the app, as its Update does.</summary>
+        void TapGuideFloor(Vector3 pos)
+        {
+            RaycastHit hit;
+            Assert.True(Physics.Raycast(new Ray(pos + Vector3.up * 10f, Vector3.down), out hit, 200f, 1 << 10), "a floor tile at " + pos);
+            ((NewGuideApp)G.App).OnHeroMove(hit);
         }
 
         [Fact]
