@@ -79,9 +79,10 @@ public class GamePlayer
     public Dictionary<int, int> LuckHeros = new Dictionary<int, int>();
 
     /// <summary>
-    /// One row per EventFoster.EType: [type, 0] the level, [type, 1] the exp.
+    /// One row per EventFoster.EType: [type, 0] the level, [type, 1] the exp (a kind's other
+    /// spellings share its row).
     /// </summary>
-    public int[,] ExpFoster = new int[Enum.GetValues(typeof(EventFoster.EType)).Length, 2];
+    public int[,] ExpFoster = new int[new HashSet<EventFoster.EType>((EventFoster.EType[])Enum.GetValues(typeof(EventFoster.EType))).Count, 2];
 
     public int TotalDiamond
     {

@@ -57,6 +57,23 @@ namespace Game.Tests
             Assert.Equal(hero.SkillId[0], heroCopy.SkillList[0].Idx);
         }
 
+        /// <summary>
+        /// The player-info screens (lobby, map, dungeon: MultiBaseApp.OnCheckPlayerInfoDelegate reads
+        /// each row's NextExp without a check) look up every foster kind but the third at the
+        /// player's level of it, 0 until the server syncs one; a kind's other spelling shares its row.
+        /// </summary>
+        [Fact]
+        public void Config_EveryFosterKindThePlayerInfoReadsHasARowAtTheStartingLevel()
+        {
+            GamePlayer player = new GamePlayer();
+            for (int i = 0; i < player.ExpFoster.GetLength(0); i++)
+            {
+                if (i == 2) continue;
+                EventFoster row = EventFoster.EventFosterFetcher.GetEventFosterByLevel((EventFoster.EType)i, player.ExpFoster[i, 0]);
+                Assert.True(row != null && row.NextExp > 0, "a level-0 row of " + (EventFoster.EType)i);
+            }
+        }
+
         [Fact]
         public void Localization_FormatsArgumentsAndShowsAMissingId()
         {

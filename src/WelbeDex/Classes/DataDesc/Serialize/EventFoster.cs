@@ -20,7 +20,7 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             // Other spellings of the same values.
             Warrior = WARRIOR,
         }
-        /// <summary>Reads the foster tables (WarriorEventFoster, CardEventFoster, ShootBatEventFoster, IceEventFoster).</summary>
+        /// <summary>Reads the foster tables (WarriorEventFoster, CardEventFoster, ShootBatEventFoster, IceEventFoster; the EventFoster table holds the other kinds' rows, each with its Type).</summary>
         public static class EventFosterFetcher
         {
             /// <summary>The foster row of the given kind and level, or null.</summary>
@@ -48,10 +48,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
                     case EType.FrozenTrap:
                         return ConfigDatabase.Instance.GetList<IceEventFoster>().ConvertAll(f => (EventFoster)f);
                 }
-                return new List<EventFoster>();
+                return ConfigDatabase.Instance.GetList<EventFoster>().FindAll(f => f.Type == type);
             }
         }
 
+        /// <summary>The kind of a row of the EventFoster table.</summary>
+        public EType Type;
         public int NextExp;
         public int Level;
         public int ChapterIdx;
