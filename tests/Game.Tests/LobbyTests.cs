@@ -127,7 +127,7 @@ namespace Game.Tests
             G.Register(G.NewAccount());
             G.RunUntil(() => SceneBridge.Instance.BaseApp is NewGuideApp, "the new player's guide", 20);
             // The guide's scripted fight ends with this load (NewGuideBattleApp.EnterLobby); the
-            // walk to that fight needs the level's trigger colliders, which placeholders lack.
+            // walk reaches that fight (S2), which can't be won yet (a hero's attack never ends).
             SceneBridge.Instance.OnLoadLevel(SceneBridge.Lobby, LevelType.LobbyApp, null);
             G.RunUntil(() => G.Lobby != null && GUIBridge.Instance.DialogueUI != null, "the lobby's naming dialogue", 20);
             ReadDialogue();
