@@ -6,6 +6,7 @@
 // colliders of active objects, at least one a trigger and at least one with a rigidbody (on its
 // object or a parent), that starts to overlap gets OnTriggerEnter on both sides, and one that stops
 // overlapping gets OnTriggerExit (a disabled or destroyed collider leaves its pairs without one).
+// Pairs are tested again when a body moves or a collider is made or enabled.
 // Overlap is exact for a sphere against a sphere or a box; box and capsule pairs are tested by
 // their world-space bounding boxes.
 using System;
@@ -15,13 +16,29 @@ namespace UnityEngine
 {
     public abstract class Collider : Component
     {
+        /// <summary>Every collider made (destroyed ones are dropped at the next fixed step).</summary>
+        internal static readonly List<Collider> sAll = new List<Collider>();
+
         bool mEnabled = true;
         public bool isTrigger;
+
+        /// <summary>Goes up when a collider is made or enabled: the trigger pairs are then tested again.</summary>
+        internal static int sVersion;
+
+        protected Collider()
+        {
+            sAll.Add(this);
+            sVersion++;
+        }
 
         public bool enabled
         {
             get { return mEnabled; }
-            set { mEnabled = value; }
+            set
+            {
+                if (value && !mEnabled) sVersion++;
+                mEnabled = value;
+            }
         }
 
         /// <summary>Distance along the ray to the first surface hit, or -1.</summary>
@@ -234,6 +251,11 @@ namespace UnityEngine
         /// <summary>The trigger pairs that overlapped at the last fixed step.</summary>
         static List<KeyValuePair<Collider, Collider>> sTouching = new List<KeyValuePair<Collider, Collider>>();
 
+        /// <summary>The collider version, bodies and their poses (position, rotation, scale) when the pairs were last tested.</summary>
+        static int sTestedVersion = -1;
+        static List<Collider> sTestedBodies = new List<Collider>();
+        static List<Vector3> sTestedPoses = new List<Vector3>();
+
         /// <summary>
         /// Sends the trigger messages of one fixed step (called by EngineHost after FixedUpdate):
         /// OnTriggerEnter for pairs that begin to overlap, OnTriggerExit for pairs that stopped.
@@ -241,30 +263,47 @@ namespace UnityEngine
         internal static void SendTriggerMessages()
         {
             Rigidbody.sAll.RemoveAll(body => body.mDestroyed);
+            Collider.sAll.RemoveAll(col => col.mDestroyed);
             if (sTouching.Count == 0 && !Rigidbody.sAll.Exists(body => body.gameObject.activeInHierarchy)) return;
-            List<Collider> colliders = new List<Collider>();
-            foreach (GameObject go in EngineHost.LiveObjects())
+            // The colliders of each active rigidbody: those on its object and its children that
+            // have no rigidbody of their own.
+            List<Collider> bodies = new List<Collider>();
+            Dictionary<Collider, Rigidbody> bodyOf = new Dictionary<Collider, Rigidbody>();
+            List<Vector3> poses = new List<Vector3>();
+            foreach (Rigidbody rigidbody in Rigidbody.sAll)
             {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.mComponents)
+                if (!rigidbody.gameObject.activeInHierarchy) continue;
+                foreach (Collider col in rigidbody.GetComponentsInChildren<Collider>())
                 {
-                    Collider col = c as Collider;
-                    if ((object)col != null && col.enabled && !col.mDestroyed) colliders.Add(col);
+                    if (col.enabled && ReferenceEquals(col.AttachedRigidbody(), rigidbody) && !bodyOf.ContainsKey(col))
+                    {
+                        bodies.Add(col);
+                        bodyOf[col] = rigidbody;
+                        poses.Add(col.transform.position);
+                        poses.Add(col.transform.rotation.eulerAngles);
+                        poses.Add(col.transform.lossyScale);
+                    }
                 }
             }
-            List<Collider> bodies = colliders.FindAll(col => (object)col.AttachedRigidbody() != null);
+            // While no body moves and no collider is made or enabled, the pairs stay as they are
+            // (an object made active around a resting body is met once the body moves).
+            if (Collider.sVersion == sTestedVersion && Same(bodies, sTestedBodies) && Same(poses, sTestedPoses)) return;
+            sTestedVersion = Collider.sVersion;
+            sTestedBodies = bodies;
+            sTestedPoses = poses;
+            List<Collider> colliders = Collider.sAll.FindAll(col => col.enabled && col.gameObject.activeInHierarchy);
 
             List<KeyValuePair<Collider, Collider>> touching = new List<KeyValuePair<Collider, Collider>>();
             List<KeyValuePair<Collider, Collider>> entered = new List<KeyValuePair<Collider, Collider>>();
-            foreach (Collider body in bodies)
+            for (int i = 0; i < bodies.Count; i++)
             {
-                Rigidbody rigidbody = body.AttachedRigidbody();
+                Collider body = bodies[i];
                 foreach (Collider other in colliders)
                 {
                     if (ReferenceEquals(other, body) || (!body.isTrigger && !other.isTrigger)) continue;
                     // A pair of two bodies is taken once; colliders of one rigidbody never meet.
-                    Rigidbody otherBody = other.AttachedRigidbody();
-                    if (ReferenceEquals(otherBody, rigidbody) || ((object)otherBody != null && bodies.IndexOf(other) < bodies.IndexOf(body))) continue;
+                    Rigidbody otherBody;
+                    if (bodyOf.TryGetValue(other, out otherBody) && (ReferenceEquals(otherBody, bodyOf[body]) || bodies.IndexOf(other) < i)) continue;
                     if (!Overlap(body, other)) continue;
                     KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(body, other);
                     touching.Add(pair);
@@ -279,6 +318,16 @@ namespace UnityEngine
             sTouching = touching;
             foreach (KeyValuePair<Collider, Collider> pair in entered) Send(pair, "OnTriggerEnter");
             foreach (KeyValuePair<Collider, Collider> pair in exited) Send(pair, "OnTriggerExit");
+        }
+
+        static bool Same<T>(List<T> a, List<T> b)
+        {
+            if (a.Count != b.Count) return false;
+            for (int i = 0; i < a.Count; i++)
+            {
+                if (!a[i].Equals(b[i])) return false;
+            }
+            return true;
         }
 
         static int IndexOf(List<KeyValuePair<Collider, Collider>> pairs, KeyValuePair<Collider, Collider> pair)
