@@ -20,9 +20,9 @@ public class Purchaser : UnityEngine.MonoBehaviour, IStoreListener
     
     private PurchaseEventArgs mCurBuyPurchase = null;
     
-    private static IStoreController m_StoreController;          // The Unity Purchasing system.
+    private IStoreController m_StoreController;          // The Unity Purchasing system.
     
-    private static IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
+    private IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
 
     public void InitPurchaser()
     {

@@ -43,9 +43,12 @@ public static class Player
     /// <summary>The object the last click reached: typed text goes to its input field.</summary>
     static GameObject sSelected;
 
+    /// <summary>The SDK build (`--sdk`): its launcher scene holds the platform SDK's object.</summary>
+    static bool sSdk;
+
     public static void Main(string[] args)
     {
-        Boot();
+        Boot(Array.IndexOf(args, "--sdk") >= 0);
 
         Thread reader = new Thread(ReadInput);
         reader.IsBackground = true;
@@ -76,8 +79,9 @@ public static class Player
     /// Starts the game as the player does: the build's scene list, the scene builder and the
     /// load of scene 0 (done by the next frame). Tests boot the game in-process with it.
     /// </summary>
-    public static void Boot()
+    public static void Boot(bool sdk = false)
     {
+        sSdk = sdk;
         EngineHost.SetBuildScenes(BuildScenes);
         EngineHost.SceneBuilder = BuildScene;
         SceneManager.LoadScene(0);
@@ -195,6 +199,14 @@ public static class Player
             camera.orthographic = true;
             camera.cullingMask = 1 << 5;
             uiCamera.AddComponent<UICamera>();
+            if (sSdk)
+            {
+                // The SDK build's object, which AppLaucher finds by name, with the SDK's bridge and
+                // the store; SDKBridge finds Adjust on a child of it (a placeholder's part).
+                GameObject sdk = EngineHost.CreatePlaceholder("ElmeroSDK", root.transform);
+                sdk.GetComponent<SDKBridge>();
+                sdk.GetComponent<Purchaser>();
+            }
             root.GetComponent<LocalAppSetting>();
             root.GetComponent<AppLaucher>();
         }

@@ -38,7 +38,8 @@ namespace UnityEngine
     /// <item><c>Pause(bool paused)</c>: the app goes to the background / comes back
     /// (OnApplicationPause; PlayerPrefs saved on pause).</item>
     /// <item><c>Quit()</c>: ends the app (OnApplicationQuit, PlayerPrefs saved, every object
-    /// destroyed). <c>QuitRequested</c>: set by Application.Quit and Quit(). <c>OpenedUrls</c>: what
+    /// destroyed). <c>Restart()</c>: starts the app again (every object destroyed, scene 0
+    /// loaded). <c>QuitRequested</c>: set by Application.Quit and Quit(). <c>OpenedUrls</c>: what
     /// Application.OpenURL was given. <c>NativeCalls</c>: the Java calls (AndroidJavaObject).
     /// <c>Clipboard</c>: what TextEditor.Copy copied.</item>
     /// <item><c>ExceptionCount</c>/<c>LastException</c>: exceptions thrown by scripts (logged
@@ -229,6 +230,22 @@ namespace UnityEngine
             }
             sPendingDestroys.Clear();
             sTimedDestroys.Clear();
+        }
+
+        /// <summary>Starts the app again, as a native restart of its process does: PlayerPrefs
+        /// saved, the pending engine callbacks dropped and every object destroyed (no
+        /// OnApplicationQuit), then the build's first scene loaded by the next frame.</summary>
+        public static void Restart()
+        {
+            PlayerPrefs.Save();
+            sPosted.Clear();
+            foreach (GameObject go in sObjects.ToArray())
+            {
+                if (!go.mDestroyed && (object)go.transform.mParent == null) DestroyNow(go);
+            }
+            sPendingDestroys.Clear();
+            sTimedDestroys.Clear();
+            SceneManager.LoadScene(0);
         }
 
         /// <summary>The app goes to the background (true) or comes back (false), as the player

@@ -301,12 +301,13 @@ namespace Game.Tests
 
         /// <summary>
         /// Starts the game as the Player does: the build's scene list, the scene builder and scene 0
-        /// (the logo). A game that runs is ended first as logging out ends it (GAME_ROOT destroyed).
+        /// (the logo); sdk: the SDK build, as `--sdk` starts it. A game that runs is ended first as
+        /// logging out ends it (GAME_ROOT destroyed).
         /// </summary>
-        public void Boot()
+        public void Boot(bool sdk = false)
         {
             if (Launcher.GAME_ROOT != null) UnityEngine.Object.DestroyImmediate(Launcher.GAME_ROOT);
-            global::Player.Boot();
+            global::Player.Boot(sdk);
         }
 
         /// <summary>The game on its login screen: relaunches when it is elsewhere.</summary>

@@ -200,18 +200,5 @@ namespace Game.Tests
             Assert.NotNull(G.LoginScreen);
         }
 
-        [Fact]
-        public void L7_FirstPlatformLoginShowsTheLegalTreaty()
-        {
-            G.AtLogin();
-            NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.VerifyAccount("never-seen"));
-            UI_LegalTreaty_Logic treaty = null;
-            G.RunUntil(() => (treaty = Object.FindObjectOfType<UI_LegalTreaty_Logic>()) != null && treaty.gameObject.activeInHierarchy, "the legal treaty");
-            UI_LegalTreaty_View view = treaty.GetComponent<UI_LegalTreaty_View>();
-            Assert.True(view.SureBtn.activeInHierarchy, "the treaty asks to agree");
-            // The basic-use law is a web page: it opens in the browser.
-            Assert.Equal(WelbeDex.Classes.DataDesc.Serialize.Law.LawFetcher.GetAllLaw()[0].Url, EngineHost.OpenedUrls.Last());
-            G.RunUntil(() => G.LoginScreen == null, "the login screen hides behind the treaty");
-        }
     }
 }

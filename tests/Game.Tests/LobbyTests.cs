@@ -299,38 +299,6 @@ namespace Game.Tests
             Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
         }
 
-        [Fact]
-        public void F7_TheDiamondShopListsThePacksAndTheStoreAnswersUnpaid()
-        {
-            InLobby();
-            CloseWheel();
-            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DiamondShop).gameObject);
-            UI_RechargeShop_New_View shop = null;
-            G.RunUntil(() => (shop = Shown<UI_RechargeShop_New_View>()) != null, "the diamond shop");
-            foreach (Recharge pack in Recharge.RechargeFether.GetAllRecharges()) Assert.Contains(pack.Price.ToString(), G.Texts(shop.gameObject));
-            // The SDK object carries the store (AppLaucher.Awake); the Player runs without it.
-            Purchaser purchaser = new GameObject("ElmeroSDK billing").AddComponent<Purchaser>();
-            purchaser.InitPurchaser();
-            AppBridge.Instance.Purchaser = purchaser;
-            try
-            {
-                G.Step(2);
-                G.NoTip();
-                int diamonds = PlayerPrefsBridge.Instance.TotalDiamond;
-                UI_RechargeShop_Goods_View pack = shop.GetComponentsInChildren<UI_RechargeShop_Goods_View>().First(g => g.gameObject.activeInHierarchy && g.name != "0");
-                G.Click(pack.BuyBtn);
-                G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920110008)), "the failed purchase tip");
-                G.Settle();
-                Assert.Equal(diamonds, PlayerPrefsBridge.Instance.TotalDiamond);
-                lock (G.State) Assert.Equal(diamonds, G.State.Player.TotalDiamond);
-            }
-            finally
-            {
-                AppBridge.Instance.Purchaser = null;
-                Object.Destroy(purchaser.gameObject);
-            }
-        }
-
         /// <summary>
         /// The card house's draw buttons as the prefab holds them, one per draw (their quality
         /// names the draw; placeholder buttons all have the first quality).

@@ -84,33 +84,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The SDK object's Purchaser (the Player runs without that object), initialized as the sign-in does.</summary>
-        Purchaser Billing()
-        {
-            G.SignedIn();
-            Purchaser purchaser = new GameObject("ElmeroSDK billing").AddComponent<Purchaser>();
-            purchaser.InitPurchaser();
-            G.Step(2);
-            G.NoTip();
-            return purchaser;
-        }
-
-        [Fact]
-        public void B4_APurchaseTheTestApprovesIsVerifiedAndCredited()
-        {
-            Purchaser purchaser = Billing();
-            Recharge recharge = ConfigDatabase.Instance.GetList<Recharge>()[0];
-            int diamonds;
-            lock (G.State) diamonds = G.State.Player.TotalDiamond;
-            UnityEngine.Purchasing.StandInStore.ApproveNextPurchase();
-            purchaser.CreatPayOrder(recharge.Idx);
-            int credited = diamonds + recharge.Diamond + recharge.BonusDiamond;
-            G.RunUntil(() => PlayerPrefsBridge.Instance.TotalDiamond == credited, "the credited diamonds");
-            lock (G.State) Assert.Equal(credited, G.State.Player.TotalDiamond);
-            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920110010)), "the purchase tip");
-            Object.Destroy(purchaser.gameObject);
-        }
-
         [Fact]
         public void B1_TheLobbyPlaysItsMusicAndVolumesPersist()
         {

@@ -1,0 +1,217 @@
+using System;
+using System.IO;
+using System.Linq;
+using ElvaZoEngine.Base;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Net.Protocol;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The SDK build (`Player --sdk`: the launcher scene holds the ElmeroSDK object): the platform
+    /// sign-in (B5, L7), the transfer code in the settings (F33), the restart after resources
+    /// (L4) and billing (B4, F7). Each test starts it on a device of its own (a new install, so a
+    /// new platform account) and leaves the plain build running.
+    /// </summary>
+    [Collection(GameCollection.Name)]
+    public class SdkTests : IDisposable
+    {
+        static int sDevices;
+
+        readonly GameHarness G;
+
+        public SdkTests(GameHarness g)
+        {
+            G = g;
+        }
+
+        public void Dispose()
+        {
+            EngineHost.PersistentDataPath = G.DataPath;
+            G.Boot();
+            G.RunUntil(() => G.LoginScreen != null && Launcher.LauncherStatus == Launcher.STATUS_READY, "the plain build's login screen", 30);
+        }
+
+        static T Shown<T>() where T : Component
+        {
+            return Object.FindObjectsOfType<T>().FirstOrDefault(ui => ui.gameObject.activeInHierarchy);
+        }
+
+        /// <summary>The SDK build started on a new device, up to its login screen (status 10).</summary>
+        void BootSdk(int status = Launcher.STATUS_READY)
+        {
+            EngineHost.PersistentDataPath = Path.Combine(G.DataPath, "device" + (++sDevices));
+            G.Boot(true);
+            G.RunUntil(() => Launcher.LauncherStatus == status && (G.LoginScreen != null || G.Warning != null), "the SDK build's launcher status " + status, 30);
+        }
+
+        UI_LegalTreaty_View Treaty()
+        {
+            UI_LegalTreaty_View treaty = null;
+            G.RunUntil(() => (treaty = Shown<UI_LegalTreaty_View>()) != null, "the legal treaty");
+            return treaty;
+        }
+
+        /// <summary>
+        /// The platform account, new to the server, signed in: the login screen's Enter, the
+        /// treaty agreed, the new player's guide.
+        /// </summary>
+        void SignInNewAccount()
+        {
+            BootSdk();
+            G.Click(G.LoginView.EnterGameObject);
+            G.Click(Treaty().SureBtn);
+            G.RunUntil(() => G.App is NewGuideApp, "the new player's guide", 20);
+        }
+
+        /// <summary>
+        /// The account's player named with the request the naming screen sends (the guide that
+        /// leads there needs the level's trigger colliders), then signed in again from the login
+        /// screen's Enter, to the lobby's main screen.
+        /// </summary>
+        void ToLobby()
+        {
+            string name = "Sdk" + sDevices;
+            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.SetDispTitle(name));
+            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == name; }, "the name on the server");
+            G.Relaunch();
+            G.Click(G.LoginView.EnterGameObject);
+            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
+            G.CloseDailySignIn();
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby's main screen");
+        }
+
+        [Fact]
+        public void B5_TheSdkBuildSignsInWithThePlatformAccount()
+        {
+            BootSdk();
+            Assert.True(G.LoginView.EnterGameObject.activeInHierarchy, "the SDK build's login offers Enter");
+            Assert.False(G.LoginView.LoginInputBox.activeInHierarchy, "and no account fields");
+            G.Click(G.LoginView.EnterGameObject);
+            // A platform account new to the server agrees to the treaty (its basic-use law is a
+            // web page, opened in the browser) before the platform sign-in.
+            UI_LegalTreaty_View treaty = Treaty();
+            Assert.Equal(Law.LawFetcher.GetAllLaw()[0].Url, EngineHost.OpenedUrls.Last());
+            G.Click(treaty.SureBtn);
+            G.RunUntil(() => G.App is NewGuideApp, "the new player's guide", 20);
+            SDKBridge sdk = AppBridge.Instance.SDKBridge;
+            Assert.NotEqual(0, sdk.ThirdIdx);
+            lock (G.State)
+            {
+                Assert.Equal(sdk.ThirdIdx, G.State.ThirdIdx);
+                Assert.Equal(sdk.ThirdUname, G.State.ThirdUname);
+                Assert.Equal(G.State.Token, PlayerPrefsBridge.Instance.Token);
+            }
+
+            // Signed in again, the account goes to its player without the treaty.
+            ToLobby();
+            Assert.Null(Shown<UI_LegalTreaty_View>());
+            lock (G.State) Assert.Equal(G.State.Player.Name, PlayerPrefsBridge.Instance.PlayerName);
+        }
+
+        [Fact]
+        public void F33_TheSettingsShowTheTransferCodeTheServerKeeps()
+        {
+            SignInNewAccount();
+            ToLobby();
+            G.Click("UI_Main/Setting");
+            UI_Setting_View settings = null;
+            G.RunUntil(() => (settings = Shown<UI_Setting_View>()) != null, "the settings");
+            G.NoTip();
+            G.Click(settings.SetTokenListener);
+            UI_TokenTips_View tips = null;
+            G.RunUntil(() => (tips = Shown<UI_TokenTips_View>()) != null, "the transfer code window");
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920030043)), "the tip that the code is set");
+            string code = tips.TokenLabel.text;
+            Assert.False(string.IsNullOrEmpty(code));
+            lock (G.State) Assert.Equal(G.State.TransferToken, code);
+            G.Click(tips.QuiteBtn);
+            G.RunUntil(() => Shown<UI_TokenTips_View>() == null && Shown<UI_Setting_View>() != null, "the settings again");
+        }
+
+        [Fact]
+        public void L4_TheSdkBuildRestartsForResourcesThatNeedIt()
+        {
+            byte[] bundle = new byte[5000];
+            new System.Random(3).NextBytes(bundle);
+            lock (G.Web.Resources)
+            {
+                G.Web.Resources["sdk_patch"] = bundle;
+                G.Web.ResVersion = 1;
+                G.Web.ResRestart = true;
+            }
+            try
+            {
+                BootSdk(Launcher.STATUS_UPDATE_RES);
+                G.ConfirmWarning();
+                G.RunUntil(() => Launcher.LauncherStatus == Launcher.STATUS_RESTART && G.Warning != null, "the restart prompt");
+                G.ConfirmWarning();
+                G.RunUntil(() => SceneManager.GetActiveScene().name == global::Player.Logo, "the app started again");
+                G.RunUntil(() => G.LoginScreen != null && Launcher.LauncherStatus == Launcher.STATUS_READY, "the login screen after the restart", 30);
+                Assert.Null(G.Warning);
+                Assert.Equal(bundle, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, AssetsLoader.BUNDLE_FOLDER, "sdk_patch")));
+            }
+            finally
+            {
+                lock (G.Web.Resources)
+                {
+                    G.Web.Resources.Clear();
+                    G.Web.ResVersion = 0;
+                    G.Web.ResRestart = false;
+                }
+            }
+        }
+
+        /// <summary>The diamond shop opened from the lobby's icon, no tip shown.</summary>
+        UI_RechargeShop_New_View DiamondShop()
+        {
+            SignInNewAccount();
+            ToLobby();
+            // The lobby's icon wheel as the prefab holds it at start (closed; see LobbyTests.CloseWheel).
+            UI_Main_View main = Object.FindObjectOfType<UI_Main_View>();
+            main.CenterParent.SetActive(false);
+            G.Click(main.Icons.First(i => i.Type == UI_Main_LobbyIcon_View.IconType.DiamondShop).gameObject);
+            UI_RechargeShop_New_View shop = null;
+            G.RunUntil(() => (shop = Shown<UI_RechargeShop_New_View>()) != null, "the diamond shop");
+            G.NoTip();
+            return shop;
+        }
+
+        static UI_RechargeShop_Goods_View Pack(UI_RechargeShop_New_View shop)
+        {
+            return shop.GetComponentsInChildren<UI_RechargeShop_Goods_View>().First(g => g.gameObject.activeInHierarchy && g.name != "0");
+        }
+
+        [Fact]
+        public void F7_TheDiamondShopOrdersAPackAndTheStoreAnswersUnpaid()
+        {
+            UI_RechargeShop_New_View shop = DiamondShop();
+            foreach (Recharge pack in Recharge.RechargeFether.GetAllRecharges()) Assert.Contains(pack.Price.ToString(), G.Texts(shop.gameObject));
+            int diamonds = PlayerPrefsBridge.Instance.TotalDiamond;
+            G.Click(Pack(shop).BuyBtn);
+            // The store is asked once the server has made the order (CreatePayOrder's reply).
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920110008)), "the store's refusal");
+            G.Settle();
+            Assert.Equal(diamonds, PlayerPrefsBridge.Instance.TotalDiamond);
+            lock (G.State) Assert.Equal(diamonds, G.State.Player.TotalDiamond);
+        }
+
+        [Fact]
+        public void B4_APurchaseTheTestApprovesIsVerifiedAndCredited()
+        {
+            UI_RechargeShop_New_View shop = DiamondShop();
+            UI_RechargeShop_Goods_View pack = Pack(shop);
+            Recharge recharge = Recharge.RechargeFether.GetRechargeCopy(int.Parse(pack.name));
+            int credited = PlayerPrefsBridge.Instance.TotalDiamond + recharge.Diamond + recharge.BonusDiamond;
+            UnityEngine.Purchasing.StandInStore.ApproveNextPurchase();
+            G.Click(pack.BuyBtn);
+            G.RunUntil(() => PlayerPrefsBridge.Instance.TotalDiamond == credited, "the credited diamonds");
+            lock (G.State) Assert.Equal(credited, G.State.Player.TotalDiamond);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920110010)), "the purchase tip");
+        }
+    }
+}
