@@ -3,7 +3,7 @@
 // it creates, as blank placeholders, the objects that the code finds there and adds the scripts
 // that the scene carries. It runs the frames at Application.targetFrameRate and turns the lines
 // of standard input into touches (click), typed text (type), the renderer's plain stand-in (tree)
-// and quitting (quit).
+// and quitting (quit). Started with `--sdk`, it is the build that carries the platform SDK.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
