@@ -204,14 +204,25 @@ namespace Game.Tests
         public void L7_FirstPlatformLoginShowsTheLegalTreaty()
         {
             G.AtLogin();
-            NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.VerifyAccount("never-seen"));
+            UI_Login_View login = G.LoginView;
+            G.Click(login.RegestBtnListener);
+            G.Type(login.RegestAccountInput, G.NewAccount());
+            G.Type(login.RegestPasswordInput, GameHarness.Password);
+            G.Click(login.EnSureRegestBtn);
             UI_LegalTreaty_Logic treaty = null;
             G.RunUntil(() => (treaty = Object.FindObjectOfType<UI_LegalTreaty_Logic>()) != null && treaty.gameObject.activeInHierarchy, "the legal treaty");
             UI_LegalTreaty_View view = treaty.GetComponent<UI_LegalTreaty_View>();
             Assert.True(view.SureBtn.activeInHierarchy, "the treaty asks to agree");
-            // The basic-use law is a web page: it opens in the browser.
-            Assert.Equal(WelbeDex.Classes.DataDesc.Serialize.Law.LawFetcher.GetAllLaw()[0].Url, EngineHost.OpenedUrls.Last());
+            // The basic-use law (the first by Idx) is shown in the page: its name, its sections'
+            // titles and their paragraphs (split at the text's "\n").
+            WelbeDex.Classes.DataDesc.Serialize.Law law = WelbeDex.Classes.DataDesc.Serialize.Law.LawFetcher.GetAllLaw().OrderBy(l => l.Idx).First();
+            Assert.Equal(law.Name, view.LegalName.text);
+            System.Collections.Generic.List<string> shown = G.Texts(view.LegalTempParent);
+            Assert.Contains(law.Title.Split('|')[1], shown);
+            Assert.Contains(law.Description.Split('|')[1].Split(new[] { "\\n" }, System.StringSplitOptions.None)[1], shown);
             G.RunUntil(() => G.LoginScreen == null, "the login screen hides behind the treaty");
+            G.Click(view.SureBtn);
+            G.RunUntil(() => SceneBridge.Instance.BaseApp != null, "the first scene after agreeing", 20);
         }
     }
 }

@@ -731,6 +731,54 @@ namespace Game.Tests
             G.RunUntil(() => G.LoginScreen != null, "the login screen", 20);
         }
 
+        [Fact]
+        public void F33_HelpListsItsDocumentsByTopicAndShowsOne()
+        {
+            UI_Setting_View settings = OpenSettings();
+            G.Click(settings.HelpListener);
+            UI_PlayerHelp_View help = Opened<UI_PlayerHelp_View>("the help");
+            List<HelpDocument> documents = HelpDocument.HelpFetcher.GetHelpDocumentList();
+            UI_Help_Element_View[] topics = help.HelpTempParent.GetComponentsInChildren<UI_Help_Element_View>();
+            // A topic per Pid, titled, listing its documents' titles.
+            Assert.Equal(documents.Select(d => d.Pid).Distinct().Count(), topics.Length);
+            Assert.Equal(documents[0].Title, topics[0].HelpTitle.text);
+            List<HelpDocument> first = documents.Where(d => d.Pid == documents[0].Pid).ToList();
+            Assert.Equal(first.Select(d => d.Infomation), G.Texts(topics[0].ContentTempParent.gameObject));
+            G.Click(topics[0].ContentTempParent.transform.Find("1").gameObject);
+            Assert.Equal(first[1].Infomation, help.ContentTitle.text);
+            Assert.Equal(first[1].Description.Replace("\\n", "\n"), help.ContentLabel.text);
+            // Its Quit hides an open document while ContentUpParent's alpha is above 0; the prefab
+            // fades that panel out (its TweenAlpha), the placeholder's stays at 1, so the help
+            // isn't left by Quit here: the game starts again from the launcher.
+            G.Relaunch();
+        }
+
+        [Fact]
+        public void F33_TheLegalPageListsItsEntriesShowsOneAndItsContactGMMailsAnAddress()
+        {
+            UI_Setting_View settings = OpenSettings();
+            G.Click(settings.LegalTreatyListener);
+            UI_LegalTreaty_View legal = Opened<UI_LegalTreaty_View>("the legal page");
+            // Every law by Idx but the last (the shop's, UI_RechargeShop's legal button).
+            List<Law> laws = Law.LawFetcher.GetAllLaw().OrderBy(l => l.Idx).ToList();
+            Assert.Equal(laws.Take(laws.Count - 1).Select(l => l.Name), G.Texts(legal.LegalBtnParent.gameObject));
+            UILabel[] buttons = legal.LegalBtnParent.GetComponentsInChildren<UILabel>();
+            G.Click(buttons[1].gameObject);
+            Assert.True(legal.LegalContentParent.activeInHierarchy, "the law's page shows");
+            Assert.Equal(laws[1].Name, legal.LegalName.text);
+            Assert.Contains(laws[1].Title.Split('|')[0], G.Texts(legal.LegalTempParent));
+            G.Click(legal.ContentQuitBtn);
+            Assert.True(legal.LegalBtns.activeInHierarchy, "the list is back");
+
+            // Row 100000007 is the contact-GM button: a mail to the address of text 920000017.
+            G.Click(buttons[laws.FindIndex(l => l.Idx == 100000007)].gameObject);
+            Assert.StartsWith("mailto:" + LTLocalization.Get(920000017) + "?subject=", EngineHost.OpenedUrls.Last());
+            Assert.Matches("^mailto:[^@?]+@[^@?]+\\.[^@?]+\\?", EngineHost.OpenedUrls.Last());
+            G.Click(legal.quitBtn);
+            G.RunUntil(() => settings.gameObject.activeInHierarchy, "the settings after the legal page");
+            G.Click(settings.QuitListener);
+        }
+
         // ------------------------------------------------------------ F30 seven-day snatch
 
         /// <summary>How many of the goods the client holds.</summary>
