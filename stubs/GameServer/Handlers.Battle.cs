@@ -32,17 +32,22 @@ namespace GameServer
             p.S_FallingActiveList = new int[0, 2];
         }
 
-        /// <summary>Claims a section's chest (SectionChestIdx) once its chapters are behind the player; a bit per section.</summary>
+        /// <summary>
+        /// Claims a section's chest (SectionChestIdx) once the player's main chapter is in a later
+        /// section, as the world map offers it; a bit per section, set while its chest is unclaimed
+        /// (WorldApp.GetSectionRewardState reads a 0 bit as claimed).
+        /// </summary>
         static void SectionReward(Session s, NetPacket.SectionReward p)
         {
             PlayerState st = s.State;
             List<Chapters> chapters = Chapters.ChaptersFetcher.GetChaptersBySection(p.Section);
+            Chapters current = Chapters.ChaptersFetcher.GetChaptersCopy(st.Player.MainChapterIdx);
             int bit = 1 << p.Section;
-            if (chapters.Count == 0 || (st.Player.SectionReward & bit) != 0 || chapters.Exists(c => c.Idx >= st.Player.MainChapterIdx))
+            if (chapters.Count == 0 || current == null || current.SectionIdx <= p.Section || (st.Player.SectionReward & bit) == 0)
             {
                 throw PlayerState.Refuse("section " + p.Section + " has no chest to claim");
             }
-            st.Player.SectionReward |= bit;
+            st.Player.SectionReward &= ~bit;
             st.PushAttribute(s, SnapGamePlayer.SectionReward, st.Player.SectionReward);
             p.S_Chest = st.OpenChest(s, chapters[0].SectionChestIdx);
         }

@@ -154,6 +154,7 @@ namespace GameServer
             p.NextOnlineChestTime = now;
             p.FreeFragmentChest = now;
             p.FreeDiamondChest = now;
+            p.SectionReward = -1; // every section's chest unclaimed (a set bit, see Handlers.SectionReward)
             Player = p;
 
             Heroes.Clear();

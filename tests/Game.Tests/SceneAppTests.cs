@@ -285,6 +285,56 @@ namespace Game.Tests
             G.RunUntil(() => G.Lobby != null, "the lobby after leaving the map", 20);
         }
 
+        [Fact]
+        public void S3_TheMapsLoadingScreenShowsItsPictureAndTips()
+        {
+            G.InLobby();
+            Loading loading = Loading.LoadingFetcher.GetLoadingCopy(SceneBridge.WorldMap);
+            G.Lobby.FocusOnBuilding(UnityEngine.Object.FindObjectOfType<WorldTreeInfo>().AdventureHouse.name);
+            UI_ProgressBar_View bar = null;
+            G.RunUntil(() => GUIBridge.Instance.ProgressBarView != null
+                && loading.LoadingDescription.Contains((bar = GUIBridge.Instance.ProgressBarView.GetComponent<UI_ProgressBar_View>()).BigBarrage.text), "a tip of the map's loading");
+            Assert.Equal(loading.LoadingBarrage, G.Texts(bar.TextParent.gameObject));
+            G.RunUntil(() => bar.LoadingTexture.mainTexture != null, "the loading picture");
+            Assert.Equal(loading.LoadingName, bar.LoadingTexture.mainTexture.name);
+            G.RunUntil(() => G.App is WorldApp, "the world map", 20);
+        }
+
+        [Fact]
+        public void S3_ASectionsChestIsClaimedOnceItsChaptersAreDone()
+        {
+            Chapters second = Chapters.ChaptersFetcher.GetChaptersBySection(1)[0];
+            Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(Chapters.ChaptersFetcher.GetChaptersBySection(0)[0].SectionChestIdx);
+            // A new player, in the first section: its chest can't be claimed yet.
+            NewPlayerInLobby();
+            ToWorldMap();
+            Assert.Equal(LTLocalization.Get(920380045), G.Label("UI_ChooseMap/LvAwardText"));
+            G.Click("UI_ChooseMap/LvAwardBg");
+            G.Settle();
+            Assert.Null(G.Find("UI_RewardTips"));
+
+            // With the main chapter in the next section (every chapter of the first one done),
+            // the first section's chest is claimed from the map, once.
+            ToWorldMapAtChapter(second.Idx);
+            G.RunUntil(() => G.Label("UI_ChooseMap/MapLV") == second.SectionName, "the second section on the map");
+            G.Click("UI_ChooseMap/LeftButton");
+            Assert.Equal(LTLocalization.Get(920380046), G.Label("UI_ChooseMap/LvAwardText"));
+            int gold;
+            lock (G.State) gold = G.State.Player.Gold;
+            G.Click("UI_ChooseMap/LvAwardBg");
+            G.RunUntil(() => G.Find("UI_RewardTips") != null, "the section chest's rewards");
+            lock (G.State)
+            {
+                Assert.Equal(0, G.State.Player.SectionReward & 1);
+                Assert.Equal(gold + chest.Loots.Where(l => l.Idx == 1001).Sum(l => l.Amount), G.State.Player.Gold);
+            }
+            G.Click("UI_RewardTips/QuitBtn");
+            G.RunUntil(() => G.Label("UI_ChooseMap/LvAwardText") == LTLocalization.Get(920380047), "the chest marked claimed");
+            G.Click("UI_ChooseMap/LvAwardBg");
+            G.Settle();
+            lock (G.State) Assert.Equal(gold + chest.Loots.Where(l => l.Idx == 1001).Sum(l => l.Amount), G.State.Player.Gold);
+        }
+
         /// <summary>
         /// The guild against guild (GVG) entry. The one-player server has no other guild, so no war
         /// is ever on (EnterGuild's war status None): the hall's war button reads "sign up next

@@ -8,10 +8,10 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         /// <summary>Reads the Loading table.</summary>
         public static class LoadingFetcher
         {
-            /// <summary>The loading screen of a map, or null.</summary>
+            /// <summary>The loading screen of a map (the row whose MapName is mapName), or null.</summary>
             public static Loading GetLoadingCopy(string mapName)
             {
-                Loading row = ConfigDatabase.Instance.GetList<Loading>().Find(l => l.LoadingName == mapName);
+                Loading row = ConfigDatabase.Instance.GetList<Loading>().Find(l => l.MapName == mapName);
                 return row == null ? null : (Loading)row.MemberwiseClone();
             }
         }
@@ -20,6 +20,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public string[] LoadingBarrageBorder;
         public int[] LoadingBarrageSize;
         public string[] LoadingDescription;
+        /// <summary>The loading picture (a texture of the "loading" folder).</summary>
         public string LoadingName;
+        /// <summary>The scene this loading screen is shown for.</summary>
+        public string MapName;
     }
 }
