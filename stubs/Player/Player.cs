@@ -104,7 +104,7 @@ public static class Player
             case "":
                 break;
             case "click":
-                GameObject go = GameObject.Find(argument);
+                GameObject go = GameObject.Find(argument) ?? NthNamed(argument);
                 if (go == null)
                 {
                     Console.WriteLine("no active object " + argument);
@@ -134,6 +134,33 @@ public static class Player
             default:
                 Console.WriteLine("commands: click <object path>, type <text>, tree, quit");
                 break;
+        }
+    }
+
+    /// <summary>
+    /// "path#n": the n-th (from 1) active object of the path's last name under its parent, in
+    /// `tree`'s order, for siblings that share a name (buttons cloned from one template).
+    /// </summary>
+    static GameObject NthNamed(string argument)
+    {
+        int hash = argument.LastIndexOf('#');
+        int slash = hash < 0 ? -1 : argument.LastIndexOf('/', hash);
+        int n;
+        if (slash < 0 || !int.TryParse(argument.Substring(hash + 1), out n)) return null;
+        GameObject parent = GameObject.Find(argument.Substring(0, slash));
+        string name = argument.Substring(slash + 1, hash - slash - 1);
+        List<GameObject> named = new List<GameObject>();
+        if (parent != null) CollectNamed(parent.transform, name, named);
+        return n >= 1 && n <= named.Count ? named[n - 1] : null;
+    }
+
+    static void CollectNamed(Transform parent, string name, List<GameObject> named)
+    {
+        foreach (Transform child in parent)
+        {
+            if (!child.gameObject.activeInHierarchy) continue;
+            if (EngineHost.IsFieldContainer(child)) CollectNamed(child, name, named);
+            else if (child.name == name) named.Add(child.gameObject);
         }
     }
 
