@@ -555,6 +555,12 @@ namespace Game.Tests
             Assert.Equal(0, (int)arena.PVPLevel);
             Assert.Equal(LTLocalization.Get(920150058) + arena.Level, page.CurStageInfo.text);
             Assert.Equal("x" + System.Math.Min(tickets, page.PvpKeys.Length), page.RemainsKeyNum.text);
+            // The season's next-stage reward (PVPSeason by the month and the stage's SeasonStageId):
+            // a chest shows the first goods it holds.
+            System.DateTime now = TUtils.FormatTimeToDataTime(GameClient.ServerTime);
+            PVPSeason season = PVPSeason.PVPSeasonFetcher.GetPVPSeasonByIdx(300000000 + now.Year * 10000 + now.Month * 100 + arena.SeasonStageId);
+            Chest next = (Chest)Goods.GoodsFetcher.GetGoodsCopy(season.NextLevelRewardIdx);
+            Assert.Equal(next.AppearanceIdx[0], page.NextStageRewardsParent.GetComponentInChildren<UI_Goods_Element>().GoodsInfo.Idx);
             G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the arena");
         }
