@@ -440,6 +440,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void F9_TheHeroPagesDetailNamesTheHerosGrowths()
+        {
+            NewPlayerInLobby();
+            Hero hero;
+            lock (G.State) hero = Hero.HeroFetcher.GetHeroCopy(G.State.Heroes[0].Idx);
+            UI_HeroDetail_Logic page = OpenHeroPage(hero.Idx);
+            UI_HeroDetail_View view = page.GetComponent<UI_HeroDetail_View>();
+            G.Click(view.BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().CheckDetailBtn);
+            UI_HeroDetail_Detail_View detail = view.DetailPanel.GetComponent<UI_HeroDetail_Detail_View>();
+            Assert.True(detail.gameObject.activeInHierarchy, "the detail page shows");
+            Assert.Equal("Physical Attack Growth " + hero.PhysicalAtkCoefficient[0].ToString("F2"), detail.PhysicsAtk.text);
+            Assert.Equal("Magic Attack Growth " + hero.MagicAtkCoefficient[0].ToString("F2"), detail.MagicAtk.text);
+            Assert.Equal("Physical Defense Growth " + hero.PhysicalDefCoefficient[0].ToString("F2"), detail.PhysicsDef.text);
+            Assert.Equal("Magic Defense Growth " + hero.MagicDefCoefficient[0].ToString("F2"), detail.MagicDef.text);
+            Assert.Equal("HP Growth " + hero.HpCoefficient[0].ToString("F2"), detail.HP.text);
+        }
+
+        [Fact]
         public void F10_AQualityUpTrialTurnsTheHeroIntoItsNextStar()
         {
             NewPlayerInLobby();
@@ -482,6 +500,9 @@ namespace Game.Tests
             G.Lobby.FocusOnBuilding("Smithy");
             UI_EquipSmithing_Logic smithy = null;
             G.RunUntil(() => (smithy = Shown<UI_EquipSmithing_Logic>()) != null, "the smithy");
+            string[] smith = { LTLocalization.Get(920510059), LTLocalization.Get(920510060) };
+            G.RunUntil(() => smith.Contains(smithy.GetComponent<UI_EquipSmithing_View>().npcTip.text), "the smith's line");
+            Assert.DoesNotMatch("^[0-9]+$", smithy.GetComponent<UI_EquipSmithing_View>().npcTip.text);
             G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenSmithy")); }, "the click log on the server");
             UI_Equip_Element piece = smithy.GetComponentsInChildren<UI_Equip_Element>().First(e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Idx == sword.Idx);
             int eid = piece.EquipData.Eid, gold = PlayerPrefsBridge.Instance.Gold;
@@ -513,6 +534,9 @@ namespace Game.Tests
             G.Lobby.FocusOnBuilding("Kitchen");
             UI_KitchenNew_Logic kitchen = null;
             G.RunUntil(() => (kitchen = Shown<UI_KitchenNew_Logic>()) != null, "the kitchen");
+            string[] cook = { LTLocalization.Get(920620026), LTLocalization.Get(920620009), LTLocalization.Get(920620044) };
+            G.RunUntil(() => cook.Contains(kitchen.GetComponent<UI_KitchenNew_View>().npcTip.text), "the cook's line");
+            Assert.DoesNotMatch("^[0-9]+$", kitchen.GetComponent<UI_KitchenNew_View>().npcTip.text);
             int slots;
             lock (G.State) slots = G.State.KitchenSlots;
             Assert.Equal(slots, kitchen.KitchensList.Count);
@@ -678,6 +702,20 @@ namespace Game.Tests
             G.Click(friends.SearchBtn);
             // The server holds one player: a search finds nobody (FindFriends answers an empty list).
             G.RunUntil(() => friends.S_NoSuchPlayer.activeInHierarchy, "the no-such-player hint");
+        }
+
+        [Fact]
+        public void F17_GiftsSentToEveryFriendTellHowManyGotOne()
+        {
+            InLobby();
+            G.Click("UI_Main/Friend");
+            UI_PlayerFriend_View friends = null;
+            G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
+            G.Settle();
+            G.Click(friends.F_SendALL);
+            // The server holds one player, who has no friend: nobody got one.
+            G.RunUntil(() => friends.GetGiftState.text == LTLocalization.Get(920660034, 0), "the sent-gifts line");
+            Assert.DoesNotMatch("^[0-9]+$", friends.GetGiftState.text);
         }
 
         [Fact]

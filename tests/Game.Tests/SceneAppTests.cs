@@ -443,6 +443,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void F24_TheTowersRankingTabNamesItsZoneAndSeason()
+        {
+            KeyPlayer(GameApp.LobbyFunction.EndlessTowar, 1);
+            G.Lobby.FocusOnBuilding("EndLessTower");
+            G.Settle();
+            UI_EndlessTower_View tower = UnityEngine.Object.FindObjectOfType<UI_EndlessTower_View>();
+            G.Click(tower.Tags[1].gameObject);
+            // The server's zone 1 (the second zone's name), season 1.
+            Assert.Equal(LTLocalization.Get(920050078, 1), tower.EndlessTowerSeason.zoneName.text);
+            Assert.DoesNotMatch("^[0-9]+$", tower.EndlessTowerSeason.zoneName.text);
+            G.Click(tower.QuitBtnListener);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby's main screen");
+        }
+
+        [Fact]
         public void S6_TheTowerSignsUpAndEntersItsFirstFloorWithTheChosenTeam()
         {
             EnterTowerFloor();
