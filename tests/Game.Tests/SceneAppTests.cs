@@ -315,8 +315,10 @@ namespace Game.Tests
 
             // With the main chapter in the next section (every chapter of the first one done),
             // the first section's chest is claimed from the map, once.
+            int faults = EngineHost.ExceptionCount;
             ToWorldMapAtChapter(second.Idx);
             G.RunUntil(() => G.Label("UI_ChooseMap/MapLV") == second.SectionName, "the second section on the map");
+            Assert.True(faults == EngineHost.ExceptionCount, "the two sections' map builds: " + EngineHost.LastException);
             G.Click("UI_ChooseMap/LeftButton");
             Assert.Equal(LTLocalization.Get(920380046), G.Label("UI_ChooseMap/LvAwardText"));
             int gold;
