@@ -92,10 +92,10 @@ namespace Game.Tests
             Assert.True(G.LoginView.EnterGameObject.activeInHierarchy, "the SDK build's login offers Enter");
             Assert.False(G.LoginView.LoginInputBox.activeInHierarchy, "and no account fields");
             G.Click(G.LoginView.EnterGameObject);
-            // A platform account new to the server agrees to the treaty (its basic-use law is a
-            // web page, opened in the browser) before the platform sign-in.
+            // A platform account new to the server agrees to the treaty (its basic-use law shown
+            // in the page) before the platform sign-in.
             UI_LegalTreaty_View treaty = Treaty();
-            Assert.Equal(Law.LawFetcher.GetAllLaw()[0].Url, EngineHost.OpenedUrls.Last());
+            Assert.Equal(Law.LawFetcher.GetAllLaw().OrderBy(l => l.Idx).First().Name, treaty.LegalName.text);
             G.Click(treaty.SureBtn);
             G.RunUntil(() => G.App is NewGuideApp, "the new player's guide", 20);
             SDKBridge sdk = AppBridge.Instance.SDKBridge;
