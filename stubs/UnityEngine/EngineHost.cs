@@ -37,6 +37,9 @@ namespace UnityEngine
     /// file); <c>ResourcesPath</c>: folder whose files Resources.Load returns as TextAssets.</item>
     /// <item><c>Pause(bool paused)</c>: the app goes to the background / comes back
     /// (OnApplicationPause; PlayerPrefs saved on pause).</item>
+    /// <item><c>Press(screenPoint, frames)</c>: the pointer pressed at a screen point, as the
+    /// device reports it to Input (the mouse's left button): down from the next frame, held for
+    /// that many frames, then released.</item>
     /// <item><c>Quit()</c>: ends the app (OnApplicationQuit, PlayerPrefs saved, every object
     /// destroyed). <c>QuitRequested</c>: set by Application.Quit and Quit(). <c>OpenedUrls</c>: what
     /// Application.OpenURL was given. <c>NativeCalls</c>: the Java calls (AndroidJavaObject).
@@ -143,6 +146,7 @@ namespace UnityEngine
             Time.sRealtime += deltaSeconds;
             Time.sDeltaTime = deltaSeconds * Time.timeScale;
             Time.sTime += Time.sDeltaTime;
+            Input.NextFrame();
 
             SceneManager.ProcessPendingLoads();
             RunPosted();
@@ -243,6 +247,14 @@ namespace UnityEngine
                 if (m != null && m.GetParameters()[0].ParameterType == typeof(bool)) Invoke(m, mb, new object[] { paused });
             }
             if (paused) PlayerPrefs.Save();
+        }
+
+        /// <summary>The pointer pressed at the screen point (pixels, origin bottom left), as the
+        /// device reports it: Input's left mouse button is down from the next frame, held for
+        /// that many frames, then released; mousePosition is the point.</summary>
+        public static void Press(Vector2 screenPoint, int frames)
+        {
+            Input.Press(screenPoint, frames);
         }
 
         // ------------------------------------------------------------------ registry

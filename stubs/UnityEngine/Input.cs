@@ -1,7 +1,9 @@
 // Stand-in for Unity's input and immediate-mode GUI: Input (mouse, touches), Touch,
-// TouchScreenKeyboard, GUILayout, TextEditor. There is no pointer or keyboard here: no button is
-// down, no touch is active and no on-screen keyboard shows (the host clicks through NGUI's
-// UICamera instead); OnGUI is never called since nothing is drawn.
+// TouchScreenKeyboard, GUILayout, TextEditor. The pointer is the mouse's left button, as the host
+// reports it (EngineHost.Press: a press at a screen point, held some frames): down in the frame it
+// starts, held until it ends, at its point; a phone's one-finger tap reaches the scripts the same
+// way. No touch is listed, no keyboard or on-screen keyboard shows (the host clicks UI objects
+// through NGUI's UICamera and types into UIInput); OnGUI is never called since nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -14,13 +16,49 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        static Vector3 sMousePosition;
+        static bool sPending;
+        static int sPendingFrames;
+        static bool sHeld;
+        static int sDownFrame = -1;
+        static int sLastHeldFrame;
+
+        /// <summary>Where the pointer is (or was last), in screen pixels.</summary>
+        public static Vector3 mousePosition { get { return sMousePosition; } }
 
         public static int touchCount { get { return 0; } }
 
-        public static bool GetMouseButton(int button) { return false; }
+        /// <summary>Whether the (left) button is held this frame.</summary>
+        public static bool GetMouseButton(int button) { return button == 0 && sHeld; }
 
-        public static bool GetMouseButtonDown(int button) { return false; }
+        /// <summary>Whether the (left) button went down this frame.</summary>
+        public static bool GetMouseButtonDown(int button) { return button == 0 && sHeld && sDownFrame == Time.frameCount; }
+
+        /// <summary>A press at the screen point, down from the next frame for that many frames
+        /// (EngineHost.Press).</summary>
+        internal static void Press(Vector2 screenPoint, int frames)
+        {
+            sMousePosition = new Vector3(screenPoint.x, screenPoint.y, 0f);
+            sPending = true;
+            sPendingFrames = Math.Max(1, frames);
+        }
+
+        /// <summary>At the start of each frame: a press given since the last frame goes down, a
+        /// held one is let go once its frames have passed.</summary>
+        internal static void NextFrame()
+        {
+            if (sPending)
+            {
+                sPending = false;
+                sHeld = true;
+                sDownFrame = Time.frameCount;
+                sLastHeldFrame = Time.frameCount + sPendingFrames - 1;
+            }
+            else if (sHeld && Time.frameCount > sLastHeldFrame)
+            {
+                sHeld = false;
+            }
+        }
 
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
     }
