@@ -319,7 +319,7 @@ public abstract class GestureRecognizer : MonoBehaviour
     /// <summary>Asked before each gesture begins.</summary>
     [System.NonSerialized] public GestureRecognizerDelegate Delegate;
 
-    /// <summary>Finds what is under each gesture.</summary>
+    /// <summary>Finds what is under each gesture; unset, the one on the recognizer's object.</summary>
     [System.NonSerialized] public ScreenRaycaster Raycaster;
 
     string mEventMessageName;
@@ -336,6 +336,15 @@ public abstract class GestureRecognizer : MonoBehaviour
     }
 
     public abstract string GetDefaultEventMessageName();
+
+    protected virtual void Start()
+    {
+        if (Raycaster == null)
+        {
+            ScreenRaycaster[] raycasters = GetComponents<ScreenRaycaster>();
+            if (raycasters.Length > 0) Raycaster = raycasters[0];
+        }
+    }
 }
 
 /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIProgressBar, UISlider and UIScrollBar (Tasharen Entertainment's NGUI
 // asset): a value from 0 to 1 shown by a foreground widget (a filled sprite's fill amount follows
-// it); each change of the value calls the onChange delegates.
+// it); each change of the value calls the onChange delegates, and a drag (DragTo, given by the
+// host) ends with onDragFinished.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -72,6 +73,18 @@ public class UIProgressBar : MonoBehaviour
         if (thumb == null) return null;
         UIWidget[] widgets = thumb.GetComponents<UIWidget>();
         return widgets.Length > 0 ? widgets[0] : null;
+    }
+
+    /// <summary>
+    /// A drag of the bar by a touch, as NGUI's press and drag handlers of the bar run it: the
+    /// value follows the touch (onChange for each change) and letting go calls onDragFinished.
+    /// The host gives the value where the touch lets go (nothing is drawn: no bar on the screen
+    /// to measure a touch against).
+    /// </summary>
+    public void DragTo(float to)
+    {
+        value = to;
+        if (onDragFinished != null) onDragFinished();
     }
 
     /// <summary>Shows the value: a filled foreground is filled that far.</summary>
