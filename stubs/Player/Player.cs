@@ -2,8 +2,9 @@
 // first scene) and for the scene files, which are not written: for each scene that the game loads
 // it creates, as blank placeholders, the objects that the code finds there and adds the scripts
 // that the scene carries. It runs the frames at Application.targetFrameRate and turns the lines
-// of standard input into touches (click), typed text (type), the renderer's plain stand-in (tree)
-// and quitting (quit).
+// of standard input into touches (click: NGUI's touch on a UI object, a press of the pointer on a
+// scene object), typed text (type), a slider's drag (slide), the app sent to the background and
+// back (pause, resume), the renderer's plain stand-in (tree) and quitting (quit).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -42,6 +43,10 @@ public static class Player
 
     /// <summary>The object the last click reached: typed text goes to its input field.</summary>
     static GameObject sSelected;
+
+    /// <summary>Frames a tap on a scene object holds the pointer down (0.1 s at the game's 45 fps,
+    /// a finger's tap): the game's code that reads the held button sees it for that long.</summary>
+    const int TapFrames = 5;
 
     public static void Main(string[] args)
     {
@@ -104,14 +109,34 @@ public static class Player
             case "":
                 break;
             case "click":
-                GameObject go = GameObject.Find(argument);
+                GameObject go = Find(argument);
                 if (go == null)
                 {
                     Console.WriteLine("no active object " + argument);
                     break;
                 }
                 sSelected = go;
-                UICamera.Click(go);
+                Click(go);
+                break;
+            case "slide":
+                // slide <slider path> <value from 0 to 1>
+                int last = argument.LastIndexOf(' ');
+                float to;
+                GameObject bar = last < 0 ? null : Find(argument.Substring(0, last));
+                UIProgressBar[] sliders = bar != null ? bar.GetComponents<UIProgressBar>() : new UIProgressBar[0];
+                if (sliders.Length == 0 || !float.TryParse(argument.Substring(last + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out to))
+                {
+                    Console.WriteLine("slide <slider path> <value from 0 to 1>");
+                    break;
+                }
+                sliders[0].DragTo(to);
+                break;
+            case "pause":
+            case "resume":
+                // The device's native side (local notifications) shows what the app asked of it.
+                int calls = EngineHost.NativeCalls.Count;
+                EngineHost.Pause(command == "pause");
+                for (int i = calls; i < EngineHost.NativeCalls.Count; i++) Console.WriteLine("native: " + EngineHost.NativeCalls[i]);
                 break;
             case "type":
                 UIInput[] inputs = sSelected != null ? sSelected.GetComponents<UIInput>() : new UIInput[0];
@@ -132,9 +157,71 @@ public static class Player
                 Application.Quit();
                 break;
             default:
-                Console.WriteLine("commands: click <object path>, type <text>, tree, quit");
+                Console.WriteLine("commands: click <object path>, type <text>, slide <slider path> <value>, pause, resume, tree, quit");
                 break;
         }
+    }
+
+    /// <summary>
+    /// The active object at the path (GameObject.Find, a name alone finds the first one); where
+    /// two share the path and only one is active (the daily task's go and claim buttons, both
+    /// named after the task), the active one.
+    /// </summary>
+    public static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go != null) return go;
+        string[] parts = path.Split('/');
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            Transform found = t.name == parts[0] ? FindActive(t, parts, 1) : null;
+            if (found != null) return found.gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>The active object below t that the rest of the path names, looking through the
+    /// containers of a placeholder's fields.</summary>
+    static Transform FindActive(Transform t, string[] parts, int next)
+    {
+        if (next == parts.Length) return t;
+        foreach (Transform child in t)
+        {
+            if (!child.gameObject.activeInHierarchy) continue;
+            Transform found = child.name == parts[next] ? FindActive(child, parts, next + 1) : null;
+            if (found == null && EngineHost.IsFieldContainer(child)) found = FindActive(child, parts, next);
+            if (found != null) return found;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// A tap on the object, as a finger gives it. A scene object (one with a collider, outside the
+    /// UI: no UIRoot above it, no UIEventListener on it) is pressed at its screen point through the
+    /// main camera, the pointer held TapFrames frames, so that the game's own raycasts (lobby
+    /// houses, floor tiles, fighters, the dungeon ground) find it; anything else gets NGUI's touch.
+    /// </summary>
+    public static void Click(GameObject go)
+    {
+        Camera main = Camera.main;
+        if (main != null && IsSceneObject(go))
+        {
+            Vector3 point = main.WorldToScreenPoint(go.transform.position);
+            EngineHost.Press(new Vector2(point.x, point.y), TapFrames);
+            return;
+        }
+        UICamera.Click(go);
+    }
+
+    /// <summary>True for an object that Click presses the pointer on (see Click).</summary>
+    public static bool IsSceneObject(GameObject go)
+    {
+        if (go.GetComponents<Collider>().Length == 0 || go.GetComponents<UIEventListener>().Length > 0) return false;
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            if (t.GetComponents<UIRoot>().Length > 0) return false;
+        }
+        return true;
     }
 
     /// <summary>An active object and its active children, one a line, with its labels' text. The
@@ -154,6 +241,10 @@ public static class Player
         foreach (UILabel label in t.GetComponents<UILabel>())
         {
             line += " \"" + label.text.Replace("\n", "\\n") + "\"";
+        }
+        foreach (UIProgressBar bar in t.GetComponents<UIProgressBar>())
+        {
+            line += " [" + bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]";
         }
         Console.WriteLine(line);
         foreach (Transform child in t)
@@ -202,8 +293,25 @@ public static class Player
         {
             // GameApp reads the buildings from Whole_Scene's WorldTreeInfo and the scene tables
             // from Root's LobbyInfo; UI_RecruitHero_Logic puts the hero on Lobby_Scence's stand.
+            // A tap's ray from the main camera (put at LobbyCameraPos, Whole_Scene's origin)
+            // hands the name of the house it meets to FocusOnBuilding: the houses that it names
+            // get a box collider each, in a row before the camera (their places are scene
+            // content; plain ones are picked). The scenery stands aside from the UI at the world's
+            // origin, whose camera's ray GameApp.isOverUI casts first.
             MainCamera();
-            EngineHost.CreatePlaceholder("Whole_Scene", null).GetComponent<WorldTreeInfo>();
+            GameObject wholeScene = EngineHost.CreatePlaceholder("Whole_Scene", null);
+            wholeScene.transform.position = new Vector3(1000f, 0f, 0f);
+            WorldTreeInfo houses = wholeScene.GetComponent<WorldTreeInfo>();
+            GameObject[] row =
+            {
+                houses.DrawcardHouse, houses.KitchenHouse, houses.SmithyHouse, houses.PVPHouse,
+                houses.HeroHouseOut, houses.UnionHouse, houses.AdventureHouse, houses.Banner,
+            };
+            for (int i = 0; i < row.Length; i++)
+            {
+                row[i].transform.localPosition = new Vector3((i - 3.5f) * 8f, 0f, 40f);
+                row[i].AddComponent<BoxCollider>().size = new Vector3(6f, 6f, 6f);
+            }
             EngineHost.CreatePlaceholder("Root", null).GetComponent<LobbyInfo>();
             EngineHost.CreatePlaceholder("Lobby_Scence", null);
         }
