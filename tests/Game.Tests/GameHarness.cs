@@ -27,8 +27,9 @@
 //   tail. Settle waits until no request awaits its reply; NoTip until no system tip is shown (a
 //   tip asked for while another scales in is dropped by the game).
 // - Find/Label/Texts never make placeholder children; Transform.Find on a placeholder would.
-// - Clicks go through NGUI's UICamera.Click, as the Player's `click` does; typed text goes into
-//   the UIInput's value (Type).
+// - Clicks go through the Player's Click, as its `click` does (NGUI's UICamera.Click on UI
+//   objects, a press of the pointer on scene objects); typed text goes into the UIInput's value
+//   (Type).
 // - The server stand-in runs in-process (Server, Web, State: its one player; lock State to read
 //   or change it); the billing stand-in answers unpaid unless a test itself makes a purchase
 //   succeed (UnityEngine.Purchasing.StandInStore.ApproveNextPurchase).
@@ -220,13 +221,26 @@ namespace Game.Tests
             return texts;
         }
 
-        /// <summary>A touch on the object, as the Player's `click` sends it.</summary>
+        /// <summary>
+        /// A touch on the object, as the Player's `click` sends it (NGUI's touch on a UI object, a
+        /// press of the pointer at a scene object's screen point). Taps on the scene come at a
+        /// finger's pace, half a second apart by the clock (the lobby takes no house tap sooner
+        /// after the last, GameApp.FixedUpdate): no frame runs meanwhile.
+        /// </summary>
         public void Click(GameObject go)
         {
             Assert.True(go != null && go.activeInHierarchy, "clicked object is not shown");
-            UICamera.Click(go);
+            if (global::Player.IsSceneObject(go))
+            {
+                double wait = 0.55 - mLastSceneTap.Elapsed.TotalSeconds;
+                if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(wait));
+                mLastSceneTap.Restart();
+            }
+            global::Player.Click(go);
             Step();
         }
+
+        readonly Stopwatch mLastSceneTap = Stopwatch.StartNew();
 
         public void Click(string path)
         {

@@ -373,8 +373,7 @@ namespace Game.Tests
         }
 
         // The lobby's houses are 3D scene objects that a tap reaches through GameApp.FixedUpdate's
-        // physics ray; the placeholder scene's houses carry no collider, so the tests call
-        // FocusOnBuilding, the ray's own target, with the house's name as the wheel icons carry it.
+        // physics ray (G.Click presses the pointer at the house's screen point).
 
         /// <summary>The player out of any guild, free to found one, signed in again.</summary>
         void OutOfGuild()
@@ -394,7 +393,7 @@ namespace Game.Tests
         {
             OutOfGuild();
             Unlock(GameApp.LobbyFunction.Guild);
-            G.Lobby.FocusOnBuilding("guild");
+            G.Click("Whole_Scene/UnionHouse");
             UI_GuildJoin_View join = Opened<UI_GuildJoin_View>("the guild join screen");
             Assert.Null(G.Find("UI_Main"));
             // A new player's world tree is below the founding level: the requirement shows in red.
@@ -429,7 +428,7 @@ namespace Game.Tests
             {
                 G.Relaunch();
                 G.InLobby();
-                G.Lobby.FocusOnBuilding("guild");
+                G.Click("Whole_Scene/UnionHouse");
                 G.Click(Opened<UI_GuildJoin_View>("the guild join screen").CreateUnionBtn);
                 UI_GuildCreate_View create = Opened<UI_GuildCreate_View>("the founding screen");
                 G.Click(create.ChangeIconBtn);
@@ -454,7 +453,7 @@ namespace Game.Tests
             lock (G.State) member = G.State.Guild != null;
             if (!member) return Found("Wolves");
             Unlock(GameApp.LobbyFunction.Guild);
-            G.Lobby.FocusOnBuilding("guild");
+            G.Click("Whole_Scene/UnionHouse");
             return Opened<UI_GuildHall_View>("the guild hall");
         }
 
@@ -532,12 +531,17 @@ namespace Game.Tests
         UI_NormalPVP_View OpenArena()
         {
             Unlock(GameApp.LobbyFunction.PVP);
-            G.Lobby.FocusOnBuilding("JJC");
+            UI_NormalPVP_View page;
             // The page holds a team row per PVP preset (the five the page is given,
             // PVPUIController.S2C_PVPInfo); placeholder arrays hold eight, and the prefab's rows
-            // past the fifth don't exist.
-            UI_NormalPVP_View page = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView;
-            page.BattleTeam = page.BattleTeam.Take(5).ToArray();
+            // past the fifth don't exist. The tap's frame sends the arena's request; the server
+            // (which answers under the state's lock) replies once the rows are trimmed.
+            lock (G.State)
+            {
+                G.Click("Whole_Scene/PVPHouse");
+                page = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView;
+                page.BattleTeam = page.BattleTeam.Take(5).ToArray();
+            }
             return Opened<UI_NormalPVP_View>("the arena page");
         }
 

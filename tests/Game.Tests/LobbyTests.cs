@@ -347,7 +347,7 @@ namespace Game.Tests
         {
             NewPlayerInLobby();
             Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
-            G.Lobby.FocusOnBuilding("Card");
+            G.Click("Whole_Scene/DrawcardHouse");
             UI_ChestShopJapan_View shop = null;
             G.RunUntil(() => (shop = Shown<UI_ChestShopJapan_View>()) != null, "the card house");
             return shop;
@@ -389,8 +389,8 @@ namespace Game.Tests
             InLobby();
             Assert.Null(PlayerPrefsBridge.Instance.GetHeirloomById((int)GameApp.LobbyFunction.DrawCard));
             G.NoTip();
-            // A tap on the card house (FixedUpdate's raycast hands its name on; placeholders have no colliders).
-            G.Lobby.FocusOnBuilding("Card");
+            // A tap on the card house (FixedUpdate's raycast hands its name on).
+            G.Click("Whole_Scene/DrawcardHouse");
             string tip = LTLocalization.Get(928010016, G.Lobby.HeirloomTipList[GameApp.LobbyFunction.DrawCard]);
             G.RunUntil(() => G.TipTexts.Contains(tip), "the locked house tip");
             Assert.Null(Shown<UI_ChestShopJapan_Logic>());
@@ -398,13 +398,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The hero house (a tap on it: FocusOnBuilding("Warrior")) built without a fault, then a
+        /// The hero house (a tap on it) built without a fault, then a
         /// tap on the hero's card there: the hero's page.
         /// </summary>
         UI_HeroDetail_Logic OpenHeroPage(int heroIdx)
         {
             int faults = EngineHost.ExceptionCount;
-            G.Lobby.FocusOnBuilding("Warrior");
+            G.Click("Whole_Scene/HeroHouseOut");
             G.RunUntil(() => Shown<UI_WarriorQueue_Logic>() != null, "the hero house");
             G.Step(5);
             Assert.True(faults == EngineHost.ExceptionCount, "the hero house builds: " + EngineHost.LastException);
@@ -478,8 +478,8 @@ namespace Game.Tests
             Gm("goods " + (int)GameApp.LobbyFunction.Smithy + " 1");
             Equipment sword = ConfigDatabase.Instance.GetList<Equipment>()[0];
             Gm("goods " + sword.Idx + " 1");
-            // A tap on the smithy house (its name, as FixedUpdate's raycast hands it on).
-            G.Lobby.FocusOnBuilding("Smithy");
+            // A tap on the smithy house (FixedUpdate's raycast hands its name on).
+            G.Click("Whole_Scene/SmithyHouse");
             UI_EquipSmithing_Logic smithy = null;
             G.RunUntil(() => (smithy = Shown<UI_EquipSmithing_Logic>()) != null, "the smithy");
             G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenSmithy")); }, "the click log on the server");
@@ -509,8 +509,8 @@ namespace Game.Tests
                     if (material != null && material[0] > 0) Gm("goods " + material[0] + " " + material[1] * GameSetting.Instance.KitchenFoodAmount);
                 }
             }
-            // A tap on the kitchen house (its name, as FixedUpdate's raycast hands it on).
-            G.Lobby.FocusOnBuilding("Kitchen");
+            // A tap on the kitchen house (FixedUpdate's raycast hands its name on).
+            G.Click("Whole_Scene/KitchenHouse");
             UI_KitchenNew_Logic kitchen = null;
             G.RunUntil(() => (kitchen = Shown<UI_KitchenNew_Logic>()) != null, "the kitchen");
             int slots;

@@ -47,7 +47,7 @@ namespace Game.Tests
         WorldApp ToWorldMap()
         {
             G.InLobby();
-            G.Lobby.FocusOnBuilding(UnityEngine.Object.FindObjectOfType<WorldTreeInfo>().AdventureHouse.name);
+            G.Click("Whole_Scene/AdventureHouse");
             G.RunUntil(() => G.App is WorldApp, "the world map", 20);
             return (WorldApp)G.App;
         }
@@ -126,13 +126,13 @@ namespace Game.Tests
             HashSet<string> lines = ReadDialogue();
             Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(210000001, 1).DialogueText, lines);
             Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(210000001, 2).DialogueText, lines);
-            // Its end lets the hero walk: a tap on a floor tile (the tap's ray onto the floor layer,
-            // handed to the app as its Update does) walks the hero there.
+            // Its end lets the hero walk: a tap on a floor tile (the app's Update casts the held
+            // press's ray onto the floor layer) walks the hero there.
             NewGuideHeroController hero = UnityEngine.Object.FindObjectOfType<NewGuideHeroController>();
             Vector3 tile = hero.transform.position + new Vector3(6f, 0f, 0f);
             RaycastHit hit;
             Assert.True(Physics.Raycast(new Ray(tile + Vector3.up * 10f, Vector3.down), out hit, 200f, 1 << 10), "a floor tile ahead");
-            ((NewGuideApp)G.App).OnHeroMove(hit);
+            G.Click(hit.collider.gameObject);
             G.RunUntil(() => Vector3.Distance(hero.transform.position, tile) < 0.01f, "the hero at the tapped tile");
         }
 
@@ -151,14 +151,23 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A tap on the dungeon floor at pos: the tap's raycast onto the ground layers (10, 11) handed
-        /// to the camera's click handler, as GameCamera's tap gesture does.
+        /// A tap on the dungeon's floor tile at pos (GameCamera's tap gesture casts its ray onto
+        /// the ground layers, 10 and 11), once the tile stands still (a ground group's tiles
+        /// rise into place as it loads).
         /// </summary>
         void TapGround(Vector3 pos)
         {
             RaycastHit hit;
             Assert.True(Physics.Raycast(new Ray(pos + Vector3.up * 10f, Vector3.down), out hit, 100f, (1 << 10) | (1 << 11)), "a floor tile at " + pos);
-            GameCamera.Instance.OnClick(hit);
+            Transform tile = hit.collider.transform;
+            Vector3 last = tile.position + Vector3.up;
+            G.RunUntil(() =>
+            {
+                bool still = tile.position == last;
+                last = tile.position;
+                return still;
+            }, "the tile at rest");
+            G.Click(tile.gameObject);
         }
 
         [Fact]
@@ -305,7 +314,7 @@ namespace Game.Tests
             NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.CreateGuild("Knights", 1));
             G.Settle();
 
-            G.Lobby.FocusOnBuilding(UnityEngine.Object.FindObjectOfType<WorldTreeInfo>().UnionHouse.name);
+            G.Click("Whole_Scene/UnionHouse");
             UI_GuildHall_View hall = null;
             G.RunUntil(() => (hall = UnityEngine.Object.FindObjectOfType<UI_GuildHall_View>()) != null && hall.gameObject.activeInHierarchy, "the guild hall");
             G.RunUntil(() => G.Texts(hall.gameObject).Contains(LTLocalization.Get(920980004)), "the war button's state");
@@ -351,11 +360,16 @@ namespace Game.Tests
         /// <summary>The arena house's screen (a tap on the PVP house) with a team of three set.</summary>
         UI_NormalPVP_View ToArena()
         {
-            G.Lobby.FocusOnBuilding(UnityEngine.Object.FindObjectOfType<WorldTreeInfo>().PVPHouse.name);
-            UI_NormalPVP_View arena = UnityEngine.Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
+            UI_NormalPVP_View arena;
             // Prefab content the stand-in can't carry: the five preset teams' rows
-            // (PVPUIController.S2C_PVPInfo hands the view five presets); placeholder arrays hold eight.
-            Array.Resize(ref arena.BattleTeam, 5);
+            // (PVPUIController.S2C_PVPInfo hands the view five presets); placeholder arrays hold
+            // eight. The server, which answers under the state's lock, replies once they are cut.
+            lock (G.State)
+            {
+                G.Click("Whole_Scene/PVPHouse");
+                arena = UnityEngine.Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
+                Array.Resize(ref arena.BattleTeam, 5);
+            }
             G.Settle();
             G.Click(arena.ChooseHeroBtnListener);
             ChooseTeam(3);
@@ -460,6 +474,26 @@ namespace Game.Tests
             UI_BeforeFight_Logic before = null;
             G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
             return before;
+        }
+
+        /// <summary>
+        /// Before the fight (S11) a tap on one of the player's fighters picks it: the swap buttons
+        /// of the team's other slots show; one of them then swaps the two fighters' places.
+        /// </summary>
+        [Fact]
+        public void S11_ATappedFighterIsPickedAndSwapsPlacesBeforeTheFight()
+        {
+            int vigor;
+            UI_BeforeFight_View view = EnterChallenge(Challenge, 2, out vigor).GetComponent<UI_BeforeFight_View>();
+            Controller[] team = UnityEngine.Object.FindObjectsOfType<Controller>().Where(c => c.TeamIdx == (int)Controller.HTeam.Player).OrderBy(c => c.Pos).ToArray();
+            Controller picked = team[0], other = team[1];
+            Assert.False(view.ChangPosListener[1].activeInHierarchy, "no swap button before a pick");
+            G.Click(picked.gameObject);
+            G.RunUntil(() => view.ChangPosListener[1].activeInHierarchy, "the picked fighter's swap buttons");
+            Assert.False(view.ChangPosListener[0].activeInHierarchy, "the picked fighter's own slot offers no swap");
+            G.Click(view.ChangPosListener[1]);
+            Assert.Equal(1, picked.Pos);
+            Assert.Equal(0, other.Pos);
         }
 
         static Chapters Challenge

@@ -120,9 +120,15 @@ namespace Game.Tests
             Assert.True(clip.Contains(LocalAppSetting.BGM_MainCity) || clip.Contains(LocalAppSetting.BGM_MainCityNight), clip);
 
             float volume = LocalAppSetting.Instance.CurVolume;
-            LocalAppSetting.Instance.ChangeBGMVolume(0.25f);
+            G.Click("UI_Main/Setting");
+            UI_Setting_View settings = null;
+            G.RunUntil(() => (settings = Object.FindObjectOfType<UI_Setting_View>()) != null, "the settings");
+            // The music slider dragged to a quarter, as the Player's `slide` drags it.
+            settings.MusicVolumeSlider.DragTo(0.25f);
             try
             {
+                Assert.Equal(0.25f, LocalAppSetting.Instance.BGMPlayer.volume);
+                G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("ChangeMusicVolume")); }, "the click log on the server");
                 EngineHost.PersistentDataPath = G.DataPath;
                 G.Relaunch();
                 Assert.Equal(0.25f, LocalAppSetting.Instance.CurVolume);
