@@ -196,10 +196,11 @@ public static class Player
     }
 
     /// <summary>
-    /// A tap on the object, as a finger gives it. A scene object (one with a collider, outside the
-    /// UI: no UIRoot above it, no UIEventListener on it) is pressed at its screen point through the
-    /// main camera, the pointer held TapFrames frames, so that the game's own raycasts (lobby
-    /// houses, floor tiles, fighters, the dungeon ground) find it; anything else gets NGUI's touch.
+    /// A tap on the object, as a finger gives it. A scene object (outside the UI: no UIRoot above
+    /// it, no NGUI widget or UIEventListener on it) is pressed at its screen point through the main
+    /// camera, the pointer held TapFrames frames, so that the game's own raycasts find it or what
+    /// stands under it (lobby houses, floor tiles, fighters, a dungeon event's ground); anything
+    /// else gets NGUI's touch.
     /// </summary>
     public static void Click(GameObject go)
     {
@@ -216,7 +217,7 @@ public static class Player
     /// <summary>True for an object that Click presses the pointer on (see Click).</summary>
     public static bool IsSceneObject(GameObject go)
     {
-        if (go.GetComponents<Collider>().Length == 0 || go.GetComponents<UIEventListener>().Length > 0) return false;
+        if (go.GetComponents<UIWidget>().Length > 0 || go.GetComponents<UIEventListener>().Length > 0) return false;
         for (Transform t = go.transform; t != null; t = t.parent)
         {
             if (t.GetComponents<UIRoot>().Length > 0) return false;
