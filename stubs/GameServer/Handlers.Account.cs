@@ -89,7 +89,8 @@ namespace GameServer
         /// <summary>
         /// User-name sign-in. The player's state goes out before the reply (with a new session
         /// token); after it the server confirms the token as VerifyToken does, which is what moves
-        /// a client without the platform SDK on into the game.
+        /// a client without the platform SDK on into the game. An account that the start
+        /// arguments made a GM (--gm) signs in with GM level 1.
         /// </summary>
         static void Login(Session s, NetPacket.Login p)
         {
@@ -101,6 +102,10 @@ namespace GameServer
             if (st.Password != p.Password)
             {
                 throw new Refusal(LocalizeUtils.LoginUI_Warning_MiMaCuoWu, "wrong password for " + p.Username);
+            }
+            if (Program.GmAccounts.Contains(p.Username))
+            {
+                st.Player.GMLevel = 1;
             }
             st.Token = Guid.NewGuid().ToString("N");
             p.S_Token = st.Token;

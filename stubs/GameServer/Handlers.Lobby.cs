@@ -17,6 +17,11 @@ namespace GameServer
         private const int BOX_CARD_DIAMONDS = 100;
         private const int SEVEN_DAY_POINTS = 25;
         private const int MUSHROOMS = 5;
+        /// <summary>
+        /// The online-time chest's wait (no table holds one): under an hour, as the lobby shows
+        /// what is left of it as minutes:seconds (UI_Main_Logic.FixedUpdate).
+        /// </summary>
+        private const long ONLINE_CHEST_WAIT = 30L * 60 * 1000;
 
         #region player
         /// <summary>Names the player (a new player has no name until the guide asks for one).</summary>
@@ -111,7 +116,7 @@ namespace GameServer
 
         #region gold and vigor
         /// <summary>
-        /// The online-time chest: once a day, from the time the last one was taken; it holds the
+        /// The online-time chest: ONLINE_CHEST_WAIT after the last one was taken; it holds the
         /// first chest of the chest table.
         /// </summary>
         static void ReceiveOnlineChest(Session s, NetPacket.ReceiveOnlineChest p)
@@ -127,7 +132,7 @@ namespace GameServer
                 throw PlayerState.Refuse("no chest table");
             }
             p.S_Chest = st.OpenChest(s, chests[0].Idx);
-            st.Player.NextOnlineChestTime = PlayerState.Now + PlayerState.DAY;
+            st.Player.NextOnlineChestTime = PlayerState.Now + ONLINE_CHEST_WAIT;
             p.S_NextChestTime = st.Player.NextOnlineChestTime;
         }
 

@@ -70,9 +70,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// GM commands, "name args": gold N, diamond N, vigor N, goods IDX N, hero IDX, task IDX N
-        /// (sets a task's progress), mail TITLE (a mail with the first chest), notice TEXT (a roll
-        /// notice). The reply is the outcome.
+        /// GM commands, "name args": gold N, diamond N, vigor N, goods IDX N (an heirloom too),
+        /// hero IDX, task IDX N (sets a task's progress), mail TITLE (a mail with the first chest),
+        /// notice TEXT (a roll notice), news TEXT (a news entry with its banner, and the push that
+        /// has the client read the news again), rate (the push that asks for a rating). The reply
+        /// is the outcome.
         /// </summary>
         static void GMCommand(Session s, NetPacket.GMCommand p)
         {
@@ -143,6 +145,14 @@ namespace GameServer
                 case "notice":
                     s.PushAfter(new NetPacket.Notices { Content = rest });
                     p.Context = "notice sent";
+                    break;
+                case "news":
+                    p.Context = "news " + WebServer.Instance.AddNews(rest).idx;
+                    s.PushAfter(new NetPacket.UpdateNews());
+                    break;
+                case "rate":
+                    s.PushAfter(new NetPacket.EvaluateApp());
+                    p.Context = "rating asked";
                     break;
                 default:
                     p.Context = "unknown command: " + words[0];

@@ -6,18 +6,65 @@
 // ElvaZoEngine.Net.PacketFrame) on 127.0.0.1, at the ports of Data/ServerSetting.json, and reads
 // the same config tables as the client (Data/Config through ConfigDatabase).
 //
-// Usage: GameServer [account password [name]] — starts with that user-name account already
-// registered (and its player named, so it signs in straight to the lobby); without arguments the
-// store is empty until the client registers an account or signs in through the platform SDK.
+// Usage: GameServer [options] [account password [name]] — starts with that user-name account
+// already registered (and its player named, so it signs in straight to the lobby); without
+// arguments the store is empty until the client registers an account or signs in through the
+// platform SDK. Options (taken out before the accounts are read):
+//   --gm <account>          that account's player has GM level 1 from its next sign-in (the chat's
+//                           Command tab, whose commands Handlers.GMCommand carries out)
+//   --app-version <v>[,<m>] the patch manifest's newest app version v (an older client is offered
+//                           the update) and oldest allowed one m (an older client must update)
+//   --resources <folder>    the folder's files served as a newer resource version to download
+//   --resources-restart <folder>  the same, and the downloaded set needs an app restart
 using System;
+using System.Collections.Generic;
 using System.Threading;
 
 namespace GameServer
 {
     public static class Program
     {
+        /// <summary>The accounts that --gm made GMs; their players get GM level 1 at sign-in.</summary>
+        public static readonly HashSet<string> GmAccounts = new HashSet<string>();
+
         public static int Main(string[] args)
         {
+            string appVersion = null, resources = null;
+            bool restart = false;
+            List<string> positional = new List<string>();
+            for (int i = 0; i < args.Length; i++)
+            {
+                string option = args[i];
+                if (!option.StartsWith("--"))
+                {
+                    positional.Add(option);
+                }
+                else if (i + 1 >= args.Length)
+                {
+                    Console.Error.WriteLine("GameServer: {0} needs a value", option);
+                    return 1;
+                }
+                else if (option == "--gm")
+                {
+                    GmAccounts.Add(args[++i]);
+                }
+                else if (option == "--app-version")
+                {
+                    appVersion = args[++i];
+                }
+                else if (option == "--resources" || option == "--resources-restart")
+                {
+                    resources = args[++i];
+                    restart = option == "--resources-restart";
+                }
+                else
+                {
+                    Console.Error.WriteLine("GameServer: unknown option {0}", option);
+                    return 1;
+                }
+            }
+            args = positional.ToArray();
+
             if (!ConfigDatabase.Instance.Init())
             {
                 Console.Error.WriteLine("GameServer: the config tables under " + ConfigDatabase.ConfigPath + " did not load");
@@ -39,6 +86,16 @@ namespace GameServer
             }
             GateServer gate = new GateServer(setting.GateServPort, state);
             WebServer web = new WebServer(setting.NoticeURL, setting.NewsInfo, setting.PatchURL, state);
+            if (appVersion != null && !web.ServeAppVersion(appVersion))
+            {
+                Console.Error.WriteLine("GameServer: --app-version {0} is not a version (or version,oldest allowed)", appVersion);
+                return 1;
+            }
+            if (resources != null && !web.ServeResources(resources, restart))
+            {
+                Console.Error.WriteLine("GameServer: no folder {0}", resources);
+                return 1;
+            }
             gate.Start();
             web.Start();
             Console.WriteLine("GameServer: gate on 127.0.0.1:{0}, web on {1}", setting.GateServPort, web.Prefix);

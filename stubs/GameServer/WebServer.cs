@@ -19,7 +19,8 @@ namespace GameServer
     /// path ("version|title#content#title#content"), the news list at NewsInfo's path (the JSON
     /// ADBridge reads) with a picture per entry, the patch manifest at PatchURL's path (the JSON
     /// of ElvaZoEngine.Base.PatchManifest, from the fields below) with the resource files beside
-    /// it (404 for a file it does not hold), and a plain page for any other path.
+    /// it (404 for a file it does not hold), and a plain page for any other path. The last one
+    /// made is Instance (the GM commands change its news).
     /// </summary>
     public class WebServer
     {
@@ -41,20 +42,20 @@ namespace GameServer
             new string[] { "Local server", "This game runs against a stand-in server on this machine. Your progress lives only while it runs." },
         };
 
-        /// <summary>News banners.</summary>
+        public static WebServer Instance { get; private set; }
+
+        /// <summary>News banners; lock it to change them while the client may ask.</summary>
         public readonly List<ADBridge.ADInfo> News = new List<ADBridge.ADInfo>();
 
         /// <summary>
         /// Patch manifest: the current and the oldest allowed app version (by default the
-        /// client's own), the resource version and its files by name (none by default, so a
-        /// launch goes straight on), and whether they need a restart. Lock Resources to change
-        /// them while the client may ask.
+        /// client's own), the folder whose files are the resources (none by default, so a launch
+        /// goes straight on; see ServeResources), and whether they need a restart.
         /// </summary>
         public string AppVersion = UnityEngine.Application.version;
         public string MinAppVersion = UnityEngine.Application.version;
-        public long ResVersion;
+        public string ResourceFolder;
         public bool ResRestart;
-        public readonly Dictionary<string, byte[]> Resources = new Dictionary<string, byte[]>();
 
         public WebServer(string noticeUrl, string newsUrl, string patchUrl, PlayerState state)
         {
@@ -72,6 +73,63 @@ namespace GameServer
                 idx = 1, name = "welcome", resName = "news_welcome", version = 1, content = "Welcome",
                 time = DateTime.UtcNow.AddDays(30).ToString("yyyy-MM-dd"), imgUrl = Prefix + "news/news_welcome.png",
             });
+            Instance = this;
+        }
+
+        /// <summary>
+        /// Serves "version" as the newest app version, or "version,oldest" with the oldest one
+        /// allowed too; false (nothing changed) when they are not versions.
+        /// </summary>
+        public bool ServeAppVersion(string versions)
+        {
+            string[] parts = versions.Split(',');
+            string newest = parts[0].Trim();
+            string oldest = parts.Length > 1 ? parts[1].Trim() : MinAppVersion;
+            Version version;
+            if (parts.Length > 2 || !Version.TryParse(newest, out version) || !Version.TryParse(oldest, out version))
+            {
+                return false;
+            }
+            AppVersion = newest;
+            MinAppVersion = oldest;
+            return true;
+        }
+
+        /// <summary>
+        /// Serves the folder's files (with their paths under it) as the resources, read when the
+        /// client asks: their version is the time the newest of them was written, so a client
+        /// that downloaded them downloads again only once a file changes. False when there is no
+        /// such folder.
+        /// </summary>
+        public bool ServeResources(string folder, bool restart)
+        {
+            if (!Directory.Exists(folder))
+            {
+                return false;
+            }
+            ResourceFolder = Path.GetFullPath(folder);
+            ResRestart = restart;
+            return true;
+        }
+
+        /// <summary>A new news entry with a banner picture, at the top of the list.</summary>
+        public ADBridge.ADInfo AddNews(string content)
+        {
+            lock (News)
+            {
+                int idx = 1;
+                foreach (ADBridge.ADInfo info in News)
+                {
+                    idx = Math.Max(idx, info.idx + 1);
+                }
+                ADBridge.ADInfo news = new ADBridge.ADInfo
+                {
+                    idx = idx, name = "news" + idx, resName = "news_" + idx, version = 1, content = content,
+                    time = DateTime.UtcNow.AddDays(30).ToString("yyyy-MM-dd"), imgUrl = Prefix + "news/news_" + idx + ".png",
+                };
+                News.Insert(0, news);
+                return news;
+            }
         }
 
         public string Prefix { get; private set; }
@@ -132,10 +190,8 @@ namespace GameServer
             else if (path.StartsWith(mPatchFolder))
             {
                 string name = Uri.UnescapeDataString(path.Substring(mPatchFolder.Length));
-                lock (Resources)
-                {
-                    Resources.TryGetValue(name, out body);
-                }
+                string file = ResourceFile(name);
+                body = file != null && File.Exists(file) ? File.ReadAllBytes(file) : null;
                 type = "application/octet-stream";
                 if (body == null)
                 {
@@ -157,8 +213,10 @@ namespace GameServer
             }
             else if (path == mNewsPath)
             {
-                ADBridge.ADList list = new ADBridge.ADList { infoList = News };
-                body = Encoding.UTF8.GetBytes(JsonMapper.ToJson(list));
+                lock (News)
+                {
+                    body = Encoding.UTF8.GetBytes(JsonMapper.ToJson(new ADBridge.ADList { infoList = News }));
+                }
                 type = "application/json";
             }
             else if (path.StartsWith("/news/") && path.EndsWith(".png"))
@@ -184,20 +242,37 @@ namespace GameServer
             context.Response.Close();
         }
 
-        /// <summary>The patch manifest of the fields above, each file with its size and MD5.</summary>
+        /// <summary>
+        /// The patch manifest of the fields above: each file of the resource folder with its size
+        /// and MD5, the resource version the time the newest was written (0 without files).
+        /// </summary>
         private string Manifest()
         {
-            PatchManifest manifest = new PatchManifest { version = AppVersion, minVersion = MinAppVersion, resVersion = ResVersion, restart = ResRestart };
+            PatchManifest manifest = new PatchManifest { version = AppVersion, minVersion = MinAppVersion, restart = ResRestart };
             List<PatchManifest.PatchFile> files = new List<PatchManifest.PatchFile>();
-            lock (Resources)
+            string folder = ResourceFolder;
+            string[] paths = folder != null && Directory.Exists(folder) ? Directory.GetFiles(folder, "*", SearchOption.AllDirectories) : new string[0];
+            Array.Sort(paths, StringComparer.Ordinal);
+            foreach (string path in paths)
             {
-                foreach (KeyValuePair<string, byte[]> resource in Resources)
-                {
-                    files.Add(new PatchManifest.PatchFile { name = resource.Key, size = resource.Value.Length, md5 = Convert.ToHexString(MD5.HashData(resource.Value)).ToLowerInvariant() });
-                }
+                byte[] bytes = File.ReadAllBytes(path);
+                files.Add(new PatchManifest.PatchFile { name = Path.GetRelativePath(folder, path).Replace(Path.DirectorySeparatorChar, '/'), size = bytes.Length, md5 = Convert.ToHexString(MD5.HashData(bytes)).ToLowerInvariant() });
+                manifest.resVersion = Math.Max(manifest.resVersion, new DateTimeOffset(File.GetLastWriteTimeUtc(path)).ToUnixTimeMilliseconds());
             }
             manifest.files = files.ToArray();
             return JsonMapper.ToJson(manifest);
+        }
+
+        /// <summary>The path of a resource file's name inside the resource folder, else null.</summary>
+        private string ResourceFile(string name)
+        {
+            string folder = ResourceFolder;
+            if (folder == null || string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+            string path = Path.GetFullPath(Path.Combine(folder, name));
+            return path.StartsWith(folder + Path.DirectorySeparatorChar) ? path : null;
         }
 
         /// <summary>A banner picture: a PNG in one colour taken from the banner's name.</summary>

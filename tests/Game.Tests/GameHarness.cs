@@ -419,6 +419,31 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// A GM command typed into the chat's Command tab, from the lobby's main screen and back
+        /// to it once answered. A player who is no GM is made one first as the server's start
+        /// argument --gm does it (GameServer.Program.GmAccounts), and signs in again for the level.
+        /// </summary>
+        public void Gm(string command)
+        {
+            InLobby();
+            if (PlayerPrefsBridge.Instance.GMLevel == 0)
+            {
+                lock (State) GameServer.Program.GmAccounts.Add(State.Account);
+                Relaunch();
+                InLobby();
+            }
+            Click("UI_Main/Chat");
+            RunUntil(() => Find(GUIBridge.UI_GuildChat) != null, "the chat window");
+            UI_GuildChat_View chat = Find(GUIBridge.UI_GuildChat).GetComponent<UI_GuildChat_View>();
+            Click(chat.CommandTag.NotChooseState.activeInHierarchy ? chat.CommandTag.NotChooseState : chat.CommandTag.ChooseState);
+            Type(chat.ChatContent, command);
+            Click(chat.SendContentBtn);
+            Settle();
+            Click(chat.QuitBtn);
+            RunUntil(() => Find("UI_Main") != null, "the lobby's main screen after the chat");
+        }
+
         /// <summary>Signs in with account/password from the login screen.</summary>
         public void SignIn(string account, string password = Password)
         {

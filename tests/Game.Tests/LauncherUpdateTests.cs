@@ -13,7 +13,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The launcher's update check (JOBS L3 patch download, L4 app update and restart prompts):
-    /// the web stand-in's patch manifest is set up, then the launcher is started again as the
+    /// the web stand-in serves a newer app version or a folder of resources as its start
+    /// arguments have it (--app-version, --resources), then the launcher is started again as the
     /// game's logout does it, and the prompts of AppLaucher.OnStatusChange are answered.
     /// </summary>
     [Collection(GameCollection.Name)]
@@ -34,6 +35,17 @@ namespace Game.Tests
             get { return Path.Combine(G.DataPath, AssetsLoader.BUNDLE_FOLDER, Bundle); }
         }
 
+        /// <summary>The folder the server serves the resources of, and the bundle's file in it.</summary>
+        string Folder
+        {
+            get { return G.DataPath + "-patch"; }
+        }
+
+        string Served
+        {
+            get { return Path.Combine(Folder, Bundle); }
+        }
+
         /// <summary>The resource version the launcher recorded, 0 before any download.</summary>
         long Recorded()
         {
@@ -48,16 +60,12 @@ namespace Game.Tests
             return bytes;
         }
 
-        /// <summary>The patch source offers the bundle as a resource version newer than the recorded one.</summary>
-        long Serve(byte[] bundle, bool restart = false)
+        /// <summary>The server serves a folder with the bundle (--resources, or --resources-restart).</summary>
+        void Serve(byte[] bundle, bool restart = false)
         {
-            lock (G.Web.Resources)
-            {
-                G.Web.Resources[Bundle] = bundle;
-                G.Web.ResVersion = Recorded() + 1;
-                G.Web.ResRestart = restart;
-                return G.Web.ResVersion;
-            }
+            Directory.CreateDirectory(Folder);
+            File.WriteAllBytes(Served, bundle);
+            Assert.True(G.Web.ServeResources(Folder, restart));
         }
 
         /// <summary>Starts the launcher again (the game's logout) until it shows the prompt of status.</summary>
@@ -92,13 +100,10 @@ namespace Game.Tests
 
         void Reset()
         {
-            lock (G.Web.Resources)
-            {
-                G.Web.Resources.Clear();
-                G.Web.ResVersion = 0;
-                G.Web.ResRestart = false;
-                G.Web.AppVersion = G.Web.MinAppVersion = Application.version;
-            }
+            G.Web.ResourceFolder = null;
+            G.Web.ResRestart = false;
+            G.Web.AppVersion = G.Web.MinAppVersion = Application.version;
+            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
             if (File.Exists(BundlePath)) File.Delete(BundlePath);
             if (Directory.Exists(BundlePath)) Directory.Delete(BundlePath);
         }
@@ -109,7 +114,8 @@ namespace Game.Tests
             byte[] bundle = Bytes(3 * MiB + 12345, 1);
             try
             {
-                long version = Serve(bundle);
+                long recorded = Recorded();
+                Serve(bundle);
                 Launch(Launcher.STATUS_UPDATE_RES);
                 Assert.Contains(LTLocalization.Get(920010008, 3), G.Texts(G.Warning.gameObject));
                 UI_Patch_View patch = Object.FindObjectOfType<UI_Patch_View>();
@@ -129,7 +135,7 @@ namespace Game.Tests
                 Assert.Equal(done.OrderBy(d => d), done);
 
                 Assert.Equal(bundle, File.ReadAllBytes(BundlePath));
-                Assert.Equal(version, Recorded());
+                Assert.True(Recorded() > recorded, "a newer resource version is recorded");
                 Assert.Equal(LTLocalization.Get(920010016), patch.LoadingTips.text);
             }
             finally
@@ -143,7 +149,7 @@ namespace Game.Tests
         {
             try
             {
-                G.Web.AppVersion = G.Web.MinAppVersion = "1.1.0";
+                Assert.True(G.Web.ServeAppVersion("1.1.0,1.1.0"));
                 Launch(Launcher.STATUS_FORCE_UPDATE_APP);
                 Assert.Contains(LTLocalization.Get(920010021), G.Texts(G.Warning.gameObject));
                 int opened = EngineHost.OpenedUrls.Count;
@@ -165,7 +171,7 @@ namespace Game.Tests
         {
             try
             {
-                G.Web.AppVersion = "1.1.0";
+                Assert.True(G.Web.ServeAppVersion("1.1.0"));
                 Launch(Launcher.STATUS_UPDATE_APP);
                 Assert.Contains(LTLocalization.Get(920010020), G.Texts(G.Warning.gameObject));
                 int opened = EngineHost.OpenedUrls.Count;
@@ -185,12 +191,13 @@ namespace Game.Tests
         {
             try
             {
-                long version = Serve(Bytes(5000, 2), true);
+                long recorded = Recorded();
+                Serve(Bytes(5000, 2), true);
                 Launch(Launcher.STATUS_UPDATE_RES);
                 G.ConfirmWarning();
                 G.RunUntil(() => Launcher.LauncherStatus == Launcher.STATUS_RESTART && G.Warning != null, "the restart prompt");
                 Assert.Contains(LTLocalization.Get(920010025), G.Texts(G.Warning.gameObject));
-                Assert.Equal(version, Recorded());
+                Assert.True(Recorded() > recorded, "a newer resource version is recorded");
                 Assert.Null(G.LoginScreen);
             }
             finally
@@ -208,7 +215,7 @@ namespace Game.Tests
                 Serve(Bytes(5000, 3));
                 Launch(Launcher.STATUS_UPDATE_RES);
                 // The file is gone from the patch source by the time the player confirms.
-                lock (G.Web.Resources) G.Web.Resources.Clear();
+                File.Delete(Served);
                 int failed = HttpHelper.HttpRequest.DiscardRequestCount + 1;
                 Assert.Contains(Launcher.STATUS_DOWNLOAD_FAILED, ConfirmFailingDownload(failed));
                 Assert.Equal(failed, HttpHelper.HttpRequest.DiscardRequestCount);
@@ -229,7 +236,7 @@ namespace Game.Tests
                 Serve(Bytes(5000, 4));
                 Launch(Launcher.STATUS_UPDATE_RES);
                 // Same size, other bytes: only the MD5 tells.
-                lock (G.Web.Resources) G.Web.Resources[Bundle] = Bytes(5000, 5);
+                File.WriteAllBytes(Served, Bytes(5000, 5));
                 int failed = HttpHelper.HttpRequest.DiscardRequestCount + 1;
                 Assert.Contains(Launcher.STATUS_HASH_MISMATCH, ConfirmFailingDownload(failed));
                 AssertPlaysOnWithoutTheDownload(recorded);

@@ -195,6 +195,11 @@ namespace Game.Tests
             Assert.True(next > GameServer.PlayerState.Now);
             Assert.Equal(next, PlayerPrefsBridge.Instance.NextChestTime);
             G.Click("UI_RewardTips/QuitBtn");
+            // The icon counts the wait down as minutes:seconds, which the whole wait fits in.
+            G.Step(3);
+            string[] left = Icon(UI_Main_LobbyIcon_View.IconType.TimeChest).GetComponent<UI_Main_LobbyIcon_View>().Label.text.Split(':');
+            Assert.Equal(2, left.Length);
+            Assert.InRange(int.Parse(left[0]) * 60 + int.Parse(left[1]), (next - GameClient.ServerTime) / 1000 - 2, (next - GameClient.ServerTime) / 1000 + 2);
 
             // Not yet time: a tip instead of a chest.
             G.NoTip();
@@ -368,7 +373,7 @@ namespace Game.Tests
         {
             G.InLobby();
             if (GameApp.JudgeFunctionUnlock(function)) return;
-            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand("goods " + (int)function + " 1"));
+            G.Gm("goods " + (int)function + " 1");
             G.RunUntil(() => GameApp.JudgeFunctionUnlock(function), "the heirloom of " + function);
         }
 
@@ -415,7 +420,7 @@ namespace Game.Tests
         {
             Unlock(GameApp.LobbyFunction.Guild);
             int[] charter = GameSetting.Instance.CreateGuildItem;
-            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand("goods " + charter[0] + " " + charter[1]));
+            G.Gm("goods " + charter[0] + " " + charter[1]);
             G.RunUntil(() => Held(charter[0]) >= charter[1], "the guild charter");
             Building tree;
             int level;
@@ -746,7 +751,7 @@ namespace Game.Tests
             G.InLobby();
             int dice = GameSetting.Instance.SevenDayGoodsIdx;
             int held = Held(dice);
-            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand("goods " + dice + " 1"));
+            G.Gm("goods " + dice + " 1");
             G.RunUntil(() => Held(dice) == held + 1, "one more dice in the bag");
             int pos;
             lock (G.State) pos = G.State.SevenDayPos;

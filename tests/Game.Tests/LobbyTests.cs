@@ -8,7 +8,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The lobby features F1-F17 (JOBS.md section 3), each through the tap that opens it.</summary>
+    /// <summary>
+    /// The lobby features F1-F17 (JOBS.md section 3), each through the tap that opens it, and the
+    /// GM commands (B9) that hand their players what the features need.
+    /// </summary>
     [Collection(GameCollection.Name)]
     public class LobbyTests
     {
@@ -90,13 +93,6 @@ namespace Game.Tests
         void CloseWheel()
         {
             Object.FindObjectOfType<UI_Main_View>().CenterParent.SetActive(false);
-        }
-
-        /// <summary>A GM command (the chat's Command tab sends it), for a test's setup.</summary>
-        void Gm(string command)
-        {
-            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand(command));
-            G.Settle();
         }
 
         [Fact]
@@ -249,7 +245,7 @@ namespace Game.Tests
             Assert.Equal((vigor + added) + "/" + model.MaxVigor, G.Label("UI_Top/VigorNum"));
 
             vigor = model.Vigor;
-            Gm("goods " + GameSetting.Instance.VigorBagGoodsId + " 1");
+            G.Gm("goods " + GameSetting.Instance.VigorBagGoodsId + " 1");
             G.Click("UI_Top/AddVigorBtn");
             G.RunUntil(() => (tips = Shown<UI_AddVigorTips_View>()) != null, "the add-vigor window again");
             G.Click(tips.WaterBag);
@@ -346,7 +342,7 @@ namespace Game.Tests
         UI_ChestShopJapan_View OpenCardHouse()
         {
             NewPlayerInLobby();
-            Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
+            G.Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
             G.Lobby.FocusOnBuilding("Card");
             UI_ChestShopJapan_View shop = null;
             G.RunUntil(() => (shop = Shown<UI_ChestShopJapan_View>()) != null, "the card house");
@@ -428,7 +424,7 @@ namespace Game.Tests
                 level = G.State.Heroes[0].Level;
             }
             Item cake = (Item)Goods.GoodsFetcher.GetGoodsCopy(1003);
-            Gm("goods " + cake.Idx + " 1");
+            G.Gm("goods " + cake.Idx + " 1");
             UI_HeroDetail_Logic page = OpenHeroPage(heroIdx);
             G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().LvUpBtn);
             UI_HeroLvUp_Logic feeding = null;
@@ -445,7 +441,7 @@ namespace Game.Tests
             NewPlayerInLobby();
             Hero hero;
             lock (G.State) hero = G.State.Heroes[0];
-            Gm("goods " + hero.UpQualityGoods1[0] + " " + hero.UpQualityGoods1[1]);
+            G.Gm("goods " + hero.UpQualityGoods1[0] + " " + hero.UpQualityGoods1[1]);
             int gold = PlayerPrefsBridge.Instance.Gold;
             UI_HeroDetail_Logic page = OpenHeroPage(hero.Idx);
             G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().QualityUpBtn);
@@ -475,9 +471,9 @@ namespace Game.Tests
         public void F11_TheSmithyTakesEquipmentApartForItsGoods()
         {
             InLobby();
-            Gm("goods " + (int)GameApp.LobbyFunction.Smithy + " 1");
+            G.Gm("goods " + (int)GameApp.LobbyFunction.Smithy + " 1");
             Equipment sword = ConfigDatabase.Instance.GetList<Equipment>()[0];
-            Gm("goods " + sword.Idx + " 1");
+            G.Gm("goods " + sword.Idx + " 1");
             // A tap on the smithy house (its name, as FixedUpdate's raycast hands it on).
             G.Lobby.FocusOnBuilding("Smithy");
             UI_EquipSmithing_Logic smithy = null;
@@ -501,12 +497,12 @@ namespace Game.Tests
         public void F12_TheKitchenCooksADishSpeedsItUpAndServesIt()
         {
             InLobby();
-            Gm("goods " + (int)GameApp.LobbyFunction.Kitchen + " 1");
+            G.Gm("goods " + (int)GameApp.LobbyFunction.Kitchen + " 1");
             foreach (Item food in ConfigDatabase.Instance.GetList<Item>().Where(i => i.IsCompound && i.IType == Item.Type.COMMON))
             {
                 foreach (int[] material in new[] { food.CompoundMaterial1, food.CompoundMaterial2, food.CompoundMaterial3 })
                 {
-                    if (material != null && material[0] > 0) Gm("goods " + material[0] + " " + material[1] * GameSetting.Instance.KitchenFoodAmount);
+                    if (material != null && material[0] > 0) G.Gm("goods " + material[0] + " " + material[1] * GameSetting.Instance.KitchenFoodAmount);
                 }
             }
             // A tap on the kitchen house (its name, as FixedUpdate's raycast hands it on).
@@ -553,7 +549,7 @@ namespace Game.Tests
         public void F13_ABuildingUpgradeIsPaidThenSpedUpWithDiamonds()
         {
             NewPlayerInLobby();
-            Gm("goods " + (int)GameApp.LobbyFunction.Building + " 1");
+            G.Gm("goods " + (int)GameApp.LobbyFunction.Building + " 1");
             CloseWheel();
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Building).gameObject);
             UI_BuildingDevelop_View view = null;
@@ -587,8 +583,8 @@ namespace Game.Tests
         public void F14_StorageListsTheBagWithoutFood()
         {
             InLobby();
-            Gm("goods 1004 2");
-            Gm("goods 1003 1");
+            G.Gm("goods 1004 2");
+            G.Gm("goods 1003 1");
             // The storage icon routes by its prefab object's name ("storage", FocusOnBuilding), which
             // a placeholder icon does not carry: the name the tap hands on is given here.
             G.Lobby.FocusOnBuilding("storage");
@@ -599,11 +595,31 @@ namespace Game.Tests
         }
     
         [Fact]
+        public void B9_OnlyAGmHasTheCommandTabAndItsGoldCommandPays()
+        {
+            NewPlayerInLobby();
+            G.Click("UI_Main/Chat");
+            G.RunUntil(() => G.Find(GUIBridge.UI_GuildChat) != null, "the chat window");
+            UI_GuildChat_View chat = G.Find(GUIBridge.UI_GuildChat).GetComponent<UI_GuildChat_View>();
+            Assert.False(chat.CommandTag.gameObject.activeSelf, "only a GM has the command tab");
+            G.Click(chat.QuitBtn);
+
+            int gold = PlayerPrefsBridge.Instance.Gold;
+            G.Gm("gold 500");
+            Assert.Equal(gold + 500, PlayerPrefsBridge.Instance.Gold);
+            Assert.Equal((gold + 500).ToString(), G.Label("UI_Top/GoldNum"));
+            Assert.Equal("gold " + (gold + 500), AppBridge.Instance.ChatUIBridge.CommandList.Last().Context);
+
+            G.Gm("notice Server restarts soon");
+            G.RunUntil(() => Object.FindObjectsOfType<UI_RollNotification_Logic>().Any(n => G.Texts(n.gameObject).Contains("Server restarts soon")), "the roll notice");
+        }
+
+        [Fact]
         public void F15_TheHeirloomScreenShowsOwnedHeirlooms()
         {
             InLobby();
             Heirloom banner = ConfigDatabase.Instance.GetList<Heirloom>()[0];
-            Gm("goods " + banner.Idx + " 1");
+            G.Gm("goods " + banner.Idx + " 1");
             Assert.NotNull(PlayerPrefsBridge.Instance.GetHeirloomById(banner.Idx));
             // The heirloom icon routes by its prefab object's name ("Heirloom", FocusOnBuilding).
             G.Lobby.FocusOnBuilding("Heirloom");
@@ -617,7 +633,7 @@ namespace Game.Tests
         public void F16_MailCountShowsAndReceivingTakesItsRewards()
         {
             NewPlayerInLobby();
-            Gm("mail Welcome");
+            G.Gm("mail Welcome");
             SignInAgain();
             UI_Main_LobbyIcon_View mail = Icon(UI_Main_LobbyIcon_View.IconType.Mail);
             G.RunUntil(() => mail.Label.gameObject.activeSelf && mail.Label.text == "1", "the mail count on the icon");
@@ -639,7 +655,7 @@ namespace Game.Tests
         public void F16_AnExpiredMailIsDroppedWithoutAsking()
         {
             NewPlayerInLobby();
-            Gm("mail Old news");
+            G.Gm("mail Old news");
             lock (G.State) G.State.Mails[0].LifeTime = PlayerState.Now - 1000;
             SignInAgain();
             UI_Mail_View view;

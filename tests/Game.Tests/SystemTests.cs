@@ -224,41 +224,33 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void B9_CommandTabRunsGMCommands()
-        {
-            UI_GuildChat_View chat = Chat();
-            Assert.False(chat.CommandTag.gameObject.activeSelf, "only a GM has the command tab");
-            // An operator makes the player a GM; the next sign-in brings the level.
-            string account;
-            lock (G.State)
-            {
-                account = G.State.Account;
-                G.State.Player.GMLevel = 1;
-            }
-            G.Relaunch();
-            G.SignIn(account);
-            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
-            chat = Chat();
-            G.Click(chat.CommandTag.NotChooseState.activeInHierarchy ? chat.CommandTag.NotChooseState : chat.CommandTag.ChooseState);
-            int gold = PlayerPrefsBridge.Instance.Gold;
-            Send(chat, "gold 500");
-            G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold + 500, "the gold from the command");
-            G.RunUntil(() => AppBridge.Instance.ChatUIBridge.CommandList.Any(c => c.Context.Contains("gold " + (gold + 500))), "the command's answer");
-
-            Send(chat, "notice Server restarts soon");
-            G.RunUntil(() => Object.FindObjectsOfType<UI_RollNotification_Logic>().Any(n => G.Texts(n.gameObject).Contains("Server restarts soon")), "the roll notice");
-            G.Click(chat.QuitBtn);
-        }
-
-        [Fact]
         public void B3_EnteringTheGameLoadsTheNewsBanners()
         {
             G.SignedIn();
             ADBridge.ADInfo news = G.Web.News[0];
             G.RunUntil(() => AppBridge.Instance.ADBridge.NewInfo != null && AppBridge.Instance.ADBridge.GetTextureByResName(news.resName) != null
                 && AppBridge.Instance.ADBridge.GetTextureByResName(news.resName).texture != null, "the news banner texture");
-            Assert.Equal(news.idx, AppBridge.Instance.ADBridge.NewInfo.infoList.Single().idx);
+            Assert.Contains(AppBridge.Instance.ADBridge.NewInfo.infoList, n => n.idx == news.idx);
             Assert.Equal(256, AppBridge.Instance.ADBridge.GetTextureByResName(news.resName).texture.width);
+        }
+
+        [Fact]
+        public void B3_TheNewsCommandPushesANewBanner()
+        {
+            G.InLobby();
+            G.Gm("news Summer festival");
+            ADBridge.ADInfo news;
+            lock (G.Web.News) news = G.Web.News[0];
+            try
+            {
+                Assert.Equal("Summer festival", news.content);
+                G.RunUntil(() => AppBridge.Instance.ADBridge.NewInfo != null && AppBridge.Instance.ADBridge.NewInfo.infoList.Any(n => n.idx == news.idx)
+                    && AppBridge.Instance.ADBridge.GetTextureByResName(news.resName) != null && AppBridge.Instance.ADBridge.GetTextureByResName(news.resName).texture != null, "the new banner's texture");
+            }
+            finally
+            {
+                lock (G.Web.News) G.Web.News.Remove(news);
+            }
         }
 
         [Fact]

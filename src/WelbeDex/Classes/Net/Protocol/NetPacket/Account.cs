@@ -133,6 +133,22 @@ namespace WelbeDex.Classes.Net.Protocol.NetPacket
     }
 
     /// <summary>
+    /// The news list changed: the client reads it again from ServerSetting.NewsInfo (no payload).
+    /// </summary>
+    public class UpdateNews : SendPacket
+    {
+        public UpdateNews() : base(ProtocolCategory.Account, 8) { }
+    }
+
+    /// <summary>
+    /// Asks the player to rate the app, at the next chance the client takes (no payload).
+    /// </summary>
+    public class EvaluateApp : SendPacket
+    {
+        public EvaluateApp() : base(ProtocolCategory.Operation, NetProtocol.C_S.EvaluateApp) { }
+    }
+
+    /// <summary>
     /// Deletes the player; the reply ends the session.
     /// </summary>
     public class Rebirth : SendPacket
