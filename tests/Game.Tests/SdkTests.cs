@@ -138,12 +138,10 @@ namespace Game.Tests
         {
             byte[] bundle = new byte[5000];
             new System.Random(3).NextBytes(bundle);
-            lock (G.Web.Resources)
-            {
-                G.Web.Resources["sdk_patch"] = bundle;
-                G.Web.ResVersion = 1;
-                G.Web.ResRestart = true;
-            }
+            string folder = G.DataPath + "-sdk-patch";
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, "sdk_patch"), bundle);
+            Assert.True(G.Web.ServeResources(folder, true));
             try
             {
                 BootSdk(Launcher.STATUS_UPDATE_RES);
@@ -157,12 +155,9 @@ namespace Game.Tests
             }
             finally
             {
-                lock (G.Web.Resources)
-                {
-                    G.Web.Resources.Clear();
-                    G.Web.ResVersion = 0;
-                    G.Web.ResRestart = false;
-                }
+                G.Web.ResourceFolder = null;
+                G.Web.ResRestart = false;
+                Directory.Delete(folder, true);
             }
         }
 
