@@ -33,6 +33,10 @@ namespace UnityEngine
     /// the scene file held them); AddComponent adds it plain, as the code's own AddComponent
     /// does. <c>IsFieldContainer(t)</c>: t only holds the objects made for a field (paths look
     /// through it).</item>
+    /// <item><c>PrefabArrayLength</c>, <c>PrefabContent</c>: the host's knowledge of the
+    /// prefabs' content: the length of a placeholder's empty array field (when it knows it),
+    /// and what a placeholder's component is given once its fields are filled (names, hidden
+    /// parts). <c>EndPlaceholder(go)</c>: the object holds all its prefab held.</item>
     /// <item><c>PersistentDataPath</c>: the folder of Application.persistentDataPath (PlayerPrefs
     /// file); <c>ResourcesPath</c>: folder whose files Resources.Load returns as TextAssets.</item>
     /// <item><c>Pause(bool paused)</c>: the app goes to the background / comes back
@@ -86,6 +90,15 @@ namespace UnityEngine
         /// host creates the scene's objects here.</summary>
         public static Action<Scene, LoadSceneMode> SceneBuilder;
 
+        /// <summary>The length of an empty array field of a placeholder's component as its prefab
+        /// held it, when the host knows it (0: unknown, PlaceholderArrayLength elements).</summary>
+        public static Func<FieldInfo, int> PrefabArrayLength;
+
+        /// <summary>Called for a placeholder's component once its fields are filled (before its
+        /// Awake), and with the Transform of a loaded prefab's placeholder: the host gives it the
+        /// content its prefab held beyond blank objects.</summary>
+        public static Action<Component> PrefabContent;
+
         /// <summary>True once Application.Quit has been called.</summary>
         public static bool QuitRequested { get; internal set; }
 
@@ -132,6 +145,13 @@ namespace UnityEngine
             go.mPlaceholder = true;
             if ((object)parent != null) go.transform.SetParent(parent, false);
             return go;
+        }
+
+        /// <summary>The object holds all its prefab held: asked for a component or child it
+        /// lacks, it answers as a plain object does (null), no longer as a placeholder.</summary>
+        public static void EndPlaceholder(GameObject go)
+        {
+            go.mPlaceholder = false;
         }
 
         /// <summary>Runs one frame of deltaSeconds (real seconds; scaled by Time.timeScale).</summary>
@@ -938,11 +958,13 @@ namespace UnityEngine
         // ------------------------------------------------------------------ placeholders
 
         /// <summary>An asset placeholder (loaded prefab): not in the scene; its components get no
-        /// life cycle until it is instantiated.</summary>
+        /// life cycle until it is instantiated. The host gives it its content (PrefabContent with
+        /// its Transform).</summary>
         internal static GameObject CreatePlaceholderAsset(string name)
         {
             GameObject go = new GameObject(name, true);
             go.mPlaceholder = true;
+            if (PrefabContent != null) PrefabContent(go.transform);
             return go;
         }
 
@@ -1068,6 +1090,7 @@ namespace UnityEngine
             {
                 sFillPath.RemoveAt(sFillPath.Count - 1);
             }
+            if (PrefabContent != null) PrefabContent(c);
         }
 
         static void FillFields(object target, Type type, Transform owner, int depth)
@@ -1075,9 +1098,15 @@ namespace UnityEngine
             foreach (FieldInfo f in AllFields(type))
             {
                 if (f.DeclaringType.Assembly == sEngineAssembly || !IsSerializedField(f)) continue;
+                // Hidden from the Inspector, the field held nothing the prefab's author gave it
+                // (but a text, which deserializes empty): the code sets it.
+                if (f.IsDefined(typeof(HideInInspector), true) && f.FieldType != typeof(string)) continue;
                 object value = f.GetValue(target);
+                object held = value;
+                int length = PrefabArrayLength == null ? 0 : PrefabArrayLength(f);
+                if (length > 0 && f.FieldType.IsArray && (value == null || ((Array)value).Length == 0)) value = Array.CreateInstance(f.FieldType.GetElementType(), length);
                 object filled = PlaceholderValue(value, f.FieldType, f.Name, owner, false, depth);
-                if (f.FieldType.IsValueType || !ReferenceEquals(filled, value)) f.SetValue(target, filled);
+                if (f.FieldType.IsValueType || !ReferenceEquals(filled, held)) f.SetValue(target, filled);
             }
         }
 

@@ -314,6 +314,16 @@ namespace UnityEngine
             }
         }
 
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])mSharedMaterials.Clone(); }
+            set
+            {
+                mSharedMaterials = value == null ? new Material[0] : (Material[])value.Clone();
+                mMaterialsInstanced = false;
+            }
+        }
+
         /// <summary>As in Unity: the first access makes this renderer's own copies of its shared materials.</summary>
         public Material material
         {
