@@ -80,6 +80,7 @@ public static class Player
     {
         EngineHost.SetBuildScenes(BuildScenes);
         EngineHost.SceneBuilder = BuildScene;
+        Prefabs.Install();
         SceneManager.LoadScene(0);
     }
 

@@ -1,0 +1,210 @@
+// Stand-in for the content of the game's prefabs (the prefab files are not written): what a
+// placeholder view must hold beyond blank objects for the code's own path to run. Each entry
+// follows what the code shows of the view (the names it compares, the counts its data gives,
+// what it shows hidden until it opens it); where the code shows nothing it is the plainest form
+// that lets that path run, and says so. The engine stand-in asks for it while it fills a
+// placeholder (EngineHost.PrefabArrayLength, EngineHost.PrefabContent).
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using WelbeDex.Classes.DataDesc.Serialize;
+
+public static class Prefabs
+{
+    /// <summary>Hands the prefabs' content to the engine's placeholder filling.</summary>
+    public static void Install()
+    {
+        EngineHost.PrefabArrayLength = ArrayLength;
+        EngineHost.PrefabContent = Fill;
+    }
+
+    /// <summary>
+    /// The length of a view's array as the code's data gives it ("view.field"), else 0 (unknown).
+    /// </summary>
+    static int ArrayLength(FieldInfo field)
+    {
+        switch (field.DeclaringType.Name + "." + field.Name)
+        {
+            // UI_Prologue_Logic.OpenUI types five story texts onto the pages.
+            case "UI_Prologue_View.StoryTex":
+            case "UI_Prologue_View.StoryContent":
+                return 5;
+            // DuobaoUIController: mPointCount (25) board points, five mushrooms and five
+            // collection rewards (CheckDuobaoRewards); the six-throw tip has three lines.
+            case "UI_Snatch7Days_View.PointArray":
+                return 25;
+            case "UI_Snatch7Days_View.MushroomCollection":
+            case "UI_Snatch7Days_View.RewardsInfoArray":
+                return 5;
+            case "UI_Snatch7Days_View.SpecialNumTips":
+                return 3;
+            // UI_HeroLvUp_Logic: a hero has at most three skill cards.
+            case "UI_HeroLvUp_View.SkillCardsInfo":
+                return 3;
+            // PVPUIController hands the arena pages five preset teams.
+            case "UI_NormalPVP_View.BattleTeam":
+            case "UI_FriendPVP_View.BattleTeam":
+                return 5;
+            // PVPUIController._OnOpenDanGradingRewardsPageDelegate: the rewards of six stages.
+            case "UI_NormalPVP_View.DanGradingRewards":
+                return 6;
+            // UI_ChestRewardNew_Logic drops a chest list in waves of one to three chests, each
+            // into the container for its wave's size.
+            case "UI_ChestRewardNew_View.chestContainers":
+                return 3;
+            // The card house's draw buttons: one per draw of the DrawCard table (the buttons are
+            // matched to the draws by quality, UI_ChestShopJapan_Logic.SetLotteryBtn).
+            case "UI_ChestShopJapan_View.LotteryButton":
+                return ConfigDatabase.Instance.GetList<DrawCard>().Count;
+        }
+        return 0;
+    }
+
+    /// <summary>The content of a placeholder view once its fields are filled, or of a loaded
+    /// prefab (its root's Transform).</summary>
+    static void Fill(Component c)
+    {
+        if (c is UI_Main_View) Main((UI_Main_View)c);
+        else if (c is UI_Top_View) Top((UI_Top_View)c);
+        else if (c is UI_OnHookManager_View) OnHookManager((UI_OnHookManager_View)c);
+        // A mail's page is shown when a mail is opened (UI_Mail_Logic); Back closes it first.
+        else if (c is UI_Mail_View) ((UI_Mail_View)c).MailDetailPanel.SetActive(false);
+        // The served dish's plate is shown when a dish is served (UI_KitchenNew_Logic).
+        else if (c is UI_KitchenNew_View) ((UI_KitchenNew_View)c).RewardNode.SetActive(false);
+        // The no-such-player hint is shown when a search finds nobody (UI_PlayerFriend_Logic).
+        else if (c is UI_PlayerFriend_View) ((UI_PlayerFriend_View)c).S_NoSuchPlayer.SetActive(false);
+        else if (c is UI_BuildingDevelop_View) BuildingDevelop((UI_BuildingDevelop_View)c);
+        // The shop's first page is its page template, named as the pages cloned from it
+        // ("page_N", UI_CommonShop_Logic); a buy reads its row from that name (CommonShopApp).
+        else if (c is UI_CommonShop_View) ((UI_CommonShop_View)c).ShopPageTemplate.name = "page_0";
+        else if (c is UI_ChestShopJapan_View) ChestShop((UI_ChestShopJapan_View)c);
+        // The friend battle page is shown when it is chosen (UI_PVP_Logic.OpenFriendPVP).
+        else if (c is UI_PVP_View) ((UI_PVP_View)c).FriendPVPView.gameObject.SetActive(false);
+        // The tower's team panel is shown when a floor is chosen (UI_EndlessTower_Logic.SetFightPanelState).
+        else if (c is UI_EndlessTower_View) ((UI_EndlessTower_View)c).Teampanel.gameObject.SetActive(false);
+        // The smithy's list scrolls by its bar (UI_EquipSmithing_Logic.SetBar reads the bar's alpha).
+        else if (c is UI_EquipSmithing_View) ((UI_EquipSmithing_View)c).EquipHouseScroll.verticalScrollBar = ((UI_EquipSmithing_View)c).EquipHouseBar;
+        else if (c is UI_ChestRewardNew_View) ChestReward((UI_ChestRewardNew_View)c);
+        else if (c is UI_GameEvent_Chest) Chest((UI_GameEvent_Chest)c);
+        // A UI effect (bundle fx_ui, GUIBridge.CreatEffect) is drawn over the widgets by its
+        // RenderQueueModifiers, which the code sets (UI_DailyTaskView_Task_Logic.SetEffectQueue
+        // reads the first): the plainest effect carries one on its root.
+        else if (c is Transform && c.name.StartsWith("Fx_ui_")) c.gameObject.AddComponent<RenderQueueModifier>();
+    }
+
+    /// <summary>
+    /// The names FocusOnBuilding and UI_Main_Logic.JudgeCanOpen compare for the icons that
+    /// MainIconDelegate hands on by name (a house's icon opens what the house opens).
+    /// </summary>
+    static readonly Dictionary<UI_Main_LobbyIcon_View.IconType, string> IconNames = new Dictionary<UI_Main_LobbyIcon_View.IconType, string>
+    {
+        { UI_Main_LobbyIcon_View.IconType.DrawCard, "Card" },
+        { UI_Main_LobbyIcon_View.IconType.PVP, "JJC" },
+        { UI_Main_LobbyIcon_View.IconType.EndlessTowar, "EndLessTower" },
+        { UI_Main_LobbyIcon_View.IconType.Adventrue, "Dungeons" },
+        { UI_Main_LobbyIcon_View.IconType.Guild, "guild" },
+        { UI_Main_LobbyIcon_View.IconType.Storege, "storage" },
+        { UI_Main_LobbyIcon_View.IconType.Champions, "championship" },
+        { UI_Main_LobbyIcon_View.IconType.MutiAdventure, "multiDun" },
+        { UI_Main_LobbyIcon_View.IconType.BranchActivity, "Branch" },
+    };
+
+    /// <summary>
+    /// The lobby's main screen. Each icon bears the name its kind is compared by (the others,
+    /// which the code routes by kind alone, their kind's name: Kitchen, Smithy, Warrior and
+    /// Heirloom are the names FocusOnBuilding knows too). The dial (CenterParent) is held closed:
+    /// the code opens it (BottomWheel → PlayForward, OpenDial) and closes it when the outer
+    /// ring's last TweenPosition ends (PlayNext2); each ring holds one, not playing until the
+    /// dial turns (the plainest ring).
+    /// </summary>
+    static void Main(UI_Main_View view)
+    {
+        foreach (UI_Main_LobbyIcon_View icon in view.Icons)
+        {
+            string name;
+            icon.name = IconNames.TryGetValue(icon.Type, out name) ? name : icon.Type.ToString();
+        }
+        view.CenterParent.SetActive(false);
+        view.InSideCircle.GetComponentInChildren<TweenPosition>().enabled = false;
+        view.OutSideCircle.GetComponentInChildren<TweenPosition>().enabled = false;
+        // The Activs icon slides the activity tray (the tweens under ActivsBtn, ShowActivs) in
+        // and out: the plainest tray holds one tween.
+        view.ActivsBtn.GetComponentInChildren<UITweener>();
+    }
+
+    /// <summary>
+    /// The top bar's add-gold button hands its name on to MainIconDelegate, which opens the gold
+    /// machine by it (FocusOnBuilding("addGold")) because the button carries no lobby icon view.
+    /// </summary>
+    static void Top(UI_Top_View view)
+    {
+        view.AddGoldBtn.name = "addGold";
+        EngineHost.EndPlaceholder(view.AddGoldBtn);
+    }
+
+    /// <summary>
+    /// The on-hook manager: OnHookUIController._OnSlectOnHookTag picks the page by the tab
+    /// button's name. The chapter picker (RakeMapPanel) is hidden until OpenRakeMap shows it, and
+    /// the team task card is a template whose copies the code shows (OpenFormTeamTask).
+    /// </summary>
+    static void OnHookManager(UI_OnHookManager_View view)
+    {
+        view.KitchenTag.Btn.name = "Kitchen";
+        view.SmithyTag.Btn.name = "Smithy";
+        view.ChapterBottingTag.Btn.name = "ChapterBotting";
+        view.EndlessTowerTag.Btn.name = "EndLessTower";
+        view.FormTeamTag.Btn.name = "Team";
+        view.UnionTag.Btn.name = "Union";
+        view.QualityUpTag.Btn.name = "QualityUp";
+        view.RakeMapPanel.SetActive(false);
+        view.FormTaskTemplate.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The building screen's icons: BuildingUIController._OnSelectIconDelegate picks the building
+    /// by the tapped icon's name (the six that UI_BuildingDevelop_Logic.Refresh lists).
+    /// </summary>
+    static void BuildingDevelop(UI_BuildingDevelop_View view)
+    {
+        view.WorldTree.ParentNode.name = "World";
+        view.WarroirTower.ParentNode.name = "Barracks";
+        view.VigorSpring.ParentNode.name = "Vigor";
+        view.BuyGold.ParentNode.name = "Gold";
+        view.Kitchen.ParentNode.name = "Kitchen";
+        view.Adventure.ParentNode.name = "Dungeons";
+    }
+
+    /// <summary>The card house's draw buttons, one per draw in the table's order, each with its quality.</summary>
+    static void ChestShop(UI_ChestShopJapan_View view)
+    {
+        List<DrawCard> draws = ConfigDatabase.Instance.GetList<DrawCard>();
+        for (int i = 0; i < view.LotteryButton.Length; i++)
+        {
+            view.LotteryButton[i].GetComponent<UI_ChestJapanButton_View>().BtnQuality = draws[i].Quality;
+        }
+    }
+
+    /// <summary>
+    /// The chest screen's wave containers: container k holds a slot for each of the wave's k + 1
+    /// chests (UI_ChestRewardNew_Logic.CreateChestObjects spawns one chest per slot).
+    /// </summary>
+    static void ChestReward(UI_ChestRewardNew_View view)
+    {
+        for (int k = 0; k < view.chestContainers.Length; k++)
+        {
+            view.chestContainers[k].transform.GetChild(k);
+        }
+    }
+
+    /// <summary>
+    /// A chest's model: its renderer's second material carries the chest's icon
+    /// (UI_GameEvent_Chest.InitChestData and OnDestroy use slot 1).
+    /// </summary>
+    static void Chest(UI_GameEvent_Chest chest)
+    {
+        Material model = chest.MeshRenderer.sharedMaterial;
+        Material icon = new Material(model);
+        icon.name = "icon";
+        chest.MeshRenderer.sharedMaterials = new Material[] { model, icon };
+    }
+}
