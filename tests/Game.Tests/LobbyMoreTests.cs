@@ -291,11 +291,14 @@ namespace Game.Tests
 
         // ------------------------------------------------------------ F28 daily and guide tasks
 
-        /// <summary>The task screen from its lobby icon and the row of task idx on it.</summary>
+        /// <summary>The task screen from its lobby icon, run without a fault, and the row of task idx on it.</summary>
         UI_DailyTaskView_Task_View OpenTasks(int idx, out UI_DailyTask_View view)
         {
+            int faults = EngineHost.ExceptionCount;
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask));
             view = Opened<UI_DailyTask_View>("the task screen");
+            G.Step(5);
+            Assert.True(faults == EngineHost.ExceptionCount, "the task screen runs: " + EngineHost.LastException);
             return view.DailyTaskParent.GetComponentsInChildren<UI_DailyTaskView_Task_View>().Single(r => r.name == idx.ToString());
         }
 
@@ -372,9 +375,7 @@ namespace Game.Tests
             G.RunUntil(() => GameApp.JudgeFunctionUnlock(function), "the heirloom of " + function);
         }
 
-        // The lobby's houses are 3D scene objects that a tap reaches through GameApp.FixedUpdate's
-        // physics ray; the placeholder scene's houses carry no collider, so the tests call
-        // FocusOnBuilding, the ray's own target, with the house's name as the wheel icons carry it.
+        // A house opens from its lobby icon as from the house itself.
 
         /// <summary>The player out of any guild, free to found one, signed in again.</summary>
         void OutOfGuild()
@@ -394,7 +395,7 @@ namespace Game.Tests
         {
             OutOfGuild();
             Unlock(GameApp.LobbyFunction.Guild);
-            G.Lobby.FocusOnBuilding("guild");
+            G.Click("UI_Main/guild");
             UI_GuildJoin_View join = Opened<UI_GuildJoin_View>("the guild join screen");
             Assert.Null(G.Find("UI_Main"));
             // A new player's world tree is below the founding level: the requirement shows in red.
@@ -429,7 +430,7 @@ namespace Game.Tests
             {
                 G.Relaunch();
                 G.InLobby();
-                G.Lobby.FocusOnBuilding("guild");
+                G.Click("UI_Main/guild");
                 G.Click(Opened<UI_GuildJoin_View>("the guild join screen").CreateUnionBtn);
                 UI_GuildCreate_View create = Opened<UI_GuildCreate_View>("the founding screen");
                 G.Click(create.ChangeIconBtn);
@@ -454,7 +455,7 @@ namespace Game.Tests
             lock (G.State) member = G.State.Guild != null;
             if (!member) return Found("Wolves");
             Unlock(GameApp.LobbyFunction.Guild);
-            G.Lobby.FocusOnBuilding("guild");
+            G.Click("UI_Main/guild");
             return Opened<UI_GuildHall_View>("the guild hall");
         }
 
@@ -500,9 +501,6 @@ namespace Game.Tests
             Assert.Equal(LTLocalization.Get(920370053), shop.Caption.text);
             UI_CommonShop_Element_View item = shop.GetComponentsInChildren<UI_CommonShop_Element_View>().First(e => e.name == "item_0");
             Assert.Equal(cost.ToString(), item.Cast.text);
-            // The first page is the page template itself, which the prefab names as the pages it
-            // clones ("page_N", UI_CommonShop_Logic:121); a buy reads its row from that name.
-            item.transform.parent.name = "page_0";
             G.Click(item.BuyBtnListener);
             G.Click(WarningWith(920370098).ConfirmBtn);
             G.RunUntil(() => Held(product.GoodsIdx) == held + product.Count, "the bought goods in the bag");
@@ -532,13 +530,12 @@ namespace Game.Tests
         UI_NormalPVP_View OpenArena()
         {
             Unlock(GameApp.LobbyFunction.PVP);
-            G.Lobby.FocusOnBuilding("JJC");
-            // The page holds a team row per PVP preset (the five the page is given,
-            // PVPUIController.S2C_PVPInfo); placeholder arrays hold eight, and the prefab's rows
-            // past the fifth don't exist.
-            UI_NormalPVP_View page = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView;
-            page.BattleTeam = page.BattleTeam.Take(5).ToArray();
-            return Opened<UI_NormalPVP_View>("the arena page");
+            G.Click("UI_Main/JJC");
+            UI_NormalPVP_View page = Opened<UI_NormalPVP_View>("the arena page");
+            int faults = EngineHost.ExceptionCount;
+            G.Step(5);
+            Assert.True(faults == EngineHost.ExceptionCount, "the arena runs: " + EngineHost.LastException);
+            return page;
         }
 
         [Fact]
@@ -586,25 +583,14 @@ namespace Game.Tests
 
         // ------------------------------------------------------------ F27 on-hook manager
 
-        /// <summary>
-        /// The on-hook manager from its lobby icon, its tab buttons named as the prefab names them
-        /// (OnHookUIController._OnSlectOnHookTag picks the page by the button's name; placeholders
-        /// bear their field's), then its chapter page chosen as the opening does
-        /// (RefeshOnHookUI(ChapterBotting), which ran before the names were there).
-        /// </summary>
+        /// <summary>The on-hook manager from its lobby icon, run without a fault.</summary>
         UI_OnHookManager_View OpenOnHook()
         {
+            int faults = EngineHost.ExceptionCount;
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.OnHookManager));
             UI_OnHookManager_View view = Opened<UI_OnHookManager_View>("the on-hook manager");
-            view.KitchenTag.Btn.name = "Kitchen";
-            view.SmithyTag.Btn.name = "Smithy";
-            view.ChapterBottingTag.Btn.name = "ChapterBotting";
-            view.EndlessTowerTag.Btn.name = "EndLessTower";
-            view.FormTeamTag.Btn.name = "Team";
-            view.UnionTag.Btn.name = "Union";
-            view.QualityUpTag.Btn.name = "QualityUp";
-            G.Click(view.ChapterBottingTag.Btn);
             G.Settle();
+            Assert.True(faults == EngineHost.ExceptionCount, "the on-hook manager runs: " + EngineHost.LastException);
             return view;
         }
 
@@ -631,6 +617,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void F27_ATabSwitchesToItsPageAndQuitClosesTheManager()
+        {
+            Unlock(GameApp.LobbyFunction.Dungeons);
+            UI_OnHookManager_View view = OpenOnHook();
+            G.Click(view.QualityUpTag.Btn);
+            Assert.True(view.QualityUpInfoWnd.activeInHierarchy);
+            Assert.False(view.ChapterBottingInfoWnd.activeInHierarchy);
+            G.Click(view.QuitBtnListener);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the on-hook manager");
+        }
+
+        [Fact]
         public void F27_ATabNotOpenYetOnlyTellsSo()
         {
             Unlock(GameApp.LobbyFunction.Dungeons);
@@ -646,12 +644,13 @@ namespace Game.Tests
         {
             G.InLobby();
             lock (G.State) G.State.BossDamage = 1234;
-            // The icon sits on the lobby's wheel, which the prefab holds closed at start (its
-            // CenterParent hidden until BottomWheel opens it; placeholders start shown and lack
-            // the rings' closing tweens): a tap then calls its target at once (UI_Main_Logic.Play).
-            Main.CenterParent.SetActive(false);
+            // The icon sits on the lobby's dial: opened, a tap on the icon turns it closed first.
+            GameObject dial = Main.CenterParent;
+            G.Click("UI_Main/BottomWheel");
+            Assert.True(dial.activeInHierarchy, "the dial opened");
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.BossFight));
             UI_BossFight_View view = Opened<UI_BossFight_View>("the boss fight screen");
+            Assert.False(dial.activeSelf, "the dial closed");
             BossActivity boss = Data.GetList<BossActivity>()[0];
             Assert.Equal(Hero.HeroFetcher.GetHeroCopy(boss.BossIdx).Name, view.BossName.text);
             Assert.True(view.RankingObj.activeInHierarchy);
@@ -748,17 +747,34 @@ namespace Game.Tests
             int held = Held(dice);
             NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.GMCommand("goods " + dice + " 1"));
             G.RunUntil(() => Held(dice) == held + 1, "one more dice in the bag");
-            int pos;
-            lock (G.State) pos = G.State.SevenDayPos;
+            // Eight points walked on the server: the throw walks past the board's eighth point.
+            int pos = 8;
+            lock (G.State) G.State.SevenDayPos = pos;
 
+            int faults = EngineHost.ExceptionCount;
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.SevenDaySnatch));
             UI_Snatch7Days_View view = Opened<UI_Snatch7Days_View>("the snatch board");
             G.Settle();
-            string[] points = view.PointArray.Select(p => p.CircleBG.spriteName).ToArray();
+            Assert.Equal(LTLocalization.Get(920000009, Held(dice)), view.RemainThrowTimes.text);
+            Assert.Null(G.Find("UI_Snatch7Days/dice"));
+            string passed = view.PointArray[pos].CircleBG.spriteName;
             G.Click(view.ThrowDiceBtn);
             G.RunUntil(() => { lock (G.State) return G.State.SevenDayPos != pos; }, "the move on the server's board");
+            G.RunUntil(() => G.Find("UI_Snatch7Days/dice") != null, "the thrown dice");
             // The reply walks the marker: the points it passes turn explored.
-            G.RunUntil(() => view.PointArray.Where((p, i) => p.CircleBG.spriteName != points[i]).Any(), "the points passed explored on the board");
+            G.RunUntil(() => view.PointArray[pos].CircleBG.spriteName != passed, "the ninth point passed on the board");
+            // The chests of the points passed: taps open them and gather their goods, until the
+            // chest screen closes.
+            G.RunUntil(() => Shown<UI_ChestRewardNew_Logic>() != null, "the chests of the points passed");
+            G.RunUntil(() =>
+            {
+                UI_ChestRewardNew_Logic chests = Shown<UI_ChestRewardNew_Logic>();
+                if (chests == null) return true;
+                GameObject background = chests.GetComponent<UI_ChestRewardNew_View>().background;
+                if (background.activeInHierarchy) UICamera.Click(background);
+                return false;
+            }, "the chests opened and their screen closed");
+            Assert.True(faults == EngineHost.ExceptionCount, "the board and its chests run: " + EngineHost.LastException);
             // The throw takes a dice; the points passed may give chests, which hold dice too.
             int left;
             lock (G.State) { G.State.Items.TryGetValue(dice, out left); }

@@ -81,17 +81,6 @@ namespace Game.Tests
 
         static int mPlayers;
 
-        /// <summary>
-        /// Closes the lobby's icon wheel as the prefab holds it at start (its CenterParent hidden
-        /// until BottomWheel opens it; placeholder objects start shown): a tap on a wheel icon
-        /// then calls its target at once (UI_Main_Logic.Play) instead of after the closing tweens,
-        /// which placeholders lack.
-        /// </summary>
-        void CloseWheel()
-        {
-            Object.FindObjectOfType<UI_Main_View>().CenterParent.SetActive(false);
-        }
-
         /// <summary>A GM command (the chat's Command tab sends it), for a test's setup.</summary>
         void Gm(string command)
         {
@@ -264,9 +253,7 @@ namespace Game.Tests
         {
             // A new player: the lobby's player may have no spins left (F6_NoSpinsLeftToday's).
             NewPlayerInLobby();
-            // The top bar's add-gold button hands its prefab object's name "addGold" on
-            // (MainIconDelegate → FocusOnBuilding), which the placeholder button does not carry.
-            G.Lobby.FocusOnBuilding("addGold");
+            G.Click("UI_Top/addGold");
             UI_BuyGold_View machine = null;
             G.RunUntil(() => (machine = Shown<UI_BuyGold_View>()) != null, "the gold machine");
             PlayerPrefsBridge model = PlayerPrefsBridge.Instance;
@@ -290,7 +277,7 @@ namespace Game.Tests
             NewPlayerInLobby();
             lock (G.State) G.State.Player.BuyGoldAmount = Vip.VipFetcher.GetVipCopy(G.State.Player.VIP).BuyGoldAmount;
             SignInAgain();
-            G.Lobby.FocusOnBuilding("addGold");
+            G.Click("UI_Top/addGold");
             UI_BuyGold_View machine = null;
             G.RunUntil(() => (machine = Shown<UI_BuyGold_View>()) != null, "the gold machine");
             G.NoTip();
@@ -303,7 +290,6 @@ namespace Game.Tests
         public void F7_TheDiamondShopListsThePacksAndTheStoreAnswersUnpaid()
         {
             InLobby();
-            CloseWheel();
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DiamondShop).gameObject);
             UI_RechargeShop_New_View shop = null;
             G.RunUntil(() => (shop = Shown<UI_RechargeShop_New_View>()) != null, "the diamond shop");
@@ -331,15 +317,10 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// The card house's draw buttons as the prefab holds them, one per draw (their quality
-        /// names the draw; placeholder buttons all have the first quality).
-        /// </summary>
+        /// <summary>The card house's draw button of a quality (one per draw).</summary>
         UI_ChestJapanButton_View DrawButton(UI_ChestShopJapan_View shop, DescObject.Quality quality)
         {
-            UI_ChestJapanButton_View button = shop.LotteryButton[(int)quality].GetComponent<UI_ChestJapanButton_View>();
-            button.BtnQuality = quality;
-            return button;
+            return shop.LotteryButton.Select(b => b.GetComponent<UI_ChestJapanButton_View>()).Single(b => b.BtnQuality == quality);
         }
 
         /// <summary>A new player with the card house's heirloom, in the card house.</summary>
@@ -347,7 +328,7 @@ namespace Game.Tests
         {
             NewPlayerInLobby();
             Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
-            G.Lobby.FocusOnBuilding("Card");
+            G.Click("UI_Main/Card");
             UI_ChestShopJapan_View shop = null;
             G.RunUntil(() => (shop = Shown<UI_ChestShopJapan_View>()) != null, "the card house");
             return shop;
@@ -389,22 +370,21 @@ namespace Game.Tests
             InLobby();
             Assert.Null(PlayerPrefsBridge.Instance.GetHeirloomById((int)GameApp.LobbyFunction.DrawCard));
             G.NoTip();
-            // A tap on the card house (FixedUpdate's raycast hands its name on; placeholders have no colliders).
-            G.Lobby.FocusOnBuilding("Card");
-            string tip = LTLocalization.Get(928010016, G.Lobby.HeirloomTipList[GameApp.LobbyFunction.DrawCard]);
+            G.Click("UI_Main/Card");
+            string tip = LTLocalization.Get(928010016, "[ff0000]" + ((Heirloom)Goods.GoodsFetcher.GetGoodsCopy((int)GameApp.LobbyFunction.DrawCard)).Description3 + "[-]");
             G.RunUntil(() => G.TipTexts.Contains(tip), "the locked house tip");
             Assert.Null(Shown<UI_ChestShopJapan_Logic>());
             Assert.NotNull(G.Find("UI_Main"));
         }
 
         /// <summary>
-        /// The hero house (a tap on it: FocusOnBuilding("Warrior")) built without a fault, then a
-        /// tap on the hero's card there: the hero's page.
+        /// The hero house (its icon) built without a fault, then a tap on the hero's card there:
+        /// the hero's page.
         /// </summary>
         UI_HeroDetail_Logic OpenHeroPage(int heroIdx)
         {
             int faults = EngineHost.ExceptionCount;
-            G.Lobby.FocusOnBuilding("Warrior");
+            G.Click("UI_Main/Warrior");
             G.RunUntil(() => Shown<UI_WarriorQueue_Logic>() != null, "the hero house");
             G.Step(5);
             Assert.True(faults == EngineHost.ExceptionCount, "the hero house builds: " + EngineHost.LastException);
@@ -430,9 +410,12 @@ namespace Game.Tests
             Item cake = (Item)Goods.GoodsFetcher.GetGoodsCopy(1003);
             Gm("goods " + cake.Idx + " 1");
             UI_HeroDetail_Logic page = OpenHeroPage(heroIdx);
+            int faults = EngineHost.ExceptionCount;
             G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().LvUpBtn);
             UI_HeroLvUp_Logic feeding = null;
             G.RunUntil(() => (feeding = Shown<UI_HeroLvUp_Logic>()) != null, "the feeding page");
+            G.Step(5);
+            Assert.True(faults == EngineHost.ExceptionCount, "the feeding page runs: " + EngineHost.LastException);
             G.Click(feeding.GetComponentsInChildren<UI_Goods_Element>().First(g => g.gameObject.activeInHierarchy && g.GoodsInfo != null && g.GoodsInfo.Idx == cake.Idx).gameObject);
             G.Click(feeding.GetComponent<UI_HeroLvUp_View>().EatBtn);
             G.RunUntil(() => { lock (G.State) return G.State.Heroes[0].Exp != exp || G.State.Heroes[0].Level != level; }, "the hero fed on the server");
@@ -478,10 +461,12 @@ namespace Game.Tests
             Gm("goods " + (int)GameApp.LobbyFunction.Smithy + " 1");
             Equipment sword = ConfigDatabase.Instance.GetList<Equipment>()[0];
             Gm("goods " + sword.Idx + " 1");
-            // A tap on the smithy house (its name, as FixedUpdate's raycast hands it on).
-            G.Lobby.FocusOnBuilding("Smithy");
+            int faults = EngineHost.ExceptionCount;
+            G.Click("UI_Main/Smithy");
             UI_EquipSmithing_Logic smithy = null;
             G.RunUntil(() => (smithy = Shown<UI_EquipSmithing_Logic>()) != null, "the smithy");
+            G.Wait(0.5f);
+            Assert.True(faults == EngineHost.ExceptionCount, "the smithy runs: " + EngineHost.LastException);
             G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenSmithy")); }, "the click log on the server");
             UI_Equip_Element piece = smithy.GetComponentsInChildren<UI_Equip_Element>().First(e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Idx == sword.Idx);
             int eid = piece.EquipData.Eid, gold = PlayerPrefsBridge.Instance.Gold;
@@ -509,8 +494,7 @@ namespace Game.Tests
                     if (material != null && material[0] > 0) Gm("goods " + material[0] + " " + material[1] * GameSetting.Instance.KitchenFoodAmount);
                 }
             }
-            // A tap on the kitchen house (its name, as FixedUpdate's raycast hands it on).
-            G.Lobby.FocusOnBuilding("Kitchen");
+            G.Click("UI_Main/Kitchen");
             UI_KitchenNew_Logic kitchen = null;
             G.RunUntil(() => (kitchen = Shown<UI_KitchenNew_Logic>()) != null, "the kitchen");
             int slots;
@@ -540,9 +524,8 @@ namespace Game.Tests
             G.RunUntil(() => station.GetFoodBtn.activeInHierarchy, "the dish to take");
             Goods served = PlayerPrefsBridge.Instance.GetGoodsById(dish.Goods.Idx);
             int held = served == null ? 0 : served.Count;
-            // The prefab holds the reward plate hidden until a dish is served; placeholders start shown.
             GameObject plate = kitchen.GetComponent<UI_KitchenNew_View>().RewardNode;
-            plate.SetActive(false);
+            Assert.False(plate.activeInHierarchy, "no dish served yet");
             G.Click(station.GetFoodBtn);
             G.RunUntil(() => (served = PlayerPrefsBridge.Instance.GetGoodsById(dish.Goods.Idx)) != null && served.Count == held + count, "the dish in the bag");
             lock (G.State) Assert.Equal(0, G.State.KitchenBots[0].GoodsIdx);
@@ -554,14 +537,11 @@ namespace Game.Tests
         {
             NewPlayerInLobby();
             Gm("goods " + (int)GameApp.LobbyFunction.Building + " 1");
-            CloseWheel();
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Building).gameObject);
             UI_BuildingDevelop_View view = null;
             G.RunUntil(() => (view = Shown<UI_BuildingDevelop_View>()) != null, "the building screen");
             Building tree = PlayerPrefsBridge.Instance.GetBuilding(Building.Type.WorldTree);
             int gold = PlayerPrefsBridge.Instance.Gold;
-            // The building icons route by their prefab objects' names (BuildingUIController._OnSelectIconDelegate).
-            view.WorldTree.ParentNode.name = "World";
             G.Click(view.WorldTree.ParentNode);
             G.RunUntil(() => view.BuildingDetailWnd.activeInHierarchy, "the building's page");
             G.Click(view.LvUpBtn);
@@ -589,9 +569,7 @@ namespace Game.Tests
             InLobby();
             Gm("goods 1004 2");
             Gm("goods 1003 1");
-            // The storage icon routes by its prefab object's name ("storage", FocusOnBuilding), which
-            // a placeholder icon does not carry: the name the tap hands on is given here.
-            G.Lobby.FocusOnBuilding("storage");
+            G.Click("UI_Main/storage");
             UI_Storage_Logic storage = null;
             G.RunUntil(() => (storage = Shown<UI_Storage_Logic>()) != null, "the storage");
             Assert.Contains(Goods.GoodsFetcher.GetGoodsCopy(1004).Name, G.Texts(storage.gameObject));
@@ -605,8 +583,7 @@ namespace Game.Tests
             Heirloom banner = ConfigDatabase.Instance.GetList<Heirloom>()[0];
             Gm("goods " + banner.Idx + " 1");
             Assert.NotNull(PlayerPrefsBridge.Instance.GetHeirloomById(banner.Idx));
-            // The heirloom icon routes by its prefab object's name ("Heirloom", FocusOnBuilding).
-            G.Lobby.FocusOnBuilding("Heirloom");
+            G.Click("UI_Main/Heirloom");
             UI_Heirloom_View view = null;
             G.RunUntil(() => (view = Shown<UI_Heirloom_View>()) != null, "the heirloom screen");
             G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenHeirloom")); }, "the click log on the server");
@@ -652,6 +629,17 @@ namespace Game.Tests
             lock (G.State) Assert.Single(G.State.Mails);
         }
 
+        [Fact]
+        public void F16_TheMailListClosesWithOneBack()
+        {
+            InLobby();
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Mail).gameObject);
+            UI_Mail_View view = null;
+            G.RunUntil(() => (view = Shown<UI_Mail_View>()) != null, "the mail screen");
+            G.Click(view.BackBtn);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the mail");
+        }
+
         /// <summary>The mail icon's screen, then a tap on its one mail: that mail's page.</summary>
         UI_Mail_Detail OpenOnlyMail(out UI_Mail_View view)
         {
@@ -672,8 +660,7 @@ namespace Game.Tests
             G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
             G.Settle();
             G.Click(friends.Tag[2]);
-            // The prefab holds the hint hidden until a search answers; placeholders start shown.
-            friends.S_NoSuchPlayer.SetActive(false);
+            Assert.False(friends.S_NoSuchPlayer.activeInHierarchy, "no search answered yet");
             G.Type(friends.SearchInput, "Stranger");
             G.Click(friends.SearchBtn);
             // The server holds one player: a search finds nobody (FindFriends answers an empty list).

@@ -106,11 +106,6 @@ namespace Game.Tests
             Assert.Equal(SceneBridge.NewGuide, SceneManager.GetActiveScene().name);
             UI_Prologue_View prologue = UnityEngine.Object.FindObjectOfType<UI_Prologue_View>();
             Assert.True(prologue != null && prologue.gameObject.activeInHierarchy, "the prologue shows");
-            // Prefab content the stand-in can't carry: the prologue's five pages (UI_Prologue_Logic
-            // fills five texts, "the view's StoryTex and StoryContent arrays must hold at least
-            // five items"); placeholder arrays hold eight.
-            Array.Resize(ref prologue.StoryTex, 5);
-            Array.Resize(ref prologue.StoryContent, 5);
 
             // Each page types its text; a click then turns the page, the last one ends the prologue.
             HashSet<string> pages = new HashSet<string>();
@@ -353,9 +348,6 @@ namespace Game.Tests
         {
             G.Lobby.FocusOnBuilding(UnityEngine.Object.FindObjectOfType<WorldTreeInfo>().PVPHouse.name);
             UI_NormalPVP_View arena = UnityEngine.Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
-            // Prefab content the stand-in can't carry: the five preset teams' rows
-            // (PVPUIController.S2C_PVPInfo hands the view five presets); placeholder arrays hold eight.
-            Array.Resize(ref arena.BattleTeam, 5);
             G.Settle();
             G.Click(arena.ChooseHeroBtnListener);
             ChooseTeam(3);
@@ -370,7 +362,7 @@ namespace Game.Tests
         UI_BeforeFight_Logic EnterTowerFloor(int mainChapter = 1)
         {
             KeyPlayer(GameApp.LobbyFunction.EndlessTowar, mainChapter);
-            G.Lobby.FocusOnBuilding("EndLessTower");
+            G.Click("UI_Main/EndLessTower");
             G.Settle();
             UI_EndlessTower_View tower = UnityEngine.Object.FindObjectOfType<UI_EndlessTower_View>();
             G.Click(tower.GoToBtn);
@@ -390,6 +382,16 @@ namespace Game.Tests
             UI_BeforeFight_Logic before = null;
             G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
             return before;
+        }
+
+        [Fact]
+        public void S6_TheTowersQuitTakesBackToTheLobby()
+        {
+            KeyPlayer(GameApp.LobbyFunction.EndlessTowar, 1);
+            G.Click("UI_Main/EndLessTower");
+            G.Settle();
+            G.Click(UnityEngine.Object.FindObjectOfType<UI_EndlessTower_View>().QuitBtnListener);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the tower");
         }
 
         [Fact]
