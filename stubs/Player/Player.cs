@@ -90,6 +90,7 @@ public static class Player
         sSdk = sdk;
         EngineHost.SetBuildScenes(BuildScenes);
         EngineHost.SceneBuilder = BuildScene;
+        Prefabs.Install();
         SceneManager.LoadScene(0);
     }
 

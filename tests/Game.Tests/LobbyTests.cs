@@ -84,17 +84,6 @@ namespace Game.Tests
 
         static int mPlayers;
 
-        /// <summary>
-        /// Closes the lobby's icon wheel as the prefab holds it at start (its CenterParent hidden
-        /// until BottomWheel opens it; placeholder objects start shown): a tap on a wheel icon
-        /// then calls its target at once (UI_Main_Logic.Play) instead of after the closing tweens,
-        /// which placeholders lack.
-        /// </summary>
-        void CloseWheel()
-        {
-            Object.FindObjectOfType<UI_Main_View>().CenterParent.SetActive(false);
-        }
-
         [Fact]
         public void F1_TheHudShowsLockedHousesAndTheFinishedTaskDot()
         {
@@ -260,9 +249,7 @@ namespace Game.Tests
         {
             // A new player: the lobby's player may have no spins left (F6_NoSpinsLeftToday's).
             NewPlayerInLobby();
-            // The top bar's add-gold button hands its prefab object's name "addGold" on
-            // (MainIconDelegate → FocusOnBuilding), which the placeholder button does not carry.
-            G.Lobby.FocusOnBuilding("addGold");
+            G.Click("UI_Top/addGold");
             UI_BuyGold_View machine = null;
             G.RunUntil(() => (machine = Shown<UI_BuyGold_View>()) != null, "the gold machine");
             PlayerPrefsBridge model = PlayerPrefsBridge.Instance;
@@ -286,7 +273,7 @@ namespace Game.Tests
             NewPlayerInLobby();
             lock (G.State) G.State.Player.BuyGoldAmount = Vip.VipFetcher.GetVipCopy(G.State.Player.VIP).BuyGoldAmount;
             SignInAgain();
-            G.Lobby.FocusOnBuilding("addGold");
+            G.Click("UI_Top/addGold");
             UI_BuyGold_View machine = null;
             G.RunUntil(() => (machine = Shown<UI_BuyGold_View>()) != null, "the gold machine");
             G.NoTip();
@@ -295,15 +282,10 @@ namespace Game.Tests
             Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
         }
 
-        /// <summary>
-        /// The card house's draw buttons as the prefab holds them, one per draw (their quality
-        /// names the draw; placeholder buttons all have the first quality).
-        /// </summary>
+        /// <summary>The card house's draw button of a quality (one per draw).</summary>
         UI_ChestJapanButton_View DrawButton(UI_ChestShopJapan_View shop, DescObject.Quality quality)
         {
-            UI_ChestJapanButton_View button = shop.LotteryButton[(int)quality].GetComponent<UI_ChestJapanButton_View>();
-            button.BtnQuality = quality;
-            return button;
+            return shop.LotteryButton.Select(b => b.GetComponent<UI_ChestJapanButton_View>()).Single(b => b.BtnQuality == quality);
         }
 
         /// <summary>A new player with the card house's heirloom, in the card house.</summary>
@@ -311,7 +293,7 @@ namespace Game.Tests
         {
             NewPlayerInLobby();
             G.Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
-            G.Click("Whole_Scene/DrawcardHouse");
+            G.Click("UI_Main/Card");
             UI_ChestShopJapan_View shop = null;
             G.RunUntil(() => (shop = Shown<UI_ChestShopJapan_View>()) != null, "the card house");
             return shop;
@@ -355,15 +337,15 @@ namespace Game.Tests
             G.NoTip();
             // A tap on the card house (FixedUpdate's raycast hands its name on).
             G.Click("Whole_Scene/DrawcardHouse");
-            string tip = LTLocalization.Get(928010016, G.Lobby.HeirloomTipList[GameApp.LobbyFunction.DrawCard]);
+            string tip = LTLocalization.Get(928010016, "[ff0000]" + ((Heirloom)Goods.GoodsFetcher.GetGoodsCopy((int)GameApp.LobbyFunction.DrawCard)).Description3 + "[-]");
             G.RunUntil(() => G.TipTexts.Contains(tip), "the locked house tip");
             Assert.Null(Shown<UI_ChestShopJapan_Logic>());
             Assert.NotNull(G.Find("UI_Main"));
         }
 
         /// <summary>
-        /// The hero house (a tap on it) built without a fault, then a
-        /// tap on the hero's card there: the hero's page.
+        /// The hero house (a tap on the house) built without a fault, then a tap on the hero's card
+        /// there: the hero's page.
         /// </summary>
         UI_HeroDetail_Logic OpenHeroPage(int heroIdx)
         {
@@ -394,9 +376,12 @@ namespace Game.Tests
             Item cake = (Item)Goods.GoodsFetcher.GetGoodsCopy(1003);
             G.Gm("goods " + cake.Idx + " 1");
             UI_HeroDetail_Logic page = OpenHeroPage(heroIdx);
+            int faults = EngineHost.ExceptionCount;
             G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().LvUpBtn);
             UI_HeroLvUp_Logic feeding = null;
             G.RunUntil(() => (feeding = Shown<UI_HeroLvUp_Logic>()) != null, "the feeding page");
+            G.Step(5);
+            Assert.True(faults == EngineHost.ExceptionCount, "the feeding page runs: " + EngineHost.LastException);
             G.Click(feeding.GetComponentsInChildren<UI_Goods_Element>().First(g => g.gameObject.activeInHierarchy && g.GoodsInfo != null && g.GoodsInfo.Idx == cake.Idx).gameObject);
             G.Click(feeding.GetComponent<UI_HeroLvUp_View>().EatBtn);
             G.RunUntil(() => { lock (G.State) return G.State.Heroes[0].Exp != exp || G.State.Heroes[0].Level != level; }, "the hero fed on the server");
@@ -460,6 +445,7 @@ namespace Game.Tests
             G.Gm("goods " + (int)GameApp.LobbyFunction.Smithy + " 1");
             Equipment sword = ConfigDatabase.Instance.GetList<Equipment>()[0];
             G.Gm("goods " + sword.Idx + " 1");
+            int faults = EngineHost.ExceptionCount;
             // A tap on the smithy house (FixedUpdate's raycast hands its name on).
             G.Click("Whole_Scene/SmithyHouse");
             UI_EquipSmithing_Logic smithy = null;
@@ -467,6 +453,7 @@ namespace Game.Tests
             string[] smith = { LTLocalization.Get(920510059), LTLocalization.Get(920510060) };
             G.RunUntil(() => smith.Contains(smithy.GetComponent<UI_EquipSmithing_View>().npcTip.text), "the smith's line");
             Assert.DoesNotMatch("^[0-9]+$", smithy.GetComponent<UI_EquipSmithing_View>().npcTip.text);
+            Assert.True(faults == EngineHost.ExceptionCount, "the smithy runs: " + EngineHost.LastException);
             G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenSmithy")); }, "the click log on the server");
             UI_Equip_Element piece = smithy.GetComponentsInChildren<UI_Equip_Element>().First(e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Idx == sword.Idx);
             int eid = piece.EquipData.Eid, gold = PlayerPrefsBridge.Instance.Gold;
@@ -494,8 +481,7 @@ namespace Game.Tests
                     if (material != null && material[0] > 0) G.Gm("goods " + material[0] + " " + material[1] * GameSetting.Instance.KitchenFoodAmount);
                 }
             }
-            // A tap on the kitchen house (FixedUpdate's raycast hands its name on).
-            G.Click("Whole_Scene/KitchenHouse");
+            G.Click("UI_Main/Kitchen");
             UI_KitchenNew_Logic kitchen = null;
             G.RunUntil(() => (kitchen = Shown<UI_KitchenNew_Logic>()) != null, "the kitchen");
             string[] cook = { LTLocalization.Get(920620026), LTLocalization.Get(920620009), LTLocalization.Get(920620044) };
@@ -528,9 +514,8 @@ namespace Game.Tests
             G.RunUntil(() => station.GetFoodBtn.activeInHierarchy, "the dish to take");
             Goods served = PlayerPrefsBridge.Instance.GetGoodsById(dish.Goods.Idx);
             int held = served == null ? 0 : served.Count;
-            // The prefab holds the reward plate hidden until a dish is served; placeholders start shown.
             GameObject plate = kitchen.GetComponent<UI_KitchenNew_View>().RewardNode;
-            plate.SetActive(false);
+            Assert.False(plate.activeInHierarchy, "no dish served yet");
             G.Click(station.GetFoodBtn);
             G.RunUntil(() => (served = PlayerPrefsBridge.Instance.GetGoodsById(dish.Goods.Idx)) != null && served.Count == held + count, "the dish in the bag");
             lock (G.State) Assert.Equal(0, G.State.KitchenBots[0].GoodsIdx);
@@ -542,14 +527,11 @@ namespace Game.Tests
         {
             NewPlayerInLobby();
             G.Gm("goods " + (int)GameApp.LobbyFunction.Building + " 1");
-            CloseWheel();
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Building).gameObject);
             UI_BuildingDevelop_View view = null;
             G.RunUntil(() => (view = Shown<UI_BuildingDevelop_View>()) != null, "the building screen");
             Building tree = PlayerPrefsBridge.Instance.GetBuilding(Building.Type.WorldTree);
             int gold = PlayerPrefsBridge.Instance.Gold;
-            // The building icons route by their prefab objects' names (BuildingUIController._OnSelectIconDelegate).
-            view.WorldTree.ParentNode.name = "World";
             G.Click(view.WorldTree.ParentNode);
             G.RunUntil(() => view.BuildingDetailWnd.activeInHierarchy, "the building's page");
             G.Click(view.LvUpBtn);
@@ -577,9 +559,7 @@ namespace Game.Tests
             InLobby();
             G.Gm("goods 1004 2");
             G.Gm("goods 1003 1");
-            // The storage icon routes by its prefab object's name ("storage", FocusOnBuilding), which
-            // a placeholder icon does not carry: the name the tap hands on is given here.
-            G.Lobby.FocusOnBuilding("storage");
+            G.Click("UI_Main/storage");
             UI_Storage_Logic storage = null;
             G.RunUntil(() => (storage = Shown<UI_Storage_Logic>()) != null, "the storage");
             Assert.Contains(Goods.GoodsFetcher.GetGoodsCopy(1004).Name, G.Texts(storage.gameObject));
@@ -613,8 +593,7 @@ namespace Game.Tests
             Heirloom banner = ConfigDatabase.Instance.GetList<Heirloom>()[0];
             G.Gm("goods " + banner.Idx + " 1");
             Assert.NotNull(PlayerPrefsBridge.Instance.GetHeirloomById(banner.Idx));
-            // The heirloom icon routes by its prefab object's name ("Heirloom", FocusOnBuilding).
-            G.Lobby.FocusOnBuilding("Heirloom");
+            G.Click("UI_Main/Heirloom");
             UI_Heirloom_View view = null;
             G.RunUntil(() => (view = Shown<UI_Heirloom_View>()) != null, "the heirloom screen");
             G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenHeirloom")); }, "the click log on the server");
@@ -660,6 +639,17 @@ namespace Game.Tests
             lock (G.State) Assert.Single(G.State.Mails);
         }
 
+        [Fact]
+        public void F16_TheMailListClosesWithOneBack()
+        {
+            InLobby();
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Mail).gameObject);
+            UI_Mail_View view = null;
+            G.RunUntil(() => (view = Shown<UI_Mail_View>()) != null, "the mail screen");
+            G.Click(view.BackBtn);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the mail");
+        }
+
         /// <summary>The mail icon's screen, then a tap on its one mail: that mail's page.</summary>
         UI_Mail_Detail OpenOnlyMail(out UI_Mail_View view)
         {
@@ -680,8 +670,7 @@ namespace Game.Tests
             G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
             G.Settle();
             G.Click(friends.Tag[2]);
-            // The prefab holds the hint hidden until a search answers; placeholders start shown.
-            friends.S_NoSuchPlayer.SetActive(false);
+            Assert.False(friends.S_NoSuchPlayer.activeInHierarchy, "no search answered yet");
             G.Type(friends.SearchInput, "Stranger");
             G.Click(friends.SearchBtn);
             // The server holds one player: a search finds nobody (FindFriends answers an empty list).

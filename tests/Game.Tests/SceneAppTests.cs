@@ -111,11 +111,6 @@ namespace Game.Tests
             Assert.Equal(SceneBridge.NewGuide, SceneManager.GetActiveScene().name);
             UI_Prologue_View prologue = UnityEngine.Object.FindObjectOfType<UI_Prologue_View>();
             Assert.True(prologue != null && prologue.gameObject.activeInHierarchy, "the prologue shows");
-            // Prefab content the stand-in can't carry: the prologue's five pages (UI_Prologue_Logic
-            // fills five texts, "the view's StoryTex and StoryContent arrays must hold at least
-            // five items"); placeholder arrays hold eight.
-            Array.Resize(ref prologue.StoryTex, 5);
-            Array.Resize(ref prologue.StoryContent, 5);
 
             // Each page types its text; a click then turns the page, the last one ends the prologue.
             HashSet<string> pages = new HashSet<string>();
@@ -331,7 +326,7 @@ namespace Game.Tests
         {
             G.InLobby();
             Loading loading = Loading.LoadingFetcher.GetLoadingCopy(SceneBridge.WorldMap);
-            G.Lobby.FocusOnBuilding(UnityEngine.Object.FindObjectOfType<WorldTreeInfo>().AdventureHouse.name);
+            G.Click("UI_Main/Dungeons");
             UI_ProgressBar_View bar = null;
             G.RunUntil(() => GUIBridge.Instance.ProgressBarView != null
                 && loading.LoadingDescription.Contains((bar = GUIBridge.Instance.ProgressBarView.GetComponent<UI_ProgressBar_View>()).BigBarrage.text), "a tip of the map's loading");
@@ -444,16 +439,8 @@ namespace Game.Tests
         /// <summary>The arena house's screen (a tap on the PVP house) with a team of three set.</summary>
         UI_NormalPVP_View ToArena()
         {
-            UI_NormalPVP_View arena;
-            // Prefab content the stand-in can't carry: the five preset teams' rows
-            // (PVPUIController.S2C_PVPInfo hands the view five presets); placeholder arrays hold
-            // eight. The server, which answers under the state's lock, replies once they are cut.
-            lock (G.State)
-            {
-                G.Click("Whole_Scene/PVPHouse");
-                arena = UnityEngine.Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
-                Array.Resize(ref arena.BattleTeam, 5);
-            }
+            G.Click("Whole_Scene/PVPHouse");
+            UI_NormalPVP_View arena = UnityEngine.Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
             G.Settle();
             G.Click(arena.ChooseHeroBtnListener);
             ChooseTeam(3);
@@ -468,7 +455,7 @@ namespace Game.Tests
         UI_BeforeFight_Logic EnterTowerFloor(int mainChapter = 1)
         {
             KeyPlayer(GameApp.LobbyFunction.EndlessTowar, mainChapter);
-            G.Lobby.FocusOnBuilding("EndLessTower");
+            G.Click("UI_Main/EndLessTower");
             G.Settle();
             UI_EndlessTower_View tower = UnityEngine.Object.FindObjectOfType<UI_EndlessTower_View>();
             G.Click(tower.GoToBtn);
@@ -494,7 +481,7 @@ namespace Game.Tests
         public void F24_TheTowersRankingTabNamesItsZoneAndSeason()
         {
             KeyPlayer(GameApp.LobbyFunction.EndlessTowar, 1);
-            G.Lobby.FocusOnBuilding("EndLessTower");
+            G.Click("UI_Main/EndLessTower");
             G.Settle();
             UI_EndlessTower_View tower = UnityEngine.Object.FindObjectOfType<UI_EndlessTower_View>();
             G.Click(tower.Tags[1].gameObject);

@@ -166,9 +166,7 @@ namespace Game.Tests
         {
             SignInNewAccount();
             ToLobby();
-            // The lobby's icon wheel as the prefab holds it at start (closed; see LobbyTests.CloseWheel).
             UI_Main_View main = Object.FindObjectOfType<UI_Main_View>();
-            main.CenterParent.SetActive(false);
             G.Click(main.Icons.First(i => i.Type == UI_Main_LobbyIcon_View.IconType.DiamondShop).gameObject);
             UI_RechargeShop_New_View shop = null;
             G.RunUntil(() => (shop = Shown<UI_RechargeShop_New_View>()) != null, "the diamond shop");
