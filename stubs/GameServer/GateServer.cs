@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Threading;
 using ElvaZoEngine.Net;
 using WelbeDex.Classes.Net.Protocol;
+using NetPacket = WelbeDex.Classes.Net.Protocol.NetPacket;
 
 namespace GameServer
 {
@@ -32,14 +33,14 @@ namespace GameServer
     public class GateServer
     {
         private readonly int mPort;
-        private readonly PlayerState mState;
+        private readonly PlayerStore mStore;
         private readonly List<Session> mSessions = new List<Session>();
         private TcpListener mListener;
 
-        public GateServer(int port, PlayerState state)
+        public GateServer(int port, PlayerStore store)
         {
             mPort = port;
-            mState = state;
+            mStore = store;
         }
 
         public void Start()
@@ -94,7 +95,7 @@ namespace GameServer
                     return;
                 }
                 client.NoDelay = true;
-                Session session = new Session(client, mState);
+                Session session = new Session(client, mStore);
                 lock (mSessions)
                 {
                     mSessions.Add(session);
@@ -102,6 +103,10 @@ namespace GameServer
                 new Thread(() =>
                 {
                     session.Run();
+                    lock (mStore)
+                    {
+                        session.SignIn(null);
+                    }
                     lock (mSessions)
                     {
                         mSessions.Remove(session);
@@ -113,22 +118,32 @@ namespace GameServer
 
     /// <summary>
     /// One client connection: reads request frames, decodes each into the packet class of its
-    /// (category, code), runs the handler of that class under the player state's lock, then
+    /// (category, code), runs the handler of that class under the store's lock and the lock of
+    /// the player signed in on the connection (tests lock a player's state to read it), then
     /// writes the pushes the handler queued and the reply frame, which carries the request's own
     /// category and code (the request packet with its reply fields filled, or the packet the
     /// handler returned; a status instead of a payload when the handler refused). Pushes queued
-    /// with PushAfter follow the reply.
+    /// with PushAfter follow the reply; pushes to other players (PushTo) go to their connections.
     /// </summary>
     public class Session
     {
         private static readonly Dictionary<int, Type> mPacketTypes = new Dictionary<int, Type>();
         private static readonly Dictionary<Type, MethodInfo> mHandlers = new Dictionary<Type, MethodInfo>();
 
+        /// <summary>
+        /// The status a connection gets when its player signs in on another one (a 940xxxxxx
+        /// code: the client shows its disconnect dialog and logs out, GUIBridge.DefaultErrorHandler).
+        /// </summary>
+        public const int KICKED = 940000002;
+
         private readonly TcpClient mClient;
         private readonly NetworkStream mStream;
-        private readonly PlayerState mState;
+        private readonly PlayerStore mStore;
+        private PlayerState mState;
         private readonly List<SendPacket> mBefore = new List<SendPacket>();
         private readonly List<SendPacket> mAfter = new List<SendPacket>();
+        private readonly List<KeyValuePair<Session, SendPacket>> mOthers = new List<KeyValuePair<Session, SendPacket>>();
+        private readonly List<PlayerState> mLocked = new List<PlayerState>();
 
         static Session()
         {
@@ -157,21 +172,93 @@ namespace GameServer
             }
         }
 
-        public Session(TcpClient client, PlayerState state)
+        public Session(TcpClient client, PlayerStore store)
         {
             mClient = client;
             mStream = client.GetStream();
-            mState = state;
+            mStore = store;
         }
 
-        /// <summary>The player state, which handlers read and change.</summary>
+        /// <summary>The state of the player signed in on this connection, which handlers read and change.</summary>
         public PlayerState State
         {
-            get { return mState; }
+            get
+            {
+                if (mState == null)
+                {
+                    throw PlayerState.Refuse("not signed in");
+                }
+                return mState;
+            }
         }
 
-        /// <summary>True once the connection's first VerifyToken or sign-in has named the player.</summary>
-        public bool SignedIn;
+        /// <summary>Every player of this server.</summary>
+        public PlayerStore Store
+        {
+            get { return mStore; }
+        }
+
+        /// <summary>True once a VerifyToken or sign-in has signed a player in on this connection.</summary>
+        public bool SignedIn
+        {
+            get { return mState != null; }
+        }
+
+        /// <summary>
+        /// Signs the connection in as the player (null: signs it out). A connection the player was
+        /// signed in on before is let go; kick tells its client so (a sign-in elsewhere took over).
+        /// </summary>
+        public void SignIn(PlayerState st, bool kick = false)
+        {
+            if (mState != null && mStore.SessionOf(mState) == this)
+            {
+                mStore.Bind(mState, null);
+            }
+            mState = st;
+            if (st == null)
+            {
+                return;
+            }
+            Lock(st);
+            Session old = mStore.SessionOf(st);
+            if (old != null && old != this)
+            {
+                old.mState = null;
+                if (kick)
+                {
+                    mOthers.Add(new KeyValuePair<Session, SendPacket>(old, null));
+                }
+            }
+            mStore.Bind(st, this);
+        }
+
+        /// <summary>
+        /// Locks another player's state for the rest of the request, for a handler that changes it;
+        /// returns it.
+        /// </summary>
+        public PlayerState Lock(PlayerState st)
+        {
+            if (st != null && !mLocked.Contains(st))
+            {
+                Monitor.Enter(st);
+                mLocked.Add(st);
+            }
+            return st;
+        }
+
+        /// <summary>Queues a push to another player's client, if the player is signed in.</summary>
+        public void PushTo(PlayerState st, SendPacket packet)
+        {
+            Session other = mStore.SessionOf(st);
+            if (other != null && other != this)
+            {
+                mOthers.Add(new KeyValuePair<Session, SendPacket>(other, packet));
+            }
+            else if (other == this)
+            {
+                PushAfter(packet);
+            }
+        }
 
         /// <summary>The co-op dungeon the player is in on this connection, if any.</summary>
         public DungeonRun Dungeon;
@@ -228,6 +315,7 @@ namespace GameServer
         {
             mBefore.Clear();
             mAfter.Clear();
+            mOthers.Clear();
 
             int status = PacketFrame.STATUS_OK;
             SendPacket reply = null;
@@ -247,10 +335,22 @@ namespace GameServer
                     {
                         request.Read(reader);
                     }
-                    lock (mState)
+                    lock (mStore)
                     {
-                        object result = handler.Invoke(null, new object[] { this, request });
-                        reply = result as SendPacket ?? request;
+                        try
+                        {
+                            Lock(mState);
+                            object result = handler.Invoke(null, new object[] { this, request });
+                            reply = result as SendPacket ?? request;
+                        }
+                        finally
+                        {
+                            foreach (PlayerState locked in mLocked)
+                            {
+                                Monitor.Exit(locked);
+                            }
+                            mLocked.Clear();
+                        }
                     }
                 }
                 catch (TargetInvocationException e) when (e.InnerException is Refusal)
@@ -273,16 +373,54 @@ namespace GameServer
                 Console.WriteLine("GameServer: {0} -> {1}", type.Name, status == PacketFrame.STATUS_OK ? "ok" : status.ToString());
             }
 
-            foreach (SendPacket push in mBefore)
+            lock (mStream)
             {
-                Write(push.Category, push.Code, PacketFrame.STATUS_OK, push);
+                foreach (SendPacket push in mBefore)
+                {
+                    Write(push.Category, push.Code, PacketFrame.STATUS_OK, push);
+                }
+                Write(category, code, status, reply);
+                foreach (SendPacket push in mAfter)
+                {
+                    Write(push.Category, push.Code, PacketFrame.STATUS_OK, push);
+                }
+                mStream.Flush();
             }
-            Write(category, code, status, reply);
-            foreach (SendPacket push in mAfter)
+            foreach (KeyValuePair<Session, SendPacket> push in mOthers)
             {
-                Write(push.Category, push.Code, PacketFrame.STATUS_OK, push);
+                push.Key.Deliver(push.Value);
             }
-            mStream.Flush();
+        }
+
+        /// <summary>
+        /// Writes a push from another player's request (null: the kick, a Logout frame with the
+        /// KICKED status); a connection gone already is skipped.
+        /// </summary>
+        private void Deliver(SendPacket push)
+        {
+            try
+            {
+                lock (mStream)
+                {
+                    if (push == null)
+                    {
+                        Console.WriteLine("GameServer: a connection is kicked, its player signed in elsewhere");
+                        NetPacket.Logout logout = new NetPacket.Logout();
+                        Write(logout.Category, logout.Code, KICKED, null);
+                    }
+                    else
+                    {
+                        Write(push.Category, push.Code, PacketFrame.STATUS_OK, push);
+                    }
+                    mStream.Flush();
+                }
+            }
+            catch (IOException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
 
         private void Write(ProtocolCategory category, short code, int status, SendPacket payload)

@@ -21,12 +21,13 @@ namespace GameServer
         /// </summary>
         static void VerifyToken(Session s, NetPacket.VerifyToken p)
         {
-            PlayerState st = s.State;
-            p.S_Verify = st.Player != null && !string.IsNullOrEmpty(st.Token) && p.PlayerIdx == st.Player.Idx && p.Token == st.Token;
+            PlayerState st = s.Store.ByIdx(p.PlayerIdx);
+            p.S_Verify = st != null && !string.IsNullOrEmpty(st.Token) && p.Token == st.Token;
             p.Token = p.S_Verify ? st.Token : string.Empty;
-            if (p.S_Verify && !s.SignedIn)
+            if (p.S_Verify && (!s.SignedIn || s.State != st))
             {
-                s.SignedIn = true;
+                // The same token is the same device coming back: its old connection is let go.
+                s.SignIn(st);
                 st.PushAll(s);
             }
         }
@@ -34,20 +35,22 @@ namespace GameServer
         /// <summary>A platform account has agreed to the legal treaty once it has signed in here.</summary>
         static void VerifyAccount(Session s, NetPacket.VerifyAccount p)
         {
-            PlayerState st = s.State;
-            p.S_VerifyAccount = st.Agreed && st.Player != null && st.ThirdUname == p.ThirdUname;
+            PlayerState st = s.Store.ByThird(0, p.ThirdUname);
+            p.S_VerifyAccount = st != null && st.Agreed;
         }
 
         /// <summary>
         /// Platform sign-in (after the treaty was agreed): an account not seen before starts a new
-        /// player. The player's state goes out before the reply, which carries a new session token.
+        /// player. The player's state goes out before the reply, which carries a new session token;
+        /// a connection the player was signed in on before is kicked.
         /// </summary>
         static void LoginPlatform(Session s, NetPacket.LoginPlatform p)
         {
-            PlayerState st = s.State;
-            p.S_IsNew = st.Player == null || st.ThirdIdx != p.ThirdIdx;
+            PlayerState st = s.Lock(s.Store.ByThird(p.ThirdIdx, p.ThirdUname));
+            p.S_IsNew = st == null;
             if (p.S_IsNew)
             {
+                st = s.Lock(s.Store.Add());
                 st.NewPlayer();
                 st.Account = null;
                 st.Password = null;
@@ -57,27 +60,28 @@ namespace GameServer
             st.Agreed = true;
             st.Token = Guid.NewGuid().ToString("N");
             p.S_Token = st.Token;
-            s.SignedIn = true;
+            s.SignIn(st, true);
             st.PushAll(s);
         }
 
         static void Logout(Session s, NetPacket.Logout p)
         {
-            s.SignedIn = false;
+            s.SignIn(null);
         }
 
-        /// <summary>Creates the account; the single player slot starts over with it.</summary>
+        /// <summary>Creates the account with a new player (an account whose player was deleted starts over).</summary>
         static void RegistUser(Session s, NetPacket.RegistUser p)
         {
-            PlayerState st = s.State;
             if (string.IsNullOrEmpty(p.Username) || string.IsNullOrEmpty(p.Password))
             {
                 throw PlayerState.Refuse("empty user name or password");
             }
-            if (st.Player != null && st.Account == p.Username)
+            PlayerState st = s.Store.ByAccount(p.Username);
+            if (st != null && st.Player != null)
             {
                 throw new Refusal(LocalizeUtils.LoginUI_Warning_ChongFuDengLu, "user " + p.Username + " exists");
             }
+            st = s.Lock(st ?? s.Store.Add());
             st.NewPlayer();
             st.Account = p.Username;
             st.Password = p.Password;
@@ -89,12 +93,13 @@ namespace GameServer
         /// <summary>
         /// User-name sign-in. The player's state goes out before the reply (with a new session
         /// token); after it the server confirms the token as VerifyToken does, which is what moves
-        /// a client without the platform SDK on into the game.
+        /// a client without the platform SDK on into the game. A connection the player was signed
+        /// in on before is kicked.
         /// </summary>
         static void Login(Session s, NetPacket.Login p)
         {
-            PlayerState st = s.State;
-            if (st.Player == null || st.Account != p.Username)
+            PlayerState st = s.Store.ByAccount(p.Username);
+            if (st == null || st.Player == null)
             {
                 throw new Refusal(LocalizeUtils.LoginUI_Warning_YongHuBuCunZai, "no user " + p.Username);
             }
@@ -104,7 +109,7 @@ namespace GameServer
             }
             st.Token = Guid.NewGuid().ToString("N");
             p.S_Token = st.Token;
-            s.SignedIn = true;
+            s.SignIn(st, true);
             st.PushAll(s);
             s.PushAfter(new NetPacket.VerifyToken { PlayerIdx = st.Player.Idx, Token = st.Token, S_Verify = true });
         }
@@ -118,10 +123,18 @@ namespace GameServer
         /// <summary>Moves the platform account onto the player whose transfer code it shows.</summary>
         static void ChangAccount(Session s, NetPacket.ChangAccount p)
         {
-            PlayerState st = s.State;
-            if (st.Player == null || string.IsNullOrEmpty(st.TransferToken) || p.Token != st.TransferToken || p.PlayerIdx != st.Player.Idx)
+            PlayerState st = s.Lock(s.Store.ByIdx(p.PlayerIdx));
+            if (st == null || st.Player == null || string.IsNullOrEmpty(st.TransferToken) || p.Token != st.TransferToken || p.PlayerIdx != st.Player.Idx)
             {
                 throw PlayerState.Refuse("transfer code does not match");
+            }
+            foreach (PlayerState other in s.Store.Players)
+            {
+                if (other != st && other.ThirdIdx == p.ThirdIdx)
+                {
+                    s.Lock(other).ThirdIdx = 0;
+                    other.ThirdUname = null;
+                }
             }
             st.ThirdIdx = p.ThirdIdx;
             st.ThirdUname = p.Uname;
@@ -139,13 +152,16 @@ namespace GameServer
         {
             s.State.Player = null;
             s.State.Token = null;
-            s.SignedIn = false;
+            s.SignIn(null);
         }
 
         static void LogRecord(Session s, NetPacket.LogRecord p)
         {
             string line = PlayerState.Now + " " + p.Name + " " + p.Value;
-            s.State.Log.Add(line);
+            if (s.SignedIn)
+            {
+                s.State.Log.Add(line);
+            }
             Console.WriteLine("GameServer: log " + line);
         }
 

@@ -1,6 +1,6 @@
-// Stand-in for the game server's player store: the one player this server holds, in memory only
-// (see Program.cs). Also the rules shared by the handlers: paying, giving goods and opening
-// chests, each queuing the pushes that tell the client what changed.
+// Stand-in for the game server's record of one account and its player, in memory only (the
+// store, PlayerStore.cs, holds one per account). Also the rules shared by the handlers: paying,
+// giving goods and opening chests, each queuing the pushes that tell the client what changed.
 using System;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc;
@@ -24,6 +24,8 @@ namespace GameServer
         public static readonly Random Rand = new Random();
 
         #region account
+        /// <summary>The idx the account's player gets (the store gives each account its own).</summary>
+        public int Idx = PLAYER_IDX;
         public string Account;
         public string Password;
         public int ThirdIdx;
@@ -101,7 +103,9 @@ namespace GameServer
         #endregion
 
         #region social
+        /// <summary>The world chat, which the store shares among its players.</summary>
         public List<string[]> WorldChat = new List<string[]>();
+        /// <summary>The guild's chat, shared by its members (PlayerStore.GuildChat).</summary>
         public List<string[]> GuildChat = new List<string[]>();
         public Guild Guild;
         public List<string> Log = new List<string>();
@@ -143,7 +147,7 @@ namespace GameServer
         {
             long now = Now;
             GamePlayer p = new GamePlayer();
-            p.Idx = PLAYER_IDX;
+            p.Idx = Idx;
             p.Name = string.Empty;
             p.Info = string.Empty;
             p.GuildName = string.Empty;

@@ -1,14 +1,16 @@
 // Stand-in for the game's servers: the gate/game server the client keeps a TCP connection to, and
 // the web server it reads its notice board, news banners and patch manifest from. It is not the
-// real server: it holds one player in memory and answers each request with the reply the client's
-// handler reads, worked out from the request and that player's state, with plain rules. It speaks
+// real server: it holds its players in memory (PlayerStore.cs: one per account) and answers each
+// request with the reply the client's handler reads, worked out from the request and the state of
+// the player signed in on that connection (and of the players it reaches), with plain rules. It speaks
 // the client's own protocol code (Assembly-CSharp's NetPacket classes, framed by
 // ElvaZoEngine.Net.PacketFrame) on 127.0.0.1, at the ports of Data/ServerSetting.json, and reads
 // the same config tables as the client (Data/Config through ConfigDatabase).
 //
-// Usage: GameServer [account password [name]] — starts with that user-name account already
-// registered (and its player named, so it signs in straight to the lobby); without arguments the
-// store is empty until the client registers an account or signs in through the platform SDK.
+// Usage: GameServer [account password [name]]... — starts with those user-name accounts already
+// registered, in groups of three (a named player signs in straight to the lobby; the last group
+// may leave the name out); without arguments the store is empty until clients register accounts
+// or sign in through the platform SDK.
 using System;
 using System.Threading;
 
@@ -25,20 +27,13 @@ namespace GameServer
             }
 
             ServerSetting setting = ServerSetting.Instance;
-            PlayerState state = new PlayerState();
-            if (args.Length >= 2)
+            PlayerStore store = new PlayerStore();
+            foreach (string line in store.AddAccounts(args))
             {
-                state.NewPlayer();
-                state.Account = args[0];
-                state.Password = args[1];
-                if (args.Length >= 3)
-                {
-                    state.Player.Name = args[2];
-                }
-                Console.WriteLine("GameServer: account {0} registered{1}", args[0], args.Length >= 3 ? ", player " + args[2] : string.Empty);
+                Console.WriteLine("GameServer: " + line);
             }
-            GateServer gate = new GateServer(setting.GateServPort, state);
-            WebServer web = new WebServer(setting.NoticeURL, setting.NewsInfo, setting.PatchURL, state);
+            GateServer gate = new GateServer(setting.GateServPort, store);
+            WebServer web = new WebServer(setting.NoticeURL, setting.NewsInfo, setting.PatchURL, store);
             gate.Start();
             web.Start();
             Console.WriteLine("GameServer: gate on 127.0.0.1:{0}, web on {1}", setting.GateServPort, web.Prefix);

@@ -30,7 +30,7 @@ namespace GameServer
         private readonly string mNewsPath;
         private readonly string mPatchPath;
         private readonly string mPatchFolder;
-        private readonly PlayerState mState;
+        private readonly PlayerStore mStore;
         private readonly HttpListener mListener = new HttpListener();
         private static uint[] sCrcTable;
 
@@ -56,7 +56,7 @@ namespace GameServer
         public bool ResRestart;
         public readonly Dictionary<string, byte[]> Resources = new Dictionary<string, byte[]>();
 
-        public WebServer(string noticeUrl, string newsUrl, string patchUrl, PlayerState state)
+        public WebServer(string noticeUrl, string newsUrl, string patchUrl, PlayerStore store)
         {
             Uri notice = new Uri(noticeUrl);
             Uri news = new Uri(newsUrl);
@@ -66,7 +66,7 @@ namespace GameServer
             mNewsPath = news.AbsolutePath;
             mPatchPath = patch.AbsolutePath;
             mPatchFolder = mPatchPath.Substring(0, mPatchPath.LastIndexOf('/') + 1);
-            mState = state;
+            mStore = store;
             News.Add(new ADBridge.ADInfo
             {
                 idx = 1, name = "welcome", resName = "news_welcome", version = 1, content = "Welcome",
@@ -169,9 +169,9 @@ namespace GameServer
             else
             {
                 string who;
-                lock (mState)
+                lock (mStore)
                 {
-                    who = mState.Player != null && !string.IsNullOrEmpty(mState.Player.Name) ? mState.Player.Name : "guest";
+                    who = "its " + mStore.Players.Count + " players";
                 }
                 body = Encoding.UTF8.GetBytes("<html><body><h1>" + WebUtility.HtmlEncode(path) + "</h1><p>Page of the local stand-in server, for " + WebUtility.HtmlEncode(who) + ".</p></body></html>");
                 type = "text/html; charset=utf-8";

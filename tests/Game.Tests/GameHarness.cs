@@ -29,8 +29,10 @@
 // - Find/Label/Texts never make placeholder children; Transform.Find on a placeholder would.
 // - Clicks go through NGUI's UICamera.Click, as the Player's `click` does; typed text goes into
 //   the UIInput's value (Type).
-// - The server stand-in runs in-process (Server, Web, State: its one player; lock State to read
-//   or change it); the billing stand-in answers unpaid unless a test itself makes a purchase
+// - The server stand-in runs in-process (Server, Web, Store: its players, State: the one this
+//   game is signed in as; lock a player's state to read or change it, lock Store to look players
+//   up or read what they share); the named accounts of StartAccounts are held from its start, as
+//   the server's start arguments give them (InLobby signs in to one); the billing stand-in answers unpaid unless a test itself makes a purchase
 //   succeed (UnityEngine.Purchasing.StandInStore.ApproveNextPurchase).
 using System;
 using System.Collections.Generic;
@@ -59,13 +61,22 @@ namespace Game.Tests
         /// <summary>Password of the accounts the harness registers.</summary>
         public const string Password = "pw1234";
 
+        /// <summary>
+        /// The accounts the server holds from its start, as its start arguments would name them
+        /// (account, password, player name): the lobby's players, the first still named first.
+        /// </summary>
+        public static readonly string[] StartAccounts = { "alice", Password, "Alice", "carol", Password, "Carol" };
+
         public readonly string DataPath;
-        public readonly PlayerState State = new PlayerState();
+        public readonly PlayerStore Store = new PlayerStore();
         public readonly GateServer Server;
         public WebServer Web { get; private set; }
         public readonly List<string> Log = new List<string>();
 
         int mAccounts;
+        string mAccount;
+        PlayerState mState;
+        readonly PlayerState mNobody = new PlayerState();
 
         public GameHarness()
         {
@@ -89,8 +100,9 @@ namespace Game.Tests
             setting.PatchURL = setting.PatchURL.Replace(web, freeWeb);
             setting.AppStoreUrl = setting.AppStoreUrl.Replace(web, freeWeb);
             setting.AppDownloadRedirect = setting.AppDownloadRedirect.Replace(web, freeWeb);
-            Server = new GateServer(setting.GateServPort, State);
-            Web = new WebServer(setting.NoticeURL, setting.NewsInfo, setting.PatchURL, State);
+            Store.AddAccounts(StartAccounts);
+            Server = new GateServer(setting.GateServPort, Store);
+            Web = new WebServer(setting.NoticeURL, setting.NewsInfo, setting.PatchURL, Store);
             Server.Start();
             Web.Start();
 
@@ -326,6 +338,21 @@ namespace Game.Tests
             RunUntil(() => LoginScreen != null && Launcher.LauncherStatus == Launcher.STATUS_READY, "the login screen after logout", 20);
         }
 
+        /// <summary>
+        /// The server's state of the account this game last registered or signed in with (a blank
+        /// one before any). Lock it to read or change it.
+        /// </summary>
+        public PlayerState State
+        {
+            get
+            {
+                // Not under the store's lock: a request that waits for a state locked by the test
+                // holds it. The store's player list only grows.
+                if (mState == null || mState.Account != mAccount) mState = Store.Players.Find(st => st.Account == mAccount && mAccount != null);
+                return mState ?? mNobody;
+            }
+        }
+
         /// <summary>A fresh account name.</summary>
         public string NewAccount()
         {
@@ -339,6 +366,7 @@ namespace Game.Tests
         public void Register(string account)
         {
             AtLogin();
+            mAccount = account;
             UI_Login_View view = LoginView;
             Click(view.RegestBtnListener);
             Type(view.RegestAccountInput, account);
@@ -369,10 +397,9 @@ namespace Game.Tests
 
         /// <summary>
         /// A named player in the lobby, its main screen shown (GameApp loaded, the daily sign-in
-        /// done): the server's named player signed in again from the login screen, or else a new
-        /// account registered on the login screen, named with the naming request the game's naming
-        /// screen sends (SetDispTitle; the guide that leads there needs the level's trigger
-        /// colliders), then signed in. Tests close the windows they open.
+        /// done): the named player the game was signed in as, or else the first start account
+        /// (StartAccounts) still named, signed in from the login screen as the README does. Tests
+        /// close the windows they open.
         /// </summary>
         public void InLobby()
         {
@@ -388,14 +415,13 @@ namespace Game.Tests
                 account = State.Account;
                 named = account != null && State.Player != null && !string.IsNullOrEmpty(State.Player.Name) && State.Password == Password;
             }
-            if (!named)
+            for (int i = 0; !named && i < StartAccounts.Length; i += 3)
             {
-                account = NewAccount();
-                Register(account);
-                RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
-                NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.SetDispTitle("Hero" + mAccounts));
-                RunUntil(() => { lock (State) return State.Player.Name == "Hero" + mAccounts; }, "the name on the server");
+                PlayerState st = Store.Players.Find(p => p.Account == StartAccounts[i]);
+                lock (st) named = st.Player != null && !string.IsNullOrEmpty(st.Player.Name) && st.Password == Password;
+                account = StartAccounts[i];
             }
+            Assert.True(named, "a start account with a named player");
             SignIn(account);
             RunUntil(() => Lobby != null, "the lobby", 20);
             CloseDailySignIn();
@@ -423,6 +449,7 @@ namespace Game.Tests
         public void SignIn(string account, string password = Password)
         {
             AtLogin();
+            if (Store.Players.Exists(st => st.Account == account)) mAccount = account;
             UI_Login_View view = LoginView;
             Type(view.AccountInput, account);
             Type(view.PasswordInput, password);

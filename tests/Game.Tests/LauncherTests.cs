@@ -130,25 +130,9 @@ namespace Game.Tests
         {
             G.SignedIn();
             GameObject root = Launcher.GAME_ROOT;
-            // The account signs in on another device: the server hands out a new token.
-            string account, token;
-            lock (G.State) account = G.State.Account;
-            using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient("127.0.0.1", ServerSetting.Instance.GateServPort))
-            {
-                ElvaZoEngine.Net.IPacket request = WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.Login(account, GameHarness.Password, "127.0.0.1");
-                byte[] login = ElvaZoEngine.Net.PacketFrame.EncodeRequest(request);
-                other.GetStream().Write(login, 0, login.Length);
-                short category, code;
-                int status;
-                byte[] payload;
-                do
-                {
-                    Assert.True(ElvaZoEngine.Net.PacketFrame.ReadReply(other.GetStream(), out category, out code, out status, out payload));
-                } while (code != request.Code);
-                Assert.Equal(ElvaZoEngine.Net.PacketFrame.STATUS_OK, status);
-            }
-            lock (G.State) token = G.State.Token;
-            Assert.NotEqual(token, PlayerPrefsBridge.Instance.Token);
+            // The server no longer holds the client's token (renewed there; a sign-in on another
+            // device kicks at once, L10_ASignInOnAnotherDeviceKicks).
+            lock (G.State) G.State.Token = "renewed";
 
             // The periodic check (every 5 minutes) finds the token refused.
             G.Wait(301);
