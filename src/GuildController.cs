@@ -565,7 +565,7 @@ public class GuildController : MonoBehaviour
                     new UIEventListener.VoidDelegate(OpenGuildGVG),
                     null,
                     new UIEventListener.VoidDelegate(_OnOpenShop),
-                    null,
+                    new UIEventListener.VoidDelegate(OpenGuildBattle),
                     null,
                     null,
                     isNewBuild);

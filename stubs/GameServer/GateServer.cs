@@ -220,6 +220,7 @@ namespace GameServer
                 return;
             }
             Lock(st);
+            st.LoginTime = PlayerState.Now;
             Session old = mStore.SessionOf(st);
             if (old != null && old != this)
             {

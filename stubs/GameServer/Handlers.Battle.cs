@@ -1,6 +1,8 @@
 // Stand-in for the game server's world map, challenge, arena, endless tower and boss requests (see
-// Program.cs). Fights run on the client; the server takes the result it reports. This server holds
-// one player, so the arena's opponent is the player's own team (a shadow match).
+// Program.cs). Fights run on the client; the server takes the result it reports. The arena's
+// opponent is another player of this server, defending with its defence team (the team it last
+// fought with in the arena, else its first heroes); a server with no other player matches the
+// player's own team (a shadow match).
 using System;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc;
@@ -140,8 +142,8 @@ namespace GameServer
 
         /// <summary>
         /// The arena: the player's arena (the first one on a first visit), the season's end (a
-        /// week on, renewed when past), the rank (0: the player is the only one ranked) and when
-        /// the tickets are full again.
+        /// week on, renewed when past), the player's place in the ranking (0: first) and when the
+        /// tickets are full again.
         /// </summary>
         static void PVPInfo(Session s, NetPacket.PVPInfo p)
         {
@@ -155,7 +157,7 @@ namespace GameServer
                 st.PvpSeasonEnd = PlayerState.Now + PVP_SEASON;
             }
             st.MaxPvpIdx = Math.Max(st.MaxPvpIdx, st.Player.PVPIdx);
-            p.S_Rank = 0;
+            p.S_Rank = Math.Max(0, ArenaRanking(s).IndexOf(st));
             p.S_RemainTime = st.PvpSeasonEnd;
             p.S_PvpIdx = st.Player.PVPIdx;
             p.S_MaxPvpLevelIdx = st.MaxPvpIdx;
@@ -163,8 +165,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Looks for a match for one ticket. The only player here is the player, so the opponent
-        /// is the same team (a shadow match); both queues are [hero idx, level] rows.
+        /// Looks for a match for one ticket: the other named player whose arena is nearest the
+        /// player's (the first registered at a tie) defends with its defence team, or with none
+        /// the player's own team does (a shadow match); both queues are [hero idx, level] rows.
+        /// The team fought with becomes the player's defence team.
         /// </summary>
         static void EnterPvp(Session s, NetPacket.EnterPvp p)
         {
@@ -195,12 +199,34 @@ namespace GameServer
                 queue[i, 0] = rows[i][0];
                 queue[i, 1] = rows[i][1];
             }
+            st.DefenceTeam = new int[rows.Count];
+            for (int i = 0; i < rows.Count; i++)
+            {
+                st.DefenceTeam[i] = rows[i][0];
+            }
+            PlayerState defender = null;
+            foreach (PlayerState other in s.Store.Players)
+            {
+                if (other != st && other.Player != null && !string.IsNullOrEmpty(other.Player.Name) && other.Heroes.Count > 0
+                    && (defender == null || Math.Abs(other.Player.PVPIdx - st.Player.PVPIdx) < Math.Abs(defender.Player.PVPIdx - st.Player.PVPIdx)))
+                {
+                    defender = other;
+                }
+            }
+            // A row per team place: a hero idx of 0 is an empty place, as the client reads it.
+            Hero[] defence = (defender ?? st).DefenceHeroes();
+            int[,] defenders = new int[Math.Max(BattleData.MAX_QUEUE_NUMBER, defence.Length), 2];
+            for (int i = 0; i < defence.Length; i++)
+            {
+                defenders[i, 0] = defence[i].Idx;
+                defenders[i, 1] = defence[i].Level;
+            }
             p.S_AttackerDispTitle = st.Player.Name;
             p.S_AttackerPvpIdx = st.Player.PVPIdx;
             p.S_AttackerQueue = queue;
-            p.S_DefenderDispTitle = st.Player.Name;
-            p.S_DefenderPvpIdx = st.Player.PVPIdx;
-            p.S_DefenderQueue = (int[,])queue.Clone();
+            p.S_DefenderDispTitle = (defender ?? st).Player.Name;
+            p.S_DefenderPvpIdx = defender != null && defender.Player.PVPIdx > 0 ? defender.Player.PVPIdx : st.Player.PVPIdx;
+            p.S_DefenderQueue = defenders;
             p.S_FightTime = PlayerState.Now;
             st.PvpMatch = p;
         }
@@ -244,6 +270,17 @@ namespace GameServer
             record.EnemyName = match != null ? match.S_DefenderDispTitle : string.Empty;
             record.FightTime = p.FightTime;
             st.PvpHistory.Insert(0, record);
+            // The defender keeps the fight too, from its side.
+            PlayerState defender = match != null && match.S_DefenderDispTitle != st.Player.Name ? s.Lock(s.Store.ByName(match.S_DefenderDispTitle)) : null;
+            if (defender != null)
+            {
+                PVPBattleResult defended = new PVPBattleResult();
+                defended.PvpIdx = defender.Player.PVPIdx;
+                defended.Result = p.IsWin ? PVPBattleResult.FightResult.Lose : PVPBattleResult.FightResult.WIN;
+                defended.EnemyName = st.Player.Name;
+                defended.FightTime = p.FightTime;
+                defender.PvpHistory.Insert(0, defended);
+            }
         }
 
         static void PVPBattleHistory(Session s, NetPacket.PVPBattleHistory p)
@@ -251,21 +288,29 @@ namespace GameServer
             p.S_HistoryList = new List<PVPBattleResult>(s.State.PvpHistory);
         }
 
-        /// <summary>The arena ranking: the player alone, at rank 0.</summary>
+        /// <summary>The players in the arena (an arena taken), highest arena first, the first registered first at a tie.</summary>
+        private static List<PlayerState> ArenaRanking(Session s)
+        {
+            List<PlayerState> ranked = s.Store.Players.FindAll(other => other.Player != null && other.Player.PVPIdx > 0);
+            ranked.Sort((a, b) => a.Player.PVPIdx != b.Player.PVPIdx ? b.Player.PVPIdx.CompareTo(a.Player.PVPIdx) : a.Player.Idx.CompareTo(b.Player.Idx));
+            return ranked;
+        }
+
+        /// <summary>The arena ranking (rank 0 first), the first page holding everyone.</summary>
         static void PVPRank(Session s, NetPacket.PVPRank p)
         {
-            PlayerState st = s.State;
             p.S_Index = Math.Max(0, p.Page);
             p.S_RankList = new List<PVPUIController.PVPRankInfo>();
-            if (p.S_Index == 0)
+            List<PlayerState> ranked = ArenaRanking(s);
+            for (int i = 0; p.S_Index == 0 && i < ranked.Count; i++)
             {
-                PVPUIController.PVPRankInfo me = new PVPUIController.PVPRankInfo();
-                me.PlayerIdx = st.Player.Idx;
-                me.PlayerName = st.Player.Name;
-                me.PlayerIcon = st.Player.IconIdx;
-                me.GuildName = st.Player.GuildName;
-                me.Rank = 0;
-                p.S_RankList.Add(me);
+                PVPUIController.PVPRankInfo row = new PVPUIController.PVPRankInfo();
+                row.PlayerIdx = ranked[i].Player.Idx;
+                row.PlayerName = ranked[i].Player.Name;
+                row.PlayerIcon = ranked[i].Player.IconIdx;
+                row.GuildName = ranked[i].Player.GuildName;
+                row.Rank = i;
+                p.S_RankList.Add(row);
             }
         }
 

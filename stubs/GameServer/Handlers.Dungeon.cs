@@ -1,7 +1,7 @@
 // Stand-in for the game server's co-op dungeon and guild-against-guild requests (see Program.cs).
 // The player explores a chapter's dungeon alone: the dungeon table's ground groups are its rooms,
-// their grounds with an event are what the player meets. Guild against guild needs a second
-// guild, which a one-player server never has.
+// their grounds with an event are what the player meets. Guild against guild is in
+// Handlers.GuildWar.cs.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -508,29 +508,6 @@ namespace GameServer
             Run(s);
             s.State.Pay(s, 0, GameSetting.Instance.MultidungeonsBattleRebirthCost);
             p.S_SkillIdx = 0;
-        }
-        #endregion
-
-        #region guild against guild
-        /// <summary>The guild's GVG: there is no second guild, so none is on (its end time is past).</summary>
-        static void GVGDungeonsInfo(Session s, NetPacket.GVGDungeonsInfo p)
-        {
-            PlayerState st = s.State;
-            MyGuild(st);
-            p.S_GVGIdx = 0;
-            p.S_SettlementTime = 0;
-            p.S_PlayerCD = 0;
-            p.S_GuildName = new string[] { string.Empty, st.Player.GuildName };
-            p.S_GuildScore = new int[] { 0, 0 };
-        }
-
-        /// <summary>
-        /// No GVG is on (GVGDungeonsInfo), so none is entered; the GVG scene's own requests (moves,
-        /// strong points, monsters, altars, battle reports) never come.
-        /// </summary>
-        static void GVGDungeonsEnter(Session s, NetPacket.GVGDungeonsEnter p)
-        {
-            throw PlayerState.Refuse("no guild against guild on");
         }
         #endregion
     }

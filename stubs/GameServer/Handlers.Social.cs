@@ -1,6 +1,8 @@
-// Stand-in for the game server's chat, friend and guild requests (see Program.cs). This server
-// holds one player, so there is nobody else to befriend, apply to or fight: those requests find
-// no one; the player's own guild works.
+// Stand-in for the game server's chat, friend and guild requests (see Program.cs). What a player
+// does to another reaches the other's state, and the other's client where it takes a push: world
+// chat lines go to every player signed in, guild lines to the guild's members, friend requests,
+// friendships and gifts to the friend, applications to the guild's officers, a membership to the
+// member. The guild war and GVG are in Handlers.GuildWar.cs.
 using System;
 using System.Collections.Generic;
 using ElvaZoEngine.Utils;
@@ -29,7 +31,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>A world chat line, sent back with the sender's name and portrait.</summary>
+        /// <summary>A world chat line, sent back with the sender's name and portrait, and to every other player signed in.</summary>
         static void PublicChat(Session s, NetPacket.PublicChat p)
         {
             PlayerState st = s.State;
@@ -37,6 +39,13 @@ namespace GameServer
             p.Type = 0;
             p.S_DispTitle = st.Player.Name;
             p.S_Head = st.Player.IconIdx;
+            foreach (PlayerState other in s.Store.Players)
+            {
+                if (other != st)
+                {
+                    s.PushTo(other, p);
+                }
+            }
         }
 
         static void GuildChat_UDP(Session s, NetPacket.GuildChat_UDP p)
@@ -49,6 +58,13 @@ namespace GameServer
             AddChat(st.GuildChat, st, p.Context);
             p.S_DispTitle = st.Player.Name;
             p.S_Head = st.Player.IconIdx;
+            foreach (PlayerState member in s.Store.Members(st.Guild))
+            {
+                if (member != st)
+                {
+                    s.PushTo(member, p);
+                }
+            }
         }
 
         static void ChatHistory(Session s, NetPacket.ChatHistory p)
@@ -154,53 +170,158 @@ namespace GameServer
         #region friends
         static void FriendsInfo(Session s, NetPacket.FriendsInfo p)
         {
-            p.S_MaxFriendAmount = GameSetting.Instance.MaxFriendAmount;
-            p.S_FriendsList = new BaseFriend[0];
+            NetPacket.FriendsInfo info = s.State.FriendsInfo(s.Store);
+            p.S_MaxFriendAmount = info.S_MaxFriendAmount;
+            p.S_FriendsList = info.S_FriendsList;
         }
 
         static void RequestFriendsInfo(Session s, NetPacket.RequestFriendsInfo p)
         {
-            p.S_RequestList = new BaseFriend[0];
+            p.S_RequestList = s.State.RequestFriendsInfo(s.Store).S_RequestList;
         }
 
         static void GetFriendsGift(Session s, NetPacket.GetFriendsGift p)
         {
-            p.S_CollectGiftList = new Dictionary<int, bool>();
-            p.S_DonateList = new List<int>();
+            NetPacket.GetFriendsGift gifts = s.State.GetFriendsGift();
+            p.S_CollectGiftList = gifts.S_CollectGiftList;
+            p.S_DonateList = gifts.S_DonateList;
         }
 
-        /// <summary>Other players by name: there are none here (the player cannot befriend themselves).</summary>
+        /// <summary>Other players by name or idx (the player is not found: the client does not send its own).</summary>
         static void FindFriends(Session s, NetPacket.FindFriends p)
         {
-            p.S_FriendInfo = new BaseFriend[0];
+            List<BaseFriend> found = new List<BaseFriend>();
+            foreach (PlayerState other in s.Store.Players)
+            {
+                if (other != s.State && other.Player != null && !string.IsNullOrEmpty(other.Player.Name)
+                    && (other.Player.Name == p.Name || other.Player.Idx.ToString() == p.Name))
+                {
+                    found.Add(other.AsFriend());
+                }
+            }
+            p.S_FriendInfo = found.ToArray();
         }
 
+        /// <summary>
+        /// Asks the named player to be friends: the request waits in that player's list (pushed to
+        /// its client, with the friend notice), unless they are friends already or either list is full.
+        /// </summary>
         static void RequestAddFriends(Session s, NetPacket.RequestAddFriends p)
         {
-            throw new Refusal(LocalizeUtils.LoginUI_Warning_YongHuBuCunZai, "no player " + p.Name);
+            PlayerState st = s.State;
+            PlayerState other = s.Lock(s.Store.ByName(p.Name));
+            if (other == null || other == st)
+            {
+                throw new Refusal(LocalizeUtils.LoginUI_Warning_YongHuBuCunZai, "no other player " + p.Name);
+            }
+            if (st.Friends.Contains(other.Player.Idx) || st.Friends.Count >= GameSetting.Instance.MaxFriendAmount || other.Friends.Count >= GameSetting.Instance.MaxFriendAmount)
+            {
+                throw PlayerState.Refuse("cannot befriend " + p.Name);
+            }
+            if (!other.FriendRequests.Contains(st.Player.Idx))
+            {
+                other.FriendRequests.Add(st.Player.Idx);
+            }
+            s.PushTo(other, other.RequestFriendsInfo(s.Store));
+            s.PushTo(other, new NetPacket.SnapshotNotification());
         }
 
+        /// <summary>
+        /// Accepts or refuses the request of the player Idx (0: every request). Accepted, each is
+        /// in the other's list, as both clients are told.
+        /// </summary>
         static void ResponseAddFriends(Session s, NetPacket.ResponseAddFriends p)
         {
-            if (p.Idx != 0)
+            PlayerState st = s.State;
+            if (p.Idx != 0 && !st.FriendRequests.Contains(p.Idx))
             {
                 throw PlayerState.Refuse("no friend request from " + p.Idx);
             }
+            foreach (int idx in st.FriendRequests.ToArray())
+            {
+                if (p.Idx != 0 && idx != p.Idx)
+                {
+                    continue;
+                }
+                st.FriendRequests.Remove(idx);
+                PlayerState other = s.Lock(s.Store.ByIdx(idx));
+                if (!p.IsAccept || other == null || st.Friends.Contains(idx))
+                {
+                    continue;
+                }
+                st.Friends.Add(idx);
+                other.Friends.Add(st.Player.Idx);
+                other.FriendRequests.Remove(st.Player.Idx);
+                s.PushAfter(new NetPacket.SnapshotFriendsList { IsAdd = true, FriendsList = new List<BaseFriend> { other.AsFriend() } });
+                s.PushTo(other, new NetPacket.SnapshotFriendsList { IsAdd = true, FriendsList = new List<BaseFriend> { st.AsFriend() } });
+            }
         }
 
-        /// <summary>Gives gifts to friends (Idx 0: all); S_Count counts them.</summary>
-        static void DonateFriendGift(Session s, NetPacket.DonateFriendGift p)
+        /// <summary>Ends a friendship on both sides; both clients are told.</summary>
+        static void DeleteFriends(Session s, NetPacket.DeleteFriends p)
         {
-            if (p.Idx != 0)
+            PlayerState st = s.State;
+            if (!st.Friends.Remove(p.Idx))
             {
                 throw PlayerState.Refuse("no friend " + p.Idx);
             }
-            p.S_Count = 0;
+            PlayerState other = s.Lock(s.Store.ByIdx(p.Idx));
+            if (other == null)
+            {
+                return;
+            }
+            other.Friends.Remove(st.Player.Idx);
+            s.PushAfter(new NetPacket.SnapshotFriendsList { IsAdd = false, FriendsList = new List<BaseFriend> { other.AsFriend() } });
+            s.PushTo(other, new NetPacket.SnapshotFriendsList { IsAdd = false, FriendsList = new List<BaseFriend> { st.AsFriend() } });
         }
 
+        /// <summary>
+        /// Gives today's gift to a friend (Idx 0: to every friend not given one today); it waits
+        /// in the friend's gifts (pushed to its client). S_Count counts the gifts given.
+        /// </summary>
+        static void DonateFriendGift(Session s, NetPacket.DonateFriendGift p)
+        {
+            PlayerState st = s.State;
+            if (p.Idx != 0 && !st.Friends.Contains(p.Idx))
+            {
+                throw PlayerState.Refuse("no friend " + p.Idx);
+            }
+            st.GiftDayStarts();
+            p.S_Count = 0;
+            foreach (int idx in st.Friends)
+            {
+                PlayerState other = s.Lock(s.Store.ByIdx(idx));
+                if ((p.Idx != 0 && idx != p.Idx) || other == null || st.GiftsGiven.Contains(idx))
+                {
+                    continue;
+                }
+                st.GiftsGiven.Add(idx);
+                other.GiftDayStarts();
+                if (!other.FriendGifts.ContainsKey(st.Player.Idx))
+                {
+                    other.FriendGifts[st.Player.Idx] = true;
+                }
+                s.PushTo(other, other.GetFriendsGift());
+                s.PushTo(other, new NetPacket.SnapshotNotification());
+                p.S_Count++;
+            }
+        }
+
+        /// <summary>Collects today's gifts waiting: each opens the friend gift chest (FriendGiftChestIdx). S_Count counts them.</summary>
         static void CollectFriendGift(Session s, NetPacket.CollectFriendGift p)
         {
+            PlayerState st = s.State;
+            st.GiftDayStarts();
             p.S_Count = 0;
+            foreach (int idx in new List<int>(st.FriendGifts.Keys))
+            {
+                if (st.FriendGifts[idx])
+                {
+                    st.FriendGifts[idx] = false;
+                    st.OpenChest(s, GameSetting.Instance.FriendGiftChestIdx);
+                    p.S_Count++;
+                }
+            }
         }
         #endregion
 
@@ -219,38 +340,105 @@ namespace GameServer
             return MyGuild(st).MemberList.Find(m => m.Idx == st.Player.Idx);
         }
 
-        private static void PushGuild(Session s)
+        /// <summary>The player's own post in the guild, refused unless it is the leader's or a vice chairman's.</summary>
+        private static GuildMember Officer(PlayerState st)
         {
-            GamePlayer player = s.State.Player;
-            s.Push(new NetPacket.SnapshotGuild { Glory = player.Glory, GuildName = player.GuildName, NextApplyGuildTime = player.NextApplyGuildTime });
+            GuildMember self = Self(st);
+            if (self == null || self.Type == GuildMember.GuildMemberType.Member)
+            {
+                throw PlayerState.Refuse("not an officer of the guild");
+            }
+            return self;
         }
 
-        /// <summary>Guilds to join: every guild but the player's own, so none here.</summary>
+        private static NetPacket.SnapshotGuild GuildSnapshot(PlayerState st)
+        {
+            GamePlayer player = st.Player;
+            return new NetPacket.SnapshotGuild { Glory = player.Glory, GuildName = player.GuildName, NextApplyGuildTime = player.NextApplyGuildTime };
+        }
+
+        private static void PushGuild(Session s)
+        {
+            s.Push(GuildSnapshot(s.State));
+        }
+
+        /// <summary>The player joins the guild with that post; its applications end (its client is told).</summary>
+        private static GuildMember Join(Session s, PlayerState st, Guild guild, GuildMember.GuildMemberType type)
+        {
+            GuildMember member = new GuildMember();
+            member.Idx = st.Player.Idx;
+            member.Name = st.Player.Name;
+            member.IconIdx = st.Player.IconIdx;
+            member.Level = st.Heroes.Count > 0 ? st.Heroes[0].Level : 1;
+            member.LastLoginTime = st.LoginTime;
+            member.Type = type;
+            guild.MemberList.Add(member);
+            guild.MemberAmount = guild.MemberList.Count;
+            st.Guild = guild;
+            st.GuildChat = s.Store.GuildChat(guild);
+            st.GuildApplications.Clear();
+            st.Player.GuildName = guild.Name;
+            s.PushTo(st, GuildSnapshot(st));
+            return member;
+        }
+
+        /// <summary>
+        /// The player leaves its guild, free to join another after a day (its client is told). A
+        /// leader leaving hands the guild to a vice chairman, else to the first member; the last
+        /// member leaving ends it.
+        /// </summary>
+        private static void Leave(Session s, PlayerState st)
+        {
+            Guild guild = MyGuild(st);
+            GuildMember self = Self(st);
+            guild.MemberList.RemoveAll(m => m.Idx == st.Player.Idx);
+            guild.MemberAmount = guild.MemberList.Count;
+            if (self != null && self.Type == GuildMember.GuildMemberType.Leader && guild.MemberList.Count > 0)
+            {
+                guild.SetLeader(guild.MemberList.Find(m => m.Type == GuildMember.GuildMemberType.ViceChairman) ?? guild.MemberList[0]);
+            }
+            guild.ViceChairmanAmount = guild.MemberList.FindAll(m => m.Type == GuildMember.GuildMemberType.ViceChairman).Count;
+            st.Guild = null;
+            st.Player.GuildName = string.Empty;
+            st.Player.NextApplyGuildTime = PlayerState.Now + PlayerState.DAY;
+            s.PushTo(st, GuildSnapshot(st));
+        }
+
+        /// <summary>Guilds to join: every guild (the player has none), those applied to listed apart.</summary>
         static void GetNewGuild(Session s, NetPacket.GetNewGuild p)
         {
+            PlayerState st = s.State;
             p.S_NewGuildList = new ArrayList<Guild>();
             p.S_ApplyGuildList = new ArrayList<Guild>();
+            foreach (Guild guild in s.Store.Guilds)
+            {
+                if (guild != st.Guild)
+                {
+                    (st.GuildApplications.ContainsKey(guild.Idx) ? p.S_ApplyGuildList : p.S_NewGuildList).Add(guild);
+                }
+            }
         }
 
         static void SearchGuild(Session s, NetPacket.SearchGuild p)
         {
             p.S_GuildList = new ArrayList<Guild>();
-            Guild guild = s.State.Guild;
-            if (guild != null && !string.IsNullOrEmpty(p.Name) && guild.Name.Contains(p.Name))
+            foreach (Guild guild in s.Store.Guilds)
             {
-                p.S_GuildList.Add(guild);
+                if (!string.IsNullOrEmpty(p.Name) && guild.Name.Contains(p.Name))
+                {
+                    p.S_GuildList.Add(guild);
+                }
             }
         }
 
-        /// <summary>The ranking holds every guild: the player's, if any.</summary>
+        /// <summary>The ranking holds every guild, by glory; the player's guild's place (0: none).</summary>
         static void GetGuildRank(Session s, NetPacket.GetGuildRank p)
         {
+            List<Guild> guilds = s.Store.Guilds;
+            guilds.Sort((a, b) => b.Glory.CompareTo(a.Glory));
             p.S_GuildList = new ArrayList<Guild>();
-            if (s.State.Guild != null)
-            {
-                p.S_GuildList.Add(s.State.Guild);
-            }
-            p.S_MyRank = s.State.Guild != null ? 1 : 0;
+            p.S_GuildList.AddRange(guilds);
+            p.S_MyRank = guilds.IndexOf(s.State.Guild) + 1;
         }
 
         static void BuyGuildGoods(Session s, NetPacket.BuyGuildGoods p)
@@ -264,14 +452,15 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Founds a guild for CreateGuildGold and the CreateGuildItem goods, with the player as its
-        /// leader. The client reads the reply as BuyGuildGoods does: the goods spent.
+        /// Founds a guild of a name no guild has, for CreateGuildGold and the CreateGuildItem goods,
+        /// with the player as its leader. The client reads the reply as BuyGuildGoods does: the
+        /// goods spent.
         /// </summary>
         static NetPacket.BuyGuildGoods CreateGuild(Session s, NetPacket.CreateGuild p)
         {
             PlayerState st = s.State;
             string name = p.Name == null ? string.Empty : p.Name.Trim();
-            if (st.Guild != null || name.Length == 0 || PlayerState.Now < st.Player.NextApplyGuildTime)
+            if (st.Guild != null || name.Length == 0 || PlayerState.Now < st.Player.NextApplyGuildTime || s.Store.GuildByName(name) != null)
             {
                 throw PlayerState.Refuse("cannot found guild '" + p.Name + "'");
             }
@@ -279,32 +468,49 @@ namespace GameServer
             st.PayGoods(s, item[0], item[1]);
             st.Pay(s, GameSetting.Instance.CreateGuildGold, 0);
 
-            GuildMember leader = new GuildMember();
-            leader.Idx = st.Player.Idx;
-            leader.Name = st.Player.Name;
-            leader.IconIdx = st.Player.IconIdx;
-            leader.Level = st.Heroes.Count > 0 ? st.Heroes[0].Level : 1;
-            leader.LastLoginTime = PlayerState.Now;
-            leader.Type = GuildMember.GuildMemberType.Leader;
             Guild guild = new Guild();
-            guild.Idx = 1;
+            guild.Idx = s.Store.NewGuildIdx();
             guild.Name = name;
             guild.BannerIdx = p.BannerIdx;
             guild.Level = 1;
             guild.Notice = string.Empty;
             guild.MemberList = new ArrayList<GuildMember>();
-            guild.MemberList.Add(leader);
-            guild.MemberAmount = 1;
-            st.Guild = guild;
-            st.GuildChat.Clear();
-            st.Player.GuildName = name;
-            PushGuild(s);
+            Join(s, st, guild, GuildMember.GuildMemberType.Leader);
             return new NetPacket.BuyGuildGoods { Idx = item[0], Count = item[1] };
         }
 
+        /// <summary>
+        /// Applies to the named guild (not while in one, nor within a day of leaving one); the
+        /// guild's officers signed in get the application list.
+        /// </summary>
         static void ApplyJoinGuild(Session s, NetPacket.ApplyJoinGuild p)
         {
-            throw PlayerState.Refuse("no guild " + p.Name);
+            PlayerState st = s.State;
+            Guild guild = s.Store.GuildByName(p.Name);
+            if (guild == null || st.Guild != null || PlayerState.Now < st.Player.NextApplyGuildTime)
+            {
+                throw PlayerState.Refuse("cannot apply to guild " + p.Name);
+            }
+            st.GuildApplications[guild.Idx] = PlayerState.Now;
+            foreach (PlayerState member in s.Store.Members(guild))
+            {
+                GuildMember post = Self(member);
+                if (post != null && post.Type != GuildMember.GuildMemberType.Member)
+                {
+                    NetPacket.GetGuildApply list = new NetPacket.GetGuildApply();
+                    FillApplications(s, guild, list);
+                    s.PushTo(member, list);
+                }
+            }
+        }
+
+        static void CancelGuildApply(Session s, NetPacket.CancelGuildApply p)
+        {
+            Guild guild = s.Store.GuildByName(p.Name);
+            if (guild == null || !s.State.GuildApplications.Remove(guild.Idx))
+            {
+                throw PlayerState.Refuse("no application to " + p.Name);
+            }
         }
 
         static void EnterGuild(Session s, NetPacket.EnterGuild p)
@@ -312,9 +518,7 @@ namespace GameServer
             PlayerState st = s.State;
             p.S_GuildInfo = MyGuild(st);
             p.S_SelfInfo = Self(st);
-            p.S_GuildWarStatus = 0;
-            p.S_GuildWarRegistrationTime = 0;
-            p.S_JoinedGuildWar = false;
+            GuildWarState(s, st.Guild, p);
         }
 
         static void GetGuildMembers(Session s, NetPacket.GetGuildMembers p)
@@ -324,13 +528,29 @@ namespace GameServer
             p.S_MemberList = first < members.Count ? members.GetRange(first, Math.Min(GUILD_PAGE, members.Count - first)) : new List<GuildMember>();
         }
 
+        /// <summary>
+        /// The leader gives another member a post (TargetType: 0 member, 1 vice chairman, 2 the
+        /// leadership, the leader stepping down to vice chairman).
+        /// </summary>
         static void SetGuildAdmin(Session s, NetPacket.SetGuildAdmin p)
         {
             PlayerState st = s.State;
-            if (p.TargetIdx == st.Player.Idx || !MyGuild(st).MemberList.Exists(m => m.Idx == p.TargetIdx))
+            Guild guild = MyGuild(st);
+            GuildMember target = guild.MemberList.Find(m => m.Idx == p.TargetIdx);
+            if (Officer(st).Type != GuildMember.GuildMemberType.Leader || p.TargetIdx == st.Player.Idx || target == null
+                || p.TargetType < (int)GuildMember.GuildMemberType.Member || p.TargetType > (int)GuildMember.GuildMemberType.Leader)
             {
-                throw PlayerState.Refuse("no other member " + p.TargetIdx);
+                throw PlayerState.Refuse("no other member " + p.TargetIdx + " to make " + p.TargetType);
             }
+            if (p.TargetType == (int)GuildMember.GuildMemberType.Leader)
+            {
+                guild.SetLeader(target);
+            }
+            else
+            {
+                target.Type = (GuildMember.GuildMemberType)p.TargetType;
+            }
+            guild.ViceChairmanAmount = guild.MemberList.FindAll(m => m.Type == GuildMember.GuildMemberType.ViceChairman).Count;
         }
 
         static void SetGuildBanner(Session s, NetPacket.SetGuildBanner p)
@@ -338,27 +558,33 @@ namespace GameServer
             MyGuild(s.State).BannerIdx = p.FlagIdx;
         }
 
+        /// <summary>An officer expels a member of a lower post.</summary>
         static void RemoveGuildMember(Session s, NetPacket.RemoveGuildMember p)
         {
             PlayerState st = s.State;
-            if (p.TargetIdx == st.Player.Idx || !MyGuild(st).MemberList.Exists(m => m.Idx == p.TargetIdx))
+            GuildMember target = MyGuild(st).MemberList.Find(m => m.Idx == p.TargetIdx);
+            PlayerState other = s.Lock(s.Store.ByIdx(p.TargetIdx));
+            if (p.TargetIdx == st.Player.Idx || target == null || target.Type >= Officer(st).Type)
             {
-                throw PlayerState.Refuse("no other member " + p.TargetIdx);
+                throw PlayerState.Refuse("cannot expel " + p.TargetIdx);
+            }
+            if (other != null && other.Guild == st.Guild)
+            {
+                Leave(s, other);
+            }
+            else
+            {
+                st.Guild.MemberList.Remove(target);
+                st.Guild.MemberAmount = st.Guild.MemberList.Count;
             }
         }
 
-        /// <summary>Leaves the guild; its last member leaving ends it. A new guild may follow after a day.</summary>
+        /// <summary>Leaves the guild (see Leave).</summary>
         static void ExitGuild(Session s, NetPacket.ExitGuild p)
         {
             PlayerState st = s.State;
-            Guild guild = MyGuild(st);
-            guild.MemberList.RemoveAll(m => m.Idx == st.Player.Idx);
-            guild.MemberAmount = guild.MemberList.Count;
-            st.Guild = null;
-            st.Player.GuildName = string.Empty;
-            st.Player.NextApplyGuildTime = PlayerState.Now + PlayerState.DAY;
+            Leave(s, st);
             p.S_NextApplyGuildTime = st.Player.NextApplyGuildTime;
-            PushGuild(s);
         }
 
         static void PublishGuildNotice(Session s, NetPacket.PublishGuildNotice p)
@@ -366,41 +592,60 @@ namespace GameServer
             MyGuild(s.State).Notice = p.Notice ?? string.Empty;
         }
 
-        static void GetGuildApply(Session s, NetPacket.GetGuildApply p)
+        /// <summary>A page of the applications to the guild: each is the applying player's, under its idx.</summary>
+        private static void FillApplications(Session s, Guild guild, NetPacket.GetGuildApply p)
         {
-            MyGuild(s.State);
-            p.S_ApplyAmount = 0;
-            p.S_ApplyList = new List<NetPacket.GuildApply>();
+            List<NetPacket.GuildApply> all = new List<NetPacket.GuildApply>();
+            foreach (PlayerState other in s.Store.Players)
+            {
+                long time;
+                if (other.Player != null && other.Guild == null && other.GuildApplications.TryGetValue(guild.Idx, out time))
+                {
+                    all.Add(new NetPacket.GuildApply
+                    {
+                        Idx = other.Player.Idx, PlayerIdx = other.Player.Idx, Name = other.Player.Name,
+                        PlayerLevel = other.Heroes.Count > 0 ? other.Heroes[0].Level : 1, ApplyTime = time,
+                    });
+                }
+            }
+            int first = Math.Max(0, p.Page) * GUILD_PAGE;
+            p.S_ApplyAmount = all.Count;
+            p.S_ApplyList = first < all.Count ? all.GetRange(first, Math.Min(GUILD_PAGE, all.Count - first)) : new List<NetPacket.GuildApply>();
         }
 
+        static void GetGuildApply(Session s, NetPacket.GetGuildApply p)
+        {
+            FillApplications(s, MyGuild(s.State), p);
+        }
+
+        /// <summary>
+        /// An officer accepts or refuses the application of the player Idx, or refuses them all
+        /// (IsAll). Accepted, the player is a member (its client is told); S_Member is the member,
+        /// or for a refusal the applicant under its idx (the client drops the application by it).
+        /// </summary>
         static void AcceptGuildApply(Session s, NetPacket.AcceptGuildApply p)
         {
-            MyGuild(s.State);
-            if (!p.IsAll)
+            PlayerState st = s.State;
+            Guild guild = MyGuild(st);
+            Officer(st);
+            if (p.IsAll)
+            {
+                foreach (PlayerState other in s.Store.Players)
+                {
+                    if (other.GuildApplications.ContainsKey(guild.Idx))
+                    {
+                        s.Lock(other).GuildApplications.Remove(guild.Idx);
+                    }
+                }
+                p.S_Member = Self(st);
+                return;
+            }
+            PlayerState applicant = s.Lock(s.Store.ByIdx(p.Idx));
+            if (applicant == null || applicant.Guild != null || !applicant.GuildApplications.Remove(guild.Idx))
             {
                 throw PlayerState.Refuse("no application " + p.Idx);
             }
-            p.S_Member = Self(s.State);
-        }
-
-        static void JoiningGuildWar(Session s, NetPacket.JoiningGuildWar p)
-        {
-            MyGuild(s.State);
-            throw PlayerState.Refuse("no other guild to fight");
-        }
-
-        /// <summary>The guild war: there is no other guild, so no enemy and no score.</summary>
-        static void GuildWarInfo(Session s, NetPacket.GuildWarInfo p)
-        {
-            MyGuild(s.State);
-            p.S_EnemyGuild = string.Empty;
-            p.S_EnemyList = new List<GuildMember>();
-        }
-
-        /// <summary>No war has been fought (there is no other guild), so there are no reports to list or open.</summary>
-        static void GuildWarReportList(Session s, NetPacket.GuildWarReportList p)
-        {
-            p.S_ReportList = new List<GuildWarReport>();
+            p.S_Member = p.IsAccept ? Join(s, applicant, guild, GuildMember.GuildMemberType.Member) : new GuildMember { Idx = p.Idx, Name = applicant.Player.Name };
         }
         #endregion
     }

@@ -108,7 +108,26 @@ namespace GameServer
         /// <summary>The guild's chat, shared by its members (PlayerStore.GuildChat).</summary>
         public List<string[]> GuildChat = new List<string[]>();
         public Guild Guild;
+        /// <summary>Guilds applied to: guild idx to the time of the application.</summary>
+        public Dictionary<int, long> GuildApplications = new Dictionary<int, long>();
         public List<string> Log = new List<string>();
+        /// <summary>Friends by player idx.</summary>
+        public List<int> Friends = new List<int>();
+        /// <summary>Players who asked to be friends, by idx, oldest first.</summary>
+        public List<int> FriendRequests = new List<int>();
+        /// <summary>Today's gifts from friends by the giver's idx: true while not yet collected.</summary>
+        public Dictionary<int, bool> FriendGifts = new Dictionary<int, bool>();
+        /// <summary>Friends given a gift today.</summary>
+        public List<int> GiftsGiven = new List<int>();
+        /// <summary>The day (PlayerState.Today) the gifts above belong to.</summary>
+        public long GiftDay;
+        /// <summary>
+        /// The hero idxs of the team the player last fought with in the arena: the team that
+        /// defends against other players (arena, guild war).
+        /// </summary>
+        public int[] DefenceTeam = new int[0];
+        /// <summary>Server time of the last sign-in.</summary>
+        public long LoginTime;
         #endregion
 
         /// <summary>One shop's stock: product idxs and what was bought since the last refresh.</summary>
@@ -194,6 +213,12 @@ namespace GameServer
             EndlessTowerOffer = new int[0];
             EndlessTowerSpells.Clear();
             BossDamage = 0;
+            GuildApplications.Clear();
+            Friends.Clear();
+            FriendRequests.Clear();
+            FriendGifts.Clear();
+            GiftsGiven.Clear();
+            DefenceTeam = new int[0];
 
             foreach (Building row in ConfigDatabase.Instance.GetList<Building>())
             {
@@ -596,6 +621,80 @@ namespace GameServer
         }
         #endregion
 
+        #region other players
+        /// <summary>The player as a friend row or a search result shows it (the level is the house's, as the top bar shows it).</summary>
+        public BaseFriend AsFriend()
+        {
+            Building house = BuildingOf(Building.Type.House);
+            return new BaseFriend
+            {
+                Idx = Player.Idx, Name = Player.Name, Level = house != null ? house.Level : 1, Icon = Player.IconIdx,
+                LoginTime = LoginTime, GuildName = Player.GuildName ?? string.Empty, Info = Player.Info ?? string.Empty,
+            };
+        }
+
+        /// <summary>The rows of the players of these idxs (a deleted player is left out).</summary>
+        public static BaseFriend[] FriendRows(PlayerStore store, List<int> idxs)
+        {
+            List<BaseFriend> rows = new List<BaseFriend>();
+            foreach (int idx in idxs)
+            {
+                PlayerState other = store.ByIdx(idx);
+                if (other != null)
+                {
+                    rows.Add(other.AsFriend());
+                }
+            }
+            return rows.ToArray();
+        }
+
+        /// <summary>Gifts are a day's: on a new day those given and received are dropped.</summary>
+        public void GiftDayStarts()
+        {
+            if (GiftDay != Today)
+            {
+                GiftDay = Today;
+                GiftsGiven.Clear();
+                FriendGifts.Clear();
+            }
+        }
+
+        public NetPacket.FriendsInfo FriendsInfo(PlayerStore store)
+        {
+            return new NetPacket.FriendsInfo { S_MaxFriendAmount = GameSetting.Instance.MaxFriendAmount, S_FriendsList = FriendRows(store, Friends) };
+        }
+
+        public NetPacket.RequestFriendsInfo RequestFriendsInfo(PlayerStore store)
+        {
+            return new NetPacket.RequestFriendsInfo { S_RequestList = FriendRows(store, FriendRequests) };
+        }
+
+        public NetPacket.GetFriendsGift GetFriendsGift()
+        {
+            GiftDayStarts();
+            return new NetPacket.GetFriendsGift { S_CollectGiftList = new Dictionary<int, bool>(FriendGifts), S_DonateList = new List<int>(GiftsGiven) };
+        }
+
+        /// <summary>The heroes that defend for the player: its last arena team, else its first heroes.</summary>
+        public Hero[] DefenceHeroes()
+        {
+            List<Hero> team = new List<Hero>();
+            foreach (int idx in DefenceTeam)
+            {
+                Hero hero = HeroByIdx(idx);
+                if (hero != null)
+                {
+                    team.Add(hero);
+                }
+            }
+            for (int i = 0; team.Count == 0 && i < Heroes.Count && i < BattleData.MAX_QUEUE_NUMBER; i++)
+            {
+                team.Add(Heroes[i]);
+            }
+            return team.ToArray();
+        }
+        #endregion
+
         #region pushes
         public NetPacket.SyncHero SyncHero()
         {
@@ -703,9 +802,9 @@ namespace GameServer
             s.Push(SnapshotDungeons());
             s.Push(SnapshotEndlessTower());
             s.Push(new NetPacket.SnapshotMail { Count = Mails.Count });
-            s.Push(new NetPacket.FriendsInfo { S_MaxFriendAmount = GameSetting.Instance.MaxFriendAmount, S_FriendsList = new BaseFriend[0] });
-            s.Push(new NetPacket.RequestFriendsInfo { S_RequestList = new BaseFriend[0] });
-            s.Push(new NetPacket.GetFriendsGift { S_CollectGiftList = new Dictionary<int, bool>(), S_DonateList = new List<int>() });
+            s.Push(FriendsInfo(s.Store));
+            s.Push(RequestFriendsInfo(s.Store));
+            s.Push(GetFriendsGift());
             s.Push(new NetPacket.SnapshotPlayer { Player = Player });
         }
         #endregion

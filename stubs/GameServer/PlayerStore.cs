@@ -2,7 +2,8 @@
 // through the platform or is named by the start arguments is its own player (a PlayerState), in
 // memory only. The store also holds what players share: the world chat, each guild's chat, and
 // which connection each player is signed in on, so that what one player does to another reaches
-// the other's client. A guild is the one Guild object that its members' PlayerState.Guild hold.
+// the other's client. A guild is the one Guild object that its members' PlayerState.Guild hold;
+// the wars between guilds are kept here too.
 // Requests run under the store's lock (see Session).
 using System;
 using System.Collections.Generic;
@@ -18,6 +19,10 @@ namespace GameServer
         private readonly Dictionary<PlayerState, Session> mSessions = new Dictionary<PlayerState, Session>();
         private int mNextIdx = PlayerState.PLAYER_IDX;
         private int mNextGuildIdx = 1;
+        private int mNextWarIdx = 1;
+
+        /// <summary>The wars of the guild pairs (Handlers.GuildWar.cs), by the pair's guild idxs.</summary>
+        public readonly Dictionary<string, GuildWar> Wars = new Dictionary<string, GuildWar>();
 
         /// <summary>A new account's state, with the next player idx; its player is made by NewPlayer.</summary>
         public PlayerState Add()
@@ -101,6 +106,11 @@ namespace GameServer
         public int NewGuildIdx()
         {
             return mNextGuildIdx++;
+        }
+
+        public int NewWarIdx()
+        {
+            return mNextWarIdx++;
         }
 
         /// <summary>The guild's chat lines, shared by its members.</summary>

@@ -45,6 +45,13 @@ public static class Player
 
     public static void Main(string[] args)
     {
+        // --settings <file>: the server settings are read from that file (keys as in
+        // Data/ServerSetting.json) over the shipped ones, to play against another server.
+        int settings = Array.IndexOf(args, "--settings");
+        if (settings >= 0 && settings + 1 < args.Length)
+        {
+            ConfigDatabase.Fill(LitJson.JsonMapper.ToObject(System.IO.File.ReadAllText(args[settings + 1])), ServerSetting.Instance);
+        }
         Boot();
 
         Thread reader = new Thread(ReadInput);
