@@ -165,10 +165,19 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Looks for a match for one ticket: the other named player whose arena is nearest the
-        /// player's (the first registered at a tie) defends with its defence team, or with none
-        /// the player's own team does (a shadow match); both queues are [hero idx, level] rows.
-        /// The team fought with becomes the player's defence team.
+        /// How far another player is from being the player's arena opponent: one who has fought in
+        /// the arena (has a defence team) comes before one who has not, then the nearer arena.
+        /// </summary>
+        private static int Rival(PlayerState other, PlayerState st)
+        {
+            return (other.DefenceTeam.Length > 0 ? 0 : 1 << 30) + Math.Abs(other.Player.PVPIdx - st.Player.PVPIdx);
+        }
+
+        /// <summary>
+        /// Looks for a match for one ticket: another named player (see Rival; the first registered
+        /// at a tie) defends with its defence team, or with none the player's own team does (a
+        /// shadow match); both queues are [hero idx, level] rows. The team fought with becomes the
+        /// player's defence team.
         /// </summary>
         static void EnterPvp(Session s, NetPacket.EnterPvp p)
         {
@@ -208,7 +217,7 @@ namespace GameServer
             foreach (PlayerState other in s.Store.Players)
             {
                 if (other != st && other.Player != null && !string.IsNullOrEmpty(other.Player.Name) && other.Heroes.Count > 0
-                    && (defender == null || Math.Abs(other.Player.PVPIdx - st.Player.PVPIdx) < Math.Abs(defender.Player.PVPIdx - st.Player.PVPIdx)))
+                    && (defender == null || Rival(other, st) < Rival(defender, st)))
                 {
                     defender = other;
                 }

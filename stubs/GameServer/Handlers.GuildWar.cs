@@ -276,8 +276,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Enters the war's GVG map with a team of hero idxs, beside the start event of the
-        /// player's side; the players already there see the player come.
+        /// Enters the war's GVG map with a team of hero idxs (the player's own; none is refused),
+        /// beside the start event of the player's side; the players already there see the player come.
         /// </summary>
         static void GVGDungeonsEnter(Session s, NetPacket.GVGDungeonsEnter p)
         {
@@ -286,6 +286,11 @@ namespace GameServer
             if (war.Settled || p.GVGIdx != war.Idx)
             {
                 throw PlayerState.Refuse("no guild against guild " + p.GVGIdx + " on");
+            }
+            int[] team = Array.FindAll(p.HeroIdxs ?? new int[0], idx => st.HeroByIdx(idx) != null);
+            if (team.Length == 0)
+            {
+                throw PlayerState.Refuse("no team for the GVG");
             }
             Dungeons map = GvgMap();
             int side = war.Side(st.Guild);
@@ -302,7 +307,7 @@ namespace GameServer
             MultiDungeonsMSG me = new MultiDungeonsMSG();
             me.Idx = st.Player.Idx;
             me.Name = st.Player.Name;
-            me.HeroIdx = p.HeroIdxs != null && p.HeroIdxs.Length > 0 ? p.HeroIdxs[0] : st.Player.IconIdx;
+            me.HeroIdx = team[0];
             me.Position = spawn != null ? spawn.Position : camp.Position;
             me.Status = MultiDungeonsMSG.PlayerStatus.NORMAL_JOIN;
             war.OnMap[me.Idx] = me;

@@ -17,7 +17,8 @@ namespace GameServer
     public static partial class Handlers
     {
         private const int CHAT_HISTORY = 50;
-        private const int GUILD_PAGE = 20;
+        /// <summary>Members and applications a page, as the client pages them (GuildController.PerPage).</summary>
+        private const int GUILD_PAGE = 6;
         /// <summary>The stand-in's price of a guild shop good, in diamonds (no table holds one).</summary>
         private const int GUILD_GOODS_DIAMONDS = 1;
 
@@ -513,19 +514,49 @@ namespace GameServer
             }
         }
 
+        /// <summary>The guild's members, its leader first.</summary>
+        private static List<GuildMember> MembersLeaderFirst(Guild guild)
+        {
+            List<GuildMember> members = new List<GuildMember>(guild.MemberList);
+            GuildMember leader = guild.GetLeader();
+            if (leader != null)
+            {
+                members.Remove(leader);
+                members.Insert(0, leader);
+            }
+            return members;
+        }
+
+        /// <summary>
+        /// The player's guild and own member entry, and the guild war's state. The guild lists its
+        /// leader only (the hall and lobby show it); the other members come by GetGuildMembers, as
+        /// the client asks for them when its lobby opens.
+        /// </summary>
         static void EnterGuild(Session s, NetPacket.EnterGuild p)
         {
             PlayerState st = s.State;
-            p.S_GuildInfo = MyGuild(st);
+            Guild guild = MyGuild(st);
+            p.S_GuildInfo = new Guild
+            {
+                Idx = guild.Idx, Name = guild.Name, BannerIdx = guild.BannerIdx, Glory = guild.Glory, Level = guild.Level, Notice = guild.Notice,
+                MemberAmount = guild.MemberAmount, ViceChairmanAmount = guild.ViceChairmanAmount, MemberList = new ArrayList<GuildMember>(),
+            };
+            p.S_GuildInfo.MemberList.AddRange(MembersLeaderFirst(guild).GetRange(0, Math.Min(1, guild.MemberList.Count)));
             p.S_SelfInfo = Self(st);
             GuildWarState(s, st.Guild, p);
         }
 
+        /// <summary>
+        /// A page of the guild's members: page 0 is the leader (as EnterGuild lists it), each further
+        /// page the next GUILD_PAGE members, so the page the client asks for (the members it holds
+        /// over GUILD_PAGE, rounded up) starts at the first member it lacks.
+        /// </summary>
         static void GetGuildMembers(Session s, NetPacket.GetGuildMembers p)
         {
-            List<GuildMember> members = MyGuild(s.State).MemberList;
-            int first = Math.Max(0, p.Page) * GUILD_PAGE;
-            p.S_MemberList = first < members.Count ? members.GetRange(first, Math.Min(GUILD_PAGE, members.Count - first)) : new List<GuildMember>();
+            List<GuildMember> members = MembersLeaderFirst(MyGuild(s.State));
+            int first = p.Page <= 0 ? 0 : (p.Page - 1) * GUILD_PAGE + 1;
+            int count = p.Page <= 0 ? 1 : GUILD_PAGE;
+            p.S_MemberList = first < members.Count ? members.GetRange(first, Math.Min(count, members.Count - first)) : new List<GuildMember>();
         }
 
         /// <summary>
