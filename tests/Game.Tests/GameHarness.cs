@@ -63,9 +63,10 @@ namespace Game.Tests
 
         /// <summary>
         /// The accounts the server holds from its start, as its start arguments would name them
-        /// (account, password, player name): the lobby's players, the first still named first.
+        /// (account, password, player name): the lobby's players (InLobby takes the first still
+        /// named), and the player of the tests' second client (SecondPlayer), last.
         /// </summary>
-        public static readonly string[] StartAccounts = { "alice", Password, "Alice", "carol", Password, "Carol" };
+        public static readonly string[] StartAccounts = { "alice", Password, "Alice", "carol", Password, "Carol", "bob", Password, "Bob" };
 
         public readonly string DataPath;
         public readonly PlayerStore Store = new PlayerStore();
@@ -415,7 +416,7 @@ namespace Game.Tests
                 account = State.Account;
                 named = account != null && State.Player != null && !string.IsNullOrEmpty(State.Player.Name) && State.Password == Password;
             }
-            for (int i = 0; !named && i < StartAccounts.Length; i += 3)
+            for (int i = 0; !named && i < StartAccounts.Length - 3; i += 3)
             {
                 PlayerState st = Store.Players.Find(p => p.Account == StartAccounts[i]);
                 lock (st) named = st.Player != null && !string.IsNullOrEmpty(st.Player.Name) && st.Password == Password;

@@ -1,0 +1,433 @@
+// Tests of what one player does to another (issue 17: friends F17, chat F18, guild F19, guild war
+// F21, GVG F22, arena F23) and of the kick of a second sign-in (L10): two clients against the one
+// server, the in-process game (G, mostly as Alice) and the second Player process (B, mostly as
+// Bob). The lobby's houses can't be tapped in the Player yet (issue 13), so the steps behind a
+// house run in the in-process game, which reaches them as the other tests do (FocusOnBuilding,
+// the house tap's target).
+using System.Collections.Generic;
+using System.Linq;
+using ElvaZoEngine.Utils;
+using GameServer;
+using UnityEngine;
+using WelbeDex.Classes.DataDesc.Guilds;
+using WelbeDex.Classes.DataDesc.Serialize;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection(GameCollection.Name)]
+    public class MultiPlayerTests : IClassFixture<SecondPlayer>
+    {
+        readonly GameHarness G;
+        readonly SecondPlayer B;
+
+        public MultiPlayerTests(GameHarness g, SecondPlayer b)
+        {
+            G = g;
+            B = b;
+        }
+
+        static T Shown<T>() where T : Component
+        {
+            T c = Object.FindObjectOfType<T>();
+            return c != null && c.gameObject.activeInHierarchy ? c : null;
+        }
+
+        /// <summary>The window once shown and its opening over (BaseUIView ignores clicks till then).</summary>
+        T Opened<T>(string what) where T : Component
+        {
+            T c = null;
+            G.RunUntil(() => (c = Shown<T>()) != null, what, 20);
+            G.Step(2);
+            return c;
+        }
+
+        PlayerState Player(string account)
+        {
+            return G.Store.Players.Find(st => st.Account == account);
+        }
+
+        /// <summary>The in-process game in the lobby as the start account's player, signed in again (after change made its server state).</summary>
+        void AsPlayer(string account, System.Action<PlayerState> change = null)
+        {
+            if (change != null || G.Lobby == null || G.State.Account != account || G.Find("UI_Main") == null)
+            {
+                G.AtLogin();
+                PlayerState st = Player(account);
+                if (change != null) lock (st) change(st);
+                G.SignIn(account);
+                G.RunUntil(() => G.Lobby != null, "the lobby", 20);
+                G.CloseDailySignIn();
+            }
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby's main screen");
+        }
+
+        // ------------------------------------------------------------ F17 friends
+
+        [Fact]
+        public void F17_AFriendRequestIsAcceptedAGiftCollectedAndTheFriendDeleted()
+        {
+            PlayerState alice = Player("alice"), bob = Player("bob");
+            foreach (PlayerState st in new[] { alice, bob })
+            {
+                lock (st)
+                {
+                    st.Friends.Clear();
+                    st.FriendRequests.Clear();
+                    st.FriendGifts.Clear();
+                    st.GiftsGiven.Clear();
+                }
+            }
+            B.InLobby(G, "bob", "Bob");
+            AsPlayer("alice");
+            int aliceIdx = alice.Player.Idx, bobGold;
+            lock (bob) bobGold = bob.Player.Gold;
+
+            // Alice finds Bob by name and asks him.
+            G.Click("UI_Main/Friend");
+            UI_PlayerFriend_View friends = Opened<UI_PlayerFriend_View>("the friends screen");
+            G.Settle();
+            G.Click(friends.Tag[2]);
+            G.Type(friends.SearchInput, "Bob");
+            G.Click(friends.SearchBtn);
+            UI_PlayerFriendInfo_Logic found = null;
+            G.RunUntil(() => (found = friends.S_FriendInfo.GetComponent<UI_PlayerFriendInfo_Logic>()) != null && found.gameObject.activeInHierarchy && found.Info != null && found.Info.Name == "Bob", "Bob found");
+            G.Click(found.GetComponent<UI_PlayerFriendInfo_View>().Btn[0]);
+            G.RunUntil(() => { lock (bob) return bob.FriendRequests.Contains(aliceIdx); }, "the request on the server");
+
+            // Bob's client has the request (pushed) and accepts it; both lists show the other.
+            B.Send("click UI Root/UI_Main/Friend");
+            B.WaitFor(t => SecondPlayer.Shows(t, "ui_playerfriend"), "Bob's friends screen");
+            B.Send("click UI Root/ui_playerfriend/Tag1");
+            B.WaitFor(t => SecondPlayer.Shows(t, aliceIdx.ToString()) && SecondPlayer.Shows(t, "FriendName", "Alice"), "Alice's request on Bob's screen");
+            B.Send("click UI Root/ui_playerfriend/ApplyParent/" + aliceIdx + "/Btn0", "click UI Root/ui_playerfriend/Tag0");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.FriendCount == 1 && PlayerPrefsBridge.Instance.GetFriendByPos(0).Name == "Bob", "Bob in Alice's friends (pushed)");
+            G.RunUntil(() => friends.FriendParent.GetComponentsInChildren<UI_PlayerFriendInfo_Logic>().Any(f => f.Info != null && f.Info.Name == "Bob"), "Bob's row on Alice's screen");
+            B.WaitFor(t => t.Any(l => l.Trim() == "FriendParent") && SecondPlayer.Shows(t, aliceIdx.ToString()), "Alice's row on Bob's screen");
+
+            // Alice's gift waits for Bob (pushed), who collects it: the friend gift chest.
+            G.Click(friends.F_SendALL);
+            G.RunUntil(() => { lock (bob) return bob.FriendGifts.ContainsKey(aliceIdx) && bob.FriendGifts[aliceIdx]; }, "the gift waiting on the server");
+            B.Send("click UI Root/ui_playerfriend/F_ReciveALL");
+            B.WaitFor(t => SecondPlayer.Shows(t, "GiftStateCount", "x" + ((Chest)Goods.GoodsFetcher.GetGoodsCopy(GameSetting.Instance.FriendGiftChestIdx)).AppearanceAmount[0]), "the collected gift on Bob's screen");
+            lock (bob)
+            {
+                Assert.False(bob.FriendGifts[aliceIdx]);
+                Assert.True(bob.Player.Gold > bobGold, "the gift chest's gold");
+            }
+
+            // Alice deletes Bob (the row's detail, its delete, the confirm): gone from both.
+            UI_PlayerFriendInfo_Logic row = friends.FriendParent.GetComponentsInChildren<UI_PlayerFriendInfo_Logic>().First(f => f.Info != null && f.Info.Name == "Bob");
+            G.Click(row.GetComponent<UI_PlayerFriendInfo_View>().Btn[1]);
+            UI_PlayerFriendInfo_Logic detail = friends.FriendDetailParent.GetComponentsInChildren<UI_PlayerFriendInfo_Logic>().First(d => d.gameObject.activeInHierarchy);
+            G.Click(detail.GetComponent<UI_PlayerFriendInfo_View>().Btn[0]);
+            G.Click(friends.DelateFriendInfo.GetComponent<UI_PlayerFriendInfo_View>().Btn[1]);
+            G.RunUntil(() => PlayerPrefsBridge.Instance.FriendCount == 0, "Bob gone from Alice's friends");
+            lock (bob) Assert.Empty(bob.Friends);
+            B.WaitFor(t => !SecondPlayer.Shows(t, aliceIdx.ToString()), "Alice gone from Bob's screen");
+            B.Send("click UI Root/ui_playerfriend/QuitBtn");
+            G.Click(friends.QuitBtn);
+        }
+
+        // ------------------------------------------------------------ F18 chat
+
+        [Fact]
+        public void F18_AWorldChatLineShowsInTheOtherPlayersLobby()
+        {
+            B.InLobby(G, "bob", "Bob");
+            AsPlayer("alice");
+            G.Click("UI_Main/Chat");
+            UI_GuildChat_View chat = Opened<UI_GuildChat_View>("the chat window");
+            G.Click(chat.WorldChatTag.NotChooseState.activeInHierarchy ? chat.WorldChatTag.NotChooseState : chat.WorldChatTag.ChooseState);
+            string line = "hello Bob " + G.NewAccount();
+            G.Type(chat.ChatContent, line);
+            G.Click(chat.SendContentBtn);
+            B.WaitFor(t => t.Any(l => l.Contains("ChatLabel") && l.Contains("Alice:" + line)), "Alice's line in Bob's lobby");
+            G.Click(chat.QuitBtn);
+        }
+
+        // ------------------------------------------------------------ L10 kick
+
+        [Fact]
+        public void L10_ASignInOnAnotherDeviceKicksTheFirstToTheLoginScreen()
+        {
+            AsPlayer("alice");
+            B.InLobby(G, "alice", "Alice");
+            G.RunUntil(() => G.Warning != null, "the disconnect dialog");
+            Assert.Contains(LTLocalization.Get(Session.KICKED), G.Texts(G.Warning.gameObject));
+            G.ConfirmWarning();
+            G.RunUntil(() => G.LoginScreen != null, "the login screen after the kick", 20);
+            Assert.Equal(SceneBridge.AppLaucher, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        // ------------------------------------------------------------ F19 guild
+
+        /// <summary>
+        /// The player out of any guild, free to found or apply (no wait after leaving one), with
+        /// the guild's key heirloom.
+        /// </summary>
+        static void NoGuild(PlayerState st)
+        {
+            if (st.Guild != null)
+            {
+                st.Guild.MemberList.RemoveAll(m => m.Idx == st.Player.Idx);
+                st.Guild.MemberAmount = st.Guild.MemberList.Count;
+            }
+            st.Guild = null;
+            st.GuildApplications.Clear();
+            st.Player.GuildName = string.Empty;
+            st.Player.NextApplyGuildTime = 0;
+            st.Heirlooms[(int)GameApp.LobbyFunction.Guild] = 1;
+        }
+
+        /// <summary>The guild house's screen (GetNewGuild or EnterGuild answered).</summary>
+        void OpenGuild()
+        {
+            G.Lobby.FocusOnBuilding("guild");
+            G.Settle();
+        }
+
+        [Fact]
+        public void F19_AFoundersGuildAcceptsAnApplicantWhoIsMadeAnOfficerAndChatsToTheGuild()
+        {
+            int[] charter = GameSetting.Instance.CreateGuildItem;
+            PlayerState bob = Player("bob"), alice = Player("alice");
+            lock (bob) NoGuild(bob);
+            Building tree = alice.BuildingOf(Building.Type.WorldTree);
+            int level = tree.Level;
+            try
+            {
+                AsPlayer("alice", st =>
+                {
+                    NoGuild(st);
+                    st.Items[charter[0]] = charter[1];
+                    st.Player.Gold = System.Math.Max(st.Player.Gold, GameSetting.Instance.CreateGuildGold);
+                    tree.Level = GameSetting.Instance.CreateGuildLevel;
+                });
+                GuildStory("Wolf" + G.NewAccount().Substring(6), bob);
+            }
+            finally
+            {
+                // The world tree back below the founding level, as the other tests find it.
+                lock (alice) tree.Level = level;
+            }
+        }
+
+        /// <summary>
+        /// F19 from Alice's founding on: she founds the guild (the name asked for first), Bob
+        /// applies, she accepts and makes him an officer, and Bob's guild line on the second
+        /// client reaches her.
+        /// </summary>
+        void GuildStory(string name, PlayerState bob)
+        {
+
+            // Alice founds the guild; the name is asked for first.
+            OpenGuild();
+            G.Click(Opened<UI_GuildJoin_View>("the join screen").CreateUnionBtn);
+            UI_GuildCreate_View create = Opened<UI_GuildCreate_View>("the founding screen");
+            G.Click(create.ChangeIconBtn);
+            UI_GuildBanner_View banner = Opened<UI_GuildBanner_View>("the banners");
+            G.Click(banner.IconGrid.GetComponentsInChildren<UI_GuildCreate_Icon_View>().First().gameObject);
+            G.Click(banner.ChooseIconBtn);
+            G.NoTip();
+            G.Click(create.CreateUnionBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920370002)), "the empty name refused");
+            G.Type(create.UnionName, name);
+            G.Click(create.CreateUnionBtn);
+            G.Click(Opened<UI_GuildHall_View>("the new guild's hall").Quit);
+
+            // Bob applies from the join screen, which lists Alice's guild.
+            AsPlayer("bob");
+            OpenGuild();
+            UI_GuildJoin_View join = Opened<UI_GuildJoin_View>("Bob's join screen");
+            UI_Guild_Element_Logic row = null;
+            G.RunUntil(() => (row = join.RecommendUnionParent.GetComponentsInChildren<UI_Guild_Element_Logic>().FirstOrDefault(e => e.GuildInfo != null && e.GuildInfo.Name == name)) != null, "Alice's guild to join");
+            // Prefab content the placeholder lacks (issue 14's kind): the recommend block holds its
+            // list, not rows (the join screen looks through its children for rows,
+            // UI_GuildJoin_Logic.RefeshBtnState); left empty, the placeholder makes blank rows.
+            new GameObject("RecommendList").transform.SetParent(join.RecommendGuildParent.transform, false);
+            G.Click(row.GetComponent<UI_Guild_Element_View>().ApplyBtn);
+            G.RunUntil(() => { lock (bob) return bob.GuildApplications.Count == 1; }, "the application on the server");
+            G.Click(join.Quit);
+
+            // Alice accepts it from the guild's management, then makes Bob a vice chairman.
+            AsPlayer("alice");
+            OpenGuild();
+            G.Click(Opened<UI_GuildHall_View>("the hall").HRBtn);
+            G.Click(Opened<UI_GuildLobby_View>("the guild's lobby").guildManagerBtn);
+            UI_GuildManage_View manage = Opened<UI_GuildManage_View>("the management");
+            G.Settle();
+            G.Click(manage.ApplyBtn);
+            UI_GuildApply_View applications = Opened<UI_GuildApply_View>("the applications");
+            UI_GuildMember_Temp_Logic applicant = null;
+            G.RunUntil(() => (applicant = applications.ListParent.GetComponentsInChildren<UI_GuildMember_Temp_Logic>().FirstOrDefault(a => a.Member != null && a.Member.Name == "Bob")) != null, "Bob's application");
+            G.Click(applicant.GetComponent<UI_GuildMember_Temp_View>().LeftBtn);
+            G.RunUntil(() => { lock (bob) return bob.Guild != null && bob.Guild.Name == name; }, "Bob in the guild on the server");
+            G.Click(applications.Quit);
+            G.Click(manage.ManageBtn);
+            UI_GuildMember_View members = Opened<UI_GuildMember_View>("the members");
+            G.Click(members.PostTag.gameObject);
+            UI_GuildMember_Temp_Logic member = null;
+            G.RunUntil(() => (member = members.TempParent.GetComponentsInChildren<UI_GuildMember_Temp_Logic>().FirstOrDefault(m => m.Member != null && m.Member.Name == "Bob")) != null, "Bob in the member list");
+            G.Click(member.GetComponent<UI_GuildMember_Temp_View>().RightBtn);
+            G.RunUntil(() => { lock (bob) return bob.Guild.MemberList.Single(m => m.Idx == bob.Player.Idx).Type == GuildMember.GuildMemberType.ViceChairman; }, "Bob made vice chairman");
+
+            // Bob, signed in on the second client, is in the guild there: his guild line reaches Alice.
+            B.InLobby(G, "bob", "Bob");
+            B.Send("click UI Root/UI_Main/Chat");
+            B.WaitFor(t => SecondPlayer.Shows(t, "GuildChatTag"), "Bob's chat");
+            string line = "guild hello " + G.NewAccount();
+            B.Send("click UI Root/UI_GuildChat/GuildChatTag/NotChooseState", "click UI Root/UI_GuildChat/ChatContent", "type " + line, "click UI Root/UI_GuildChat/SendContentBtn");
+            G.RunUntil(() => AppBridge.Instance.ChatUIBridge.GuildChatList != null && AppBridge.Instance.ChatUIBridge.GuildChatList.Any(c => c.SenderName == "Bob" && c.Context == line), "Bob's guild line on Alice's client");
+            B.Send("click UI Root/UI_GuildChat/QuitBtn");
+            G.Click(members.Quit);
+        }
+
+        // ------------------------------------------------------------ F21 guild war, F22 GVG
+
+        /// <summary>The player leads a guild of that name (its only member), as founding it gives.</summary>
+        static void LeadGuild(PlayerStore store, PlayerState st, string name)
+        {
+            NoGuild(st);
+            Guild guild = new Guild { Idx = store.NewGuildIdx(), Name = name, Level = 1, BannerIdx = 2, Notice = string.Empty, MemberList = new ArrayList<GuildMember>() };
+            guild.MemberList.Add(new GuildMember { Idx = st.Player.Idx, Name = st.Player.Name, IconIdx = st.Player.IconIdx, Level = 1, Type = GuildMember.GuildMemberType.Leader });
+            guild.MemberAmount = 1;
+            st.Guild = guild;
+            st.GuildChat = store.GuildChat(guild);
+            st.Player.GuildName = name;
+        }
+
+        /// <summary>Alice's and Bob's guilds, the only two: at war with each other (Handlers.GuildWar.cs).</summary>
+        void TwoGuilds()
+        {
+            lock (G.Store)
+            {
+                foreach (PlayerState st in G.Store.Players)
+                {
+                    lock (st) NoGuild(st);
+                }
+                PlayerState bob = Player("bob");
+                lock (bob) LeadGuild(G.Store, bob, "Bears");
+            }
+            AsPlayer("alice", st => LeadGuild(G.Store, st, "Wolves"));
+        }
+
+        /// <summary>
+        /// The hall's war button (the championship button) opens the guild war against the other
+        /// guild: its name, the scores, and its member Bob with his defence team's fight power.
+        /// The fight itself stops short: the fight preparation (GuildController._OnOpenFight) fills
+        /// the prefab's heirloom slots, which the placeholder panel lacks (issue 14's kind), so
+        /// GuildFightApp is not reached here.
+        /// </summary>
+        [Fact]
+        public void F21_TheGuildWarShowsTheOtherGuildAndItsMembersDefenceTeam()
+        {
+            TwoGuilds();
+            OpenGuild();
+            UI_GuildHall_View hall = Opened<UI_GuildHall_View>("the hall");
+            G.Click(hall.ChampionshipBtn);
+            UI_GuildCombat_View war = Opened<UI_GuildCombat_View>("the guild war");
+            G.Settle();
+            List<string> texts = G.Texts(war.gameObject);
+            Assert.Contains("Wolves", texts);
+            Assert.Contains("Bears", texts);
+            UI_GuildCombat_LobbyTemp_View enemy = war.GetComponentsInChildren<UI_GuildCombat_LobbyTemp_View>().First(e => e.playerName.text == "Bob");
+            int power;
+            lock (Player("bob")) power = Player("bob").DefenceHeroes().Sum(h => h.FightingPoint);
+            Assert.Equal(power.ToString(), enemy.PlayerFight.text);
+            G.Click(war.QuitBtn);
+            G.Click(Opened<UI_GuildHall_View>("the hall again").Quit);
+        }
+
+        /// <summary>
+        /// The hall's GVG button opens the GVG of the two guilds; with a team chosen, entering loads
+        /// the GVG map (GVGApp) with the two guilds' camps and the monster.
+        /// </summary>
+        [Fact]
+        public void F22_TheGVGOfTwoGuildsEntersItsMap()
+        {
+            TwoGuilds();
+            OpenGuild();
+            G.Click(Opened<UI_GuildHall_View>("the hall").TaskBtn);
+            UI_GuildGVG_View gvg = Opened<UI_GuildGVG_View>("the GVG screen");
+            G.Settle();
+            Assert.Contains("Bears", G.Texts(gvg.gameObject));
+            G.Click(gvg.ChangeHeroBtn);
+            UI_ChangeTeam_Logic window = null;
+            List<UI_Hero_Element_Logic> heroes = null;
+            G.RunUntil(() =>
+            {
+                window = Object.FindObjectsOfType<UI_ChangeTeam_Logic>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
+                heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
+                return heroes != null && heroes.Count > 0;
+            }, "the team window");
+            foreach (UI_Hero_Element_Logic hero in heroes.Where(e => !e.IsChoosing).ToList()) G.Click(hero.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
+            G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
+            G.Click(Opened<UI_GuildGVG_View>("the GVG screen again").FightBtn);
+            G.RunUntil(() => G.App is GVGApp, "the GVG map", 20);
+            Assert.Single(Object.FindObjectsOfType<GVGMonsterEventBehaviour>());
+            Assert.Equal(2, Object.FindObjectsOfType<GVGStartEventBehaviour>().Length);
+            lock (G.Store) Assert.Contains(G.State.Player.Idx, G.Store.Wars.Values.Single(w => w.Guilds.Contains(G.State.Guild)).OnMap.Keys);
+        }
+
+        // ------------------------------------------------------------ F23 arena
+
+        [Fact]
+        public void F23_AnArenaSearchFindsAnotherPlayersDefenceTeam()
+        {
+            // Bob is the one other player who has fought in the arena (with his first heroes).
+            PlayerState bob = Player("bob");
+            int[] bobTeam;
+            foreach (PlayerState st in G.Store.Players.ToArray())
+            {
+                lock (st) st.DefenceTeam = new int[0];
+            }
+            lock (bob) bob.DefenceTeam = bobTeam = bob.Heroes.Take(BattleData.MAX_QUEUE_NUMBER).Select(h => h.Idx).ToArray();
+            AsPlayer("alice", st =>
+            {
+                st.Heirlooms[(int)GameApp.LobbyFunction.PVP] = 1;
+                if (st.Heroes.Count < 3) st.AddHero(110003005);
+                // Past the first chapter, whose fights can't be left.
+                st.Player.MainChapterIdx = System.Math.Max(st.Player.MainChapterIdx, 2);
+                st.Player.PvpTicket = System.Math.Max(1, st.Player.PvpTicket);
+            });
+            G.Lobby.FocusOnBuilding(Object.FindObjectOfType<WorldTreeInfo>().PVPHouse.name);
+            UI_NormalPVP_View arena = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
+            // Prefab content the stand-in can't carry: the five preset teams' rows.
+            System.Array.Resize(ref arena.BattleTeam, 5);
+            G.Settle();
+            G.Click(arena.ChooseHeroBtnListener);
+            UI_ChangeTeam_Logic window = null;
+            List<UI_Hero_Element_Logic> heroes = null;
+            G.RunUntil(() =>
+            {
+                window = Object.FindObjectsOfType<UI_ChangeTeam_Logic>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
+                heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
+                return heroes != null && heroes.Count >= 3;
+            }, "the team window");
+            foreach (UI_Hero_Element_Logic hero in heroes.Where(e => !e.IsChoosing).Take(3 - heroes.Count(e => e.IsChoosing)).ToList()) G.Click(hero.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
+            G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
+            G.Click(arena.StartSearchBtnListener);
+            UI_PVPReady_Logic ready = null;
+            G.RunUntil(() => (ready = Object.FindObjectOfType<UI_PVPReady_Logic>()) != null && ready.gameObject.activeInHierarchy, "the match", 30);
+            Assert.Contains("Bob", G.Texts(ready.gameObject));
+            lock (G.State)
+            {
+                int[,] defenders = G.State.PvpMatch.S_DefenderQueue;
+                Assert.Equal(bobTeam, Enumerable.Range(0, defenders.GetLength(0)).Select(i => defenders[i, 0]).Where(idx => idx != 0).ToArray());
+            }
+            G.RunUntil(() => G.App is PVPApp, "the arena", 30);
+            UI_BeforeFight_Logic before = null;
+            G.RunUntil(() => (before = Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
+            GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
+            G.RunUntil(() => flee.activeInHierarchy, "the flee button");
+            G.Click(flee);
+            UI_AfterFight_View after = null;
+            G.RunUntil(() => (after = Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            // The defender keeps the fight too.
+            G.RunUntil(() => { lock (bob) return bob.PvpHistory.Count > 0 && bob.PvpHistory[0].EnemyName == "Alice"; }, "the fight in Bob's history");
+        }
+    }
+}
