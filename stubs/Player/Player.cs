@@ -274,9 +274,30 @@ public static class Player
             // A level named by the config data: a challenge fight or a dungeon / guild map, whose
             // apps find the ground (MainScene/GroundLayer) and the fight scene.
             MainCamera();
-            MainScene();
+            Transform groundLayer = MainScene();
             EngineHost.CreatePlaceholder("BattleScene", null);
             EngineHost.CreatePlaceholder("Battle", null);
+            // The GVG map's scene holds its floor: GVGApp reads the tiles under
+            // MainScene/GroundLayer (InitGroundGroup) and a tap's ray meets them on layer 10. The
+            // map is the dungeon of this level whose grounds hold the sides' start events; one
+            // plain flat tile per ground, 2 units wide (Ground.GroundWidth), top at the ground.
+            foreach (Dungeons map in ConfigDatabase.Instance.GetList<Dungeons>())
+            {
+                if (map.LevelName != name || map.GroundGroups == null) continue;
+                List<Ground> grounds = new List<Ground>();
+                foreach (GroundGroup group in map.GroundGroups.Values) grounds.AddRange(group.GroundChild ?? new List<Ground>());
+                if (!grounds.Exists(g => BaseEvent.EventFetcher.GetEventCopy(g.EventIdx) is StartEvent)) continue;
+                foreach (Ground ground in grounds)
+                {
+                    GameObject tile = new GameObject("Ground_" + ground.Idx);
+                    tile.layer = 10;
+                    tile.transform.SetParent(groundLayer, false);
+                    tile.transform.localPosition = ground.Position;
+                    BoxCollider box = tile.AddComponent<BoxCollider>();
+                    box.center = new Vector3(0f, -0.5f, 0f);
+                    box.size = new Vector3(Ground.GroundWidth, 1f, Ground.GroundWidth);
+                }
+            }
         }
     }
 

@@ -309,7 +309,13 @@ namespace Game.Tests
                 PlayerState bob = Player("bob");
                 lock (bob) LeadGuild(G.Store, bob, "Bears");
             }
-            AsPlayer("alice", st => LeadGuild(G.Store, st, "Wolves"));
+            AsPlayer("alice", st =>
+            {
+                LeadGuild(G.Store, st, "Wolves");
+                // A full team of three, past the first chapter (whose fights can't be left).
+                if (st.Heroes.Count < 3) st.AddHero(110003005);
+                st.Player.MainChapterIdx = System.Math.Max(st.Player.MainChapterIdx, 2);
+            });
         }
 
         /// <summary>
@@ -359,15 +365,44 @@ namespace Game.Tests
             {
                 window = Object.FindObjectsOfType<UI_ChangeTeam_Logic>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
                 heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
-                return heroes != null && heroes.Count > 0;
+                return heroes != null && heroes.Count >= 3;
             }, "the team window");
-            foreach (UI_Hero_Element_Logic hero in heroes.Where(e => !e.IsChoosing).ToList()) G.Click(hero.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
+            foreach (UI_Hero_Element_Logic pick in heroes.Where(e => !e.IsChoosing).Take(3 - heroes.Count(e => e.IsChoosing)).ToList()) G.Click(pick.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
             G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
             G.Click(Opened<UI_GuildGVG_View>("the GVG screen again").FightBtn);
             G.RunUntil(() => G.App is GVGApp, "the GVG map", 20);
             Assert.Single(Object.FindObjectsOfType<GVGMonsterEventBehaviour>());
             Assert.Equal(2, Object.FindObjectsOfType<GVGStartEventBehaviour>().Length);
-            lock (G.Store) Assert.Contains(G.State.Player.Idx, G.Store.Wars.Values.Single(w => w.Guilds.Contains(G.State.Guild)).OnMap.Keys);
+            GuildWar war;
+            lock (G.Store) war = G.Store.Wars.Values.Single(w => w.Guilds.Contains(G.State.Guild));
+            lock (G.Store) Assert.Contains(G.State.Player.Idx, war.OnMap.Keys);
+
+            // A tap on the monster walks there and starts its fight; fled, the fight is reported
+            // lost: the player is on cooldown and the map shows the defeat.
+            GVGApp map = (GVGApp)G.App;
+            MultiDungeonsController walker = (MultiDungeonsController)map.Controller;
+            G.RunUntil(() => !walker.IsForbidenMove, "the hero free to walk");
+            GVGMonsterEventBehaviour monster = Object.FindObjectOfType<GVGMonsterEventBehaviour>();
+            RaycastHit hit;
+            Assert.True(Physics.Raycast(new Ray(monster.Event.Position + Vector3.up * 10f, Vector3.down), out hit, 100f, (1 << 10) | (1 << 11)), "a floor tile under the monster");
+            GameCamera.Instance.OnClick(hit);
+            UI_GuildGVGCombat_View combat = map.GVGDungeonsUI.GetComponent<UI_GuildGVGCombat_View>();
+            G.RunUntil(() => { lock (G.Store) return war.AtEvent.ContainsKey(G.State.Player.Idx); }, "the monster reached", 20);
+            G.Settle();
+            Assert.True(combat.AttackTips.gameObject.activeInHierarchy, "the monster's attack panel");
+            G.Click(combat.AttackTips.AtkBtn);
+            UI_BeforeFight_Logic before = null;
+            G.RunUntil(() => (before = Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the monster's fight", 20);
+            GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
+            G.RunUntil(() => flee.activeInHierarchy, "the flee button");
+            G.Click(flee);
+            UI_AfterFight_View after = null;
+            G.RunUntil(() => (after = Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            G.RunUntil(() => combat.BottomTips.gameObject.activeInHierarchy && combat.BottomTips.Title.text == LTLocalization.Get(920980053), "the GVG's defeat", 20);
+            lock (G.Store) Assert.True(war.Cooldown(G.State.Player.Idx) > PlayerState.Now, "the player on cooldown");
+            Assert.True(PlayerPrefsBridge.Instance.PlayerGVGCD > GameClient.ServerTime);
         }
 
         // ------------------------------------------------------------ F23 arena
