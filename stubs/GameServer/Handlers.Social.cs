@@ -358,11 +358,6 @@ namespace GameServer
             return new NetPacket.SnapshotGuild { Glory = player.Glory, GuildName = player.GuildName, NextApplyGuildTime = player.NextApplyGuildTime };
         }
 
-        private static void PushGuild(Session s)
-        {
-            s.Push(GuildSnapshot(s.State));
-        }
-
         /// <summary>The player joins the guild with that post; its applications end (its client is told).</summary>
         private static GuildMember Join(Session s, PlayerState st, Guild guild, GuildMember.GuildMemberType type)
         {
