@@ -30,8 +30,11 @@
 // - Clicks go through the Player's Click, as its `click` does (NGUI's UICamera.Click on UI
 //   objects, a press of the pointer on scene objects); typed text goes into the UIInput's value
 //   (Type).
-// - The server stand-in runs in-process (Server, Web, State: its one player; lock State to read
-//   or change it); the billing stand-in answers unpaid unless a test itself makes a purchase
+// - The server stand-in runs in-process (Server, Web, Store: its players, State: the one this
+//   game is signed in as; lock a player's state to read or change it, lock Store to look players
+//   up or read what they share); the named accounts of StartAccounts are held from its start, as
+//   the server's start arguments give them (InLobby signs in to one); the billing stand-in
+//   answers unpaid unless a test itself makes a purchase
 //   succeed (UnityEngine.Purchasing.StandInStore.ApproveNextPurchase).
 using System;
 using System.Collections.Generic;
@@ -60,13 +63,23 @@ namespace Game.Tests
         /// <summary>Password of the accounts the harness registers.</summary>
         public const string Password = "pw1234";
 
+        /// <summary>
+        /// The accounts the server holds from its start, as its start arguments would name them
+        /// (account, password, player name): the lobby's players (InLobby takes the first still
+        /// named), and the player of the tests' second client (SecondPlayer), last.
+        /// </summary>
+        public static readonly string[] StartAccounts = { "alice", Password, "Alice", "carol", Password, "Carol", "bob", Password, "Bob" };
+
         public readonly string DataPath;
-        public readonly PlayerState State = new PlayerState();
+        public readonly PlayerStore Store = new PlayerStore();
         public readonly GateServer Server;
         public WebServer Web { get; private set; }
         public readonly List<string> Log = new List<string>();
 
         int mAccounts;
+        string mAccount;
+        PlayerState mState;
+        readonly PlayerState mNobody = new PlayerState();
 
         public GameHarness()
         {
@@ -90,8 +103,9 @@ namespace Game.Tests
             setting.PatchURL = setting.PatchURL.Replace(web, freeWeb);
             setting.AppStoreUrl = setting.AppStoreUrl.Replace(web, freeWeb);
             setting.AppDownloadRedirect = setting.AppDownloadRedirect.Replace(web, freeWeb);
-            Server = new GateServer(setting.GateServPort, State);
-            Web = new WebServer(setting.NoticeURL, setting.NewsInfo, setting.PatchURL, State);
+            Store.AddAccounts(StartAccounts);
+            Server = new GateServer(setting.GateServPort, Store);
+            Web = new WebServer(setting.NoticeURL, setting.NewsInfo, setting.PatchURL, Store);
             Server.Start();
             Web.Start();
 
@@ -321,6 +335,8 @@ namespace Game.Tests
         public void Boot(bool sdk = false)
         {
             if (Launcher.GAME_ROOT != null) UnityEngine.Object.DestroyImmediate(Launcher.GAME_ROOT);
+            // The SDK build signs in with the platform's account, not a user name (see State).
+            if (sdk) mAccount = null;
             global::Player.Boot(sdk);
         }
 
@@ -341,6 +357,27 @@ namespace Game.Tests
             RunUntil(() => LoginScreen != null && Launcher.LauncherStatus == Launcher.STATUS_READY, "the login screen after logout", 20);
         }
 
+        /// <summary>
+        /// The server's state of the account this game last registered or signed in with (a blank
+        /// one before any). Lock it to read or change it.
+        /// </summary>
+        public PlayerState State
+        {
+            get
+            {
+                // Not under the store's lock: a request that waits for a state locked by the test
+                // holds it. The store's player list only grows.
+                if (mAccount == null)
+                {
+                    // Signed in through the platform: the player the client's session token names.
+                    string token = PlayerPrefsBridge.Instance == null ? null : PlayerPrefsBridge.Instance.Token;
+                    return Store.Players.Find(st => token != null && st.Token == token) ?? mNobody;
+                }
+                if (mState == null || mState.Account != mAccount) mState = Store.Players.Find(st => st.Account == mAccount);
+                return mState ?? mNobody;
+            }
+        }
+
         /// <summary>A fresh account name.</summary>
         public string NewAccount()
         {
@@ -354,6 +391,7 @@ namespace Game.Tests
         public void Register(string account)
         {
             AtLogin();
+            mAccount = account;
             UI_Login_View view = LoginView;
             Click(view.RegestBtnListener);
             Type(view.RegestAccountInput, account);
@@ -384,10 +422,9 @@ namespace Game.Tests
 
         /// <summary>
         /// A named player in the lobby, its main screen shown (GameApp loaded, the daily sign-in
-        /// done): the server's named player signed in again from the login screen, or else a new
-        /// account registered on the login screen, named with the naming request the game's naming
-        /// screen sends (SetDispTitle; the guide that leads there needs the level's trigger
-        /// colliders), then signed in. Tests close the windows they open.
+        /// done): the named player the game was signed in as, or else the first start account
+        /// (StartAccounts) still named, signed in from the login screen as the README does. Tests
+        /// close the windows they open.
         /// </summary>
         public void InLobby()
         {
@@ -403,14 +440,13 @@ namespace Game.Tests
                 account = State.Account;
                 named = account != null && State.Player != null && !string.IsNullOrEmpty(State.Player.Name) && State.Password == Password;
             }
-            if (!named)
+            for (int i = 0; !named && i < StartAccounts.Length - 3; i += 3)
             {
-                account = NewAccount();
-                Register(account);
-                RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
-                NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.SetDispTitle("Hero" + mAccounts));
-                RunUntil(() => { lock (State) return State.Player.Name == "Hero" + mAccounts; }, "the name on the server");
+                PlayerState st = Store.Players.Find(p => p.Account == StartAccounts[i]);
+                lock (st) named = st.Player != null && !string.IsNullOrEmpty(st.Player.Name) && st.Password == Password;
+                account = StartAccounts[i];
             }
+            Assert.True(named, "a start account with a named player");
             SignIn(account);
             RunUntil(() => Lobby != null, "the lobby", 20);
             CloseDailySignIn();
@@ -463,6 +499,7 @@ namespace Game.Tests
         public void SignIn(string account, string password = Password)
         {
             AtLogin();
+            if (Store.Players.Exists(st => st.Account == account)) mAccount = account;
             UI_Login_View view = LoginView;
             Type(view.AccountInput, account);
             Type(view.PasswordInput, password);
