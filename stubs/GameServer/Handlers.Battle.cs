@@ -212,8 +212,9 @@ namespace GameServer
 
         /// <summary>
         /// The arena result: a win moves the player to the arena's WindIdx (a loss to its LoseIdx,
-        /// as the history screen shows them) and gives the chest table's first chest; the fight
-        /// goes into the history.
+        /// as the history screen shows them) and gives the chest table's first chest, and an arena
+        /// reached for the first time its second (the stage-up chest of the climb's popup); the
+        /// fight goes into the history.
         /// </summary>
         static void PVPResult(Session s, NetPacket.PVPResult p)
         {
@@ -221,6 +222,7 @@ namespace GameServer
             NetPacket.EnterPvp match = st.PvpMatch;
             st.PvpMatch = null;
             PVP arena = Arenas().Find(a => a.Idx == st.Player.PVPIdx);
+            int best = st.MaxPvpIdx;
             p.S_LastPvpIdx = st.Player.PVPIdx;
             if (arena != null)
             {
@@ -236,6 +238,10 @@ namespace GameServer
                 if (chests.Count > 0)
                 {
                     p.S_WinChestReward = st.OpenChest(s, chests[0].Idx);
+                }
+                if (chests.Count > 1 && st.Player.PVPIdx > best)
+                {
+                    p.S_LevelChangeChest = st.OpenChest(s, chests[1].Idx);
                 }
             }
             PVPBattleResult record = new PVPBattleResult();

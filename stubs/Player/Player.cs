@@ -80,6 +80,7 @@ public static class Player
     {
         EngineHost.SetBuildScenes(BuildScenes);
         EngineHost.SceneBuilder = BuildScene;
+        EngineHost.PlaceholderAnimatorController = HeroModel.AnimatorController;
         SceneManager.LoadScene(0);
     }
 

@@ -1,10 +1,16 @@
 // Stand-in for Unity's animation: Animation/AnimationState/AnimationClip/AnimationEvent (legacy),
 // Animator/AnimatorStateInfo/AnimatorClipInfo/RuntimeAnimatorController/StateMachineBehaviour and
-// AnimationCurve/Keyframe. Nothing moves: clips are blank (length 0) and a played state is
-// "playing" until its time runs past its length (or back past 0), on the engine clock. On a
-// placeholder object (see EngineHost) any state asked for exists, as the prefab's clips would;
-// on objects the code makes, there are none. Animator controllers have no states here, so
-// nothing calls StateMachineBehaviour's messages.
+// AnimationCurve/Keyframe. Nothing moves. Legacy Animation: clips are blank (length 0) and a
+// played state is "playing" until its time runs past its length (or back past 0), on the engine
+// clock; on a placeholder object (see EngineHost) any state asked for exists, as the prefab's
+// clips would; on objects the code makes, there are none. Animator: runs as Unity's does, each
+// frame after Update (EngineHost.Step): the played state's clip advances by Time.deltaTime (so
+// with Time.timeScale) times the animator's speed, each of the clip's events whose time passes
+// is sent (SendMessage with its parameter) to the animator's object, and a clip that ends leaves
+// its state for the controller's default state, unless the state loops. A placeholder's
+// controller is prefab content: the host gives it (EngineHost.PlaceholderAnimatorController);
+// a blank one has no states, and a state played on it stays. Controllers have no state machine
+// behaviours, so nothing calls StateMachineBehaviour's messages.
 using System;
 using System.Collections.Generic;
 
@@ -21,10 +27,12 @@ namespace UnityEngine
     {
         readonly List<AnimationEvent> mEvents = new List<AnimationEvent>();
 
+        internal float mLength;
+
         internal AnimationClip() { }
 
-        /// <summary>Blank clips have no frames.</summary>
-        public float length { get { return 0f; } }
+        /// <summary>Seconds; blank clips have no frames.</summary>
+        public float length { get { return mLength; } }
 
         public AnimationEvent[] events { get { return mEvents.ToArray(); } }
 
@@ -133,6 +141,12 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         internal readonly List<AnimationClip> mClips = new List<AnimationClip>();
+        /// <summary>Each state's clip (none: a blank controller).</summary>
+        internal readonly Dictionary<string, AnimationClip> mStates = new Dictionary<string, AnimationClip>();
+        /// <summary>The states whose clip plays over and over.</summary>
+        internal readonly HashSet<string> mLooping = new HashSet<string>();
+        /// <summary>The state the animator starts in and goes to when another state's clip ends.</summary>
+        internal string mDefaultState;
 
         public AnimationClip[] animationClips { get { return mClips.ToArray(); } }
     }
@@ -154,18 +168,31 @@ namespace UnityEngine
         public AnimationClip clip { get { return mClip; } }
     }
 
-    /// <summary>Holds the parameters the code sets and the state it plays last; there are no
-    /// transitions, so no next state.</summary>
+    /// <summary>Plays its controller's states (see the file's head); holds the parameters the code
+    /// sets, which drive no transitions here, so there is never a next state.</summary>
     public class Animator : Behaviour
     {
+        static readonly List<Animator> sAnimators = new List<Animator>();
+
         readonly Dictionary<string, int> mIntegers = new Dictionary<string, int>();
         string mState = string.Empty;
         float mSpeed = 1f;
         AnimationClip mClip;
+        /// <summary>Seconds played of the state's clip.</summary>
+        float mTime;
+        /// <summary>Counts the states entered: an event that plays another state ends the old clip's events.</summary>
+        int mEntered;
         public RuntimeAnimatorController runtimeAnimatorController;
+
+        public Animator()
+        {
+            sAnimators.Add(this);
+        }
 
         internal override void FillAsPlaceholder()
         {
+            if ((object)runtimeAnimatorController != null) return;
+            if (EngineHost.PlaceholderAnimatorController != null) runtimeAnimatorController = EngineHost.PlaceholderAnimatorController(gameObject);
             if ((object)runtimeAnimatorController != null) return;
             runtimeAnimatorController = new RuntimeAnimatorController();
             runtimeAnimatorController.name = name;
@@ -177,21 +204,102 @@ namespace UnityEngine
             set { mSpeed = value; }
         }
 
+        /// <summary>The controller's default state, entered when none is played yet.</summary>
+        void Enter()
+        {
+            if (mState.Length > 0 || (object)runtimeAnimatorController == null || runtimeAnimatorController.mDefaultState == null) return;
+            Enter(runtimeAnimatorController.mDefaultState, runtimeAnimatorController.mStates[runtimeAnimatorController.mDefaultState]);
+        }
+
+        void Enter(string state, AnimationClip clip)
+        {
+            mState = state;
+            mClip = clip;
+            mTime = 0f;
+            mEntered++;
+        }
+
         public void Play(string stateName)
         {
-            mState = stateName;
-            mClip = null;
+            AnimationClip clip = null;
+            if ((object)runtimeAnimatorController != null && runtimeAnimatorController.mStates.Count > 0)
+            {
+                if (!runtimeAnimatorController.mStates.TryGetValue(stateName, out clip))
+                {
+                    Debug.LogWarning("Animator.GotoState: State could not be found");
+                    return;
+                }
+                Enter(stateName, clip);
+                return;
+            }
             if ((object)runtimeAnimatorController != null)
             {
                 foreach (AnimationClip c in runtimeAnimatorController.mClips)
                 {
-                    if (c.name == stateName) mClip = c;
+                    if (c.name == stateName) clip = c;
                 }
             }
-            if ((object)mClip == null)
+            if ((object)clip == null)
             {
-                mClip = new AnimationClip();
-                mClip.name = stateName;
+                clip = new AnimationClip();
+                clip.name = stateName;
+            }
+            Enter(stateName, clip);
+        }
+
+        /// <summary>Runs every animator of an active object for this frame (EngineHost.Step, after Update).</summary>
+        internal static void UpdateAll()
+        {
+            foreach (Animator a in sAnimators.ToArray())
+            {
+                if (a.mDestroyed)
+                {
+                    sAnimators.Remove(a);
+                    continue;
+                }
+                if (a.isActiveAndEnabled) a.Advance(Time.deltaTime * a.mSpeed);
+            }
+        }
+
+        /// <summary>Plays on by dt seconds of the clip: sends the events passed, leaves a state whose clip ended.</summary>
+        void Advance(float dt)
+        {
+            Enter();
+            RuntimeAnimatorController controller = runtimeAnimatorController;
+            if ((object)controller == null || !controller.mStates.ContainsKey(mState) || dt <= 0f) return;
+            int entered = mEntered;
+            bool looping = controller.mLooping.Contains(mState);
+            float length = mClip.length;
+            float from = mTime;
+            float to = mTime + dt;
+            while (true)
+            {
+                // Events from where the clip was up to where it is now; its last instant when it ends.
+                bool ends = to >= length;
+                foreach (AnimationEvent e in mClip.events)
+                {
+                    if (e.time < from || (ends ? e.time > length : e.time >= to)) continue;
+                    gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.RequireReceiver);
+                    if (entered != mEntered || !isActiveAndEnabled) return;
+                }
+                if (!ends)
+                {
+                    mTime = to;
+                    return;
+                }
+                if (!looping)
+                {
+                    Enter(controller.mDefaultState, controller.mStates[controller.mDefaultState]);
+                    return;
+                }
+                if (length <= 0f)
+                {
+                    mTime = 0f;
+                    return;
+                }
+                // A looping clip starts over and sends its events again.
+                from = 0f;
+                to -= length;
             }
         }
 
@@ -199,6 +307,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
+            Enter();
             AnimatorStateInfo info = new AnimatorStateInfo();
             info.mName = mState;
             info.mSpeed = 1f;
@@ -209,10 +318,42 @@ namespace UnityEngine
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
+            Enter();
             if ((object)mClip == null) return new AnimatorClipInfo[0];
             AnimatorClipInfo info = new AnimatorClipInfo();
             info.mClip = mClip;
             return new AnimatorClipInfo[] { info };
+        }
+    }
+
+    /// <summary>Builds the controllers the host gives placeholders (EngineHost.AnimatorController).</summary>
+    internal static class AnimatorControllers
+    {
+        internal static RuntimeAnimatorController Create(string name, string defaultState, IDictionary<string, string> states, ICollection<string> looping, float clipLength)
+        {
+            RuntimeAnimatorController controller = new RuntimeAnimatorController();
+            controller.name = name;
+            Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+            foreach (KeyValuePair<string, string> state in states)
+            {
+                AnimationClip clip;
+                if (!clips.TryGetValue(state.Value, out clip))
+                {
+                    clip = new AnimationClip();
+                    clip.name = state.Value;
+                    clip.mLength = clipLength;
+                    clips[state.Value] = clip;
+                    controller.mClips.Add(clip);
+                }
+                controller.mStates[state.Key] = clip;
+            }
+            foreach (string state in looping)
+            {
+                if (controller.mStates.ContainsKey(state)) controller.mLooping.Add(state);
+            }
+            if (!controller.mStates.ContainsKey(defaultState)) throw new ArgumentException("no state " + defaultState);
+            controller.mDefaultState = defaultState;
+            return controller;
         }
     }
 

@@ -16,7 +16,7 @@ namespace UnityEngine
     /// <list type="bullet">
     /// <item><c>Step(float deltaSeconds)</c>: runs one frame: advances Time (scaled by
     /// Time.timeScale), performs pending scene loads, calls Start on new behaviours, FixedUpdate
-    /// (as many fixed steps as fit), Update, due Invokes, coroutines, LateUpdate, end-of-frame
+    /// (as many fixed steps as fit), Update, due Invokes, coroutines, the animators, LateUpdate, end-of-frame
     /// coroutines and the deferred destroys.</item>
     /// <item><c>SetBuildScenes(params string[] names)</c>: the build's scene list (build index =
     /// position); a scene loaded by a name not in it is appended with the next index.</item>
@@ -33,6 +33,8 @@ namespace UnityEngine
     /// the scene file held them); AddComponent adds it plain, as the code's own AddComponent
     /// does. <c>IsFieldContainer(t)</c>: t only holds the objects made for a field (paths look
     /// through it).</item>
+    /// <item><c>PlaceholderAnimatorController</c>: the controller (states and clips, made with
+    /// <c>AnimatorController</c>) that a placeholder's Animator holds, as the prefab held it.</item>
     /// <item><c>PersistentDataPath</c>: the folder of Application.persistentDataPath (PlayerPrefs
     /// file); <c>ResourcesPath</c>: folder whose files Resources.Load returns as TextAssets.</item>
     /// <item><c>Pause(bool paused)</c>: the app goes to the background / comes back
@@ -85,6 +87,20 @@ namespace UnityEngine
         /// <summary>Called for each scene that is loaded, before SceneManager.sceneLoaded: the
         /// host creates the scene's objects here.</summary>
         public static Action<Scene, LoadSceneMode> SceneBuilder;
+
+        /// <summary>The controller a placeholder's Animator holds (prefab content: the model's
+        /// states and clips), given for the Animator's object; null for a blank controller (no
+        /// states: a played state stays). The host builds it with AnimatorController.</summary>
+        public static Func<GameObject, RuntimeAnimatorController> PlaceholderAnimatorController;
+
+        /// <summary>A controller whose states each play a clip of clipLength seconds (states maps
+        /// a state to its clip's name; states naming one clip share it): the animator starts in
+        /// defaultState, a state in looping plays its clip over and over, any other goes to
+        /// defaultState once its clip has played.</summary>
+        public static RuntimeAnimatorController AnimatorController(string name, string defaultState, IDictionary<string, string> states, ICollection<string> looping, float clipLength)
+        {
+            return AnimatorControllers.Create(name, defaultState, states, looping, clipLength);
+        }
 
         /// <summary>True once Application.Quit has been called.</summary>
         public static bool QuitRequested { get; internal set; }
@@ -171,6 +187,7 @@ namespace UnityEngine
             CallAll("Update");
             RunInvokes();
             RunCoroutines(Phase.Update);
+            Animator.UpdateAll();
             RunStarts();
             CallAll("LateUpdate");
             RunTimedDestroys();

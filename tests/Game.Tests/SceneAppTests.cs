@@ -199,17 +199,18 @@ namespace Game.Tests
 
         /// <summary>
         /// The dungeon's monster (JOBS 2a MONSTER, MultiMonsterEventBehaviour) fights in the battle
-        /// scene with a PVEApp of its own; the fight's result goes to the server
-        /// (MonsterBattleReport) and only its reply ends the fight. Fled (past the first chapter,
-        /// whose fights can't be left), it is a loss: the dungeon comes back with the monster
-        /// still there.
+        /// scene with a PVEApp of its own; the fight runs on its own and a strong team wins it.
+        /// Its result goes to the server (MonsterBattleReport), and only the reply ends the fight:
+        /// back in the dungeon the monster's loot shows, given on the server, its event done.
         /// </summary>
         [Fact]
-        public void S4_ADungeonMonsterFightsAndAFledFightIsReportedAsLost()
+        public void S4_ADungeonMonsterIsBeatenForItsLoot()
         {
             NewPlayerInLobby();
-            ToWorldMapAtChapter(2);
-            G.Click("WorldMapRoot/UI_WorldMap/S0/Level_2");
+            SignInAgain(st => TeamLevel(st, 30));
+            ToWorldMap();
+            Chapters chapter = Chapters.ChaptersFetcher.GetChaptersCopy(PlayerPrefsBridge.Instance.MainChapterIdx);
+            G.Click("WorldMapRoot/UI_WorldMap/S0/Level_" + chapter.Idx);
             G.RunUntil(() => G.Label("UI_MainLevel/Title") != null, "the main level's screen");
             G.Click(UnityEngine.Object.FindObjectOfType<UI_WorldMap_View>().EnterBtn);
             G.RunUntil(() => G.App is MultiDungeonsApp, "the dungeon", 20);
@@ -226,16 +227,14 @@ namespace Game.Tests
             UI_BeforeFight_Logic before = null;
             ThroughDialogues(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the monster's fight");
             G.RunUntil(() => dungeon.CurrentBattleScene.activeInHierarchy, "the battle scene after the camera's flight");
-            GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
-            G.RunUntil(() => flee.activeInHierarchy, "the flee button");
-            G.Click(flee);
-            UI_AfterFight_View after = null;
-            G.RunUntil(() => (after = UnityEngine.Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result after the server's reply");
-            Assert.True(after.FailedUI.activeInHierarchy, "the result shows the defeat");
+            int gold;
+            lock (G.State) gold = G.State.Player.Gold;
+            UI_AfterFight_View after = FightToTheEnd(before);
+            Assert.True(after.WinUI.activeInHierarchy, "the result shows the victory");
+            lock (G.State) Assert.Equal(gold + chapter.UiDropIdx[0, 1], G.State.Player.Gold);
             G.Wait(1.5f);
             G.Click(after.QuitBtnListener);
-            G.RunUntil(() => !dungeon.CurrentBattleScene.activeInHierarchy && G.Find("UI_MultiDungeons") != null, "the dungeon again");
-            Assert.True(monster != null, "the monster is still there");
+            G.RunUntil(() => !dungeon.CurrentBattleScene.activeInHierarchy && UnityEngine.Object.FindObjectsOfType<UI_ChestRewardNew_Logic>().Any(c => c.gameObject.activeInHierarchy), "the dungeon again, with the monster's loot");
         }
 
         /// <summary>The player signed in again after change made its server state.</summary>
@@ -336,8 +335,8 @@ namespace Game.Tests
             G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
         }
 
-        /// <summary>A new player with the key heirloom of a house and three heroes.</summary>
-        void KeyPlayer(GameApp.LobbyFunction house, int mainChapter)
+        /// <summary>A new player with the key heirloom of a house and three heroes of that level.</summary>
+        void KeyPlayer(GameApp.LobbyFunction house, int mainChapter, int level = 1)
         {
             NewPlayerInLobby();
             SignInAgain(st =>
@@ -345,7 +344,34 @@ namespace Game.Tests
                 st.Heirlooms[(int)house] = 1;
                 st.AddHero(110003005);
                 st.Player.MainChapterIdx = mainChapter;
+                TeamLevel(st, level);
             });
+        }
+
+        /// <summary>The player's heroes at that level (30: a strong team).</summary>
+        static void TeamLevel(GameServer.PlayerState st, int level)
+        {
+            foreach (Hero hero in st.Heroes)
+            {
+                hero.Level = level;
+                hero.CalculatedProperties();
+            }
+        }
+
+        /// <summary>
+        /// Taps the fight button and lets the fight run on its own, no card played, to the game's
+        /// own result screen; no script fails meanwhile.
+        /// </summary>
+        UI_AfterFight_View FightToTheEnd(UI_BeforeFight_Logic before)
+        {
+            GameObject fight = before.GetComponent<UI_BeforeFight_View>().FightBtnListener;
+            G.RunUntil(() => fight.activeInHierarchy, "the fight button");
+            int exceptions = EngineHost.ExceptionCount;
+            G.Click(fight);
+            UI_AfterFight_View after = null;
+            G.RunUntil(() => (after = UnityEngine.Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result", 120);
+            Assert.True(exceptions == EngineHost.ExceptionCount, "a script failed in the fight: " + EngineHost.LastException);
+            return after;
         }
 
         /// <summary>The arena house's screen (a tap on the PVP house) with a team of three set.</summary>
@@ -367,9 +393,9 @@ namespace Game.Tests
         /// first floor (the tower house's screen) and entered with a team of three: the floor's
         /// fight before its first round.
         /// </summary>
-        UI_BeforeFight_Logic EnterTowerFloor(int mainChapter = 1)
+        UI_BeforeFight_Logic EnterTowerFloor(int mainChapter = 1, int level = 1)
         {
-            KeyPlayer(GameApp.LobbyFunction.EndlessTowar, mainChapter);
+            KeyPlayer(GameApp.LobbyFunction.EndlessTowar, mainChapter, level);
             G.Lobby.FocusOnBuilding("EndLessTower");
             G.Settle();
             UI_EndlessTower_View tower = UnityEngine.Object.FindObjectOfType<UI_EndlessTower_View>();
@@ -398,6 +424,61 @@ namespace Game.Tests
             EnterTowerFloor();
             Assert.Equal(SceneBridge.EndLessTower1, SceneManager.GetActiveScene().name);
             lock (G.State) Assert.Equal(G.State.EndlessTowerIdx, PlayerPrefsBridge.Instance.EndlessTowerActivityIdx);
+        }
+
+        /// <summary>
+        /// A strong team wins the tower's first floor in a fight that runs on its own. The result
+        /// goes to the server (EndlessTowerResult) with the heroes' hp left; its reply leads to the
+        /// next floor and offers two of the player's heirlooms, and the one picked joins the
+        /// tower's heirloom spells; the lobby comes back.
+        /// </summary>
+        [Fact]
+        public void S6_AWonTowerFloorLeadsToTheNextWithAnHeirloomPicked()
+        {
+            UI_BeforeFight_Logic before = EnterTowerFloor(2, 30);
+            List<EndlessTowerActivity> floors = ConfigDatabase.Instance.GetList<EndlessTowerActivity>();
+            UI_AfterFight_View after = FightToTheEnd(before);
+            Assert.True(after.WinUI.activeInHierarchy, "the result shows the victory");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            UI_ChooseHeirloom_View choose = null;
+            G.RunUntil(() => (choose = UnityEngine.Object.FindObjectOfType<UI_ChooseHeirloom_View>()) != null && choose.gameObject.activeInHierarchy, "the heirlooms to pick from");
+            int offered;
+            lock (G.State)
+            {
+                Assert.Equal(floors[1].Idx, G.State.EndlessTowerIdx);
+                Assert.All(G.State.EndlessTowerHeroHp.Values, hp => Assert.True(hp > 0));
+                offered = G.State.EndlessTowerOffer[0];
+            }
+            G.Click(choose.LeftHeirlooms[0].gameObject);
+            G.Click(choose.OKChooseHeirloomBtn[0]);
+            G.RunUntil(() => !choose.gameObject.activeInHierarchy, "the pick answered");
+            lock (G.State) Assert.Contains(offered, G.State.EndlessTowerSpells);
+            G.Click(after.QuitBtnListener);
+            G.RunUntil(() => G.Lobby != null, "the lobby after the floor", 20);
+        }
+
+        /// <summary>
+        /// A new player's team of level 1 against the first floor's stronger heroes: the fight runs
+        /// on its own to a defeat, reported with the team at 0 hp; the server keeps the floor.
+        /// </summary>
+        [Fact]
+        public void S6_ATowerFloorIsLostAgainstStrongerHeroes()
+        {
+            UI_BeforeFight_Logic before = EnterTowerFloor(2);
+            int floor;
+            lock (G.State) floor = G.State.EndlessTowerIdx;
+            UI_AfterFight_View after = FightToTheEnd(before);
+            Assert.True(after.FailedUI.activeInHierarchy, "the result shows the defeat");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            G.RunUntil(() => G.Lobby != null, "the lobby after the floor", 20);
+            lock (G.State)
+            {
+                Assert.Equal(floor, G.State.EndlessTowerIdx);
+                Assert.Equal(3, G.State.EndlessTowerHeroHp.Count);
+                Assert.All(G.State.EndlessTowerHeroHp.Values, hp => Assert.Equal(0, hp));
+            }
         }
 
         /// <summary>
@@ -438,13 +519,14 @@ namespace Game.Tests
         /// world map's challenge level, its screen, the team window a new player's empty
         /// challenge team opens, enter): the fight before its first round.
         /// </summary>
-        UI_BeforeFight_Logic EnterChallenge(Chapters challenge, int mainChapter, out int vigorBefore)
+        UI_BeforeFight_Logic EnterChallenge(Chapters challenge, int mainChapter, int level, out int vigorBefore)
         {
             NewPlayerInLobby();
             SignInAgain(st =>
             {
                 st.AddHero(110003005);
                 st.Player.MainChapterIdx = mainChapter;
+                TeamLevel(st, level);
             });
             ToWorldMap();
             G.Click("WorldMapRoot/UI_WorldMap/S" + challenge.SectionIdx + "/Level_" + challenge.Idx);
@@ -468,38 +550,36 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A challenge level is fought with the chosen team (its vigor and a try spent), its result
-        /// goes to the server (ChallengeLevelsPassed) and, once answered, the chapter info brings
-        /// the world map back. Fled (past the first chapter), it is a loss: no best difficulty is
-        /// recorded and the try stays spent.
+        /// A challenge level is fought with the chosen team (its vigor and a try spent): the fight
+        /// runs on its own, and a strong team wins it. The result goes to the server
+        /// (ChallengeLevelsPassed), whose reply shows the level's chest, its loot given; the best
+        /// difficulty beaten is kept.
         /// </summary>
         [Fact]
-        public void S5_AChallengeIsFoughtWithTheChosenTeamAndAFledOneIsReported()
+        public void S5_AChallengeIsWonByTheChosenTeamForItsChest()
         {
             int vigor;
-            UI_BeforeFight_Logic before = EnterChallenge(Challenge, 2, out vigor);
+            UI_BeforeFight_Logic before = EnterChallenge(Challenge, 2, 30, out vigor);
             Assert.Contains(SceneManager.GetActiveScene().name, new[] { SceneBridge.EndLessTower1, SceneBridge.EndLessTower2 });
+            int gold;
             lock (G.State)
             {
                 Assert.Equal(vigor - Challenge.Vigor, G.State.Player.Vigor);
                 Assert.All(G.State.ChallengeMembers, idx => Assert.Contains(G.State.Heroes, h => h.Idx == idx));
+                gold = G.State.Player.Gold;
             }
-            GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
-            G.RunUntil(() => flee.activeInHierarchy, "the flee button");
-            float fled = Time.time;
-            G.Click(flee);
-            UI_AfterFight_View after = null;
-            G.RunUntil(() => (after = UnityEngine.Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
+            UI_AfterFight_View after = FightToTheEnd(before);
+            Assert.True(after.WinUI.activeInHierarchy, "the result shows the victory");
             G.Wait(1.5f);
             G.Click(after.QuitBtnListener);
-            G.RunUntil(() => G.App is WorldApp, "the world map after the challenge", 20);
-            // The reply brought it back, not ChallengeApp's 20 s wait for a lost reply.
-            Assert.True(Time.time - fled < 20f, "the map came back after " + (Time.time - fled) + " s");
+            G.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UI_ChestRewardNew_Logic>().Any(c => c.gameObject.activeInHierarchy), "the level's chest after the server's reply");
+            Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(Challenge.UIChestIdx[0]);
             lock (G.State)
             {
                 int[] state = G.State.Challenges[Challenge.ChallengePid];
-                Assert.Equal(-1, state[0]);
+                Assert.Equal((int)Challenge.ChapterQuality, state[0]);
                 Assert.Equal(2, state[2]);
+                Assert.Equal(gold + chest.Loots.Where(l => l.Idx == 1001).Sum(l => l.Amount), G.State.Player.Gold);
             }
         }
 
@@ -532,13 +612,14 @@ namespace Game.Tests
 
         /// <summary>
         /// An arena search (a ticket spent) finds a match and loads the arena with the chosen
-        /// team. The fight's result goes to the server (PVPResult) and its reply decides the
-        /// popup: a fled fight (past the first chapter) is a loss, at the lowest arena no step
-        /// down, so the plain defeat popup; the server keeps the fight in the history; its quit
-        /// leads back to the lobby and its arena house.
+        /// team; the fight runs on its own (the shadow of the team, which strikes second, loses).
+        /// The result goes to the server (PVPResult), whose reply moves the player up an arena and
+        /// decides the popup: the climb's, with the win's chest and the new stage's chest, opened
+        /// one after the other; the server keeps the fight in the history; the lobby comes back
+        /// with its arena house.
         /// </summary>
         [Fact]
-        public void S7_AnArenaSearchLoadsTheArenaAndAFledFightIsReportedAsALoss()
+        public void S7_AnArenaFightIsWonForTheNextArenaAndItsChests()
         {
             KeyPlayer(GameApp.LobbyFunction.PVP, 2);
             UI_NormalPVP_View search = ToArena();
@@ -550,33 +631,26 @@ namespace Game.Tests
             Assert.Equal(SceneBridge.Pvp, SceneManager.GetActiveScene().name);
             UI_BeforeFight_Logic before = null;
             G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
-            int arena;
+            PVP arena;
             lock (G.State)
             {
-                arena = G.State.Player.PVPIdx;
+                arena = ConfigDatabase.Instance.GetList<PVP>().First(a => a.Idx == G.State.Player.PVPIdx);
                 Assert.Equal(tickets - 1, G.State.Player.PvpTicket);
                 // The match's team is the player's chosen heroes (sent as their places in the collection).
                 int[,] team = G.State.PvpMatch.S_AttackerQueue;
                 for (int i = 0; i < team.GetLength(0); i++) Assert.Contains(G.State.Heroes, h => h.Idx == team[i, 0]);
             }
-            GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
-            G.RunUntil(() => flee.activeInHierarchy, "the flee button");
-            G.Click(flee);
-            UI_AfterFight_View after = null;
-            G.RunUntil(() => (after = UnityEngine.Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
+            UI_AfterFight_View after = FightToTheEnd(before);
+            Assert.True(after.WinUI.activeInHierarchy, "the result shows the victory");
             G.Wait(1.5f);
             G.Click(after.QuitBtnListener);
-            UI_PVP_BattleFailPopup defeat = null;
-            G.RunUntil(() => (defeat = UnityEngine.Object.FindObjectOfType<UI_PVP_BattleFailPopup>()) != null && defeat.gameObject.activeInHierarchy, "the defeat popup after the server's reply");
+            UI_PVP_StageUpPopup climb = null;
+            G.RunUntil(() => (climb = UnityEngine.Object.FindObjectOfType<UI_PVP_StageUpPopup>()) != null && climb.PVPStateInfo.text.EndsWith(" " + arena.Level), "the climb's popup after the server's reply");
             lock (G.State)
             {
-                Assert.Equal(arena, G.State.Player.PVPIdx);
-                Assert.Equal(WelbeDex.Classes.DataDesc.PVPBattleResult.FightResult.Lose, G.State.PvpHistory[0].Result);
+                Assert.Equal(arena.WindIdx, G.State.Player.PVPIdx);
+                Assert.Equal(WelbeDex.Classes.DataDesc.PVPBattleResult.FightResult.WIN, G.State.PvpHistory[0].Result);
             }
-            G.Click(defeat.QuitBtn);
-            // Back in the lobby, which opens the arena house again.
-            G.RunUntil(() => G.Lobby != null && UnityEngine.Object.FindObjectOfType<UI_PVP_Logic>() != null, "the arena house after the fight", 20);
         }
-
     }
 }

@@ -290,10 +290,10 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         public string JudgeCoefficient1;
         public int JudgeCoefficient2;
         public JudgeState JudgeType;
-        public int MagicCoefficient;
+        public float MagicCoefficient;
         public int MaxCount;
         public ObjectiveType OType;
-        public int PhysicalCoefficient;
+        public float PhysicalCoefficient;
         public SpecialEffect SkillSpecialEffect;
         public ObjectiveTeam Team;
         public float TriggerProbality;
