@@ -644,8 +644,10 @@ namespace Game.Tests
             Assert.True(after.WinUI.activeInHierarchy, "the result shows the victory");
             G.Wait(1.5f);
             G.Click(after.QuitBtnListener);
-            UI_PVP_StageUpPopup climb = null;
-            G.RunUntil(() => (climb = UnityEngine.Object.FindObjectOfType<UI_PVP_StageUpPopup>()) != null && climb.PVPStateInfo.text.EndsWith(" " + arena.Level), "the climb's popup after the server's reply");
+            // The climb's popup names the arena reached (the first stage's name and the arena's level).
+            PVP next = ConfigDatabase.Instance.GetList<PVP>().First(a => a.Idx == arena.WindIdx);
+            string reached = LTLocalization.Get(920150021, new object[] { LTLocalization.Get(920150058) + " " + next.Level });
+            G.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UI_PVP_StageUpPopup>().Any(p => p.gameObject.activeInHierarchy && p.StageChangeInfo.text == reached), "the climb's popup after the server's reply");
             lock (G.State)
             {
                 Assert.Equal(arena.WindIdx, G.State.Player.PVPIdx);
