@@ -205,7 +205,7 @@ namespace UnityEngine
         }
 
         /// <summary>The controller's default state, entered when none is played yet.</summary>
-        void Enter()
+        void EnterDefault()
         {
             if (mState.Length > 0 || (object)runtimeAnimatorController == null || runtimeAnimatorController.mDefaultState == null) return;
             Enter(runtimeAnimatorController.mDefaultState, runtimeAnimatorController.mStates[runtimeAnimatorController.mDefaultState]);
@@ -219,6 +219,8 @@ namespace UnityEngine
             mEntered++;
         }
 
+        /// <summary>Enters the state, from its clip's start; the state already playing goes on
+        /// (Unity's Play without a time).</summary>
         public void Play(string stateName)
         {
             AnimationClip clip = null;
@@ -229,7 +231,8 @@ namespace UnityEngine
                     Debug.LogWarning("Animator.GotoState: State could not be found");
                     return;
                 }
-                Enter(stateName, clip);
+                EnterDefault();
+                if (stateName != mState) Enter(stateName, clip);
                 return;
             }
             if ((object)runtimeAnimatorController != null)
@@ -264,7 +267,7 @@ namespace UnityEngine
         /// <summary>Plays on by dt seconds of the clip: sends the events passed, leaves a state whose clip ended.</summary>
         void Advance(float dt)
         {
-            Enter();
+            EnterDefault();
             RuntimeAnimatorController controller = runtimeAnimatorController;
             if ((object)controller == null || !controller.mStates.ContainsKey(mState) || dt <= 0f) return;
             int entered = mEntered;
@@ -307,7 +310,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            Enter();
+            EnterDefault();
             AnimatorStateInfo info = new AnimatorStateInfo();
             info.mName = mState;
             info.mSpeed = 1f;
@@ -318,7 +321,7 @@ namespace UnityEngine
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            Enter();
+            EnterDefault();
             if ((object)mClip == null) return new AnimatorClipInfo[0];
             AnimatorClipInfo info = new AnimatorClipInfo();
             info.mClip = mClip;
