@@ -98,6 +98,7 @@ public static class Player
         EngineHost.SetBuildScenes(BuildScenes);
         EngineHost.SceneBuilder = BuildScene;
         Prefabs.Install();
+        EngineHost.PlaceholderAnimatorController = HeroModel.AnimatorController;
         SceneManager.LoadScene(0);
     }
 
