@@ -162,6 +162,9 @@ namespace Game.Tests
                         + " script exceptions meanwhile; last: " + (e == null ? "none" : e.ToString()) + "; shown: " + Shown() + "; log: " + string.Join(" / ", LogTail(12)) + ")");
                 }
                 EngineHost.Step(Dt);
+                // While a request awaits its reply, frames keep near the wall clock's pace (one a
+                // millisecond), so that a slow reply doesn't run the game's timers out meanwhile.
+                if (NetworkApp.Instance != null && NetworkApp.Instance.SentProtocolCode != 0) System.Threading.Thread.Sleep(1);
             }
         }
 
