@@ -863,6 +863,11 @@ namespace Game.Tests
             G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(929990091)), "the no-dice tip");
             G.Settle();
             lock (G.State) Assert.Equal(pos, G.State.SevenDayPos);
+            // The collection rewards page: a tier per mushroom count, each its chest of the settings.
+            int faults = EngineHost.ExceptionCount;
+            G.Click(view.CheckRewardBtn);
+            Assert.True(view.RewardsPage.activeInHierarchy, "the rewards page");
+            Assert.True(faults == EngineHost.ExceptionCount, "the rewards page runs: " + EngineHost.LastException);
             G.Click(view.QuitBtn);
         }
 
