@@ -235,8 +235,10 @@ namespace GameServer
                     {
                         Chest chest = GiveDrop(s, run);
                         run.TreasureNum += ground.HasFragment ? 1 : 0;
-                        s.PushAfter(new NetPacket.MultiDungeonsSmallEvent { S_PlayerIdx = st.Player.Idx, S_Chest = chest, S_TreasureNum = run.TreasureNum });
+                        // The jar's reply checks for the settlement at once (MultiSmallEventBehaviour
+                        // → CheckSettlementState): a last jar's settlement goes before it.
                         EndEvent(s, run);
+                        s.PushAfter(new NetPacket.MultiDungeonsSmallEvent { S_PlayerIdx = st.Player.Idx, S_Chest = chest, S_TreasureNum = run.TreasureNum });
                         break;
                     }
                 case BaseEvent.EType.MONSTER:
@@ -297,8 +299,14 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The first chapter id past the main chapters: the client bands chapter ids as main,
+        /// challenge, multi, treasure and boss (WorldMapUIController.MinChanllengeIdx).
+        /// </summary>
+        private const int MAIN_CHAPTERS_END = 152000000;
+
+        /// <summary>
         /// Leaves the dungeon. A settled main-chapter dungeon counts as passed: the main chapter
-        /// moves on to the next chapter.
+        /// moves on to the next main chapter (the last one stays: the map needs a main chapter).
         /// </summary>
         static void MultiDungeonsLogout(Session s, NetPacket.MultiDungeonsLogout p)
         {
@@ -310,7 +318,7 @@ namespace GameServer
                 Chapters next = null;
                 foreach (Chapters chapter in ConfigDatabase.Instance.GetList<Chapters>())
                 {
-                    if (chapter.Idx > run.Chapter.Idx && (next == null || chapter.Idx < next.Idx))
+                    if (chapter.Idx > run.Chapter.Idx && chapter.Idx < MAIN_CHAPTERS_END && (next == null || chapter.Idx < next.Idx))
                     {
                         next = chapter;
                     }

@@ -269,6 +269,25 @@ namespace Game.Tests
             input.value = text;
         }
 
+        /// <summary>
+        /// Opens the reward chests that the chest screen (UI_ChestReward_New) shows as the user
+        /// does, by taps on its background at a finger's pace (the drop, a chest opened, its goods
+        /// gathered into the bag), until the screen closes.
+        /// </summary>
+        public void OpenChests()
+        {
+            Func<UI_ChestRewardNew_Logic> shown = () => UnityEngine.Object.FindObjectsOfType<UI_ChestRewardNew_Logic>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+            RunUntil(() => shown() != null, "the chest screen");
+            RunUntil(() =>
+            {
+                UI_ChestRewardNew_Logic chests = shown();
+                if (chests == null) return true;
+                Click(chests.GetComponent<UI_ChestRewardNew_View>().background);
+                Wait(0.5f);
+                return false;
+            }, "the chests opened and their screen closed");
+        }
+
         /// <summary>The confirm/warning dialog, when shown.</summary>
         public UI_WarningTips_Logic Warning
         {

@@ -178,32 +178,88 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A tap on the dungeon's floor tile at pos (GameCamera's tap gesture casts its ray onto
-        /// the ground layers, 10 and 11), once the tile stands still (a ground group's tiles
-        /// rise into place as it loads).
+        /// From the world map, the main chapter's level and its screen's enter: the chapter's
+        /// dungeon; its hero once free to walk (the first visit's dialogue read meanwhile).
         /// </summary>
-        void TapGround(Vector3 pos)
+        MultiDungeonsController EnterMainChapter(Chapters chapter)
         {
-            RaycastHit hit;
-            Assert.True(Physics.Raycast(new Ray(pos + Vector3.up * 10f, Vector3.down), out hit, 100f, (1 << 10) | (1 << 11)), "a floor tile at " + pos);
-            Transform tile = hit.collider.transform;
-            Vector3 last = tile.position + Vector3.up;
-            G.RunUntil(() =>
-            {
-                bool still = tile.position == last;
-                last = tile.position;
-                return still;
-            }, "the tile at rest");
-            G.Click(tile.gameObject);
+            G.Click("WorldMapRoot/UI_WorldMap/S" + chapter.SectionIdx + "/Level_" + chapter.Idx);
+            G.RunUntil(() => G.Label("UI_MainLevel/Title") == chapter.Name, "the main level's screen");
+            G.Click(UnityEngine.Object.FindObjectOfType<UI_WorldMap_View>().EnterBtn);
+            G.RunUntil(() => G.App is MultiDungeonsApp, "the dungeon", 20);
+            MultiDungeonsController hero = (MultiDungeonsController)((MultiDungeonsApp)G.App).Controller;
+            ThroughDialogues(() => !hero.IsForbidenMove, "the hero free to walk");
+            return hero;
         }
 
-        [Fact]
-        public void S4_AMainLevelEntersItsDungeonWhereAChestGivesItsLoot()
+        /// <summary>
+        /// A tap on the dungeon's event of that kind once the hero is free to walk (GameCamera's tap
+        /// gesture casts its ray onto the event's ground): the hero walks there and meets it.
+        /// </summary>
+        T WalkOnto<T>(MultiDungeonsController hero) where T : EventBehaviour
         {
-            // A new player: the first chapter, its dungeon not yet visited.
+            ThroughDialogues(() => !hero.IsForbidenMove, "the hero free to walk");
+            T ev = UnityEngine.Object.FindObjectOfType<T>();
+            Assert.True(ev != null, "a " + typeof(T).Name + " in the dungeon");
+            G.Click(ev.gameObject);
+            return ev;
+        }
+
+        /// <summary>The monster's fight met, won by the team and its result's quit: its loot chest opened.</summary>
+        UI_AfterFight_View BeatTheMonster(MultiDungeonsController hero)
+        {
+            MultiDungeonsApp dungeon = (MultiDungeonsApp)G.App;
+            WalkOnto<MultiMonsterEventBehaviour>(hero);
+            UI_BeforeFight_Logic before = null;
+            ThroughDialogues(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the monster's fight");
+            G.RunUntil(() => dungeon.CurrentBattleScene.activeInHierarchy, "the battle scene after the camera's flight");
+            UI_AfterFight_View after = FightToTheEnd(before);
+            Assert.True(after.WinUI.activeInHierarchy, "the result shows the victory");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            G.OpenChests();
+            Assert.False(dungeon.CurrentBattleScene.activeInHierarchy, "the dungeon again");
+            return after;
+        }
+
+        /// <summary>The dungeon's last event met: the settlement's summary, whose quit opens the world map.</summary>
+        WorldApp LeaveSettledDungeon()
+        {
+            UI_AdventureSettlement_View summary = null;
+            G.RunUntil(() => (summary = UnityEngine.Object.FindObjectOfType<UI_AdventureSettlement_View>()) != null && summary.QuitBtn.activeInHierarchy, "the dungeon's summary", 20);
+            G.Click(summary.QuitBtn);
+            G.RunUntil(() => G.App is WorldApp, "the world map after the dungeon", 20);
+            return (WorldApp)G.App;
+        }
+
+        /// <summary>The main chapter's dungeon won from the world map: its events met one by one (chest, monster, jar), back on the map.</summary>
+        void WinMainChapter()
+        {
+            MultiDungeonsController hero = EnterMainChapter(Chapters.ChaptersFetcher.GetChaptersCopy(PlayerPrefsBridge.Instance.MainChapterIdx));
+            WalkOnto<MultiChestEventBehaviour>(hero);
+            G.OpenChests();
+            BeatTheMonster(hero);
+            WalkOnto<MultiSmallEventBehaviour>(hero);
+            LeaveSettledDungeon();
+        }
+
+        /// <summary>
+        /// A new player's first main chapter, won through its dungeon (S4) by taps on its events,
+        /// which walk the hero onto them: the first visit's dialogue; the chest, whose loot the
+        /// chest screen's taps open (given on the server); the monster, whose fight a strong team
+        /// wins (its result sent, MonsterBattleReport; the reply's loot chest opened back in the
+        /// dungeon); the jar behind the monster, whose screen opens as the hero reaches it. That
+        /// last event settles the dungeon: its summary's quit leaves for the world map, where the
+        /// next chapter is open.
+        /// </summary>
+        [Fact]
+        public void S4_AMainChapterIsWonThroughItsDungeonAndTheNextOpens()
+        {
             NewPlayerInLobby();
+            SignInAgain(st => TeamLevel(st, 30));
             ToWorldMap();
             Chapters chapter = Chapters.ChaptersFetcher.GetChaptersCopy(PlayerPrefsBridge.Instance.MainChapterIdx);
+            Chapters next = Chapters.ChaptersFetcher.GetChaptersCopy(chapter.Idx + 1);
             G.Click("WorldMapRoot/UI_WorldMap/S0/Level_" + chapter.Idx);
             G.RunUntil(() => G.Label("UI_MainLevel/Title") == chapter.Name, "the main level's screen");
             G.Click(UnityEngine.Object.FindObjectOfType<UI_WorldMap_View>().EnterBtn);
@@ -214,9 +270,7 @@ namespace Game.Tests
             // A first visit opens with the chapter's dialogue.
             G.RunUntil(() => GUIBridge.Instance.DialogueUI != null, "the chapter's opening dialogue");
             Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(chapter.OnEnterDialogIdx, 1).DialogueText, ReadDialogue());
-
             MultiDungeonsController hero = (MultiDungeonsController)((MultiDungeonsApp)G.App).Controller;
-            G.RunUntil(() => !hero.IsForbidenMove, "the hero free to walk after its entrance");
 
             int gold, cakes;
             lock (G.State)
@@ -224,53 +278,27 @@ namespace Game.Tests
                 gold = G.State.Player.Gold;
                 cakes = G.State.ItemCount(chapter.UiDropIdx[1, 0]);
             }
-            TapGround(UnityEngine.Object.FindObjectOfType<MultiChestEventBehaviour>().Event.Position);
-            ThroughDialogues(() => UnityEngine.Object.FindObjectOfType<UI_ChestRewardNew_Logic>() != null, "the chest's reward");
+            int faults = EngineHost.ExceptionCount;
+            WalkOnto<MultiChestEventBehaviour>(hero);
+            G.OpenChests();
             lock (G.State)
             {
                 Assert.Equal(gold + chapter.UiDropIdx[0, 1], G.State.Player.Gold);
                 Assert.Equal(cakes + chapter.UiDropIdx[1, 1], G.State.ItemCount(chapter.UiDropIdx[1, 0]));
             }
-        }
 
-        /// <summary>
-        /// The dungeon's monster (JOBS 2a MONSTER, MultiMonsterEventBehaviour) fights in the battle
-        /// scene with a PVEApp of its own; the fight runs on its own and a strong team wins it.
-        /// Its result goes to the server (MonsterBattleReport), and only the reply ends the fight:
-        /// back in the dungeon the monster's loot shows, given on the server, its event done.
-        /// </summary>
-        [Fact]
-        public void S4_ADungeonMonsterIsBeatenForItsLoot()
-        {
-            NewPlayerInLobby();
-            SignInAgain(st => TeamLevel(st, 30));
-            ToWorldMap();
-            Chapters chapter = Chapters.ChaptersFetcher.GetChaptersCopy(PlayerPrefsBridge.Instance.MainChapterIdx);
-            G.Click("WorldMapRoot/UI_WorldMap/S0/Level_" + chapter.Idx);
-            G.RunUntil(() => G.Label("UI_MainLevel/Title") != null, "the main level's screen");
-            G.Click(UnityEngine.Object.FindObjectOfType<UI_WorldMap_View>().EnterBtn);
-            G.RunUntil(() => G.App is MultiDungeonsApp, "the dungeon", 20);
-            MultiDungeonsApp dungeon = (MultiDungeonsApp)G.App;
-            MultiDungeonsController hero = (MultiDungeonsController)dungeon.Controller;
-            ThroughDialogues(() => !hero.IsForbidenMove, "the hero free to walk");
-            // The chest on the way first.
-            TapGround(UnityEngine.Object.FindObjectOfType<MultiChestEventBehaviour>().Event.Position);
-            ThroughDialogues(() => UnityEngine.Object.FindObjectOfType<UI_ChestRewardNew_Logic>() != null, "the chest's reward");
-            G.RunUntil(() => !hero.IsForbidenMove, "the hero free again");
+            BeatTheMonster(hero);
+            lock (G.State) Assert.Equal(gold + 2 * chapter.UiDropIdx[0, 1], G.State.Player.Gold);
 
-            MultiMonsterEventBehaviour monster = UnityEngine.Object.FindObjectOfType<MultiMonsterEventBehaviour>();
-            TapGround(monster.Event.Position);
-            UI_BeforeFight_Logic before = null;
-            ThroughDialogues(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the monster's fight");
-            G.RunUntil(() => dungeon.CurrentBattleScene.activeInHierarchy, "the battle scene after the camera's flight");
-            int gold;
-            lock (G.State) gold = G.State.Player.Gold;
-            UI_AfterFight_View after = FightToTheEnd(before);
-            Assert.True(after.WinUI.activeInHierarchy, "the result shows the victory");
-            lock (G.State) Assert.Equal(gold + chapter.UiDropIdx[0, 1], G.State.Player.Gold);
-            G.Wait(1.5f);
-            G.Click(after.QuitBtnListener);
-            G.RunUntil(() => !dungeon.CurrentBattleScene.activeInHierarchy && UnityEngine.Object.FindObjectsOfType<UI_ChestRewardNew_Logic>().Any(c => c.gameObject.activeInHierarchy), "the dungeon again, with the monster's loot");
+            WalkOnto<MultiSmallEventBehaviour>(hero);
+            G.RunUntil(() => G.Find("UI_SmallEvent") != null, "the jar's screen");
+            LeaveSettledDungeon();
+            Assert.True(faults == EngineHost.ExceptionCount, "the dungeon runs through: " + EngineHost.LastException);
+            lock (G.State) Assert.Equal(next.Idx, G.State.Player.MainChapterIdx);
+            Assert.Equal(next.Idx, PlayerPrefsBridge.Instance.MainChapterIdx);
+            // The next chapter's level opens its screen (a locked one shows its lock tip).
+            G.Click("WorldMapRoot/UI_WorldMap/S" + next.SectionIdx + "/Level_" + next.Idx);
+            G.RunUntil(() => G.Label("UI_MainLevel/Title") == next.Name, "the next chapter's screen");
         }
 
         /// <summary>The player signed in again after change made its server state.</summary>
@@ -335,11 +363,17 @@ namespace Game.Tests
             G.RunUntil(() => G.App is WorldApp, "the world map", 20);
         }
 
+        /// <summary>
+        /// The world map's section chest (issue 20): a new player's first section can't give it;
+        /// once the section's last chapter is won through its dungeon, the map comes back on that
+        /// section, whose chest is claimed from it, once.
+        /// </summary>
         [Fact]
-        public void S3_ASectionsChestIsClaimedOnceItsChaptersAreDone()
+        public void S3_ASectionsChestIsClaimedOnceItsChaptersAreWon()
         {
             Chapters second = Chapters.ChaptersFetcher.GetChaptersBySection(1)[0];
-            Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(Chapters.ChaptersFetcher.GetChaptersBySection(0)[0].SectionChestIdx);
+            Chapters last = Chapters.ChaptersFetcher.GetChaptersCopy(second.Idx - 1);
+            Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(last.SectionChestIdx);
             // A new player, in the first section: its chest can't be claimed yet.
             NewPlayerInLobby();
             ToWorldMap();
@@ -348,13 +382,21 @@ namespace Game.Tests
             G.Settle();
             Assert.Null(G.Find("UI_RewardTips"));
 
-            // With the main chapter in the next section (every chapter of the first one done),
-            // the first section's chest is claimed from the map, once.
+            // On the section's last chapter, won: the main chapter is in the next section, where
+            // the map opens; the section before shows its chest to claim.
+            SignInAgain(st =>
+            {
+                st.Player.MainChapterIdx = last.Idx;
+                TeamLevel(st, 30);
+            });
+            ToWorldMap();
             int faults = EngineHost.ExceptionCount;
-            ToWorldMapAtChapter(second.Idx);
-            G.RunUntil(() => G.Label("UI_ChooseMap/MapLV") == second.SectionName, "the second section on the map");
+            WinMainChapter();
+            Assert.Equal(second.Idx, PlayerPrefsBridge.Instance.MainChapterIdx);
+            G.RunUntil(() => G.Label("UI_ChooseMap/MapLV") == second.SectionName, "the next section on the map");
             Assert.True(faults == EngineHost.ExceptionCount, "the two sections' map builds: " + EngineHost.LastException);
             G.Click("UI_ChooseMap/LeftButton");
+            Assert.Equal(last.SectionName, G.Label("UI_ChooseMap/MapLV"));
             Assert.Equal(LTLocalization.Get(920380046), G.Label("UI_ChooseMap/LvAwardText"));
             int gold;
             lock (G.State) gold = G.State.Player.Gold;
@@ -362,7 +404,7 @@ namespace Game.Tests
             G.RunUntil(() => G.Find("UI_RewardTips") != null, "the section chest's rewards");
             lock (G.State)
             {
-                Assert.Equal(0, G.State.Player.SectionReward & 1);
+                Assert.Equal(0, G.State.Player.SectionReward & (1 << last.SectionIdx));
                 Assert.Equal(gold + chest.Loots.Where(l => l.Idx == 1001).Sum(l => l.Amount), G.State.Player.Gold);
             }
             G.Click("UI_RewardTips/QuitBtn");
@@ -370,6 +412,28 @@ namespace Game.Tests
             G.Click("UI_ChooseMap/LvAwardBg");
             G.Settle();
             lock (G.State) Assert.Equal(gold + chest.Loots.Where(l => l.Idx == 1001).Sum(l => l.Amount), G.State.Player.Gold);
+        }
+
+        /// <summary>
+        /// The last main chapter won: no main chapter follows (the challenge chapters after it in
+        /// the table are no main chapters), so the player stays on it and the map opens on it.
+        /// </summary>
+        [Fact]
+        public void S3_TheLastMainChapterWonKeepsTheMapOnIt()
+        {
+            Chapters last = ConfigDatabase.Instance.GetList<Chapters>().Where(c => c.Idx < Challenge.Idx).OrderBy(c => c.Idx).Last();
+            NewPlayerInLobby();
+            SignInAgain(st =>
+            {
+                st.Player.MainChapterIdx = last.Idx;
+                TeamLevel(st, 30);
+            });
+            ToWorldMap();
+            int faults = EngineHost.ExceptionCount;
+            WinMainChapter();
+            lock (G.State) Assert.Equal(last.Idx, G.State.Player.MainChapterIdx);
+            G.RunUntil(() => G.Label("UI_ChooseMap/MapLV") == last.SectionName, "the last chapter's section on the map");
+            Assert.True(faults == EngineHost.ExceptionCount, "the map builds: " + EngineHost.LastException);
         }
 
         /// <summary>
@@ -673,7 +737,7 @@ namespace Game.Tests
         /// A challenge level is fought with the chosen team (its vigor and a try spent): the fight
         /// runs on its own, and a strong team wins it. The result goes to the server
         /// (ChallengeLevelsPassed), whose reply shows the level's chest, its loot given; the best
-        /// difficulty beaten is kept.
+        /// difficulty beaten is kept. The chest opened through, the world map comes back.
         /// </summary>
         [Fact]
         public void S5_AChallengeIsWonByTheChosenTeamForItsChest()
@@ -701,6 +765,9 @@ namespace Game.Tests
                 Assert.Equal(2, state[2]);
                 Assert.Equal(gold + chest.Loots.Where(l => l.Idx == 1001).Sum(l => l.Amount), G.State.Player.Gold);
             }
+            // The chest opened through, the map comes back.
+            G.OpenChests();
+            G.RunUntil(() => G.App is WorldApp, "the world map after the challenge", 20);
         }
 
         /// <summary>

@@ -232,6 +232,39 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The rating prompt (B12): the GM's `rate` push (EvaluateApp) arms it and nothing shows
+        /// yet; the client asks after its next chest, the card house's draw opened through
+        /// (GameApp._OnFinfishChestUI), and the confirm opens the app's page in the store.
+        /// </summary>
+        [Fact]
+        public void B12_TheRatePushAsksForARatingAfterTheNextChest()
+        {
+            G.Register(G.NewAccount());
+            G.RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
+            string name = "Rater" + G.NewAccount();
+            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.SetDispTitle(name));
+            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == name; }, "the name on the server");
+            G.Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
+            G.Gm("rate");
+            Assert.Null(G.Warning);
+
+            G.Click("UI_Main/Card");
+            UI_ChestShopJapan_View shop = null;
+            G.RunUntil(() => (shop = Object.FindObjectsOfType<UI_ChestShopJapan_View>().FirstOrDefault(v => v.gameObject.activeInHierarchy)) != null, "the card house");
+            UI_ChestJapanButton_View free = shop.LotteryButton.Select(b => b.GetComponent<UI_ChestJapanButton_View>()).Single(b => b.BtnQuality == WelbeDex.Classes.DataDesc.DescObject.Quality.SILVER);
+            G.Click(free.gameObject);
+            G.ConfirmWarning();
+            int faults = EngineHost.ExceptionCount;
+            G.OpenChests();
+            Assert.True(faults == EngineHost.ExceptionCount, "the draw's chest opens through: " + EngineHost.LastException);
+            G.RunUntil(() => G.Warning != null && G.Texts(G.Warning.gameObject).Contains(LTLocalization.Get(920190005)), "the rating prompt");
+            int calls = EngineHost.NativeCalls.Count;
+            G.ConfirmWarning();
+            Assert.Contains("android.net.Uri.parse(market://details?id=" + Application.bundleIdentifier + ")", EngineHost.NativeCalls.Skip(calls));
+            Assert.Contains(EngineHost.NativeCalls.Skip(calls), c => c.EndsWith(".startActivity(android.content.Intent)"));
+        }
+
         [Fact]
         public void B12_ClickLogsReachTheServerAndTheClockFollowsIt()
         {
