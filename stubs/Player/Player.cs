@@ -130,7 +130,10 @@ public static class Player
                     break;
                 }
                 sSelected = go;
+                int before = EngineHost.NativeCalls.Count;
                 Click(go);
+                // What the tap asked of the device's native side (the store's page opened).
+                for (int i = before; i < EngineHost.NativeCalls.Count; i++) Console.WriteLine("native: " + EngineHost.NativeCalls[i]);
                 break;
             case "slide":
                 // slide <slider path> <value from 0 to 1>
