@@ -9,23 +9,26 @@ using ElvaZoEngine.Net;
 public class BaseApp : MonoBehaviour
 {
     /// <summary>
-    /// Stages of a battle scene, kept in BattleApp.mStage.
+    /// Stages of a battle scene, kept in BattleApp.mStage. The guide's scripted battle names two
+    /// of them otherwise: Start, where PVEApp's Inited takes the fight button (NewGuideBattleApp
+    /// sets it once its teams stand), and Fighting, where PVEApp's Self_Turning runs the rounds
+    /// (its script reads it for the round count).
     /// </summary>
     public enum BattleStage
     {
         Inited,
         Ready,
-        Start,
         BeingBattle,
         Fight,
-        Fighting,
         Self_Turning,
         BattleOver,
         Over,
         End,
         SnapEnd,
         Result,
-        Closed
+        Closed,
+        Start = Inited,
+        Fighting = Self_Turning
     }
 
     /// <summary>
