@@ -56,6 +56,19 @@ public static class Prefabs
             // matched to the draws by quality, UI_ChestShopJapan_Logic.SetLotteryBtn).
             case "UI_ChestShopJapan_View.LotteryButton":
                 return ConfigDatabase.Instance.GetList<DrawCard>().Count;
+
+            // ---- guide
+            // The fight screen's target slots, one per slot of a team (UI_OnFight_Logic.SetSkillTarget
+            // fills BattleData.MAX_QUEUE_NUMBER of them, reading the parallel arrays by one index).
+            case "UI_OnFight_View.SkillTaget":
+            case "UI_OnFight_View.TargetIcon":
+            case "UI_OnFight_View.TargetHp":
+            case "UI_OnFight_View.SkilType":
+            case "UI_OnFight_View.TargetState":
+            case "UI_OnFight_View.LackHp":
+            case "UI_OnFight_View.TargetDead":
+            case "UI_OnFight_View.TargetSlecet":
+                return BattleData.MAX_QUEUE_NUMBER;
         }
         return 0;
     }
@@ -90,6 +103,15 @@ public static class Prefabs
         // RenderQueueModifiers, which the code sets (UI_DailyTaskView_Task_Logic.SetEffectQueue
         // reads the first): the plainest effect carries one on its root.
         else if (c is Transform && c.name.StartsWith("Fx_ui_")) c.gameObject.AddComponent<RenderQueueModifier>();
+
+        // ---- guide
+        // A tapped target slot names the slot it stands for (BattleApp._OnCastSpellDelegate parses
+        // the tapped object's name as the slot).
+        else if (c is UI_OnFight_View)
+        {
+            GameObject[] slots = ((UI_OnFight_View)c).SkillTaget;
+            for (int i = 0; i < slots.Length; i++) slots[i].name = i.ToString();
+        }
     }
 
     /// <summary>
