@@ -70,6 +70,12 @@ namespace Game.Tests
         /// </summary>
         public static readonly string[] StartAccounts = { "alice", Password, "Alice", "carol", Password, "Carol", "bob", Password, "Bob" };
 
+        /// <summary>
+        /// More named accounts the server holds from its start (fresh1/Fresh1, ...), one for each
+        /// test that needs a player no other test has played (FreshInLobby).
+        /// </summary>
+        public static readonly string[] FreshAccounts = Enumerable.Range(1, 40).SelectMany(i => new[] { "fresh" + i, Password, "Fresh" + i }).ToArray();
+
         public readonly string DataPath;
         public readonly PlayerStore Store = new PlayerStore();
         public readonly GateServer Server;
@@ -104,6 +110,7 @@ namespace Game.Tests
             setting.AppStoreUrl = setting.AppStoreUrl.Replace(web, freeWeb);
             setting.AppDownloadRedirect = setting.AppDownloadRedirect.Replace(web, freeWeb);
             Store.AddAccounts(StartAccounts);
+            Store.AddAccounts(FreshAccounts);
             Server = new GateServer(setting.GateServPort, Store);
             Web = new WebServer(setting.NoticeURL, setting.NewsInfo, setting.PatchURL, Store);
             Server.Start();
@@ -454,6 +461,22 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A named player no test has signed in with yet (the next of FreshAccounts), signed in
+        /// from the login screen, its lobby's main screen shown.
+        /// </summary>
+        public void FreshInLobby()
+        {
+            Assert.True(mFresh < FreshAccounts.Length, "a fresh account left (FreshAccounts)");
+            SignIn(FreshAccounts[mFresh]);
+            mFresh += 3;
+            RunUntil(() => Lobby != null, "the lobby", 20);
+            CloseDailySignIn();
+            RunUntil(() => Find("UI_Main") != null, "the lobby's main screen");
+        }
+
+        int mFresh;
+
+        /// <summary>
         /// Gets past the daily sign-in that a lobby visit opens while today's sign-in is
         /// unclaimed: it closes only once today is signed and its chests claimed (a tap on the
         /// window does each, UI_DailySignin_Logic._OnClickBlackBulr), so it signs, closes the
@@ -493,6 +516,88 @@ namespace Game.Tests
             Settle();
             Click(chat.QuitBtn);
             RunUntil(() => Find("UI_Main") != null, "the lobby's main screen after the chat");
+        }
+
+        /// <summary>
+        /// A new player's guide (NewGuideApp, level_000) taken as the README's user takes it, up to
+        /// the naming window that the lobby opens: the prologue's pages and the dialogues tapped
+        /// through, a tap on the tunnel's entry tile (its trigger points lead to the boss), the
+        /// guide's fight started by its fight button and played by its hand (each card shown is
+        /// tapped, then the target slot it highlights) to its end, which loads the lobby.
+        /// </summary>
+        public UI_Login_View ThroughGuide()
+        {
+            RunUntil(() => App is NewGuideApp, "the new player's guide", 20);
+            UI_Prologue_View prologue = UnityEngine.Object.FindObjectOfType<UI_Prologue_View>();
+            RunUntil(() =>
+            {
+                if (prologue.NextBtnListener.activeInHierarchy) Click(prologue.NextBtnListener);
+                return GUIBridge.Instance.DialogueUI != null;
+            }, "the opening dialogue after the prologue", 30);
+            ThroughDialogue();
+            RaycastHit hit;
+            Assert.True(Physics.Raycast(new Ray(GameObject.Find("EntryPoint").transform.position + Vector3.up * 10f, Vector3.down), out hit, 200f, 1 << 10), "the tunnel's entry tile");
+            Click(hit.collider.gameObject);
+            RunUntil(() => GUIBridge.Instance.DialogueUI != null, "the boss's conversation", 30);
+            ThroughDialogue();
+            RunUntil(() => Find("UI_BeforeFight/FightBtnListener") != null, "the guide fight's button", 20);
+            Click("UI_BeforeFight/FightBtnListener");
+            UI_Login_View naming = null;
+            RunUntil(() =>
+            {
+                if (GUIBridge.Instance.DialogueUI != null) Click(GUIBridge.Instance.DialogueUI.GetComponent<UI_Dialogue_View>().Btn);
+                else PlayCard();
+                naming = UnityEngine.Object.FindObjectOfType<UI_Login_View>();
+                return Lobby != null && naming != null && naming.SetNameWnd.activeInHierarchy;
+            }, "the lobby's naming window after the guide's fight", 60);
+            return naming;
+        }
+
+        /// <summary>Taps the shown dialogue until it closes.</summary>
+        public void ThroughDialogue()
+        {
+            UI_Dialogue_Logic dialogue = GUIBridge.Instance.DialogueUI;
+            RunUntil(() =>
+            {
+                if (GUIBridge.Instance.DialogueUI != dialogue) return true;
+                Click(dialogue.GetComponent<UI_Dialogue_View>().Btn);
+                return false;
+            }, "the dialogue to end");
+        }
+
+        /// <summary>
+        /// A card of the fight's hand played as a player does: the first card the hand shows
+        /// ("Hero_" and its skill) is picked, then the target slot it highlights is tapped.
+        /// </summary>
+        public void PlayCard()
+        {
+            UI_OnFight_View fight = UnityEngine.Object.FindObjectOfType<UI_OnFight_View>();
+            if (fight == null || !fight.gameObject.activeInHierarchy) return;
+            Transform card = fight.MyNormalCardTemple.transform.parent.Cast<Transform>().FirstOrDefault(c => c.name.StartsWith("Hero_") && c.gameObject.activeInHierarchy);
+            if (card == null) return;
+            Click(card.gameObject);
+            for (int i = 0; i < fight.SkillTaget.Length && fight.SelectedSkillCardTips.activeInHierarchy; i++)
+            {
+                if (fight.TargetSlecet[i].gameObject.activeInHierarchy && fight.SkillTaget[i].activeInHierarchy)
+                {
+                    Click(fight.SkillTaget[i]);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The name typed into the lobby's naming window and confirmed; the welcome dialogue read,
+        /// up to the lobby's main screen.
+        /// </summary>
+        public void NameNewPlayer(UI_Login_View naming, string name)
+        {
+            Type(naming.DispTitleInput, name);
+            Click(naming.IntitleBtnListener);
+            RunUntil(() => GUIBridge.Instance.DialogueUI != null, "the welcome dialogue after the name");
+            ThroughDialogue();
+            CloseDailySignIn();
+            RunUntil(() => Find("UI_Main") != null, "the lobby's main screen");
         }
 
         /// <summary>Signs in with account/password from the login screen.</summary>

@@ -3,7 +3,6 @@ using GameServer;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.Net.Protocol;
 using Xunit;
 
 namespace Game.Tests
@@ -71,18 +70,14 @@ namespace Game.Tests
             NewPlayerInLobby();
         }
 
-        /// <summary>A new player in the lobby, for a test that changes what others rely on.</summary>
+        /// <summary>
+        /// A player no other test has played (a named account the server holds from its start) in
+        /// the lobby, for a test that changes what others rely on.
+        /// </summary>
         void NewPlayerInLobby()
         {
-            G.Register(G.NewAccount());
-            G.RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
-            string name = "Fa" + (++mPlayers);
-            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.SetDispTitle(name));
-            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == name; }, "the name on the server");
-            G.InLobby();
+            G.FreshInLobby();
         }
-
-        static int mPlayers;
 
         [Fact]
         public void F1_TheHudShowsLockedHousesAndTheFinishedTaskDot()
@@ -106,24 +101,29 @@ namespace Game.Tests
             lock (G.State) Assert.Equal(G.State.Player.Name, G.Label("UI_Top/PlyerName"));
         }
 
+        /// <summary>
+        /// A new player's first lobby visit, at the end of the guide's fight (S2): the lobby asks
+        /// the name, refuses an empty one and one with a '#' (a tip each, nothing sent), and sends
+        /// a good one, which the top bar shows once the server has it.
+        /// </summary>
         [Fact]
         public void F2_AFirstLobbyVisitAsksForTheNameAndSendsIt()
         {
             G.Register(G.NewAccount());
-            G.RunUntil(() => SceneBridge.Instance.BaseApp is NewGuideApp, "the new player's guide", 20);
-            // The guide's scripted fight ends with this load (NewGuideBattleApp.EnterLobby); the
-            // walk reaches that fight (S2), which can't be won yet (a hero's attack never ends).
-            SceneBridge.Instance.OnLoadLevel(SceneBridge.Lobby, LevelType.LobbyApp, null);
-            G.RunUntil(() => G.Lobby != null && GUIBridge.Instance.DialogueUI != null, "the lobby's naming dialogue", 20);
-            ReadDialogue();
-            UI_Login_View naming = null;
-            G.RunUntil(() => (naming = Shown<UI_Login_View>()) != null && naming.SetNameWnd.activeInHierarchy, "the naming window");
-            G.Type(naming.DispTitleInput, "Newcomer");
+            UI_Login_View naming = G.ThroughGuide();
+            G.NoTip();
+            G.Type(naming.DispTitleInput, "");
             G.Click(naming.IntitleBtnListener);
-            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == "Newcomer"; }, "the name on the server");
-            G.RunUntil(() => GUIBridge.Instance.DialogueUI != null, "the welcome dialogue");
-            ReadDialogue();
-            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby's main screen");
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010131)), "the empty name tip");
+            Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
+            G.NoTip();
+            G.Type(naming.DispTitleInput, "New#comer");
+            G.Click(naming.IntitleBtnListener);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920020025)), "the bad name tip");
+            Assert.Equal(0, NetworkApp.Instance.SentProtocolCode);
+            Assert.True(naming.SetNameWnd.activeInHierarchy, "the naming window stays");
+            G.NameNewPlayer(naming, "Newcomer");
+            lock (G.State) Assert.Equal("Newcomer", G.State.Player.Name);
             Assert.Equal("Newcomer", G.Label("UI_Top/PlyerName"));
             Assert.Equal("Newcomer", PlayerPrefsBridge.Instance.PlayerName);
         }

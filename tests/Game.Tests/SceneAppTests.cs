@@ -32,15 +32,10 @@ namespace Game.Tests
             }, what);
         }
 
-        /// <summary>A new player (registered, then named with the naming screen's request) in the lobby.</summary>
+        /// <summary>A player no other test has played (a named account the server holds from its start) in the lobby.</summary>
         void NewPlayerInLobby()
         {
-            G.Register(G.NewAccount());
-            G.RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
-            string name = "S" + G.NewAccount();
-            NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.SetDispTitle(name));
-            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == name; }, "the name on the server");
-            G.InLobby();
+            G.FreshInLobby();
         }
 
         /// <summary>The lobby's world map: a tap on the adventure house (a scene building, FixedUpdate's raycast hands its name to FocusOnBuilding).</summary>
@@ -101,10 +96,13 @@ namespace Game.Tests
         /// <summary>
         /// The new player's guide: the prologue, the opening dialogue, then a walk by taps onto the
         /// tunnel's entry, whose trigger point sends the hero through the tunnel's points to the
-        /// boss; the boss conversation's end flies the camera into the guide's fight.
+        /// boss; the boss conversation's end flies the camera into the guide's fight, whose script
+        /// (NewGuideBattleApp) runs by the user's cards: the hero's dealt card, the hero felled by
+        /// the monster's ultimate, the teammates called, the hero raised by a teammate's card, the
+        /// boss called; the fight's end loads the lobby, which asks the new player's name (F2).
         /// </summary>
         [Fact]
-        public void S2_ANewPlayersGuideWalksThroughItsTriggerPointsIntoTheBossFight()
+        public void S2_ANewPlayersGuideWalksThroughItsTriggerPointsIntoTheBossFightToTheLobby()
         {
             G.Register(G.NewAccount());
             G.RunUntil(() => G.App is NewGuideApp, "the tutorial", 20);
@@ -153,6 +151,41 @@ namespace Game.Tests
             UI_BeforeFight_Logic before = null;
             G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the fight's screen");
             Assert.False(GameObject.Find("MainScene") != null, "the guide's floor is left for the fight scene");
+
+            // The fight button shows once the teams are ready; the user then plays the cards the
+            // hand shows and taps through the script's dialogues.
+            NewGuideBattleApp fight = guide.BattleApp;
+            Controller roland = fight.PlayerController;
+            G.RunUntil(() => G.Find("UI_BeforeFight/FightBtnListener") != null, "the fight button");
+            G.Click("UI_BeforeFight/FightBtnListener");
+            bool dealt = false, felled = false, raised = false, boss = false;
+            HashSet<string> said = new HashSet<string>();
+            G.RunUntil(() =>
+            {
+                if (fight == null) return G.App is GameApp;
+                dealt |= G.Find("UI_OnFight/Hero_120003201") != null;
+                felled |= dealt && roland.Hp == 0 && fight.GetControllerByPos(0, 1).IsEmpty;
+                raised |= felled && roland.Hp > 0 && !fight.GetControllerByPos(0, 2).IsEmpty;
+                boss |= raised && !fight.GetControllerByPos(1, 1).IsEmpty;
+                if (GUIBridge.Instance.DialogueUI != null)
+                {
+                    said.UnionWith(G.Texts(GUIBridge.Instance.DialogueUI.gameObject));
+                    G.Click(GUIBridge.Instance.DialogueUI.GetComponent<UI_Dialogue_View>().Btn);
+                }
+                else G.PlayCard();
+                return false;
+            }, "the lobby after the guide's fight", 60);
+            Assert.True(dealt && felled && raised && boss, "the script's steps: card " + dealt + ", felled " + felled + ", raised " + raised + ", boss " + boss);
+            foreach (int id in new[] { 210000003, 210000006, 210000007, 210000008, 210000009 })
+            {
+                Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(id, 1).DialogueText, said);
+            }
+            Assert.Equal(SceneBridge.Lobby, SceneManager.GetActiveScene().name);
+            G.RunUntil(() => GUIBridge.Instance.DialogueUI != null, "the lobby's first dialogue");
+            Assert.Contains(Dialogue.DialogueFetcher.GetDialogueByIdx(210000010, 2).DialogueText, ReadDialogue());
+            UI_Login_View naming = null;
+            G.RunUntil(() => (naming = UnityEngine.Object.FindObjectOfType<UI_Login_View>()) != null && naming.SetNameWnd.activeInHierarchy, "the naming window");
+            lock (G.State) Assert.True(string.IsNullOrEmpty(G.State.Player.Name), "no name yet");
         }
 
         /// <summary>A tap on the guide's floor tile at pos, as the Player's click gives it.</summary>

@@ -5,7 +5,6 @@ using ElvaZoEngine.Base;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using WelbeDex.Classes.DataDesc.Serialize;
-using WelbeDex.Classes.Net.Protocol;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -69,20 +68,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The account's player named with the request the naming screen sends (the guide that
-        /// leads there needs the level's trigger colliders), then signed in again from the login
-        /// screen's Enter, to the lobby's main screen.
+        /// The account's new player through the guide to the lobby, named in its naming window,
+        /// to the lobby's main screen.
         /// </summary>
         void ToLobby()
         {
-            string name = "Sdk" + sDevices;
-            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.SetDispTitle(name));
-            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == name; }, "the name on the server");
-            G.Relaunch();
-            G.Click(G.LoginView.EnterGameObject);
-            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
-            G.CloseDailySignIn();
-            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby's main screen");
+            G.NameNewPlayer(G.ThroughGuide(), "Sdk" + sDevices);
         }
 
         [Fact]
@@ -107,8 +98,12 @@ namespace Game.Tests
                 Assert.Equal(G.State.Token, PlayerPrefsBridge.Instance.Token);
             }
 
-            // Signed in again, the account goes to its player without the treaty.
+            // Named at the guide's end; signed in again, the account goes to its player without
+            // the treaty.
             ToLobby();
+            G.Relaunch();
+            G.Click(G.LoginView.EnterGameObject);
+            G.RunUntil(() => G.Lobby != null, "the lobby", 20);
             Assert.Null(Shown<UI_LegalTreaty_View>());
             lock (G.State) Assert.Equal(G.State.Player.Name, PlayerPrefsBridge.Instance.PlayerName);
         }
