@@ -45,6 +45,9 @@ public static class Player
     /// <summary>The object the last click reached: typed text goes to its input field.</summary>
     static GameObject sSelected;
 
+    /// <summary>The input field that text was typed into since the last click, if any.</summary>
+    static GameObject sTyped;
+
     /// <summary>The SDK build (`--sdk`): its launcher scene holds the platform SDK's object.</summary>
     static bool sSdk;
 
@@ -130,6 +133,7 @@ public static class Player
                     break;
                 }
                 sSelected = go;
+                sTyped = null;
                 Click(go);
                 break;
             case "slide":
@@ -159,7 +163,10 @@ public static class Player
                     Console.WriteLine("no input field clicked");
                     break;
                 }
-                inputs[0].value += argument;
+                // A tap that focuses an NGUI input selects its whole text (UIInput's
+                // selectAllTextOnFocus), so the first text typed after it replaces the field's.
+                inputs[0].value = (sTyped == sSelected ? inputs[0].value : string.Empty) + argument;
+                sTyped = sSelected;
                 break;
             case "tree":
                 foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
