@@ -146,10 +146,15 @@ namespace GameServer
             foreach (GuildMember member in enemy.MemberList)
             {
                 PlayerState other = s.Store.ByIdx(member.Idx);
+                // The defence team in the queue's slots, empty ones null: the fight gives each
+                // slot its fighter (PVEApp.InitApp, UI_BeforeFight_Logic.CheckFightPoint).
+                Hero[] queue = new Hero[BattleData.MAX_QUEUE_NUMBER];
+                Hero[] team = other != null ? other.DefenceHeroes() : new Hero[0];
+                Array.Copy(team, queue, Math.Min(team.Length, queue.Length));
                 p.S_EnemyList.Add(new GuildMember
                 {
                     Idx = member.Idx, Name = member.Name, IconIdx = member.IconIdx, Level = member.Level, Type = member.Type,
-                    Glory = member.Glory, LastLoginTime = member.LastLoginTime, HeroPresetQueue = other != null ? other.DefenceHeroes() : new Hero[0],
+                    Glory = member.Glory, LastLoginTime = member.LastLoginTime, HeroPresetQueue = queue,
                 });
             }
             List<bool> rounds = Rounds(war, st);

@@ -23,6 +23,8 @@ public static class Prefabs
     /// </summary>
     static int ArrayLength(FieldInfo field)
     {
+        int guildui = GuildUiArrayLength(field);
+        if (guildui > 0) return guildui;
         switch (field.DeclaringType.Name + "." + field.Name)
         {
             // UI_Prologue_Logic.OpenUI types five story texts onto the pages.
@@ -64,6 +66,7 @@ public static class Prefabs
     /// prefab (its root's Transform).</summary>
     static void Fill(Component c)
     {
+        if (GuildUi(c)) return;
         if (c is UI_Main_View) Main((UI_Main_View)c);
         else if (c is UI_Top_View) Top((UI_Top_View)c);
         else if (c is UI_OnHookManager_View) OnHookManager((UI_OnHookManager_View)c);
@@ -206,5 +209,61 @@ public static class Prefabs
         Material icon = new Material(model);
         icon.name = "icon";
         chest.MeshRenderer.sharedMaterials = new Material[] { model, icon };
+    }
+
+    // ------------------------------------------------------------------ guildui
+    // The guild's screens, the fights' target slots and the settings' panels (made here: the
+    // views below, as their code reads them).
+
+    /// <summary>The length of an array of the guild's, the fights' and the settings' views, else 0.</summary>
+    static int GuildUiArrayLength(FieldInfo field)
+    {
+        switch (field.DeclaringType.Name + "." + field.Name)
+        {
+            // The guild war's lobby shows three enemy cards: the last round's, this one's and the
+            // next one's (UI_GuildCombat_Lobby_Logic.RefreshEnemy).
+            case "UI_GuildCombat_Lobby_View.EnemyTemp":
+                return 3;
+        }
+        return 0;
+    }
+
+    /// <summary>The content of the guild's, the fights' and the settings' views; false for another component.</summary>
+    static bool GuildUi(Component c)
+    {
+        if (c is UI_GuildJoin_View) GuildJoin((UI_GuildJoin_View)c);
+        else if (c is UI_GuildCombat_Prepare_View) HeirloomSlots(((UI_GuildCombat_Prepare_View)c).HeirloomParent.transform);
+        else return false;
+        return true;
+    }
+
+    /// <summary>
+    /// The join screen's recommend block holds its background and its list panel
+    /// (UI_GuildJoin_Logic.SetRecomendState moves the block and sizes these with it), not rows:
+    /// ApplyGuild/CancleApplyGuild look through its children for rows (RefeshBtnState) and find
+    /// none there. The two hold what the prefab held.
+    /// </summary>
+    static void GuildJoin(UI_GuildJoin_View view)
+    {
+        Transform block = view.RecommendGuildParent.transform;
+        view.RecommendBg.transform.SetParent(block, false);
+        view.RecommendList.transform.SetParent(block, false);
+        EngineHost.EndPlaceholder(view.RecommendBg.gameObject);
+        EngineHost.EndPlaceholder(view.RecommendList.gameObject);
+    }
+
+    /// <summary>
+    /// A fight preparation's heirloom grid holds a slot per heirloom place (three,
+    /// PlayerPrefsBridge.HeirloomPosLockState), each a fight heirloom element whose logic woke
+    /// with the screen: the preparation is filled while its panel is still hidden
+    /// (GuildController._OnOpenFight shows it after), and a slot's click is set before its value
+    /// (UI_GuildCombat_Prepare_Logic.RefeshHeirloom), so a slot made then would not have woken.
+    /// </summary>
+    static void HeirloomSlots(Transform grid)
+    {
+        for (int i = 0; i < PlayerPrefsBridge.Instance.HeirloomPosLockState.Length; i++)
+        {
+            grid.GetChild(i).GetComponent<UI_heirloomFightElement_Logic>();
+        }
     }
 }

@@ -1,9 +1,7 @@
 // Tests of what one player does to another (issue 17: friends F17, chat F18, guild F19, guild war
 // F21, GVG F22, arena F23) and of the kick of a second sign-in (L10): two clients against the one
 // server, the in-process game (G, mostly as Alice) and the second Player process (B, mostly as
-// Bob). The lobby's houses can't be tapped in the Player yet (issue 13), so the steps behind a
-// house run in the in-process game, which reaches them as the other tests do (FocusOnBuilding,
-// the house tap's target).
+// Bob). Each goes the user's way: houses and icons tapped, on either client.
 using System.Collections.Generic;
 using System.Linq;
 using ElvaZoEngine.Utils;
@@ -180,10 +178,10 @@ namespace Game.Tests
             st.Heirlooms[(int)GameApp.LobbyFunction.Guild] = 1;
         }
 
-        /// <summary>The guild house's screen (GetNewGuild or EnterGuild answered).</summary>
+        /// <summary>The guild house's screen, as a tap on the house opens it (GetNewGuild or EnterGuild answered).</summary>
         void OpenGuild()
         {
-            G.Lobby.FocusOnBuilding("guild");
+            G.Click("Whole_Scene/UnionHouse");
             G.Settle();
         }
 
@@ -236,19 +234,19 @@ namespace Game.Tests
             G.Click(create.CreateUnionBtn);
             G.Click(Opened<UI_GuildHall_View>("the new guild's hall").Quit);
 
-            // Bob applies from the join screen, which lists Alice's guild.
-            AsPlayer("bob");
-            OpenGuild();
-            UI_GuildJoin_View join = Opened<UI_GuildJoin_View>("Bob's join screen");
-            UI_Guild_Element_Logic row = null;
-            G.RunUntil(() => (row = join.RecommendUnionParent.GetComponentsInChildren<UI_Guild_Element_Logic>().FirstOrDefault(e => e.GuildInfo != null && e.GuildInfo.Name == name)) != null, "Alice's guild to join");
-            // Prefab content the placeholder lacks (issue 14's kind): the recommend block holds its
-            // list, not rows (the join screen looks through its children for rows,
-            // UI_GuildJoin_Logic.RefeshBtnState); left empty, the placeholder makes blank rows.
-            new GameObject("RecommendList").transform.SetParent(join.RecommendGuildParent.transform, false);
-            G.Click(row.GetComponent<UI_Guild_Element_View>().ApplyBtn);
+            // Bob, signed in on the second client (afresh: out of any guild), applies from the
+            // join screen that his guild icon opens, which lists Alice's guild.
+            B.Dispose();
+            B.InLobby(G, "bob", "Bob");
+            B.Send("click UI Root/UI_Main/guild");
+            List<string> screen = B.WaitFor(t => SecondPlayer.Shows(t, "ui_guildjoin") && t.Any(l => l.Contains("\"" + name + "\"")), "Alice's guild on Bob's join screen");
+            // The list's rows are named by their place (UI_GuildJoin_Logic.CreateUnions): the one
+            // above the guild's name.
+            string rowName = screen.Take(screen.FindIndex(l => l.Contains("\"" + name + "\""))).Last(l => l.Trim().All(char.IsDigit)).Trim();
+            B.Send("click UI Root/ui_guildjoin/RecommendUnionParent/" + rowName + "/ApplyBtn");
             G.RunUntil(() => { lock (bob) return bob.GuildApplications.Count == 1; }, "the application on the server");
-            G.Click(join.Quit);
+            B.WaitFor(t => SecondPlayer.Shows(t, "CancleApplyBtn"), "the application's cancel button on Bob's screen");
+            B.Send("click UI Root/ui_guildjoin/Quit");
 
             // Alice accepts it from the guild's management, then makes Bob a vice chairman.
             AsPlayer("alice");
@@ -272,7 +270,7 @@ namespace Game.Tests
             G.Click(member.GetComponent<UI_GuildMember_Temp_View>().RightBtn);
             G.RunUntil(() => { lock (bob) return bob.Guild.MemberList.Single(m => m.Idx == bob.Player.Idx).Type == GuildMember.GuildMemberType.ViceChairman; }, "Bob made vice chairman");
 
-            // Bob, signed in on the second client, is in the guild there: his guild line reaches Alice.
+            // Bob, on the second client, is in the guild there: his guild line reaches Alice.
             B.InLobby(G, "bob", "Bob");
             B.Send("click UI Root/UI_Main/Chat");
             B.WaitFor(t => SecondPlayer.Shows(t, "GuildChatTag"), "Bob's chat");
@@ -321,12 +319,12 @@ namespace Game.Tests
         /// <summary>
         /// The hall's war button (the championship button) opens the guild war against the other
         /// guild: its name, the scores, and its member Bob with his defence team's fight power.
-        /// The fight itself stops short: the fight preparation (GuildController._OnOpenFight) fills
-        /// the prefab's heirloom slots, which the placeholder panel lacks (issue 14's kind), so
-        /// GuildFightApp is not reached here.
+        /// Bob's card prepares the round (a team asked for first), whose fight (GuildFightApp)
+        /// runs to the game's own result; back in the lobby the guild reports it and the server's
+        /// reply shows the round's and the guild's score.
         /// </summary>
         [Fact]
-        public void F21_TheGuildWarShowsTheOtherGuildAndItsMembersDefenceTeam()
+        public void F21_TheGuildWarAgainstTheOtherGuildIsFoughtToItsResult()
         {
             TwoGuilds();
             OpenGuild();
@@ -337,12 +335,73 @@ namespace Game.Tests
             List<string> texts = G.Texts(war.gameObject);
             Assert.Contains("Wolves", texts);
             Assert.Contains("Bears", texts);
-            UI_GuildCombat_LobbyTemp_View enemy = war.GetComponentsInChildren<UI_GuildCombat_LobbyTemp_View>().First(e => e.playerName.text == "Bob");
+            UI_GuildCombat_LobbyTemp_View enemy = war.GetComponentsInChildren<UI_GuildCombat_LobbyTemp_View>().Single(e => e.playerName.text == "Bob");
             int power;
             lock (Player("bob")) power = Player("bob").DefenceHeroes().Sum(h => h.FightingPoint);
             Assert.Equal(power.ToString(), enemy.PlayerFight.text);
-            G.Click(war.QuitBtn);
+
+            // The preparation shows Bob's team and the heirloom places; the fight wants a team.
+            G.Click(enemy.PrepareBtn);
+            UI_GuildCombat_Prepare_View prepare = war.CombatPrepare.GetComponent<UI_GuildCombat_Prepare_View>();
+            Assert.True(prepare.gameObject.activeInHierarchy, "the fight's preparation");
+            Assert.Equal(power.ToString(), prepare.EnemyFight.text);
+            Assert.Equal(PlayerPrefsBridge.Instance.HeirloomPosLockState.Length, prepare.HeirloomParent.GetComponentsInChildren<UI_heirloomFightElement_Logic>().Length);
+            G.Click(war.FightBtn);
+            PickTeam();
+            Assert.True(prepare.gameObject.activeInHierarchy, "the preparation again, with the team");
+            G.Click(war.FightBtn);
+            G.RunUntil(() => G.App is GuildFightApp, "the guild war's fight", 30);
+            UI_AfterFight_View after = FightToTheEnd();
+            bool won = after.WinUI.activeInHierarchy;
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+
+            // Back in the lobby, the guild's hall reports the round; the reply's tips show it.
+            UI_GuildCombatTips_View tips = Opened<UI_GuildCombatTips_View>("the round's result");
+            GuildWarReport report;
+            int score;
+            lock (G.Store)
+            {
+                GuildWar fought = G.Store.Wars.Values.Single(w => w.Guilds.Contains(G.State.Guild));
+                report = fought.Reports.Last();
+                score = fought.Scores[fought.Side(G.State.Guild)];
+            }
+            Assert.Equal(("Alice", "Bob", won), (report.Name, report.EnemyName, report.IsWin));
+            Assert.Equal(won, tips.WinTitle.activeInHierarchy);
+            Assert.Equal(score.ToString(), tips.WinNum.text);
+            G.Wait(2.1f);
+            G.Click(tips.Quit);
             G.Click(Opened<UI_GuildHall_View>("the hall again").Quit);
+        }
+
+        /// <summary>The team window shown: three heroes picked and deployed.</summary>
+        void PickTeam()
+        {
+            UI_ChangeTeam_Logic window = null;
+            List<UI_Hero_Element_Logic> heroes = null;
+            G.RunUntil(() =>
+            {
+                window = Object.FindObjectsOfType<UI_ChangeTeam_Logic>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
+                heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
+                return heroes != null && heroes.Count >= 3;
+            }, "the team window");
+            foreach (UI_Hero_Element_Logic pick in heroes.Where(e => !e.IsChoosing).Take(3 - heroes.Count(e => e.IsChoosing)).ToList()) G.Click(pick.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
+            G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
+        }
+
+        /// <summary>The teams before the fight: the fight button tapped, the fight runs on its own to the game's own result screen.</summary>
+        UI_AfterFight_View FightToTheEnd()
+        {
+            UI_BeforeFight_Logic before = null;
+            G.RunUntil(() => (before = Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight", 20);
+            GameObject fight = before.GetComponent<UI_BeforeFight_View>().FightBtnListener;
+            G.RunUntil(() => fight.activeInHierarchy, "the fight button");
+            int exceptions = EngineHost.ExceptionCount;
+            G.Click(fight);
+            UI_AfterFight_View after = null;
+            G.RunUntil(() => (after = Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result", 120);
+            Assert.True(exceptions == EngineHost.ExceptionCount, "a script failed in the fight: " + EngineHost.LastException);
+            return after;
         }
 
         /// <summary>
@@ -426,10 +485,8 @@ namespace Game.Tests
                 st.Player.MainChapterIdx = System.Math.Max(st.Player.MainChapterIdx, 2);
                 st.Player.PvpTicket = System.Math.Max(1, st.Player.PvpTicket);
             });
-            G.Lobby.FocusOnBuilding(Object.FindObjectOfType<WorldTreeInfo>().PVPHouse.name);
+            G.Click("Whole_Scene/PVPHouse");
             UI_NormalPVP_View arena = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
-            // Prefab content the stand-in can't carry: the five preset teams' rows.
-            System.Array.Resize(ref arena.BattleTeam, 5);
             G.Settle();
             G.Click(arena.ChooseHeroBtnListener);
             UI_ChangeTeam_Logic window = null;
