@@ -74,8 +74,10 @@ namespace GameServer
         private const int WAR_ROUNDS = 5;
         /// <summary>The stand-in's score of a won guild war round (no table holds one).</summary>
         private const int WAR_WIN_SCORE = 10;
-        /// <summary>The stand-in's cooldown after a GVG fight (no table holds one).</summary>
-        private const long GVG_CD = 30 * 1000L;
+        /// <summary>The stand-in's cooldown after a GVG fight (no table holds one). The client shows
+        /// the fight's end only while it runs by the client's own clock (GVGApp.CheckEnd), which
+        /// follows the client's frames since its sign-in and may run ahead of the server's.</summary>
+        private const long GVG_CD = 5 * 60 * 1000L;
         /// <summary>How near (world units) a stop must be to a GVG event ground to trigger it.</summary>
         private const float GVG_REACH = 0.5f;
 

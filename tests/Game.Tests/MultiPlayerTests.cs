@@ -406,10 +406,11 @@ namespace Game.Tests
 
         /// <summary>
         /// The hall's GVG button opens the GVG of the two guilds; with a team chosen, entering loads
-        /// the GVG map (GVGApp) with the two guilds' camps and the monster.
+        /// the GVG map (GVGApp) with the two guilds' camps and the monster, whose fight runs to
+        /// its end.
         /// </summary>
         [Fact]
-        public void F22_TheGVGOfTwoGuildsEntersItsMap()
+        public void F22_TheGVGOfTwoGuildsEntersItsMapAndFightsItsMonster()
         {
             TwoGuilds();
             OpenGuild();
@@ -418,16 +419,7 @@ namespace Game.Tests
             G.Settle();
             Assert.Contains("Bears", G.Texts(gvg.gameObject));
             G.Click(gvg.ChangeHeroBtn);
-            UI_ChangeTeam_Logic window = null;
-            List<UI_Hero_Element_Logic> heroes = null;
-            G.RunUntil(() =>
-            {
-                window = Object.FindObjectsOfType<UI_ChangeTeam_Logic>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
-                heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
-                return heroes != null && heroes.Count >= 3;
-            }, "the team window");
-            foreach (UI_Hero_Element_Logic pick in heroes.Where(e => !e.IsChoosing).Take(3 - heroes.Count(e => e.IsChoosing)).ToList()) G.Click(pick.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
-            G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
+            PickTeam();
             G.Click(Opened<UI_GuildGVG_View>("the GVG screen again").FightBtn);
             G.RunUntil(() => G.App is GVGApp, "the GVG map", 20);
             Assert.Single(Object.FindObjectsOfType<GVGMonsterEventBehaviour>());
@@ -436,30 +428,24 @@ namespace Game.Tests
             lock (G.Store) war = G.Store.Wars.Values.Single(w => w.Guilds.Contains(G.State.Guild));
             lock (G.Store) Assert.Contains(G.State.Player.Idx, war.OnMap.Keys);
 
-            // A tap on the monster walks there and starts its fight; fled, the fight is reported
-            // lost: the player is on cooldown and the map shows the defeat.
+            // A tap on the monster walks there and opens its attack panel; its fight runs to the
+            // game's own result, reported to the server: the player is on cooldown and the map
+            // shows the fight's end, won or lost.
             GVGApp map = (GVGApp)G.App;
             MultiDungeonsController walker = (MultiDungeonsController)map.Controller;
             G.RunUntil(() => !walker.IsForbidenMove, "the hero free to walk");
-            GVGMonsterEventBehaviour monster = Object.FindObjectOfType<GVGMonsterEventBehaviour>();
-            RaycastHit hit;
-            Assert.True(Physics.Raycast(new Ray(monster.Event.Position + Vector3.up * 10f, Vector3.down), out hit, 100f, (1 << 10) | (1 << 11)), "a floor tile under the monster");
-            GameCamera.Instance.OnClick(hit);
+            G.Click(Object.FindObjectOfType<GVGMonsterEventBehaviour>().gameObject);
             UI_GuildGVGCombat_View combat = map.GVGDungeonsUI.GetComponent<UI_GuildGVGCombat_View>();
             G.RunUntil(() => { lock (G.Store) return war.AtEvent.ContainsKey(G.State.Player.Idx); }, "the monster reached", 20);
             G.Settle();
             Assert.True(combat.AttackTips.gameObject.activeInHierarchy, "the monster's attack panel");
             G.Click(combat.AttackTips.AtkBtn);
-            UI_BeforeFight_Logic before = null;
-            G.RunUntil(() => (before = Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the monster's fight", 20);
-            GameObject flee = before.GetComponent<UI_BeforeFight_View>().FleeBtnListener;
-            G.RunUntil(() => flee.activeInHierarchy, "the flee button");
-            G.Click(flee);
-            UI_AfterFight_View after = null;
-            G.RunUntil(() => (after = Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
+            UI_AfterFight_View after = FightToTheEnd();
+            bool won = after.WinUI.activeInHierarchy;
             G.Wait(1.5f);
             G.Click(after.QuitBtnListener);
-            G.RunUntil(() => combat.BottomTips.gameObject.activeInHierarchy && combat.BottomTips.Title.text == LTLocalization.Get(920980053), "the GVG's defeat", 20);
+            string end = LTLocalization.Get(won ? 920980063 : 920980053);
+            G.RunUntil(() => combat.BottomTips.gameObject.activeInHierarchy && combat.BottomTips.Title.text == end, "the GVG fight's end", 20);
             lock (G.Store) Assert.True(war.Cooldown(G.State.Player.Idx) > PlayerState.Now, "the player on cooldown");
             Assert.True(PlayerPrefsBridge.Instance.PlayerGVGCD > GameClient.ServerTime);
         }
@@ -489,16 +475,7 @@ namespace Game.Tests
             UI_NormalPVP_View arena = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
             G.Settle();
             G.Click(arena.ChooseHeroBtnListener);
-            UI_ChangeTeam_Logic window = null;
-            List<UI_Hero_Element_Logic> heroes = null;
-            G.RunUntil(() =>
-            {
-                window = Object.FindObjectsOfType<UI_ChangeTeam_Logic>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
-                heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
-                return heroes != null && heroes.Count >= 3;
-            }, "the team window");
-            foreach (UI_Hero_Element_Logic hero in heroes.Where(e => !e.IsChoosing).Take(3 - heroes.Count(e => e.IsChoosing)).ToList()) G.Click(hero.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
-            G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
+            PickTeam();
             G.Click(arena.StartSearchBtnListener);
             UI_PVPReady_Logic ready = null;
             G.RunUntil(() => (ready = Object.FindObjectOfType<UI_PVPReady_Logic>()) != null && ready.gameObject.activeInHierarchy, "the match", 30);
