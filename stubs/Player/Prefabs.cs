@@ -224,6 +224,17 @@ public static class Prefabs
             // next one's (UI_GuildCombat_Lobby_Logic.RefreshEnemy).
             case "UI_GuildCombat_Lobby_View.EnemyTemp":
                 return 3;
+            // A fight's target slots, one per front place of the picked card's side, each with its
+            // parts (UI_OnFight_Logic.SetSkillTarget fills three).
+            case "UI_OnFight_View.SkillTaget":
+            case "UI_OnFight_View.TargetIcon":
+            case "UI_OnFight_View.TargetHp":
+            case "UI_OnFight_View.SkilType":
+            case "UI_OnFight_View.TargetState":
+            case "UI_OnFight_View.LackHp":
+            case "UI_OnFight_View.TargetDead":
+            case "UI_OnFight_View.TargetSlecet":
+                return 3;
         }
         return 0;
     }
@@ -233,6 +244,7 @@ public static class Prefabs
     {
         if (c is UI_GuildJoin_View) GuildJoin((UI_GuildJoin_View)c);
         else if (c is UI_GuildCombat_Prepare_View) HeirloomSlots(((UI_GuildCombat_Prepare_View)c).HeirloomParent.transform);
+        else if (c is UI_OnFight_View) OnFight((UI_OnFight_View)c);
         else return false;
         return true;
     }
@@ -265,5 +277,21 @@ public static class Prefabs
         {
             grid.GetChild(i).GetComponent<UI_heirloomFightElement_Logic>();
         }
+    }
+
+    /// <summary>
+    /// A fight's target slots are named by their place: a tap on one casts the picked card on the
+    /// fighter there (BattleApp._OnCastSpellDelegate reads the place from the slot's name). They
+    /// and the picked card's tip are hidden until a card is picked (SetSkillTarget shows them,
+    /// HideSkillTaget hides them again).
+    /// </summary>
+    static void OnFight(UI_OnFight_View view)
+    {
+        for (int i = 0; i < view.SkillTaget.Length; i++)
+        {
+            view.SkillTaget[i].name = i.ToString();
+            view.SkillTaget[i].SetActive(false);
+        }
+        view.SelectedSkillCardTips.SetActive(false);
     }
 }

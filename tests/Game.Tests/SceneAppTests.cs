@@ -731,6 +731,38 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A card played by hand (S11): a tap on a card in the hand picks it and shows the target
+        /// slots of its side; a tap on a slot casts it on the fighter there: its AP is paid, the
+        /// slots close and the card leaves the hand.
+        /// </summary>
+        [Fact]
+        public void S11_ACardIsPlayedByATapOnItThenOnItsTarget()
+        {
+            UI_BeforeFight_Logic before = EnterTowerFloor();
+            GameObject fight = before.GetComponent<UI_BeforeFight_View>().FightBtnListener;
+            G.RunUntil(() => fight.activeInHierarchy, "the fight button");
+            int exceptions = EngineHost.ExceptionCount;
+            G.Click(fight);
+            // A card in the fight screen's hand that its AP ("AP: 2/2": what is left of the most) pays for.
+            UI_OnFight_View onFight = null;
+            System.Func<int> ap = () => int.Parse(System.Text.RegularExpressions.Regex.Match(onFight.HeroApNum.text, "[0-9]+").Value);
+            UI_HeroDetail_SkillElement card = null;
+            G.RunUntil(() => (card = UnityEngine.Object.FindObjectsOfType<UI_HeroDetail_SkillElement>().FirstOrDefault(c => c.gameObject.activeInHierarchy
+                && (onFight = c.GetComponentInParent<UI_OnFight_View>()) != null && int.Parse(c.SkillAp.text) <= ap())) != null, "a card the AP pays for", 30);
+            Assert.DoesNotContain(onFight.SkillTaget, t => t.activeInHierarchy);
+
+            int left = ap() - int.Parse(card.SkillAp.text);
+            G.Click(card.gameObject);
+            GameObject slot = onFight.SkillTaget.First(t => t.activeInHierarchy && t.GetComponent<BoxCollider>().enabled);
+            G.Click(slot);
+            Assert.Equal(left, ap());
+            Assert.DoesNotContain(onFight.SkillTaget, t => t.activeInHierarchy);
+            G.RunUntil(() => !card.gameObject.activeInHierarchy, "the card out of the hand");
+            Assert.True(exceptions == EngineHost.ExceptionCount, "a script failed: " + EngineHost.LastException);
+            G.Click(onFight.FleeBtnListener);
+        }
+
+        /// <summary>
         /// An arena search (a ticket spent) finds a match and loads the arena with the chosen
         /// team; the fight runs on its own (the shadow of the team, which strikes second, loses).
         /// The result goes to the server (PVPResult), whose reply moves the player up an arena and
