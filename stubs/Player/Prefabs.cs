@@ -245,6 +245,10 @@ public static class Prefabs
         if (c is UI_GuildJoin_View) GuildJoin((UI_GuildJoin_View)c);
         else if (c is UI_GuildCombat_Prepare_View) HeirloomSlots(((UI_GuildCombat_Prepare_View)c).HeirloomParent.transform);
         else if (c is UI_OnFight_View) OnFight((UI_OnFight_View)c);
+        else if (c is UI_PlayerHelp_View) PlayerHelp((UI_PlayerHelp_View)c);
+        // The transfer code window's code is an input field's label: shown in its get mode, typed
+        // in its set mode, whose collider on the label takes the tap (UI_TokenTips_Logic.OpenSetUI).
+        else if (c is UI_TokenTips_View) ((UI_TokenTips_View)c).TokenLabel.GetComponent<UIInput>().label = ((UI_TokenTips_View)c).TokenLabel;
         else return false;
         return true;
     }
@@ -293,5 +297,22 @@ public static class Prefabs
             view.SkillTaget[i].SetActive(false);
         }
         view.SelectedSkillCardTips.SetActive(false);
+    }
+
+    /// <summary>
+    /// The help's document page fades in over the topic list and out again (SetContentShow plays
+    /// both panels' TweenAlpha: forward when the page closes, back when it opens), and Quit reads
+    /// the page's alpha to know it is open (CloseTitle): the page's fade goes from shown to hidden,
+    /// the list's from hidden to shown, and the page starts closed.
+    /// </summary>
+    static void PlayerHelp(UI_PlayerHelp_View view)
+    {
+        TweenAlpha page = view.ContentUpParent.GetComponent<TweenAlpha>();
+        page.from = 1f;
+        page.to = 0f;
+        view.ContentUpParent.alpha = 0f;
+        TweenAlpha list = view.HelpTempParent.GetComponent<TweenAlpha>();
+        list.from = 0f;
+        list.to = 1f;
     }
 }

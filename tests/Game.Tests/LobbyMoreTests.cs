@@ -758,10 +758,13 @@ namespace Game.Tests
             G.Click(topics[0].ContentTempParent.transform.Find("1").gameObject);
             Assert.Equal(first[1].Infomation, help.ContentTitle.text);
             Assert.Equal(first[1].Description.Replace("\\n", "\n"), help.ContentLabel.text);
-            // Its Quit hides an open document while ContentUpParent's alpha is above 0; the prefab
-            // fades that panel out (its TweenAlpha), the placeholder's stays at 1, so the help
-            // isn't left by Quit here: the game starts again from the launcher.
-            G.Relaunch();
+            // Quit closes the document (its page fades out), then the help.
+            G.Click(help.Quit);
+            G.RunUntil(() => help.ContentUpParent.alpha == 0f && help.HelpTempParent.gameObject.activeInHierarchy, "the document closed");
+            G.Click(help.Quit);
+            G.RunUntil(() => !help.gameObject.activeInHierarchy, "the help closed");
+            Assert.True(settings.gameObject.activeInHierarchy, "the settings are back");
+            G.Click(settings.QuitListener);
         }
 
         [Fact]

@@ -133,6 +133,41 @@ namespace Game.Tests
             G.RunUntil(() => Shown<UI_TokenTips_View>() == null && Shown<UI_Setting_View>() != null, "the settings again");
         }
 
+        /// <summary>
+        /// The account change (F33, SDK): a player's transfer code, typed into the code field of
+        /// another device's login screen (its change-account button), moves that device's
+        /// platform account onto the player (ChangAccount), which it then signs in to.
+        /// </summary>
+        [Fact]
+        public void F33_ATransferCodeTypedOnAnotherDeviceMovesThePlayerThere()
+        {
+            SignInNewAccount();
+            ToLobby();
+            int player;
+            lock (G.State) player = G.State.Player.Idx;
+            G.Click("UI_Main/Setting");
+            UI_Setting_View settings = null;
+            G.RunUntil(() => (settings = Shown<UI_Setting_View>()) != null, "the settings");
+            G.NoTip();
+            G.Click(settings.SetTokenListener);
+            UI_TokenTips_View tips = null;
+            G.RunUntil(() => (tips = Shown<UI_TokenTips_View>()) != null && !string.IsNullOrEmpty(tips.TokenLabel.text), "the transfer code");
+            string code = tips.TokenLabel.text;
+            G.Click(tips.QuiteBtn);
+
+            BootSdk();
+            G.Click(G.LoginView.ChangeAccount);
+            G.RunUntil(() => (tips = Shown<UI_TokenTips_View>()) != null && tips.SureBtn.activeInHierarchy, "the code field");
+            G.Click(tips.TokenLabel.gameObject);
+            G.Type(tips.TokenLabel.GetComponent<UIInput>(), code);
+            Assert.Equal(code, tips.TokenLabel.text);
+            G.Click(tips.SureBtn);
+            G.RunUntil(() => G.Warning != null, "the change's confirm");
+            G.ConfirmWarning();
+            G.RunUntil(() => G.Lobby != null && PlayerPrefsBridge.Instance.PlayerIdx == player, "the player's lobby on this device", 20);
+            lock (G.State) Assert.Equal(AppBridge.Instance.SDKBridge.ThirdIdx, G.State.ThirdIdx);
+        }
+
         [Fact]
         public void L4_TheSdkBuildRestartsForResourcesThatNeedIt()
         {
