@@ -267,6 +267,7 @@ namespace Game.Tests
             G.Click(members.PostTag.gameObject);
             UI_GuildMember_Temp_Logic member = null;
             G.RunUntil(() => (member = members.TempParent.GetComponentsInChildren<UI_GuildMember_Temp_Logic>().FirstOrDefault(m => m.Member != null && m.Member.Name == "Bob")) != null, "Bob in the member list");
+            G.Settle();
             G.Click(member.GetComponent<UI_GuildMember_Temp_View>().RightBtn);
             G.RunUntil(() => { lock (bob) return bob.Guild.MemberList.Single(m => m.Idx == bob.Player.Idx).Type == GuildMember.GuildMemberType.ViceChairman; }, "Bob made vice chairman");
 
@@ -319,7 +320,7 @@ namespace Game.Tests
         /// <summary>
         /// The hall's war button (the championship button) opens the guild war against the other
         /// guild: its name, the scores, and its member Bob with his defence team's fight power.
-        /// Bob's card prepares the round (a team asked for first), whose fight (GuildFightApp)
+        /// Bob's card prepares the round (a team picked), whose fight (GuildFightApp)
         /// runs to the game's own result; back in the lobby the guild reports it and the server's
         /// reply shows the round's and the guild's score.
         /// </summary>
@@ -340,13 +341,13 @@ namespace Game.Tests
             lock (Player("bob")) power = Player("bob").DefenceHeroes().Sum(h => h.FightingPoint);
             Assert.Equal(power.ToString(), enemy.PlayerFight.text);
 
-            // The preparation shows Bob's team and the heirloom places; the fight wants a team.
+            // The preparation shows Bob's team and the heirloom places; its hero button picks the team.
             G.Click(enemy.PrepareBtn);
             UI_GuildCombat_Prepare_View prepare = war.CombatPrepare.GetComponent<UI_GuildCombat_Prepare_View>();
             Assert.True(prepare.gameObject.activeInHierarchy, "the fight's preparation");
             Assert.Equal(power.ToString(), prepare.EnemyFight.text);
             Assert.Equal(PlayerPrefsBridge.Instance.HeirloomPosLockState.Length, prepare.HeirloomParent.GetComponentsInChildren<UI_heirloomFightElement_Logic>().Length);
-            G.Click(war.FightBtn);
+            G.Click(prepare.ChooseHeroBtn);
             PickTeam();
             Assert.True(prepare.gameObject.activeInHierarchy, "the preparation again, with the team");
             G.Click(war.FightBtn);
