@@ -74,8 +74,10 @@ namespace GameServer
         private const int WAR_ROUNDS = 5;
         /// <summary>The stand-in's score of a won guild war round (no table holds one).</summary>
         private const int WAR_WIN_SCORE = 10;
-        /// <summary>The stand-in's cooldown after a GVG fight (no table holds one).</summary>
-        private const long GVG_CD = 30 * 1000L;
+        /// <summary>The stand-in's cooldown after a GVG fight (no table holds one). The client shows
+        /// the fight's end only while it runs by the client's own clock (GVGApp.CheckEnd), which
+        /// follows the client's frames since its sign-in and may run ahead of the server's.</summary>
+        private const long GVG_CD = 5 * 60 * 1000L;
         /// <summary>How near (world units) a stop must be to a GVG event ground to trigger it.</summary>
         private const float GVG_REACH = 0.5f;
 
@@ -146,10 +148,15 @@ namespace GameServer
             foreach (GuildMember member in enemy.MemberList)
             {
                 PlayerState other = s.Store.ByIdx(member.Idx);
+                // The defence team in the queue's slots, empty ones null: the fight gives each
+                // slot its fighter (PVEApp.InitApp, UI_BeforeFight_Logic.CheckFightPoint).
+                Hero[] queue = new Hero[BattleData.MAX_QUEUE_NUMBER];
+                Hero[] team = other != null ? other.DefenceHeroes() : new Hero[0];
+                Array.Copy(team, queue, Math.Min(team.Length, queue.Length));
                 p.S_EnemyList.Add(new GuildMember
                 {
                     Idx = member.Idx, Name = member.Name, IconIdx = member.IconIdx, Level = member.Level, Type = member.Type,
-                    Glory = member.Glory, LastLoginTime = member.LastLoginTime, HeroPresetQueue = other != null ? other.DefenceHeroes() : new Hero[0],
+                    Glory = member.Glory, LastLoginTime = member.LastLoginTime, HeroPresetQueue = queue,
                 });
             }
             List<bool> rounds = Rounds(war, st);

@@ -56,10 +56,12 @@ public static class Prefabs
             // matched to the draws by quality, UI_ChestShopJapan_Logic.SetLotteryBtn).
             case "UI_ChestShopJapan_View.LotteryButton":
                 return ConfigDatabase.Instance.GetList<DrawCard>().Count;
-
-            // ---- guide
-            // The fight screen's target slots, one per slot of a team (UI_OnFight_Logic.SetSkillTarget
-            // fills BattleData.MAX_QUEUE_NUMBER of them, reading the parallel arrays by one index).
+            // The guild war's lobby shows three enemy cards: the last round's, this one's and the
+            // next one's (UI_GuildCombat_Lobby_Logic.RefreshEnemy).
+            case "UI_GuildCombat_Lobby_View.EnemyTemp":
+                return 3;
+            // A fight's target slots, one per front place of the picked card's side, each with its
+            // parts (UI_OnFight_Logic.SetSkillTarget fills three).
             case "UI_OnFight_View.SkillTaget":
             case "UI_OnFight_View.TargetIcon":
             case "UI_OnFight_View.TargetHp":
@@ -68,7 +70,7 @@ public static class Prefabs
             case "UI_OnFight_View.LackHp":
             case "UI_OnFight_View.TargetDead":
             case "UI_OnFight_View.TargetSlecet":
-                return BattleData.MAX_QUEUE_NUMBER;
+                return 3;
         }
         return 0;
     }
@@ -103,15 +105,13 @@ public static class Prefabs
         // RenderQueueModifiers, which the code sets (UI_DailyTaskView_Task_Logic.SetEffectQueue
         // reads the first): the plainest effect carries one on its root.
         else if (c is Transform && c.name.StartsWith("Fx_ui_")) c.gameObject.AddComponent<RenderQueueModifier>();
-
-        // ---- guide
-        // A tapped target slot names the slot it stands for (BattleApp._OnCastSpellDelegate parses
-        // the tapped object's name as the slot).
-        else if (c is UI_OnFight_View)
-        {
-            GameObject[] slots = ((UI_OnFight_View)c).SkillTaget;
-            for (int i = 0; i < slots.Length; i++) slots[i].name = i.ToString();
-        }
+        else if (c is UI_GuildJoin_View) GuildJoin((UI_GuildJoin_View)c);
+        else if (c is UI_GuildCombat_Prepare_View) HeirloomSlots(((UI_GuildCombat_Prepare_View)c).HeirloomParent.transform);
+        else if (c is UI_OnFight_View) OnFight((UI_OnFight_View)c);
+        else if (c is UI_PlayerHelp_View) PlayerHelp((UI_PlayerHelp_View)c);
+        // The transfer code window's code is an input field's label: shown in its get mode, typed
+        // in its set mode, whose collider on the label takes the tap (UI_TokenTips_Logic.OpenSetUI).
+        else if (c is UI_TokenTips_View) ((UI_TokenTips_View)c).TokenLabel.GetComponent<UIInput>().label = ((UI_TokenTips_View)c).TokenLabel;
     }
 
     /// <summary>
@@ -228,5 +228,68 @@ public static class Prefabs
         Material icon = new Material(model);
         icon.name = "icon";
         chest.MeshRenderer.sharedMaterials = new Material[] { model, icon };
+    }
+
+    /// <summary>
+    /// The join screen's recommend block holds its background and its list panel
+    /// (UI_GuildJoin_Logic.SetRecomendState moves the block and sizes these with it), not rows:
+    /// ApplyGuild/CancleApplyGuild look through its children for rows (RefeshBtnState) and find
+    /// none there. The two hold what the prefab held.
+    /// </summary>
+    static void GuildJoin(UI_GuildJoin_View view)
+    {
+        Transform block = view.RecommendGuildParent.transform;
+        view.RecommendBg.transform.SetParent(block, false);
+        view.RecommendList.transform.SetParent(block, false);
+        EngineHost.EndPlaceholder(view.RecommendBg.gameObject);
+        EngineHost.EndPlaceholder(view.RecommendList.gameObject);
+    }
+
+    /// <summary>
+    /// A fight preparation's heirloom grid holds a slot per heirloom place (three,
+    /// PlayerPrefsBridge.HeirloomPosLockState), each a fight heirloom element whose logic woke
+    /// with the screen: the preparation is filled while its panel is still hidden
+    /// (GuildController._OnOpenFight shows it after), and a slot's click is set before its value
+    /// (UI_GuildCombat_Prepare_Logic.RefeshHeirloom), so a slot made then would not have woken.
+    /// </summary>
+    static void HeirloomSlots(Transform grid)
+    {
+        for (int i = 0; i < PlayerPrefsBridge.Instance.HeirloomPosLockState.Length; i++)
+        {
+            grid.GetChild(i).GetComponent<UI_heirloomFightElement_Logic>();
+        }
+    }
+
+    /// <summary>
+    /// A fight's target slots are named by their place: a tap on one casts the picked card on the
+    /// fighter there (BattleApp._OnCastSpellDelegate reads the place from the slot's name). They
+    /// and the picked card's tip are hidden until a card is picked (SetSkillTarget shows them,
+    /// HideSkillTaget hides them again).
+    /// </summary>
+    static void OnFight(UI_OnFight_View view)
+    {
+        for (int i = 0; i < view.SkillTaget.Length; i++)
+        {
+            view.SkillTaget[i].name = i.ToString();
+            view.SkillTaget[i].SetActive(false);
+        }
+        view.SelectedSkillCardTips.SetActive(false);
+    }
+
+    /// <summary>
+    /// The help's document page fades in over the topic list and out again (SetContentShow plays
+    /// both panels' TweenAlpha: forward when the page closes, back when it opens), and Quit reads
+    /// the page's alpha to know it is open (CloseTitle): the page's fade goes from shown to hidden,
+    /// the list's from hidden to shown, and the page starts closed.
+    /// </summary>
+    static void PlayerHelp(UI_PlayerHelp_View view)
+    {
+        TweenAlpha page = view.ContentUpParent.GetComponent<TweenAlpha>();
+        page.from = 1f;
+        page.to = 0f;
+        view.ContentUpParent.alpha = 0f;
+        TweenAlpha list = view.HelpTempParent.GetComponent<TweenAlpha>();
+        list.from = 0f;
+        list.to = 1f;
     }
 }
