@@ -2,10 +2,11 @@
 // bridge (the Java class com.cyvarix.japansdk.MainActivity, with the listener proxy
 // com.cyvarix.japansdk.EnventCallBack): sign-in with the device's platform account, transfer codes
 // that move a game player onto another platform account, copying to the clipboard and the app's
-// restart. Nothing leaves the program: the device's account (a guest account made on the first
-// sign-in) is kept in a file under Application.persistentDataPath, and the platform's own records
-// (the transfer codes issued and the game player each account plays, as the BI sign-in report
-// tells it) are kept in memory for the program's run. The SDK answers as the Java one does: init,
+// restart. Nothing leaves the machine: the device's account (a guest account made on the first
+// sign-in) is kept in a file under Application.persistentDataPath; of the platform's own records,
+// the transfer codes issued are kept in a file of the machine's temp folder, shared by every device
+// (Player) on it as the platform's server would be, and the game player each account plays (as the
+// BI sign-in report tells it) in memory for the program's run. The SDK answers as the Java one does: init,
 // login and logout through the listener proxy, the codes through UnitySendMessage to the
 // "ElmeroSDK" object.
 using System;
@@ -24,10 +25,10 @@ namespace com.cyvarix.japansdk
         /// <summary>File under persistentDataPath holding the device's account: "uid|uname".</summary>
         const string AccountFile = "CyvaRixAccount";
 
-        /// <summary>The platform's records: the game player each account plays, and the player
-        /// each transfer code not yet used moves.</summary>
+        /// <summary>The platform's records: the game player each account plays, and the file of
+        /// the transfer codes not yet used, a line "code|player" each.</summary>
         static readonly Dictionary<int, int> sRoles = new Dictionary<int, int>();
-        static readonly Dictionary<string, int> sCodes = new Dictionary<string, int>();
+        static readonly string sCodesFile = Path.Combine(Path.GetTempPath(), "CyvaRixTransferCodes");
 
         /// <summary>The signed-in account (0 and null when none is).</summary>
         static int sUid;
@@ -73,7 +74,7 @@ namespace com.cyvarix.japansdk
             string code = Guid.NewGuid().ToString("N").Substring(0, 10).ToUpperInvariant();
             int role;
             sRoles.TryGetValue(sUid, out role);
-            sCodes[code] = role;
+            File.AppendAllText(sCodesFile, code + "|" + role + "\n");
             UnityPlayer.UnitySendMessage(Receiver, "GetTokenCallBack", code + "|" + sUname + "|" + sUid);
         }
 
@@ -81,13 +82,16 @@ namespace com.cyvarix.japansdk
         /// player, "code|player|uid"; a code the platform did not issue (or one used) is refused.</summary>
         public void SetToken(string code)
         {
-            int role;
-            if (!sCodes.TryGetValue(code, out role))
+            List<string> codes = new List<string>(File.Exists(sCodesFile) ? File.ReadAllLines(sCodesFile) : new string[0]);
+            string issued = codes.Find(line => line.StartsWith(code + "|"));
+            if (issued == null)
             {
                 UnityPlayer.UnitySendMessage(Receiver, "SetTokenCallBack", "unknown transfer code");
                 return;
             }
-            sCodes.Remove(code);
+            codes.Remove(issued);
+            File.WriteAllLines(sCodesFile, codes);
+            int role = int.Parse(issued.Substring(code.Length + 1));
             SignIn();
             sRoles[sUid] = role;
             UnityPlayer.UnitySendMessage(Receiver, "SetTokenCallBack", code + "|" + role + "|" + sUid);
