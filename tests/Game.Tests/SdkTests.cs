@@ -108,30 +108,11 @@ namespace Game.Tests
             lock (G.State) Assert.Equal(G.State.Player.Name, PlayerPrefsBridge.Instance.PlayerName);
         }
 
-        [Fact]
-        public void F33_TheSettingsShowTheTransferCodeTheServerKeeps()
-        {
-            SignInNewAccount();
-            ToLobby();
-            G.Click("UI_Main/Setting");
-            UI_Setting_View settings = null;
-            G.RunUntil(() => (settings = Shown<UI_Setting_View>()) != null, "the settings");
-            G.NoTip();
-            G.Click(settings.SetTokenListener);
-            UI_TokenTips_View tips = null;
-            G.RunUntil(() => (tips = Shown<UI_TokenTips_View>()) != null, "the transfer code window");
-            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920030043)), "the tip that the code is set");
-            string code = tips.TokenLabel.text;
-            Assert.False(string.IsNullOrEmpty(code));
-            lock (G.State) Assert.Equal(G.State.TransferToken, code);
-            G.Click(tips.QuiteBtn);
-            G.RunUntil(() => Shown<UI_TokenTips_View>() == null && Shown<UI_Setting_View>() != null, "the settings again");
-        }
-
         /// <summary>
-        /// The account change (F33, SDK): a player's transfer code, typed into the code field of
-        /// another device's login screen (its change-account button), moves that device's
-        /// platform account onto the player (ChangAccount), which it then signs in to.
+        /// The account change (F33, SDK): the settings' token button shows the transfer code that
+        /// the server keeps; typed into the code field of another device's login screen (its
+        /// change-account button), it moves that device's platform account onto the player
+        /// (ChangAccount), which it then signs in to.
         /// </summary>
         [Fact]
         public void F33_ATransferCodeTypedOnAnotherDeviceMovesThePlayerThere()
@@ -146,9 +127,13 @@ namespace Game.Tests
             G.NoTip();
             G.Click(settings.SetTokenListener);
             UI_TokenTips_View tips = null;
-            G.RunUntil(() => (tips = Shown<UI_TokenTips_View>()) != null && !string.IsNullOrEmpty(tips.TokenLabel.text), "the transfer code");
+            G.RunUntil(() => (tips = Shown<UI_TokenTips_View>()) != null, "the transfer code window");
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920030043)), "the tip that the code is set");
             string code = tips.TokenLabel.text;
+            Assert.False(string.IsNullOrEmpty(code));
+            lock (G.State) Assert.Equal(G.State.TransferToken, code);
             G.Click(tips.QuiteBtn);
+            G.RunUntil(() => Shown<UI_TokenTips_View>() == null && Shown<UI_Setting_View>() != null, "the settings again");
 
             BootSdk();
             G.Click(G.LoginView.ChangeAccount);
