@@ -240,11 +240,8 @@ namespace Game.Tests
         [Fact]
         public void B12_TheRatePushAsksForARatingAfterTheNextChest()
         {
-            G.Register(G.NewAccount());
-            G.RunUntil(() => SceneBridge.Instance.BaseApp != null, "the new player's guide", 20);
-            string name = "Rater" + G.NewAccount();
-            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.SetDispTitle(name));
-            G.RunUntil(() => { lock (G.State) return G.State.Player.Name == name; }, "the name on the server");
+            // A player no other test has played: no draw taken, no rating asked yet.
+            G.FreshInLobby();
             G.Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
             G.Gm("rate");
             Assert.Null(G.Warning);
