@@ -828,15 +828,7 @@ namespace Game.Tests
             G.RunUntil(() => view.PointArray[pos].CircleBG.spriteName != passed, "the ninth point passed on the board");
             // The chests of the points passed: taps open them and gather their goods, until the
             // chest screen closes.
-            G.RunUntil(() => Shown<UI_ChestRewardNew_Logic>() != null, "the chests of the points passed");
-            G.RunUntil(() =>
-            {
-                UI_ChestRewardNew_Logic chests = Shown<UI_ChestRewardNew_Logic>();
-                if (chests == null) return true;
-                GameObject background = chests.GetComponent<UI_ChestRewardNew_View>().background;
-                if (background.activeInHierarchy) UICamera.Click(background);
-                return false;
-            }, "the chests opened and their screen closed");
+            G.OpenChests();
             Assert.True(faults == EngineHost.ExceptionCount, "the board and its chests run: " + EngineHost.LastException);
             // The throw takes a dice; the points passed may give chests, which hold dice too.
             int left;
