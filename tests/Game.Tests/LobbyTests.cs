@@ -662,7 +662,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F17_FriendSearchFindsNoOtherPlayer()
+        public void F17_AFriendSearchForAnUnknownNameShowsTheHint()
         {
             InLobby();
             G.Click("UI_Main/Friend");
@@ -673,20 +673,20 @@ namespace Game.Tests
             Assert.False(friends.S_NoSuchPlayer.activeInHierarchy, "no search answered yet");
             G.Type(friends.SearchInput, "Stranger");
             G.Click(friends.SearchBtn);
-            // The server holds one player: a search finds nobody (FindFriends answers an empty list).
+            // No player has that name: a search finds nobody (FindFriends answers an empty list).
             G.RunUntil(() => friends.S_NoSuchPlayer.activeInHierarchy, "the no-such-player hint");
         }
 
         [Fact]
         public void F17_GiftsSentToEveryFriendTellHowManyGotOne()
         {
-            InLobby();
+            NewPlayerInLobby();
             G.Click("UI_Main/Friend");
             UI_PlayerFriend_View friends = null;
             G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
             G.Settle();
             G.Click(friends.F_SendALL);
-            // The server holds one player, who has no friend: nobody got one.
+            // A player no other test has played has no friend: nobody got one.
             G.RunUntil(() => friends.GetGiftState.text == LTLocalization.Get(920660034, 0), "the sent-gifts line");
             Assert.DoesNotMatch("^[0-9]+$", friends.GetGiftState.text);
         }

@@ -470,11 +470,11 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The guild against guild (GVG) entry. The one-player server has no other guild, so no war
-        /// is ever on (EnterGuild's war status None): the hall's war button reads "sign up next
-        /// time" and taps on it show the missed-sign-up tip; GVGDungeonsInfo/Enter are never sent
-        /// and GVGApp is not loaded. The guild war round (S8, GuildFightApp) has no entry at all
-        /// here: its screen opens only on the return from a guild fight.
+        /// The guild against guild (GVG) entry of a guild that no other guild is paired with (the
+        /// rule at the top of Handlers.GuildWar.cs), so no war is on (EnterGuild's war status
+        /// None): the hall's war button reads "sign up next time" and taps on it show the
+        /// missed-sign-up tip; GVGDungeonsInfo/Enter are never sent and GVGApp is not loaded. A
+        /// war between two guilds is fought in MultiPlayerTests (F21, F22).
         /// </summary>
         [Fact]
         public void S9_TheGuildHallsWarButtonSaysNoWarIsOn()
@@ -864,11 +864,10 @@ namespace Game.Tests
 
         /// <summary>
         /// An arena search (a ticket spent) finds a match and loads the arena with the chosen
-        /// team; the fight runs on its own (the shadow of the team, which strikes second, loses).
-        /// The result goes to the server (PVPResult), whose reply moves the player up an arena and
-        /// decides the popup: the climb's, with the win's chest and the new stage's chest, opened
-        /// one after the other; the server keeps the fight in the history; the lobby comes back
-        /// with its arena house.
+        /// team; the fight runs on its own (the defender, another player's team of the server,
+        /// strikes second and loses). The result goes to the server (PVPResult), whose reply moves
+        /// the player up an arena and decides the popup: the climb's, with the win's chest and the
+        /// new stage's chest; the server keeps the fight in the history.
         /// </summary>
         [Fact]
         public void S7_AnArenaFightIsWonForTheNextArenaAndItsChests()
