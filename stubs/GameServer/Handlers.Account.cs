@@ -129,7 +129,7 @@ namespace GameServer
         static void ChangAccount(Session s, NetPacket.ChangAccount p)
         {
             PlayerState st = s.Lock(s.Store.ByIdx(p.PlayerIdx));
-            if (st == null || st.Player == null || string.IsNullOrEmpty(st.TransferToken) || p.Token != st.TransferToken || p.PlayerIdx != st.Player.Idx)
+            if (st == null || string.IsNullOrEmpty(st.TransferToken) || p.Token != st.TransferToken)
             {
                 throw PlayerState.Refuse("transfer code does not match");
             }
