@@ -21,8 +21,10 @@
 //   static, so the tests run one after another on one game, in any order. Start each test from a
 //   state helper (AtLogin, SignedIn, InLobby, Relaunch, Boot), never from what another test left,
 //   and close the windows the test opens.
-// - Frames run only inside Step/Wait/RunUntil/Settle (fixed dt, no sleeping): game time runs far
-//   ahead of the wall clock. Wait on what the screen shows, with RunUntil(condition, what); it
+// - Frames run only inside Step/Wait/RunUntil/Settle (fixed dt): game time runs far ahead of the
+//   wall clock, except while a request awaits its reply (RunUntil keeps near the clock's pace)
+//   and between taps on the scene (Click waits the half second the lobby times by the clock).
+//   Wait on what the screen shows, with RunUntil(condition, what); it
 //   fails with `what`, the scene, the last script exception, the shown screens and the log's
 //   tail. Settle waits until no request awaits its reply; NoTip until no system tip is shown (a
 //   tip asked for while another scales in is dropped by the game).
@@ -32,10 +34,10 @@
 //   (Type).
 // - The server stand-in runs in-process (Server, Web, Store: its players, State: the one this
 //   game is signed in as; lock a player's state to read or change it, lock Store to look players
-//   up or read what they share); the named accounts of StartAccounts are held from its start, as
-//   the server's start arguments give them (InLobby signs in to one); the billing stand-in
-//   answers unpaid unless a test itself makes a purchase
-//   succeed (UnityEngine.Purchasing.StandInStore.ApproveNextPurchase).
+//   up or read what they share); the named accounts of StartAccounts and FreshAccounts are held
+//   from its start, as the server's start arguments give them (InLobby signs in to one,
+//   FreshInLobby to one no test has played); the billing stand-in answers unpaid unless a test
+//   itself makes a purchase succeed (UnityEngine.Purchasing.StandInStore.ApproveNextPurchase).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
