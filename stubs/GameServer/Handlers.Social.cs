@@ -156,6 +156,8 @@ namespace GameServer
                         mail.Rewards = chests.Count > 0 ? new int[,] { { chests[0].Idx, 1 } } : new int[0, 2];
                         st.Mails.Add(mail);
                         s.Push(new NetPacket.SnapshotMail { Count = st.Mails.Count });
+                        // The new mail itself, as a page that the client adds to its list and count.
+                        s.Push(new NetPacket.GetMailList { S_Count = 1, S_MailList = new List<Mail> { mail } });
                         p.Context = "mail " + mail.Idx;
                         break;
                     }

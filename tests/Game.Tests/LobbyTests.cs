@@ -605,7 +605,6 @@ namespace Game.Tests
         {
             NewPlayerInLobby();
             G.Gm("mail Welcome");
-            SignInAgain();
             UI_Main_LobbyIcon_View mail = Icon(UI_Main_LobbyIcon_View.IconType.Mail);
             G.RunUntil(() => mail.Label.gameObject.activeSelf && mail.Label.text == "1", "the mail count on the icon");
             int gold = PlayerPrefsBridge.Instance.Gold;
