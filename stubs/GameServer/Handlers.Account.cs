@@ -184,7 +184,7 @@ namespace GameServer
         /// <summary>
         /// A store receipt (the store only gives one for a purchase it completed): the diamonds of
         /// the recharge entry sold as that product are credited as bought diamonds, its bonus as
-        /// free ones.
+        /// free ones; the entry is then bought.
         /// </summary>
         static void VerifyPayOrder(Session s, NetPacket.VerifyPayOrder p)
         {
@@ -196,6 +196,7 @@ namespace GameServer
             }
             st.Player.Diamond += recharge.Diamond;
             st.Player.FreeDiamond += recharge.BonusDiamond;
+            st.Recharged.Add(recharge.Idx);
             st.PushDiamond(s);
             p.S_IsShowTips = true;
         }

@@ -335,15 +335,13 @@ namespace GameServer
         #endregion
 
         #region shops
-        /// <summary>The recharge shop lists every recharge entry; its offer runs to the end of the day.</summary>
+        /// <summary>
+        /// The recharge entries already bought (GameApp._OnOpenShop shows them sold out); the
+        /// offer runs to the end of the day.
+        /// </summary>
         static void RechargeShopInfo(Session s, NetPacket.RechargeShopInfo p)
         {
-            List<Recharge> rows = ConfigDatabase.Instance.GetList<Recharge>();
-            p.RechargeIdx = new int[rows.Count];
-            for (int i = 0; i < rows.Count; i++)
-            {
-                p.RechargeIdx[i] = rows[i].Idx;
-            }
+            p.RechargeIdx = s.State.Recharged.ToArray();
             p.EndTime = (PlayerState.Today + 1) * PlayerState.DAY;
         }
 

@@ -121,6 +121,8 @@ namespace GameServer
         public List<int> GiftsGiven = new List<int>();
         /// <summary>The day (PlayerState.Today) the gifts above belong to.</summary>
         public long GiftDay;
+        /// <summary>Recharge entries bought: the recharge shop shows them sold out.</summary>
+        public List<int> Recharged = new List<int>();
         /// <summary>
         /// The hero idxs of the team the player last fought with in the arena: the team that
         /// defends against other players (arena, guild war).

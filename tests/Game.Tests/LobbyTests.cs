@@ -677,17 +677,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F17_GiftsSentToEveryFriendTellHowManyGotOne()
+        public void F17_WithNoFriendTheBulkGiftButtonsTakeNoTap()
         {
             NewPlayerInLobby();
             G.Click("UI_Main/Friend");
             UI_PlayerFriend_View friends = null;
             G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
             G.Settle();
+            // A player no other test has played has no friend: both buttons are off, no gift
+            // line comes.
+            string line = friends.GetGiftState.text;
             G.Click(friends.F_SendALL);
-            // A player no other test has played has no friend: nobody got one.
-            G.RunUntil(() => friends.GetGiftState.text == LTLocalization.Get(920660034, 0), "the sent-gifts line");
-            Assert.DoesNotMatch("^[0-9]+$", friends.GetGiftState.text);
+            G.Click(friends.F_ReciveALL);
+            G.Settle();
+            Assert.Equal(line, friends.GetGiftState.text);
+            Assert.NotEqual(LTLocalization.Get(920660034, 0), line);
         }
 
         [Fact]

@@ -103,7 +103,14 @@ namespace Game.Tests
             G.RunUntil(() => friends.FriendParent.GetComponentsInChildren<UI_PlayerFriendInfo_Logic>().Any(f => f.Info != null && f.Info.Name == "Bob"), "Bob's row on Alice's screen");
             B.WaitFor(t => t.Any(l => l.Trim() == "FriendParent") && SecondPlayer.Shows(t, aliceIdx.ToString()), "Alice's row on Bob's screen");
 
-            // Alice's gift waits for Bob (pushed), who collects it: the friend gift chest.
+            // Alice's gift waits for Bob (pushed), who collects it: the friend gift chest. A pushed
+            // friend's row leaves the bulk gift buttons as they were (off with no friend), so
+            // Alice opens her friends screen again.
+            G.Click(friends.QuitBtn);
+            G.RunUntil(() => Shown<UI_PlayerFriend_View>() == null, "the friends screen closed");
+            G.Click("UI_Main/Friend");
+            friends = Opened<UI_PlayerFriend_View>("the friends screen");
+            G.Settle();
             G.Click(friends.F_SendALL);
             G.RunUntil(() => { lock (bob) return bob.FriendGifts.ContainsKey(aliceIdx) && bob.FriendGifts[aliceIdx]; }, "the gift waiting on the server");
             B.Send("click UI Root/ui_playerfriend/F_ReciveALL");

@@ -116,11 +116,16 @@ public class UICamera : MonoBehaviour
     /// camera that shows its layer, with currentTouch, currentCamera and lastHit set as NGUI sets
     /// them; then the object is sent OnPress(true), OnPress(false) and OnClick by SendMessage,
     /// which reach UIEventListener and every other component that handles them.
-    /// Nothing is sent to an inactive object. currentTouch is null again afterwards.
+    /// Nothing is sent to an inactive object, nor to one whose collider is disabled (NGUI's ray
+    /// passes through it). currentTouch is null again afterwards.
     /// </summary>
     public static void Click(GameObject go)
     {
         if (go == null || !go.activeInHierarchy) return;
+        foreach (Collider collider in go.GetComponents<Collider>())
+        {
+            if (!collider.enabled) return;
+        }
 
         MouseOrTouch touch = new MouseOrTouch();
         touch.current = go;
