@@ -180,6 +180,25 @@ public static class Prefabs
         view.QualityUpTag.Btn.name = "QualityUp";
         view.RakeMapPanel.SetActive(false);
         view.FormTaskTemplate.gameObject.SetActive(false);
+        // The kitchen's, the smithy's and the chapter page's tasks and the picker's chapters are
+        // copies of a template, laid out by the grid that holds it, and the code clears the
+        // template's siblings before it copies (OpenKitchenWnd, OpenSmithy, OpenChapterBotting,
+        // CreateChapterBotting): each template stands hidden in a list of its own on its page (the
+        // chapter page's holds its free-slot button too). The plainest list: one UIGrid.
+        view.RakeFreeBtn.transform.SetParent(List(view.ChapterBottingInfoWnd, view.Templates[(int)UI_OnHookManager_Logic.StayType.ChapterBotting]), false);
+        List(view.KitchenInfoWnd, view.Templates[(int)UI_OnHookManager_Logic.StayType.Kitchen]);
+        List(view.SmithyInfoWnd, view.Templates[(int)UI_OnHookManager_Logic.StayType.Smithy]);
+        List(view.RakeMapPanel, view.MapTemple);
+    }
+
+    /// <summary>A list (its grid) on the page, holding the template, hidden.</summary>
+    static Transform List(GameObject page, GameObject template)
+    {
+        Transform list = page.transform.Find("List");
+        list.GetComponent<UIGrid>();
+        template.transform.SetParent(list, false);
+        template.SetActive(false);
+        return list;
     }
 
     /// <summary>

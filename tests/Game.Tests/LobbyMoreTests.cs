@@ -632,9 +632,17 @@ namespace Game.Tests
         public void F27_ATabSwitchesToItsPageAndQuitClosesTheManager()
         {
             Unlock(GameApp.LobbyFunction.Dungeons);
+            Unlock(GameApp.LobbyFunction.Kitchen);
             UI_OnHookManager_View view = OpenOnHook();
+            int faults = EngineHost.ExceptionCount;
+            // The kitchen's page lists its tasks, copies of its template (the page's other parts kept).
+            G.Click(view.KitchenTag.Btn);
+            Assert.True(view.KitchenInfoWnd.activeInHierarchy);
+            Assert.Equal(PlayerPrefsBridge.Instance.GetNotificationList(WelbeDex.Classes.DataDesc.Notification.NType.MakingMeat).Count, view.KitchenInfoWnd.GetComponentsInChildren<UI_OnHook_CookItem>().Length);
+            Assert.True(faults == EngineHost.ExceptionCount, "the kitchen's page: " + EngineHost.LastException);
             G.Click(view.QualityUpTag.Btn);
             Assert.True(view.QualityUpInfoWnd.activeInHierarchy);
+            Assert.False(view.KitchenInfoWnd.activeInHierarchy);
             Assert.False(view.ChapterBottingInfoWnd.activeInHierarchy);
             G.Click(view.QuitBtnListener);
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the on-hook manager");
