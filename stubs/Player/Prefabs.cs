@@ -60,6 +60,13 @@ public static class Prefabs
             // next one's (UI_GuildCombat_Lobby_Logic.RefreshEnemy).
             case "UI_GuildCombat_Lobby_View.EnemyTemp":
                 return 3;
+            // The teams screen before a fight: a swap button per place of the player's team and a
+            // detail button per place of both teams, the enemy's after the player's
+            // (UI_BeforeFight_Logic.UpdateChangePosInfo, DetailBtnListener[3 + n]).
+            case "UI_BeforeFight_View.ChangPosListener":
+                return BattleData.MAX_QUEUE_NUMBER;
+            case "UI_BeforeFight_View.DetailBtnListener":
+                return 2 * BattleData.MAX_QUEUE_NUMBER;
             // A fight's target slots, one per front place of the picked card's side, each with its
             // parts (UI_OnFight_Logic.SetSkillTarget fills three).
             case "UI_OnFight_View.SkillTaget":

@@ -756,6 +756,7 @@ namespace Game.Tests
             G.Click(picked.gameObject);
             G.RunUntil(() => view.ChangPosListener[1].activeInHierarchy, "the picked fighter's swap buttons");
             Assert.False(view.ChangPosListener[0].activeInHierarchy, "the picked fighter's own slot offers no swap");
+            Assert.Equal(team.Length - 1, view.ChangPosListener.Count(l => l.activeInHierarchy));
             G.Click(view.ChangPosListener[1]);
             Assert.Equal(1, picked.Pos);
             Assert.Equal(0, other.Pos);
