@@ -60,6 +60,13 @@ public static class Prefabs
             // next one's (UI_GuildCombat_Lobby_Logic.RefreshEnemy).
             case "UI_GuildCombat_Lobby_View.EnemyTemp":
                 return 3;
+            // The teams screen before a fight: a swap button per place of the player's team and a
+            // detail button per place of both teams, the enemy's after the player's
+            // (UI_BeforeFight_Logic.UpdateChangePosInfo, DetailBtnListener[3 + n]).
+            case "UI_BeforeFight_View.ChangPosListener":
+                return BattleData.MAX_QUEUE_NUMBER;
+            case "UI_BeforeFight_View.DetailBtnListener":
+                return 2 * BattleData.MAX_QUEUE_NUMBER;
             // A fight's target slots, one per front place of the picked card's side, each with its
             // parts (UI_OnFight_Logic.SetSkillTarget fills three).
             case "UI_OnFight_View.SkillTaget":
@@ -180,6 +187,25 @@ public static class Prefabs
         view.QualityUpTag.Btn.name = "QualityUp";
         view.RakeMapPanel.SetActive(false);
         view.FormTaskTemplate.gameObject.SetActive(false);
+        // The kitchen's, the smithy's and the chapter page's tasks and the picker's chapters are
+        // copies of a template, laid out by the grid that holds it, and the code clears the
+        // template's siblings before it copies (OpenKitchenWnd, OpenSmithy, OpenChapterBotting,
+        // CreateChapterBotting): each template stands hidden in a list of its own on its page (the
+        // chapter page's holds its free-slot button too). The plainest list: one UIGrid.
+        view.RakeFreeBtn.transform.SetParent(List(view.ChapterBottingInfoWnd, view.Templates[(int)UI_OnHookManager_Logic.StayType.ChapterBotting]), false);
+        List(view.KitchenInfoWnd, view.Templates[(int)UI_OnHookManager_Logic.StayType.Kitchen]);
+        List(view.SmithyInfoWnd, view.Templates[(int)UI_OnHookManager_Logic.StayType.Smithy]);
+        List(view.RakeMapPanel, view.MapTemple);
+    }
+
+    /// <summary>A list (its grid) on the page, holding the template, hidden.</summary>
+    static Transform List(GameObject page, GameObject template)
+    {
+        Transform list = page.transform.Find("List");
+        list.GetComponent<UIGrid>();
+        template.transform.SetParent(list, false);
+        template.SetActive(false);
+        return list;
     }
 
     /// <summary>
