@@ -216,8 +216,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Asks the named player to be friends: the request waits in that player's list (pushed to
-        /// its client, with the friend notice), unless they are friends already or either list is full.
+        /// Asks the named player to be friends: the request waits in that player's list (its client
+        /// is sent the friend notice; the friends screen asks for the list as it opens, and a list
+        /// pushed to an open screen would add its rows a second time, InitFriendUI), unless they are
+        /// friends already or either list is full.
         /// </summary>
         static void RequestAddFriends(Session s, NetPacket.RequestAddFriends p)
         {
@@ -235,7 +237,6 @@ namespace GameServer
             {
                 other.FriendRequests.Add(st.Player.Idx);
             }
-            s.PushTo(other, other.RequestFriendsInfo(s.Store));
             s.PushTo(other, new NetPacket.SnapshotNotification());
         }
 

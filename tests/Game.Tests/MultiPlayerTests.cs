@@ -93,7 +93,7 @@ namespace Game.Tests
             G.Click(found.GetComponent<UI_PlayerFriendInfo_View>().Btn[0]);
             G.RunUntil(() => { lock (bob) return bob.FriendRequests.Contains(aliceIdx); }, "the request on the server");
 
-            // Bob's client has the request (pushed) and accepts it; both lists show the other.
+            // Bob's friends screen shows the request and he accepts it; both lists show the other.
             B.Send("click UI Root/UI_Main/Friend");
             B.WaitFor(t => SecondPlayer.Shows(t, "ui_playerfriend"), "Bob's friends screen");
             B.Send("click UI Root/ui_playerfriend/Tag1");
