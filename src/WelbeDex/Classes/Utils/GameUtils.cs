@@ -140,7 +140,8 @@ namespace WelbeDex.Classes.Utils
         }
 
         /// <summary>
-        /// The recruit entry of hero idx: the player's hero if recruited, else the config hero with
+        /// The recruit entry of hero idx: the player's hero of its group (a quality-up turns it
+        /// into the next row, Idx + 1) if recruited, else the config hero with
         /// the count of its fragments the player holds. A recruited hero of the hero tab takes its
         /// slot in the player's hero list as Pos (what the equipment and skill-card replies match);
         /// other entries keep the pos given (a figure's slot, or -1).
@@ -150,13 +151,13 @@ namespace WelbeDex.Classes.Utils
             HeroTrainingUIController.RecruitHero recruit = new HeroTrainingUIController.RecruitHero();
             recruit.type = type;
             recruit.Pos = pos;
-            Hero owned = PlayerPrefsBridge.Instance.GetHeroById(idx);
+            Hero owned = PlayerPrefsBridge.Instance.GetHeroByGId(idx);
             if (owned != null)
             {
                 recruit.IsRecruit = true;
                 recruit.Current = owned;
                 recruit.NeedNum = owned.FragmentAmount;
-                if (type == HeroTrainingUIController.WarriorQueueType.Hero) recruit.Pos = PlayerPrefsBridge.Instance.IndexOfHero(idx);
+                if (type == HeroTrainingUIController.WarriorQueueType.Hero) recruit.Pos = PlayerPrefsBridge.Instance.IndexOfHero(owned.Idx);
             }
             else
             {
@@ -198,12 +199,19 @@ namespace WelbeDex.Classes.Utils
 
         /// <summary>
         /// Spawns the hero's model under parent at localPosition, named after its resource, with
-        /// its quality effect on and its widgets' depths starting at depth.
+        /// its quality effect on and its widgets' depths starting at depth. A parent without its
+        /// light gets the shared day light as "UI_LightGroup", as UI_RecruitHero_Logic's model
+        /// stage does: the hero page (HeroTrainingUIController.RefeshHeroModel) finds it there.
         /// </summary>
         public static GameObject LoadHero(Hero hero, Transform parent, Vector3 localPosition, int depth)
         {
             GameObject model = AssetsBridge.Instance.ImmediateSpawn<GameObject>(hero.ResName, parent);
             if (model == null) return null;
+            if (parent != null && parent.Find("UI_LightGroup") == null)
+            {
+                GameObject light = GUIBridge.Instance.SharedAssetsLoadUI("UI/UI_Day_light", parent);
+                if (light != null) light.name = "UI_LightGroup";
+            }
             model.name = hero.ResName;
             model.transform.localPosition = localPosition;
             ActiveHeroQualityEffect(model, hero);
