@@ -262,7 +262,8 @@ namespace GameServer
         /// <summary>
         /// Action 0: EquipEid is the hero's new equipment list (an eid per part, -1 empty); 1: the
         /// piece EquipEid[0] goes up a level for its NeedCrystal crystals; 2: the pieces of EquipEid
-        /// are taken apart into their UnpackAmount goods ([idx, amount, idx, amount ...]).
+        /// are taken apart into their UnpackAmount[0] crystals (what the smithy and the piece's page
+        /// show as its gain and the crystal count), the Chip item.
         /// </summary>
         static void UpdateEquipmentMessage(Session s, NetPacket.UpdateEquipmentMessage p)
         {
@@ -307,6 +308,7 @@ namespace GameServer
                 case 2:
                     {
                         Dictionary<int, int> got = new Dictionary<int, int>();
+                        Item crystal = ConfigDatabase.Instance.GetList<Item>().Find(i => i.IType == Item.Type.Chip);
                         foreach (int eid in eids)
                         {
                             Equipment piece = st.Equipments.Find(e => e.Eid == eid);
@@ -316,11 +318,11 @@ namespace GameServer
                             }
                             st.Equipments.Remove(piece);
                             s.Push(new NetPacket.SnapshotEquipment { Idx = piece.Idx, Amount = 0, Eid = piece.Eid, IsUse = false, Level = piece.Level });
-                            for (int i = 0; piece.UnpackAmount != null && i + 1 < piece.UnpackAmount.Length; i += 2)
+                            if (piece.UnpackAmount != null && piece.UnpackAmount.Length > 0)
                             {
                                 int count;
-                                got.TryGetValue(piece.UnpackAmount[i], out count);
-                                got[piece.UnpackAmount[i]] = count + piece.UnpackAmount[i + 1];
+                                got.TryGetValue(crystal.Idx, out count);
+                                got[crystal.Idx] = count + piece.UnpackAmount[0];
                             }
                         }
                         p.S_GoodsInfo = new int[got.Count, 2];

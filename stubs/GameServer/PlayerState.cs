@@ -578,6 +578,10 @@ namespace GameServer
                     SetVigor(Vigor + amount);
                     PushVigor(s);
                     return true;
+                case Item.Type.Chip:
+                    Player.Crystal += amount;
+                    PushAttribute(s, SnapGamePlayer.CRYSTAL, Player.Crystal);
+                    return true;
                 default:
                     return false;
             }

@@ -112,6 +112,15 @@ public static class Prefabs
         // The transfer code window's code is an input field's label: shown in its get mode, typed
         // in its set mode, whose collider on the label takes the tap (UI_TokenTips_Logic.OpenSetUI).
         else if (c is UI_TokenTips_View) ((UI_TokenTips_View)c).TokenLabel.GetComponent<UIInput>().label = ((UI_TokenTips_View)c).TokenLabel;
+        // A hero model's TSprite names its hero (nothing in the code sets Idx): the first hero
+        // row of the model's resource (UI_HeroEquip_Logic.RefreshUI finds the hero by it).
+        else if (c is TSprite) ((TSprite)c).Idx = HeroOfModel(c.name.Replace("(Clone)", ""));
+    }
+
+    static int HeroOfModel(string resName)
+    {
+        Hero row = ConfigDatabase.Instance.GetList<Hero>().Find(h => h.ResName == resName);
+        return row != null ? row.Idx : 0;
     }
 
     /// <summary>

@@ -359,7 +359,17 @@ namespace Game.Tests
             G.Click(card.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
             UI_HeroDetail_Logic page = null;
             G.RunUntil(() => (page = Shown<UI_HeroDetail_Logic>()) != null, "the hero's page");
+            Assert.True(faults == EngineHost.ExceptionCount, "the hero's page opens: " + EngineHost.LastException);
             return page;
+        }
+
+        /// <summary>A hero the GM gives (the challenge's third hero) is listed in the hero house.</summary>
+        [Fact]
+        public void F9_AHeroGivenIsListedInTheHeroHouse()
+        {
+            NewPlayerInLobby();
+            G.Gm("hero 110003005");
+            OpenHeroPage(110003005);
         }
 
         [Fact]
@@ -436,6 +446,11 @@ namespace Game.Tests
             G.Click(task.CompleteExpeditionTips);
             G.RunUntil(() => PlayerPrefsBridge.Instance.GetHeroByPos(0).Idx == hero.Idx + 1, "the next star");
             Assert.Equal(hero.SpriteQuality + 1, PlayerPrefsBridge.Instance.GetHeroByPos(0).SpriteQuality);
+            // Back through the result and the hero's page, the hero house lists the next star.
+            G.Click("UI_HeroQualityUp_ResultPage/background");
+            G.RunUntil(() => Shown<UI_HeroDetail_Logic>() != null, "the hero's page");
+            G.Click("UI_HeroDetail/QuitBtn");
+            G.RunUntil(() => Object.FindObjectsOfType<UI_Hero_Element_Logic>().Any(e => e.gameObject.activeInHierarchy && e.hero != null && e.hero.Idx == hero.Idx + 1), "the next star in the hero house");
         }
 
         [Fact]
@@ -456,14 +471,16 @@ namespace Game.Tests
             Assert.True(faults == EngineHost.ExceptionCount, "the smithy runs: " + EngineHost.LastException);
             G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenSmithy")); }, "the click log on the server");
             UI_Equip_Element piece = smithy.GetComponentsInChildren<UI_Equip_Element>().First(e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Idx == sword.Idx);
-            int eid = piece.EquipData.Eid, gold = PlayerPrefsBridge.Instance.Gold;
+            int eid = piece.EquipData.Eid, crystals = PlayerPrefsBridge.Instance.Crystal;
             G.Click(piece.gameObject);
             UI_HeroEquip_Detail_View detail = null;
             G.RunUntil(() => (detail = Shown<UI_HeroEquip_Detail_View>()) != null, "the equipment's page");
+            // The page names the piece's gain: its crystals.
+            Assert.Equal("+" + sword.UnpackAmount[0], detail.OutCost.text);
             G.Click(detail.FitOrOutBtn);
             G.ConfirmWarning();
             G.RunUntil(() => { lock (G.State) return !G.State.Equipments.Any(e => e.Eid == eid); }, "the equipment taken apart on the server");
-            G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold + sword.UnpackAmount[1], "its gold");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Crystal == crystals + sword.UnpackAmount[0], "its crystals");
             // The reply shows what the piece gave.
             G.RunUntil(() => G.Find("UI_RewardTips") != null, "the unpacked goods");
             G.Click("UI_RewardTips/QuitBtn");

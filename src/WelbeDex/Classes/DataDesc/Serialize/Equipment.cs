@@ -13,14 +13,19 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Def_p,
             HP,
         }
+        /// <summary>
+        /// The three worn slots, by their place (UI_HeroEquip_Logic: equipTypeNum 3, the worn
+        /// slot mWearEquipList[(int)PartType]); an empty slot's picture names them by body part
+        /// (UI_Equip_Element.SetNotEquip: Head 0, Upper 1, Lower 2).
+        /// </summary>
         public enum PartTypes
         {
-            Accessory,
-            Armor,
-            Head,
-            Lower,
-            Upper,
             Weapon,
+            Armor,
+            Accessory,
+            Head = Weapon,
+            Upper = Armor,
+            Lower = Accessory,
         }
 
         /// <summary>
