@@ -399,6 +399,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void F9_AHeroWearsAPieceFromItsEquipmentWindow()
+        {
+            NewPlayerInLobby();
+            Equipment sword = ConfigDatabase.Instance.GetList<Equipment>()[0];
+            G.Gm("goods " + sword.Idx + " 1");
+            int heroIdx;
+            lock (G.State) heroIdx = G.State.Heroes[0].Idx;
+            UI_HeroDetail_Logic page = OpenHeroPage(heroIdx);
+            int faults = EngineHost.ExceptionCount;
+            G.Click(page.GetComponent<UI_HeroDetail_View>().HeroEquip.gameObject);
+            UI_HeroEquip_View window = null;
+            G.RunUntil(() => (window = Shown<UI_HeroEquip_View>()) != null, "the equipment window");
+            G.Click(window.GetComponentsInChildren<UI_Equip_Element>().First(e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Idx == sword.Idx).gameObject);
+            UI_HeroEquip_Detail_View detail = null;
+            G.RunUntil(() => (detail = window.GetComponentsInChildren<UI_HeroEquip_Detail_View>().FirstOrDefault(d => d.FitOrOutBtn.activeInHierarchy && d.GetComponentInParent<UI_Equip_Element>() == null)) != null, "the piece's page");
+            G.Click(detail.FitOrOutBtn);
+            G.RunUntil(() => { lock (G.State) return G.State.Heroes[0].EquipmentList.Any(eid => eid > 0); }, "the piece worn on the server");
+            G.Step(5);
+            Assert.True(faults == EngineHost.ExceptionCount, "the equipment window runs: " + EngineHost.LastException);
+        }
+
+        [Fact]
         public void F9_TheHeroPagesDetailNamesTheHerosGrowths()
         {
             NewPlayerInLobby();
