@@ -760,6 +760,11 @@ namespace Game.Tests
             G.Click(view.ChangPosListener[1]);
             Assert.Equal(1, picked.Pos);
             Assert.Equal(0, other.Pos);
+            // A fighter's detail button shows its skills (those of its hero's variant 5).
+            int faults = EngineHost.ExceptionCount;
+            G.Click(view.DetailBtnListener[0]);
+            G.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_FightHeroDetail_View>() != null, "the fighter's detail");
+            Assert.True(faults == EngineHost.ExceptionCount, "the detail shows: " + EngineHost.LastException);
         }
 
         static Chapters Challenge
