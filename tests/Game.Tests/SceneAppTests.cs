@@ -226,12 +226,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A tap on the dungeon's event of that kind once the hero is free to walk (GameCamera's tap
-        /// gesture casts its ray onto the event's ground): the hero walks there and meets it.
+        /// A tap on the dungeon's event of that kind once the hero is free to walk and the ground
+        /// has landed (GameCamera's tap gesture casts its ray onto the event's ground, which drops
+        /// in for up to 1.3 s, a random delay each tile, the hero free after 1 s): the hero walks
+        /// there and meets it.
         /// </summary>
         T WalkOnto<T>(MultiDungeonsController hero) where T : EventBehaviour
         {
-            ThroughDialogues(() => !hero.IsForbidenMove, "the hero free to walk");
+            ThroughDialogues(() => !hero.IsForbidenMove && !UnityEngine.Object.FindObjectsOfType<TweenPosition>().Any(t => t.enabled && t.GetComponent<MultiDungeonsGroundDropAnimation>() != null), "the hero free to walk on the landed ground");
             T ev = UnityEngine.Object.FindObjectOfType<T>();
             Assert.True(ev != null, "a " + typeof(T).Name + " in the dungeon");
             G.Click(ev.gameObject);
