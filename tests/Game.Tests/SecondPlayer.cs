@@ -132,7 +132,10 @@ namespace Game.Tests
             if (Shows(Tree(), "UI_Notice")) Send("click UI Root/UI_Notice/ConfirmBtn");
             Send("click UI Root/ui_login/AccountInput", "type " + account, "click UI Root/ui_login/PasswordInput", "type " + GameHarness.Password, "click UI Root/ui_login/LoginBtnListener");
             Account = account;
-            List<string> tree = WaitFor(t => Shows(t, "UI_Main") || Shows(t, "UI_Activities"), "the lobby", 40);
+            // The lobby's main screen shows before the daily sign-in's reply opens its window over
+            // it: the main screen is the lobby only once today is signed on the server.
+            GameServer.PlayerState st = g.Store.Players.Find(p => p.Account == account);
+            List<string> tree = WaitFor(t => Shows(t, "UI_Activities") || Shows(t, "UI_Main") && SignedToday(st), "the lobby", 40);
             for (int i = 0; i < 10 && !Shows(tree, "UI_Main"); i++)
             {
                 Send(Shows(tree, "UI_RewardTips") ? "click UI Root/UI_RewardTips/QuitBtn" : "click UI Root/UI_Activities/BlackBtn");
@@ -140,6 +143,11 @@ namespace Game.Tests
                 tree = Tree();
             }
             WaitFor(t => Shows(t, "UI_Main") && Shows(t, "PlyerName", name), "the lobby's main screen of " + name);
+        }
+
+        static bool SignedToday(GameServer.PlayerState st)
+        {
+            lock (st) return st.SignDay == GameServer.PlayerState.Today;
         }
 
         public void Dispose()
