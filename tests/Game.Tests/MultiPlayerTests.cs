@@ -261,6 +261,8 @@ namespace Game.Tests
             G.RunUntil(() => (applicant = applications.ListParent.GetComponentsInChildren<UI_GuildMember_Temp_Logic>().FirstOrDefault(a => a.Member != null && a.Member.Name == "Bob")) != null, "Bob's application");
             G.Click(applicant.GetComponent<UI_GuildMember_Temp_View>().LeftBtn);
             G.RunUntil(() => { lock (bob) return bob.Guild != null && bob.Guild.Name == name; }, "Bob in the guild on the server");
+            // The reply adds him to Alice's member list (the game blocks taps till then).
+            G.Settle();
             G.Click(applications.Quit);
             G.Click(manage.ManageBtn);
             UI_GuildMember_View members = Opened<UI_GuildMember_View>("the members");
