@@ -133,10 +133,11 @@ namespace Game.Tests
             Send("click UI Root/ui_login/AccountInput", "type " + account, "click UI Root/ui_login/PasswordInput", "type " + GameHarness.Password, "click UI Root/ui_login/LoginBtnListener");
             Account = account;
             // The lobby's main screen shows before the daily sign-in's reply opens its window over
-            // it: the main screen is the lobby only once today is signed on the server.
+            // it (and while it plays its hiding): the main screen is the lobby only once today is
+            // signed on the server and the window is gone.
             GameServer.PlayerState st = g.Store.Players.Find(p => p.Account == account);
             List<string> tree = WaitFor(t => Shows(t, "UI_Activities") || Shows(t, "UI_Main") && SignedToday(st), "the lobby", 40);
-            for (int i = 0; i < 10 && !Shows(tree, "UI_Main"); i++)
+            for (int i = 0; i < 10 && (!Shows(tree, "UI_Main") || Shows(tree, "UI_Activities")); i++)
             {
                 Send(Shows(tree, "UI_RewardTips") ? "click UI Root/UI_RewardTips/QuitBtn" : "click UI Root/UI_Activities/BlackBtn");
                 Thread.Sleep(1000);
