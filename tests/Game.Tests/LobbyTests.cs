@@ -111,6 +111,8 @@ namespace Game.Tests
         {
             G.Register(G.NewAccount());
             UI_Login_View naming = G.ThroughGuide();
+            // The lobby's own first requests (the chat history) answered: what is sent after is the taps'.
+            G.Settle();
             G.NoTip();
             G.Type(naming.DispTitleInput, "");
             G.Click(naming.IntitleBtnListener);
@@ -140,6 +142,7 @@ namespace Game.Tests
             G.ConfirmWarning();
             UI_Login_View naming = null;
             G.RunUntil(() => (naming = Shown<UI_Login_View>()) != null && naming.SetNameWnd.activeInHierarchy, "the naming window");
+            G.Settle();
             G.NoTip();
             G.Type(naming.DispTitleInput, "Still#Bad");
             G.Click(naming.IntitleBtnListener);
