@@ -132,14 +132,23 @@ namespace Game.Tests
             if (Shows(Tree(), "UI_Notice")) Send("click UI Root/UI_Notice/ConfirmBtn");
             Send("click UI Root/ui_login/AccountInput", "type " + account, "click UI Root/ui_login/PasswordInput", "type " + GameHarness.Password, "click UI Root/ui_login/LoginBtnListener");
             Account = account;
-            List<string> tree = WaitFor(t => Shows(t, "UI_Main") || Shows(t, "UI_Activities"), "the lobby", 40);
-            for (int i = 0; i < 10 && !Shows(tree, "UI_Main"); i++)
+            // The lobby's main screen shows before the daily sign-in's reply opens its window over
+            // it (and while it plays its hiding): the main screen is the lobby only once today is
+            // signed on the server and the window is gone.
+            GameServer.PlayerState st = g.Store.Players.Find(p => p.Account == account);
+            List<string> tree = WaitFor(t => Shows(t, "UI_Activities") || Shows(t, "UI_Main") && SignedToday(st), "the lobby", 40);
+            for (int i = 0; i < 10 && (!Shows(tree, "UI_Main") || Shows(tree, "UI_Activities")); i++)
             {
                 Send(Shows(tree, "UI_RewardTips") ? "click UI Root/UI_RewardTips/QuitBtn" : "click UI Root/UI_Activities/BlackBtn");
                 Thread.Sleep(1000);
                 tree = Tree();
             }
             WaitFor(t => Shows(t, "UI_Main") && Shows(t, "PlyerName", name), "the lobby's main screen of " + name);
+        }
+
+        static bool SignedToday(GameServer.PlayerState st)
+        {
+            lock (st) return st.SignDay == GameServer.PlayerState.Today;
         }
 
         public void Dispose()
