@@ -169,9 +169,10 @@ namespace GameServer
                 }
                 catch (Exception e)
                 {
+                    // The answer may have sent its headers (a download the game dropped): the
+                    // connection is cut, as a status set then would throw on this thread.
                     Console.WriteLine("GameServer: web {0} failed: {1}", context.Request.Url, e.Message);
-                    context.Response.StatusCode = 500;
-                    context.Response.Close();
+                    context.Response.Abort();
                 }
             }
         }
