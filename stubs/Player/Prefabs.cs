@@ -95,8 +95,9 @@ public static class Prefabs
         else if (c is UI_ChestShopJapan_View) ChestShop((UI_ChestShopJapan_View)c);
         // The friend battle page is shown when it is chosen (UI_PVP_Logic.OpenFriendPVP).
         else if (c is UI_PVP_View) ((UI_PVP_View)c).FriendPVPView.gameObject.SetActive(false);
-        // The tower's team panel is shown when a floor is chosen (UI_EndlessTower_Logic.SetFightPanelState).
-        else if (c is UI_EndlessTower_View) ((UI_EndlessTower_View)c).Teampanel.gameObject.SetActive(false);
+        else if (c is UI_EndlessTower_View) EndlessTower((UI_EndlessTower_View)c);
+        // The arena's search part is shown when a search starts (UI_NormalPVP_Logic.ShowSearchDelegate).
+        else if (c is UI_NormalPVP_View) ((UI_NormalPVP_View)c).Search.SetActive(false);
         // The smithy's list scrolls by its bar (UI_EquipSmithing_Logic.SetBar reads the bar's alpha).
         else if (c is UI_EquipSmithing_View) ((UI_EquipSmithing_View)c).EquipHouseScroll.verticalScrollBar = ((UI_EquipSmithing_View)c).EquipHouseBar;
         else if (c is UI_ChestRewardNew_View) ChestReward((UI_ChestRewardNew_View)c);
@@ -180,6 +181,19 @@ public static class Prefabs
         view.QualityUpTag.Btn.name = "QualityUp";
         view.RakeMapPanel.SetActive(false);
         view.FormTaskTemplate.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The tower's team panel is shown when a floor is chosen (UI_EndlessTower_Logic.SetFightPanelState),
+    /// and its enter button stands on it: the code never shows or hides the button, and its path
+    /// runs only there (EndlessTowerUIController.C2S_EnterEndlessTower reads the signed-up floor,
+    /// and a team short of living heroes goes to the team window, whose answer fills the panel's
+    /// hero grid: elements made while the panel is hidden would not wake).
+    /// </summary>
+    static void EndlessTower(UI_EndlessTower_View view)
+    {
+        view.Teampanel.gameObject.SetActive(false);
+        view.EnterFightBtn.transform.SetParent(view.Teampanel.transform, false);
     }
 
     /// <summary>

@@ -584,6 +584,8 @@ namespace Game.Tests
             G.Click(tower.GoToBtn);
             G.Settle();
             lock (G.State) Assert.Equal(ConfigDatabase.Instance.GetList<EndlessTowerActivity>()[0].Idx, G.State.EndlessTowerIdx);
+            // The enter button comes with a floor's team panel only.
+            Assert.False(tower.EnterFightBtn.activeInHierarchy);
             // The floor to challenge (its card's button, after the sign-up's loading) opens the team
             // panel, whose button picks the three heroes (three living ones are needed).
             string floorName = LTLocalization.Get(920050022, ConfigDatabase.Instance.GetList<EndlessTowerActivity>()[0].Level.ToString());
@@ -876,6 +878,7 @@ namespace Game.Tests
             UI_NormalPVP_View search = ToArena();
             int tickets;
             lock (G.State) tickets = G.State.Player.PvpTicket;
+            Assert.Equal(string.Empty, search.CurMatchTime.text);
             G.Click(search.StartSearchBtnListener);
             // The search shows for 5-9 s before it asks the server; the arena loads with both teams.
             G.RunUntil(() => G.App is PVPApp, "the arena", 30);
