@@ -153,6 +153,21 @@ namespace Game.Tests
             Step(Mathf.CeilToInt(seconds / Dt));
         }
 
+        /// <summary>The first component of the type on an active object, or null.</summary>
+        public T Shown<T>() where T : Component
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>The window once shown and its opening over (BaseUIView ignores clicks till then).</summary>
+        public T Opened<T>(string what, double timeout = 10) where T : Component
+        {
+            T c = null;
+            RunUntil(() => (c = Shown<T>()) != null, what, timeout);
+            Step(2);
+            return c;
+        }
+
         /// <summary>
         /// Runs frames until condition holds; fails after timeout wall-clock seconds with what was
         /// awaited, the active scene and the last exception a script threw.

@@ -35,28 +35,13 @@ namespace Game.Tests
             return Main.Icons.First(i => i.Type == type).gameObject;
         }
 
-        static T Shown<T>() where T : Component
-        {
-            T c = Object.FindObjectOfType<T>();
-            return c != null && c.gameObject.activeInHierarchy ? c : null;
-        }
-
-        /// <summary>The window once shown and its opening over (BaseUIView ignores clicks till then).</summary>
-        T Opened<T>(string what) where T : Component
-        {
-            T c = null;
-            G.RunUntil(() => (c = Shown<T>()) != null, what);
-            G.Step(2);
-            return c;
-        }
-
         // ------------------------------------------------------------ F18 chat
 
         UI_GuildChat_View OpenChat()
         {
             G.InLobby();
             G.Click("UI_Main/Chat");
-            UI_GuildChat_View chat = Opened<UI_GuildChat_View>("the chat window");
+            UI_GuildChat_View chat = G.Opened<UI_GuildChat_View>("the chat window");
             Assert.Null(G.Find("UI_Main"));
             // The chat opens on the channel used last: the world page chosen.
             G.Click(chat.WorldChatTag.NotChooseState.activeInHierarchy ? chat.WorldChatTag.NotChooseState : chat.WorldChatTag.ChooseState);
@@ -137,7 +122,7 @@ namespace Game.Tests
                 G.State.SignRewardState = 0;
             }
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Activity));
-            UI_DailySignin_View view = Opened<UI_DailySignin_View>("the daily sign-in");
+            UI_DailySignin_View view = G.Opened<UI_DailySignin_View>("the daily sign-in");
             G.Settle();
             Assert.False(view.Quit.activeInHierarchy);
             return view;
@@ -171,12 +156,12 @@ namespace Game.Tests
             G.RunUntil(() => G.Find("UI_RewardTips") != null, "the day's reward");
             G.Click("UI_RewardTips/QuitBtn");
             // Seven days signed: the first chest waits, so the window stays without its quit.
-            Assert.NotNull(Shown<UI_DailySignin_View>());
+            Assert.NotNull(G.Shown<UI_DailySignin_View>());
             Assert.False(view.Quit.activeInHierarchy);
             G.Click(view.BlackBtn);
             G.RunUntil(() => { lock (G.State) return G.State.SignRewardState == 1; }, "the first chest claimed on the server");
-            G.RunUntil(() => Shown<UI_ChestRewardNew_Logic>() != null, "the chest");
-            G.RunUntil(() => Shown<UI_DailySignin_View>() == null, "the sign-in closed with no chest left");
+            G.RunUntil(() => G.Shown<UI_ChestRewardNew_Logic>() != null, "the chest");
+            G.RunUntil(() => G.Shown<UI_DailySignin_View>() == null, "the sign-in closed with no chest left");
         }
 
         // ------------------------------------------------------------ F32 online time chest
@@ -249,7 +234,7 @@ namespace Game.Tests
         {
             G.InLobby();
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.ActivityList));
-            return Opened<UI_ActivitiesList_View>("the activities list");
+            return G.Opened<UI_ActivitiesList_View>("the activities list");
         }
 
         [Fact]
@@ -287,7 +272,7 @@ namespace Game.Tests
             G.Relaunch();
             G.SignIn(account);
             G.RunUntil(() => G.Lobby != null, "the lobby", 20);
-            list = Opened<UI_ActivitiesList_View>("the list on entry");
+            list = G.Opened<UI_ActivitiesList_View>("the list on entry");
             Assert.True(list.IsShowSprit.activeSelf);
             G.Click(list.ChooseSprit);
             Assert.Equal(PlayerPrefsBridge.ShowActivity.Always, PlayerPrefsBridge.Instance.ShowActivityState);
@@ -301,7 +286,7 @@ namespace Game.Tests
         {
             int faults = EngineHost.ExceptionCount;
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask));
-            view = Opened<UI_DailyTask_View>("the task screen");
+            view = G.Opened<UI_DailyTask_View>("the task screen");
             G.Step(5);
             Assert.True(faults == EngineHost.ExceptionCount, "the task screen runs: " + EngineHost.LastException);
             return view.DailyTaskParent.GetComponentsInChildren<UI_DailyTaskView_Task_View>().Single(r => r.name == idx.ToString());
@@ -348,20 +333,20 @@ namespace Game.Tests
             {
                 AtChapter(unlock - 1);
                 G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask));
-                UI_DailyTask_View view = Opened<UI_DailyTask_View>("the task screen");
+                UI_DailyTask_View view = G.Opened<UI_DailyTask_View>("the task screen");
                 Assert.False(view.TaskTag[1].gameObject.activeInHierarchy);
                 G.Click(view.Quit);
 
                 AtChapter(unlock);
                 lock (G.State) G.State.DailyTasks[task.Idx] = 0;
                 G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask));
-                view = Opened<UI_DailyTask_View>("the task screen");
+                view = G.Opened<UI_DailyTask_View>("the task screen");
                 G.Click(view.TaskTag[1].gameObject);
                 UI_DailyTaskView_Task_View row = view.DailyTaskParent.GetComponentsInChildren<UI_DailyTaskView_Task_View>().Single(r => r.name == task.Idx.ToString());
                 Assert.Contains(task.Name, G.Texts(row.gameObject));
                 G.Click(row.GotoBtnListener);
-                Opened<UI_BuyGold_View>("the gold machine");
-                Assert.Null(Shown<UI_DailyTask_View>());
+                G.Opened<UI_BuyGold_View>("the gold machine");
+                Assert.Null(G.Shown<UI_DailyTask_View>());
             }
             finally
             {
@@ -402,14 +387,14 @@ namespace Game.Tests
             OutOfGuild();
             Unlock(GameApp.LobbyFunction.Guild);
             G.Click("Whole_Scene/UnionHouse");
-            UI_GuildJoin_View join = Opened<UI_GuildJoin_View>("the guild join screen");
+            UI_GuildJoin_View join = G.Opened<UI_GuildJoin_View>("the guild join screen");
             Assert.Null(G.Find("UI_Main"));
             // A new player's world tree is below the founding level: the requirement shows in red.
             Assert.Equal(LTLocalization.Get(920370051, "[FF5353]Lv." + GameSetting.Instance.CreateGuildLevel + "[-]"), join.TreeLevel.text);
             G.NoTip();
             G.Click(join.CreateUnionBtn);
             G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920370003)), "the founding level tip");
-            Assert.Null(Shown<UI_GuildCreate_View>());
+            Assert.Null(G.Shown<UI_GuildCreate_View>());
             G.Click(join.Quit);
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the guild");
         }
@@ -437,15 +422,15 @@ namespace Game.Tests
                 G.Relaunch();
                 G.InLobby();
                 G.Click("UI_Main/guild");
-                G.Click(Opened<UI_GuildJoin_View>("the guild join screen").CreateUnionBtn);
-                UI_GuildCreate_View create = Opened<UI_GuildCreate_View>("the founding screen");
+                G.Click(G.Opened<UI_GuildJoin_View>("the guild join screen").CreateUnionBtn);
+                UI_GuildCreate_View create = G.Opened<UI_GuildCreate_View>("the founding screen");
                 G.Click(create.ChangeIconBtn);
-                UI_GuildBanner_View banner = Opened<UI_GuildBanner_View>("the banners");
+                UI_GuildBanner_View banner = G.Opened<UI_GuildBanner_View>("the banners");
                 G.Click(banner.IconGrid.GetComponentsInChildren<UI_GuildCreate_Icon_View>().First().gameObject);
                 G.Click(banner.ChooseIconBtn);
                 G.Type(create.UnionName, name);
                 G.Click(create.CreateUnionBtn);
-                return Opened<UI_GuildHall_View>("the guild hall");
+                return G.Opened<UI_GuildHall_View>("the guild hall");
             }
             finally
             {
@@ -462,7 +447,7 @@ namespace Game.Tests
             if (!member) return Found("Wolves");
             Unlock(GameApp.LobbyFunction.Guild);
             G.Click("UI_Main/guild");
-            return Opened<UI_GuildHall_View>("the guild hall");
+            return G.Opened<UI_GuildHall_View>("the guild hall");
         }
 
         [Fact]
@@ -503,7 +488,7 @@ namespace Game.Tests
             UI_GuildHall_View hall = InGuild();
             int held = Held(product.GoodsIdx);
             G.Click(hall.ShopBtn);
-            UI_CommonShop_View shop = Opened<UI_CommonShop_View>("the guild shop");
+            UI_CommonShop_View shop = G.Opened<UI_CommonShop_View>("the guild shop");
             Assert.Equal(LTLocalization.Get(920370053), shop.Caption.text);
             UI_CommonShop_Element_View item = shop.GetComponentsInChildren<UI_CommonShop_Element_View>().First(e => e.name == "item_0");
             Assert.Equal(cost.ToString(), item.Cast.text);
@@ -521,7 +506,7 @@ namespace Game.Tests
         {
             UI_GuildHall_View hall = InGuild();
             G.Click(hall.GuildChatBtn);
-            UI_GuildChat_View chat = Opened<UI_GuildChat_View>("the guild chat");
+            UI_GuildChat_View chat = G.Opened<UI_GuildChat_View>("the guild chat");
             Assert.True(chat.GuildChatTag.gameObject.activeInHierarchy);
             string line = "guild line " + G.NewAccount();
             Send(G, chat, line);
@@ -537,7 +522,7 @@ namespace Game.Tests
         {
             Unlock(GameApp.LobbyFunction.PVP);
             G.Click("UI_Main/JJC");
-            UI_NormalPVP_View page = Opened<UI_NormalPVP_View>("the arena page");
+            UI_NormalPVP_View page = G.Opened<UI_NormalPVP_View>("the arena page");
             int faults = EngineHost.ExceptionCount;
             G.Step(5);
             Assert.True(faults == EngineHost.ExceptionCount, "the arena runs: " + EngineHost.LastException);
@@ -600,7 +585,7 @@ namespace Game.Tests
         {
             int faults = EngineHost.ExceptionCount;
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.OnHookManager));
-            UI_OnHookManager_View view = Opened<UI_OnHookManager_View>("the on-hook manager");
+            UI_OnHookManager_View view = G.Opened<UI_OnHookManager_View>("the on-hook manager");
             G.Settle();
             Assert.True(faults == EngineHost.ExceptionCount, "the on-hook manager runs: " + EngineHost.LastException);
             return view;
@@ -654,7 +639,7 @@ namespace Game.Tests
             Unlock(GameApp.LobbyFunction.Dungeons);
             UI_OnHookManager_View view = OpenOnHook();
             G.Click(view.FormTeamTag.Btn);
-            G.RunUntil(() => Shown<UI_GameTips_Logic>() != null && G.Texts(Shown<UI_GameTips_Logic>().gameObject).Contains(LTLocalization.Get(928010066)), "the team tab's not-open tip");
+            G.RunUntil(() => G.Shown<UI_GameTips_Logic>() != null && G.Texts(G.Shown<UI_GameTips_Logic>().gameObject).Contains(LTLocalization.Get(928010066)), "the team tab's not-open tip");
             Assert.True(view.ChapterBottingInfoWnd.activeInHierarchy);
             Assert.False(view.TeamInfoWnd.activeInHierarchy);
         }
@@ -669,7 +654,7 @@ namespace Game.Tests
             G.Click("UI_Main/BottomWheel");
             Assert.True(dial.activeInHierarchy, "the dial opened");
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.BossFight));
-            UI_BossFight_View view = Opened<UI_BossFight_View>("the boss fight screen");
+            UI_BossFight_View view = G.Opened<UI_BossFight_View>("the boss fight screen");
             Assert.False(dial.activeSelf, "the dial closed");
             BossActivity boss = Data.GetList<BossActivity>()[0];
             Assert.Equal(Hero.HeroFetcher.GetHeroCopy(boss.BossIdx).Name, view.BossName.text);
@@ -686,7 +671,7 @@ namespace Game.Tests
         {
             G.InLobby();
             G.Click("UI_Main/Setting");
-            return Opened<UI_Setting_View>("the settings");
+            return G.Opened<UI_Setting_View>("the settings");
         }
 
         static string QualityWord(int level)
@@ -755,7 +740,7 @@ namespace Game.Tests
         {
             UI_Setting_View settings = OpenSettings();
             G.Click(settings.HelpListener);
-            UI_PlayerHelp_View help = Opened<UI_PlayerHelp_View>("the help");
+            UI_PlayerHelp_View help = G.Opened<UI_PlayerHelp_View>("the help");
             List<HelpDocument> documents = HelpDocument.HelpFetcher.GetHelpDocumentList();
             UI_Help_Element_View[] topics = help.HelpTempParent.GetComponentsInChildren<UI_Help_Element_View>();
             // A topic per Pid, titled, listing its documents' titles.
@@ -780,7 +765,7 @@ namespace Game.Tests
         {
             UI_Setting_View settings = OpenSettings();
             G.Click(settings.LegalTreatyListener);
-            UI_LegalTreaty_View legal = Opened<UI_LegalTreaty_View>("the legal page");
+            UI_LegalTreaty_View legal = G.Opened<UI_LegalTreaty_View>("the legal page");
             // Every law by Idx but the last (the shop's, UI_RechargeShop's legal button).
             List<Law> laws = Law.LawFetcher.GetAllLaw().OrderBy(l => l.Idx).ToList();
             Assert.Equal(laws.Take(laws.Count - 1).Select(l => l.Name), G.Texts(legal.LegalBtnParent.gameObject));
@@ -824,7 +809,7 @@ namespace Game.Tests
 
             int faults = EngineHost.ExceptionCount;
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.SevenDaySnatch));
-            UI_Snatch7Days_View view = Opened<UI_Snatch7Days_View>("the snatch board");
+            UI_Snatch7Days_View view = G.Opened<UI_Snatch7Days_View>("the snatch board");
             G.Settle();
             Assert.Equal(LTLocalization.Get(920000009, Held(dice)), view.RemainThrowTimes.text);
             Assert.Null(G.Find("UI_Snatch7Days/dice"));
@@ -859,7 +844,7 @@ namespace Game.Tests
             G.InLobby();
             Assert.Equal(0, Held(dice));
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.SevenDaySnatch));
-            UI_Snatch7Days_View view = Opened<UI_Snatch7Days_View>("the snatch board");
+            UI_Snatch7Days_View view = G.Opened<UI_Snatch7Days_View>("the snatch board");
             G.Settle();
             G.NoTip();
             G.Click(view.ThrowDiceBtn);
@@ -889,14 +874,14 @@ namespace Game.Tests
 
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask));
             UI_NewbieGuide_View overlay = null;
-            G.RunUntil(() => (overlay = Shown<UI_NewbieGuide_View>()) != null && overlay.Talk.text == tap.Dialogue, "the first step on the task screen");
+            G.RunUntil(() => (overlay = G.Shown<UI_NewbieGuide_View>()) != null && overlay.Talk.text == tap.Dialogue, "the first step on the task screen");
             lock (G.State) Assert.DoesNotContain(tap.Gid, G.State.OffShootGuides);
             G.Click(overlay.Target);
             G.RunUntil(() => { lock (G.State) return G.State.OffShootGuides.Contains(tap.Gid); }, "the tapped step synced");
 
-            G.RunUntil(() => Shown<UI_NewbieGuide_View>() != null && overlay.Talk.text == timed.Dialogue, "the timed step");
+            G.RunUntil(() => G.Shown<UI_NewbieGuide_View>() != null && overlay.Talk.text == timed.Dialogue, "the timed step");
             G.RunUntil(() => { lock (G.State) return G.State.OffShootGuides.Contains(timed.Gid); }, "the timed step over and synced");
-            G.RunUntil(() => Shown<UI_NewbieGuide_View>() == null, "the overlay gone");
+            G.RunUntil(() => G.Shown<UI_NewbieGuide_View>() == null, "the overlay gone");
         }
     }
 }

@@ -28,11 +28,6 @@ namespace Game.Tests
         }
 
         /// <summary>The shown window of a logic type, else null.</summary>
-        static T Shown<T>() where T : Component
-        {
-            return Object.FindObjectsOfType<T>().FirstOrDefault(ui => ui.gameObject.activeInHierarchy);
-        }
-
         /// <summary>Taps the shown dialogue until it ends.</summary>
         void ReadDialogue()
         {
@@ -141,7 +136,7 @@ namespace Game.Tests
             Assert.Null(G.Find("UI_Main"));
             G.ConfirmWarning();
             UI_Login_View naming = null;
-            G.RunUntil(() => (naming = Shown<UI_Login_View>()) != null && naming.SetNameWnd.activeInHierarchy, "the naming window");
+            G.RunUntil(() => (naming = G.Shown<UI_Login_View>()) != null && naming.SetNameWnd.activeInHierarchy, "the naming window");
             G.Settle();
             G.NoTip();
             G.Type(naming.DispTitleInput, "Still#Bad");
@@ -164,13 +159,13 @@ namespace Game.Tests
             {
                 SceneBridge.FailedBattle = "Gold";
                 SignInAgain(false);
-                G.RunUntil(() => Shown<UI_BuyGold_View>() != null, "the gold machine");
+                G.RunUntil(() => G.Shown<UI_BuyGold_View>() != null, "the gold machine");
                 Assert.Equal(string.Empty, SceneBridge.FailedBattle);
-                Assert.Null(Shown<UI_Activities_View>());
+                Assert.Null(G.Shown<UI_Activities_View>());
 
                 SceneBridge.FailedBattle = "levelup";
                 SignInAgain(false);
-                G.RunUntil(() => Shown<UI_WarriorQueue_Logic>() != null, "the hero house");
+                G.RunUntil(() => G.Shown<UI_WarriorQueue_Logic>() != null, "the hero house");
                 // The hero house takes the reason once it opens (HeroTrainingUIController.OpenHeroTrainingUI).
                 Assert.Equal(string.Empty, SceneBridge.FailedBattle);
             }
@@ -186,7 +181,7 @@ namespace Game.Tests
             InLobby();
             G.Click("UI_Top/ShowPlayerInfo");
             UI_PlayerInfo_View info = null;
-            G.RunUntil(() => (info = Shown<UI_PlayerInfo_View>()) != null, "the player info");
+            G.RunUntil(() => (info = G.Shown<UI_PlayerInfo_View>()) != null, "the player info");
             Assert.Equal(PlayerPrefsBridge.Instance.PlayerName, info.PlayerName.text);
             Assert.Equal(LTLocalization.Get(920090015, PlayerPrefsBridge.Instance.PlayerIdx), info.PlayerID.text);
             G.Click(info.PlayerAbout);
@@ -202,17 +197,17 @@ namespace Game.Tests
             InLobby();
             G.Click("UI_Top/ShowPlayerInfo");
             UI_PlayerInfo_View info = null;
-            G.RunUntil(() => (info = Shown<UI_PlayerInfo_View>()) != null, "the player info");
+            G.RunUntil(() => (info = G.Shown<UI_PlayerInfo_View>()) != null, "the player info");
             G.Click(info.PlayerIcon.gameObject);
             UI_PlayerIcon_View picker = null;
-            G.RunUntil(() => (picker = Shown<UI_PlayerIcon_View>()) != null, "the portrait picker");
+            G.RunUntil(() => (picker = G.Shown<UI_PlayerIcon_View>()) != null, "the portrait picker");
             int current = PlayerPrefsBridge.Instance.IconIdx;
             UI_Hero_Element_Logic other = picker.GetComponentsInChildren<UI_Hero_Element_Logic>().First(h => h.HeroPos >= 0 && h.hero.Idx != current);
             G.Click(other.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
             G.Click(picker.ConfirmBtn);
             G.RunUntil(() => PlayerPrefsBridge.Instance.IconIdx == other.hero.Idx, "the new icon");
             lock (G.State) Assert.Equal(other.hero.Idx, G.State.Player.IconIdx);
-            Assert.Null(Shown<UI_PlayerIcon_View>());
+            Assert.Null(G.Shown<UI_PlayerIcon_View>());
         }
 
         [Fact]
@@ -227,7 +222,7 @@ namespace Game.Tests
             int bought = model.BuyVigorAmount;
             G.Click("UI_Top/AddVigorBtn");
             UI_AddVigorTips_View tips = null;
-            G.RunUntil(() => (tips = Shown<UI_AddVigorTips_View>()) != null, "the add-vigor window");
+            G.RunUntil(() => (tips = G.Shown<UI_AddVigorTips_View>()) != null, "the add-vigor window");
             G.Click(tips.DiamondVigor);
             G.ConfirmWarning();
             int added = GameSetting.Instance.BuyVigorNum[bought], cost = GameSetting.Instance.BuyVigorCost[bought];
@@ -239,12 +234,12 @@ namespace Game.Tests
             vigor = model.Vigor;
             G.Gm("goods " + GameSetting.Instance.VigorBagGoodsId + " 1");
             G.Click("UI_Top/AddVigorBtn");
-            G.RunUntil(() => (tips = Shown<UI_AddVigorTips_View>()) != null, "the add-vigor window again");
+            G.RunUntil(() => (tips = G.Shown<UI_AddVigorTips_View>()) != null, "the add-vigor window again");
             G.Click(tips.WaterBag);
             G.ConfirmWarning();
             G.RunUntil(() => model.Vigor == vigor + GameSetting.Instance.VigorBagRecoverAmout, "the bag's vigor");
             Assert.Null(model.GetGoodsById(GameSetting.Instance.VigorBagGoodsId));
-            G.RunUntil(() => Shown<UI_AddVigorTips_View>() == null && G.Find("UI_Main") != null, "the lobby after drinking");
+            G.RunUntil(() => G.Shown<UI_AddVigorTips_View>() == null && G.Find("UI_Main") != null, "the lobby after drinking");
         }
 
         [Fact]
@@ -254,7 +249,7 @@ namespace Game.Tests
             NewPlayerInLobby();
             G.Click("UI_Top/addGold");
             UI_BuyGold_View machine = null;
-            G.RunUntil(() => (machine = Shown<UI_BuyGold_View>()) != null, "the gold machine");
+            G.RunUntil(() => (machine = G.Shown<UI_BuyGold_View>()) != null, "the gold machine");
             PlayerPrefsBridge model = PlayerPrefsBridge.Instance;
             int spins = model.FreeBuyGoldAmount + model.BuyGoldAmount;
             G.Click(machine.BeginGameBtn);
@@ -278,7 +273,7 @@ namespace Game.Tests
             SignInAgain();
             G.Click("UI_Top/addGold");
             UI_BuyGold_View machine = null;
-            G.RunUntil(() => (machine = Shown<UI_BuyGold_View>()) != null, "the gold machine");
+            G.RunUntil(() => (machine = G.Shown<UI_BuyGold_View>()) != null, "the gold machine");
             G.NoTip();
             G.Click(machine.BeginGameBtn);
             G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928010054)), "the no-spins tip");
@@ -298,7 +293,7 @@ namespace Game.Tests
             G.Gm("goods " + (int)GameApp.LobbyFunction.DrawCard + " 1");
             G.Click("UI_Main/Card");
             UI_ChestShopJapan_View shop = null;
-            G.RunUntil(() => (shop = Shown<UI_ChestShopJapan_View>()) != null, "the card house");
+            G.RunUntil(() => (shop = G.Shown<UI_ChestShopJapan_View>()) != null, "the card house");
             return shop;
         }
 
@@ -313,7 +308,7 @@ namespace Game.Tests
             int before = held == null ? 0 : held.Count;
             G.Click(DrawButton(shop, DescObject.Quality.SILVER).gameObject);
             G.ConfirmWarning();
-            G.RunUntil(() => Shown<UI_ChestRewardNew_Logic>() != null, "the drawn chest");
+            G.RunUntil(() => G.Shown<UI_ChestRewardNew_Logic>() != null, "the drawn chest");
             lock (G.State) Assert.True(G.State.Player.FreeDiamondChest > PlayerState.Now, "today's free draw is used");
             Assert.Equal(diamonds, PlayerPrefsBridge.Instance.TotalDiamond);
             // The chest's hero fragments go to the bag, where recruiting takes them from.
@@ -342,7 +337,7 @@ namespace Game.Tests
             G.Click("Whole_Scene/DrawcardHouse");
             string tip = LTLocalization.Get(928010016, "[ff0000]" + ((Heirloom)Goods.GoodsFetcher.GetGoodsCopy((int)GameApp.LobbyFunction.DrawCard)).Description3 + "[-]");
             G.RunUntil(() => G.TipTexts.Contains(tip), "the locked house tip");
-            Assert.Null(Shown<UI_ChestShopJapan_Logic>());
+            Assert.Null(G.Shown<UI_ChestShopJapan_Logic>());
             Assert.NotNull(G.Find("UI_Main"));
         }
 
@@ -354,14 +349,14 @@ namespace Game.Tests
         {
             int faults = EngineHost.ExceptionCount;
             G.Click("Whole_Scene/HeroHouseOut");
-            G.RunUntil(() => Shown<UI_WarriorQueue_Logic>() != null, "the hero house");
+            G.RunUntil(() => G.Shown<UI_WarriorQueue_Logic>() != null, "the hero house");
             G.Step(5);
             Assert.True(faults == EngineHost.ExceptionCount, "the hero house builds: " + EngineHost.LastException);
             UI_Hero_Element_Logic card = Object.FindObjectsOfType<UI_Hero_Element_Logic>().FirstOrDefault(e => e.gameObject.activeInHierarchy && e.hero != null && e.hero.Idx == heroIdx);
             Assert.True(card != null, "the hero house lists hero " + heroIdx);
             G.Click(card.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
             UI_HeroDetail_Logic page = null;
-            G.RunUntil(() => (page = Shown<UI_HeroDetail_Logic>()) != null, "the hero's page");
+            G.RunUntil(() => (page = G.Shown<UI_HeroDetail_Logic>()) != null, "the hero's page");
             Assert.True(faults == EngineHost.ExceptionCount, "the hero's page opens: " + EngineHost.LastException);
             return page;
         }
@@ -392,7 +387,7 @@ namespace Game.Tests
             int faults = EngineHost.ExceptionCount;
             G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().LvUpBtn);
             UI_HeroLvUp_Logic feeding = null;
-            G.RunUntil(() => (feeding = Shown<UI_HeroLvUp_Logic>()) != null, "the feeding page");
+            G.RunUntil(() => (feeding = G.Shown<UI_HeroLvUp_Logic>()) != null, "the feeding page");
             G.Step(5);
             Assert.True(faults == EngineHost.ExceptionCount, "the feeding page runs: " + EngineHost.LastException);
             G.Click(feeding.GetComponentsInChildren<UI_Goods_Element>().First(g => g.gameObject.activeInHierarchy && g.GoodsInfo != null && g.GoodsInfo.Idx == cake.Idx).gameObject);
@@ -413,7 +408,7 @@ namespace Game.Tests
             int faults = EngineHost.ExceptionCount;
             G.Click(page.GetComponent<UI_HeroDetail_View>().HeroEquip.gameObject);
             UI_HeroEquip_View window = null;
-            G.RunUntil(() => (window = Shown<UI_HeroEquip_View>()) != null, "the equipment window");
+            G.RunUntil(() => (window = G.Shown<UI_HeroEquip_View>()) != null, "the equipment window");
             G.Click(window.GetComponentsInChildren<UI_Equip_Element>().First(e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Idx == sword.Idx).gameObject);
             UI_HeroEquip_Detail_View detail = null;
             G.RunUntil(() => (detail = window.GetComponentsInChildren<UI_HeroEquip_Detail_View>().FirstOrDefault(d => d.FitOrOutBtn.activeInHierarchy && d.GetComponentInParent<UI_Equip_Element>() == null)) != null, "the piece's page");
@@ -452,7 +447,7 @@ namespace Game.Tests
             UI_HeroDetail_Logic page = OpenHeroPage(hero.Idx);
             G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().QualityUpBtn);
             UI_HeroQualityUp_InfoPage_View info = null;
-            G.RunUntil(() => (info = Shown<UI_HeroQualityUp_InfoPage_View>()) != null, "the quality-up page");
+            G.RunUntil(() => (info = G.Shown<UI_HeroQualityUp_InfoPage_View>()) != null, "the quality-up page");
             G.Click(info.DoTaskBtn);
             G.ConfirmWarning();
             G.RunUntil(() => { lock (G.State) return G.State.UpHeroBots.Any(b => b.HeroPos[0] == 0); }, "the training on the server");
@@ -473,7 +468,7 @@ namespace Game.Tests
             Assert.Equal(hero.SpriteQuality + 1, PlayerPrefsBridge.Instance.GetHeroByPos(0).SpriteQuality);
             // Back through the result and the hero's page, the hero house lists the next star.
             G.Click("UI_HeroQualityUp_ResultPage/background");
-            G.RunUntil(() => Shown<UI_HeroDetail_Logic>() != null, "the hero's page");
+            G.RunUntil(() => G.Shown<UI_HeroDetail_Logic>() != null, "the hero's page");
             G.Click("UI_HeroDetail/QuitBtn");
             G.RunUntil(() => Object.FindObjectsOfType<UI_Hero_Element_Logic>().Any(e => e.gameObject.activeInHierarchy && e.hero != null && e.hero.Idx == hero.Idx + 1), "the next star in the hero house");
         }
@@ -489,7 +484,7 @@ namespace Game.Tests
             // A tap on the smithy house (FixedUpdate's raycast hands its name on).
             G.Click("Whole_Scene/SmithyHouse");
             UI_EquipSmithing_Logic smithy = null;
-            G.RunUntil(() => (smithy = Shown<UI_EquipSmithing_Logic>()) != null, "the smithy");
+            G.RunUntil(() => (smithy = G.Shown<UI_EquipSmithing_Logic>()) != null, "the smithy");
             string[] smith = { LTLocalization.Get(920510059), LTLocalization.Get(920510060) };
             G.RunUntil(() => smith.Contains(smithy.GetComponent<UI_EquipSmithing_View>().npcTip.text), "the smith's line");
             Assert.DoesNotMatch("^[0-9]+$", smithy.GetComponent<UI_EquipSmithing_View>().npcTip.text);
@@ -499,7 +494,7 @@ namespace Game.Tests
             int eid = piece.EquipData.Eid, crystals = PlayerPrefsBridge.Instance.Crystal;
             G.Click(piece.gameObject);
             UI_HeroEquip_Detail_View detail = null;
-            G.RunUntil(() => (detail = Shown<UI_HeroEquip_Detail_View>()) != null, "the equipment's page");
+            G.RunUntil(() => (detail = G.Shown<UI_HeroEquip_Detail_View>()) != null, "the equipment's page");
             // The page names the piece's gain: its crystals.
             Assert.Equal("+" + sword.UnpackAmount[0], detail.OutCost.text);
             G.Click(detail.FitOrOutBtn);
@@ -525,7 +520,7 @@ namespace Game.Tests
             }
             G.Click("UI_Main/Kitchen");
             UI_KitchenNew_Logic kitchen = null;
-            G.RunUntil(() => (kitchen = Shown<UI_KitchenNew_Logic>()) != null, "the kitchen");
+            G.RunUntil(() => (kitchen = G.Shown<UI_KitchenNew_Logic>()) != null, "the kitchen");
             string[] cook = { LTLocalization.Get(920620026), LTLocalization.Get(920620009), LTLocalization.Get(920620044) };
             G.RunUntil(() => cook.Contains(kitchen.GetComponent<UI_KitchenNew_View>().npcTip.text), "the cook's line");
             Assert.DoesNotMatch("^[0-9]+$", kitchen.GetComponent<UI_KitchenNew_View>().npcTip.text);
@@ -571,7 +566,7 @@ namespace Game.Tests
             G.Gm("goods " + (int)GameApp.LobbyFunction.Building + " 1");
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Building).gameObject);
             UI_BuildingDevelop_View view = null;
-            G.RunUntil(() => (view = Shown<UI_BuildingDevelop_View>()) != null, "the building screen");
+            G.RunUntil(() => (view = G.Shown<UI_BuildingDevelop_View>()) != null, "the building screen");
             Building tree = PlayerPrefsBridge.Instance.GetBuilding(Building.Type.WorldTree);
             int gold = PlayerPrefsBridge.Instance.Gold;
             G.Click(view.WorldTree.ParentNode);
@@ -603,7 +598,7 @@ namespace Game.Tests
             G.Gm("goods 1003 1");
             G.Click("UI_Main/storage");
             UI_Storage_Logic storage = null;
-            G.RunUntil(() => (storage = Shown<UI_Storage_Logic>()) != null, "the storage");
+            G.RunUntil(() => (storage = G.Shown<UI_Storage_Logic>()) != null, "the storage");
             Assert.Contains(Goods.GoodsFetcher.GetGoodsCopy(1004).Name, G.Texts(storage.gameObject));
             Assert.DoesNotContain(Goods.GoodsFetcher.GetGoodsCopy(1003).Name, G.Texts(storage.gameObject));
         }
@@ -637,7 +632,7 @@ namespace Game.Tests
             Assert.NotNull(PlayerPrefsBridge.Instance.GetHeirloomById(banner.Idx));
             G.Click("UI_Main/Heirloom");
             UI_Heirloom_View view = null;
-            G.RunUntil(() => (view = Shown<UI_Heirloom_View>()) != null, "the heirloom screen");
+            G.RunUntil(() => (view = G.Shown<UI_Heirloom_View>()) != null, "the heirloom screen");
             G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenHeirloom")); }, "the click log on the server");
             Assert.Contains(view.GetComponentsInChildren<UI_HeirloomElement_Logic>(), e => e.gameObject.activeInHierarchy && e.heirloom != null && e.heirloom.Idx == banner.Idx);
         }
@@ -686,7 +681,7 @@ namespace Game.Tests
             InLobby();
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Mail).gameObject);
             UI_Mail_View view = null;
-            G.RunUntil(() => (view = Shown<UI_Mail_View>()) != null, "the mail screen");
+            G.RunUntil(() => (view = G.Shown<UI_Mail_View>()) != null, "the mail screen");
             G.Click(view.BackBtn);
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the mail");
         }
@@ -696,20 +691,27 @@ namespace Game.Tests
         {
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.Mail).gameObject);
             UI_Mail_View shown = null;
-            G.RunUntil(() => (shown = Shown<UI_Mail_View>()) != null, "the mail screen");
+            G.RunUntil(() => (shown = G.Shown<UI_Mail_View>()) != null, "the mail screen");
             view = shown;
             G.Click(view.GetComponentsInChildren<UI_Mail_Detail>().First(d => d.name.StartsWith("mail_")).gameObject);
             return view.Details.First(d => d.gameObject.activeInHierarchy);
+        }
+
+        /// <summary>The lobby's friends icon tapped: the friends screen, its first replies in.</summary>
+        UI_PlayerFriend_View OpenFriends()
+        {
+            G.Click("UI_Main/Friend");
+            UI_PlayerFriend_View friends = null;
+            G.RunUntil(() => (friends = G.Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
+            G.Settle();
+            return friends;
         }
 
         [Fact]
         public void F17_AFriendSearchForAnUnknownNameShowsTheHint()
         {
             InLobby();
-            G.Click("UI_Main/Friend");
-            UI_PlayerFriend_View friends = null;
-            G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
-            G.Settle();
+            UI_PlayerFriend_View friends = OpenFriends();
             G.Click(friends.Tag[2]);
             Assert.False(friends.S_NoSuchPlayer.activeInHierarchy, "no search answered yet");
             G.Type(friends.SearchInput, "Stranger");
@@ -722,10 +724,7 @@ namespace Game.Tests
         public void F17_WithNoFriendTheBulkGiftButtonsTakeNoTap()
         {
             NewPlayerInLobby();
-            G.Click("UI_Main/Friend");
-            UI_PlayerFriend_View friends = null;
-            G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
-            G.Settle();
+            UI_PlayerFriend_View friends = OpenFriends();
             // A player no other test has played has no friend: both buttons are off, no gift
             // line comes.
             string line = friends.GetGiftState.text;
@@ -740,10 +739,7 @@ namespace Game.Tests
         public void F17_SearchingOneselfIsRefusedBeforeSending()
         {
             InLobby();
-            G.Click("UI_Main/Friend");
-            UI_PlayerFriend_View friends = null;
-            G.RunUntil(() => (friends = Shown<UI_PlayerFriend_View>()) != null, "the friends screen");
-            G.Settle();
+            UI_PlayerFriend_View friends = OpenFriends();
             G.NoTip();
             G.Click(friends.Tag[2]);
             G.Type(friends.SearchInput, PlayerPrefsBridge.Instance.PlayerName);

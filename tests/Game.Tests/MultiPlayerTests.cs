@@ -25,21 +25,6 @@ namespace Game.Tests
             B = b;
         }
 
-        static T Shown<T>() where T : Component
-        {
-            T c = Object.FindObjectOfType<T>();
-            return c != null && c.gameObject.activeInHierarchy ? c : null;
-        }
-
-        /// <summary>The window once shown and its opening over (BaseUIView ignores clicks till then).</summary>
-        T Opened<T>(string what) where T : Component
-        {
-            T c = null;
-            G.RunUntil(() => (c = Shown<T>()) != null, what, 20);
-            G.Step(2);
-            return c;
-        }
-
         PlayerState Player(string account)
         {
             return G.Store.Players.Find(st => st.Account == account);
@@ -83,7 +68,7 @@ namespace Game.Tests
 
             // Alice finds Bob by name and asks him.
             G.Click("UI_Main/Friend");
-            UI_PlayerFriend_View friends = Opened<UI_PlayerFriend_View>("the friends screen");
+            UI_PlayerFriend_View friends = G.Opened<UI_PlayerFriend_View>("the friends screen", 20);
             G.Settle();
             G.Click(friends.Tag[2]);
             G.Type(friends.SearchInput, "Bob");
@@ -107,9 +92,9 @@ namespace Game.Tests
             // friend's row leaves the bulk gift buttons as they were (off with no friend), so
             // Alice opens her friends screen again.
             G.Click(friends.QuitBtn);
-            G.RunUntil(() => Shown<UI_PlayerFriend_View>() == null, "the friends screen closed");
+            G.RunUntil(() => G.Shown<UI_PlayerFriend_View>() == null, "the friends screen closed");
             G.Click("UI_Main/Friend");
-            friends = Opened<UI_PlayerFriend_View>("the friends screen");
+            friends = G.Opened<UI_PlayerFriend_View>("the friends screen", 20);
             G.Settle();
             G.Click(friends.F_SendALL);
             G.RunUntil(() => { lock (bob) return bob.FriendGifts.ContainsKey(aliceIdx) && bob.FriendGifts[aliceIdx]; }, "the gift waiting on the server");
@@ -142,7 +127,7 @@ namespace Game.Tests
             B.InLobby(G, "bob", "Bob");
             AsPlayer("alice");
             G.Click("UI_Main/Chat");
-            UI_GuildChat_View chat = Opened<UI_GuildChat_View>("the chat window");
+            UI_GuildChat_View chat = G.Opened<UI_GuildChat_View>("the chat window", 20);
             G.Click(chat.WorldChatTag.NotChooseState.activeInHierarchy ? chat.WorldChatTag.NotChooseState : chat.WorldChatTag.ChooseState);
             string line = "hello Bob " + G.NewAccount();
             G.Type(chat.ChatContent, line);
@@ -228,10 +213,10 @@ namespace Game.Tests
 
             // Alice founds the guild; the name is asked for first.
             OpenGuild();
-            G.Click(Opened<UI_GuildJoin_View>("the join screen").CreateUnionBtn);
-            UI_GuildCreate_View create = Opened<UI_GuildCreate_View>("the founding screen");
+            G.Click(G.Opened<UI_GuildJoin_View>("the join screen", 20).CreateUnionBtn);
+            UI_GuildCreate_View create = G.Opened<UI_GuildCreate_View>("the founding screen", 20);
             G.Click(create.ChangeIconBtn);
-            UI_GuildBanner_View banner = Opened<UI_GuildBanner_View>("the banners");
+            UI_GuildBanner_View banner = G.Opened<UI_GuildBanner_View>("the banners", 20);
             G.Click(banner.IconGrid.GetComponentsInChildren<UI_GuildCreate_Icon_View>().First().gameObject);
             G.Click(banner.ChooseIconBtn);
             G.NoTip();
@@ -239,7 +224,7 @@ namespace Game.Tests
             G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920370002)), "the empty name refused");
             G.Type(create.UnionName, name);
             G.Click(create.CreateUnionBtn);
-            G.Click(Opened<UI_GuildHall_View>("the new guild's hall").Quit);
+            G.Click(G.Opened<UI_GuildHall_View>("the new guild's hall", 20).Quit);
 
             // Bob, signed in on the second client (afresh: out of any guild), applies from the
             // join screen that his guild icon opens, which lists Alice's guild.
@@ -258,12 +243,12 @@ namespace Game.Tests
             // Alice accepts it from the guild's management, then makes Bob a vice chairman.
             AsPlayer("alice");
             OpenGuild();
-            G.Click(Opened<UI_GuildHall_View>("the hall").HRBtn);
-            G.Click(Opened<UI_GuildLobby_View>("the guild's lobby").guildManagerBtn);
-            UI_GuildManage_View manage = Opened<UI_GuildManage_View>("the management");
+            G.Click(G.Opened<UI_GuildHall_View>("the hall", 20).HRBtn);
+            G.Click(G.Opened<UI_GuildLobby_View>("the guild's lobby", 20).guildManagerBtn);
+            UI_GuildManage_View manage = G.Opened<UI_GuildManage_View>("the management", 20);
             G.Settle();
             G.Click(manage.ApplyBtn);
-            UI_GuildApply_View applications = Opened<UI_GuildApply_View>("the applications");
+            UI_GuildApply_View applications = G.Opened<UI_GuildApply_View>("the applications", 20);
             UI_GuildMember_Temp_Logic applicant = null;
             G.RunUntil(() => (applicant = applications.ListParent.GetComponentsInChildren<UI_GuildMember_Temp_Logic>().FirstOrDefault(a => a.Member != null && a.Member.Name == "Bob")) != null, "Bob's application");
             G.Click(applicant.GetComponent<UI_GuildMember_Temp_View>().LeftBtn);
@@ -272,7 +257,7 @@ namespace Game.Tests
             G.Settle();
             G.Click(applications.Quit);
             G.Click(manage.ManageBtn);
-            UI_GuildMember_View members = Opened<UI_GuildMember_View>("the members");
+            UI_GuildMember_View members = G.Opened<UI_GuildMember_View>("the members", 20);
             G.Click(members.PostTag.gameObject);
             UI_GuildMember_Temp_Logic member = null;
             G.RunUntil(() => (member = members.TempParent.GetComponentsInChildren<UI_GuildMember_Temp_Logic>().FirstOrDefault(m => m.Member != null && m.Member.Name == "Bob")) != null, "Bob in the member list");
@@ -338,9 +323,9 @@ namespace Game.Tests
         {
             TwoGuilds();
             OpenGuild();
-            UI_GuildHall_View hall = Opened<UI_GuildHall_View>("the hall");
+            UI_GuildHall_View hall = G.Opened<UI_GuildHall_View>("the hall", 20);
             G.Click(hall.ChampionshipBtn);
-            UI_GuildCombat_View war = Opened<UI_GuildCombat_View>("the guild war");
+            UI_GuildCombat_View war = G.Opened<UI_GuildCombat_View>("the guild war", 20);
             G.Settle();
             List<string> texts = G.Texts(war.gameObject);
             Assert.Contains("Wolves", texts);
@@ -367,7 +352,7 @@ namespace Game.Tests
             G.Click(after.QuitBtnListener);
 
             // Back in the lobby, the guild's hall reports the round; the reply's tips show it.
-            UI_GuildCombatTips_View tips = Opened<UI_GuildCombatTips_View>("the round's result");
+            UI_GuildCombatTips_View tips = G.Opened<UI_GuildCombatTips_View>("the round's result", 20);
             GuildWarReport report;
             int score;
             lock (G.Store)
@@ -381,7 +366,7 @@ namespace Game.Tests
             Assert.Equal(score.ToString(), tips.WinNum.text);
             G.Wait(2.1f);
             G.Click(tips.Quit);
-            G.Click(Opened<UI_GuildHall_View>("the hall again").Quit);
+            G.Click(G.Opened<UI_GuildHall_View>("the hall again", 20).Quit);
         }
 
         /// <summary>The team window shown: three heroes picked and deployed.</summary>
@@ -424,13 +409,13 @@ namespace Game.Tests
         {
             TwoGuilds();
             OpenGuild();
-            G.Click(Opened<UI_GuildHall_View>("the hall").TaskBtn);
-            UI_GuildGVG_View gvg = Opened<UI_GuildGVG_View>("the GVG screen");
+            G.Click(G.Opened<UI_GuildHall_View>("the hall", 20).TaskBtn);
+            UI_GuildGVG_View gvg = G.Opened<UI_GuildGVG_View>("the GVG screen", 20);
             G.Settle();
             Assert.Contains("Bears", G.Texts(gvg.gameObject));
             G.Click(gvg.ChangeHeroBtn);
             PickTeam();
-            G.Click(Opened<UI_GuildGVG_View>("the GVG screen again").FightBtn);
+            G.Click(G.Opened<UI_GuildGVG_View>("the GVG screen again", 20).FightBtn);
             G.RunUntil(() => G.App is GVGApp, "the GVG map", 20);
             Assert.Single(Object.FindObjectsOfType<GVGMonsterEventBehaviour>());
             Assert.Equal(2, Object.FindObjectsOfType<GVGStartEventBehaviour>().Length);

@@ -351,6 +351,23 @@ namespace Game.Tests
             G.CloseDailySignIn();
         }
 
+        /// <summary>
+        /// The main chapter at mainChapter won by a team of level 30, from the map signed in again;
+        /// the count of script exceptions before the win.
+        /// </summary>
+        int WinMainChapterAt(int mainChapter)
+        {
+            SignInAgain(st =>
+            {
+                st.Player.MainChapterIdx = mainChapter;
+                TeamLevel(st, 30);
+            });
+            ToWorldMap();
+            int faults = EngineHost.ExceptionCount;
+            WinMainChapter();
+            return faults;
+        }
+
         /// <summary>The map signed in again with the server's main chapter at mainChapter.</summary>
         void ToWorldMapAtChapter(int mainChapter)
         {
@@ -419,14 +436,7 @@ namespace Game.Tests
 
             // On the section's last chapter, won: the main chapter is in the next section, where
             // the map opens; the section before shows its chest to claim.
-            SignInAgain(st =>
-            {
-                st.Player.MainChapterIdx = last.Idx;
-                TeamLevel(st, 30);
-            });
-            ToWorldMap();
-            int faults = EngineHost.ExceptionCount;
-            WinMainChapter();
+            int faults = WinMainChapterAt(last.Idx);
             Assert.Equal(second.Idx, PlayerPrefsBridge.Instance.MainChapterIdx);
             G.RunUntil(() => G.Label("UI_ChooseMap/MapLV") == second.SectionName, "the next section on the map");
             Assert.True(faults == EngineHost.ExceptionCount, "the two sections' map builds: " + EngineHost.LastException);
@@ -458,14 +468,7 @@ namespace Game.Tests
         {
             Chapters last = ConfigDatabase.Instance.GetList<Chapters>().Where(c => c.Idx < Challenge.Idx).OrderBy(c => c.Idx).Last();
             NewPlayerInLobby();
-            SignInAgain(st =>
-            {
-                st.Player.MainChapterIdx = last.Idx;
-                TeamLevel(st, 30);
-            });
-            ToWorldMap();
-            int faults = EngineHost.ExceptionCount;
-            WinMainChapter();
+            int faults = WinMainChapterAt(last.Idx);
             lock (G.State) Assert.Equal(last.Idx, G.State.Player.MainChapterIdx);
             G.RunUntil(() => G.Label("UI_ChooseMap/MapLV") == last.SectionName, "the last chapter's section on the map");
             Assert.True(faults == EngineHost.ExceptionCount, "the map builds: " + EngineHost.LastException);

@@ -35,11 +35,6 @@ namespace Game.Tests
             G.RunUntil(() => G.LoginScreen != null && Launcher.LauncherStatus == Launcher.STATUS_READY, "the plain build's login screen", 30);
         }
 
-        static T Shown<T>() where T : Component
-        {
-            return Object.FindObjectsOfType<T>().FirstOrDefault(ui => ui.gameObject.activeInHierarchy);
-        }
-
         /// <summary>The SDK build started on a new device, up to its login screen (status 10).</summary>
         void BootSdk(int status = Launcher.STATUS_READY)
         {
@@ -51,7 +46,7 @@ namespace Game.Tests
         UI_LegalTreaty_View Treaty()
         {
             UI_LegalTreaty_View treaty = null;
-            G.RunUntil(() => (treaty = Shown<UI_LegalTreaty_View>()) != null, "the legal treaty");
+            G.RunUntil(() => (treaty = G.Shown<UI_LegalTreaty_View>()) != null, "the legal treaty");
             return treaty;
         }
 
@@ -104,7 +99,7 @@ namespace Game.Tests
             G.Relaunch();
             G.Click(G.LoginView.EnterGameObject);
             G.RunUntil(() => G.Lobby != null, "the lobby", 20);
-            Assert.Null(Shown<UI_LegalTreaty_View>());
+            Assert.Null(G.Shown<UI_LegalTreaty_View>());
             lock (G.State) Assert.Equal(G.State.Player.Name, PlayerPrefsBridge.Instance.PlayerName);
         }
 
@@ -123,21 +118,21 @@ namespace Game.Tests
             lock (G.State) player = G.State.Player.Idx;
             G.Click("UI_Main/Setting");
             UI_Setting_View settings = null;
-            G.RunUntil(() => (settings = Shown<UI_Setting_View>()) != null, "the settings");
+            G.RunUntil(() => (settings = G.Shown<UI_Setting_View>()) != null, "the settings");
             G.NoTip();
             G.Click(settings.SetTokenListener);
             UI_TokenTips_View tips = null;
-            G.RunUntil(() => (tips = Shown<UI_TokenTips_View>()) != null, "the transfer code window");
+            G.RunUntil(() => (tips = G.Shown<UI_TokenTips_View>()) != null, "the transfer code window");
             G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920030043)), "the tip that the code is set");
             string code = tips.TokenLabel.text;
             Assert.False(string.IsNullOrEmpty(code));
             lock (G.State) Assert.Equal(G.State.TransferToken, code);
             G.Click(tips.QuiteBtn);
-            G.RunUntil(() => Shown<UI_TokenTips_View>() == null && Shown<UI_Setting_View>() != null, "the settings again");
+            G.RunUntil(() => G.Shown<UI_TokenTips_View>() == null && G.Shown<UI_Setting_View>() != null, "the settings again");
 
             BootSdk();
             G.Click(G.LoginView.ChangeAccount);
-            G.RunUntil(() => (tips = Shown<UI_TokenTips_View>()) != null && tips.SureBtn.activeInHierarchy, "the code field");
+            G.RunUntil(() => (tips = G.Shown<UI_TokenTips_View>()) != null && tips.SureBtn.activeInHierarchy, "the code field");
             G.Click(tips.TokenLabel.gameObject);
             G.Type(tips.TokenLabel.GetComponent<UIInput>(), code);
             Assert.Equal(code, tips.TokenLabel.text);
@@ -184,7 +179,7 @@ namespace Game.Tests
             UI_Main_View main = Object.FindObjectOfType<UI_Main_View>();
             G.Click(main.Icons.First(i => i.Type == UI_Main_LobbyIcon_View.IconType.DiamondShop).gameObject);
             UI_RechargeShop_New_View shop = null;
-            G.RunUntil(() => (shop = Shown<UI_RechargeShop_New_View>()) != null, "the diamond shop");
+            G.RunUntil(() => (shop = G.Shown<UI_RechargeShop_New_View>()) != null, "the diamond shop");
             G.NoTip();
             return shop;
         }
