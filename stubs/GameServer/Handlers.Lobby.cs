@@ -290,7 +290,8 @@ namespace GameServer
 
         /// <summary>
         /// The lucky box board: BOX_CARD_SLOTS products drawn from BoxCardDropGoods, dealt anew on
-        /// a refresh (or when all are open); S_State has a bit per opened slot.
+        /// a refresh (or when all are open); S_State has a bit per slot still closed (the client
+        /// shows those cards to draw: GameApp.S2C_BoxCardInfo, UI_Drawcard_Logic.InitCards).
         /// </summary>
         static void BoxCardInfo(Session s, NetPacket.BoxCardInfo p)
         {
@@ -315,7 +316,7 @@ namespace GameServer
             {
                 p.S_Rewards[i] = new Product { Idx = i, GoodsIdx = st.BoxCards[i][0], Count = st.BoxCards[i][1] };
             }
-            p.S_State = st.BoxCardState;
+            p.S_State = ~st.BoxCardState & ((1 << BOX_CARD_SLOTS) - 1);
         }
 
         /// <summary>Opens one closed slot of the board for BOX_CARD_DIAMONDS and gives its goods.</summary>
