@@ -3,9 +3,10 @@
 // it creates, as blank placeholders, the objects that the code finds there and adds the scripts
 // that the scene carries. It runs the frames at Application.targetFrameRate and turns the lines
 // of standard input into touches (click: NGUI's touch on a UI object, a press of the pointer on a
-// scene object), typed text (type), a slider's drag (slide), the app sent to the background and
-// back (pause, resume), the renderer's plain stand-in (tree) and quitting (quit). Started with
-// `--sdk`, it is the build that carries the platform SDK.
+// scene object; drag: NGUI's drag from one UI object to another), typed text (type), a slider's
+// drag (slide), the app sent to the background and back (pause, resume), the renderer's plain
+// stand-in (tree) and quitting (quit). Started with `--sdk`, it is the build that carries the
+// platform SDK.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -139,6 +140,22 @@ public static class Player
                 // What the tap asked of the device's native side (the store's page opened).
                 for (int i = before; i < EngineHost.NativeCalls.Count; i++) Console.WriteLine("native: " + EngineHost.NativeCalls[i]);
                 break;
+            case "drag":
+                // drag <from path> <to path>: the paths split at the space where both name active
+                // objects (a path may hold spaces: "UI Root/...").
+                GameObject from = null, onto = null;
+                for (int at = argument.IndexOf(' '); at > 0 && onto == null; at = argument.IndexOf(' ', at + 1))
+                {
+                    from = Find(argument.Substring(0, at)) ?? NthNamed(argument.Substring(0, at));
+                    onto = from == null ? null : Find(argument.Substring(at + 1)) ?? NthNamed(argument.Substring(at + 1));
+                }
+                if (onto == null || onto == from)
+                {
+                    Console.WriteLine("drag <from path> <to path>: two active objects");
+                    break;
+                }
+                UICamera.Drag(from, onto);
+                break;
             case "slide":
                 // slide <slider path> <value from 0 to 1>
                 int last = argument.LastIndexOf(' ');
@@ -181,7 +198,7 @@ public static class Player
                 Application.Quit();
                 break;
             default:
-                Console.WriteLine("commands: click <object path>, type <text>, slide <slider path> <value>, pause, resume, tree, quit");
+                Console.WriteLine("commands: click <object path>, drag <from path> <to path>, type <text>, slide <slider path> <value>, pause, resume, tree, quit");
                 break;
         }
     }

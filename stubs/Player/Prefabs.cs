@@ -41,6 +41,10 @@ public static class Prefabs
             // UI_HeroLvUp_Logic: a hero has at most three skill cards.
             case "UI_HeroLvUp_View.SkillCardsInfo":
                 return 3;
+            // UI_KitchenNew_CookFood_Logic offers three quantities to cook (its foodNum: 1, 3, 10).
+            case "UI_KitchenNew_CookFood_View.DoFoodNum":
+            case "UI_KitchenNew_CookFood_View.FoodNumChoose":
+                return 3;
             // PVPUIController hands the arena pages five preset teams.
             case "UI_NormalPVP_View.BattleTeam":
             case "UI_FriendPVP_View.BattleTeam":
@@ -91,8 +95,7 @@ public static class Prefabs
         else if (c is UI_OnHookManager_View) OnHookManager((UI_OnHookManager_View)c);
         // A mail's page is shown when a mail is opened (UI_Mail_Logic); Back closes it first.
         else if (c is UI_Mail_View) ((UI_Mail_View)c).MailDetailPanel.SetActive(false);
-        // The served dish's plate is shown when a dish is served (UI_KitchenNew_Logic).
-        else if (c is UI_KitchenNew_View) ((UI_KitchenNew_View)c).RewardNode.SetActive(false);
+        else if (c is UI_KitchenNew_View) Kitchen((UI_KitchenNew_View)c);
         // The no-such-player hint is shown when a search finds nobody (UI_PlayerFriend_Logic).
         else if (c is UI_PlayerFriend_View) ((UI_PlayerFriend_View)c).S_NoSuchPlayer.SetActive(false);
         else if (c is UI_BuildingDevelop_View) BuildingDevelop((UI_BuildingDevelop_View)c);
@@ -117,6 +120,19 @@ public static class Prefabs
         else if (c is UI_GuildCombat_Prepare_View) HeirloomSlots(((UI_GuildCombat_Prepare_View)c).HeirloomParent.transform);
         else if (c is UI_OnFight_View) OnFight((UI_OnFight_View)c);
         else if (c is UI_PlayerHelp_View) PlayerHelp((UI_PlayerHelp_View)c);
+        else if (c is UI_SkillCardGroupManager_View) SkillCardGroup((UI_SkillCardGroupManager_View)c);
+        // The banner picker's grid holds its template cell, the first banner's (UI_GuildBanner_Logic
+        // fills the grid's children and copies the first for the others).
+        else if (c is UI_GuildBanner_View) ((UI_GuildBanner_View)c).IconTemp.transform.SetParent(((UI_GuildBanner_View)c).IconGrid.transform, false);
+        else if (c is UI_PVP_Popup_View) PvpPopups((UI_PVP_Popup_View)c);
+        else if (c is UI_RollNotification_View) RollNotification((UI_RollNotification_View)c);
+        else if (c is UI_Equip_Element) EquipElement((UI_Equip_Element)c);
+        // A wheel's drag area lies on its scroll view, the panel its spring moves: UI_Wheels turns
+        // the wheel by sending the drag area OnScroll, which scrolls the scroll view above it.
+        else if (c is UI_Wheels) ((UI_Wheels)c).scrollView.transform.SetParent(((UI_Wheels)c).mSpringPanel.GetComponent<UIScrollView>().transform, false);
+        // The recharge shop's pages sit in a grid, which holds none until the code makes them from
+        // the page template (UI_RechargeShop_Logic.CreatePage; a dot per page, InitPagePot).
+        else if (c is UI_RechargeShop_New_View) ((UI_RechargeShop_New_View)c).PageParent.GetComponent<UIGrid>();
         // The transfer code window's code is an input field's label: shown in its get mode, typed
         // in its set mode, whose collider on the label takes the tap (UI_TokenTips_Logic.OpenSetUI).
         else if (c is UI_TokenTips_View) ((UI_TokenTips_View)c).TokenLabel.GetComponent<UIInput>().label = ((UI_TokenTips_View)c).TokenLabel;
@@ -162,6 +178,10 @@ public static class Prefabs
         {
             string name;
             icon.name = IconNames.TryGetValue(icon.Type, out name) ? name : icon.Type.ToString();
+            // An icon's red dot and lock show only where the code sets them (UpdateIconMsgState,
+            // SetFunctionIconState).
+            icon.NewMsgTips.gameObject.SetActive(false);
+            icon.LockIcon.SetActive(false);
         }
         view.CenterParent.SetActive(false);
         view.InSideCircle.GetComponentInChildren<TweenPosition>().enabled = false;
@@ -219,6 +239,89 @@ public static class Prefabs
     }
 
     /// <summary>
+    /// The kitchen: the served dish's plate is shown when a dish is served (UI_KitchenNew_Logic).
+    /// Its Begin button stands on the cook page, one button that both views name (the kitchen sets
+    /// its click, the cook page turns it off when a material is short), and the cook page's
+    /// material grid holds none until the page makes them (UI_KitchenNew_CookFood_Logic.CreateGoodsObj).
+    /// </summary>
+    static void Kitchen(UI_KitchenNew_View view)
+    {
+        view.RewardNode.SetActive(false);
+        UI_KitchenNew_CookFood_View cook = view.CookFood;
+        view.BeginBtn.transform.SetParent(cook.BeginBtn.transform.parent, false);
+        Object.DestroyImmediate(cook.BeginBtn);
+        cook.BeginBtn = view.BeginBtn;
+        cook.FoodMatParent.GetComponent<UIGrid>();
+    }
+
+    /// <summary>
+    /// A hero's skill card pools: each a grid (UI_SkillCardGroupManager_Logic.RestPosition lays its
+    /// cards out) that holds no card until SetHeroCard makes them from the card template. The
+    /// cancel button and the pools' drop backgrounds are off until the cards are arranged
+    /// (StartDrag shows and turns them on, StopDrag off).
+    /// </summary>
+    static void SkillCardGroup(UI_SkillCardGroupManager_View view)
+    {
+        view.NormalSkillParent.GetComponent<UIGrid>();
+        view.UniqueSkillParent.GetComponent<UIGrid>();
+        view.SuperSkillParent.GetComponent<UIGrid>();
+        view.CancelAllocBtn.SetActive(false);
+        view.NormalSkillDropBg.enabled = false;
+        view.UniqueSkillDropBg.enabled = false;
+        view.SuperSkillDropBg.enabled = false;
+    }
+
+    /// <summary>
+    /// The arena's result popups: each one's parts stand in its AnimPart, hidden until the code
+    /// opens that popup (its OpenUI shows and scales in the AnimPart).
+    /// </summary>
+    static void PvpPopups(UI_PVP_Popup_View view)
+    {
+        PvpPopup(view.BattleWinPopup, view.BattleWinPopup.AnimPart);
+        PvpPopup(view.BattleFailPopup, view.BattleFailPopup.AnimPart);
+        PvpPopup(view.StageUpPopup, view.StageUpPopup.AnimPart);
+        PvpPopup(view.StageDownPopup, view.StageDownPopup.AnimPart);
+        PvpPopup(view.SeasonSettlementPopup, view.SeasonSettlementPopup.AnimPart);
+    }
+
+    static void PvpPopup(Component popup, GameObject animPart)
+    {
+        Transform part = animPart.transform;
+        foreach (Transform child in popup.transform)
+        {
+            if (!part.IsChildOf(child)) child.SetParent(part, false);
+        }
+        animPart.SetActive(false);
+    }
+
+    /// <summary>
+    /// The roll ticker's places: a line starts at the screen's right edge (the UI root's 1280-wide
+    /// design screen) and scrolls past its left one; two lines keep a gap between them.
+    /// </summary>
+    static void RollNotification(UI_RollNotification_View view)
+    {
+        view.CreatePos = new Vector3(640f, 0f, 0f);
+        view.Distance = 100f;
+    }
+
+    /// <summary>
+    /// An equipment slot's detail area holds its detail table and its button row, which the slot
+    /// swaps (UI_Equip_Element.SetDetailEquip: a worn piece shows its buttons once chosen); the
+    /// piece's detail stands in the table, its level-up and take-off buttons in the row, so they
+    /// take a tap only for the chosen piece (the level-up reads it, HeroTrainingUIController).
+    /// </summary>
+    static void EquipElement(UI_Equip_Element element)
+    {
+        // The detail's own fields, filled now if the placeholder's fill left them for later.
+        UI_HeroEquip_Detail_View detail = element.EquipDetail.GetComponent<UI_HeroEquip_Detail_View>();
+        Transform table = element.DetailTable.transform;
+        element.DetailBtnNode.transform.SetParent(table.parent, false);
+        detail.transform.SetParent(table, false);
+        detail.LvUpBtn.transform.SetParent(element.DetailBtnNode.transform, false);
+        detail.FitOrOutBtn.transform.SetParent(element.DetailBtnNode.transform, false);
+    }
+
+    /// <summary>
     /// The tower's team panel is shown when a floor is chosen (UI_EndlessTower_Logic.SetFightPanelState),
     /// and its enter button stands on it: the code never shows or hides the button, and its path
     /// runs only there (EndlessTowerUIController.C2S_EnterEndlessTower reads the signed-up floor,
@@ -245,9 +348,14 @@ public static class Prefabs
         view.Adventure.ParentNode.name = "Dungeons";
     }
 
-    /// <summary>The card house's draw buttons, one per draw in the table's order, each with its quality.</summary>
+    /// <summary>
+    /// The card house's draw buttons, one per draw in the table's order, each with its quality.
+    /// The lucky box's refill button bears the name its confirm hands on to the box's request
+    /// (GameApp.C2S_BoxCardInfo asks a refill for "RefeshBox").
+    /// </summary>
     static void ChestShop(UI_ChestShopJapan_View view)
     {
+        view.BoxResetBtn.name = "RefeshBox";
         List<DrawCard> draws = ConfigDatabase.Instance.GetList<DrawCard>();
         for (int i = 0; i < view.LotteryButton.Length; i++)
         {

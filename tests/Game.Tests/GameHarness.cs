@@ -30,8 +30,8 @@
 //   tip asked for while another scales in is dropped by the game).
 // - Find/Label/Texts never make placeholder children; Transform.Find on a placeholder would.
 // - Clicks go through the Player's Click, as its `click` does (NGUI's UICamera.Click on UI
-//   objects, a press of the pointer on scene objects); typed text goes into the UIInput's value
-//   (Type).
+//   objects, a press of the pointer on scene objects), drags through NGUI's UICamera.Drag, as its
+//   `drag` does; typed text goes into the UIInput's value (Type).
 // - The server stand-in runs in-process (Server, Web, Store: its players, State: the one this
 //   game is signed in as; lock a player's state to read or change it, lock Store to look players
 //   up or read what they share); the named accounts of StartAccounts and FreshAccounts are held
@@ -282,6 +282,15 @@ namespace Game.Tests
         }
 
         readonly Stopwatch mLastSceneTap = Stopwatch.StartNew();
+
+        /// <summary>A finger's drag from one UI object onto another, as the Player's `drag` sends
+        /// it (NGUI's drag events).</summary>
+        public void Drag(GameObject from, GameObject to)
+        {
+            Assert.True(from != null && from.activeInHierarchy, "dragged object is not shown");
+            UICamera.Drag(from, to);
+            Step();
+        }
 
         public void Click(string path)
         {

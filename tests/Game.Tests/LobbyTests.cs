@@ -93,6 +93,8 @@ namespace Game.Tests
             Assert.True(card.LockIcon.activeSelf);
             Assert.Contains(((Heirloom)Goods.GoodsFetcher.GetGoodsCopy((int)GameApp.LobbyFunction.DrawCard)).Description3, card.TipsLabel.text);
             Assert.False(Icon(UI_Main_LobbyIcon_View.IconType.Champions).LockIcon.activeSelf);
+            // An icon the code never sets shows neither a dot nor a lock.
+            Assert.False(Icon(UI_Main_LobbyIcon_View.IconType.QQCrowd).NewMsgTips.gameObject.activeSelf || Icon(UI_Main_LobbyIcon_View.IconType.QQCrowd).LockIcon.activeSelf);
             lock (G.State) Assert.Equal(G.State.Player.Name, G.Label("UI_Top/PlyerName"));
         }
 
@@ -416,6 +418,42 @@ namespace Game.Tests
             G.RunUntil(() => { lock (G.State) return G.State.Heroes[0].EquipmentList.Any(eid => eid > 0); }, "the piece worn on the server");
             G.Step(5);
             Assert.True(faults == EngineHost.ExceptionCount, "the equipment window runs: " + EngineHost.LastException);
+        }
+
+        /// <summary>
+        /// A hero's skill card dragged from its pool into another and back on the hero's page, each
+        /// arrangement saved on the server as it ends; a drag while the cards are not being
+        /// arranged moves none.
+        /// </summary>
+        [Fact]
+        public void F9_ASkillCardIsDraggedIntoAnotherPoolAndBack()
+        {
+            NewPlayerInLobby();
+            int heroIdx;
+            int[] pools;
+            lock (G.State)
+            {
+                heroIdx = G.State.Heroes[0].Idx;
+                pools = (int[])G.State.Heroes[0].SkillCardPool.Clone();
+            }
+            UI_HeroDetail_Logic page = OpenHeroPage(heroIdx);
+            UI_HeroDetail_Basic_View basic = page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>();
+            UI_SkillCardGroupManager_View cards = basic.SkillGrounp.GetComponent<UI_SkillCardGroupManager_View>();
+            System.Func<Transform, GameObject> free = pool => pool.GetComponentsInChildren<UI_SkillCard_Logic>().First(c => c.State == UI_SkillCard_Logic.CardState.Free).gameObject;
+            G.Drag(free(cards.NormalSkillParent), cards.SuperSkillDropBg.gameObject);
+            Assert.Equal(pools, page.HeroSkillPool);
+
+            G.Click(basic.AllpcateCardBtn);
+            G.Drag(free(cards.NormalSkillParent), cards.SuperSkillDropBg.gameObject);
+            G.Click(cards.CancelAllocBtn);
+            int[] moved = { pools[0] - 1, pools[1], pools[2] + 1 };
+            G.RunUntil(() => { lock (G.State) return G.State.Heroes[0].SkillCardPool.SequenceEqual(moved); }, "the card moved on the server");
+            G.Settle();
+
+            G.Click(basic.AllpcateCardBtn);
+            G.Drag(free(cards.SuperSkillParent), cards.NormalSkillDropBg.gameObject);
+            G.Click(cards.CancelAllocBtn);
+            G.RunUntil(() => { lock (G.State) return G.State.Heroes[0].SkillCardPool.SequenceEqual(pools); }, "the card moved back on the server");
         }
 
         [Fact]

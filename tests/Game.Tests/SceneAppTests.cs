@@ -891,6 +891,11 @@ namespace Game.Tests
             lock (G.State) tickets = G.State.Player.PvpTicket;
             Assert.Equal(string.Empty, search.CurMatchTime.text);
             G.Click(search.StartSearchBtnListener);
+            // The search wheel turns while it searches.
+            Transform wheel = search.SearchWheels.mSpringPanel.transform;
+            Vector3 start = wheel.localPosition;
+            G.Wait(1f);
+            Assert.NotEqual(start, wheel.localPosition);
             // The search shows for 5-9 s before it asks the server; the arena loads with both teams.
             G.RunUntil(() => G.App is PVPApp, "the arena", 30);
             Assert.Equal(SceneBridge.Pvp, SceneManager.GetActiveScene().name);
@@ -913,6 +918,9 @@ namespace Game.Tests
             PVP next = ConfigDatabase.Instance.GetList<PVP>().First(a => a.Idx == arena.WindIdx);
             string reached = LTLocalization.Get(920150021, new object[] { LTLocalization.Get(920150058) + " " + next.Level });
             G.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UI_PVP_StageUpPopup>().Any(p => p.gameObject.activeInHierarchy && p.StageChangeInfo.text == reached), "the climb's popup after the server's reply");
+            // Only the climb's popup shows.
+            UI_PVP_Popup_View popups = UnityEngine.Object.FindObjectOfType<UI_PVP_Popup_View>();
+            Assert.False(popups.BattleWinPopup.QuitBtn.activeInHierarchy || popups.BattleFailPopup.QuitBtn.activeInHierarchy || popups.StageDownPopup.QuitBtn.activeInHierarchy || popups.SeasonSettlementPopup.QuitBtn.activeInHierarchy, "only the climb's popup shows");
             lock (G.State)
             {
                 Assert.Equal(arena.WindIdx, G.State.Player.PVPIdx);

@@ -1,7 +1,9 @@
 // Stand-in for NGUI's UICamera (Tasharen Entertainment's NGUI asset): the component on a UI
 // camera that turns touches into NGUI's events. There is no touch screen here; the host (the
 // start program) delivers each click through UICamera.Click, which sends the object OnPress(true),
-// OnPress(false) and OnClick by SendMessage, as NGUI does for a tap.
+// OnPress(false) and OnClick by SendMessage, as NGUI does for a tap, and each drag through
+// UICamera.Drag, which sends the drag's events as NGUI does for a finger moved from one object to
+// another.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,6 +18,7 @@ public class UICamera : MonoBehaviour
         public Vector2 delta;
         public GameObject current;
         public GameObject pressed;
+        public GameObject dragged;
     }
 
     /// <summary>Every enabled UI camera.</summary>
@@ -121,11 +124,7 @@ public class UICamera : MonoBehaviour
     /// </summary>
     public static void Click(GameObject go)
     {
-        if (go == null || !go.activeInHierarchy) return;
-        foreach (Collider collider in go.GetComponents<Collider>())
-        {
-            if (!collider.enabled) return;
-        }
+        if (!TakesTouch(go)) return;
 
         MouseOrTouch touch = new MouseOrTouch();
         touch.current = go;
@@ -154,6 +153,76 @@ public class UICamera : MonoBehaviour
             activeTouches.Remove(touch);
             currentTouch = null;
         }
+    }
+
+    /// <summary>
+    /// Drags from one object to another (not itself) as a finger does, pressed on the first, moved
+    /// onto the second and lifted there. The host (the start program) calls this for each "drag" it is
+    /// given. The first is sent OnPress(true), OnDragStart and OnDrag (the move's delta, in
+    /// currentTouch.delta too); the second, which the touch is then over, OnDragOver; once lifted,
+    /// OnDragOut goes to the second, OnDragEnd and OnPress(false) to the first, and OnDrop (the
+    /// dragged object) to the second, as NGUI sends them. The drag starts only on an object that
+    /// takes a tap (see Click); the second gets its events only if it takes the touch when the
+    /// finger reaches it (the dragged object's handlers may have turned colliders off or on by
+    /// then: NGUI's ray passes through a disabled collider). currentTouch is null again afterwards.
+    /// </summary>
+    public static void Drag(GameObject from, GameObject to)
+    {
+        if (!TakesTouch(from)) return;
+
+        MouseOrTouch touch = new MouseOrTouch();
+        touch.current = from;
+        touch.pressed = from;
+        touch.dragged = from;
+        touch.pos = ScreenPoint(from);
+
+        activeTouches.Add(touch);
+        currentTouch = touch;
+        try
+        {
+            Notify(from, "OnPress", true);
+            Notify(from, "OnDragStart", null);
+            Vector2 end = ScreenPoint(to);
+            touch.delta = end - touch.pos;
+            touch.pos = end;
+            Notify(from, "OnDrag", touch.delta);
+            // The touch leaves the first object for the second.
+            touch.current = TakesTouch(to) ? to : null;
+            Notify(from, "OnDragOut", from);
+            Notify(touch.current, "OnDragOver", from);
+            // Lifted.
+            Notify(touch.current, "OnDragOut", from);
+            Notify(from, "OnDragEnd", null);
+            Notify(from, "OnPress", false);
+            Notify(touch.current, "OnDrop", from);
+        }
+        finally
+        {
+            activeTouches.Remove(touch);
+            currentTouch = null;
+        }
+    }
+
+    /// <summary>Whether a touch reaches the object: active, and no collider of it disabled.</summary>
+    static bool TakesTouch(GameObject go)
+    {
+        if (go == null || !go.activeInHierarchy) return false;
+        foreach (Collider collider in go.GetComponents<Collider>())
+        {
+            if (!collider.enabled) return false;
+        }
+        return true;
+    }
+
+    /// <summary>The object's screen point under the UI camera that shows its layer (that camera
+    /// made current), as a touch on it is placed.</summary>
+    static Vector2 ScreenPoint(GameObject go)
+    {
+        Camera cam = FindCameraFor(go.layer);
+        if (cam == null) return Vector2.zero;
+        currentCamera = cam;
+        Vector3 sp = cam.WorldToScreenPoint(go.transform.position);
+        return new Vector2(sp.x, sp.y);
     }
 
     /// <summary>The UI camera that shows the layer, else any camera that does.</summary>

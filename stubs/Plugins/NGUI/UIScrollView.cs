@@ -1,9 +1,9 @@
 // Stand-in for NGUI's UIScrollView, UIDragScrollView, SpringPanel and UICenterOnChild (Tasharen
 // Entertainment's NGUI asset). A scroll view sits on a clipped panel and scrolls its content by
 // moving the panel and shifting the panel's clip offset the other way, so the visible region
-// stays put; its scroll bar follows the content and the content follows its scroll bar. A spring
-// panel moves a scroll view to a target through the frame loop; a center-on-child springs the
-// scroll view so that one child sits in the middle.
+// stays put, as a drag or the scroll wheel moves it; its scroll bar follows the content and the
+// content follows its scroll bar. A spring panel moves a scroll view to a target through the
+// frame loop; a center-on-child springs the scroll view so that one child sits in the middle.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -30,6 +30,9 @@ public class UIScrollView : MonoBehaviour
     /// <summary>How much of a drag carries on as momentum after release.</summary>
     public float momentumAmount = 35f;
 
+    /// <summary>How far a turn of the scroll wheel (OnScroll) moves the content.</summary>
+    public float scrollWheelFactor = 0.25f;
+
     /// <summary>Scroll bar that shows and sets the scroll position; none if null.</summary>
     [System.NonSerialized] public UIProgressBar verticalScrollBar;
 
@@ -43,6 +46,7 @@ public class UIScrollView : MonoBehaviour
     Transform mTrans;
     UIPanel mPanel;
     Vector3 mMomentum = Vector3.zero;
+    float mScroll = 0f;
     bool mPressed = false;
     bool mDragStarted = false;
     bool mIgnoreCallbacks = false;
@@ -348,14 +352,33 @@ public class UIScrollView : MonoBehaviour
     }
 
     /// <summary>
-    /// Carries the content on by the momentum of a drag once the touch is up, slowing it down,
-    /// and settles it inside the panel when it stops.
+    /// A turn of the scroll wheel (UIDragScrollView's OnScroll): the content moves by it along the
+    /// axes it may move on (a positive turn left or down), as momentum once the touch is up.
+    /// </summary>
+    public void Scroll(float delta)
+    {
+        if (!enabled || !gameObject.activeInHierarchy || scrollWheelFactor == 0f) return;
+        DisableSpring();
+        if (Mathf.Sign(mScroll) != Mathf.Sign(delta)) mScroll *= 0.5f;
+        mScroll += delta * scrollWheelFactor;
+    }
+
+    /// <summary>
+    /// Carries the content on by the momentum of a drag or a scroll once the touch is up, slowing
+    /// it down, and settles it inside the panel when it stops.
     /// </summary>
     void LateUpdate()
     {
+        float delta = Time.unscaledDeltaTime;
+        if (mPressed) mScroll = 0f;
+        if (mScroll != 0f)
+        {
+            mMomentum -= new Vector3(canMoveHorizontally ? mScroll * 0.05f : 0f, canMoveVertically ? mScroll * 0.05f : 0f, 0f);
+            mScroll = Mathf.Lerp(mScroll, 0f, NGUIMath.SpringLerp(20f, delta));
+            if (Mathf.Abs(mScroll) < 0.0001f) mScroll = 0f;
+        }
         if (mPressed || mMomentum.sqrMagnitude <= 0.0001f) return;
 
-        float delta = Time.unscaledDeltaTime;
         MoveRelative(mMomentum * delta * 10f);
         mMomentum = Vector3.Lerp(mMomentum, Vector3.zero, NGUIMath.SpringLerp(9f, delta));
         if (onMomentumMove != null) onMomentumMove();
@@ -390,6 +413,11 @@ public class UIDragScrollView : MonoBehaviour
     void OnDrag(Vector2 delta)
     {
         if (scrollView != null && enabled && gameObject.activeInHierarchy) scrollView.Drag();
+    }
+
+    void OnScroll(float delta)
+    {
+        if (scrollView != null && enabled && gameObject.activeInHierarchy) scrollView.Scroll(delta);
     }
 }
 
