@@ -1272,7 +1272,7 @@ public class MultiDungeonsApp : MultiBaseApp
         {
             // The event drops in from 12.5 units above, with a random 0.5 to 0.8 second delay so
             // that several drops are staggered.
-            UnityEngine.Vector3 formPosition = ev.EventBehaviour.transform.position + UnityEngine.Vector3.up * 12.5f;
+            UnityEngine.Vector3 formPosition = ev.Ground.transform.position + UnityEngine.Vector3.up * 12.5f;
             UnityEngine.GameObject createItemObj = ev.Ground;
             float random = UnityEngine.Random.Range(0.5f, 0.8f);
             System.Collections.Hashtable arg = new System.Collections.Hashtable();

@@ -21,13 +21,18 @@ namespace GameServer
         public SortedDictionary<int, Ground.GroundLayer> Rooms = new SortedDictionary<int, Ground.GroundLayer>();
         /// <summary>A bit per room, set while it is not explored (the client's layout).</summary>
         public int LayerState = -1;
-        /// <summary>A bit per room, set while its toggle (the way into the next room) is locked.</summary>
-        public int ToggleState = -1;
+        /// <summary>
+        /// A bit per room, set while its toggles (the ways into other rooms) are locked: none is,
+        /// a toggle is opened for its vigor as soon as it is seen.
+        /// </summary>
+        public int ToggleState = 0;
         public HashSet<int> DoneEvents = new HashSet<int>();
         public Vector3 Position;
         public int TreasureNum;
         public Ground Current;
         public List<Chest> Rewards = new List<Chest>();
+        /// <summary>The level (from 0) the current mini-game is at.</summary>
+        public int GameLevel;
         public bool Settled;
     }
 
@@ -98,7 +103,29 @@ namespace GameServer
             return grounds;
         }
 
-        /// <summary>Marks the current event done; with none left, the dungeon is settled.</summary>
+        /// <summary>
+        /// The event a ground holds, an end event's by the event it turns into
+        /// (MultiDungeonsApp.CreateEndEvent): null for none.
+        /// </summary>
+        private static BaseEvent GroundEvent(Ground ground)
+        {
+            BaseEvent ev = BaseEvent.EventFetcher.GetEventCopy(ground.EventIdx);
+            EndEvent end = ev as EndEvent;
+            return end != null ? BaseEvent.EventFetcher.GetEventCopy(end.TriggerEventIdx) : ev;
+        }
+
+        /// <summary>
+        /// Whether the dungeon waits on the ground's event to settle: not on a toggle (a way into
+        /// more rooms, opened or not), a tent (it stays until its time runs out,
+        /// MultiTentEventBehaviour) or a portal (the way out), which the client never reports done.
+        /// </summary>
+        private static bool Awaited(Ground ground)
+        {
+            BaseEvent ev = GroundEvent(ground);
+            return ev == null || (ev.EventType != BaseEvent.EType.TOGGLE && ev.EventType != BaseEvent.EType.TENT && ev.EventType != BaseEvent.EType.TRANSMITPORTAL);
+        }
+
+        /// <summary>Marks the current event done; with no awaited one left, the dungeon is settled.</summary>
         private static void EndEvent(Session s, DungeonRun run)
         {
             if (run.Current != null)
@@ -106,7 +133,7 @@ namespace GameServer
                 run.DoneEvents.Add(run.Current.Idx);
                 run.Current = null;
             }
-            if (!run.Settled && OpenEvents(run).Count == 0)
+            if (!run.Settled && !OpenEvents(run).Exists(Awaited))
             {
                 run.Settled = true;
                 s.PushAfter(new Settlement());
@@ -184,7 +211,7 @@ namespace GameServer
             p.S_ToggleState = run.ToggleState;
             p.S_PlayerList = new MultiDungeonsMSG[] { Me(s, run, MultiDungeonsMSG.PlayerStatus.NORMAL_JOIN) };
             p.S_TreasureNum = run.TreasureNum;
-            if (p.S_EventGrounds.Count == 0)
+            if (!p.S_EventGrounds.Exists(Awaited))
             {
                 EndEvent(s, run);
             }
@@ -214,8 +241,10 @@ namespace GameServer
             {
                 return;
             }
-            BaseEvent ev = BaseEvent.EventFetcher.GetEventCopy(ground.EventIdx);
+            BaseEvent ev = GroundEvent(ground);
             run.Current = ground;
+            run.GameLevel = 0;
+            run.Rewards.Clear();
             s.PushAfter(new NetPacket.MultiDungeonsTriggerEvent { Idx = ground.Idx, PlayerIdx = st.Player.Idx });
             if (ev == null)
             {
@@ -252,7 +281,11 @@ namespace GameServer
                         s.PushAfter(new NetPacket.MultiDungeonsChestMonsterEvent { S_Heros = MonsterRows(run.Chapter.BattleHero), S_Vigor = vigor });
                         break;
                     }
-                case BaseEvent.EType.END:
+                case BaseEvent.EType.WARRIOR:
+                case BaseEvent.EType.BOSS:
+                    // The figure talks and the client ends it (MultiWarriorEventBehaviour): nothing follows.
+                    EndEvent(s, run);
+                    break;
                 case BaseEvent.EType.HEIRLOOM:
                     {
                         List<Heirloom> heirlooms = Goods.GoodsFetcher.GetAllHeirloom();
@@ -347,47 +380,34 @@ namespace GameServer
 
         /// <summary>
         /// Opens the toggle of the current event for the vigor of its Coefficient, as the client
-        /// checks it (MultiToggleEventBehaviour): the next room is explored; its grounds follow as
-        /// the area's info.
+        /// checks it (MultiToggleEventBehaviour): the room of its Layer, which the client's reply
+        /// handler raises (MultiDungeonsApp.ActiveGroundGroup), is explored; its grounds follow as
+        /// the area's info and its own toggles are open (SyncAreaState). The toggle is done once
+        /// the room's events are open, so the dungeon waits on them to settle.
         /// </summary>
         static void MultiDungeonsToggleEvent(Session s, NetPacket.MultiDungeonsToggleEvent p)
         {
             PlayerState st = s.State;
             DungeonRun run = Run(s);
-            if (run.Current == null)
+            ToggleEvent toggle = run.Current != null ? BaseEvent.EventFetcher.GetEventCopy(run.Current.EventIdx) as ToggleEvent : null;
+            if (toggle == null)
             {
                 throw PlayerState.Refuse("no toggle here");
             }
-            BaseEvent toggle = BaseEvent.EventFetcher.GetEventCopy(run.Current.EventIdx);
-            st.PayVigor(s, toggle != null ? Math.Abs(toggle.Coefficient) : 0);
-            int room = Room(run.Current.Layer);
-            int next = -1;
-            foreach (int key in run.Rooms.Keys)
+            st.PayVigor(s, Math.Abs(toggle.Coefficient));
+            int room = Room((Ground.GroundLayer)toggle.Layer);
+            if (run.Rooms.ContainsKey(room) && (run.LayerState & (1 << room)) != 0)
             {
-                if (key > room)
+                run.LayerState &= ~(1 << room);
+                s.PushAfter(new NetPacket.MultiDungeonsAreaInfo
                 {
-                    next = key;
-                    break;
-                }
-            }
-            if (room >= 0)
-            {
-                run.ToggleState &= ~(1 << room);
+                    GIdx = toggle.Layer,
+                    PlayerList = new MultiDungeonsMSG[] { Me(s, run, MultiDungeonsMSG.PlayerStatus.RECONNECT) },
+                    EventGrounds = OpenEvents(run, room),
+                });
+                s.PushAfter(new NetPacket.MultiDungeonsSyncAreaState { Gid = toggle.Layer, State = true });
             }
             EndEvent(s, run);
-            if (next < 0)
-            {
-                return;
-            }
-            run.LayerState &= ~(1 << next);
-            run.Settled = false;
-            s.PushAfter(new NetPacket.MultiDungeonsSyncAreaState { Gid = (int)run.Rooms[next], State = true });
-            s.PushAfter(new NetPacket.MultiDungeonsAreaInfo
-            {
-                GIdx = (int)run.Rooms[next],
-                PlayerList = new MultiDungeonsMSG[] { Me(s, run, MultiDungeonsMSG.PlayerStatus.RECONNECT) },
-                EventGrounds = OpenEvents(run, next),
-            });
         }
 
         /// <summary>Steps back from a toggle: the event stays open; the player goes to Position.</summary>
@@ -399,21 +419,58 @@ namespace GameServer
         }
 
         /// <summary>
-        /// One level of a mini-game (crossbow or cards): a passed level wins the chest of the
-        /// level (the section chest) and names the next level's; a lost one can be paid again
-        /// with diamonds (IsDiamond).
+        /// The player's foster row of a mini-game (its levels' costs: Cost) at the level the
+        /// client plays it: the cards at the player's level (MultiCardEventBehaviour.Beging), the
+        /// crossbow from level 1 (MultiShootBatEventBehaviour.OnGameReady).
         /// </summary>
-        private static void MiniGameLevel(Session s, bool passed, out int chestIdx, out int nextChestIdx)
+        private static int[] GameCosts(PlayerState st, EventFoster.EType type)
+        {
+            int level = st.Player.ExpFoster[(int)type, 0];
+            EventFoster foster = EventFoster.EventFosterFetcher.GetEventFosterByLevel(type, type == EventFoster.EType.ShootBat ? Math.Max(1, level) : level);
+            CardEventFoster cards = foster as CardEventFoster;
+            ShootBatEventFoster bats = foster as ShootBatEventFoster;
+            int[] costs = cards != null ? cards.Cost : bats != null ? bats.Cost : null;
+            if (costs == null || costs.Length == 0)
+            {
+                throw PlayerState.Refuse("no " + type + " foster at level " + level);
+            }
+            return costs;
+        }
+
+        /// <summary>
+        /// The chest of a mini-game's level: the chapter's chests (UIChestIdx, the level screen's
+        /// drop icons, UI_MultiLevel_Logic) one a level in order; a level past them, the section's.
+        /// </summary>
+        private static int LevelChest(DungeonRun run, int level)
+        {
+            int[] chests = run.Chapter.UIChestIdx ?? new int[0];
+            return level < chests.Length ? chests[level] : run.Chapter.SectionChestIdx;
+        }
+
+        /// <summary>
+        /// One level of a mini-game (crossbow or cards): a passed level wins its chest and names
+        /// the next level's (none past the foster's last level); a lost one played again
+        /// (IsDiamond) costs the diamonds of its level (Cost), as the client shows them.
+        /// </summary>
+        private static void MiniGameLevel(Session s, EventFoster.EType type, bool passed, bool isDiamond, out int chestIdx, out int nextChestIdx)
         {
             DungeonRun run = Run(s);
             if (run.Current == null)
             {
                 throw PlayerState.Refuse("no game here");
             }
-            chestIdx = passed ? run.Chapter.SectionChestIdx : 0;
-            nextChestIdx = passed ? run.Chapter.SectionChestIdx : 0;
+            int[] costs = GameCosts(s.State, type);
+            if (isDiamond)
+            {
+                s.State.Pay(s, 0, costs[Math.Min(run.GameLevel, costs.Length - 1)]);
+            }
+            chestIdx = 0;
+            nextChestIdx = 0;
             if (passed)
             {
+                chestIdx = LevelChest(run, run.GameLevel);
+                run.GameLevel++;
+                nextChestIdx = run.GameLevel < costs.Length ? LevelChest(run, run.GameLevel) : 0;
                 Chest chest = Goods.GoodsFetcher.GetGoodsCopy(chestIdx) as Chest;
                 if (chest != null)
                 {
@@ -422,8 +479,12 @@ namespace GameServer
             }
         }
 
-        /// <summary>Ends a mini-game: taken (Result) the chests won are opened; the event is done either way.</summary>
-        private static Chest[] MiniGameEnd(Session s, bool take, out int gid, out int idx)
+        /// <summary>
+        /// Ends a mini-game: taken (Result) the chests won are opened; the event is done either
+        /// way and gives its foster the exp of the event's Coefficient, which the client's
+        /// summary shows (SettlementExp); enough exp for a next level's row moves it on.
+        /// </summary>
+        private static Chest[] MiniGameEnd(Session s, EventFoster.EType type, bool take, out int gid, out int idx)
         {
             PlayerState st = s.State;
             DungeonRun run = Run(s);
@@ -442,36 +503,42 @@ namespace GameServer
                 }
             }
             run.Rewards.Clear();
+            BaseEvent game = BaseEvent.EventFetcher.GetEventCopy(run.Current.EventIdx);
+            int level = st.Player.ExpFoster[(int)type, 0];
+            int exp = st.Player.ExpFoster[(int)type, 1] + (game != null ? Math.Abs(game.Coefficient) : 0);
+            level = type == EventFoster.EType.ShootBat ? Math.Max(1, level) : level;
+            EventFoster row = EventFoster.EventFosterFetcher.GetEventFosterByLevel(type, level);
+            while (row != null && row.NextExp > 0 && exp >= row.NextExp && EventFoster.EventFosterFetcher.GetEventFosterByLevel(type, level + 1) != null)
+            {
+                exp -= row.NextExp;
+                level++;
+                row = EventFoster.EventFosterFetcher.GetEventFosterByLevel(type, level);
+            }
+            st.Player.ExpFoster[(int)type, 0] = level;
+            st.Player.ExpFoster[(int)type, 1] = exp;
+            s.Push(new NetPacket.SnapshotFosterExp { Type = type, Level = level, Exp = exp });
             EndEvent(s, run);
             return opened.ToArray();
         }
 
         static void MultiDungeonsShootBatEvent(Session s, NetPacket.MultiDungeonsShootBatEvent p)
         {
-            if (p.IsDiamond)
-            {
-                s.State.Pay(s, 0, GameSetting.Instance.MultidungeonsBattleRebirthCost);
-            }
-            MiniGameLevel(s, p.Passed, out p.S_ChestIdx, out p.S_NextChestIdx);
+            MiniGameLevel(s, EventFoster.EType.ShootBat, p.Passed, p.IsDiamond, out p.S_ChestIdx, out p.S_NextChestIdx);
         }
 
         static void MultiDungeonsShootBatEventReward(Session s, NetPacket.MultiDungeonsShootBatEventReward p)
         {
-            p.S_Rewards = MiniGameEnd(s, p.Result, out p.S_Gid, out p.S_Idx);
+            p.S_Rewards = MiniGameEnd(s, EventFoster.EType.ShootBat, p.Result, out p.S_Gid, out p.S_Idx);
         }
 
         static void MultiDungeonsCardEvent(Session s, NetPacket.MultiDungeonsCardEvent p)
         {
-            if (p.IsDiamond)
-            {
-                s.State.Pay(s, 0, GameSetting.Instance.MultidungeonsBattleRebirthCost);
-            }
-            MiniGameLevel(s, p.Passed, out p.S_ChestIdx, out p.S_NextChestIdx);
+            MiniGameLevel(s, EventFoster.EType.CardEvent, p.Passed, p.IsDiamond, out p.S_ChestIdx, out p.S_NextChestIdx);
         }
 
         static void MultiDungeonsCardEventReward(Session s, NetPacket.MultiDungeonsCardEventReward p)
         {
-            p.S_Rewards = MiniGameEnd(s, p.Result, out p.S_Gid, out p.S_Idx);
+            p.S_Rewards = MiniGameEnd(s, EventFoster.EType.CardEvent, p.Result, out p.S_Gid, out p.S_Idx);
         }
 
         /// <summary>

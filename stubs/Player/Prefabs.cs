@@ -109,6 +109,17 @@ public static class Prefabs
         else if (c is UI_EquipSmithing_View) ((UI_EquipSmithing_View)c).EquipHouseScroll.verticalScrollBar = ((UI_EquipSmithing_View)c).EquipHouseBar;
         else if (c is UI_ChestRewardNew_View) ChestReward((UI_ChestRewardNew_View)c);
         else if (c is UI_GameEvent_Chest) Chest((UI_GameEvent_Chest)c);
+        // A card of the card game is tapped on its frame, which stands on the card itself
+        // (UI_CardEvent_Logic.SelectCard finds the card as the frame's parent).
+        else if (c is UI_CardEvent_Card_View) ((UI_CardEvent_Card_View)c).CardFrame.transform.SetParent(c.transform, false);
+        else if (c is UI_CardEvent_View) CardEvent((UI_CardEvent_View)c);
+        else if (c is UI_ShootBatEvent_View) ShootBatEvent((UI_ShootBatEvent_View)c);
+        // The traps' won and lost banners show when a trap ends (ShowQteResultTips).
+        else if (c is UI_FrozenTrapEvent_View) Hide(((UI_FrozenTrapEvent_View)c).FrozenTrapQTESucessTips, ((UI_FrozenTrapEvent_View)c).FrozenTrapQTEFailTips);
+        else if (c is UI_LurkerTrapEvent_View) Hide(((UI_LurkerTrapEvent_View)c).LurkerTrapQTESucessTips, ((UI_LurkerTrapEvent_View)c).LurkerTrapQTEFailTips);
+        // A mini-game's summary shows its exit once the game's exp is counted
+        // (UI_EventSettlement_Logic._AddExpAnim).
+        else if (c is UI_EventSettlement_View) ((UI_EventSettlement_View)c).ExitBtn.SetActive(false);
         // A UI effect (bundle fx_ui, GUIBridge.CreatEffect) is drawn over the widgets by its
         // RenderQueueModifiers, which the code sets (UI_DailyTaskView_Task_Logic.SetEffectQueue
         // reads the first): the plainest effect carries one on its root.
@@ -277,6 +288,36 @@ public static class Prefabs
         Material icon = new Material(model);
         icon.name = "icon";
         chest.MeshRenderer.sharedMaterials = new Material[] { model, icon };
+    }
+
+    /// <summary>
+    /// The card game's round result: its buttons stand in the result window, which the game shows
+    /// when a round ends (UI_CardEvent_Logic.GameWin/GameFail) and hides while cards are played.
+    /// </summary>
+    static void CardEvent(UI_CardEvent_View view)
+    {
+        foreach (GameObject button in new[] { view.WContinueChallengeBtn, view.WCancleChallengeBtn, view.FContinueChallengeBtn, view.FCancleChallengeBtn })
+        {
+            button.transform.SetParent(view.SettlementWnd.transform, false);
+        }
+    }
+
+    static void Hide(params Component[] parts)
+    {
+        foreach (Component part in parts) part.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The crossbow game's level result: its buttons stand in the result window, hidden until a
+    /// level ends (UI_ShootBatEvent_Logic.GameWin/GameFail show it).
+    /// </summary>
+    static void ShootBatEvent(UI_ShootBatEvent_View view)
+    {
+        foreach (GameObject button in new[] { view.WinContinueBtn, view.WinGiveUpBtn, view.FailContinueBtn, view.FailGiveUpBtn })
+        {
+            button.transform.SetParent(view.GameResultParent.transform, false);
+        }
+        view.GameResultParent.SetActive(false);
     }
 
     /// <summary>

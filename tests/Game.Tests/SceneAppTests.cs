@@ -336,6 +336,198 @@ namespace Game.Tests
             G.RunUntil(() => G.Label("UI_MainLevel/Title") == next.Name, "the next chapter's screen");
         }
 
+        /// <summary>
+        /// A new player on the main chapter whose dungeon holds the ground events past its gate
+        /// (Dungeons.json 3), its team at level 30, in the dungeon: the gate (a toggle) walked
+        /// onto and explored, its vigor paid, the room behind it raised with its events, the
+        /// treasure spot's relic shown first. Returns the hero.
+        /// </summary>
+        MultiDungeonsController ThroughTheGate()
+        {
+            Chapters chapter = ConfigDatabase.Instance.GetList<Chapters>().First(c => c.DungeonsIdx.Contains(3));
+            NewPlayerInLobby();
+            SignInAgain(st =>
+            {
+                st.Player.MainChapterIdx = chapter.Idx;
+                TeamLevel(st, 30);
+            });
+            ToWorldMap();
+            MultiDungeonsController hero = EnterMainChapter(chapter);
+            int vigor;
+            lock (G.State) vigor = G.State.Vigor;
+            MultiToggleEventBehaviour gate = WalkOnto<MultiToggleEventBehaviour>(hero);
+            int cost = Math.Abs(gate.Event.Coefficient);
+            G.Click(G.Opened<UI_PreEventTips_View>("the gate's explore tips").ConfirmBtn.gameObject);
+            // The room's treasure spot shows its relic first, the camera on it, taps shut out.
+            G.RunUntil(() => UnityEngine.Object.FindObjectOfType<MultiHeirloomEventBehaviour>() != null && !GameCamera.Instance.ForbitTap, "the room behind the gate, its relic shown");
+            lock (G.State) Assert.Equal(vigor - cost, G.State.Vigor);
+            Assert.True(gate == null, "the gate is gone");
+            return hero;
+        }
+
+        /// <summary>The summary's exit of a mini-game, once its exp is counted: the game over.</summary>
+        void LeaveTheGame(UI_EventSettlement_View summary, string exp)
+        {
+            G.RunUntil(() => summary.ExitBtn.activeInHierarchy, "the game's exp", 20);
+            Assert.Contains(exp, G.Texts(summary.gameObject));
+            G.Click(summary.ExitBtn);
+        }
+
+        /// <summary>
+        /// The mini-games behind the gate: the cards (the king cards picked as they were shown
+        /// before the shuffle) and the crossbow (shot until its level ends) each win their first
+        /// level's chest, the chapter's first (UIChestIdx), taken on leaving, and give their
+        /// foster the event's exp, which their summary counts.
+        /// </summary>
+        [Fact]
+        public void S4_TheMiniGamesBehindTheGateGiveTheLevelsChestsAndExp()
+        {
+            MultiDungeonsController hero = ThroughTheGate();
+            int faults = EngineHost.ExceptionCount;
+            Chapters chapter = ((MultiDungeonsApp)G.App).CurChapter;
+            Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(chapter.UIChestIdx[0]);
+            int[] items;
+            lock (G.State) items = chest.Loots.Select(l => G.State.ItemCount(l.Idx)).ToArray();
+
+            MultiCardEventBehaviour game = WalkOnto<MultiCardEventBehaviour>(hero);
+            UI_CardEvent_View cards = G.Opened<UI_CardEvent_View>("the card game", 20);
+            Func<bool> over = () => cards.WCancleChallengeBtn.activeInHierarchy || cards.FCancleChallengeBtn.activeInHierarchy;
+            foreach (UI_CardEvent_Card_View card in cards.CardGroup.Where(c => c.GetComponent<UI_CardEvent_Card_Logic>().Type == MultiCardEventBehaviour.CardType.WinCard))
+            {
+                G.RunUntil(() => over() || (cards.CardGroupParent.activeInHierarchy && !cards.FrontGroundCollider.activeInHierarchy), "the cards to pick", 20);
+                if (over()) break;
+                G.Click(card.CardFrame.gameObject);
+                G.RunUntil(() => over() || cards.FrontGroundCollider.activeInHierarchy, "the card picked");
+            }
+            G.RunUntil(over, "the round's result", 20);
+            Assert.True(cards.WCancleChallengeBtn.activeInHierarchy, "the king cards win the round");
+            G.Click(cards.WCancleChallengeBtn);
+            G.OpenChests();
+            LeaveTheGame(cards.EventSettlement, LTLocalization.Get(920450018, game.Event.Coefficient));
+            G.RunUntil(() => game == null, "the card game over");
+            Assert.Equal(game.Event.Coefficient, PlayerPrefsBridge.Instance.GetFosterEventExp(EventFoster.EType.CardEvent));
+
+            MultiShootBatEventBehaviour bats = WalkOnto<MultiShootBatEventBehaviour>(hero);
+            UI_ShootBatEvent_View crossbow = G.Opened<UI_ShootBatEvent_View>("the crossbow game", 20);
+            for (int i = 0; i < 100 && !crossbow.GameResultParent.activeInHierarchy; i++)
+            {
+                G.Click(crossbow.Weapon.ShootBtnListener);
+                G.Wait(0.3f);
+            }
+            G.RunUntil(() => crossbow.WinGiveUpBtn.activeInHierarchy, "the level won", 30);
+            G.Click(crossbow.WinGiveUpBtn);
+            G.OpenChests();
+            LeaveTheGame(crossbow.SettlementView, LTLocalization.Get(920770026, bats.Event.Coefficient));
+            G.RunUntil(() => bats == null, "the crossbow game over");
+            Assert.Equal(bats.Event.Coefficient, PlayerPrefsBridge.Instance.GetFosterEventExp(EventFoster.EType.ShootBat));
+            lock (G.State)
+            {
+                for (int i = 0; i < items.Length; i++) Assert.Equal(items[i] + 2 * chest.Loots[i].Amount, G.State.ItemCount(chest.Loots[i].Idx));
+            }
+            Assert.True(faults == EngineHost.ExceptionCount, "the games run through: " + EngineHost.LastException);
+        }
+
+        /// <summary>
+        /// The traps behind the gate: the snowflakes tapped away clear the frost trap at no cost;
+        /// the hero who stays where the spikes came up loses the event's vigor (Coefficient).
+        /// </summary>
+        [Fact]
+        public void S4_TheTrapsBehindTheGateCostVigorWhenLost()
+        {
+            MultiDungeonsController hero = ThroughTheGate();
+            int faults = EngineHost.ExceptionCount;
+            int vigor;
+            lock (G.State) vigor = G.State.Vigor;
+            MultiFrozenEventBehaviour frost = WalkOnto<MultiFrozenEventBehaviour>(hero);
+            UI_FrozenTrapEvent_View ice = G.Opened<UI_FrozenTrapEvent_View>("the snowflakes", 20);
+            G.RunUntil(() =>
+            {
+                UI_TrapSnowflake_View flake = ice.SnowflakeParent.GetComponentsInChildren<UI_TrapSnowflake_View>().FirstOrDefault(v => v.ClickBtn.activeInHierarchy);
+                if (flake != null) G.Click(flake.ClickBtn);
+                return ice.FrozenTrapQTESucessTips.gameObject.activeInHierarchy || ice.FrozenTrapQTEFailTips.gameObject.activeInHierarchy;
+            }, "the frost's result", 30);
+            Assert.True(ice.FrozenTrapQTESucessTips.gameObject.activeInHierarchy, "the snowflakes tapped away");
+            G.RunUntil(() => frost == null, "the frost cleared");
+            lock (G.State) Assert.Equal(vigor, G.State.Vigor);
+
+            MultiLurKerEventBehaviour spikes = WalkOnto<MultiLurKerEventBehaviour>(hero);
+            int cost = Math.Abs(spikes.Event.Coefficient);
+            UI_LurkerTrapEvent_View pit = G.Opened<UI_LurkerTrapEvent_View>("the spikes' area", 20);
+            G.RunUntil(() => pit.LurkerTrapQTEFailTips.gameObject.activeInHierarchy, "the spikes hit the hero", 20);
+            G.RunUntil(() => spikes == null, "the spikes gone", 20);
+            lock (G.State) Assert.Equal(vigor - cost, G.State.Vigor);
+            Assert.True(faults == EngineHost.ExceptionCount, "the traps run through: " + EngineHost.LastException);
+        }
+
+        /// <summary>
+        /// The chest behind the gate is a mimic: its ambush costs the chapter's vigor, its
+        /// monster is fought and beaten, and its loot is the chapter's drop.
+        /// </summary>
+        [Fact]
+        public void S4_TheMimicBehindTheGateAmbushesAndIsFought()
+        {
+            MultiDungeonsController hero = ThroughTheGate();
+            int faults = EngineHost.ExceptionCount;
+            MultiDungeonsApp dungeon = (MultiDungeonsApp)G.App;
+            int vigor, gold;
+            lock (G.State)
+            {
+                vigor = G.State.Vigor;
+                gold = G.State.Player.Gold;
+            }
+            WalkOnto<MultiChestMonsterEventBehaviour>(hero);
+            UI_BeforeFight_Logic before = null;
+            ThroughDialogues(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the mimic's fight");
+            lock (G.State) Assert.Equal(vigor - dungeon.CurChapter.Vigor, G.State.Vigor);
+            G.RunUntil(() => dungeon.CurrentBattleScene.activeInHierarchy, "the battle scene after the camera's flight");
+            UI_AfterFight_View after = FightToTheEnd(before);
+            Assert.True(after.WinUI.activeInHierarchy, "the mimic is beaten");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            G.OpenChests();
+            G.RunUntil(() => UnityEngine.Object.FindObjectOfType<MultiChestMonsterEventBehaviour>() == null, "the mimic gone");
+            lock (G.State) Assert.Equal(gold + dungeon.CurChapter.UiDropIdx[0, 1], G.State.Player.Gold);
+            Assert.True(faults == EngineHost.ExceptionCount, "the mimic runs through: " + EngineHost.LastException);
+        }
+
+        /// <summary>
+        /// The room's end: the treasure spot's relic (a heirloom, on the server), the warrior's
+        /// and the boss's talks, the campsite walked onto, and the portal, whose transmit leaves
+        /// the dungeon through its summary for the world map.
+        /// </summary>
+        [Fact]
+        public void S4_TheRelicTheTalksAndThePortalBehindTheGate()
+        {
+            MultiDungeonsController hero = ThroughTheGate();
+            int faults = EngineHost.ExceptionCount;
+            int heirlooms;
+            lock (G.State) heirlooms = G.State.Heirlooms.Values.Sum();
+            MultiHeirloomEventBehaviour relic = WalkOnto<MultiHeirloomEventBehaviour>(hero);
+            UI_HeirloomEvent_View found = G.Opened<UI_HeirloomEvent_View>("the relic", 20);
+            G.RunUntil(() => found.Tips.activeInHierarchy, "the relic's tap tip");
+            G.Wait(0.5f);
+            G.Click(found.CloseBtnListener);
+            G.RunUntil(() => relic == null, "the relic taken");
+            lock (G.State) Assert.Equal(heirlooms + 1, G.State.Heirlooms.Values.Sum());
+
+            for (int i = 0; i < 2; i++)
+            {
+                MultiWarriorEventBehaviour figure = WalkOnto<MultiWarriorEventBehaviour>(hero);
+                string talk = Dialogue.DialogueFetcher.GetDialogueByIdx(figure.Event.TriggerDialogIdx, 1).DialogueText;
+                G.RunUntil(() => GUIBridge.Instance.DialogueUI != null, "the " + figure.Event.EventType + "'s talk");
+                Assert.Contains(talk, ReadDialogue());
+                G.RunUntil(() => figure == null, "the " + figure.Event.EventType + " gone");
+            }
+
+            MultiTentEventBehaviour tent = WalkOnto<MultiTentEventBehaviour>(hero);
+            G.RunUntil(() => Vector3.Distance(hero.transform.position, tent.transform.position) < 2.1f && !hero.IsForbidenMove, "the hero at the campsite");
+            WalkOnto<MultiTransmitPortalEventBehaviour>(hero);
+            G.Opened<UI_WarningTips_Logic>("the portal's transmit");
+            G.ConfirmWarning();
+            LeaveSettledDungeon();
+            Assert.True(faults == EngineHost.ExceptionCount, "the room's end runs through: " + EngineHost.LastException);
+        }
+
         /// <summary>The player signed in again after change made its server state.</summary>
         void SignInAgain(Action<GameServer.PlayerState> change)
         {

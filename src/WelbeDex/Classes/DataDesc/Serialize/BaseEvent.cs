@@ -55,15 +55,12 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             BOX,
             Bridge,
             CARD,
-            CHALLENGE_BOSS_GAME,
             CHEST,
             CHESTMONSTER,
             Choose,
             ELITE_MONSTER,
             END,
             ET_BOSS,
-            ET_SHOOT_BAT_EVENT,
-            ET_TRAP,
             HEIRLOOM,
             INVISIABLE,
             MONSTER,
@@ -71,7 +68,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             M_ATTR,
             MonsterEvent,
             MouseTrap,
-            NORMAL_GAME,
             PORTAL,
             RECOVERY,
             RebornPoint,
@@ -102,6 +98,13 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             // An end event's boss portal (MultiEndEventBehaviour; MultiDungeonsApp.CreateEndEvent
             // makes the same portal for TRANSMITPORTAL).
             End_1 = TRANSMITPORTAL,
+            // The adventure tips' and the game summary's names of the crossbow game, the traps
+            // and the card game (UI_AdventureTips_Logic, UI_EventSettlement_Logic.SettleGameExp,
+            // to which UI_ShootBatEvent_Logic passes ShootBat and UI_CardEvent_Logic MULTICARD).
+            ET_SHOOT_BAT_EVENT = BAT,
+            CHALLENGE_BOSS_GAME = BAT,
+            ET_TRAP = TRAP,
+            NORMAL_GAME = MULTICARD,
         }
         /// <summary>Reads the event tables, one a kind of event.</summary>
         public static class EventFetcher

@@ -9,12 +9,15 @@ namespace WelbeDex.Classes.DataDesc.Serialize
         {
             FROZEN,
             IFRIT,
-            Lurker,
-            TET_LurKerTrap,
             TET_RangeArea,
-            TET_Trap,
-            // Other spellings of the same values.
+            // Other spellings of the same values: the dungeon loader names the snowflake trap
+            // FROZEN and the spike trap IFRIT (MultiDungeonsApp.LoadEvent), the dungeon's tips
+            // Frozen and Lurker (UI_MultiDungeons_Logic), the adventure tips TET_Trap and
+            // TET_LurKerTrap (UI_AdventureTips_Logic).
             Frozen = FROZEN,
+            TET_Trap = FROZEN,
+            Lurker = IFRIT,
+            TET_LurKerTrap = IFRIT,
         }
 
         public TEType Type;
