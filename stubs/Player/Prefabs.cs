@@ -302,6 +302,7 @@ public static class Prefabs
         }
     }
 
+    /// <summary>Parts a view shows only when the code shows them.</summary>
     static void Hide(params Component[] parts)
     {
         foreach (Component part in parts) part.gameObject.SetActive(false);
