@@ -370,6 +370,35 @@ namespace Game.Tests
             OpenHeroPage(110003005);
         }
 
+        /// <summary>
+        /// A hero of the list recruited on its page for its fragments: the recruit screen stamps
+        /// the hero's stars without a fault and closes, and the hero house lists the hero as held.
+        /// </summary>
+        [Fact]
+        public void F9_AHeroIsRecruitedForItsFragments()
+        {
+            NewPlayerInLobby();
+            Hero roland = Hero.HeroFetcher.GetHeroCopy(110003005);
+            G.Gm("goods " + roland.FragmentIdx + " " + roland.FragmentAmount);
+            UI_HeroDetail_Logic page = OpenHeroPage(roland.Idx);
+            int faults = EngineHost.ExceptionCount;
+            G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().RecruitBtn);
+            UI_RecruitHero_View recruit = null;
+            G.RunUntil(() => (recruit = G.Shown<UI_RecruitHero_View>()) != null, "the recruit screen");
+            G.Step(5);
+            Assert.True(faults == EngineHost.ExceptionCount, "the recruit screen runs: " + EngineHost.LastException);
+            lock (G.State) Assert.NotNull(G.State.HeroByIdx(roland.Idx));
+            // Its quit takes a tap once the reveal has shown.
+            G.RunUntil(() =>
+            {
+                if (G.Shown<UI_RecruitHero_View>() == null) return true;
+                G.Click(recruit.QuitBtn);
+                return false;
+            }, "the recruit screen closed");
+            G.Click("UI_HeroDetail/QuitBtn");
+            G.RunUntil(() => Object.FindObjectsOfType<UI_Hero_Element_Logic>().Any(e => e.gameObject.activeInHierarchy && e.hero != null && e.hero.Idx == roland.Idx && PlayerPrefsBridge.Instance.IndexOfHero(roland.Idx) >= 0), "the hero held in the hero house");
+        }
+
         [Fact]
         public void F9_FoodLevelsAHeroUpFromTheHeroHouse()
         {
