@@ -535,6 +535,47 @@ namespace Game.Tests
             G.Click("UI_RewardTips/QuitBtn");
         }
 
+        /// <summary>
+        /// A piece's level-up in the smithy, its page showing the crystals it costs: tapped with
+        /// too few it is refused with a tip and nothing changes; with them, the piece goes up a
+        /// level for its crystals.
+        /// </summary>
+        [Fact]
+        public void F11_AnEquipmentLevelUpCostsItsCrystalsAndIsRefusedWithoutThem()
+        {
+            NewPlayerInLobby();
+            G.Gm("goods " + (int)GameApp.LobbyFunction.Smithy + " 1");
+            Equipment sword = ConfigDatabase.Instance.GetList<Equipment>()[0];
+            G.Gm("goods " + sword.Idx + " 1");
+            Equipment held;
+            lock (G.State) held = G.State.Equipments.Single(e => e.Idx == sword.Idx);
+            G.Click("Whole_Scene/SmithyHouse");
+            UI_EquipSmithing_Logic smithy = null;
+            G.RunUntil(() => (smithy = G.Shown<UI_EquipSmithing_Logic>()) != null, "the smithy");
+            UI_HeroEquip_Detail_View detail = null;
+            G.Click(smithy.GetComponentsInChildren<UI_Equip_Element>().First(e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Eid == held.Eid).gameObject);
+            G.RunUntil(() => (detail = G.Shown<UI_HeroEquip_Detail_View>()) != null, "the equipment's page");
+            Assert.Equal("-" + sword.NeedCrystal, detail.LvUpCost.text);
+            Assert.True(PlayerPrefsBridge.Instance.Crystal < sword.NeedCrystal, "a new player has too few crystals");
+
+            G.NoTip();
+            G.Click(detail.LvUpBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(WelbeDex.Classes.Utils.LocalizeUtils.Common_Warning_WanJiaShuJuYiChang)), "the refusal's tip");
+            lock (G.State) Assert.Equal(1, held.Level);
+
+            Item crystal = ConfigDatabase.Instance.GetList<Item>().Single(i => i.IType == Item.Type.Chip);
+            G.Click(smithy.GetComponent<UI_EquipSmithing_View>().Quit);
+            G.Gm("goods " + crystal.Idx + " " + sword.NeedCrystal);
+            G.Click("Whole_Scene/SmithyHouse");
+            G.RunUntil(() => (smithy = G.Shown<UI_EquipSmithing_Logic>()) != null, "the smithy again");
+            G.Click(smithy.GetComponentsInChildren<UI_Equip_Element>().First(e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Eid == held.Eid).gameObject);
+            G.RunUntil(() => (detail = G.Shown<UI_HeroEquip_Detail_View>()) != null, "the equipment's page again");
+            G.Click(detail.LvUpBtn);
+            G.RunUntil(() => { lock (G.State) return held.Level == 2; }, "the piece a level up on the server");
+            lock (G.State) Assert.Equal(0, G.State.Player.Crystal);
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Crystal == 0, "the crystals paid");
+        }
+
         [Fact]
         public void F12_TheKitchenCooksADishSpeedsItUpAndServesIt()
         {
