@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIRect, UIWidget and UIDrawCall (Tasharen Entertainment's NGUI asset):
 // the base of every NGUI widget. A widget keeps its colour, alpha, size, pivot and depth as the
-// callers set them; nothing is drawn, so no draw call ever holds a widget.
+// callers set them; nothing is drawn, a shown widget's draw call only carries its render queue.
 using UnityEngine;
 
 /// <summary>
@@ -242,10 +242,26 @@ public class UIWidget : UIRect
     public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 
     /// <summary>
-    /// The draw call that renders this widget. Nothing is drawn in this stand-in, so no draw call
-    /// holds any widget and this is always null, as NGUI reports for a widget not yet drawn.
+    /// The draw call that renders this widget: NGUI's panel draws every shown widget in one, so a
+    /// shown widget has one (at the default render queue) and a hidden one none. Nothing is drawn
+    /// here: the draw call is a hidden object that only carries the queue.
     /// </summary>
-    public UIDrawCall drawCall { get { return null; } }
+    public UIDrawCall drawCall
+    {
+        get
+        {
+            if (!isActiveAndEnabled) return null;
+            if (mDrawCall == null)
+            {
+                GameObject holder = new GameObject("_UIDrawCall");
+                holder.SetActive(false);
+                mDrawCall = holder.AddComponent<UIDrawCall>();
+            }
+            return mDrawCall;
+        }
+    }
+
+    UIDrawCall mDrawCall;
 
     /// <summary>Offset of the pivot within the rectangle: (0,0) bottom-left to (1,1) top-right.</summary>
     public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
@@ -308,8 +324,8 @@ public class UIWidget : UIRect
 }
 
 /// <summary>
-/// A batch of geometry sent to the renderer. Nothing is drawn in this stand-in, so none is ever
-/// created; the type carries the clipping modes and render queue that the callers name.
+/// A batch of geometry sent to the renderer. Nothing is drawn in this stand-in: a shown widget's
+/// draw call carries only the clipping modes and render queue that the callers name.
 /// </summary>
 public class UIDrawCall : MonoBehaviour
 {
