@@ -139,10 +139,69 @@ namespace GameServer
             return ConfigDatabase.Instance.GetList<PVP>();
         }
 
-        /// <summary>Tickets refill one per TicketRecoverSpeed; the player record keeps the count.</summary>
+        /// <summary>
+        /// The time left until the tickets are full, as the client counts it down (the next ticket
+        /// comes in this time modulo TicketRecoverSpeed, PVPUIController.S2C_PVPInfo); 0 when full.
+        /// </summary>
         private static long TicketFullTime(PlayerState st)
         {
-            return (long)Math.Max(0, PvpSetting.Instance.MaxTicket - st.Player.PvpTicket) * PvpSetting.Instance.TicketRecoverSpeed;
+            return st.Player.PvpTicket < PvpSetting.Instance.MaxTicket ? Math.Max(0, st.PvpTicketFullTime - PlayerState.Now) : 0;
+        }
+
+        /// <summary>
+        /// The tickets now: below MaxTicket one comes back per TicketRecoverSpeed, the last at
+        /// PvpTicketFullTime. The player record's count follows them (its client told) as they come.
+        /// </summary>
+        private static int Tickets(Session s, PlayerState st)
+        {
+            long speed = Math.Max(1, PvpSetting.Instance.TicketRecoverSpeed);
+            int max = PvpSetting.Instance.MaxTicket;
+            if (st.Player.PvpTicket < max)
+            {
+                long missing = (Math.Max(0, st.PvpTicketFullTime - PlayerState.Now) + speed - 1) / speed;
+                int tickets = (int)Math.Max(st.Player.PvpTicket, max - missing);
+                if (tickets != st.Player.PvpTicket)
+                {
+                    st.Player.PvpTicket = tickets;
+                    st.PushAttribute(s, SnapGamePlayer.PVPTicketAmount, tickets, TicketFullTime(st));
+                }
+            }
+            return st.Player.PvpTicket;
+        }
+
+        /// <summary>
+        /// Adds tickets (a spent one is -1): each ticket below MaxTicket moves the time they are full
+        /// by TicketRecoverSpeed, from now when they were full.
+        /// </summary>
+        private static void AddTickets(Session s, PlayerState st, int amount)
+        {
+            int max = PvpSetting.Instance.MaxTicket;
+            int before = Tickets(s, st);
+            int missing = Math.Max(0, max - (before + amount)) - Math.Max(0, max - before);
+            st.PvpTicketFullTime = Math.Max(st.PvpTicketFullTime, PlayerState.Now) + missing * Math.Max(1, PvpSetting.Instance.TicketRecoverSpeed);
+            st.Player.PvpTicket = before + amount;
+            st.PushAttribute(s, SnapGamePlayer.PVPTicketAmount, st.Player.PvpTicket, TicketFullTime(st));
+        }
+
+        /// <summary>The player in the arena: the first arena on a first visit (or first match as its defender).</summary>
+        private static void EnterArena(PlayerState st)
+        {
+            if (st.Player.PVPIdx == 0 && Arenas().Count > 0)
+            {
+                st.Player.PVPIdx = Arenas()[0].Idx;
+            }
+        }
+
+        /// <summary>
+        /// The arena chest the data names for the arena: its stage's row of the month's season
+        /// (PVPSeason, the index PVPUIController.GetSeasonRewardIdx makes), null without one.
+        /// </summary>
+        private static Chest ArenaChest(Session s, PVP arena, bool stageUp)
+        {
+            DateTime time = TUtils.FormatTimeToDataTime(PlayerState.Now);
+            PVPSeason season = arena == null ? null : PVPSeason.PVPSeasonFetcher.GetPVPSeasonByIdx(300000000 + time.Year * 10000 + time.Month * 100 + arena.SeasonStageId);
+            int chest = season == null ? 0 : stageUp ? season.NextLevelRewardIdx : season.LevelRewardIdx;
+            return chest > 0 ? s.State.OpenChest(s, chest) : null;
         }
 
         /// <summary>
@@ -153,10 +212,8 @@ namespace GameServer
         static void PVPInfo(Session s, NetPacket.PVPInfo p)
         {
             PlayerState st = s.State;
-            if (st.Player.PVPIdx == 0 && Arenas().Count > 0)
-            {
-                st.Player.PVPIdx = Arenas()[0].Idx;
-            }
+            EnterArena(st);
+            Tickets(s, st);
             if (PlayerState.Now >= st.PvpSeasonEnd)
             {
                 st.PvpSeasonEnd = PlayerState.Now + PVP_SEASON;
@@ -187,7 +244,7 @@ namespace GameServer
         static void EnterPvp(Session s, NetPacket.EnterPvp p)
         {
             PlayerState st = s.State;
-            if (st.Player.PvpTicket <= 0)
+            if (Tickets(s, st) <= 0)
             {
                 throw PlayerState.Refuse("no arena ticket");
             }
@@ -205,8 +262,7 @@ namespace GameServer
             {
                 throw PlayerState.Refuse("no team");
             }
-            st.Player.PvpTicket--;
-            st.PushAttribute(s, SnapGamePlayer.PVPTicketAmount, st.Player.PvpTicket, TicketFullTime(st));
+            AddTickets(s, st, -1);
             int[,] queue = new int[rows.Count, 2];
             for (int i = 0; i < rows.Count; i++)
             {
@@ -226,6 +282,11 @@ namespace GameServer
                 {
                     defender = other;
                 }
+            }
+            // A defender who never opened the arena is in it from its first match.
+            if (defender != null)
+            {
+                EnterArena(s.Lock(defender));
             }
             // A row per team place: a hero idx of 0 is an empty place, as the client reads it.
             Hero[] defence = (defender ?? st).DefenceHeroes();
@@ -252,9 +313,9 @@ namespace GameServer
 
         /// <summary>
         /// The arena result: a win moves the player to the arena's WindIdx (a loss to its LoseIdx,
-        /// as the history screen shows them) and gives the chest table's first chest, and an arena
-        /// reached for the first time its second (the stage-up chest of the climb's popup); the
-        /// fight goes into the history.
+        /// as the history screen shows them) and gives the arena's level chest (ArenaChest), and an
+        /// arena reached for the first time its next-level chest (the stage-up chest of the climb's
+        /// popup, the arena screen's next-stage reward); the fight goes into the history.
         /// </summary>
         static void PVPResult(Session s, NetPacket.PVPResult p)
         {
@@ -274,14 +335,10 @@ namespace GameServer
             p.S_IsDoubleWin = false;
             if (p.IsWin)
             {
-                List<Chest> chests = ConfigDatabase.Instance.GetList<Chest>();
-                if (chests.Count > 0)
+                p.S_WinChestReward = ArenaChest(s, arena, false);
+                if (st.Player.PVPIdx > best)
                 {
-                    p.S_WinChestReward = st.OpenChest(s, chests[0].Idx);
-                }
-                if (chests.Count > 1 && st.Player.PVPIdx > best)
-                {
-                    p.S_LevelChangeChest = st.OpenChest(s, chests[1].Idx);
+                    p.S_LevelChangeChest = ArenaChest(s, arena, true);
                 }
             }
             PVPBattleResult record = new PVPBattleResult();
@@ -320,14 +377,14 @@ namespace GameServer
         static void PVPRank(Session s, NetPacket.PVPRank p)
         {
             p.S_Index = Math.Max(0, p.Page);
-            p.S_RankList = new List<PVPUIController.PVPRankInfo>();
+            p.S_RankList = new List<PVPRankDesc>();
             List<PlayerState> ranked = ArenaRanking(s);
             for (int i = 0; p.S_Index == 0 && i < ranked.Count; i++)
             {
-                PVPUIController.PVPRankInfo row = new PVPUIController.PVPRankInfo();
-                row.PlayerIdx = ranked[i].Player.Idx;
-                row.PlayerName = ranked[i].Player.Name;
-                row.PlayerIcon = ranked[i].Player.IconIdx;
+                PVPRankDesc row = new PVPRankDesc();
+                row.Idx = ranked[i].Player.Idx;
+                row.Name = ranked[i].Player.Name;
+                row.Icon = ranked[i].Player.IconIdx;
                 row.GuildName = ranked[i].Player.GuildName;
                 row.Rank = i;
                 p.S_RankList.Add(row);
@@ -346,8 +403,7 @@ namespace GameServer
         {
             PlayerState st = s.State;
             st.Pay(s, 0, PvpSetting.Instance.BuyTicketCost);
-            st.Player.PvpTicket += PvpSetting.Instance.BuyTicketAmount;
-            st.PushAttribute(s, SnapGamePlayer.PVPTicketAmount, st.Player.PvpTicket, TicketFullTime(st));
+            AddTickets(s, st, PvpSetting.Instance.BuyTicketAmount);
         }
         #endregion
 
@@ -377,7 +433,8 @@ namespace GameServer
         {
             PlayerState st = s.State;
             p.S_EndTime = (PlayerState.Today + 7 - PlayerState.Today % 7) * PlayerState.DAY;
-            p.S_Rank = st.EndlessTowerIdx > 0 ? 1 : 0;
+            // The place in the ranking, from 1 (0: not signed up); the server's players are one zone.
+            p.S_Rank = TowerRanking(s).IndexOf(st) + 1;
             p.S_Zone = 1;
             p.S_EndlessTowerIdx = st.EndlessTowerIdx;
             p.S_MonsterList = st.EndlessTowerMonsters;
@@ -404,13 +461,21 @@ namespace GameServer
             p.S_SpecialHaloList = new int[0];
         }
 
-        /// <summary>The tower ranking, player name to floor reached: the player alone.</summary>
+        /// <summary>The players signed up in the tower, most floors won first, the first registered first at a tie.</summary>
+        private static List<PlayerState> TowerRanking(Session s)
+        {
+            List<PlayerState> ranked = s.Store.Players.FindAll(other => other.Player != null && other.EndlessTowerIdx > 0);
+            ranked.Sort((a, b) => a.EndlessTowerBest != b.EndlessTowerBest ? b.EndlessTowerBest.CompareTo(a.EndlessTowerBest) : a.Player.Idx.CompareTo(b.Player.Idx));
+            return ranked;
+        }
+
+        /// <summary>The tower ranking, player name to floors won, in ranking order (the client ranks the rows as they come).</summary>
         static void EndlessTowerRankInfo(Session s, NetPacket.EndlessTowerRankInfo p)
         {
             p.S_RankInfo = new Dictionary<string, int>();
-            if (s.State.EndlessTowerIdx > 0)
+            foreach (PlayerState other in TowerRanking(s))
             {
-                p.S_RankInfo[s.State.Player.Name] = s.State.EndlessTowerBest;
+                p.S_RankInfo[other.Player.Name] = other.EndlessTowerBest;
             }
         }
 

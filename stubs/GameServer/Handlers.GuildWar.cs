@@ -12,8 +12,9 @@
 // WAR_WIN_SCORE for the guild. The GVG is fought in the same war on the GVG map (the dungeon whose
 // grounds hold the start events of the two sides): each side enters beside its start event; a
 // beaten monster scores its GainScore for the guild and comes back after its RebirthTime; a
-// fight, won or lost, puts the player on a GVG_CD cooldown. The GVG map here holds start events
-// and monsters only, so the strongpoint and altar requests never come.
+// fight, won or lost, puts the player on a GVG_CD cooldown. The points a player wins for the guild
+// (a round's, a monster's) are the player's glory too, the guild shop's currency. The GVG map here
+// holds start events and monsters only, so the strongpoint and altar requests never come.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -181,8 +182,8 @@ namespace GameServer
 
         /// <summary>
         /// A guild war round against the enemy member at Pos (its place in GuildWarInfo's list):
-        /// kept as a report; a win scores WAR_WIN_SCORE for the guild. S_Score is the round's
-        /// score, S_TotalScore the guild's.
+        /// kept as a report; a win scores WAR_WIN_SCORE for the guild, and as much glory for the
+        /// player. S_Score is the round's score, S_TotalScore the guild's (ui_guildcombattips).
         /// </summary>
         static void GuildWarReportInfo(Session s, NetPacket.GuildWarReportInfo p)
         {
@@ -198,6 +199,7 @@ namespace GameServer
             rounds.Add(p.IsWin);
             p.S_Score = p.IsWin ? WAR_WIN_SCORE : 0;
             war.Scores[side] += p.S_Score;
+            GiveGlory(s, st, p.S_Score);
             p.S_TotalScore = war.Scores[side];
             war.Reports.Add(new GuildWarReport { Name = st.Player.Name, EnemyName = enemies[p.Pos].Name, IsWin = p.IsWin, Time = PlayerState.Now, WarScore = p.S_Score });
         }
@@ -401,8 +403,8 @@ namespace GameServer
 
         /// <summary>
         /// A GVG fight's result: the player is on cooldown (ActionTime, its end); a beaten monster
-        /// (IsKill) scores its GainScore for the guild and comes back after its RebirthTime. Every
-        /// player on the map sees the scores and the monster.
+        /// (IsKill) scores its GainScore for the guild (and as much glory for the player) and comes
+        /// back after its RebirthTime. Every player on the map sees the scores and the monster.
         /// </summary>
         static void GVGDungeonsBattleReport(Session s, NetPacket.GVGDungeonsBattleReport p)
         {
@@ -418,6 +420,7 @@ namespace GameServer
                 return;
             }
             war.Scores[war.Side(st.Guild)] += monster.GainScore;
+            GiveGlory(s, st, monster.GainScore);
             war.Rebirths[ground.Idx] = PlayerState.Now + monster.RebirthTime;
             NetPacket.UpdateGVGMonsterEvent beaten = new NetPacket.UpdateGVGMonsterEvent { GroundIdx = ground.Idx, RebirthTime = war.Rebirths[ground.Idx] };
             NetPacket.UpdateGVGScore score = new NetPacket.UpdateGVGScore

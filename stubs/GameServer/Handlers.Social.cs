@@ -200,13 +200,17 @@ namespace GameServer
             p.S_DonateList = gifts.S_DonateList;
         }
 
-        /// <summary>Other players by name or idx (the player is not found: the client does not send its own).</summary>
+        /// <summary>
+        /// Players by name or idx. The asking player's own row too: the friends screen never asks
+        /// for it, but a guild member's own row in the guild asks its own name for the detail that
+        /// holds the leave button (FriendBridge._OnSearchFriend).
+        /// </summary>
         static void FindFriends(Session s, NetPacket.FindFriends p)
         {
             List<BaseFriend> found = new List<BaseFriend>();
             foreach (PlayerState other in s.Store.Players)
             {
-                if (other != s.State && other.Player != null && !string.IsNullOrEmpty(other.Player.Name)
+                if (other.Player != null && !string.IsNullOrEmpty(other.Player.Name)
                     && (other.Player.Name == p.Name || other.Player.Idx.ToString() == p.Name))
                 {
                     found.Add(other.AsFriend());
@@ -369,6 +373,21 @@ namespace GameServer
         {
             GamePlayer player = st.Player;
             return new NetPacket.SnapshotGuild { Glory = player.Glory, GuildName = player.GuildName, NextApplyGuildTime = player.NextApplyGuildTime };
+        }
+
+        /// <summary>
+        /// Glory earned for the guild (the guild shop's currency, UI_CommonShop_Logic): the
+        /// player's, and the member's as the member list shows it; the client is told.
+        /// </summary>
+        private static void GiveGlory(Session s, PlayerState st, int glory)
+        {
+            st.Player.Glory += glory;
+            GuildMember self = Self(st);
+            if (self != null)
+            {
+                self.Glory += glory;
+            }
+            s.Push(GuildSnapshot(st));
         }
 
         /// <summary>The player joins the guild with that post; its applications end (its client is told).</summary>
@@ -592,9 +611,17 @@ namespace GameServer
             guild.ViceChairmanAmount = guild.MemberList.FindAll(m => m.Type == GuildMember.GuildMemberType.ViceChairman).Count;
         }
 
+        /// <summary>Changes the guild's banner for the new flag's ChangeFlagCost in gold, as the banner screen shows and checks it.</summary>
         static void SetGuildBanner(Session s, NetPacket.SetGuildBanner p)
         {
-            MyGuild(s.State).BannerIdx = p.FlagIdx;
+            Guild guild = MyGuild(s.State);
+            GuildFlag flag = GuildFlag.GuildFlagFetcher.GetGuildFlagCopy(p.FlagIdx);
+            if (flag == null)
+            {
+                throw PlayerState.Refuse("no banner " + p.FlagIdx);
+            }
+            s.State.Pay(s, flag.ChangeFlagCost, 0);
+            guild.BannerIdx = p.FlagIdx;
         }
 
         /// <summary>An officer expels a member of a lower post.</summary>

@@ -89,6 +89,8 @@ namespace GameServer
 
         #region fights
         public int MaxPvpIdx;
+        /// <summary>When the arena tickets are full again, while below MaxTicket (Handlers.Tickets).</summary>
+        public long PvpTicketFullTime;
         public long PvpSeasonEnd;
         public List<PVPBattleResult> PvpHistory = new List<PVPBattleResult>();
         public NetPacket.EnterPvp PvpMatch;
@@ -208,6 +210,7 @@ namespace GameServer
             TreasureMembers = new int[0];
             ChallengeMembers = new int[0];
             MaxPvpIdx = 0;
+            PvpTicketFullTime = 0;
             PvpSeasonEnd = 0;
             PvpMatch = null;
             EndlessTowerIdx = 0;
@@ -682,7 +685,11 @@ namespace GameServer
             return new NetPacket.GetFriendsGift { S_CollectGiftList = new Dictionary<int, bool>(FriendGifts), S_DonateList = new List<int>(GiftsGiven) };
         }
 
-        /// <summary>The heroes that defend for the player: its last arena team, else its first heroes.</summary>
+        /// <summary>
+        /// The heroes that defend for the player: its last arena team, else (no arena team yet) a
+        /// full team of its first heroes, as the arena asks a team with no empty place
+        /// (PVPUIController._OnPvpStartSearchDelegate).
+        /// </summary>
         public Hero[] DefenceHeroes()
         {
             List<Hero> team = new List<Hero>();
@@ -694,9 +701,9 @@ namespace GameServer
                     team.Add(hero);
                 }
             }
-            for (int i = 0; team.Count == 0 && i < Heroes.Count && i < BattleData.MAX_QUEUE_NUMBER; i++)
+            if (team.Count == 0)
             {
-                team.Add(Heroes[i]);
+                team.AddRange(Heroes.GetRange(0, Math.Min(Heroes.Count, BattleData.MAX_QUEUE_NUMBER)));
             }
             return team.ToArray();
         }

@@ -136,13 +136,13 @@ namespace WelbeDex.Classes.Net.Protocol.NetPacket
         public PVPBattleHistory() : base(ProtocolCategory.GameMsg, (short)ProtocolIndex.PVPBattleHistory) { }
     }
 
-    /// <summary>A page of the arena ranking.</summary>
+    /// <summary>A page of the arena ranking, its rows as the server describes them (PVPUIController.AddRankPlayer).</summary>
     public class PVPRank : SendPacket
     {
         public int Page;
 
         public int S_Index;
-        public List<PVPUIController.PVPRankInfo> S_RankList;
+        public List<PVPRankDesc> S_RankList;
 
         public PVPRank() : base(ProtocolCategory.GameMsg, (short)ProtocolIndex.PVPRank) { }
     }
