@@ -501,6 +501,32 @@ namespace Game.Tests
             G.Click(hall.Quit);
         }
 
+        /// <summary>The banner change (the management's banner, another flag, the confirm) costs the flag's ChangeFlagCost in gold.</summary>
+        [Fact]
+        public void F19_TheBannerChangeTakesItsCost()
+        {
+            UI_GuildHall_View hall = InGuild();
+            G.Click(hall.HRBtn);
+            G.Click(G.Opened<UI_GuildLobby_View>("the guild's lobby").guildManagerBtn);
+            UI_GuildManage_View manage = G.Opened<UI_GuildManage_View>("the management");
+            int gold, banner;
+            lock (G.State)
+            {
+                gold = G.State.Player.Gold;
+                banner = G.State.Guild.BannerIdx;
+            }
+            G.Click(manage.ChangeIconBtn);
+            UI_GuildBanner_View banners = G.Opened<UI_GuildBanner_View>("the banners");
+            UI_GuildCreate_Icon_View other = banners.IconGrid.GetComponentsInChildren<UI_GuildCreate_Icon_View>().First(i => i.BanerData.Idx != banner);
+            G.Click(other.gameObject);
+            G.Click(banners.ChooseIconBtn);
+            G.ConfirmWarning();
+            G.RunUntil(() => { lock (G.State) return G.State.Guild.BannerIdx == other.BanerData.Idx; }, "the new banner on the server");
+            lock (G.State) Assert.Equal(gold - other.BanerData.ChangeFlagCost, G.State.Player.Gold);
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Gold == gold - other.BanerData.ChangeFlagCost, "the gold pushed");
+            G.Click(manage.Quit);
+        }
+
         [Fact]
         public void F18_InTheGuildTheChatOpensOnTheGuildPageAndItsLinesGoToTheGuild()
         {
@@ -575,6 +601,37 @@ namespace Game.Tests
             {
                 PlayerPrefsBridge.Instance.SavePVPPresetQueue(0, lineup);
             }
+            G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
+        }
+
+        /// <summary>
+        /// A ticket short of the full ones comes back after its time: with the game's clock at the
+        /// wall clock's pace, the open arena asks the server again only then, and shows it.
+        /// </summary>
+        [Fact]
+        public void F23_ATicketComesBackAfterItsTimeAndTheArenaAsksOnlyThen()
+        {
+            Unlock(GameApp.LobbyFunction.PVP);
+            int max = WelbeDex.Classes.DataDesc.Serialize.Setting.PvpSetting.Instance.MaxTicket;
+            lock (G.State) G.State.Player.PvpTicket = max - 1;
+            G.Relaunch();
+            G.InLobby();
+            lock (G.State) G.State.PvpTicketFullTime = GameServer.PlayerState.Now + 4000;
+            OpenArena();
+            Assert.Equal(max - 1, PlayerPrefsBridge.Instance.PvpTicket);
+            int asked = 0;
+            short last = 0;
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < 6)
+            {
+                G.Step();
+                short sent = NetworkApp.Instance.SentProtocolCode;
+                if (sent == (short)ProtocolIndex.PVPInfo && last != sent) asked++;
+                last = sent;
+                System.Threading.Thread.Sleep(25);
+            }
+            Assert.Equal(max, PlayerPrefsBridge.Instance.PvpTicket);
+            Assert.InRange(asked, 1, 2);
             G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
         }
 

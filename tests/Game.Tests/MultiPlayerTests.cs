@@ -276,6 +276,40 @@ namespace Game.Tests
             G.Click(members.Quit);
         }
 
+        /// <summary>
+        /// A member's own row in the guild's lobby asks the server for the member's own name; its
+        /// detail holds the leave button, whose confirm leaves the guild.
+        /// </summary>
+        [Fact]
+        public void F19_AMemberLeavesTheGuildFromTheirOwnRow()
+        {
+            PlayerState bob = Player("bob");
+            lock (bob) LeadGuild(G.Store, bob, "Herons");
+            AsPlayer("alice", st =>
+            {
+                NoGuild(st);
+                st.Guild = bob.Guild;
+                st.Guild.MemberList.Add(new GuildMember { Idx = st.Player.Idx, Name = st.Player.Name, IconIdx = st.Player.IconIdx, Level = 1, Type = GuildMember.GuildMemberType.Member });
+                st.Guild.MemberAmount = st.Guild.MemberList.Count;
+                st.GuildChat = G.Store.GuildChat(st.Guild);
+                st.Player.GuildName = st.Guild.Name;
+            });
+            OpenGuild();
+            G.Click(G.Opened<UI_GuildHall_View>("the hall", 20).HRBtn);
+            UI_GuildLobby_View lobby = G.Opened<UI_GuildLobby_View>("the guild's lobby", 20);
+            UI_GuildMember_Temp_Logic own = null;
+            G.RunUntil(() => (own = lobby.MemberParent.GetComponentsInChildren<UI_GuildMember_Temp_Logic>().FirstOrDefault(m => m.Member != null && m.Member.Name == "Alice")) != null, "Alice's own row");
+            G.Click(own.GetComponent<UI_GuildMember_Temp_View>().ShowInfoBtn);
+            UI_PlayerFriendInfo_Logic detail = null;
+            G.RunUntil(() => (detail = G.Shown<UI_PlayerFriendInfo_Logic>()) != null && detail.Info != null && detail.Info.Name == "Alice", "the own row's detail");
+            G.Click(detail.GetComponent<UI_PlayerFriendInfo_View>().Btn[0]);
+            G.ConfirmWarning();
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after leaving", 20);
+            lock (G.State) Assert.Null(G.State.Guild);
+            lock (bob) Assert.DoesNotContain(bob.Guild.MemberList, m => m.Name == "Alice");
+            Assert.Equal(string.Empty, PlayerPrefsBridge.Instance.GuildName);
+        }
+
         // ------------------------------------------------------------ F21 guild war, F22 GVG
 
         /// <summary>The player leads a guild of that name (its only member), as founding it gives.</summary>
@@ -316,12 +350,22 @@ namespace Game.Tests
         /// guild: its name, the scores, and its member Bob with his defence team's fight power.
         /// Bob's card prepares the round (a team picked), whose fight (GuildFightApp)
         /// runs to the game's own result; back in the lobby the guild reports it and the server's
-        /// reply shows the round's and the guild's score.
+        /// reply shows the round's and the guild's score. Won (Bob defends with the one hero he
+        /// last fought with in the arena), the round's score is Alice's glory too, which buys the
+        /// guild shop's product.
         /// </summary>
         [Fact]
         public void F21_TheGuildWarAgainstTheOtherGuildIsFoughtToItsResult()
         {
             TwoGuilds();
+            PlayerState bob = Player("bob");
+            lock (bob) bob.DefenceTeam = new[] { bob.Heroes.OrderBy(h => h.FightingPoint).First().Idx };
+            int glory;
+            lock (G.State)
+            {
+                G.State.Shops.Remove(Product.ProductType.Guild);
+                glory = G.State.Player.Glory;
+            }
             OpenGuild();
             UI_GuildHall_View hall = G.Opened<UI_GuildHall_View>("the hall", 20);
             G.Click(hall.ChampionshipBtn);
@@ -347,7 +391,7 @@ namespace Game.Tests
             G.Click(war.FightBtn);
             G.RunUntil(() => G.App is GuildFightApp, "the guild war's fight", 30);
             UI_AfterFight_View after = FightToTheEnd();
-            bool won = after.WinUI.activeInHierarchy;
+            Assert.True(after.WinUI.activeInHierarchy, "Alice's three heroes beat Bob's one");
             G.Wait(1.5f);
             G.Click(after.QuitBtnListener);
 
@@ -361,12 +405,22 @@ namespace Game.Tests
                 report = fought.Reports.Last();
                 score = fought.Scores[fought.Side(G.State.Guild)];
             }
-            Assert.Equal(("Alice", "Bob", won), (report.Name, report.EnemyName, report.IsWin));
-            Assert.Equal(won, tips.WinTitle.activeInHierarchy);
+            Assert.Equal(("Alice", "Bob", true), (report.Name, report.EnemyName, report.IsWin));
+            Assert.True(tips.WinTitle.activeInHierarchy);
             Assert.Equal(score.ToString(), tips.WinNum.text);
+            glory += report.WarScore;
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Glory == glory, "the round's glory pushed");
             G.Wait(2.1f);
             G.Click(tips.Quit);
-            G.Click(G.Opened<UI_GuildHall_View>("the hall again", 20).Quit);
+            UI_GuildHall_View again = G.Opened<UI_GuildHall_View>("the hall again", 20);
+            G.Click(again.ShopBtn);
+            UI_CommonShop_View shop = G.Opened<UI_CommonShop_View>("the guild shop", 20);
+            Product product = ConfigDatabase.Instance.GetList<Product>().First(p => p.Type == Product.ProductType.Guild);
+            G.Click(shop.GetComponentsInChildren<UI_CommonShop_Element_View>().First(e => e.name == "item_0").BuyBtnListener);
+            G.ConfirmWarning();
+            G.RunUntil(() => PlayerPrefsBridge.Instance.Glory == glory - product.Glory * product.Count, "the glory spent on the product");
+            G.Click(shop.QuitShopListener);
+            G.Click(again.Quit);
         }
 
         /// <summary>The team window shown: three heroes picked and deployed.</summary>
@@ -434,6 +488,9 @@ namespace Game.Tests
             G.RunUntil(() => { lock (G.Store) return war.AtEvent.ContainsKey(G.State.Player.Idx); }, "the monster reached", 20);
             G.Settle();
             Assert.True(combat.AttackTips.gameObject.activeInHierarchy, "the monster's attack panel");
+            int glory, score;
+            lock (G.Store) score = war.Scores[war.Side(G.State.Guild)];
+            lock (G.State) glory = G.State.Player.Glory;
             G.Click(combat.AttackTips.AtkBtn);
             UI_AfterFight_View after = FightToTheEnd();
             bool won = after.WinUI.activeInHierarchy;
@@ -441,23 +498,38 @@ namespace Game.Tests
             G.Click(after.QuitBtnListener);
             string end = LTLocalization.Get(won ? 920980063 : 920980053);
             G.RunUntil(() => combat.BottomTips.gameObject.activeInHierarchy && combat.BottomTips.Title.text == end, "the GVG fight's end", 20);
+            // The monster's score for the guild is the player's glory too.
+            lock (G.Store) score = war.Scores[war.Side(G.State.Guild)] - score;
+            lock (G.State) Assert.Equal(glory + score, G.State.Player.Glory);
             lock (G.Store) Assert.True(war.Cooldown(G.State.Player.Idx) > PlayerState.Now, "the player on cooldown");
             Assert.True(PlayerPrefsBridge.Instance.PlayerGVGCD > GameClient.ServerTime);
         }
 
         // ------------------------------------------------------------ F23 arena
 
+        /// <summary>
+        /// The player the arena matches (the first registered of those who never opened the arena,
+        /// when no one has an arena team) defends with a full team of its first heroes; the fight
+        /// goes into its history, whose list opens without a fault on its own client.
+        /// </summary>
         [Fact]
         public void F23_AnArenaSearchFindsAnotherPlayersDefenceTeam()
         {
-            // Bob is the one other player who has fought in the arena (with his first heroes).
-            PlayerState bob = Player("bob");
-            int[] bobTeam;
+            PlayerState carol = Player("carol");
+            int[] carolTeam;
             foreach (PlayerState st in G.Store.Players.ToArray())
             {
-                lock (st) st.DefenceTeam = new int[0];
+                lock (st)
+                {
+                    st.DefenceTeam = new int[0];
+                    if (st.Player != null) st.Player.PVPIdx = 0;
+                }
             }
-            lock (bob) bob.DefenceTeam = bobTeam = bob.Heroes.Take(BattleData.MAX_QUEUE_NUMBER).Select(h => h.Idx).ToArray();
+            lock (carol)
+            {
+                if (carol.Heroes.Count < 3) carol.AddHero(110003005);
+                carolTeam = carol.Heroes.Take(BattleData.MAX_QUEUE_NUMBER).Select(h => h.Idx).ToArray();
+            }
             AsPlayer("alice", st =>
             {
                 st.Heirlooms[(int)GameApp.LobbyFunction.PVP] = 1;
@@ -474,11 +546,11 @@ namespace Game.Tests
             G.Click(arena.StartSearchBtnListener);
             UI_PVPReady_Logic ready = null;
             G.RunUntil(() => (ready = Object.FindObjectOfType<UI_PVPReady_Logic>()) != null && ready.gameObject.activeInHierarchy, "the match", 30);
-            Assert.Contains("Bob", G.Texts(ready.gameObject));
+            Assert.Contains("Carol", G.Texts(ready.gameObject));
             lock (G.State)
             {
                 int[,] defenders = G.State.PvpMatch.S_DefenderQueue;
-                Assert.Equal(bobTeam, Enumerable.Range(0, defenders.GetLength(0)).Select(i => defenders[i, 0]).Where(idx => idx != 0).ToArray());
+                Assert.Equal(carolTeam, Enumerable.Range(0, defenders.GetLength(0)).Select(i => defenders[i, 0]).Where(idx => idx != 0).ToArray());
             }
             G.RunUntil(() => G.App is PVPApp, "the arena", 30);
             UI_BeforeFight_Logic before = null;
@@ -490,8 +562,74 @@ namespace Game.Tests
             G.RunUntil(() => (after = Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
             G.Wait(1.5f);
             G.Click(after.QuitBtnListener);
-            // The defender keeps the fight too.
-            G.RunUntil(() => { lock (bob) return bob.PvpHistory.Count > 0 && bob.PvpHistory[0].EnemyName == "Alice"; }, "the fight in Bob's history");
+            // The defender keeps the fight too, in its arena; its record list opens.
+            G.RunUntil(() => { lock (carol) return carol.PvpHistory.Count > 0 && carol.PvpHistory[0].EnemyName == "Alice"; }, "the fight in Carol's history");
+            AsPlayer("carol", st => st.Heirlooms[(int)GameApp.LobbyFunction.PVP] = 1);
+            G.Click("Whole_Scene/PVPHouse");
+            arena = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
+            G.Settle();
+            int faults = EngineHost.ExceptionCount;
+            G.Click(arena.RecordBtnListener);
+            G.RunUntil(() => arena.BattleRecordList.activeInHierarchy && G.Texts(arena.gameObject).Contains("Alice"), "Alice in Carol's records");
+            Assert.True(faults == EngineHost.ExceptionCount, "the record list: " + EngineHost.LastException);
+            G.Click(arena.RecordCancelBtnListener);
+            G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
+        }
+
+        /// <summary>
+        /// The arena's and the tower's rankings list the players in them in order: Bob, an arena
+        /// higher and a floor further, above Alice, whose own place the tower names.
+        /// </summary>
+        [Fact]
+        public void F23_F24_TheArenaAndTowerRankingsListThePlayersInOrder()
+        {
+            List<PVP> arenas = ConfigDatabase.Instance.GetList<PVP>();
+            int floor = ConfigDatabase.Instance.GetList<EndlessTowerActivity>()[0].Idx;
+            PlayerState bob = Player("bob");
+            lock (bob)
+            {
+                bob.Player.PVPIdx = arenas[0].WindIdx;
+                bob.EndlessTowerIdx = floor;
+                bob.EndlessTowerBest = 1;
+            }
+            AsPlayer("alice", st =>
+            {
+                st.Heirlooms[(int)GameApp.LobbyFunction.PVP] = 1;
+                st.Heirlooms[(int)GameApp.LobbyFunction.EndlessTowar] = 1;
+                st.Player.PVPIdx = arenas[0].Idx;
+                st.EndlessTowerIdx = 0;
+                st.EndlessTowerBest = 0;
+            });
+            G.Click("Whole_Scene/PVPHouse");
+            UI_NormalPVP_View arena = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
+            G.Settle();
+            G.Click(arena.CheckKingRankingListBtn);
+            G.Settle();
+            UI_PVPRankingItem[] rows = arena.KingRaningListPage_RankingItemParent.GetComponentsInChildren<UI_PVPRankingItem>();
+            System.Func<string, int> arenaPlace = name => int.Parse(rows.Single(r => r.PlayerName.text == name).RankingNum.text);
+            Assert.True(arenaPlace("Bob") < arenaPlace("Alice"), "Bob above Alice in the arena");
+            G.Click(arena.KingRaningListPage_QuiBtn);
+            G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
+
+            // Alice signs up in the tower; its ranking tab lists Bob first, and her place.
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the arena");
+            G.Click("UI_Main/EndLessTower");
+            G.Settle();
+            UI_EndlessTower_View tower = Object.FindObjectOfType<UI_EndlessTower_View>();
+            G.Click(tower.GoToBtn);
+            G.Settle();
+            G.Click(tower.Tags[1].gameObject);
+            G.Settle();
+            UI_RankingTemp[] places = tower.EndlessTowerSeason.RankingParent.GetComponentsInChildren<UI_RankingTemp>();
+            System.Func<string, int> towerPlace = name => int.Parse(places.Single(r => r.PlayerName.text == name).Rank.text);
+            Assert.True(towerPlace("Bob") < towerPlace("Alice"), "Bob above Alice in the tower");
+            G.Click(tower.QuitBtnListener);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the tower");
+            G.Click("UI_Main/EndLessTower");
+            G.Settle();
+            tower = Object.FindObjectOfType<UI_EndlessTower_View>();
+            Assert.Equal(towerPlace("Alice").ToString(), tower.EndlessTowerSeason.playerRanking.text);
+            G.Click(tower.QuitBtnListener);
         }
     }
 }

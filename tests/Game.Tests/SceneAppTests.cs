@@ -912,12 +912,19 @@ namespace Game.Tests
             // The climb's popup names the arena reached (the first stage's name and the arena's level).
             PVP next = ConfigDatabase.Instance.GetList<PVP>().First(a => a.Idx == arena.WindIdx);
             string reached = LTLocalization.Get(920150021, new object[] { LTLocalization.Get(920150058) + " " + next.Level });
-            G.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UI_PVP_StageUpPopup>().Any(p => p.gameObject.activeInHierarchy && p.StageChangeInfo.text == reached), "the climb's popup after the server's reply");
+            UI_PVP_StageUpPopup popup = null;
+            G.RunUntil(() => (popup = UnityEngine.Object.FindObjectsOfType<UI_PVP_StageUpPopup>().FirstOrDefault(p => p.gameObject.activeInHierarchy && p.StageChangeInfo.text == reached)) != null, "the climb's popup after the server's reply");
             lock (G.State)
             {
                 Assert.Equal(arena.WindIdx, G.State.Player.PVPIdx);
                 Assert.Equal(WelbeDex.Classes.DataDesc.PVPBattleResult.FightResult.WIN, G.State.PvpHistory[0].Result);
             }
+            // Its chests are those of the arena's season row (by the month and the stage's
+            // SeasonStageId): the level's for the win, the next level's for the climb.
+            System.DateTime now = TUtils.FormatTimeToDataTime(GameClient.ServerTime);
+            PVPSeason season = PVPSeason.PVPSeasonFetcher.GetPVPSeasonByIdx(300000000 + now.Year * 10000 + now.Month * 100 + arena.SeasonStageId);
+            Assert.Equal(season.LevelRewardIdx, popup.RewardParent.GetComponentInChildren<UI_Goods_Element>().GoodsInfo.Idx);
+            Assert.Equal(season.NextLevelRewardIdx, popup.StageUpRewardParent.GetComponentInChildren<UI_Goods_Element>().GoodsInfo.Idx);
         }
     }
 }
