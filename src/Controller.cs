@@ -1995,7 +1995,7 @@ public abstract class Controller : MonoBehaviour
     {
         get
         {
-            return Mathf.RoundToInt(mTSprite.MaxHp);
+            return mTSprite == null ? 0 : Mathf.RoundToInt(mTSprite.MaxHp);
         }
     }
 

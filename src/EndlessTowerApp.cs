@@ -30,6 +30,19 @@ public class EndlessTowerApp : PVP2PVEApp {
 
     public override void OnLevelLoaded(GameObject root, IPacket iPacket)
     {
+        // The boss activity's fight (GameApp.S2C_EnterActivityDungeons) comes with its entry's
+        // reply: the teams are the reply's, and the result is reported for its activity.
+        EnterEndlessTower bossEntry = iPacket as EnterEndlessTower;
+        if (bossEntry != null)
+        {
+            mTowerIdx = bossEntry.ActivityIdx;
+            mExitBattleApp = _OnFightOver;
+            mPlayerTeam = (int)PVPSection.mine;
+            mEnemyName = bossEntry.S_DefenderQueue[0].Name;
+            base.OnLevelLoaded(root, iPacket, string.Empty, null, bossEntry.S_AttackerQueue, bossEntry.S_DefenderQueue, true);
+            LocalAppSetting.Instance.ChangeBGM(LocalAppSetting.BGM_EndlessTower);
+            return;
+        }
         Hero[] mCustomTeam = new Hero[BattleData.MAX_QUEUE_NUMBER];
         Hero[] enemyTeam = new Hero[BattleData.MAX_QUEUE_NUMBER];
 

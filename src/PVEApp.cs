@@ -219,10 +219,8 @@ public class PVEApp : BattleApp {
             mSpriteTeam[team, pos] = sprite;
 
             hero = enemies[pos];
-            // hero is read before its null check. In EndlessTowerApp the line below dereferences
-            // hero.Idx, so every enemy slot there needs a hero.
             Int32 fightingPoint = hero == null ? 0 : hero.FightingPoint;
-            if (this is EndlessTowerApp)
+            if (this is EndlessTowerApp && hero != null)
             {
                 // 无限塔 重新计算属性和战力（原因：由于可能穿戴部分员工的装备，ProcessData中存储的战力为默认值，而非真实战力值）
                 Hero heroTemp = Hero.HeroFetcher.GetHeroCopy(hero.Idx);

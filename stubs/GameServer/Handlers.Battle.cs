@@ -21,7 +21,9 @@ namespace GameServer
         #region world map and challenges
         /// <summary>
         /// The world map: the teams last taken (a slot per team place, 0 while empty: the client
-        /// fills and swaps them by slot), the main chapter's exploration.
+        /// fills and swaps them by slot), the main chapter's exploration, and a row per section of
+        /// boss levels, [section, the last boss level open]: all of them (WorldApp.OpenBossLevel;
+        /// a boss level has no passed state, WorldMapUIController).
         /// </summary>
         static void ChapterInfo(Session s, NetPacket.ChapterInfo p)
         {
@@ -31,7 +33,23 @@ namespace GameServer
             p.S_ChallengMembers = TeamSlots(st.ChallengeMembers);
             p.S_LayerState = st.LayerState;
             p.S_Fragment = st.Fragment;
-            p.S_FallingActiveList = new int[0, 2];
+            SortedDictionary<int, int> bosses = new SortedDictionary<int, int>();
+            foreach (Chapters chapter in ConfigDatabase.Instance.GetList<Chapters>())
+            {
+                if (chapter.Idx >= BOSS_CHAPTERS)
+                {
+                    int last;
+                    bosses.TryGetValue(chapter.SectionIdx, out last);
+                    bosses[chapter.SectionIdx] = Math.Max(last, chapter.Idx);
+                }
+            }
+            p.S_FallingActiveList = new int[bosses.Count, 2];
+            int row = 0;
+            foreach (KeyValuePair<int, int> boss in bosses)
+            {
+                p.S_FallingActiveList[row, 0] = boss.Key;
+                p.S_FallingActiveList[row++, 1] = boss.Value;
+            }
         }
 
         /// <summary>
@@ -437,11 +455,18 @@ namespace GameServer
         /// A floor's result: the heroes' hp ([hero idx, hp] rows, 0 down) and the monsters' (-1
         /// dead) are kept. A won floor leads to the next one and offers up to two of the
         /// player's heirlooms to pick from (the pick screen's two sides, UI_ChooseHeirloom_Logic);
-        /// the last floor gives its chest.
+        /// the last floor gives its chest. The boss activity's fight reports its result here too,
+        /// for the activity (BossResult).
         /// </summary>
         static void EndlessTowerResult(Session s, NetPacket.EndlessTowerResult p)
         {
             PlayerState st = s.State;
+            BossActivity bossActivity = ConfigDatabase.Instance.Get<BossActivity>(p.TowerIdx);
+            if (bossActivity != null)
+            {
+                BossResult(st, p, bossActivity);
+                return;
+            }
             List<EndlessTowerActivity> floors = Floors();
             int at = floors.FindIndex(f => f.Idx == p.TowerIdx);
             if (at < 0 || p.TowerIdx != st.EndlessTowerIdx)
@@ -491,6 +516,9 @@ namespace GameServer
         #endregion
 
         #region boss activity
+        /// <summary>The level the boss screen shows the boss at (UI_BossFight_Logic.RefreshRankReward, SetRankValue).</summary>
+        private const int BOSS_LEVEL = 100;
+
         private static BossActivity Boss()
         {
             List<BossActivity> bosses = ConfigDatabase.Instance.GetList<BossActivity>();
@@ -501,42 +529,73 @@ namespace GameServer
             return bosses[0];
         }
 
-        /// <summary>The boss activity (the first of its table): the damage dealt so far and the boss's hp left.</summary>
-        static void BossActivityInfo(Session s, NetPacket.BossActivityInfo p)
+        /// <summary>The activity's boss (BossIdx) at BOSS_LEVEL, its hp full.</summary>
+        private static Hero BossHero(BossActivity boss)
         {
-            BossActivity boss = Boss();
             Hero bossHero = Hero.HeroFetcher.GetHeroCopy(boss.BossIdx);
             if (bossHero != null)
             {
+                bossHero.Level = BOSS_LEVEL;
                 bossHero.CalculatedProperties();
             }
-            p.S_ActivityIdx = boss.Idx;
-            p.S_Rank = s.State.BossDamage > 0 ? 1 : 0;
-            p.S_Damage = s.State.BossDamage;
-            p.S_BossHp = Math.Max(0, (bossHero != null ? bossHero.MaxHp : 0) - s.State.BossDamage);
+            return bossHero;
         }
 
+        /// <summary>The boss's hp left for the player: its hp less the damage the player dealt it.</summary>
+        private static int BossHpLeft(PlayerState st, Hero bossHero)
+        {
+            return bossHero != null ? Math.Max(0, bossHero.MaxHp - st.BossDamage) : 0;
+        }
+
+        /// <summary>The players of the server who dealt the boss damage, the most first, the first registered first at a tie.</summary>
+        private static List<PlayerState> BossRanking(Session s)
+        {
+            List<PlayerState> ranked = s.Store.Players.FindAll(other => other.Player != null && other.BossDamage > 0);
+            ranked.Sort((a, b) => a.BossDamage != b.BossDamage ? b.BossDamage.CompareTo(a.BossDamage) : a.Player.Idx.CompareTo(b.Player.Idx));
+            return ranked;
+        }
+
+        /// <summary>
+        /// The boss activity (the first of its table): the player's rank among the players by
+        /// damage (0: none dealt), the damage dealt so far and the boss's hp left.
+        /// </summary>
+        static void BossActivityInfo(Session s, NetPacket.BossActivityInfo p)
+        {
+            BossActivity boss = Boss();
+            p.S_ActivityIdx = boss.Idx;
+            p.S_Rank = BossRanking(s).IndexOf(s.State) + 1;
+            p.S_Damage = s.State.BossDamage;
+            p.S_BossHp = BossHpLeft(s.State, BossHero(boss));
+        }
+
+        /// <summary>
+        /// The boss ranking, player name to damage, in rank order (the client numbers the rows so):
+        /// the first places, a row per rank chest (UI_BossFight_Logic.RefreshRank shows each row's).
+        /// </summary>
         static void BossActivityRanks(Session s, NetPacket.BossActivityRanks p)
         {
+            BossActivity boss = ConfigDatabase.Instance.Get<BossActivity>(p.ActivityIdx) ?? Boss();
             p.S_Ranks = new Dictionary<string, int>();
-            if (s.State.BossDamage > 0)
+            foreach (PlayerState ranked in BossRanking(s))
             {
-                p.S_Ranks[s.State.Player.Name] = s.State.BossDamage;
+                if (p.S_Ranks.Count < boss.RankChestIdx.Length)
+                {
+                    p.S_Ranks[ranked.Player.Name] = ranked.BossDamage;
+                }
             }
         }
 
         /// <summary>
-        /// Enters the boss fight of an endless tower floor (ActivityIdx) with a team of hero positions:
-        /// the player's heroes against the floor's monsters at its MonsterLevel.
+        /// Enters the boss activity's fight (GameApp._EnterBossFight, whose ActivityIdx is the
+        /// tower floor the client last knew: the activity is the server's) with a team of hero
+        /// positions: the player's heroes against the boss, at the hp the player left it, alone in
+        /// the enemy's first place. The reply names the activity, for which the fight reports its
+        /// result (EndlessTowerApp).
         /// </summary>
         static void EnterEndlessTower(Session s, NetPacket.EnterEndlessTower p)
         {
             PlayerState st = s.State;
-            EndlessTowerActivity floor = Floors().Find(f => f.Idx == p.ActivityIdx);
-            if (floor == null || p.ActivityIdx != st.EndlessTowerIdx)
-            {
-                throw PlayerState.Refuse("not on floor " + p.ActivityIdx);
-            }
+            BossActivity boss = Boss();
             // The team comes as hero positions in the player's collection (GameApp._EnterBossFight).
             List<Hero> team = new List<Hero>();
             foreach (int pos in p.Team ?? new int[0])
@@ -547,25 +606,30 @@ namespace GameServer
                     team.Add(hero);
                 }
             }
-            List<Hero> enemies = new List<Hero>();
-            for (int i = 0; i < st.EndlessTowerMonsters.GetLength(0); i++)
+            Hero bossHero = BossHero(boss);
+            if (team.Count == 0 || BossHpLeft(st, bossHero) <= 0)
             {
-                Hero monster = Hero.HeroFetcher.GetHeroCopy(st.EndlessTowerMonsters[i, 0]);
-                if (monster != null)
-                {
-                    monster.Level = floor.MonsterLevel[i];
-                    monster.CalculatedProperties();
-                    enemies.Add(monster);
-                }
+                throw PlayerState.Refuse("no team or no boss to fight");
             }
-            if (team.Count == 0 || enemies.Count == 0)
-            {
-                throw PlayerState.Refuse("no team or no monsters");
-            }
+            bossHero.Hp = BossHpLeft(st, bossHero);
+            p.ActivityIdx = boss.Idx;
             p.S_AttackerQueue = team.ToArray();
-            p.S_DefenderQueue = enemies.ToArray();
+            p.S_DefenderQueue = new Hero[BattleData.MAX_QUEUE_NUMBER];
+            p.S_DefenderQueue[0] = bossHero;
             // The ready screen waits until this server time (UI_PVPReady_Logic.OpenUI).
             p.S_MaxWaitTime = PlayerState.Now + 3000;
+        }
+
+        /// <summary>
+        /// The boss fight's result: Monsters[0] is the boss's hp left (-1: down; after a lost
+        /// fight with the tenth of its hp back that EndlessTowerApp gives a floor's monsters); the
+        /// hp it lost is the player's damage.
+        /// </summary>
+        private static void BossResult(PlayerState st, NetPacket.EndlessTowerResult p, BossActivity boss)
+        {
+            int before = BossHpLeft(st, BossHero(boss));
+            int after = p.Monsters != null && p.Monsters.Length > 0 ? Math.Max(0, p.Monsters[0]) : before;
+            st.BossDamage += Math.Max(0, before - after);
         }
         #endregion
     }

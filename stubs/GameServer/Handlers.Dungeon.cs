@@ -303,10 +303,15 @@ namespace GameServer
         /// challenge, multi, treasure and boss (WorldMapUIController.MinChanllengeIdx).
         /// </summary>
         private const int MAIN_CHAPTERS_END = 152000000;
+        /// <summary>The first treasure and the first boss chapter id (WorldMapUIController.MinTreasureIdx, BossIdx).</summary>
+        public const int TREASURE_CHAPTERS = 154000000;
+        public const int BOSS_CHAPTERS = 155000000;
 
         /// <summary>
         /// Leaves the dungeon. A settled main-chapter dungeon counts as passed: the main chapter
         /// moves on to the next main chapter (the last one stays: the map needs a main chapter).
+        /// A settled treasure level is passed: the next treasure level opens (after the last, all
+        /// are passed).
         /// </summary>
         static void MultiDungeonsLogout(Session s, NetPacket.MultiDungeonsLogout p)
         {
@@ -335,6 +340,12 @@ namespace GameServer
             {
                 st.LayerState = run.LayerState;
                 st.Fragment = run.TreasureNum;
+            }
+            if (run.Settled && run.Chapter.Idx == st.Player.TreasureIdx)
+            {
+                Chapters next = ConfigDatabase.Instance.GetList<Chapters>().Find(c => c.Idx > run.Chapter.Idx && c.Idx < BOSS_CHAPTERS);
+                st.Player.TreasureIdx = next != null ? next.Idx : run.Chapter.Idx + 1;
+                s.Push(st.SnapshotDungeons());
             }
         }
 

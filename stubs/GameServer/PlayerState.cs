@@ -243,6 +243,9 @@ namespace GameServer
             }
             List<Chapters> chapters = ConfigDatabase.Instance.GetList<Chapters>();
             p.MainChapterIdx = chapters.Count > 0 ? chapters[0].Idx : 0;
+            // The treasure levels are won one after the other from the first (WorldMapUIController).
+            Chapters treasure = chapters.Find(c => c.Idx >= Handlers.TREASURE_CHAPTERS && c.Idx < Handlers.BOSS_CHAPTERS);
+            p.TreasureIdx = treasure != null ? treasure.Idx : 0;
             foreach (Task task in ConfigDatabase.Instance.GetList<Task>())
             {
                 // The table names a daily task Day (the client claims those with

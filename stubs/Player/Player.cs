@@ -426,14 +426,20 @@ public static class Player
             // WorldMapUIController reads the map's sections as the children of
             // WorldMapRoot/UI_WorldMap, in section order ("S" names are the main ones), and each
             // section's levels as children carrying a LevelInfo named "<prefix>_<chapter Idx>":
-            // the scene held one level per chapter of the config table.
+            // the scene held one level per chapter of the config table. A section of boss levels
+            // alone (ids from 155000000, WorldMapUIController.BossIdx) is the boss activity's, the
+            // last one (WorldMapUIController.FocusOnActivity), no main one: "Boss<n>".
             MainCamera();
             GameObject worldMap = EngineHost.CreatePlaceholder("WorldMapRoot", null);
             Transform sections = EngineHost.CreatePlaceholder("UI_WorldMap", worldMap.transform).transform;
             List<Chapters> chapters = ConfigDatabase.Instance.GetList<Chapters>();
             int lastSection = -1;
             foreach (Chapters chapter in chapters) lastSection = Math.Max(lastSection, chapter.SectionIdx);
-            for (int i = 0; i <= lastSection; i++) EngineHost.CreatePlaceholder("S" + i, sections);
+            for (int i = 0; i <= lastSection; i++)
+            {
+                bool boss = chapters.Exists(c => c.SectionIdx == i) && chapters.TrueForAll(c => c.SectionIdx != i || c.Idx >= 155000000);
+                EngineHost.CreatePlaceholder((boss ? "Boss" : "S") + i, sections);
+            }
             List<GameObject> levels = new List<GameObject>();
             foreach (Chapters chapter in chapters)
             {

@@ -659,7 +659,10 @@ namespace Game.Tests
             BossActivity boss = Data.GetList<BossActivity>()[0];
             Assert.Equal(Hero.HeroFetcher.GetHeroCopy(boss.BossIdx).Name, view.BossName.text);
             Assert.True(view.RankingObj.activeInHierarchy);
-            Assert.Equal("1", view.Ranking.text);
+            // Ranked among the server's players by damage.
+            int rank;
+            lock (G.Store) rank = 1 + G.Store.Players.Count(p => p.BossDamage > 1234);
+            Assert.Equal(rank.ToString(), view.Ranking.text);
             Assert.False(view.NoRanking.activeInHierarchy);
             G.Click(view.QuitBtn);
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the boss screen");

@@ -474,6 +474,108 @@ namespace Game.Tests
             Assert.True(faults == EngineHost.ExceptionCount, "the map builds: " + EngineHost.LastException);
         }
 
+        /// <summary>The first level of the world map's band of chapter ids [from, to) (WorldMapUIController).</summary>
+        static Chapters LevelOf(int from, int to)
+        {
+            return ConfigDatabase.Instance.GetList<Chapters>().First(c => c.Idx >= from && c.Idx < to);
+        }
+
+        /// <summary>A new player with a strong team of three, on the world map past the level's front chapter.</summary>
+        void ToWorldMapPast(Chapters level)
+        {
+            NewPlayerInLobby();
+            SignInAgain(st =>
+            {
+                st.AddHero(110003005);
+                st.Player.MainChapterIdx = level.FrontIdxIdx + 1;
+                TeamLevel(st, 30);
+            });
+            ToWorldMap();
+        }
+
+        /// <summary>
+        /// The level's screen T, opened by a tap on the level (path): its enter takes a team of
+        /// three (the team window first while the team lacks heroes) into the level's dungeon;
+        /// the hero once free to walk.
+        /// </summary>
+        MultiDungeonsController EnterLevel<T>(Chapters level, string path) where T : UI_WorldMap_View
+        {
+            G.Click(path);
+            T screen = G.Opened<T>("the level's screen");
+            Assert.Contains(level.Name, G.Texts(screen.gameObject));
+            G.Click(screen.EnterBtn);
+            G.Settle();
+            if (G.Shown<UI_ChangeTeam_Logic>() != null)
+            {
+                ChooseTeam(3);
+                G.Click(screen.EnterBtn);
+            }
+            G.RunUntil(() => G.App is MultiDungeonsApp, "the level's dungeon", 20);
+            lock (G.State) Assert.Contains(level.Idx, G.State.EnteredChapters);
+            MultiDungeonsController hero = (MultiDungeonsController)((MultiDungeonsApp)G.App).Controller;
+            ThroughDialogues(() => !hero.IsForbidenMove, "the hero free to walk");
+            return hero;
+        }
+
+        /// <summary>
+        /// A co-op (multi) level opens once its front chapter is passed, in that chapter's place
+        /// on the map (the front level hidden); its screen (UI_MultiLevel) enters its dungeon.
+        /// </summary>
+        [Fact]
+        public void S3_AMultiLevelTakesItsPassedChaptersPlaceAndEntersItsDungeon()
+        {
+            Chapters multi = LevelOf(153100001, 154000000);
+            ToWorldMapPast(multi);
+            Transform front = G.Find("WorldMapRoot/UI_WorldMap/S" + multi.SectionIdx).transform.Find("Level_" + multi.FrontIdxIdx);
+            Assert.False(front.gameObject.activeSelf, "the front level hidden");
+            EnterLevel<UI_MultiLevel_View>(multi, "WorldMapRoot/UI_WorldMap/S" + multi.SectionIdx + "/Level_" + multi.Idx);
+        }
+
+        /// <summary>
+        /// A treasure level opens once its front chapter is passed; its screen (UI_MultiLevel)
+        /// enters its dungeon, won through its events; back on the map it is passed: a tap only
+        /// tells so.
+        /// </summary>
+        [Fact]
+        public void S3_ATreasureLevelIsWonOnceThroughItsDungeon()
+        {
+            Chapters treasure = LevelOf(154000000, 155000000);
+            ToWorldMapPast(treasure);
+            string path = "WorldMapRoot/UI_WorldMap/S" + treasure.SectionIdx + "/Level_" + treasure.Idx;
+            MultiDungeonsController hero = EnterLevel<UI_MultiLevel_View>(treasure, path);
+            WalkOnto<MultiChestEventBehaviour>(hero);
+            G.OpenChests();
+            BeatTheMonster(hero);
+            WalkOnto<MultiSmallEventBehaviour>(hero);
+            LeaveSettledDungeon();
+            Assert.True(PlayerPrefsBridge.Instance.TreasureChapterIdx > treasure.Idx, "the treasure level passed");
+            G.NoTip();
+            G.Click(path);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(928090016)), "the passed level's tip");
+        }
+
+        /// <summary>
+        /// A boss level: past the boss activity's unlock chapter (UnlockFallingBtn) the map shows
+        /// the boss event of its section; a tap on it focuses the boss levels, and a tap on the
+        /// level opens its screen (UI_BossLevel) naming its boss, whose enter leads into its
+        /// dungeon, where its fight is against the boss.
+        /// </summary>
+        [Fact]
+        public void S3_ABossLevelOpensFromTheMapsBossEventAndFightsItsBoss()
+        {
+            Chapters boss = LevelOf(155000000, int.MaxValue);
+            Assert.True(boss.FrontIdxIdx >= int.Parse(GameSetting.Instance.UnlockFallingBtn));
+            ToWorldMapPast(boss);
+            G.Click("UI_ChooseMap/ActivityParent/" + boss.SectionIdx);
+            MultiDungeonsController hero = EnterLevel<UI_BossLevel_View>(boss, "WorldMapRoot/UI_WorldMap/Boss" + boss.SectionIdx + "/Level_" + boss.Idx);
+            WalkOnto<MultiChestEventBehaviour>(hero);
+            G.OpenChests();
+            WalkOnto<MultiMonsterEventBehaviour>(hero);
+            ThroughDialogues(() => UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>() != null, "the boss's fight");
+            Controller[] enemies = UnityEngine.Object.FindObjectsOfType<Controller>().Where(c => c.TeamIdx == (int)Controller.HTeam.Monster && !c.IsEmpty).ToArray();
+            Assert.Equal(boss.BattleHero[0, 0], Assert.Single(enemies).Sprite.Idx);
+        }
+
         /// <summary>
         /// The guild against guild (GVG) entry of a guild that no other guild is paired with (the
         /// rule at the top of Handlers.GuildWar.cs), so no war is on (EnterGuild's war status
@@ -841,6 +943,120 @@ namespace Game.Tests
             Assert.Equal(2f, PlayerPrefsData.TryAndGetFloatValue(saved));
             // The device's choice back to normal speed, for the fights of the other tests.
             PlayerPrefsData.TryAndSetFloatValue(saved, BattleData.DEFAULT_SPEED);
+        }
+
+        /// <summary>
+        /// The main chapters reach the speed switch's unlock (UnlockQuickBattle): the chapter
+        /// before it won, the next chapter's dungeon fight shows the switch, whose tap doubles it.
+        /// </summary>
+        [Fact]
+        public void S11_TheSpeedSwitchShowsOnceTheMainChaptersReachItsUnlock()
+        {
+            Chapters last = ConfigDatabase.Instance.GetList<Chapters>().Where(c => c.Idx < GameSetting.Instance.UnlockQuickBattle).OrderBy(c => c.Idx).Last();
+            NewPlayerInLobby();
+            WinMainChapterAt(last.Idx);
+            Assert.Equal(GameSetting.Instance.UnlockQuickBattle, PlayerPrefsBridge.Instance.MainChapterIdx);
+            MultiDungeonsController hero = EnterMainChapter(Chapters.ChaptersFetcher.GetChaptersCopy(PlayerPrefsBridge.Instance.MainChapterIdx));
+            WalkOnto<MultiChestEventBehaviour>(hero);
+            G.OpenChests();
+            WalkOnto<MultiMonsterEventBehaviour>(hero);
+            UI_BeforeFight_Logic before = null;
+            ThroughDialogues(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the monster's fight");
+            GameObject fight = before.GetComponent<UI_BeforeFight_View>().FightBtnListener;
+            G.RunUntil(() => fight.activeInHierarchy, "the fight button");
+            G.Click(fight);
+            UI_OnFight_View onFight = null;
+            G.RunUntil(() => (onFight = UnityEngine.Object.FindObjectOfType<UI_OnFight_View>()) != null && onFight.SwichSpeed[0].activeInHierarchy, "the 1x speed switch");
+            G.Click(onFight.SwichSpeed[0]);
+            Assert.Equal(2f, Time.timeScale);
+            G.Click(onFight.SwichSpeed[1]);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        /// <summary>
+        /// The boss screen (F25: the lobby's BossFight icon), opened; its go button (the team
+        /// window first while the team lacks heroes) enters the fight against the activity's boss
+        /// (BossIdx) alone: the teams before the fight.
+        /// </summary>
+        UI_BeforeFight_Logic EnterBossFight(BossActivity activity)
+        {
+            G.Click("UI_Main/BottomWheel");
+            G.Click("UI_Main/BossFight");
+            UI_BossFight_View view = G.Opened<UI_BossFight_View>("the boss screen");
+            G.Click(view.GotoBtn);
+            G.Settle();
+            if (G.Shown<UI_ChangeTeam_Logic>() != null)
+            {
+                ChooseTeam(3);
+                G.Click(view.GotoBtn);
+            }
+            G.RunUntil(() => G.App is EndlessTowerApp, "the boss's fight", 20);
+            UI_BeforeFight_Logic before = null;
+            G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
+            Controller[] enemies = UnityEngine.Object.FindObjectsOfType<Controller>().Where(c => c.TeamIdx == (int)Controller.HTeam.Monster && !c.IsEmpty).ToArray();
+            Assert.Equal(activity.BossIdx, Assert.Single(enemies).Sprite.Idx);
+            return before;
+        }
+
+        /// <summary>
+        /// The boss activity's fight (S6 from GameApp.S2C_EnterActivityDungeons): fled, a loss
+        /// that dealt nothing, the player stays unranked; beaten by a strong team, its hp is the
+        /// player's damage, which ranks the player among the server's players: the boss screen,
+        /// opened again, shows the rank and damage, and its rank page lists the players by damage.
+        /// </summary>
+        [Fact]
+        public void S6_TheBossActivityFightsItsBossAndRanksThePlayersByDamage()
+        {
+            BossActivity activity = ConfigDatabase.Instance.GetList<BossActivity>()[0];
+            Hero boss = Hero.HeroFetcher.GetHeroCopy(activity.BossIdx);
+            boss.Level = 100;
+            boss.CalculatedProperties();
+            // Another player of the server, who dealt more.
+            GameServer.PlayerState ahead;
+            lock (G.Store) ahead = G.Store.ByAccount("bob");
+            lock (ahead) ahead.BossDamage = 2 * boss.MaxHp;
+            NewPlayerInLobby();
+            SignInAgain(st =>
+            {
+                st.AddHero(110003005);
+                st.Player.MainChapterIdx = 2;
+                TeamLevel(st, 30);
+            });
+            UI_BeforeFight_Logic before = EnterBossFight(activity);
+            G.Click(before.GetComponent<UI_BeforeFight_View>().FleeBtnListener);
+            UI_AfterFight_View after = null;
+            G.RunUntil(() => (after = UnityEngine.Object.FindObjectOfType<UI_AfterFight_View>()) != null && after.gameObject.activeInHierarchy, "the fight's result");
+            G.Wait(1.5f);
+            int faults = EngineHost.ExceptionCount;
+            G.Click(after.QuitBtnListener);
+            G.RunUntil(() => G.Lobby != null, "the lobby after fleeing", 20);
+            Assert.True(faults == EngineHost.ExceptionCount, "the loss reported: " + EngineHost.LastException);
+            lock (G.State) Assert.Equal(0, G.State.BossDamage);
+
+            G.Settle();
+            after = FightToTheEnd(EnterBossFight(activity));
+            Assert.True(after.WinUI.activeInHierarchy, "the result shows the victory");
+            G.Wait(1.5f);
+            G.Click(after.QuitBtnListener);
+            G.RunUntil(() => G.Lobby != null, "the lobby after the fight", 20);
+            string name;
+            lock (G.State)
+            {
+                Assert.Equal(boss.MaxHp, G.State.BossDamage);
+                name = G.State.Player.Name;
+            }
+            G.Settle();
+            G.Click("UI_Main/BottomWheel");
+            G.Click("UI_Main/BossFight");
+            UI_BossFight_View view = G.Opened<UI_BossFight_View>("the boss screen again");
+            Assert.Equal(boss.Name, view.BossName.text);
+            Assert.Equal("2", view.Ranking.text);
+            Assert.Equal("100%", view.Harm.text);
+            G.Click(view.Tags[0].gameObject);
+            UI_RankingTemp[] rows = null;
+            G.RunUntil(() => (rows = view.RankPanel.GetComponentsInChildren<UI_RankingTemp>()).Length >= 2, "the ranking's rows");
+            Assert.Contains(ahead.Player.Name, G.Texts(rows.First(r => r.name == "Goods_0").gameObject));
+            Assert.Contains(name, G.Texts(rows.First(r => r.name == "Goods_1").gameObject));
         }
 
         /// <summary>
