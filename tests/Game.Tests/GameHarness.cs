@@ -76,7 +76,7 @@ namespace Game.Tests
         /// More named accounts the server holds from its start (fresh1/Fresh1, ...), one for each
         /// test that needs a player no other test has played (FreshInLobby).
         /// </summary>
-        public static readonly string[] FreshAccounts = Enumerable.Range(1, 40).SelectMany(i => new[] { "fresh" + i, Password, "Fresh" + i }).ToArray();
+        public static readonly string[] FreshAccounts = Enumerable.Range(1, 60).SelectMany(i => new[] { "fresh" + i, Password, "Fresh" + i }).ToArray();
 
         public readonly string DataPath;
         public readonly PlayerStore Store = new PlayerStore();
