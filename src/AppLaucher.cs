@@ -552,7 +552,7 @@ public class AppLaucher : Launcher
 
         // Only on the launcher scene with no game scene loaded does a token reply continue
         // sign-in; elsewhere it is a periodic check, and a failed check logs the player out.
-        if (SceneBridge.Instance.BaseApp == null && SceneManager.GetActiveScene().name == SceneBridge.AppLaucher)
+        if (SceneBridge.Instance.BaseApp == null && SceneManager.GetActiveScene().buildIndex == 0)
         {
             if (AppBridge.Instance.SDKBridge != null)
             {

@@ -18,19 +18,20 @@ using WelbeDex.Classes.DataDesc.Serialize;
 public static class Player
 {
     /// <summary>
-    /// Name of the logo scene, the build's first scene (LogoScenceController loads "GameLaucher"
-    /// from it); the code never names it.
+    /// Name of the logo scene, the scene the player starts with (LogoScenceController loads
+    /// "GameLaucher" from it); the code never names it.
     /// </summary>
     public const string Logo = "Logo";
 
     /// <summary>
-    /// The build's scene list (build index = position), the logo scene first, as the player starts
-    /// with scene 0. Levels named by the config data (challenge, dungeon and guild maps) get the
-    /// next index when first loaded.
+    /// The build's scene list (build index = position): the launcher scene at index 0, as
+    /// AppLaucher.S2C_VerifyToken reads it, then the logo scene, which the player still starts
+    /// with. Levels named by the config data (challenge, dungeon and guild maps) get the next
+    /// index when first loaded.
     /// </summary>
     static readonly string[] BuildScenes =
     {
-        Logo, SceneBridge.AppLaucher, SceneBridge.Lobby, SceneBridge.LobbyDay, SceneBridge.LobbyNight,
+        SceneBridge.AppLaucher, Logo, SceneBridge.Lobby, SceneBridge.LobbyDay, SceneBridge.LobbyNight,
         SceneBridge.NewGuide, SceneBridge.WorldMap, SceneBridge.Pvp, SceneBridge.EndLessTower1, SceneBridge.EndLessTower2,
     };
 
@@ -93,7 +94,7 @@ public static class Player
 
     /// <summary>
     /// Starts the game as the player does: the build's scene list, the scene builder and the
-    /// load of scene 0 (done by the next frame). Tests boot the game in-process with it.
+    /// load of the logo scene (done by the next frame). Tests boot the game in-process with it.
     /// </summary>
     public static void Boot(bool sdk = false)
     {
@@ -102,7 +103,8 @@ public static class Player
         EngineHost.SceneBuilder = BuildScene;
         Prefabs.Install();
         EngineHost.PlaceholderAnimatorController = HeroModel.AnimatorController;
-        SceneManager.LoadScene(0);
+        EngineHost.FirstScene = Logo;
+        SceneManager.LoadScene(Logo);
     }
 
     /// <summary>Standard input, line by line; its end quits as `quit` does.</summary>

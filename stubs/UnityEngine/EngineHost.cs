@@ -48,8 +48,8 @@ namespace UnityEngine
     /// device reports it to Input (the mouse's left button): down from the next frame, held for
     /// that many frames, then released.</item>
     /// <item><c>Quit()</c>: ends the app (OnApplicationQuit, PlayerPrefs saved, every object
-    /// destroyed). <c>Restart()</c>: starts the app again (every object destroyed, scene 0
-    /// loaded). <c>QuitRequested</c>: set by Application.Quit and Quit(). <c>OpenedUrls</c>: what
+    /// destroyed). <c>Restart()</c>: starts the app again (every object destroyed, the first
+    /// scene loaded). <c>QuitRequested</c>: set by Application.Quit and Quit(). <c>OpenedUrls</c>: what
     /// Application.OpenURL was given. <c>NativeCalls</c>: the Java calls (AndroidJavaObject).
     /// <c>Clipboard</c>: what TextEditor.Copy copied.</item>
     /// <item><c>ExceptionCount</c>/<c>LastException</c>: exceptions thrown by scripts (logged
@@ -151,6 +151,9 @@ namespace UnityEngine
         {
             return (object)t != null && t.gameObject.mFieldGroup;
         }
+
+        /// <summary>The scene the app starts with (the host's start scene); null: scene 0.</summary>
+        public static string FirstScene;
 
         /// <summary>Sets the build's scene list: build index = position in the list.</summary>
         public static void SetBuildScenes(params string[] names)
@@ -277,7 +280,7 @@ namespace UnityEngine
 
         /// <summary>Starts the app again, as a native restart of its process does: PlayerPrefs
         /// saved, the pending engine callbacks dropped and every object destroyed (no
-        /// OnApplicationQuit), then the build's first scene loaded by the next frame.</summary>
+        /// OnApplicationQuit), then the first scene loaded by the next frame.</summary>
         public static void Restart()
         {
             PlayerPrefs.Save();
@@ -288,7 +291,8 @@ namespace UnityEngine
             }
             sPendingDestroys.Clear();
             sTimedDestroys.Clear();
-            SceneManager.LoadScene(0);
+            if (FirstScene != null) SceneManager.LoadScene(FirstScene);
+            else SceneManager.LoadScene(0);
         }
 
         /// <summary>The app goes to the background (true) or comes back (false), as the player

@@ -45,6 +45,8 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return mName; } }
 
+        public int buildIndex { get { return mBuildIndex; } }
+
         internal bool IsValid() { return mName != null; }
 
         public static bool operator ==(Scene lhs, Scene rhs) { return lhs.mName == rhs.mName && lhs.mBuildIndex == rhs.mBuildIndex; }
