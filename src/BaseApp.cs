@@ -9,16 +9,16 @@ using ElvaZoEngine.Net;
 public class BaseApp : MonoBehaviour
 {
     /// <summary>
-    /// Stages of a battle scene, kept in BattleApp.mStage. The guide's scripted battle names two
-    /// of them otherwise: Start, where PVEApp's Inited takes the fight button (NewGuideBattleApp
-    /// sets it once its teams stand), and Fighting, where PVEApp's Self_Turning runs the rounds
-    /// (its script reads it for the round count).
+    /// Stages of a battle scene, kept in BattleApp.mStage. Some code names them otherwise: Start,
+    /// where PVEApp's Inited takes the fight button (NewGuideBattleApp sets it once its teams
+    /// stand), and Fighting, where PVEApp's Self_Turning runs the rounds (its script reads it for
+    /// the round count); BeingBattle, BattleApp's name for that stage before the fight, where a
+    /// tap picks a fighter.
     /// </summary>
     public enum BattleStage
     {
         Inited,
         Ready,
-        BeingBattle,
         Fight,
         Self_Turning,
         BattleOver,
@@ -28,6 +28,7 @@ public class BaseApp : MonoBehaviour
         Result,
         Closed,
         Start = Inited,
+        BeingBattle = Inited,
         Fighting = Self_Turning
     }
 

@@ -166,7 +166,7 @@ public abstract class BattleApp : BaseApp
     protected override void Update()
     {
         base.Update();
-        if (mStage == BattleStage.Inited && Input.GetMouseButtonDown(0))
+        if (mStage == BattleStage.BeingBattle && Input.GetMouseButtonDown(0))
         {
             if (UICamera.isOverUI && AppBridge.Instance.GuideBridge.CurGuideIdx != 221509801)
             {
