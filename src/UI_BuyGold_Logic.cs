@@ -84,11 +84,11 @@ public class UI_BuyGold_Logic : BaseUIView
 
 	public enum ModeState
 	{
-		NormalMode,
 		EnterCreazyMode,
 		KeepCreazyMode,
 		KeepNormalMode,
 		ExitCreazyMode,
+		NormalMode,
 	}
 
 	#endregion
