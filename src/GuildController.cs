@@ -708,13 +708,13 @@ public class GuildController : MonoBehaviour
             if (obj != null)
             {
                 mGuildLobbyUI = obj.AddComponent<UI_GuildLobby_Logic>();
-                // The lobby opens with the player's role from EnterGuild (Normal while unknown);
-                // RefeshPlayerType sets it again once the member list reply names the player.
+                // The lobby always opens with the Normal member type. The player's real role is
+                // set later through RefeshPlayerType, once the member list reply names the player.
                 mGuildLobbyUI.OpenUI(
                     MyGuild,
                     MaxHoner,
                     MaxMemberCount,
-                    Mine != null ? Mine.Type : GuildMember.GuildMemberType.Normal,
+                    GuildMember.GuildMemberType.Normal,
                     new UIEventListener.VoidDelegate(CloseGuildLobby),
                     new UIEventListener.VoidDelegate(OpenGuildManagement),
                     new UIEventListener.VoidDelegate(OpenGuildRank),

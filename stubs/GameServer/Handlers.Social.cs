@@ -484,7 +484,7 @@ namespace GameServer
             guild.Level = 1;
             guild.Notice = string.Empty;
             guild.MemberList = new ArrayList<GuildMember>();
-            Join(s, st, guild, GuildMember.GuildMemberType.Leader);
+            guild.SetLeader(Join(s, st, guild, GuildMember.GuildMemberType.Leader));
             return new NetPacket.BuyGuildGoods { Idx = item[0], Count = item[1] };
         }
 
@@ -522,23 +522,10 @@ namespace GameServer
             }
         }
 
-        /// <summary>The guild's members, its leader first.</summary>
-        private static List<GuildMember> MembersLeaderFirst(Guild guild)
-        {
-            List<GuildMember> members = new List<GuildMember>(guild.MemberList);
-            GuildMember leader = guild.GetLeader();
-            if (leader != null)
-            {
-                members.Remove(leader);
-                members.Insert(0, leader);
-            }
-            return members;
-        }
-
         /// <summary>
-        /// The player's guild and own member entry, and the guild war's state. The guild lists its
-        /// leader only (the hall and lobby show it); the other members come by GetGuildMembers, as
-        /// the client asks for them when its lobby opens.
+        /// The player's guild and own member entry, and the guild war's state. The guild comes with
+        /// its leader and no members: the client asks for them by GetGuildMembers pages as its lobby
+        /// opens, and that reply shows the player's post there (the leader's management).
         /// </summary>
         static void EnterGuild(Session s, NetPacket.EnterGuild p)
         {
@@ -549,22 +536,20 @@ namespace GameServer
                 Idx = guild.Idx, Name = guild.Name, BannerIdx = guild.BannerIdx, Glory = guild.Glory, Level = guild.Level, Notice = guild.Notice,
                 MemberAmount = guild.MemberAmount, ViceChairmanAmount = guild.ViceChairmanAmount, MemberList = new ArrayList<GuildMember>(),
             };
-            p.S_GuildInfo.MemberList.AddRange(MembersLeaderFirst(guild).GetRange(0, Math.Min(1, guild.MemberList.Count)));
+            p.S_GuildInfo.SetLeader(guild.GetLeader());
             p.S_SelfInfo = Self(st);
             GuildWarState(s, st.Guild, p);
         }
 
         /// <summary>
-        /// A page of the guild's members: page 0 is the leader (as EnterGuild lists it), each further
-        /// page the next GUILD_PAGE members, so the page the client asks for (the members it holds
-        /// over GUILD_PAGE, rounded up) starts at the first member it lacks.
+        /// A page of the guild's members, GUILD_PAGE a page: the page the client asks for (the
+        /// members it holds over GUILD_PAGE, rounded up) starts at the first member it lacks.
         /// </summary>
         static void GetGuildMembers(Session s, NetPacket.GetGuildMembers p)
         {
-            List<GuildMember> members = MembersLeaderFirst(MyGuild(s.State));
-            int first = p.Page <= 0 ? 0 : (p.Page - 1) * GUILD_PAGE + 1;
-            int count = p.Page <= 0 ? 1 : GUILD_PAGE;
-            p.S_MemberList = first < members.Count ? members.GetRange(first, Math.Min(count, members.Count - first)) : new List<GuildMember>();
+            List<GuildMember> members = MyGuild(s.State).MemberList;
+            int first = Math.Max(0, p.Page) * GUILD_PAGE;
+            p.S_MemberList = first < members.Count ? members.GetRange(first, Math.Min(GUILD_PAGE, members.Count - first)) : new List<GuildMember>();
         }
 
         /// <summary>

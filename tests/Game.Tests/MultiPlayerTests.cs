@@ -283,7 +283,8 @@ namespace Game.Tests
         {
             NoGuild(st);
             Guild guild = new Guild { Idx = store.NewGuildIdx(), Name = name, Level = 1, BannerIdx = 2, Notice = string.Empty, MemberList = new ArrayList<GuildMember>() };
-            guild.MemberList.Add(new GuildMember { Idx = st.Player.Idx, Name = st.Player.Name, IconIdx = st.Player.IconIdx, Level = 1, Type = GuildMember.GuildMemberType.Leader });
+            guild.MemberList.Add(new GuildMember { Idx = st.Player.Idx, Name = st.Player.Name, IconIdx = st.Player.IconIdx, Level = 1 });
+            guild.SetLeader(guild.MemberList[0]);
             guild.MemberAmount = 1;
             st.Guild = guild;
             st.GuildChat = store.GuildChat(guild);

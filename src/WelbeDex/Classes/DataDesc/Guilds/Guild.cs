@@ -15,16 +15,21 @@ namespace WelbeDex.Classes.DataDesc.Guilds
         public string Notice;
         public int ViceChairmanAmount;
 
+        /// <summary>
+        /// The member who leads the guild, kept with the guild: its member list may not hold it
+        /// (EnterGuild's guild comes without members, which the lobby then asks for by pages).
+        /// </summary>
+        private GuildMember mLeader;
+
         /// <summary>The member who leads the guild, or null.</summary>
         public GuildMember GetLeader()
         {
-            if (MemberList == null) return null;
-            return MemberList.Find(m => m.Type == GuildMember.GuildMemberType.Leader || m.Type == GuildMember.GuildMemberType.Chairman);
+            return mLeader;
         }
 
         /// <summary>
-        /// Makes member the leader; the former leader becomes a vice chairman (found by its post,
-        /// as the caller may have given member the leader's post already).
+        /// Makes member the leader; the former leader in the member list becomes a vice chairman
+        /// (found by its post, as the caller may have given member the leader's post already).
         /// </summary>
         public void SetLeader(GuildMember member)
         {
@@ -36,6 +41,7 @@ namespace WelbeDex.Classes.DataDesc.Guilds
                 }
             }
             member.Type = GuildMember.GuildMemberType.Leader;
+            mLeader = member;
         }
     }
 }
