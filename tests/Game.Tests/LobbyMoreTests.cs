@@ -501,6 +501,39 @@ namespace Game.Tests
             G.Click(hall.Quit);
         }
 
+        /// <summary>
+        /// The guild against guild (GVG) entry of a guild that no other guild is paired with (the
+        /// rule at the top of Handlers.GuildWar.cs), so no war is on (EnterGuild's war status
+        /// None): the hall's war button reads "sign up next time" and taps on it show the
+        /// missed-sign-up tip; GVGDungeonsInfo/Enter are never sent and GVGApp is not loaded. A
+        /// war between two guilds is fought in MultiPlayerTests (F21, F22).
+        /// </summary>
+        [Fact]
+        public void F22_TheGuildHallsWarButtonSaysNoWarIsOn()
+        {
+            G.FreshInLobby();
+            // The only guild: no other players' guilds to pair with.
+            lock (G.Store)
+            {
+                foreach (GameServer.PlayerState st in G.Store.Players.Where(p => p.Player != null))
+                {
+                    lock (st)
+                    {
+                        st.Guild = null;
+                        st.Player.GuildName = string.Empty;
+                    }
+                }
+            }
+            UI_GuildHall_View hall = Found("Knights");
+            G.RunUntil(() => G.Texts(hall.gameObject).Contains(LTLocalization.Get(920980004)), "the war button's state");
+            G.NoTip();
+            G.Click(hall.TaskBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920980032)), "the missed-sign-up tip");
+            G.Settle();
+            Assert.Null(Object.FindObjectOfType<UI_GuildGVG_Logic>());
+            Assert.Same(G.Lobby, SceneBridge.Instance.BaseApp);
+        }
+
         [Fact]
         public void F18_InTheGuildTheChatOpensOnTheGuildPageAndItsLinesGoToTheGuild()
         {

@@ -244,7 +244,10 @@ namespace Game.Tests
             AsPlayer("alice");
             OpenGuild();
             G.Click(G.Opened<UI_GuildHall_View>("the hall", 20).HRBtn);
-            G.Click(G.Opened<UI_GuildLobby_View>("the guild's lobby", 20).guildManagerBtn);
+            // The lobby shows the leader's management once the member list's reply has come.
+            UI_GuildLobby_View lobby = G.Opened<UI_GuildLobby_View>("the guild's lobby", 20);
+            G.RunUntil(() => lobby.guildManagerBtn.activeInHierarchy, "the leader's management button", 20);
+            G.Click(lobby.guildManagerBtn);
             UI_GuildManage_View manage = G.Opened<UI_GuildManage_View>("the management", 20);
             G.Settle();
             G.Click(manage.ApplyBtn);

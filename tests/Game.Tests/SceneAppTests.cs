@@ -474,38 +474,6 @@ namespace Game.Tests
             Assert.True(faults == EngineHost.ExceptionCount, "the map builds: " + EngineHost.LastException);
         }
 
-        /// <summary>
-        /// The guild against guild (GVG) entry of a guild that no other guild is paired with (the
-        /// rule at the top of Handlers.GuildWar.cs), so no war is on (EnterGuild's war status
-        /// None): the hall's war button reads "sign up next time" and taps on it show the
-        /// missed-sign-up tip; GVGDungeonsInfo/Enter are never sent and GVGApp is not loaded. A
-        /// war between two guilds is fought in MultiPlayerTests (F21, F22).
-        /// </summary>
-        [Fact]
-        public void S9_TheGuildHallsWarButtonSaysNoWarIsOn()
-        {
-            NewPlayerInLobby();
-            SignInAgain(st =>
-            {
-                st.Heirlooms[(int)GameApp.LobbyFunction.Guild] = 1;
-                st.Items[GameSetting.Instance.CreateGuildItem[0]] = 1;
-            });
-            // A player in a guild (founded with the founding screen's request).
-            NetworkApp.Instance.SendMessage(WelbeDex.Classes.Net.Protocol.ProtocolBridge.Instance.CreateGuild("Knights", 1));
-            G.Settle();
-
-            G.Click("Whole_Scene/UnionHouse");
-            UI_GuildHall_View hall = null;
-            G.RunUntil(() => (hall = UnityEngine.Object.FindObjectOfType<UI_GuildHall_View>()) != null && hall.gameObject.activeInHierarchy, "the guild hall");
-            G.RunUntil(() => G.Texts(hall.gameObject).Contains(LTLocalization.Get(920980004)), "the war button's state");
-            G.NoTip();
-            G.Click(hall.TaskBtn);
-            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(920980032)), "the missed-sign-up tip");
-            G.Settle();
-            Assert.Null(UnityEngine.Object.FindObjectOfType<UI_GuildGVG_Logic>());
-            Assert.Same(G.Lobby, SceneBridge.Instance.BaseApp);
-        }
-
         /// <summary>Picks the first count heroes of the team window's pool and deploys them.</summary>
         void ChooseTeam(int count)
         {

@@ -54,17 +54,20 @@ namespace Game.Tests
         [Fact]
         public void B6_TheWaitingBarShowsWhileARequestAwaitsItsReply()
         {
-            G.SignedIn();
+            G.InLobby();
             G.Settle();
             Assert.False(GUIBridge.Instance.IsShowWaitingBar);
-            // The server answers once the test lets go of the player's state.
+            // The server answers once the test lets go of the player's state: the task icon's
+            // request (DayliTaskInfo) awaits its reply till then.
             lock (G.State)
             {
-                NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.LogRecord("TestWait"));
+                G.Click("UI_Main/DailyTask");
                 G.Step(3);
                 Assert.True(GUIBridge.Instance.IsShowWaitingBar);
             }
             G.RunUntil(() => !GUIBridge.Instance.IsShowWaitingBar, "the waiting bar to hide after the reply");
+            G.Click(G.Opened<UI_DailyTask_View>("the task screen").Quit);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the tasks");
         }
 
         [Fact]
@@ -262,18 +265,22 @@ namespace Game.Tests
             Assert.Contains(EngineHost.NativeCalls.Skip(calls), c => c.EndsWith(".startActivity(android.content.Intent)"));
         }
 
+        /// <summary>
+        /// Frames run faster than the wall clock: the game's clock runs ahead until the server's
+        /// clock comes again, as it does with a sign-in, here the reconnect of an app that comes
+        /// back from the background without its connection. (A tap's click log reaching the
+        /// server: B1.)
+        /// </summary>
         [Fact]
-        public void B12_ClickLogsReachTheServerAndTheClockFollowsIt()
+        public void B12_TheClockFollowsTheServersAtTheNextSignIn()
         {
             G.SignedIn();
-            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.LogRecord("TestClick"));
-            G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("TestClick")); }, "the log record on the server");
-
-            // Frames run faster than the wall clock: the game's clock runs ahead until the next
-            // ping's answer sets it back to the server's.
             G.Wait(120);
             Assert.True(GameClient.ServerTime - GameServer.PlayerState.Now > 60000);
-            NetworkApp.Instance.SendMessage(ProtocolBridge.Instance.Ping());
+            G.Server.DropConnections();
+            G.RunUntil(() => !NetworkApp.Instance.IsNetConnected, "the drop");
+            EngineHost.Pause(true);
+            EngineHost.Pause(false);
             G.RunUntil(() => System.Math.Abs(GameClient.ServerTime - GameServer.PlayerState.Now) < 10000, "the server's clock");
         }
     }
