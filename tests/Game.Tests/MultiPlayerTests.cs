@@ -244,7 +244,10 @@ namespace Game.Tests
             AsPlayer("alice");
             OpenGuild();
             G.Click(G.Opened<UI_GuildHall_View>("the hall", 20).HRBtn);
-            G.Click(G.Opened<UI_GuildLobby_View>("the guild's lobby", 20).guildManagerBtn);
+            // The lobby shows the leader's management once the member list's reply has come.
+            UI_GuildLobby_View lobby = G.Opened<UI_GuildLobby_View>("the guild's lobby", 20);
+            G.RunUntil(() => lobby.guildManagerBtn.activeInHierarchy, "the leader's management button", 20);
+            G.Click(lobby.guildManagerBtn);
             UI_GuildManage_View manage = G.Opened<UI_GuildManage_View>("the management", 20);
             G.Settle();
             G.Click(manage.ApplyBtn);
@@ -317,7 +320,8 @@ namespace Game.Tests
         {
             NoGuild(st);
             Guild guild = new Guild { Idx = store.NewGuildIdx(), Name = name, Level = 1, BannerIdx = 2, Notice = string.Empty, MemberList = new ArrayList<GuildMember>() };
-            guild.MemberList.Add(new GuildMember { Idx = st.Player.Idx, Name = st.Player.Name, IconIdx = st.Player.IconIdx, Level = 1, Type = GuildMember.GuildMemberType.Leader });
+            guild.MemberList.Add(new GuildMember { Idx = st.Player.Idx, Name = st.Player.Name, IconIdx = st.Player.IconIdx, Level = 1 });
+            guild.SetLeader(guild.MemberList[0]);
             guild.MemberAmount = 1;
             st.Guild = guild;
             st.GuildChat = store.GuildChat(guild);
