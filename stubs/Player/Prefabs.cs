@@ -178,10 +178,12 @@ public static class Prefabs
     /// <summary>
     /// The lobby's main screen. Each icon bears the name its kind is compared by (the others,
     /// which the code routes by kind alone, their kind's name: Kitchen, Smithy, Warrior and
-    /// Heirloom are the names FocusOnBuilding knows too). The dial (CenterParent) is held closed:
-    /// the code opens it (BottomWheel → PlayForward, OpenDial) and closes it when the outer
-    /// ring's last TweenPosition ends (PlayNext2); each ring holds one, not playing until the
-    /// dial turns (the plainest ring).
+    /// Heirloom are the names FocusOnBuilding knows too), and stands on the screen itself: a
+    /// guide's hint passes its tap on to an icon whose own and parent's names its path holds
+    /// (NewGuideBridge.OnClickTarget; the guide task's, "UI Root/UI_Main/Dungeons"). The dial
+    /// (CenterParent) is held closed: the code opens it (BottomWheel → PlayForward, OpenDial) and
+    /// closes it when the outer ring's last TweenPosition ends (PlayNext2); each ring holds one,
+    /// not playing until the dial turns (the plainest ring).
     /// </summary>
     static void Main(UI_Main_View view)
     {
@@ -189,6 +191,7 @@ public static class Prefabs
         {
             string name;
             icon.name = IconNames.TryGetValue(icon.Type, out name) ? name : icon.Type.ToString();
+            icon.transform.SetParent(view.transform, false);
             // An icon's red dot and lock show only where the code sets them (UpdateIconMsgState,
             // SetFunctionIconState).
             icon.NewMsgTips.gameObject.SetActive(false);

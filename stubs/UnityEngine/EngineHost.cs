@@ -46,7 +46,8 @@ namespace UnityEngine
     /// (OnApplicationPause; PlayerPrefs saved on pause).</item>
     /// <item><c>Press(screenPoint, frames)</c>: the pointer pressed at a screen point, as the
     /// device reports it to Input (the mouse's left button): down from the next frame, held for
-    /// that many frames, then released.</item>
+    /// that many frames, then released. <c>PointAt(screenPoint)</c>: the pointer moved to a
+    /// screen point with no press, where a touch that the host hands NGUI itself lands.</item>
     /// <item><c>Quit()</c>: ends the app (OnApplicationQuit, PlayerPrefs saved, every object
     /// destroyed). <c>Restart()</c>: starts the app again (every object destroyed, scene 0
     /// loaded). <c>QuitRequested</c>: set by Application.Quit and Quit(). <c>OpenedUrls</c>: what
@@ -311,6 +312,14 @@ namespace UnityEngine
         public static void Press(Vector2 screenPoint, int frames)
         {
             Input.Press(screenPoint, frames);
+        }
+
+        /// <summary>The pointer at the screen point with no press: a touch that the host hands
+        /// NGUI itself (a UI tap or drag) is where the device reports the finger to Input
+        /// (mousePosition), which the game's own raycasts from it read.</summary>
+        public static void PointAt(Vector2 screenPoint)
+        {
+            Input.MoveTo(screenPoint);
         }
 
         // ------------------------------------------------------------------ registry

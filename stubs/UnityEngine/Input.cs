@@ -3,7 +3,8 @@
 // reports it (EngineHost.Press: a press at a screen point, held some frames): down in the frame it
 // starts, held until it ends, at its point; a phone's one-finger tap reaches the scripts the same
 // way. No touch is listed, no keyboard or on-screen keyboard shows (the host clicks UI objects
-// through NGUI's UICamera and types into UIInput); OnGUI is never called since nothing is drawn.
+// through NGUI's UICamera, the pointer moved to the touch with no press, EngineHost.PointAt, and
+// types into UIInput); OnGUI is never called since nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -41,6 +42,12 @@ namespace UnityEngine
             sMousePosition = new Vector3(screenPoint.x, screenPoint.y, 0f);
             sPending = true;
             sPendingFrames = Math.Max(1, frames);
+        }
+
+        /// <summary>The pointer at the screen point, no button pressed (EngineHost.PointAt).</summary>
+        internal static void MoveTo(Vector2 screenPoint)
+        {
+            sMousePosition = new Vector3(screenPoint.x, screenPoint.y, 0f);
         }
 
         /// <summary>At the start of each frame: a press given since the last frame goes down, a

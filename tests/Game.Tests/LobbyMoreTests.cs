@@ -314,6 +314,24 @@ namespace Game.Tests
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the tasks");
         }
 
+        /// <summary>A guide task's Go shows its guide's hint, and a tap on the hint goes where it points.</summary>
+        [Fact]
+        public void F28_AGuideTasksGoShowsItsHintWhoseTapGoesThere()
+        {
+            G.InLobby();
+            WelbeDex.Classes.DataDesc.Serialize.Task task = Data.GetList<WelbeDex.Classes.DataDesc.Serialize.Task>()
+                .First(t => t.Type == WelbeDex.Classes.DataDesc.Serialize.Task.TaskType.Guide && t.Goto == "Mission");
+            Guide hint = Data.GetList<Guide>().Single(g => g.Idx == task.GuideIdx);
+            lock (G.State) G.State.GuideTasks[task.Idx] = 0;
+            UI_DailyTask_View view;
+            UI_DailyTaskView_Task_View row = OpenTasks(task.Idx, out view);
+            G.Click(row.GotoBtnListener);
+            UI_NewbieGuide_View overlay = null;
+            G.RunUntil(() => (overlay = G.Shown<UI_NewbieGuide_View>()) != null && overlay.Talk.text == hint.Dialogue, "the guide's hint");
+            G.Click(overlay.Target);
+            G.RunUntil(() => G.App is WorldApp, "the world map", 20);
+        }
+
         /// <summary>The player's main chapter set on the server and signed in again (the sign-in syncs it).</summary>
         void AtChapter(int chapter)
         {
@@ -878,7 +896,9 @@ namespace Game.Tests
             lock (G.State) Assert.DoesNotContain(tap.Gid, G.State.OffShootGuides);
             G.Click(overlay.Target);
             G.RunUntil(() => { lock (G.State) return G.State.OffShootGuides.Contains(tap.Gid); }, "the tapped step synced");
+            G.RunUntil(() => G.Shown<UI_DailyTask_View>() == null, "the tap passed on to its target");
 
+            G.Click(Icon(UI_Main_LobbyIcon_View.IconType.DailyTask));
             G.RunUntil(() => G.Shown<UI_NewbieGuide_View>() != null && overlay.Talk.text == timed.Dialogue, "the timed step");
             G.RunUntil(() => { lock (G.State) return G.State.OffShootGuides.Contains(timed.Gid); }, "the timed step over and synced");
             G.RunUntil(() => G.Shown<UI_NewbieGuide_View>() == null, "the overlay gone");

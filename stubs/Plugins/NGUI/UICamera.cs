@@ -116,9 +116,10 @@ public class UICamera : MonoBehaviour
     /// <summary>
     /// Clicks the object as a tap on it would. The host (the start program) calls this for each
     /// "click" it is given. The touch is placed at the object's screen position under the UI
-    /// camera that shows its layer, with currentTouch, currentCamera and lastHit set as NGUI sets
-    /// them; then the object is sent OnPress(true), OnPress(false) and OnClick by SendMessage,
-    /// which reach UIEventListener and every other component that handles them.
+    /// camera that shows its layer (Input's pointer there too, as a device reports a finger), with
+    /// currentTouch, currentCamera and lastHit set as NGUI sets them; then the object is sent
+    /// OnPress(true), OnPress(false) and OnClick by SendMessage, which reach UIEventListener and
+    /// every other component that handles them.
     /// Nothing is sent to an inactive object, nor to one whose collider is disabled (NGUI's ray
     /// passes through it). currentTouch is null again afterwards.
     /// </summary>
@@ -130,12 +131,13 @@ public class UICamera : MonoBehaviour
         touch.current = go;
         touch.pressed = go;
 
-        Camera cam = FindCameraFor(go.layer);
+        Camera cam = FindCameraFor(LayerOf(go));
         if (cam != null)
         {
             currentCamera = cam;
             Vector3 sp = cam.WorldToScreenPoint(go.transform.position);
             touch.pos = new Vector2(sp.x, sp.y);
+            EngineHost.PointAt(touch.pos);
             Raycast(sp);
             currentCamera = cam;
         }
@@ -175,6 +177,7 @@ public class UICamera : MonoBehaviour
         touch.pressed = from;
         touch.dragged = from;
         touch.pos = ScreenPoint(from);
+        EngineHost.PointAt(touch.pos);
 
         activeTouches.Add(touch);
         currentTouch = touch;
@@ -185,6 +188,7 @@ public class UICamera : MonoBehaviour
             Vector2 end = ScreenPoint(to);
             touch.delta = end - touch.pos;
             touch.pos = end;
+            EngineHost.PointAt(end);
             Notify(from, "OnDrag", touch.delta);
             // The touch leaves the first object for the second.
             touch.current = TakesTouch(to) ? to : null;
@@ -218,11 +222,22 @@ public class UICamera : MonoBehaviour
     /// made current), as a touch on it is placed.</summary>
     static Vector2 ScreenPoint(GameObject go)
     {
-        Camera cam = FindCameraFor(go.layer);
+        Camera cam = FindCameraFor(LayerOf(go));
         if (cam == null) return Vector2.zero;
         currentCamera = cam;
         Vector3 sp = cam.WorldToScreenPoint(go.transform.position);
         return new Vector2(sp.x, sp.y);
+    }
+
+    /// <summary>The layer the object is drawn on: under a UI root, the root's (a UI prefab's
+    /// objects are on the UI layer; the placeholders here keep the default one), else its own.</summary>
+    static int LayerOf(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            if (t.GetComponents<UIRoot>().Length > 0) return t.gameObject.layer;
+        }
+        return go.layer;
     }
 
     /// <summary>The UI camera that shows the layer, else any camera that does.</summary>
