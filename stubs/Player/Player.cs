@@ -249,15 +249,17 @@ public static class Player
     }
 
     /// <summary>The active object below t that the rest of the path names, looking through the
-    /// containers of a placeholder's fields.</summary>
+    /// containers of a placeholder's fields (which `tree` leaves out: a path never names one, and
+    /// one read by name bears its holder's, such as a task row's idx that its buttons bear too).</summary>
     static Transform FindActive(Transform t, string[] parts, int next)
     {
         if (next == parts.Length) return t;
         foreach (Transform child in t)
         {
             if (!child.gameObject.activeInHierarchy) continue;
-            Transform found = child.name == parts[next] ? FindActive(child, parts, next + 1) : null;
-            if (found == null && EngineHost.IsFieldContainer(child)) found = FindActive(child, parts, next);
+            bool container = EngineHost.IsFieldContainer(child);
+            Transform found = !container && child.name == parts[next] ? FindActive(child, parts, next + 1) : null;
+            if (found == null && container) found = FindActive(child, parts, next);
             if (found != null) return found;
         }
         return null;
