@@ -38,6 +38,12 @@ public static class Prefabs
                 return 5;
             case "UI_Snatch7Days_View.SpecialNumTips":
                 return 3;
+            // The smithy's and a hero's equipment type tabs: the code casts a tab's index to its
+            // tab kind (UI_EquipSmithing_Logic.EquipSmithingTabs All, Weapon, Armor, Accessory, the
+            // Gem page being the ore button's; UI_HeroEquip_Logic.EquipTabs, the same four).
+            case "UI_EquipSmithing_View.TypeTabs":
+            case "UI_HeroEquip_View.TypeTabs":
+                return 4;
             // UI_HeroLvUp_Logic: a hero has at most three skill cards.
             case "UI_HeroLvUp_View.SkillCardsInfo":
                 return 3;
@@ -108,8 +114,7 @@ public static class Prefabs
         else if (c is UI_EndlessTower_View) EndlessTower((UI_EndlessTower_View)c);
         // The arena's search part is shown when a search starts (UI_NormalPVP_Logic.ShowSearchDelegate).
         else if (c is UI_NormalPVP_View) ((UI_NormalPVP_View)c).Search.SetActive(false);
-        // The smithy's list scrolls by its bar (UI_EquipSmithing_Logic.SetBar reads the bar's alpha).
-        else if (c is UI_EquipSmithing_View) ((UI_EquipSmithing_View)c).EquipHouseScroll.verticalScrollBar = ((UI_EquipSmithing_View)c).EquipHouseBar;
+        else if (c is UI_EquipSmithing_View) EquipSmithing((UI_EquipSmithing_View)c);
         else if (c is UI_ChestRewardNew_View) ChestReward((UI_ChestRewardNew_View)c);
         else if (c is UI_GameEvent_Chest) Chest((UI_GameEvent_Chest)c);
         // A card of the card game is tapped on its frame, which stands on the card itself
@@ -333,6 +338,20 @@ public static class Prefabs
         detail.transform.SetParent(table, false);
         detail.LvUpBtn.transform.SetParent(element.DetailBtnNode.transform, false);
         detail.FitOrOutBtn.transform.SetParent(element.DetailBtnNode.transform, false);
+    }
+
+    /// <summary>
+    /// The smithy: its list scrolls by its bar (UI_EquipSmithing_Logic.SetBar reads the bar's
+    /// alpha), and its type tabs stand in one row, which the ore page hides
+    /// (ChangeScrollViewState hides the first tab's parent: "the gem page has no tab row").
+    /// </summary>
+    static void EquipSmithing(UI_EquipSmithing_View view)
+    {
+        view.EquipHouseScroll.verticalScrollBar = view.EquipHouseBar;
+        for (int i = 1; i < view.TypeTabs.Length; i++)
+        {
+            view.TypeTabs[i].transform.SetParent(view.TypeTabs[0].transform.parent, false);
+        }
     }
 
     /// <summary>

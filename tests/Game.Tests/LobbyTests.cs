@@ -557,6 +557,12 @@ namespace Game.Tests
             Assert.DoesNotMatch("^[0-9]+$", smithy.GetComponent<UI_EquipSmithing_View>().npcTip.text);
             Assert.True(faults == EngineHost.ExceptionCount, "the smithy runs: " + EngineHost.LastException);
             G.RunUntil(() => { lock (G.State) return G.State.Log.Any(l => l.Contains("OpenSmithy")); }, "the click log on the server");
+            // The ore page hides the type tabs' row; the equipment button brings the pieces back.
+            UI_EquipSmithing_View view = smithy.GetComponent<UI_EquipSmithing_View>();
+            G.Click(view.GemBtn);
+            Assert.True(view.GemPageParent.gameObject.activeInHierarchy && view.TypeTabs.All(t => !t.gameObject.activeInHierarchy), "the ore page, no tabs");
+            G.Click(view.EquipBtn);
+            Assert.True(view.PageParent.gameObject.activeInHierarchy && view.TypeTabs.All(t => t.gameObject.activeInHierarchy), "the pieces again, under their tabs");
             UI_Equip_Element piece = smithy.GetComponentsInChildren<UI_Equip_Element>().First(e => e.gameObject.activeInHierarchy && e.EquipData != null && e.EquipData.Idx == sword.Idx);
             int eid = piece.EquipData.Eid, crystals = PlayerPrefsBridge.Instance.Crystal;
             G.Click(piece.gameObject);
