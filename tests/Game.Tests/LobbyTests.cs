@@ -673,6 +673,31 @@ namespace Game.Tests
             G.RunUntil(() => plate.activeInHierarchy, "the served dish on its plate");
         }
 
+        /// <summary>
+        /// A dish's material on the cook page: a tap shows where it is found, and that source's
+        /// button leads there: the world map, the chapter that drops it marked with it.
+        /// </summary>
+        [Fact]
+        public void F12_ACookPagesMaterialShowsWhereItIsFoundAndLeadsThere()
+        {
+            NewPlayerInLobby();
+            G.Gm("goods " + (int)GameApp.LobbyFunction.Kitchen + " 1");
+            G.Click("UI_Main/Kitchen");
+            UI_KitchenNew_Logic kitchen = null;
+            G.RunUntil(() => (kitchen = G.Shown<UI_KitchenNew_Logic>()) != null, "the kitchen");
+            G.Click(kitchen.KitchensList[0].GetComponent<UI_KitchenNew_Temp_View>().AddFoodBtn);
+            UI_KitchenNew_CookTemp_Logic dish = null;
+            G.RunUntil(() => (dish = kitchen.GetComponentsInChildren<UI_KitchenNew_CookTemp_Logic>().FirstOrDefault(d => d.gameObject.activeInHierarchy)) != null, "the recipes");
+            G.Click(dish.gameObject);
+            Item material = (Item)Goods.GoodsFetcher.GetGoodsCopy(dish.Goods.CompoundMaterial1[0]);
+            G.Click(kitchen.CookFoodView.GetComponent<UI_KitchenNew_CookFood_View>().FoodMatParent.transform.Find(material.Idx.ToString()).gameObject);
+            UI_GetTips_View tips = G.Opened<UI_GetTips_View>("the material's sources");
+            Assert.Equal(material.SubClassPath, tips.GuideBtnList[0].Destination[0].text);
+            G.Click(tips.GuideBtnList[0].Parent[0].gameObject);
+            G.RunUntil(() => G.App is WorldApp, "the world map", 20);
+            G.RunUntil(() => Object.FindObjectsOfType<LevelInfo>().Any(l => l.LevelIdx == material.AcquirePath[0] && l.LevelUI != null && l.LevelUI.GetComponent<UI_LevelUI_View>().MaterialTips.activeInHierarchy), "the chapter that drops it, marked");
+        }
+
         [Fact]
         public void F13_ABuildingUpgradeIsPaidThenSpedUpWithDiamonds()
         {
