@@ -251,15 +251,17 @@ public static class Player
     }
 
     /// <summary>The active object below t that the rest of the path names, looking through the
-    /// containers of a placeholder's fields.</summary>
+    /// containers of a placeholder's fields (which `tree` leaves out: a path never names one, and
+    /// one read by name bears its holder's, such as a task row's idx that its buttons bear too).</summary>
     static Transform FindActive(Transform t, string[] parts, int next)
     {
         if (next == parts.Length) return t;
         foreach (Transform child in t)
         {
             if (!child.gameObject.activeInHierarchy) continue;
-            Transform found = child.name == parts[next] ? FindActive(child, parts, next + 1) : null;
-            if (found == null && EngineHost.IsFieldContainer(child)) found = FindActive(child, parts, next);
+            bool container = EngineHost.IsFieldContainer(child);
+            Transform found = !container && child.name == parts[next] ? FindActive(child, parts, next + 1) : null;
+            if (found == null && container) found = FindActive(child, parts, next);
             if (found != null) return found;
         }
         return null;
@@ -350,6 +352,11 @@ public static class Player
             GameObject root = EngineHost.CreatePlaceholder("AppLaucher", null);
             GameObject uiRoot = EngineHost.CreatePlaceholder("UI Root", root.transform);
             uiRoot.layer = 5;
+            // The UI stands below the scenes' floors: on the device NGUI scales its root to a few
+            // world units, so a scene camera's ray never meets a UI collider (the guide passes a
+            // tap on its hole to the floor tile under it by such a ray); unscaled here, 1280 units
+            // wide, at the origin it would stand across the floors.
+            uiRoot.transform.position = new Vector3(0f, -10000f, 0f);
             uiRoot.GetComponent<UIRoot>();
             GameObject uiCamera = EngineHost.CreatePlaceholder("UI Camera", uiRoot.transform);
             uiCamera.layer = 5;
