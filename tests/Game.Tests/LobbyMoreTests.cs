@@ -525,7 +525,9 @@ namespace Game.Tests
         {
             UI_GuildHall_View hall = InGuild();
             G.Click(hall.HRBtn);
-            G.Click(G.Opened<UI_GuildLobby_View>("the guild's lobby").guildManagerBtn);
+            UI_GuildLobby_View lobby = G.Opened<UI_GuildLobby_View>("the guild's lobby");
+            G.RunUntil(() => lobby.guildManagerBtn.activeInHierarchy, "the leader's management button");
+            G.Click(lobby.guildManagerBtn);
             UI_GuildManage_View manage = G.Opened<UI_GuildManage_View>("the management");
             int gold, banner;
             lock (G.State)
