@@ -800,7 +800,7 @@ public abstract class BattleApp : BaseApp
             }
             else
             {
-                labelNumber = (mOnFightView.CurBattleType == UI_OnFight_Logic.BattleType.NormalPVEBattle) ? mOnFightView.PVEEnenmyCardNum : mOnFightView.PVPEnenmyCardNum;
+                labelNumber = (mOnFightView.CurBattleType == OnFightBattleType.PVE) ? mOnFightView.PVEEnenmyCardNum : mOnFightView.PVPEnenmyCardNum;
             }
 
             Skill findSkill = null;
@@ -1289,7 +1289,7 @@ public abstract class BattleApp : BaseApp
         }
         else
         {
-            label = (mOnFightView.CurBattleType == UI_OnFight_Logic.BattleType.NormalPVEBattle) ? mOnFightView.PVEEnenmyCardNum : mOnFightView.PVPEnenmyCardNum;
+            label = (mOnFightView.CurBattleType == OnFightBattleType.PVE) ? mOnFightView.PVEEnenmyCardNum : mOnFightView.PVPEnenmyCardNum;
         }
         int cardnum = int.Parse(label.text.Split('x')[1]);
         label.text = "x" + mGlobalCardPile[1 ^ mPlayerTeam].Count;

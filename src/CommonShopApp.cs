@@ -24,7 +24,8 @@ public class CommonShopApp
 
     public CommonShopApp()
     {
-        // Handlers for messages 47 and 48 are registered here only when AppBridge exists.
+        // Handlers for messages 47 and 48 are registered only when AppBridge exists; otherwise
+        // shop replies wait for OpenUI, which registers them again on each open.
         if (AppBridge.Instance != null)
         {
             NetworkApp.Instance.RegisterProtocolHandler(default(ProtocolCategory), 47, S2C_ShopInfo);

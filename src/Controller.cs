@@ -19,10 +19,7 @@ public abstract class Controller : MonoBehaviour
     public enum HTeam
     {
         Player,
-        Monster,
-        Attacker = Player,
-        Defender = Monster,
-        InitialTeam
+        Monster
     }
 
     public enum BattleBubbleType

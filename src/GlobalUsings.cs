@@ -12,3 +12,8 @@ global using Serialize = WelbeDex.Classes.DataDesc.Serialize;
 global using Guilds = WelbeDex.Classes.DataDesc.Guilds;
 global using NetPacket = WelbeDex.Classes.Net.Protocol.NetPacket;
 global using Protocol = WelbeDex.Classes.Net.Protocol;
+
+// Types that BattleApp and MultiCardEventBehaviour name otherwise: the fight screen's battle type
+// (OnFightBattleType.PVE, src/EnumAliases.cs) and a card's selection state in the card game.
+global using OnFightBattleType = UI_OnFight_Logic.BattleType;
+global using EmCardState = UI_CardEvent_Card_Logic.SelectState;

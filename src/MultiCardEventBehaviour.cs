@@ -555,7 +555,7 @@ public class MultiCardEventBehaviour : EventBehaviour
             }
             for (int ii = 0; ii < mCardDic.Count; ii++)
             {
-                if (mCardDic[ii] == card && card.CurState != UI_CardEvent_Card_Logic.SelectState.Selected)
+                if (mCardDic[ii] == card && card.CurState != EmCardState.Selected)
                 {
                     if (!ChoosedDic.ContainsValue(card))
                         ChoosedDic.Add(ii, card);

@@ -336,7 +336,7 @@ public class MultiMonsterEventBehaviour : EventBehaviour
 	
 	public void OnBattleOver(PVEApp.BattleResult result)
 	{
-		if (result == PVEApp.BattleResult.Fail)
+		if (result == PVEApp.BattleResult.Lost)
 		{
 			MultiDungeonsApp app = mBaseApp as MultiDungeonsApp;
 			// In a team colosseum loss, the report is held back and the player is offered a paid

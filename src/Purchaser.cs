@@ -18,11 +18,11 @@ public class Purchaser : UnityEngine.MonoBehaviour, IStoreListener
         Googleplay = 2
     }
     
-    private PurchaseEventArgs mCurBuyPurchase = null;
+    private static PurchaseEventArgs mCurBuyPurchase = null;
     
-    private IStoreController m_StoreController;          // The Unity Purchasing system.
+    private static IStoreController m_StoreController;          // The Unity Purchasing system.
     
-    private IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
+    private static IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
 
     public void InitPurchaser()
     {

@@ -7,7 +7,7 @@ public class UI_BranchActivity_GameMode : MonoBehaviour {
     /// </summary>
     private ModeState mCurState = ModeState.InActivity;
 
-    private UI_BranchActivity_Logic.ChallengeGameMode mGameMode = UI_BranchActivity_Logic.ChallengeGameMode.SinglePlayer;
+    private UI_BranchActivity_Logic.ChallengeGameMode mGameMode = UI_BranchActivity_Logic.ChallengeGameMode.Single;
 
     public UILabel Cost;//花费门票
     public UILabel ChallengeState;//挑战模式这时间不能用
@@ -99,7 +99,7 @@ public class UI_BranchActivity_GameMode : MonoBehaviour {
     private void SetInCdState()
     {
         // Single and multi modes use different localisation keys for the remaining-cooldown text.
-        int timeKey = mGameMode == UI_BranchActivity_Logic.ChallengeGameMode.SinglePlayer ? singleActivitiesRemainTimeStringKey :
+        int timeKey = mGameMode == UI_BranchActivity_Logic.ChallengeGameMode.Single ? singleActivitiesRemainTimeStringKey :
                         multipleActivitiesRemainTimeStringKey;
         //挑战模式武器库道具CD剩余时间:
         //冷却时间剩余时间:{0}
@@ -158,7 +158,7 @@ public class UI_BranchActivity_GameMode : MonoBehaviour {
         }
 
         // Only multi-player mode shows the remaining activity time.
-        if (mGameMode == UI_BranchActivity_Logic.ChallengeGameMode.SinglePlayer)//单人
+        if (mGameMode == UI_BranchActivity_Logic.ChallengeGameMode.Single)//单人
         {
             RemainActivityTime.gameObject.SetActive(false);
         }
@@ -190,7 +190,7 @@ public class UI_BranchActivity_GameMode : MonoBehaviour {
             if (mRefreshTime > GameClient.ServerTime)
             {
                 int timeKey = mGameMode == 
-                    UI_BranchActivity_Logic.ChallengeGameMode.SinglePlayer?singleActivitiesRemainTimeStringKey:
+                    UI_BranchActivity_Logic.ChallengeGameMode.Single?singleActivitiesRemainTimeStringKey:
                     multipleActivitiesRemainTimeStringKey;
                 //挑战模式武器库道具CD剩余时间:
                 //冷却时间剩余时间:{0}

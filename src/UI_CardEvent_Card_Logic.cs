@@ -37,12 +37,12 @@ public class UI_CardEvent_Card_Logic : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Win (crown) and lose cards show only a face; every other type is a function card with an icon and
+	/// Normal and lose cards show only a face; every other type is a function card with an icon and
 	/// description.
 	/// </summary>
 	public bool NormalCard {
 		get { 
-			if (mType == MultiCardEventBehaviour.CardType.WinCard || mType == MultiCardEventBehaviour.CardType.LoseCard) {
+			if (mType == MultiCardEventBehaviour.CardType.Normal || mType == MultiCardEventBehaviour.CardType.LoseCard) {
                 return true;
             } else {
                 return false;
@@ -139,7 +139,7 @@ public class UI_CardEvent_Card_Logic : MonoBehaviour {
 	/// </summary>
 	private void ShowCardContent() {
 		if (NormalCard) {
-			if (mType == MultiCardEventBehaviour.CardType.WinCard) {
+			if (mType == MultiCardEventBehaviour.CardType.Normal) {
                 AssetsBridge.Instance.AsyncSpawnBunlde<Texture> (GUIBridge.Tex_UI_Adventure, "huangguanpai1",
                     delegate(Texture tex) {
 					if (tex != null) {
@@ -212,7 +212,7 @@ public class UI_CardEvent_Card_Logic : MonoBehaviour {
 		yield return new WaitForSeconds(animTime*0.5f);
 
 		if (NormalCard) {
-			if (mType == MultiCardEventBehaviour.CardType.WinCard) {
+			if (mType == MultiCardEventBehaviour.CardType.Normal) {
                 AssetsBridge.Instance.AsyncSpawnBunlde<Texture> (GUIBridge.Tex_UI_Adventure, "huangguanpai1",
                     delegate(Texture tex) {
 					if (tex != null) {
@@ -251,7 +251,7 @@ public class UI_CardEvent_Card_Logic : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Empty for win, lose or unknown types, which only use the frame texture.
+	/// Empty for normal, lose or unknown types, which only use the frame texture.
 	/// </summary>
 	private string GetCardIcon() {
 		string icon = string.Empty;

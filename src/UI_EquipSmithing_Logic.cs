@@ -329,7 +329,7 @@ public class UI_EquipSmithing_Logic : BaseUIView
                 mView.PageParent.repositionNow = true;
             }
             //弹出宝石分解界面
-            if (equip.MyEquipPlace == UI_Equip_Element.EquipPlace.Fit)
+            if (equip.MyEquipPlace == UI_Equip_Element.EquipPlace.Fitting)
             {
                 if (mChoosedEquip == equip)
                 {

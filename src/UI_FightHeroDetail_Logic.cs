@@ -182,7 +182,7 @@ public class UI_FightHeroDetail_Logic : BaseUIView
             // the card shows as needing a level.
             var vl = mHero.SkillCardPoolLimit[1][0];
             var vs = target.Level < vl;
-            var skillState = (vs == true ? UI_SkillCard_Logic.CardState.Locked : UI_SkillCard_Logic.CardState.Free);
+            var skillState = (vs == true ? UI_SkillCard_Logic.CardState.NeedLevel : UI_SkillCard_Logic.CardState.Free);
 
             mSkillCard[1].gameObject.SetActive(true);
             mSkillCard[1].gameObject.name = unique.Idx.ToString();
@@ -212,7 +212,7 @@ public class UI_FightHeroDetail_Logic : BaseUIView
             mView.SuperSkillLock.SetActive(vs);
             mView.SuperSkillUnlock.SetActive(!vs);
 
-            var skillState = (vs == true ? UI_SkillCard_Logic.CardState.Locked : UI_SkillCard_Logic.CardState.Free);
+            var skillState = (vs == true ? UI_SkillCard_Logic.CardState.NeedLevel : UI_SkillCard_Logic.CardState.Free);
 
             mSkillCard[2].gameObject.SetActive(true);
             mSkillCard[2].gameObject.name = active2.Idx.ToString();

@@ -116,7 +116,7 @@ public class UI_GuildHall_Logic : BaseUIView
             return;
         }
         string text = string.Empty;
-        if (chatType == UI_GuildChat_Logic.ChatType.WorldChat)
+        if (chatType == UI_GuildChat_Logic.ChatType.HornChat)
         {
             // Builds the channel prefix with empty content; if the message already contains that
             // prefix, it is shown as is, so the prefix is not added twice.

@@ -995,7 +995,7 @@ public class UI_HeroDetail_Logic : BaseUIView
             mSkillTips.SetBlackMask(false);
             UI_SkillCard_Logic mUISkillLogic = card.GetComponent<UI_SkillCard_Logic>();
 
-            if (mUISkillLogic != null && mUISkillLogic.State == UI_SkillCard_Logic.CardState.Empty)
+            if (mUISkillLogic != null && mUISkillLogic.State == UI_SkillCard_Logic.CardState.DeactiveUnlocked)
             {
                 Hashtable hTween = new Hashtable();
                 hTween.Add("islocal", true);

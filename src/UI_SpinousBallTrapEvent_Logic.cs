@@ -105,7 +105,7 @@ public class UI_SpinousBallTrapEvent_Logic : BaseUIView
         mView.SpinousBallTrapQTEHandIcon.gameObject.SetActive(false);
         mView.SpinousBallTrapQTEDropTipsIcon.gameObject.SetActive(false);
 
-        if (qteGameResult == UI_FrozenTrapEvent_Logic.QTEGameResule.Win)
+        if (qteGameResult == UI_FrozenTrapEvent_Logic.QTEGameResule.Sucess)
         {
             endMoveGO = mView.SpinousBallTrapQTESucessTips.gameObject;
         }
