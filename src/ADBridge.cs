@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ElvaZoEngine.Net.Http;
 using ElvaZoEngine.Utils;
+using ElvaZoEngine.Pojo.Json;
 using WelbeDex.Classes.Net.Protocol;
 /// <summary>
 /// 广告牌

@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.UserModule;
+using ElvaZoEngine.Pojo.Json;
 using ElvaZoEngine.Utils;
 using WelbeDex.Classes.DataDesc.Serialize;
 

@@ -1,11 +1,13 @@
 using UnityEngine;
 using System;
+using ElvaZoEngine.Game.Notification;
 using WelbeDex.Classes.Net;
 
 using ElvaZoEngine.Utils;
 using System.IO;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Game.Bridge;
+using ElvaZoEngine.Pojo.Notification;
 
 
 public class AppBridge : GameClient

@@ -1,9 +1,11 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using CommonServ.Protocol.GB;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using ElvaZoEngine.Utils;
+using ElvaZoEngine.Pojo.Json;
 using ElvaZoEngine.Base;
 using ElvaZoEngine.Net.Http;
 using WelbeDex.Classes;

@@ -2,7 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 using static WelbeDex.Classes.DataDesc.Serialize.Guide;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Serialize.RoomBuild;
 using System;
+using WelbeDex.Classes.DataDesc.Serialize.Torchlights;
 
 /// <summary>
 /// Base window: open, close, hide and show go through an optional tween, and clicks are blocked

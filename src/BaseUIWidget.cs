@@ -1,5 +1,7 @@
 using UnityEngine;
+using WelbeDex.Classes.DataDesc.Serialize6;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Serialize.Torchlights;
 
 public class BaseUIWidget : MonoBehaviour 
 {

@@ -5,6 +5,7 @@ using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
 using Operation = WelbeDex.Classes.Net.Protocol.Operation;
+using DevilSquare.GUI;
 
 public class BuildingUIController : MonoBehaviour {
 	private GameApp mGameApp;

@@ -10,6 +10,8 @@ using WelbeDex.Classes;
 using UnityEngine;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Data;
+using WelbeDex.Classes.Net.RequestDataCache;
 
 /// <summary>
 /// Runs one endless tower floor: builds both teams from saved prefs, reports the result, then shows

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
 using static WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
 using WelbeDex.Protocol;
+using WelbeDex.Sound;
 using WelbeDex.Classes.Net.Protocol;
 using System.IO;
 using System.Linq;

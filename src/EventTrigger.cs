@@ -1,3 +1,4 @@
+using ElvaZoEngine.LitJson;
 using UnityEngine;
 using ElvaZoEngine.Net.Http;
 

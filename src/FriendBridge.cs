@@ -1,4 +1,6 @@
 using UnityEngine;
+using WelbeDex.Classes.Utility;
+using WelbeDex.UI;
 using System.IO;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;

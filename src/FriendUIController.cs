@@ -1,6 +1,7 @@
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Protocol;
+using WelbeDex.Sound;
 
 /// <summary>
 /// Empty component with no members.

@@ -3,7 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
+using WelbeDex.Classes.Map;
+using WelbeDex.Classes.NetWork;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.Utils.Singleton;
 using WelbeDex.Game.Bridge;
 using UnityEngine;
 

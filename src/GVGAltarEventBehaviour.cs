@@ -1,6 +1,8 @@
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
+using WelbeDex.Classes.NetWork;
 using WelbeDex.Game.Bridge;
+using WelbeDex.Game.Controller;
 using ElvaZoEngine.Utils;
 using System.IO;
 using UnityEngine;

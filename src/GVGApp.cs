@@ -10,6 +10,7 @@ using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using static WelbeDex.Classes.DataDesc.Serialize.Dungeons;
 using static WelbeDex.Classes.DataDesc.Serialize.Hero;
+using WelbeDex.Classes.DataDesc.Serialize.StaticTable;
 using WelbeDex.Classes.DataDesc.Guilds;
 
 public class GVGApp : MultiBaseApp

@@ -1,4 +1,5 @@
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Support;
 using WelbeDex.Classes.Net.Protocol;
 using ElvaZoEngine.Utils;
 using System.Collections;

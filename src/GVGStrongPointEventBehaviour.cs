@@ -1,8 +1,14 @@
 using System.IO;
 using WelbeDex.Classes;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.UI;
 using WelbeDex.Classes.Net.Protocol;
+using WelbeDex.Classes.NetWork;
+using WelbeDex.Classes.Session;
 using WelbeDex.Game.Bridge;
+using WelbeDex.Game.Commands.Mt;
+using WelbeDex.UI;
+using LTLanguage;
 using UnityEngine;
 using UnityEngine.Serialization;
 

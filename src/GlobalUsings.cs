@@ -6,12 +6,13 @@
 global using DungeonsCamera = GameCamera;
 
 // Many files name sub-namespaces by their last part only (Serialize.Goods, Guilds.GuildMember,
-// NetPacket.SnapshotPlayer, Protocol.ProtocolBridge) while importing just the parent namespace,
-// which C# does not resolve.
+// NetPacket.SnapshotPlayer, Protocol.ProtocolBridge, Utils.TLog) while importing just the parent
+// namespace, which C# does not resolve.
 global using Serialize = WelbeDex.Classes.DataDesc.Serialize;
 global using Guilds = WelbeDex.Classes.DataDesc.Guilds;
 global using NetPacket = WelbeDex.Classes.Net.Protocol.NetPacket;
 global using Protocol = WelbeDex.Classes.Net.Protocol;
+global using Utils = ElvaZoEngine.Utils;
 
 // Types that BattleApp and MultiCardEventBehaviour name otherwise: the fight screen's battle type
 // (OnFightBattleType.PVE, src/EnumAliases.cs) and a card's selection state in the card game.

@@ -1,5 +1,7 @@
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Serialize.World;
+using WelbeDex.Classes.DataDesc.Serialize6;
 using static WelbeDex.Classes.DataDesc.Serialize.Guide;
 
 /// <summary>

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Serialize.World;
+using WelbeDex.Classes.DataDesc.Serialize6;
 using static WelbeDex.Classes.DataDesc.Serialize.Guide;
 
 /// <summary>

@@ -1,8 +1,10 @@
 using WelbeDex;
 using WelbeDex.Classes;
+using WelbeDex.Classes.Condition;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.Utils.ExpressionUtils;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using WelbeDex.Classes.Public;
 
 /// <summary>
 /// Keeps a level's ground tiles keyed by 2D position, obstacles as lists per position, and tiles

@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelbeDex.Services;
 
 /// <summary>
 /// Inspector-filled list of guide steps; the class holds data only and runs no logic.

@@ -1,7 +1,19 @@
+using ElvaZoEngine.Handle;
+using ElvaZoEngine.IO;
+using ElvaZoEngine.Res;
 using ElvaZoEngine.Net;
 using UnityEngine;
+using ElvaZoEngine.Unity.Graphics;
 using System.IO;
+using WelbeDex.Classes.Interface; 
+using WelbeDex.Service;
+using WelbeDex.Net;
+using WelbeDex.Classes.DataDesc.Logic;
 using WelbeDex.Classes.DataDesc.Serialize;
+using ElvaZoEngine.Core;
+using ElvaZoEngine.Unity.UI;
+using WelbeDex.Classes.Logic;
+using WelbeDex.Classes.Enums;
 
 /// <summary>
 /// Guild battle scene: the player's preset line-up against the opponent guild's heroes, reporting

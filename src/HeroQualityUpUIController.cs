@@ -4,6 +4,7 @@ using System.IO;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.DataDesc.Proto.Remote;
 using WelbeDex.Classes.Utils;
 
 public class HeroQualityUpUIController : MonoBehaviour

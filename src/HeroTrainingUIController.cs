@@ -6,6 +6,7 @@ using System.IO;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
+using WelbeDex.Classes.Sound;
 using WelbeDex.Classes;
 using ElvaZoEngine.Utils;
 using WelbeDex.Classes.Utils;

@@ -6,6 +6,7 @@ using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Manager;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataNotifier;
 
 public class KicthenNewUIController : MonoBehaviour {
 

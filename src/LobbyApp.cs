@@ -1,3 +1,5 @@
+using ElvaZoEngine.Handle;
+using ElvaZoEngine.Unity.UI;
 
 /// <summary>
 /// Lobby scene app; all behaviour comes from BaseApp.

@@ -3,6 +3,7 @@ using WelbeDex;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc;
 
+using WelbeDex.GUI;
 using UnityEngine.SceneManagement;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using ElvaZoEngine.Pojo.Json;
 #if UNITY_IPHONE
 using UnityEngine.iOS;
 #endif

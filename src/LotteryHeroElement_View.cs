@@ -1,5 +1,6 @@
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Services;
 
 /// <summary>
 /// One entry in the hero draw carousel, restyled when it enters or leaves the centre slot.

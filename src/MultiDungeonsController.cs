@@ -72,7 +72,7 @@ public class MultiDungeonsController : MultiController
         mWalkableMaskLayer = 0x1 << 10;
         mCurrentWaypoint = 0;
         // Speed is one tile width per WalkTime, so each tile takes 0.36 s.
-        mMoveSpeed = Ground.GroundWidth / WalkTime;
+        mMoveSpeed = WelbeDex.Classes.Public.Ground.GroundWidth / WalkTime;
         mSeeker = mGamePlayer.AddComponent<Seeker>();
         mGridGraph = gridGraph;
         mChanageDirInRunning = false;
@@ -418,7 +418,7 @@ public class MultiDungeonsController : MultiController
     /// </summary>
     void GetDestination()
     {
-        mDestinationPos = mGamePlayer.transform.position + mMoveDirection * Ground.GroundWidth;
+        mDestinationPos = mGamePlayer.transform.position + mMoveDirection * WelbeDex.Classes.Public.Ground.GroundWidth;
         RaycastHit hitInfo;
         if (Physics.Raycast(mDestinationPos + Vector3.up, Vector3.down, out hitInfo, 200, mWalkableMaskLayer))
         {

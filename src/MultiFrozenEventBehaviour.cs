@@ -1,9 +1,11 @@
 using System.Collections;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Serialize.Drama;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
 using UnityEngine;
 using ElvaZoEngine.Utils;
+using WelbeDex.Classes.EnumSpace;
 using System.Collections.Generic;
 
 /// <summary>

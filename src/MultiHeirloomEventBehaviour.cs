@@ -3,6 +3,7 @@ using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
 using System.IO;
 using UnityEngine;
+using WelbeDex.Classes.Public;
 
 /// <summary>
 /// Treasure event: shows a chest when visible, waits for the server reply after Beging, moves the

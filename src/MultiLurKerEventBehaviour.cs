@@ -3,6 +3,7 @@ using System.IO;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net.Protocol;
 using UnityEngine;
+using WelbeDex.Classes.Public;
 
 
 /// <summary>

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using WelbeDex.Classes.Net;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Net.Helper;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ElvaZoEngine.Pojo.Json;
 
 public class NativeBridge : MonoBehaviour {
 	private bool mIsShow = false;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using ElvaZoEngine.Utils;
+using WelbeDex.Classes.UserModule;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 

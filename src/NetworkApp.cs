@@ -4,11 +4,14 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ElvaZoEngine.Base;
+using ElvaZoEngine.Pojo.Json;
 using ElvaZoEngine.Utils;
 using ElvaZoEngine.Net;
+using WelbeDex.Classes.UserModule;
 
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Game.Domain.GameWorld;
 using WelbeDex.Classes.Net.Protocol;
 
 

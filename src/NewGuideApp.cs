@@ -5,7 +5,9 @@ using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
 using Pathfinding;
 using WelbeDex.Classes.Net.Protocol;
+using WelbeDex.Classes.UI.OnFight;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.Public;
 
 /// <summary>
 /// Drives the tutorial level: prologue, opening dialogue, the tap-to-walk approach to the boss,

@@ -1,6 +1,8 @@
 using System.IO;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.UI.BeforeFight;
+using WelbeDex.Classes.UI.OnFight;
 using WelbeDex.Classes.Utils;
 using UnityEngine;
 

@@ -1,4 +1,6 @@
 using LitJson;
+using ElvaZoEngine.Preload;
+using ElvaZoEngine.Resource;
 using UnityEngine;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
@@ -6,6 +8,8 @@ using ElvaZoEngine.Utils;
 using WelbeDex.Classes.Net;
 using WelbeDex.Classes.Net.Protocol;
 using DG;
+using WelbeDex.Classes.DataDesc.Serialize.Unit;
+using ElvaZoEngine.Language;
 using WelbeDex;
 using WelbeDex.Classes.DataDesc;
 using static WelbeDex.Classes.DataDesc.Serialize.Building;

@@ -2,6 +2,7 @@ using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
 using System.Collections;
 using System.Collections.Generic;
+using WelbeDex.Classes.Public;
 using Pathfinding;
 
 public class NewGuideHeroController : MonoBehaviour {

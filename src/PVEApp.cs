@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using Communication;
 using UnityEngine;
 
 public class PVEApp : BattleApp {

@@ -1,13 +1,19 @@
 using UnityEngine;
 using WelbeDex.Classes;
+using WelbeDex.Utils;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Factory;
 using WelbeDex.NetWork;
+using ElvaZoEngine.Core;
 using ElvaZoEngine.Net;
 using Pathfinding.Serialization.JsonFx;
 using WelbeDex.Classes.Net.Protocol;
+using WelbeDex.Configs;
+using WelbeDex.Classes.DataDesc.Observers;
 using MovementEffects;
+using WelbeDex.Classes.User;
 
 /// <summary>
 /// PVP battle that reuses the PVE battle flow; the local side is chosen by mPlayerTeam, and the

@@ -1,13 +1,17 @@
 using System;
 using UnityEngine;
 using WelbeDex.Classes;
+using WelbeDex.Utils;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Factory;
 using WelbeDex.NetWork;
+using ElvaZoEngine.Core;
 using ElvaZoEngine.Net;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
+using WelbeDex.Classes.DataDesc.Observers;
 using System.IO;
 using MovementEffects;
 

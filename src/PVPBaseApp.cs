@@ -3,13 +3,18 @@ using System.Runtime.InteropServices;
 using System.IO;
 using UnityEngine;
 using WelbeDex.Classes;
+using WelbeDex.Utils;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Factory;
 using WelbeDex.NetWork;
+using ElvaZoEngine.Core;
 using ElvaZoEngine.Net;
 using Pathfinding.Serialization.JsonFx;
 using WelbeDex.Classes.Net.Protocol;
+using WelbeDex.Configs;
+using WelbeDex.Classes.DataDesc.Observers;
 using MovementEffects;
 using static Controller;
 

@@ -1,6 +1,10 @@
 using UnityEngine;
 using System;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Serialize.Level;
+using WelbeDex.Classes.DataDesc.Serialize.RoomBuild;
+using WelbeDex.Classes.DataDesc.Serialize.Rune;
+using WelbeDex.Classes.DataDesc.Serialize.Torchlights;
 using static WelbeDex.Classes.DataDesc.Serialize.Item;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using makeGUI;
 using WelbeDex;
 using System.IO;
 using WelbeDex.Classes.DataDesc.Serialize;

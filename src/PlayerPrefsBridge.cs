@@ -7,6 +7,7 @@ using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.HandleMessage;
 using WelbeDex.Classes.Manager;
+using WelbeDex.Classes.DataDesc.Enum;
 
 using WelbeDex.Classes.DataDesc.Serialize;
 

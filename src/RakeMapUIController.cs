@@ -6,6 +6,7 @@ using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.DataDesc.Serialize.BaseData;
 using static WelbeDex.Classes.DataDesc.Serialize.Goods;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using ElvaZoEngine;
+using ElvaZoEngine.External;
 
 
 public class SoundBridge {

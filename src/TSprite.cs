@@ -3,9 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using WelbeDex.Classes;
+using WelbeDex.Classes.DataContainer;
+using WelbeDex.Classes.Logic;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Store;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.Singleton;
+using WelbeDex.Classes.Commponent;
 using DataDesc = WelbeDex.Classes.DataDesc;
 
 public class TSprite : MonoBehaviour

@@ -1,6 +1,7 @@
 using UnityEngine;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.UI;
 
 /// <summary>
 /// One ranking tier in the boss rewards: rank sprite, title and goods container.

@@ -1,8 +1,11 @@
 using WelbeDex.Classes;
+using WelbeDex.Classes.Condition;
+using WelbeDex.Classes.DataDesc.DynamicData;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.Utils.ExpressionUtils;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,7 @@
 using UnityEngine;
+using Assets.Scripts.Common.Descriptor;
+using Assets.Scripts.GUIScript.Controller;
+using Assets.Scripts.Model;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Utils;

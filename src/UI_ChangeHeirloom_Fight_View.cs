@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.UI;
 
 /// <summary>
 /// One selectable relic button; isLock and mHeirloom are state set at runtime.

@@ -2,6 +2,7 @@ using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Utils;
 using System;
+using Assets.Scripts.GUIScript.Unit.Hero;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,8 @@
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.UI;
+using WelbeDex.Classes.Utils.TipsTransfer;
 
  /// <summary>
  /// Kitchen team panel: food list, cook time, gold cost and change/confirm buttons.

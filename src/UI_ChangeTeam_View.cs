@@ -1,6 +1,7 @@
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.UI;
 
 
  /// <summary>

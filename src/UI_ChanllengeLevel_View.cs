@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelbeDex.Classes.UI;
 
 /// <summary>
 /// Challenge level panel with enemies, special rules, energy cost and remaining tries.

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using WelbeDex.Classes.Utility;
 using WelbeDex.Classes.DataDesc.Serialize;
 
 

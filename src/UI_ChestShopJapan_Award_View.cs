@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.UI;
 
 /// <summary>
 /// One prize cell in the chest shop; shows a hero card, an idle hero, goods or a random-hero slot.

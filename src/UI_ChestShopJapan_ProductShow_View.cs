@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.UI;
 using WelbeDex.Classes.Utils;
 
 /// <summary>

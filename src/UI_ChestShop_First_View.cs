@@ -1,4 +1,5 @@
 using UnityEngine;
+using Device;
 
 /// <summary>
 /// 弹窗宝箱商店首页

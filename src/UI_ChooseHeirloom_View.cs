@@ -1,4 +1,5 @@
 using UnityEngine;
+using Device;
 
 /// <summary>
 /// 设置出战随从宝物

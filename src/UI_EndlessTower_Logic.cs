@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Serialize.Attribute;
 using static WelbeDex.Classes.DataDesc.Serialize.MultiActivity;
 
 public class UI_EndlessTower_Logic : BaseUIView

@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelbeDex.Classes.GameSystem.GameBasic;
 
 /// <summary>
 /// Bindings for the endless tower season panel: ranking, clear state and season treasures.

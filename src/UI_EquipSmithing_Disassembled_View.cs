@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Device;
 using WelbeDex.Classes.DataDesc.Serialize;
 
 /// <summary>

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Managers;
 using WelbeDex.Classes.Utils;
 using ElvaZoEngine.Utils;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Device;
 
 public class UI_FightHeirloom_View : MonoBehaviour
 {

@@ -1,4 +1,5 @@
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Fetchers;
 using WelbeDex.Classes.Utils;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Device;
 /// <summary>
 /// 战斗内英雄tips界面的显示.
 /// </summary>

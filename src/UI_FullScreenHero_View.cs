@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelbeDex.Classes.DataDesc.Serialize.Client.Hero;
 
 /// <summary>
 /// Bindings for the full-screen hero showcase with its evaluation and scrolling comment (danmu)

@@ -2,9 +2,20 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using ElvaZoEngine.Utils;
+using WelbeDex.Classes.Gameplay.Utils;
+using WelbeDex.Classes.Gameplay;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc.Guilds;
 using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.DataDesc.NetProto;
+using WelbeDex.Classes.NetworkAdapter;
+using WelbeDex.Classes.DataDesc.Scenes;
+using WelbeDex.Classes.Gameplay.Guild;
+using ElvaZoEngine.Components.Diagram.Sprites;
+using WelbeDex.Classes.DataDesc.Struct;
+using WelbeDex.Classes.DataDesc.Serialize.Games;
+using WelbeDex.Services;
+using WelbeDex.Services.GameNetProto;
 
 public class UI_GVGMap_Logic : BaseUIView
 {

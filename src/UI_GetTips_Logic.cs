@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using Engine.Utility;
 using WelbeDex.Classes.DataDesc.Serialize;
 
 public class UI_GetTips_Logic : BaseUIView {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Engine.Utility;
 
 /// <summary>
 /// Draws chat emoticons above 3D characters, keeping at most one per target transform.

@@ -1,8 +1,10 @@
 using UnityEngine;
 
+using Device;
 using WelbeDex;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Data;
 
 /// <summary>
 /// 领取宝箱界面的显示.

@@ -2,8 +2,15 @@ using UnityEngine;
 using System;
 using WelbeDex.Classes.DataDesc.Guilds;
 using System.Collections.Generic;
+using WelbeDex.SubSystems;
+using ow.protocol.Game.Guild;
+using WelbeDex.Classes.Gameplay.Guild;
 using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.NetworkAdapter;
+using WelbeDex.Classes.DataDesc.NetProto;
 using ElvaZoEngine.Utils;
+using WelbeDex.Services.GameNetProto;
+using WelbeDex.Services;
 
 public class UI_GuildApply_Logic : BaseUIView
 {

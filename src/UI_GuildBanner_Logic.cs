@@ -2,7 +2,11 @@ using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
 using System.Collections.Generic;
 using ElvaZoEngine.Utils;
+using WelbeDex.Services;
+using WelbeDex.Services.GameNetProto;
 using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.DataDesc.NetProto;
+using WelbeDex.Classes.NetworkAdapter;
 
 public class UI_GuildBanner_Logic : BaseUIView
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.GUI;
 
 /// <summary>
 /// 公会更换旗帜界面视图脚本

@@ -1,3 +1,4 @@
+using LT.Tween;
 using static ChatUIBridge;
 using System;
 using System.Collections;

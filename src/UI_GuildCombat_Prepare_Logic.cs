@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelbeDex.Classes.Ui;
 using WelbeDex.Classes.Utils;
 using WelbeDex.Classes.DataDesc.Serialize;
 

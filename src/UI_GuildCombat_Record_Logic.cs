@@ -1,7 +1,10 @@
 using UnityEngine;
 
+using WelbeDex.Classes.Ui;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.DataDesc.DataSet;
 using WelbeDex.Classes.Manager;
+using WelbeDex.Classes.Common;
 
 public class UI_GuildCombat_Record_Logic : MonoBehaviour
 {

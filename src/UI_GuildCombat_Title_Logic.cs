@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelbeDex.Classes.Ui;
 using WelbeDex.Classes.Utils;
 
 public class UI_GuildCombat_Title_Logic : MonoBehaviour

@@ -1,5 +1,7 @@
 using UnityEngine;
+using WelbeDex.Classes.GUI;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Loader;
 using ElvaZoEngine.Utils;
 using WelbeDex.Classes;
 

@@ -1,5 +1,8 @@
 using UnityEngine;
+using WelbeDex.Classes.Ui;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.DataDesc.DataSet;
+using WelbeDex.View.UITools;
 
 public class UI_GuildCreate_Logic : BaseUIView
 {

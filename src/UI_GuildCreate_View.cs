@@ -1,4 +1,6 @@
+using WelbeDex.Classes.DataDesc.Loader;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.GUI;
 using ElvaZoEngine.Utils;
 
 using WelbeDex.Classes;

@@ -1,3 +1,4 @@
+using Role;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Guilds;
 

@@ -1,7 +1,10 @@
 using UnityEngine;
 using ElvaZoEngine.Utils;
 using WelbeDex.Classes;
+using WelbeDex.Classes.GUI;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Loader;
+using Engine.Utility;
 using System;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using WelbeDex.Classes.DataDesc.Serialize;
 using System;
+using WelbeDex.Mode;
 using static SceneBridge;
 using UnityEngine;
 

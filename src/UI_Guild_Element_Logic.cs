@@ -1,4 +1,6 @@
+using Role;
 using UnityEngine;
+using WelbeDex.Mode;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc.Guilds;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Device;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using UnityEngine;

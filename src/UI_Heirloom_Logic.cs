@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UIBase;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Net;
 

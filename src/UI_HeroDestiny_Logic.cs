@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
+using TUtility;
+using BeModules.ContextUI;
 using WelbeDex.Classes.Utils;
 
 /// <summary>

@@ -1,8 +1,10 @@
 using UnityEngine;
+using Tables;
 using System.Collections.Generic;
 using System.Collections;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Controllers;
 using WelbeDex.Classes.Utils;
 
 public class UI_HeroDetail_Logic : BaseUIView

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using WelbeDex.LT;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.Common.Client;
 
 
 

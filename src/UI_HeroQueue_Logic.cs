@@ -1,12 +1,34 @@
 using UnityEngine;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
+using EndlessTower.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Framework.Networking;
+using WelbeDex.Classes.DataDesc.Serialize.DataBridge;
+using WelbeDex.Classes.User.PlayerAttribute.Attribute;
 using System.Security.Permissions;
 using System.Security.Policy;
 using System;
+using WelbeDex.Classes.DataDesc.Result;
+using WelbeDex.Classes.User.PlayerAttribute;
 using WelbeDex.Classes.DataDesc;
+using WelbeDex.Classes.DataDesc.Serialize.Effort;
+using WelbeDex.Classes.Framework.Audio;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.Framework.Message;
+using DevilMessageCore.Messages;
+using WelbeDex.Classes.DataDesc.RefreshMsg;
 using WelbeDex.Classes.DataDesc.Serialize.Setting;
+using WelbeDex.Classes.Setting.TechSetting.Normal2903;
+using WelbeDex.Classes.Setting.TechSetting.Original2902;
+using WelbeDex.Classes.Framework;
+using WelbeDex.Classes.User.TuJian;
+using WelbeDex.Classes.Framework.Event;
+using WelbeDex.Classes.Framework.Scent;
+using WelbeDex.Classes.User.PlayerAttribute.Guide;
+using WelbeDex.Classes.Data.Sorting;
+using WelbeDex.GUI;
+using WelbeDex.Classes.Framework.Scene.Zoom;
+using XMaskingMath;
 
 public class UI_HeroQueue_Logic : BaseUIWidget
 {

@@ -2,6 +2,7 @@ using System;
 using WelbeDex;
 using WelbeDex.Classes;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Sys;
 using UnityEngine;
 
 public class UI_Hero_Element_Logic : MonoBehaviour

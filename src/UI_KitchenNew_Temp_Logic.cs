@@ -2,6 +2,7 @@ using UnityEngine;
 
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.View.System;
 
 
 /// <summary>

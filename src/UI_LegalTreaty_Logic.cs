@@ -1,6 +1,7 @@
 using UnityEngine;
  using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.View.System;
 using WelbeDex.Classes.Net.Protocol;
 
 

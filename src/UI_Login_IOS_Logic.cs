@@ -1,8 +1,15 @@
 #region StartUp
 using System.IO;
+using TCom;
+using Framework;
 using System.Security.Cryptography;
+using Framework.ExpressionParse;
+using Framework.LogicExpression;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
+using WelbeDex.Classes.Net.Protocol.ServPacket;
+using com.u2d;
+using WelbeDex.Game.MessageCenter;
 using UnityEngine;
 #endregion
 

@@ -1,7 +1,14 @@
 using System.Collections;
+using TCom;
+using Framework;
 using System.Security.Cryptography;
+using Framework.ExpressionParse;
+using Framework.LogicExpression;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.Net.Protocol.NetPacket;
+using WelbeDex.Classes.Net.Protocol.ServPacket;
+using WelbeDex.Game.MessageCenter;
+using com.u2d;
 using UnityEngine;
 
 /// <summary>

@@ -1,10 +1,13 @@
 using UnityEngine;
 using System.Collections;
+using MuGame;
+using Welrovo.Util;
 
 
 using WelbeDex.Classes.DataDesc.Serialize;
 
 using WelbeDex.Classes.Net.Protocol;
+using Welrovo.DeviceInfo;
 using System.Collections.Generic;
 
 public class UI_Main_Logic : BaseUIView

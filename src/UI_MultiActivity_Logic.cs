@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using LT.NetPack;
 /// <summary>
 /// Drives the multiplayer mini-game screen through loading, ready countdown, live play and the
 /// animated settlement; mView is fetched in OpenUI, so OpenUI must run before any other public

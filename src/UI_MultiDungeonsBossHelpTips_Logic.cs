@@ -1,4 +1,6 @@
 using UnityEngine;
+using WelbeDex.Logic;
+using WelbeDex.Bridge;
 
 /// <summary>
 /// One-off prompt; either button runs its callback, if any, and then destroys this object.

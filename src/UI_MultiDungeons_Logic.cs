@@ -1,8 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 using WelbeDex;
+using WelbeDex.Utils;
+using WelbeDex.Classes.Proto;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Play;
 
 using Object = UnityEngine.Object;
 

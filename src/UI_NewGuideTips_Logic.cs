@@ -1,5 +1,7 @@
 using UnityEngine;
 using WelbeDex;
+using WelbeDex.Utils;
+using WelbeDex.Classes.Play;
 
 /// <summary>
 /// Beginner tip screen; the background only closes it once the tip has been shown for two seconds.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using WelbeDex;
+using WelbeDex.View;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;

@@ -1,3 +1,4 @@
+using WelbeDex.View;
 using UnityEngine;
 
 public class UI_PVPCountDwonView : MonoBehaviour

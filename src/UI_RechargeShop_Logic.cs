@@ -6,6 +6,7 @@ using System;
 using WelbeDex.Classes.DataDesc;
 
 using ElvaZoEngine.Utils;
+using WelbeDex.Classes.PacketCmd;
 
 
 

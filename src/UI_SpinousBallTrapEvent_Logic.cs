@@ -1,4 +1,5 @@
 using System.Collections;
+using WelbeDex.Logics;
 using UnityEngine;
 
 

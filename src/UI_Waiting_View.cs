@@ -1,4 +1,7 @@
 using UnityEngine;
+using Assets.Scripts.Common.Descriptor;
+using Assets.Scripts.GUIScript.Controller;
+using Assets.Scripts.Model;
 
 /// <summary>
 /// Spinner sprite and tip label for the wait overlay.

@@ -1,3 +1,4 @@
+using WelbeDex.Classes.Condition;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Classes.Utils.TipsTransfer;
 using UnityEngine;
 using WelbeDex.Classes.DataDesc.Serialize;
 using System;

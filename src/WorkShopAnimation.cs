@@ -1,3 +1,4 @@
+using CalraRia;
 using UnityEngine;
 
 public class WorkShopAnimation : MonoBehaviour{

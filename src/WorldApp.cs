@@ -1,11 +1,13 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ElvaZoEngine.Net;
+using ElvaZoEngine.Notification;
 using ElvaZoEngine.Utils;
 using WelbeDex.Classes;
 using WelbeDex.Classes.Net.Protocol;
 using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.Utils;
+using WelbeDex.Timer;
 
 
 public class WorldApp : BaseApp

@@ -1,8 +1,17 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using ElvaZoEngine.Localization;
+using ElvaZoEngine.Launcher;
+using WelbeDex.Logic;
 using WelbeDex.Classes.DataDesc;
+using LTCommand;
+using WelbeDex.Classes.DataDesc.Detail;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.GameCore;
+using WelbeDex.Classes.GameCore.master_server;
+using WelbeDex.Classes.GameCore.msg_client;
+using WelbeDex.Classes.GameCore.player;
 using ElvaZoEngine;
 
 public class WorldMapUIController : MonoBehaviour
@@ -224,7 +233,7 @@ public class WorldMapUIController : MonoBehaviour
                             else
                             {
                                 levellist[i].gameObject.SetActive(false);
-                                ElvaZoEngine.Utils.TLog.Trace("章节信息有误！前置章节不存在！", "idx:{0}", curChapter);
+                                Utils.TLog.Trace("章节信息有误！前置章节不存在！", "idx:{0}", curChapter);
                             }
                         }
                     }

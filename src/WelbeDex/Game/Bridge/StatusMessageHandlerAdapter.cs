@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using WelbeDex.Classes.Net.Protocol;
+using WelbeDex.Classes.NetWork;
 using ElvaZoEngine.Net;
 using ElvaZoEngine.Utils;
 
