@@ -5,6 +5,7 @@ using WelbeDex.Classes.DataDesc.Serialize;
 using WelbeDex.Classes.DataDesc.Serialize.RoomBuild;
 using System;
 using WelbeDex.Classes.DataDesc.Serialize.Torchlights;
+namespace UIBase;
 
 /// <summary>
 /// Base window: open, close, hide and show go through an optional tween, and clicks are blocked

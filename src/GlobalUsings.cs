@@ -18,3 +18,7 @@ global using Utils = ElvaZoEngine.Utils;
 // (OnFightBattleType.PVE, src/EnumAliases.cs) and a card's selection state in the card game.
 global using OnFightBattleType = UI_OnFight_Logic.BattleType;
 global using EmCardState = UI_CardEvent_Card_Logic.SelectState;
+
+// The window base: UI_HeirloomTips_Logic names it UIBase.BaseUIView (and UI_Heirloom_Logic imports
+// UIBase), every other file BaseUIView.
+global using BaseUIView = UIBase.BaseUIView;

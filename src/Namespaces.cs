@@ -46,7 +46,6 @@ namespace Role { }
 namespace Tables { }
 namespace TCom { }
 namespace TUtility { }
-namespace UIBase { }
 namespace WelbeDex.Bridge { }
 namespace WelbeDex.Classes.Common.Client { }
 namespace WelbeDex.Classes.Commponent { }

@@ -6,7 +6,7 @@ using WelbeDex.Classes.DataDesc.Serialize;
 /// Tooltip for one heirloom: the left style shows current and next effect, the down style shows the
 /// effect plus the linked skill text.
 /// </summary>
-public class UI_HeirloomTips_Logic : BaseUIView
+public class UI_HeirloomTips_Logic : UIBase.BaseUIView
 {
 	private UI_HeirloomTips_View mView;
 	private float fixpos_y = 30.0f;
