@@ -1,4 +1,5 @@
 using System.Collections;
+using WelbeDex.Logics;
 using UnityEngine;
 
 
@@ -105,7 +106,7 @@ public class UI_SpinousBallTrapEvent_Logic : BaseUIView
         mView.SpinousBallTrapQTEHandIcon.gameObject.SetActive(false);
         mView.SpinousBallTrapQTEDropTipsIcon.gameObject.SetActive(false);
 
-        if (qteGameResult == UI_FrozenTrapEvent_Logic.QTEGameResule.Win)
+        if (qteGameResult == UI_FrozenTrapEvent_Logic.QTEGameResule.Sucess)
         {
             endMoveGO = mView.SpinousBallTrapQTESucessTips.gameObject;
         }
