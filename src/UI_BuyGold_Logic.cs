@@ -88,7 +88,8 @@ public class UI_BuyGold_Logic : BaseUIView
 		KeepCreazyMode,
 		KeepNormalMode,
 		ExitCreazyMode,
-		NormalMode,
+		// GameApp's name for the state just entered: its next spin is the crazy mode's.
+		NormalMode = EnterCreazyMode,
 	}
 
 	#endregion

@@ -183,21 +183,19 @@ namespace GameServer
             st.PushVigor(s);
         }
 
-        /// <summary>The gold screen opens in normal mode, without the crazy light (UI_BuyGold_Logic).</summary>
+        /// <summary>The gold screen opens in normal mode (UI_BuyGold_Logic).</summary>
         static void BuyGoldInfo(Session s, NetPacket.BuyGoldInfo p)
         {
             s.State.GoldCrazy = false;
-            s.State.GoldLight = false;
         }
 
         /// <summary>
         /// One spin of the gold machine: free while the gold building's free spins last, then
         /// BuyGoldCost diamonds. Three slots stop on a random goods of BuyGoldGoods (of
-        /// BuyRockGoldGoods while the screen keeps crazy mode); every BuyGold row whose goods came
-        /// up often enough pays its gold, raised by the building's BuyGoldAdd percent. One spin in
-        /// ten rocks: the screen enters crazy mode (keeps it if its light is up already), or
-        /// keeps it while in it; a spin in crazy mode without a rock leaves it and puts the light
-        /// out (GameApp.S2C_BuyGold, UI_BuyGold_Logic.BeginGame).
+        /// BuyRockGoldGoods in crazy mode); every BuyGold row whose goods came up often enough pays
+        /// its gold, raised by the building's BuyGoldAdd percent. One spin in ten rocks: the next
+        /// spin is in crazy mode, entered or kept; a spin without a rock leaves it
+        /// (GameApp.S2C_BuyGold, UI_BuyGold_Logic.BeginGame).
         /// </summary>
         static void BuyGold(Session s, NetPacket.BuyGold p)
         {
@@ -221,9 +219,7 @@ namespace GameServer
             st.PushAttribute(s, SnapGamePlayer.SGOLD_AMOUNT, st.Player.FreeBuyGoldAmount, st.Player.BuyGoldAmount);
 
             p.S_IsRock = PlayerState.Rand.Next(10) == 0;
-            bool crazy = st.GoldCrazy;
-            st.GoldCrazy = crazy ? p.S_IsRock : p.S_IsRock && st.GoldLight;
-            st.GoldLight = crazy ? p.S_IsRock : p.S_IsRock || st.GoldLight;
+            st.GoldCrazy = p.S_IsRock;
             p.S_DropPos = new int[3];
             Dictionary<int, int> drops = new Dictionary<int, int>();
             for (int i = 0; i < p.S_DropPos.Length; i++)

@@ -81,9 +81,8 @@ namespace GameServer
         public int SevenDayMark;
         public Dictionary<int, int[]> BoxCards;
         public int BoxCardState;
-        /// <summary>The gold screen keeps crazy mode; its crazy light is up.</summary>
+        /// <summary>The gold screen's next spin is in crazy mode.</summary>
         public bool GoldCrazy;
-        public bool GoldLight;
         public Dictionary<Product.ProductType, ShopState> Shops = new Dictionary<Product.ProductType, ShopState>();
         #endregion
 
