@@ -37,7 +37,6 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             Props,
             SOULSTONE,
             Scroll,
-            Stuff,
             Token,
             Toy,
             Treasure,
@@ -55,6 +54,9 @@ namespace WelbeDex.Classes.DataDesc.Serialize
             FOOD = Food,
             食物 = Food,
             FRAGMENT = Fragment,
+            // The kitchen's ingredients: the chest screen's name (UI_ChestItemNew_Logic labels them
+            // Ingredient), the new kitchen's CUISINE_MATERIAL.
+            Stuff = CUISINE_MATERIAL,
         }
 
         public int[] AcquirePath;
