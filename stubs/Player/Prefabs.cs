@@ -359,12 +359,17 @@ public static class Prefabs
     /// and its enter button stands on it: the code never shows or hides the button, and its path
     /// runs only there (EndlessTowerUIController.C2S_EnterEndlessTower reads the signed-up floor,
     /// and a team short of living heroes goes to the team window, whose answer fills the panel's
-    /// hero grid: elements made while the panel is hidden would not wake).
+    /// hero grid: elements made while the panel is hidden would not wake). The floor card's
+    /// template is the first card of the floors' grid, hidden: UI_EndlessTower_Logic shows it as the
+    /// lower floor's card (unmoved, laid out by the grid's Reposition) and shows each clone it makes
+    /// of it, so with no lower floor it stays hidden.
     /// </summary>
     static void EndlessTower(UI_EndlessTower_View view)
     {
         view.Teampanel.gameObject.SetActive(false);
         view.EnterFightBtn.transform.SetParent(view.Teampanel.transform, false);
+        view.FightTemple.transform.SetParent(view.FightTempleParent.transform, false);
+        view.FightTemple.gameObject.SetActive(false);
     }
 
     /// <summary>
