@@ -155,6 +155,16 @@ public static class Prefabs
         // A hero model's TSprite names its hero (nothing in the code sets Idx): the first hero
         // row of the model's resource (UI_HeroEquip_Logic.RefreshUI finds the hero by it).
         else if (c is TSprite) ((TSprite)c).Idx = HeroOfModel(c.name.Replace("(Clone)", ""));
+        // A fight's camera path (a prefab of the CameraPath folder, loaded at the root) runs
+        // between the two points the code sets: a fight's entry ends its second leg on the
+        // battle's view (MultiMonsterEventBehaviour._EnterBattle, BattleCamera's
+        // BATTLE_DEFAULT_ATTACKER_POSITON), BattleCamera.SetResetMovement and the dynamic roam set
+        // both, OverTurnCameraPath turns both. Blank points past them ran the camera on to the
+        // origin, behind the player's fighters, whose tap then found the monster in front.
+        else if (c is CameraPath && c.transform.parent == null)
+        {
+            while (((CameraPath)c).numberOfPoints > 2) ((CameraPath)c).RemovePoint(2);
+        }
     }
 
     static int HeroOfModel(string resName)

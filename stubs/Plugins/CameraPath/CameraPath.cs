@@ -60,6 +60,12 @@ public class CameraPath : MonoBehaviour
         return this[Mathf.Clamp(index, 0, mPoints.Count - 1)];
     }
 
+    /// <summary>Takes the point at that index out of the path.</summary>
+    public void RemovePoint(int index)
+    {
+        mPoints.RemoveAt(index);
+    }
+
     /// <summary>The point nearest to a per-point percentage.</summary>
     public int GetNearestPointIndex(float percentage)
     {
