@@ -94,8 +94,8 @@ public class PVPUIController : MonoBehaviour
         if(PlayerPrefsBridge.Instance.PvpTicket < PvpSetting.Instance.MaxTicket)
         {
             // The next ticket is ready in the time until full, taken modulo the per-ticket time.
-            // Example: full at 250 s with a 100 s speed means the next ticket is ready in 50 s.
-            long leftovers    = PlayerPrefsBridge.Instance.PvpTicketMaxTime % PvpSetting.Instance.TicketRecoverSpeed;
+            // Example: full 250 s from now with a 100 s speed means the next ticket is ready in 50 s.
+            long leftovers    = (PlayerPrefsBridge.Instance.PvpTicketMaxTime - GameClient.ServerTime) % PvpSetting.Instance.TicketRecoverSpeed;
             mTicketRecoveTime = GameClient.ServerTime + leftovers;
         }
         else

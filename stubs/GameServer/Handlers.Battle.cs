@@ -158,12 +158,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The time left until the tickets are full, as the client counts it down (the next ticket
-        /// comes in this time modulo TicketRecoverSpeed, PVPUIController.S2C_PVPInfo); 0 when full.
+        /// The server time the tickets are full at, as the client reads it (PVPUIController's
+        /// PVPKeyRecoverTime counts the next ticket down as its distance from now modulo
+        /// TicketRecoverSpeed, and shows the tickets full once it has passed); 0 when full.
         /// </summary>
         private static long TicketFullTime(PlayerState st)
         {
-            return st.Player.PvpTicket < PvpSetting.Instance.MaxTicket ? Math.Max(0, st.PvpTicketFullTime - PlayerState.Now) : 0;
+            return st.Player.PvpTicket < PvpSetting.Instance.MaxTicket ? st.PvpTicketFullTime : 0;
         }
 
         /// <summary>

@@ -58,6 +58,10 @@ public static class Prefabs
             // PVPUIController._OnOpenDanGradingRewardsPageDelegate: the rewards of six stages.
             case "UI_NormalPVP_View.DanGradingRewards":
                 return 6;
+            // A key per ticket up to full: UI_NormalPVP_Logic.UpdatePVPKeys darkens the keys past
+            // the tickets held and counts the next ticket down while one is dark.
+            case "UI_NormalPVP_View.PvpKeys":
+                return WelbeDex.Classes.DataDesc.Serialize.Setting.PvpSetting.Instance.MaxTicket;
             // UI_ChestRewardNew_Logic drops a chest list in waves of one to three chests, each
             // into the container for its wave's size.
             case "UI_ChestRewardNew_View.chestContainers":

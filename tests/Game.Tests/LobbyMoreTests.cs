@@ -657,7 +657,8 @@ namespace Game.Tests
 
         /// <summary>
         /// A ticket short of the full ones comes back after its time: with the game's clock at the
-        /// wall clock's pace, the open arena asks the server again only then, and shows it.
+        /// wall clock's pace, the open arena counts it down, asks the server again only then, and
+        /// shows it.
         /// </summary>
         [Fact]
         public void F23_ATicketComesBackAfterItsTimeAndTheArenaAsksOnlyThen()
@@ -668,20 +669,24 @@ namespace Game.Tests
             G.Relaunch();
             G.InLobby();
             lock (G.State) G.State.PvpTicketFullTime = GameServer.PlayerState.Now + 4000;
-            OpenArena();
+            UI_NormalPVP_View page = OpenArena();
             Assert.Equal(max - 1, PlayerPrefsBridge.Instance.PvpTicket);
+            Assert.Contains("00:0", page.RecoverCountDown.text);
             int asked = 0;
             short last = 0;
             System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
             while (clock.Elapsed.TotalSeconds < 6)
             {
-                G.Step();
+                // A frame runs once the server's clock has reached the game's: the game's clock
+                // goes at the wall clock's pace, never ahead of the server's, as on a device.
+                if (GameClient.ServerTime <= GameServer.PlayerState.Now) G.Step();
                 short sent = NetworkApp.Instance.SentProtocolCode;
                 if (sent == (short)ProtocolIndex.PVPInfo && last != sent) asked++;
                 last = sent;
                 System.Threading.Thread.Sleep(25);
             }
             Assert.Equal(max, PlayerPrefsBridge.Instance.PvpTicket);
+            Assert.Equal(LTLocalization.Get(920530004), page.RecoverCountDown.text);
             Assert.InRange(asked, 1, 2);
             G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
         }
