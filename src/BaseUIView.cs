@@ -2,7 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using static WelbeDex.Classes.DataDesc.Serialize.Guide;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.DataDesc.Serialize.RoomBuild;
 using System;
+using WelbeDex.Classes.DataDesc.Serialize.Torchlights;
+namespace UIBase;
 
 /// <summary>
 /// Base window: open, close, hide and show go through an optional tween, and clicks are blocked

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Managers;
 using WelbeDex.Classes.Utils;
 using ElvaZoEngine.Utils;
 using UnityEngine;
@@ -329,7 +330,7 @@ public class UI_EquipSmithing_Logic : BaseUIView
                 mView.PageParent.repositionNow = true;
             }
             //弹出宝石分解界面
-            if (equip.MyEquipPlace == UI_Equip_Element.EquipPlace.Fit)
+            if (equip.MyEquipPlace == UI_Equip_Element.EquipPlace.Fitting)
             {
                 if (mChoosedEquip == equip)
                 {

@@ -1,8 +1,10 @@
 using UnityEngine;
+using Tables;
 using System.Collections.Generic;
 using System.Collections;
 using WelbeDex.Classes.DataDesc;
 using WelbeDex.Classes.DataDesc.Serialize;
+using WelbeDex.Classes.Controllers;
 using WelbeDex.Classes.Utils;
 
 public class UI_HeroDetail_Logic : BaseUIView
@@ -995,7 +997,7 @@ public class UI_HeroDetail_Logic : BaseUIView
             mSkillTips.SetBlackMask(false);
             UI_SkillCard_Logic mUISkillLogic = card.GetComponent<UI_SkillCard_Logic>();
 
-            if (mUISkillLogic != null && mUISkillLogic.State == UI_SkillCard_Logic.CardState.Empty)
+            if (mUISkillLogic != null && mUISkillLogic.State == UI_SkillCard_Logic.CardState.DeactiveUnlocked)
             {
                 Hashtable hTween = new Hashtable();
                 hTween.Add("islocal", true);
