@@ -58,6 +58,10 @@ public static class Prefabs
             // PVPUIController._OnOpenDanGradingRewardsPageDelegate: the rewards of six stages.
             case "UI_NormalPVP_View.DanGradingRewards":
                 return 6;
+            // A key per ticket up to full: UI_NormalPVP_Logic.UpdatePVPKeys darkens the keys past
+            // the tickets held and counts the next ticket down while one is dark.
+            case "UI_NormalPVP_View.PvpKeys":
+                return WelbeDex.Classes.DataDesc.Serialize.Setting.PvpSetting.Instance.MaxTicket;
             // UI_ChestRewardNew_Logic drops a chest list in waves of one to three chests, each
             // into the container for its wave's size.
             case "UI_ChestRewardNew_View.chestContainers":
@@ -155,6 +159,16 @@ public static class Prefabs
         // A hero model's TSprite names its hero (nothing in the code sets Idx): the first hero
         // row of the model's resource (UI_HeroEquip_Logic.RefreshUI finds the hero by it).
         else if (c is TSprite) ((TSprite)c).Idx = HeroOfModel(c.name.Replace("(Clone)", ""));
+        // A fight's camera path (a prefab of the CameraPath folder, loaded at the root) runs
+        // between the two points the code sets: a fight's entry ends its second leg on the
+        // battle's view (MultiMonsterEventBehaviour._EnterBattle, BattleCamera's
+        // BATTLE_DEFAULT_ATTACKER_POSITON), BattleCamera.SetResetMovement and the dynamic roam set
+        // both, OverTurnCameraPath turns both. Blank points past them ran the camera on to the
+        // origin, behind the player's fighters, whose tap then found the monster in front.
+        else if (c is CameraPath && c.transform.parent == null)
+        {
+            while (((CameraPath)c).numberOfPoints > 2) ((CameraPath)c).RemovePoint(2);
+        }
     }
 
     static int HeroOfModel(string resName)
@@ -359,12 +373,17 @@ public static class Prefabs
     /// and its enter button stands on it: the code never shows or hides the button, and its path
     /// runs only there (EndlessTowerUIController.C2S_EnterEndlessTower reads the signed-up floor,
     /// and a team short of living heroes goes to the team window, whose answer fills the panel's
-    /// hero grid: elements made while the panel is hidden would not wake).
+    /// hero grid: elements made while the panel is hidden would not wake). The floor card's
+    /// template is the first card of the floors' grid, hidden: UI_EndlessTower_Logic shows it as the
+    /// lower floor's card (unmoved, laid out by the grid's Reposition) and shows each clone it makes
+    /// of it, so with no lower floor it stays hidden.
     /// </summary>
     static void EndlessTower(UI_EndlessTower_View view)
     {
         view.Teampanel.gameObject.SetActive(false);
         view.EnterFightBtn.transform.SetParent(view.Teampanel.transform, false);
+        view.FightTemple.transform.SetParent(view.FightTempleParent.transform, false);
+        view.FightTemple.gameObject.SetActive(false);
     }
 
     /// <summary>
