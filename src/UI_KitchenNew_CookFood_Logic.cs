@@ -246,7 +246,7 @@ public class UI_KitchenNew_CookFood_Logic : MonoBehaviour {
         //花费金币数
         mCookFoodView.Gold.text = LTLocalization.Get(920620047, (good.CompoundGold * num));
 
-        string str = GUIBridge.ConvertToTimeString((good.CompoundTime * num), 0);
+        string str = GUIBridge.ConvertToTimeString((good.CompoundTime * num) * 1000L, 0);
         mCookFoodView.Time.text = LTLocalization.Get(920620048, str);
     }
 
