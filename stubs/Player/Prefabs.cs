@@ -118,6 +118,9 @@ public static class Prefabs
         else if (c is UI_EndlessTower_View) EndlessTower((UI_EndlessTower_View)c);
         // The arena's search part is shown when a search starts (UI_NormalPVP_Logic.ShowSearchDelegate).
         else if (c is UI_NormalPVP_View) ((UI_NormalPVP_View)c).Search.SetActive(false);
+        // The gold machine's result confirm shows once a spin's reward is counted
+        // (UI_BuyGold_Logic.WaitToRetry); Rebegin hides it again.
+        else if (c is UI_BuyGold_View) ((UI_BuyGold_View)c).ConfirmRewardsBtn.SetActive(false);
         else if (c is UI_EquipSmithing_View) EquipSmithing((UI_EquipSmithing_View)c);
         else if (c is UI_ChestRewardNew_View) ChestReward((UI_ChestRewardNew_View)c);
         else if (c is UI_GameEvent_Chest) Chest((UI_GameEvent_Chest)c);
