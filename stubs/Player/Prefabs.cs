@@ -147,6 +147,9 @@ public static class Prefabs
         else if (c is UI_PVP_Popup_View) PvpPopups((UI_PVP_Popup_View)c);
         else if (c is UI_RollNotification_View) RollNotification((UI_RollNotification_View)c);
         else if (c is UI_Equip_Element) EquipElement((UI_Equip_Element)c);
+        // A hero card's recruit progress (its bar and count) stands in the container that the card
+        // hides for a held hero (UI_Hero_Element_Logic.Reset; the count is never cleared).
+        else if (c is UI_Hero_Element_View) HeroElement((UI_Hero_Element_View)c);
         // A wheel's drag area lies on its scroll view, the panel its spring moves: UI_Wheels turns
         // the wheel by sending the drag area OnScroll, which scrolls the scroll view above it.
         else if (c is UI_Wheels) ((UI_Wheels)c).scrollView.transform.SetParent(((UI_Wheels)c).mSpringPanel.GetComponent<UIScrollView>().transform, false);
@@ -352,6 +355,12 @@ public static class Prefabs
         detail.transform.SetParent(table, false);
         detail.LvUpBtn.transform.SetParent(element.DetailBtnNode.transform, false);
         detail.FitOrOutBtn.transform.SetParent(element.DetailBtnNode.transform, false);
+    }
+
+    static void HeroElement(UI_Hero_Element_View view)
+    {
+        view.progressBarBackground.transform.SetParent(view.recruitProgressContainer.transform, false);
+        view.recruitProgressLabel.transform.SetParent(view.recruitProgressContainer.transform, false);
     }
 
     /// <summary>
