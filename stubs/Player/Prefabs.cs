@@ -81,6 +81,10 @@ public static class Prefabs
                 return BattleData.MAX_QUEUE_NUMBER;
             case "UI_BeforeFight_View.DetailBtnListener":
                 return 2 * BattleData.MAX_QUEUE_NUMBER;
+            // The fight's speed switch: its 2x button and its 1x button (UI_OnFight_Logic.
+            // OnBattleSpeedChange shows one of the two, both hidden below UnlockQuickBattle).
+            case "UI_OnFight_View.SwichSpeed":
+                return 2;
             // A fight's target slots, one per front place of the picked card's side, each with its
             // parts (UI_OnFight_Logic.SetSkillTarget fills three).
             case "UI_OnFight_View.SkillTaget":
