@@ -206,20 +206,25 @@ public static class Player
     }
 
     /// <summary>
-    /// "path#n": the n-th (from 1) active object of the path's last name under its parent, in
-    /// `tree`'s order, for siblings that share a name (buttons cloned from one template).
+    /// "path#n": the n-th (from 1) active object of the path's name marked #n under its parent, in
+    /// `tree`'s order, for siblings that share a name (buttons cloned from one template); the path
+    /// may go on below it ("rows/2#2/ShowInfoBtn": a button of the second row named 2).
     /// </summary>
     static GameObject NthNamed(string argument)
     {
         int hash = argument.LastIndexOf('#');
         int slash = hash < 0 ? -1 : argument.LastIndexOf('/', hash);
+        int end = hash < 0 ? -1 : argument.IndexOf('/', hash);
         int n;
-        if (slash < 0 || !int.TryParse(argument.Substring(hash + 1), out n)) return null;
+        if (slash < 0 || !int.TryParse(end < 0 ? argument.Substring(hash + 1) : argument.Substring(hash + 1, end - hash - 1), out n)) return null;
         GameObject parent = GameObject.Find(argument.Substring(0, slash));
         string name = argument.Substring(slash + 1, hash - slash - 1);
         List<GameObject> named = new List<GameObject>();
         if (parent != null) CollectNamed(parent.transform, name, named);
-        return n >= 1 && n <= named.Count ? named[n - 1] : null;
+        GameObject nth = n >= 1 && n <= named.Count ? named[n - 1] : null;
+        if (nth == null || end < 0) return nth;
+        Transform below = FindActive(nth.transform, argument.Substring(end + 1).Split('/'), 0);
+        return below != null ? below.gameObject : null;
     }
 
     static void CollectNamed(Transform parent, string name, List<GameObject> named)
