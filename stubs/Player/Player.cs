@@ -354,7 +354,7 @@ public static class Player
             uiRoot.layer = 5;
             // The UI stands below the scenes' floors: on the device NGUI scales its root to a few
             // world units, so a scene camera's ray never meets a UI collider (the guide passes a
-            // tap on its hole to the floor tile under it by such a ray); unscaled here, 1280 units
+            // tap on its hole to the floor tile under it by such a ray); unscaled here, 960 units
             // wide, at the origin it would stand across the floors.
             uiRoot.transform.position = new Vector3(0f, -10000f, 0f);
             uiRoot.GetComponent<UIRoot>();

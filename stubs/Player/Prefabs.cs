@@ -338,12 +338,12 @@ public static class Prefabs
     }
 
     /// <summary>
-    /// The roll ticker's places: a line starts at the screen's right edge (the UI root's 1280-wide
+    /// The roll ticker's places: a line starts at the screen's right edge (the UI root's 960-wide
     /// design screen) and scrolls past its left one; two lines keep a gap between them.
     /// </summary>
     static void RollNotification(UI_RollNotification_View view)
     {
-        view.CreatePos = new Vector3(640f, 0f, 0f);
+        view.CreatePos = new Vector3(480f, 0f, 0f);
         view.Distance = 100f;
     }
 

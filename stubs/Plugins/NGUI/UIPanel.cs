@@ -231,9 +231,12 @@ public class UIPanel : UIRect
 /// </summary>
 public class UIRoot : MonoBehaviour
 {
-    /// <summary>Size the UI is designed for.</summary>
-    public int manualWidth = 1280;
-    public int manualHeight = 720;
+    /// <summary>
+    /// Size the UI is designed for, 960x640 (the guide's masks speak of manualHeight 640; the
+    /// crossbow's bats fly 1000 units and count as escaped only once past the width from their start).
+    /// </summary>
+    public int manualWidth = 960;
+    public int manualHeight = 640;
 
     /// <summary>Height of the screen in virtual pixels.</summary>
     public int activeHeight
