@@ -384,12 +384,21 @@ namespace GameServer
             p.S_HistoryList = new List<PVPBattleResult>(s.State.PvpHistory);
         }
 
-        /// <summary>The players in the arena (an arena taken), highest arena first, the first registered first at a tie.</summary>
+        /// <summary>
+        /// The server's players that take part (takesPart), the highest score first, the first
+        /// registered first at a tie.
+        /// </summary>
+        private static List<PlayerState> Ranking(Session s, Predicate<PlayerState> takesPart, Func<PlayerState, int> score)
+        {
+            List<PlayerState> ranked = s.Store.Players.FindAll(other => other.Player != null && takesPart(other));
+            ranked.Sort((a, b) => score(a) != score(b) ? score(b).CompareTo(score(a)) : a.Player.Idx.CompareTo(b.Player.Idx));
+            return ranked;
+        }
+
+        /// <summary>The players in the arena (an arena taken), highest arena first.</summary>
         private static List<PlayerState> ArenaRanking(Session s)
         {
-            List<PlayerState> ranked = s.Store.Players.FindAll(other => other.Player != null && other.Player.PVPIdx > 0);
-            ranked.Sort((a, b) => a.Player.PVPIdx != b.Player.PVPIdx ? b.Player.PVPIdx.CompareTo(a.Player.PVPIdx) : a.Player.Idx.CompareTo(b.Player.Idx));
-            return ranked;
+            return Ranking(s, other => other.Player.PVPIdx > 0, other => other.Player.PVPIdx);
         }
 
         /// <summary>The arena ranking (rank 0 first), the first page holding everyone.</summary>
@@ -480,12 +489,10 @@ namespace GameServer
             p.S_SpecialHaloList = new int[0];
         }
 
-        /// <summary>The players signed up in the tower, most floors won first, the first registered first at a tie.</summary>
+        /// <summary>The players signed up in the tower, most floors won first.</summary>
         private static List<PlayerState> TowerRanking(Session s)
         {
-            List<PlayerState> ranked = s.Store.Players.FindAll(other => other.Player != null && other.EndlessTowerIdx > 0);
-            ranked.Sort((a, b) => a.EndlessTowerBest != b.EndlessTowerBest ? b.EndlessTowerBest.CompareTo(a.EndlessTowerBest) : a.Player.Idx.CompareTo(b.Player.Idx));
-            return ranked;
+            return Ranking(s, other => other.EndlessTowerIdx > 0, other => other.EndlessTowerBest);
         }
 
         /// <summary>The tower ranking, player name to floors won, in ranking order (the client ranks the rows as they come).</summary>
@@ -613,12 +620,10 @@ namespace GameServer
             return bossHero != null ? Math.Max(0, bossHero.MaxHp - st.BossDamage) : 0;
         }
 
-        /// <summary>The players of the server who dealt the boss damage, the most first, the first registered first at a tie.</summary>
+        /// <summary>The players of the server who dealt the boss damage, the most first.</summary>
         private static List<PlayerState> BossRanking(Session s)
         {
-            List<PlayerState> ranked = s.Store.Players.FindAll(other => other.Player != null && other.BossDamage > 0);
-            ranked.Sort((a, b) => a.BossDamage != b.BossDamage ? b.BossDamage.CompareTo(a.BossDamage) : a.Player.Idx.CompareTo(b.Player.Idx));
-            return ranked;
+            return Ranking(s, other => other.BossDamage > 0, other => other.BossDamage);
         }
 
         /// <summary>

@@ -695,13 +695,7 @@ namespace Game.Tests
             G.Click(path);
             T screen = G.Opened<T>("the level's screen");
             Assert.Contains(level.Name, G.Texts(screen.gameObject));
-            G.Click(screen.EnterBtn);
-            G.Settle();
-            if (G.Shown<UI_ChangeTeam_Logic>() != null)
-            {
-                ChooseTeam(3);
-                G.Click(screen.EnterBtn);
-            }
+            EnterWithTeam(screen.EnterBtn);
             G.RunUntil(() => G.App is MultiDungeonsApp, "the level's dungeon", 20);
             lock (G.State) Assert.Contains(level.Idx, G.State.EnteredChapters);
             MultiDungeonsController hero = (MultiDungeonsController)((MultiDungeonsApp)G.App).Controller;
@@ -766,6 +760,21 @@ namespace Game.Tests
             ThroughDialogues(() => UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>() != null, "the boss's fight");
             Controller[] enemies = UnityEngine.Object.FindObjectsOfType<Controller>().Where(c => c.TeamIdx == (int)Controller.HTeam.Monster && !c.IsEmpty).ToArray();
             Assert.Equal(boss.BattleHero[0, 0], Assert.Single(enemies).Sprite.Idx);
+        }
+
+        /// <summary>
+        /// Taps an enter button; where the team window opens first (the team short of heroes),
+        /// deploys three heroes there and taps the button again.
+        /// </summary>
+        void EnterWithTeam(GameObject enter)
+        {
+            G.Click(enter);
+            G.Settle();
+            if (G.Shown<UI_ChangeTeam_Logic>() != null)
+            {
+                ChooseTeam(3);
+                G.Click(enter);
+            }
         }
 
         /// <summary>Picks the first count heroes of the team window's pool and deploys them.</summary>
@@ -1143,13 +1152,7 @@ namespace Game.Tests
             G.Click("UI_Main/BottomWheel");
             G.Click("UI_Main/BossFight");
             UI_BossFight_View view = G.Opened<UI_BossFight_View>("the boss screen");
-            G.Click(view.GotoBtn);
-            G.Settle();
-            if (G.Shown<UI_ChangeTeam_Logic>() != null)
-            {
-                ChooseTeam(3);
-                G.Click(view.GotoBtn);
-            }
+            EnterWithTeam(view.GotoBtn);
             G.RunUntil(() => G.App is EndlessTowerApp, "the boss's fight", 20);
             UI_BeforeFight_Logic before = null;
             G.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<UI_BeforeFight_Logic>()) != null && before.gameObject.activeInHierarchy, "the teams before the fight");
