@@ -918,9 +918,10 @@ namespace Game.Tests
         {
             G.InLobby();
             int dice = GameSetting.Instance.SevenDayGoodsIdx;
-            int held = Held(dice);
+            // One dice in the bag: the server's taken, one given (the bag takes the server's count).
+            lock (G.State) G.State.Items.Remove(dice);
             G.Gm("goods " + dice + " 1");
-            G.RunUntil(() => Held(dice) == held + 1, "one more dice in the bag");
+            G.RunUntil(() => Held(dice) == 1, "one dice in the bag");
             // Eight points walked on the server: the throw walks past the board's eighth point.
             int pos = 8;
             lock (G.State) G.State.SevenDayPos = pos;
@@ -941,10 +942,17 @@ namespace Game.Tests
             // chest screen closes.
             G.OpenChests();
             Assert.True(faults == EngineHost.ExceptionCount, "the board and its chests run: " + EngineHost.LastException);
-            // The throw takes a dice; the points passed may give chests, which hold dice too.
-            int left;
-            lock (G.State) { G.State.Items.TryGetValue(dice, out left); }
-            G.RunUntil(() => Held(dice) == left, "the bag's dice as the server counts them");
+            // The throw took the only dice and the points' chests give none back: the next throw
+            // only tells so.
+            G.RunUntil(() => Held(dice) == 0, "no dice left in the bag");
+            int moved;
+            lock (G.State) { Assert.Equal(0, G.State.ItemCount(dice)); moved = G.State.SevenDayPos; }
+            G.NoTip();
+            G.Click(view.ThrowDiceBtn);
+            G.RunUntil(() => G.TipTexts.Contains(LTLocalization.Get(929990091)), "the no-dice tip");
+            G.Settle();
+            lock (G.State) Assert.Equal(moved, G.State.SevenDayPos);
+            G.Click(view.QuitBtn);
         }
 
         [Fact]
