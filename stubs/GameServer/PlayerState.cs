@@ -43,7 +43,7 @@ namespace GameServer
         /// <summary>Bag goods (food, materials, potions, dice ...) by goods idx.</summary>
         public Dictionary<int, int> Items = new Dictionary<int, int>();
         public Dictionary<int, int> Heirlooms = new Dictionary<int, int>();
-        /// <summary>Figure slots: [goods idx, amount] by position.</summary>
+        /// <summary>Figure slots: [goods idx, amount] by position, a copy each.</summary>
         public List<int[]> Figures = new List<int[]>();
         public List<Equipment> Equipments = new List<Equipment>();
         public Dictionary<int, int> EquipChests = new Dictionary<int, int>();
@@ -523,14 +523,13 @@ namespace GameServer
             }
             else if (goods is Figure)
             {
-                int pos = Figures.FindIndex(f => f[0] == goodsIdx);
-                if (pos < 0)
+                // Each copy takes a position of its own: the client adds a figure only at an
+                // empty position (PlayerPrefsBridge.S2C_SnapshotFigure).
+                for (int i = 0; i < amount; i++)
                 {
-                    Figures.Add(new int[] { goodsIdx, 0 });
-                    pos = Figures.Count - 1;
+                    Figures.Add(new int[] { goodsIdx, 1 });
+                    s.Push(new NetPacket.SnapshotFigure { Pos = Figures.Count - 1, FigureIdx = goodsIdx, Amount = 1 });
                 }
-                Figures[pos][1] += amount;
-                s.Push(new NetPacket.SnapshotFigure { Pos = pos, FigureIdx = goodsIdx, Amount = Figures[pos][1] });
             }
             else if (goods is Equipment)
             {

@@ -985,6 +985,20 @@ namespace Game.Tests
             G.Click(view.QuitBtn);
         }
 
+        // ------------------------------------------------------------ F9 figures
+
+        [Fact]
+        public void F9_ASecondCopyOfAFigureIsHeldBesideTheFirst()
+        {
+            G.InLobby();
+            int figure = Data.GetList<Figure>()[0].Idx;
+            System.Func<int> held = () => Enumerable.Range(0, PlayerPrefsBridge.Instance.FigureCount).Count(i => PlayerPrefsBridge.Instance.GetFigureByPos(i)?.Idx == figure);
+            int before = held();
+            G.Gm("goods " + figure + " 1");
+            G.Gm("goods " + figure + " 1");
+            G.RunUntil(() => held() == before + 2, "both copies held, a position each");
+        }
+
         // ------------------------------------------------------------ B11 newbie guide overlay
 
         [Fact]
