@@ -232,9 +232,9 @@ public class UI_HeroQualityUp_InfoPage_Logic : BaseUIView {
 	
 	private void UpdateQualityUpTaskTips() {
 		if(mTaskUI.IsComplete){
-			mView.TaskTips.text = LTLocalization.Get(920610035);
-		} else {
 			mView.TaskTips.text = LTLocalization.Get(920610039);
+		} else {
+			mView.TaskTips.text = LTLocalization.Get(920610035);
 		}
 	}
 	

@@ -503,41 +503,49 @@ namespace Game.Tests
             Assert.Equal("HP Growth " + hero.HpCoefficient[0].ToString("F2"), detail.HP.text);
         }
 
+        /// <summary>
+        /// A hero stars up twice in a row on its quality-up page: each trial, started, reads "in
+        /// progress"; sped up with diamonds, "done"; claimed, the hero becomes its next star, the
+        /// row at Idx + 1, and the hero's page comes back for the next.
+        /// </summary>
         [Fact]
         public void F10_AQualityUpTrialTurnsTheHeroIntoItsNextStar()
         {
             NewPlayerInLobby();
             Hero hero;
             lock (G.State) hero = G.State.Heroes[0];
-            G.Gm("goods " + hero.UpQualityGoods1[0] + " " + hero.UpQualityGoods1[1]);
-            int gold = PlayerPrefsBridge.Instance.Gold;
+            G.Gm("goods " + hero.UpQualityGoods1[0] + " " + 2 * hero.UpQualityGoods1[1]);
             UI_HeroDetail_Logic page = OpenHeroPage(hero.Idx);
-            G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().QualityUpBtn);
-            UI_HeroQualityUp_InfoPage_View info = null;
-            G.RunUntil(() => (info = G.Shown<UI_HeroQualityUp_InfoPage_View>()) != null, "the quality-up page");
-            G.Click(info.DoTaskBtn);
-            G.ConfirmWarning();
-            G.RunUntil(() => { lock (G.State) return G.State.UpHeroBots.Any(b => b.HeroPos[0] == 0); }, "the training on the server");
-            G.RunUntil(() => PlayerPrefsBridge.Instance.GetNotificationList(WelbeDex.Classes.DataDesc.Notification.NType.UpgradeHero).Count == 1, "the training in the model");
-            // The reply turns the page to the running training.
-            G.RunUntil(() => info.TaskPanel.activeInHierarchy && !info.RequirePanel.activeInHierarchy, "the training on the page");
-            Assert.Equal(gold - hero.UpQualityGold, PlayerPrefsBridge.Instance.Gold);
-            Assert.Null(PlayerPrefsBridge.Instance.GetGoodsById(hero.UpQualityGoods1[0]));
+            for (int star = 1; star <= 2; star++)
+            {
+                int gold = PlayerPrefsBridge.Instance.Gold;
+                G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().QualityUpBtn);
+                UI_HeroQualityUp_InfoPage_View info = null;
+                G.RunUntil(() => (info = G.Shown<UI_HeroQualityUp_InfoPage_View>()) != null, "the quality-up page");
+                G.Click(info.DoTaskBtn);
+                G.ConfirmWarning();
+                G.RunUntil(() => { lock (G.State) return G.State.UpHeroBots.Any(b => b.HeroPos[0] == 0); }, "the training on the server");
+                // The reply turns the page to the running training.
+                G.RunUntil(() => info.TaskPanel.activeInHierarchy && !info.RequirePanel.activeInHierarchy, "the training on the page");
+                Assert.Equal(LTLocalization.Get(920610035), info.TaskTips.text);
+                Assert.Equal(gold - hero.UpQualityGold, PlayerPrefsBridge.Instance.Gold);
+                Assert.Equal((2 - star) * hero.UpQualityGoods1[1], PlayerPrefsBridge.Instance.GetGoodsById(hero.UpQualityGoods1[0])?.Count ?? 0);
 
-            // Sped up with diamonds, then received: the hero becomes its next star, the row at Idx + 1.
-            UI_Expedition_QualityUp task = info.TaskPanel.GetComponentInChildren<UI_Expedition_QualityUp>();
-            G.Click(task.AddSpeedBtn);
-            G.ConfirmWarning();
-            G.RunUntil(() => { lock (G.State) return G.State.UpHeroBots[0].EndTime <= PlayerState.Now; }, "the training sped up");
-            G.RunUntil(() => task.CompleteExpeditionTips.activeInHierarchy, "the training's end on the page");
-            G.Click(task.CompleteExpeditionTips);
-            G.RunUntil(() => PlayerPrefsBridge.Instance.GetHeroByPos(0).Idx == hero.Idx + 1, "the next star");
-            Assert.Equal(hero.SpriteQuality + 1, PlayerPrefsBridge.Instance.GetHeroByPos(0).SpriteQuality);
-            // Back through the result and the hero's page, the hero house lists the next star.
-            G.Click("UI_HeroQualityUp_ResultPage/background");
-            G.RunUntil(() => G.Shown<UI_HeroDetail_Logic>() != null, "the hero's page");
+                UI_Expedition_QualityUp task = info.TaskPanel.GetComponentInChildren<UI_Expedition_QualityUp>();
+                G.Click(task.AddSpeedBtn);
+                G.ConfirmWarning();
+                G.RunUntil(() => task.CompleteExpeditionTips.activeInHierarchy, "the training's end on the page");
+                Assert.Equal(LTLocalization.Get(920610039), info.TaskTips.text);
+                G.Click(task.CompleteExpeditionTips);
+                G.RunUntil(() => PlayerPrefsBridge.Instance.GetHeroByPos(0).Idx == hero.Idx + 1, "star " + star);
+                Assert.Equal(hero.SpriteQuality + 1, PlayerPrefsBridge.Instance.GetHeroByPos(0).SpriteQuality);
+                hero = PlayerPrefsBridge.Instance.GetHeroByPos(0);
+                G.Click("UI_HeroQualityUp_ResultPage/background");
+                G.RunUntil(() => (page = G.Shown<UI_HeroDetail_Logic>()) != null, "the hero's page");
+            }
+            // The hero house lists the last star.
             G.Click("UI_HeroDetail/QuitBtn");
-            G.RunUntil(() => Object.FindObjectsOfType<UI_Hero_Element_Logic>().Any(e => e.gameObject.activeInHierarchy && e.hero != null && e.hero.Idx == hero.Idx + 1), "the next star in the hero house");
+            G.RunUntil(() => Object.FindObjectsOfType<UI_Hero_Element_Logic>().Any(e => e.gameObject.activeInHierarchy && e.hero != null && e.hero.Idx == hero.Idx), "the last star in the hero house");
         }
 
         [Fact]
