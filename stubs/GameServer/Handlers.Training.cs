@@ -159,8 +159,9 @@ namespace GameServer
 
         /// <summary>
         /// Starts a hero's quality-up for UpQualityGold and UpQualityGoods1: the trial of the
-        /// CrusadeTask row whose HeroId is the hero's next star (the quality-up page shows that
-        /// task's name, time, difficulty, success rate and hero), running for its BotTime.
+        /// CrusadeTask row whose HeroId is the hero (HeroTrainingUIController finds a hero's running
+        /// trial so; the quality-up page shows that task's name, time, difficulty, success rate and
+        /// hero), running for its BotTime; a hero with no next star (the row at Idx + 1) has none.
         /// </summary>
         static void UpgradeHeroQuality(Session s, NetPacket.UpgradeHeroQuality p)
         {
@@ -170,7 +171,7 @@ namespace GameServer
             {
                 throw PlayerState.Refuse("hero at " + p.HeroPos + " is already training");
             }
-            CrusadeTask trial = ConfigDatabase.Instance.GetList<CrusadeTask>().Find(t => t.HeroId == hero.Idx + 1);
+            CrusadeTask trial = ConfigDatabase.Instance.GetList<CrusadeTask>().Find(t => t.HeroId == hero.Idx);
             if (trial == null)
             {
                 throw PlayerState.Refuse("hero " + hero.Idx + " has no next star");
@@ -212,8 +213,8 @@ namespace GameServer
         /// <summary>
         /// Ends a finished quality-up, found by its place in the quality-up list as the client
         /// sends it (HeroQualityUpUIController.OnUpgradeTimeOver): at the trial's success rate the
-        /// hero becomes the trial's hero, its next star (UpgradeHeroQuality picked the trial by
-        /// it), with its level, exp, state, cards and equipment; a failed trial leaves it as it is.
+        /// hero becomes its next star, the hero row at Idx + 1 (as the quality-up page shows it),
+        /// with its level, exp, state, cards and equipment; a failed trial leaves it as it is.
         /// </summary>
         static void ReceiveUpHeroBot(Session s, NetPacket.ReceiveUpHeroBot p)
         {
@@ -227,7 +228,7 @@ namespace GameServer
             st.UpHeroBots.RemoveAt(pos);
             s.Push(new NetPacket.SnapshotBot { Type = Notification.NType.UpgradeHero, Operator = 2, Pos = pos, Botting = bot });
             Hero hero = st.HeroAt(bot.HeroPos[0]);
-            Hero next = Hero.HeroFetcher.GetHeroCopy(bot.CrusadeTask.HeroId);
+            Hero next = Hero.HeroFetcher.GetHeroCopy(bot.CrusadeTask.HeroId + 1);
             p.S_Success = next != null && PlayerState.Rand.Next(100) < bot.CrusadeTask.Probability;
             if (p.S_Success)
             {

@@ -505,7 +505,7 @@ namespace Game.Tests
 
         /// <summary>
         /// A hero stars up twice in a row on its quality-up page: each trial, started, reads "in
-        /// progress"; sped up with diamonds, "done"; claimed, the hero becomes its next star, the
+        /// progress", and the page opened again shows it; sped up with diamonds, "done"; claimed, the hero becomes its next star, the
         /// row at Idx + 1, and the hero's page comes back for the next.
         /// </summary>
         [Fact]
@@ -528,6 +528,11 @@ namespace Game.Tests
                 // The reply turns the page to the running training.
                 G.RunUntil(() => info.TaskPanel.activeInHierarchy && !info.RequirePanel.activeInHierarchy, "the training on the page");
                 Assert.Equal(LTLocalization.Get(920610035), info.TaskTips.text);
+                // Closed and opened again, the page finds the hero's running training.
+                G.Click(info.QuitBtn);
+                G.RunUntil(() => (page = G.Shown<UI_HeroDetail_Logic>()) != null, "the hero's page");
+                G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().QualityUpBtn);
+                G.RunUntil(() => (info = G.Shown<UI_HeroQualityUp_InfoPage_View>()) != null && info.TaskPanel.activeInHierarchy && !info.RequirePanel.activeInHierarchy, "the running training on the page opened again");
                 Assert.Equal(gold - hero.UpQualityGold, PlayerPrefsBridge.Instance.Gold);
                 Assert.Equal((2 - star) * hero.UpQualityGoods1[1], PlayerPrefsBridge.Instance.GetGoodsById(hero.UpQualityGoods1[0])?.Count ?? 0);
 
