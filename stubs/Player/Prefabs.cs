@@ -134,7 +134,7 @@ public static class Prefabs
         else if (c is UI_CardEvent_View) CardEvent((UI_CardEvent_View)c);
         else if (c is UI_ShootBatEvent_View) ShootBatEvent((UI_ShootBatEvent_View)c);
         // The traps' won and lost banners show when a trap ends (ShowQteResultTips).
-        else if (c is UI_FrozenTrapEvent_View) Hide(((UI_FrozenTrapEvent_View)c).FrozenTrapQTESucessTips, ((UI_FrozenTrapEvent_View)c).FrozenTrapQTEFailTips);
+        else if (c is UI_FrozenTrapEvent_View) FrozenTrapEvent((UI_FrozenTrapEvent_View)c);
         else if (c is UI_LurkerTrapEvent_View) Hide(((UI_LurkerTrapEvent_View)c).LurkerTrapQTESucessTips, ((UI_LurkerTrapEvent_View)c).LurkerTrapQTEFailTips);
         // A mini-game's summary shows its exit once the game's exp is counted
         // (UI_EventSettlement_Logic._AddExpAnim).
@@ -143,6 +143,11 @@ public static class Prefabs
         // RenderQueueModifiers, which the code sets (UI_DailyTaskView_Task_Logic.SetEffectQueue
         // reads the first): the plainest effect carries one on its root.
         else if (c is Transform && c.name.StartsWith("Fx_ui_")) c.gameObject.AddComponent<RenderQueueModifier>();
+        // The treasure spot's relic (a dungeon's HEIRLOOM event, ResName mibao_UI): its first child,
+        // the chest that rises, holds the child that MultiHeirloomEventBehaviour._RiseHeirloom
+        // carries the light effect on (the effect is made under the chest, so without that child
+        // the chest's first child was the effect itself).
+        else if (c is Transform && c.name == "mibao_UI") ((Transform)c).GetChild(0).GetChild(0);
         else if (c is UI_GuildJoin_View) GuildJoin((UI_GuildJoin_View)c);
         else if (c is UI_GuildCombat_Prepare_View) HeirloomSlots(((UI_GuildCombat_Prepare_View)c).HeirloomParent.transform);
         else if (c is UI_OnFight_View) OnFight((UI_OnFight_View)c);
@@ -154,6 +159,13 @@ public static class Prefabs
         else if (c is UI_PVP_Popup_View) PvpPopups((UI_PVP_Popup_View)c);
         else if (c is UI_RollNotification_View) RollNotification((UI_RollNotification_View)c);
         else if (c is UI_Equip_Element) EquipElement((UI_Equip_Element)c);
+        else if (c is UI_Goods_Element) GoodsElement((UI_Goods_Element)c);
+        // A tab's new mark shows where the code shows it (UI_DailyTask_Logic's task tabs); the
+        // guild join's, the smithy's and a hero's equipment tabs never show it.
+        else if (c is UI_TitleTab_View) ((UI_TitleTab_View)c).NewTips.SetActive(false);
+        // The rake's speed-up button bears the name RakeMapUIController._GetRakeRewardDelegate
+        // tells it from the collect button by ("AddSpeed").
+        else if (c is UI_RakeLevel_View) ((UI_RakeLevel_View)c).AddSpeedBtn.name = "AddSpeed";
         // A hero card's recruit progress (its bar and count) stands in the container that the card
         // hides for a held hero (UI_Hero_Element_Logic.Reset; the count is never cleared).
         else if (c is UI_Hero_Element_View) HeroElement((UI_Hero_Element_View)c);
@@ -351,10 +363,14 @@ public static class Prefabs
     /// An equipment slot's detail area holds its detail table and its button row, which the slot
     /// swaps (UI_Equip_Element.SetDetailEquip: a worn piece shows its buttons once chosen); the
     /// piece's detail stands in the table, its level-up and take-off buttons in the row, so they
-    /// take a tap only for the chosen piece (the level-up reads it, HeroTrainingUIController).
+    /// take a tap only for the chosen piece (the level-up reads it, HeroTrainingUIController). The
+    /// chosen marks (a worn piece's, a smithy piece's) show only for the chosen piece
+    /// (SetChooseEquip).
     /// </summary>
     static void EquipElement(UI_Equip_Element element)
     {
+        element.ChooseEquip.SetActive(false);
+        element.ChooseGoods.SetActive(false);
         // The detail's own fields, filled now if the placeholder's fill left them for later.
         UI_HeroEquip_Detail_View detail = element.EquipDetail.GetComponent<UI_HeroEquip_Detail_View>();
         Transform table = element.DetailTable.transform;
@@ -362,6 +378,16 @@ public static class Prefabs
         detail.transform.SetParent(table, false);
         detail.LvUpBtn.transform.SetParent(element.DetailBtnNode.transform, false);
         detail.FitOrOutBtn.transform.SetParent(element.DetailBtnNode.transform, false);
+    }
+
+    /// <summary>
+    /// A goods slot's marks show only where the code shows them: the new mark, the chosen frame
+    /// (UI_Storage_Logic, UI_Kitchen_Logic), the unknown cover (SetUnknownState), the tick
+    /// (SetCheck) and the add and minus tips (ActiveAddTips, ActiveMinusTips).
+    /// </summary>
+    static void GoodsElement(UI_Goods_Element element)
+    {
+        Hide(element.New, element.Choosed, element.Unknown, element.TickIcon, element.AddTips, element.MinusTips);
     }
 
     static void HeroElement(UI_Hero_Element_View view)
@@ -471,6 +497,21 @@ public static class Prefabs
     static void Hide(params Component[] parts)
     {
         foreach (Component part in parts) part.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The frost trap: its won and lost banners show when the trap ends (ShowQteResultTips), and
+    /// its snowflake anchors stand at places of their own, as UI_FrozenTrapEvent_Logic keeps one
+    /// flake per distinct place (CreateRandomSnowflakePos). The plainest places: two rows of four
+    /// across the screen.
+    /// </summary>
+    static void FrozenTrapEvent(UI_FrozenTrapEvent_View view)
+    {
+        Hide(view.FrozenTrapQTESucessTips, view.FrozenTrapQTEFailTips);
+        for (int i = 0; i < view.SnowflakePos.Length; i++)
+        {
+            view.SnowflakePos[i].localPosition = new Vector3(-300f + 200f * (i % 4), 100f - 200f * (i / 4), 0f);
+        }
     }
 
     /// <summary>
