@@ -85,6 +85,10 @@ public static class Prefabs
             // OnBattleSpeedChange shows one of the two, both hidden below UnlockQuickBattle).
             case "UI_OnFight_View.SwichSpeed":
                 return 2;
+            // The guild join's two tabs: the search and recommend page and the ranking
+            // (UI_GuildJoin_Logic.OpenUI sets TagBtn[0] and TagBtn[1], ChooseTag shows their pages).
+            case "UI_GuildJoin_View.TagBtn":
+                return 2;
             // A fight's target slots, one per front place of the picked card's side, each with its
             // parts (UI_OnFight_Logic.SetSkillTarget fills three).
             case "UI_OnFight_View.SkillTaget":
@@ -159,6 +163,7 @@ public static class Prefabs
         else if (c is UI_PVP_Popup_View) PvpPopups((UI_PVP_Popup_View)c);
         else if (c is UI_RollNotification_View) RollNotification((UI_RollNotification_View)c);
         else if (c is UI_Equip_Element) EquipElement((UI_Equip_Element)c);
+        else if (c is UI_HeroQualityUp_InfoPage_View) HeroQualityUpInfoPage((UI_HeroQualityUp_InfoPage_View)c);
         else if (c is UI_Goods_Element) GoodsElement((UI_Goods_Element)c);
         // A tab's new mark shows where the code shows it (UI_DailyTask_Logic's task tabs); the
         // guild join's, the smithy's and a hero's equipment tabs never show it.
@@ -383,11 +388,26 @@ public static class Prefabs
     /// <summary>
     /// A goods slot's marks show only where the code shows them: the new mark, the chosen frame
     /// (UI_Storage_Logic, UI_Kitchen_Logic), the unknown cover (SetUnknownState), the tick
-    /// (SetCheck) and the add and minus tips (ActiveAddTips, ActiveMinusTips).
+    /// (SetCheck), the add and minus tips (ActiveAddTips, ActiveMinusTips) and the disabled cover
+    /// (SetCheck, UI_Kitchen_Logic, UI_KitchenNew_CookFood_Logic, UI_GuildCreate_Logic, the card
+    /// house's awards).
     /// </summary>
     static void GoodsElement(UI_Goods_Element element)
     {
-        Hide(element.New, element.Choosed, element.Unknown, element.TickIcon, element.AddTips, element.MinusTips);
+        Hide(element.New, element.Choosed, element.Unknown, element.TickIcon, element.AddTips, element.MinusTips, element.Disable.transform);
+    }
+
+    /// <summary>
+    /// The hero quality-up page's cost (its star-up button, its fragment button, the gold and
+    /// fragment counts and bar) stands in its cost panel, which UI_HeroQualityUp_InfoPage_Logic
+    /// shows when no trial runs and hides, for the task panel, while one runs.
+    /// </summary>
+    static void HeroQualityUpInfoPage(UI_HeroQualityUp_InfoPage_View view)
+    {
+        foreach (Component part in new Component[] { view.DoTaskBtn.transform, view.AddFragBtn.transform, view.GoldValue, view.FragValue, view.FragSlider })
+        {
+            part.transform.SetParent(view.RequirePanel.transform, false);
+        }
     }
 
     static void HeroElement(UI_Hero_Element_View view)
