@@ -44,6 +44,13 @@ public static class Prefabs
             case "UI_EquipSmithing_View.TypeTabs":
             case "UI_HeroEquip_View.TypeTabs":
                 return 4;
+            // The quality-up page's name tags, fight points and stars: one slot per side, before
+            // and after the upgrade (the view's own summary; UI_HeroQualityUp_InfoPage_Logic shows
+            // the next star in every slot past the first).
+            case "UI_HeroQualityUp_InfoPage_View.HeroNameTagParent":
+            case "UI_HeroQualityUp_InfoPage_View.HeroFightPointParent":
+            case "UI_HeroQualityUp_InfoPage_View.HeroStarParent":
+                return 2;
             // UI_HeroLvUp_Logic: a hero has at most three skill cards.
             case "UI_HeroLvUp_View.SkillCardsInfo":
                 return 3;
