@@ -116,6 +116,8 @@ public class PlayerPrefsBridge
         // Init to have run first.
         mFigureInventory = new InventoryList(InventoryList.InventoryType.Figure);
         mOffshootGuideList = new List<int>();
+        // The heirloom queue is read from the device under the next player's idx.
+        mHeirloomSkillQueue = null;
         mToken = string.Empty;
         mGamePlayer = new GamePlayer();
         mSpriteInventory = new InventoryList(InventoryList.InventoryType.Sprite);
