@@ -526,8 +526,9 @@ namespace GameServer
 
         /// <summary>
         /// A floor's result: the heroes' hp ([hero idx, hp] rows, 0 down) and the monsters' (-1
-        /// dead) are kept. A won floor leads to the next one and offers up to two of the
-        /// player's heirlooms to pick from (the pick screen's two sides, UI_ChooseHeirloom_Logic);
+        /// dead) are kept. A won floor leads to the next one and offers up to two heirlooms of
+        /// the table that act in a fight (Battle, Feats) to pick from (the pick screen's two
+        /// sides, UI_ChooseHeirloom_Logic);
         /// the last floor gives its chest. The boss activity's fight reports its result here too,
         /// for the activity (BossResult).
         /// </summary>
@@ -570,7 +571,7 @@ namespace GameServer
             st.EndlessTowerIdx = floors[at + 1].Idx;
             st.EndlessTowerMonsters = FloorMonsters(floors[at + 1]);
             s.Push(new NetPacket.SnapshotEndlessTowerActivity { EndlessTowerActivityId = st.EndlessTowerIdx, HeroList = new Dictionary<int, int>() });
-            List<int> offer = new List<int>(st.Heirlooms.Keys);
+            List<int> offer = Goods.GoodsFetcher.GetAllHeirloom().FindAll(h => h.HType != Heirloom.Type.Drain).ConvertAll(h => h.Idx);
             st.EndlessTowerOffer = offer.GetRange(0, Math.Min(2, offer.Count)).ToArray();
             p.S_Range = st.EndlessTowerOffer;
         }

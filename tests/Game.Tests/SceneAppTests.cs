@@ -904,7 +904,7 @@ namespace Game.Tests
         /// <summary>
         /// A strong team wins the tower's first floor in a fight that runs on its own. The result
         /// goes to the server (EndlessTowerResult) with the heroes' hp left; its reply leads to the
-        /// next floor and offers two of the player's heirlooms, and the one picked joins the
+        /// next floor and offers two heirlooms that act in a fight, and the one picked joins the
         /// tower's heirloom spells; the lobby comes back.
         /// </summary>
         [Fact]
@@ -924,6 +924,7 @@ namespace Game.Tests
                 Assert.Equal(floors[1].Idx, G.State.EndlessTowerIdx);
                 Assert.All(G.State.EndlessTowerHeroHp.Values, hp => Assert.True(hp > 0));
                 offered = G.State.EndlessTowerOffer[0];
+                Assert.All(G.State.EndlessTowerOffer, idx => Assert.NotEqual(Heirloom.Type.Drain, ((Heirloom)Goods.GoodsFetcher.GetGoodsCopy(idx)).HType));
             }
             G.Click(choose.LeftHeirlooms[0].gameObject);
             G.Click(choose.OKChooseHeirloomBtn[0]);
@@ -992,9 +993,10 @@ namespace Game.Tests
         /// <summary>
         /// A new player with three heroes at mainChapter, in the challenge level's fight (the
         /// world map's challenge level, its screen, the team window a new player's empty
-        /// challenge team opens, enter): the fight before its first round.
+        /// challenge team opens, the heirlooms held picked by the screen's heirloom button,
+        /// enter): the fight before its first round.
         /// </summary>
-        UI_BeforeFight_Logic EnterChallenge(Chapters challenge, int mainChapter, int level, out int vigorBefore)
+        UI_BeforeFight_Logic EnterChallenge(Chapters challenge, int mainChapter, int level, out int vigorBefore, params int[] heirlooms)
         {
             NewPlayerInLobby();
             SignInAgain(st =>
@@ -1002,6 +1004,8 @@ namespace Game.Tests
                 st.AddHero(110003005);
                 st.Player.MainChapterIdx = mainChapter;
                 TeamLevel(st, level);
+                foreach (int heirloom in heirlooms) st.Heirlooms[heirloom] = 1;
+                st.Player.HeirloomQueueCount = Math.Max(st.Player.HeirloomQueueCount, heirlooms.Length);
             });
             ToWorldMap();
             G.Click("WorldMapRoot/UI_WorldMap/S" + challenge.SectionIdx + "/Level_" + challenge.Idx);
@@ -1012,6 +1016,15 @@ namespace Game.Tests
             lock (G.State) vigorBefore = G.State.Player.Vigor;
             G.Click(screen.EnterBtn);
             ChooseTeam(3);
+            if (heirlooms.Length > 0)
+            {
+                // A tap on a heirloom of the window's list puts it in the next free slot.
+                G.Click(screen.ChooseHeirloomBtn);
+                UI_ChangeHeirloom_View change = G.Opened<UI_ChangeHeirloom_View>("the heirlooms' window");
+                foreach (int heirloom in heirlooms) G.Click("UI_ChangeHeirloom/HeirloomParent/page_0/" + heirloom);
+                G.Click(change.SureBtn);
+                G.RunUntil(() => screen.EnterBtn.activeInHierarchy, "the challenge's screen again");
+            }
             G.Click(screen.EnterBtn);
             G.RunUntil(() => G.App is ChallengeApp, "the challenge fight", 20);
             UI_BeforeFight_Logic before = null;
@@ -1220,6 +1233,42 @@ namespace Game.Tests
             G.RunUntil(() => (rows = view.RankPanel.GetComponentsInChildren<UI_RankingTemp>()).Length >= 2, "the ranking's rows");
             Assert.Contains(ahead.Player.Name, G.Texts(rows.First(r => r.name == "Goods_0").gameObject));
             Assert.Contains(name, G.Texts(rows.First(r => r.name == "Goods_1").gameObject));
+        }
+
+        /// <summary>
+        /// The Feats heirlooms picked before a fight (S11, F15) deal their skills as cards: the
+        /// Lucky Clover's at the fight's opening, the War Drum's once a foe falls. Each is played
+        /// by a tap on it and on a slot of the team: its AP is paid and it leaves the hand; the
+        /// Clover's raises the team's attack.
+        /// </summary>
+        [Fact]
+        public void S11_TheFeatsHeirloomsCardsAreDealtAtTheOpeningAndWhenAFoeFallsAndPlayed()
+        {
+            int vigor;
+            UI_BeforeFight_Logic before = EnterChallenge(Challenge, 2, 30, out vigor, 130140001, 130140011);
+            GameObject fight = before.GetComponent<UI_BeforeFight_View>().FightBtnListener;
+            G.RunUntil(() => fight.activeInHierarchy, "the fight button");
+            int exceptions = EngineHost.ExceptionCount;
+            G.Click(fight);
+            UI_OnFight_View onFight = G.Opened<UI_OnFight_View>("the fight screen");
+            System.Func<int> ap = () => int.Parse(System.Text.RegularExpressions.Regex.Match(onFight.HeroApNum.text, "[0-9]+").Value);
+            System.Action<string> play = name =>
+            {
+                int left = ap() - 2;
+                G.Click(G.Find("UI_OnFight/" + name));
+                G.Click(onFight.SkillTaget.First(t => t.activeInHierarchy && t.GetComponent<BoxCollider>().enabled));
+                Assert.Equal(left, ap());
+                G.RunUntil(() => G.Find("UI_OnFight/" + name) == null, "the card out of the hand");
+            };
+            G.RunUntil(() => G.Find("UI_OnFight/Heirloom_241") != null, "the Clover's card at the opening");
+            Assert.Null(G.Find("UI_OnFight/Heirloom_242"));
+            play("Heirloom_241");
+            Controller[] team = UnityEngine.Object.FindObjectsOfType<Controller>().Where(c => c.TeamIdx == (int)Controller.HTeam.Player && c.Hp > 0).ToArray();
+            Assert.All(team, c => Assert.True(c.BuffList.ContainsKey(SkillState.SpecialEffect.PhysicalAttackUp), c.name + "'s attack raised"));
+            G.RunUntil(() => G.Find("UI_OnFight/Heirloom_242") != null && ap() >= 2, "the War Drum's card once a foe falls", 60);
+            play("Heirloom_242");
+            Assert.True(exceptions == EngineHost.ExceptionCount, "a script failed: " + EngineHost.LastException);
+            G.Click(onFight.FleeBtnListener);
         }
 
         /// <summary>
