@@ -505,8 +505,9 @@ namespace Game.Tests
 
         /// <summary>
         /// A hero stars up twice in a row on its quality-up page: each trial, started, reads "in
-        /// progress", and the page opened again shows it; sped up with diamonds, "done"; claimed, the hero becomes its next star, the
-        /// row at Idx + 1, and the hero's page comes back for the next.
+        /// progress", and the page opened again shows it; sped up with diamonds, "done"; claimed,
+        /// the hero becomes its next star, the row at Idx + 1, and the hero's page comes back for
+        /// the next.
         /// </summary>
         [Fact]
         public void F10_AQualityUpTrialTurnsTheHeroIntoItsNextStar()
@@ -516,10 +517,11 @@ namespace Game.Tests
             lock (G.State) hero = G.State.Heroes[0];
             G.Gm("goods " + hero.UpQualityGoods1[0] + " " + 2 * hero.UpQualityGoods1[1]);
             UI_HeroDetail_Logic page = OpenHeroPage(hero.Idx);
+            System.Action qualityUp = () => G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().QualityUpBtn);
             for (int star = 1; star <= 2; star++)
             {
                 int gold = PlayerPrefsBridge.Instance.Gold;
-                G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().QualityUpBtn);
+                qualityUp();
                 UI_HeroQualityUp_InfoPage_View info = null;
                 G.RunUntil(() => (info = G.Shown<UI_HeroQualityUp_InfoPage_View>()) != null, "the quality-up page");
                 G.Click(info.DoTaskBtn);
@@ -531,7 +533,7 @@ namespace Game.Tests
                 // Closed and opened again, the page finds the hero's running training.
                 G.Click(info.QuitBtn);
                 G.RunUntil(() => (page = G.Shown<UI_HeroDetail_Logic>()) != null, "the hero's page");
-                G.Click(page.GetComponent<UI_HeroDetail_View>().BasicPanel.GetComponent<UI_HeroDetail_Basic_View>().QualityUpBtn);
+                qualityUp();
                 G.RunUntil(() => (info = G.Shown<UI_HeroQualityUp_InfoPage_View>()) != null && info.TaskPanel.activeInHierarchy && !info.RequirePanel.activeInHierarchy, "the running training on the page opened again");
                 Assert.Equal(gold - hero.UpQualityGold, PlayerPrefsBridge.Instance.Gold);
                 Assert.Equal((2 - star) * hero.UpQualityGoods1[1], PlayerPrefsBridge.Instance.GetGoodsById(hero.UpQualityGoods1[0])?.Count ?? 0);
