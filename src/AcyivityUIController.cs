@@ -83,8 +83,9 @@ public class AcyivityUIController : MonoBehaviour
         }
         // Position in the current seven-day cycle; for example 10 days passed gives day 3.
         int week = info.S_Passed%7;
-        // Runs even when the view failed to open, in which case mDailySigninView is null here.
-        mDailySigninView.RefeshSevenSign(week, info.S_Sigened, info.S_Passed, rewardState);
+        // Skipped when the view failed to open, in which case mDailySigninView is null here.
+        if (mDailySigninView != null)
+            mDailySigninView.RefeshSevenSign(week, info.S_Sigened, info.S_Passed, rewardState);
     }
 
     public void _CloseDailySigninView(GameObject btn)
