@@ -162,9 +162,11 @@ public class AppLaucher : Launcher
         switch (status)
         {
             case 10:
-                // This call runs before the null check below, so status 10 expects the patch UI
-                // created in Awake to exist.
-                mUIPathLogic.SetProgress(null);
+                // The patch UI created in Awake may be missing if it failed to load.
+                if (mUIPathLogic != null)
+                {
+                    mUIPathLogic.SetProgress(null);
+                }
                 TLog.Trace("资源加载完成");
 
                 if (mUIPathLogic != null)
