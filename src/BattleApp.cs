@@ -180,7 +180,7 @@ public abstract class BattleApp : BaseApp
                     return;
                 }
                 mBattleCamera.SetSelectHeroToChangePosMovement(CameraPathAnimator.animationModes.once);
-                if (controller != mSelectedSprite)
+                if (controller != null && controller != mSelectedSprite)
                 {
                     if (mSelectedSprite != null)
                     {
@@ -237,7 +237,7 @@ public abstract class BattleApp : BaseApp
 
         //以下部分为技能附带的特殊效果,暂时不考虑技能附带的特殊效果的影响
 
-        if (skillState.OType == SkillState.ObjectiveType.PROXIMITY_SINGLE)
+        if (skillState.OType == SkillState.ObjectiveType.PROXIMITY_SINGLE && skillState.Team == SkillState.ObjectiveTeam.ENEMY)
         {
             for (int i = 0; i < BattleData.MAX_QUEUE_NUMBER; ++i)
             {
@@ -299,7 +299,7 @@ public abstract class BattleApp : BaseApp
         {
             for (int i = 0; i < BattleData.MAX_QUEUE_NUMBER; ++i)
             {
-                if (mSpriteTeam[team, i].Hp <= 0)//死亡的
+                if (mSpriteTeam[team, i].Sprite != null && mSpriteTeam[team, i].Hp <= 0)//死亡的
                 {
                     target.Add(mSpriteTeam[team, i]);
                 }
@@ -1337,7 +1337,7 @@ public abstract class BattleApp : BaseApp
             // Remaining cards are laid out again from 0 at i * cellWidth.
             for (int i = 0; i < mEnenmyCardList.Count; i++)
             {
-                iTween.MoveTo(mEnenmyCardList[i], iTween.Hash("islocal", true, "position", Vector3.zero + Vector3.right * i * grid.cellWidth, "time", 0.5f));
+                iTween.MoveTo(mEnenmyCardList[i], iTween.Hash("islocal", true, "position", Vector3.zero + Vector3.left * i * grid.cellWidth, "time", 0.5f));
             }
         }
 
@@ -1534,7 +1534,7 @@ public abstract class BattleApp : BaseApp
         {
             // Dead player heroes are revived so the whole team can walk to the win positions;
             // enemies are only hidden.
-            if (mSpriteTeam[mPlayerTeam, i].Hp <= 0)
+            if (mSpriteTeam[mPlayerTeam, i].Sprite != null && mSpriteTeam[mPlayerTeam, i].Hp <= 0)
             {
                 mSpriteTeam[mPlayerTeam, i].OnRevive();           //英雄复活
                 heroRevive = true;
@@ -1556,6 +1556,10 @@ public abstract class BattleApp : BaseApp
         Camera.main.transform.eulerAngles = (mPlayerTeam == 0) ? mBattleCamera.AttackerBattleOverCameraEulerAngle : mBattleCamera.DeffenderBattleOverCameraEulerAngle;
         for (int i = 0; i < BattleData.MAX_QUEUE_NUMBER; ++i)
         {
+            if (mSpriteTeam[mPlayerTeam, i].Sprite == null)
+            {
+                continue;
+            }
             winPos = (mPlayerTeam == 0) ? BattleData.AttackerWinPos[i] : BattleData.DefenderWinPos[i];
             hashParams = new Hashtable();
 
@@ -1575,7 +1579,10 @@ public abstract class BattleApp : BaseApp
 
         for (int i = 0; i < BattleData.MAX_QUEUE_NUMBER; ++i)
         {
-            mSpriteTeam[mPlayerTeam, i].Sprite.AnimationPlay(Hero.AnimationName.WARCRY, Hero.AnimationName.IDLE, true);
+            if (mSpriteTeam[mPlayerTeam, i].Sprite != null)
+            {
+                mSpriteTeam[mPlayerTeam, i].Sprite.AnimationPlay(Hero.AnimationName.WARCRY, Hero.AnimationName.IDLE, true);
+            }
             mSpriteTeam[mPlayerTeam, i].transform.rotation = myTeamQuaternion;
         }
 
@@ -1592,10 +1599,13 @@ public abstract class BattleApp : BaseApp
                 mAfterFightView.OpenUI(true, this, oncloseUI);
                 for (int i = 0; i < BattleData.MAX_QUEUE_NUMBER; ++i)
                 {
-                    mSpriteTeam[mPlayerTeam, i].Sprite.AnimationPlay(Hero.AnimationName.FIGHT_MATCH_WIN, Hero.AnimationName.WARCRY, false);
+                    if (mSpriteTeam[mPlayerTeam, i].Sprite != null)
+                    {
+                        mSpriteTeam[mPlayerTeam, i].Sprite.AnimationPlay(Hero.AnimationName.FIGHT_MATCH_WIN, Hero.AnimationName.WARCRY, false);
+                    }
                 }
                 // The win animation length is read from the hero in slot 1.
-                Animation anim = mSpriteTeam[mPlayerTeam, 1].Sprite.GetComponent<Animation>();
+                Animation anim = (mSpriteTeam[mPlayerTeam, 1].Sprite != null) ? mSpriteTeam[mPlayerTeam, 1].Sprite.GetComponent<Animation>() : null;
                 if (anim != null)
                 {
                     winAnimationLength = anim[Hero.AnimationName.FIGHT_MATCH_WIN.ToString()].length;
