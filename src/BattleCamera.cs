@@ -1071,6 +1071,8 @@ public class BattleCamera : MonoBehaviour {
 		
 		yield return new WaitForSeconds(transitionTime);
 		
+		if(mCurCameraPathType != CameraPathType.Roam || mCameraPathAnimator != mRoamCameraPathAnimators[roamType]) yield break;
+		
 		// The path plays only after the camera has been blended onto its first point.
 		mCameraPathAnimator.Play();
 	}
