@@ -267,9 +267,11 @@ public class CommonMailApp
         if (element.mMail.LifeTime < GameClient.ServerTime)
         {
             GUIBridge.Instance.ShowSystemTips(Vector3.zero, LTLocalization.Get(928010044), null, false);
-            mMailDic.Remove(element.Idx);
-            mNewMailNumber--;
-            mGetMailNum++;
+            if (mMailDic.Remove(element.Idx))
+            {
+                mNewMailNumber--;
+                mGetMailNum++;
+            }
             return;
         }
         int idx = element.Idx;
