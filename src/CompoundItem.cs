@@ -79,17 +79,22 @@ public class CompoundItem : IComparable
                 }
             }
 
-            // The arrays are sized to the number of materials found, but filled from slots 0
-            // onward, so a missing earlier material with a later one present shifts an empty slot
-            // in and drops the last.
+            // The arrays are sized to the number of materials found and filled from the present
+            // slots in order, skipping any empty slot.
             mMaterials = new Goods[materialNum];
             mBagCount = new int[materialNum];
             mNeedCount = new int[materialNum];
-            for (int i = 0; i < materialNum; i++)
+            int n = 0;
+            for (int i = 0; i < materialArr.Length; i++)
             {
-                Materials[i] = materialArr[i];
-                BagCount[i] = bagArr[i];
-                NeedCount[i] = needArr[i];
+                if (materialArr[i] == null)
+                {
+                    continue;
+                }
+                Materials[n] = materialArr[i];
+                BagCount[n] = bagArr[i];
+                NeedCount[n] = needArr[i];
+                n++;
             }
         }
 
