@@ -248,7 +248,7 @@ public class FriendBridge : MonoBehaviour
         int clipCount = GetClipCount(playerCount);
 
         // The first argument tells the UI whether this was a collect (true) or a send (false).
-        mFriendUI.SetGiftState(false, playerCount, clipCount);
+        if (mFriendUI != null) mFriendUI.SetGiftState(false, playerCount, clipCount);
         RefreshGiftState();
         LogListener.Log("好友送礼礼消息 msg.S_Count = " + msg.S_Count);
     }
