@@ -1089,9 +1089,10 @@ public class GUIBridge : MonoBehaviour
     public void OpenChestUIWithHeroExp(Chest chest, int[,] lastheroInfo, int[,] heroInfo, int[] heroPos, bool showDouble = false, bool visibility = true,UIEventListener.VoidDelegate callback = null)
     {
         // OpenChestUI may only queue the chest. In that case mChestRewardUI is the screen that was
-        // already open, so the experience data below lands on that screen.
+        // already open, so the experience data below is applied only when a new screen opened.
+        UI_ChestRewardNew_Logic openedUI = mChestRewardUI;
         OpenChestUI(chest, callback, visibility);
-        if (mChestRewardUI != null)
+        if (mChestRewardUI != null && mChestRewardUI != openedUI)
         {
             Hero[] heros = new Hero[heroPos.Length];
             for (int i = 0; i < heroPos.Length; i++)
@@ -1388,7 +1389,8 @@ public class GUIBridge : MonoBehaviour
         if (go == null)
         {
             LogListener.Log("加载UI[" + key + "]失败");
-            // On failure the waiting bar shown above is left visible.
+            // On failure the waiting bar shown above is hidden as well.
+            Instance.HideWaitingBar();
             return null;
         }
 
