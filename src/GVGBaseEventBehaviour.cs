@@ -88,7 +88,14 @@ public class GVGBaseEventBehaviour : EventBehaviour
 
         GameObject cameraPathPrefab = (GameObject)AssetsBridge.Instance.LoadLocalAsset("CameraPath/EnterBattleCameraPath", Vector3.zero, Quaternion.identity, true);
 
-        if (cameraPathPrefab == null) LogListener.LogError("EnterBattleCameraPath资源未加载到!");
+        if (cameraPathPrefab == null)
+        {
+            LogListener.LogError("EnterBattleCameraPath资源未加载到!");
+            GameObject.Destroy(mGameRoot);
+            mGameRoot = null;
+            mGVGApp.GVGDungeonsUI.ShowUI(false);
+            yield break;
+        }
         CameraPathAnimator cameraPathAnimator = cameraPathPrefab.GetComponent<CameraPathAnimator>();
         CameraPath cameraPath = null;
         GameObject cameraPathInstance = null;
