@@ -338,7 +338,7 @@ public class GameCamera : MonoBehaviour
 		// drag to move
 		mDragRecognizer = base.gameObject.GetComponent<DragRecognizer>();
 		if (mDragRecognizer == null) mDragRecognizer = base.gameObject.AddComponent<DragRecognizer>();
-		if (!mDragRecognizer)
+		if (mDragRecognizer)
 		{
 			mDragRecognizer.RequiredFingerCount = 1;
 			mDragRecognizer.IsExclusive = true;
@@ -348,9 +348,9 @@ public class GameCamera : MonoBehaviour
 		}
 
 		// two fingers to pitch
-		mTwoFingerDrag = base.gameObject.GetComponent<DragRecognizer>();
+		if (mTwoFingerDrag == mDragRecognizer) mTwoFingerDrag = null;
 		if (mTwoFingerDrag == null) mTwoFingerDrag = base.gameObject.AddComponent<DragRecognizer>();
-		if (!mTwoFingerDrag)
+		if (mTwoFingerDrag)
 		{
 			mTwoFingerDrag.RequiredFingerCount = 2;
 			mTwoFingerDrag.IsExclusive = true;
@@ -363,7 +363,7 @@ public class GameCamera : MonoBehaviour
 		// two fingers to pinch
 		mPinchRecognizer = base.gameObject.GetComponent<PinchRecognizer>();
 		if (mPinchRecognizer == null) mPinchRecognizer = base.gameObject.AddComponent<PinchRecognizer>();
-		if (!mPinchRecognizer)
+		if (mPinchRecognizer)
         {
 			mPinchRecognizer.RequiredFingerCount = 2;
 			mPinchRecognizer.IsExclusive = true;
@@ -373,7 +373,7 @@ public class GameCamera : MonoBehaviour
 		// two fingers to twist
 		mTwistRecognizer = base.gameObject.GetComponent<TwistRecognizer>();
 		if (mTwistRecognizer == null) mTwistRecognizer = base.gameObject.AddComponent<TwistRecognizer>();
-        if (!mTwistRecognizer)
+        if (mTwistRecognizer)
         {
 			mTwistRecognizer.RequiredFingerCount = 2;
 			mTwistRecognizer.IsExclusive = true;
@@ -384,7 +384,7 @@ public class GameCamera : MonoBehaviour
 		// single finger to tap
 		mTapRecognizer = base.gameObject.GetComponent<TapRecognizer>();
 		if (mTapRecognizer == null) mTapRecognizer = base.gameObject.AddComponent<TapRecognizer>();
-		if (!mTapRecognizer)
+		if (mTapRecognizer)
         {
 			mTapRecognizer.RequiredFingerCount = 1;
 			mTapRecognizer.RequiredTaps = 1;
