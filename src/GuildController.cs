@@ -608,6 +608,7 @@ public class GuildController : MonoBehaviour
             // When the guild was opened coming back from a guild fight, the fight result is
             // reported to the server right away.
             C2S_GuildWarReport(SceneBridge.IsGuildFightWin);
+            IsOpenFight = false;
         }
     }
 
