@@ -257,13 +257,12 @@ public class HPSlider_Logic : MonoBehaviour
 		
 		// Health is clamped to 0..maxValue for display. The direction below still uses the raw new
 		// value.
+		SetAnimationSprite(newHpValue);
 		mCurHp = Mathf.Min(maxValue, newHpValue);
 		mCurHp = Mathf.Max(0, mCurHp);
 		
 		// Example: 45 of 150 gives 0.3, which is exactly DangerHpRatio and so not below it.
 		mCurrentValue = mCurHp * 1.0f / maxValue;
-		
-		SetAnimationSprite(newHpValue);
 		
 		if (changValue > newHpValue)
 		{
@@ -278,8 +277,10 @@ public class HPSlider_Logic : MonoBehaviour
 			mView.HPSliders.value = mView.AnimationSprite.fillAmount;
 		}
 		
-		// Cancels any second stage still running so it cannot fight the new first stage.
+		// Cancels any second stage still running or pending so it cannot fight the new first stage.
 		mSecondAnimType = SecondAnimationType.None;
+		mSwitchReduceHpState = false;
+		mSwitchAddHpState = false;
 	}
 
 	public void OnDebuff()
