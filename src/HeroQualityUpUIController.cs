@@ -70,6 +70,7 @@ public class HeroQualityUpUIController : MonoBehaviour
     {
         NetPacket.UpgradeHeroQuality info = ProtocolBridge.Instance.UpgradeHeroQuality(ios);
         GUIBridge.Instance.SetMsgColliderState(false, 2f);
+        if (this == null) return;
         // The hero position is recomputed from the currently selected hero, not taken from the
         // reply. The selection must not change while the request is pending.
         int pos = PlayerPrefsBridge.Instance.IndexOfHero(mHeroTrainingUIController.mRecruitHero.Current.Idx);
@@ -244,6 +245,7 @@ public class HeroQualityUpUIController : MonoBehaviour
     {
         NetPacket.ShortenUpHeroCD info = ProtocolBridge.Instance.ShortenUpHeroCD(ios);
         GUIBridge.Instance.SetMsgColliderState(false, 2f);
+        if (this == null) return;
         List<Notification> upHeroBotList = PlayerPrefsBridge.Instance.GetNotificationList(Notification.NType.UP_HERO);
         UpHeroBotting downInfo = null;
         for (int i = 0; i < upHeroBotList.Count; i++)
@@ -300,6 +302,7 @@ public class HeroQualityUpUIController : MonoBehaviour
     {
         NetPacket.ReceiveUpHeroBot info = ProtocolBridge.Instance.ReceiveUpHeroBot(ios);
         GUIBridge.Instance.SetMsgColliderState(false, 2f);
+        if (this == null) return;
         Hero hero = PlayerPrefsBridge.Instance.GetHeroByPos(info.S_HeroPos);
         if (hero == null)
         {
