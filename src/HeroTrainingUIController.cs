@@ -490,7 +490,19 @@ public class HeroTrainingUIController : MonoBehaviour
 				heroidx   = heroElement.hero.Idx;
 			}
 		}
-		mRecruitHero = GameUtils.GetRecruitHero(heroidx, mLastType, -1);
+		int listPos = -1;
+		if (mLastType == WarriorQueueType.Idle)
+		{
+			for (int i = 0; i < mRankedHeroList.Count; i++)
+			{
+				if (mRankedHeroList[i].Current.Idx == heroidx)
+				{
+					listPos = i;
+					break;
+				}
+			}
+		}
+		mRecruitHero = GameUtils.GetRecruitHero(heroidx, mLastType, listPos);
 		
 		if(mLastType == WarriorQueueType.Hero)
 		{						
@@ -610,6 +622,10 @@ public class HeroTrainingUIController : MonoBehaviour
 	{
 		RecruitHero preHero  = GetPreHero();
 		RecruitHero nextHero = GetNextHero();
+		if (preHero == null || nextHero == null)
+		{
+			return;
+		}
 		
 		// Dragging is ignored when both neighbours resolve to the current hero, which means there
 		// is nothing else to swipe to.
@@ -726,7 +742,7 @@ public class HeroTrainingUIController : MonoBehaviour
 	
 	private void OnChangeHero(RecruitHero hero)
 	{
-		if (mRecruitHero != hero)
+		if (hero != null && mRecruitHero != hero)
 		{
 			mRecruitHero = hero;
 			mHeroDetailView.RefeshAllPanel(mRecruitHero.Current, mRecruitHero.IsRecruit, new RefeshModel(RefeshHeroModel));			
