@@ -188,6 +188,7 @@ public class LobbyCameraPathEventListener : MonoBehaviour
                 previousPoint = reTarget + 1;
 
             LeaveBuilding(previousPoint);
+            LeaveBuilding(mTargetPoint);
             CloseToBuilding(reTarget);
             mTargetPoint = reTarget;
         }
