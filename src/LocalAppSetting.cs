@@ -145,7 +145,7 @@ public class LocalAppSetting : MonoBehaviour {
      * 切换背景音乐
      */ 
     public void ChangeBGM(string bgmName) {
-        if (mCurBGMClip == null || !mCurBGMClip.name.Contains(bgmName)) {
+        if (mCurBGMClip == null || mCurBGMClip.name != bgmName) {
             if(!string.IsNullOrEmpty(bgmName)) {
                 AssetsBridge.Instance.AsyncSpawnBunlde<AudioClip>(BGM_Type, bgmName, (AudioClip clip) => {
 					if (clip == null)
