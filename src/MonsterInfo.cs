@@ -45,7 +45,6 @@ public class MonsterInfo : MonoBehaviour
         mMainCamera = Camera.main.transform;
 
         mBattleEffect = GUIBridge.Instance.CreatEffect("Fx_increaseattack");
-        mBattleEffect = new GameObject("BattleEffect");
         mBattleEffect.transform.position = Vector3.zero;
         mBattleEffect.transform.SetParent(transform);
         mBattleEffect.SetActive(false);
