@@ -90,15 +90,19 @@ public class MultiHeirloomEventBehaviour : EventBehaviour
 
     /// <summary>
     /// Runs after the camera move, delayed by mFocusMoveTime. With no Animator under the chest no
-    /// coroutine runs, so the reward UI and the dialogue never open.
+    /// coroutine runs and the reward UI is skipped, so the camera returns and the dialogue opens.
     /// </summary>
     void StartShowHarvestHeirloom()
     {
-        Animator anim = mHeirloomObj.GetComponentInChildren<Animator>();
+        Animator anim = mHeirloomObj != null ? mHeirloomObj.GetComponentInChildren<Animator>() : null;
         ((MultiDungeonsApp)mBaseApp).MultiDungeonsView.HideUI();
         if (anim != null)
         {
             StartCoroutine(_RiseHeirloom());
+        }
+        else
+        {
+            _OnCloseTips(null);
         }
     }
 
@@ -180,7 +184,7 @@ public class MultiHeirloomEventBehaviour : EventBehaviour
         curhero_pos.z = 0;
         Vector3 curhero_pos_2 = GUIBridge.Instance.UICamera.ScreenToWorldPoint(curhero_pos);
 
-        Vector3 target_pos = mHeirloomObj.transform.position + tempVec;
+        Vector3 target_pos = (mHeirloomObj != null ? mHeirloomObj.transform.position : mEvent.Position) + tempVec;
         Vector3 targetpos = Camera.main.WorldToScreenPoint(target_pos);
         targetpos.z = 0;
         Vector3 targetpos_2 = GUIBridge.Instance.UICamera.ScreenToWorldPoint(targetpos);
