@@ -338,9 +338,9 @@ public class MultiLurKerEventBehaviour : EventBehaviour
             for (int j = -2; j < iLen; j++)
             {
                 Vector3 tempVec = app.Controller.transform.position + Vector3.right * i * groundWidth + Vector3.forward * j * groundWidth;
-                // Contains compares exact Vector3 values, so a tile whose position differs
-                // slightly from the first loop gets no blocker.
-                if (i == -2 || i == 2 || j == -2 || j == 2 || mEventGroundList.Contains(tempVec))
+                // Unmarked path tiles are matched on x and z within half a tile, so the height
+                // and small rounding differences from the first loop do not matter.
+                if (i == -2 || i == 2 || j == -2 || j == 2 || mEventGroundList.Exists(p => Mathf.Abs(p.x - tempVec.x) < 0.5f * groundWidth && Mathf.Abs(p.z - tempVec.z) < 0.5f * groundWidth))
                 {
                     GameObject obj = new GameObject(i + "|" + j);
                     obj.transform.parent = this.transform;
