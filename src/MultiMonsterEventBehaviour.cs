@@ -196,7 +196,8 @@ public class MultiMonsterEventBehaviour : EventBehaviour
 				// shown.
 				c.size = new Vector3(3000, 3000, 0);
     		}
-			GameCamera.Instance.FocusObject (mModelObj.transform.position );
+			if (mModelObj != null)
+				GameCamera.Instance.FocusObject (mModelObj.transform.position );
    			StartCoroutine (ShowBossWorning());
 		}
 	}
@@ -265,6 +266,7 @@ public class MultiMonsterEventBehaviour : EventBehaviour
 		if (cameraPathPrefab == null)
 		{
 			LogListener.LogError("EnterBattleCameraPath资源未加载到!"); 
+			yield break;
 		}
 		
 		CameraPathAnimator cameraPathAnimator = cameraPathPrefab.GetComponent<CameraPathAnimator>();
