@@ -1020,7 +1020,7 @@ public class MultiShootBatEventBehaviour : EventBehaviour
             // The level ends when nothing is left to spawn and nothing is on screen. Each frame
             // this holds starts another GameOver; it stops only because GameOver sets mState to
             // End before its first wait.
-            if (mBatCount <= 0 && mBatlist.Count <= 0)
+            if (mBatCount <= 0 && mBatlist.Count <= 0 && mState != GameState.End)
             {
                 //掉血
                 if (mPlyerLife > 0)
@@ -1087,7 +1087,7 @@ public class MultiShootBatEventBehaviour : EventBehaviour
                 //血量减少，少于0 游戏失败
                 mPlyerLife += effect;
                 mShootBatEvent_Logic.DecreaseHP(mPlyerLife - effect, mPlyerLife);
-                if (mPlyerLife <= 0)
+                if (mPlyerLife <= 0 && mState != GameState.End)
                 {
                     StartCoroutine(GameOver(false));
                 }
