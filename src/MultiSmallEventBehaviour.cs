@@ -130,6 +130,7 @@ public class MultiSmallEventBehaviour : EventBehaviour
             // Assumes mSprite was found when the jar spawned; a jar model without a TSprite fails
             // here.
             mSprite.AnimationPlay(mPlayingName, true);
+            mWaitTime = UnityEngine.Random.Range(5f, 10f);
             mCoverState = MultiSmallEventBehaviour.CoverAniState.Playing;
         }
         else
@@ -149,6 +150,8 @@ public class MultiSmallEventBehaviour : EventBehaviour
         // jar can use it.
         if (mCoverState == MultiSmallEventBehaviour.CoverAniState.Playing)
         {
+            mWaitTime -= Time.deltaTime;
+            if (mWaitTime > 0) return;
             mCoverState = MultiSmallEventBehaviour.CoverAniState.Idle;
             // A random 5 to 10 second wait keeps many jars from switching animations in step.
             mWaitTime = UnityEngine.Random.Range(5f, 10f);
@@ -159,7 +162,7 @@ public class MultiSmallEventBehaviour : EventBehaviour
         }
         else if (mCoverState == MultiSmallEventBehaviour.CoverAniState.Idle)
         {
-            // Counts down only in Idle; when it reaches zero the pool is asked again.
+            // Counts down in Idle; when it reaches zero the pool is asked again.
             mWaitTime -= Time.deltaTime;
             if (mWaitTime <= 0)
             {
