@@ -299,7 +299,7 @@ public class NewGuideBridge : MonoBehaviour
             GameApp gameapp = SceneBridge.Instance.BaseApp as GameApp;
             // A target under the main logic's UI is treated as a building. The building name comes
             // from the raycast and is focused after the step moves on.
-            if (gameapp.MainLogic != null && mTriggerObj.transform.IsChildOf(gameapp.MainLogic.UIName.transform))
+            if (gameapp.MainLogic != null && mTriggerObj != null && mTriggerObj.transform.IsChildOf(gameapp.MainLogic.UIName.transform))
             {
                 tmpcamera = Camera.main;
                 otherobj = true;
