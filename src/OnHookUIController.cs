@@ -400,9 +400,9 @@ public class OnHookUIController : MonoBehaviour
         for (int i = 0; i < list.Count; ++i)
         {
             upHeroInfo = (UpHeroBotting)list[i];
-            // Uses <= 0 rather than < 0, so an idle slot with EndTime 0 that comes before the
-            // stored one in the list would be removed instead.
-            if (upHeroInfo.EndTime <= 0)
+            // Uses < 0, so only a stored finished slot is removed and idle slots with EndTime 0
+            // are skipped.
+            if (upHeroInfo.EndTime < 0)
             {
                 // The tab-select callback is passed so the view can redraw the promotion tab after
                 // removal.
