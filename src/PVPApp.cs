@@ -194,11 +194,12 @@ public class PVPApp : PVP2PVEApp
                     stateType = UI_PVP_StageUpPopup.StateUpType.BigStateUp;
                 }
 
+                bool isPreviewChest = mStageUpChest == null && MaxPVPIdx >= CurPVPIdx;
                 if (mStageUpChest == null)//如果发放的特殊奖励为空
                 {
                     // The fallback chest is only built when MaxPVPIdx is at least CurPVPIdx; the
-                    // same test is made again below to show it as preview only, so it cannot be
-                    // claimed.
+                    // same test, taken above before the fallback, shows it as preview only, so it
+                    // cannot be claimed.
                     bool hasStageUpReward = MaxPVPIdx >= CurPVPIdx;
                     if (hasStageUpReward)
                     {
@@ -211,9 +212,14 @@ public class PVPApp : PVP2PVEApp
                     }
                 }
 
-                // Same condition as hasStageUpReward, but it is tested after the fallback may have
+                // Same condition as hasStageUpReward, tested before the fallback may have
                 // filled mStageUpChest.
-                mPopView.ShowStageUpPopup(CurPVPIdx, LastPVPIdx, ResultType, BattleWinReward, mStageUpChest, stateType, mStageUpChest == null && MaxPVPIdx >= CurPVPIdx, _OpenBattleChest, _OnReturenLobbyDelegate);
+                mPopView.ShowStageUpPopup(CurPVPIdx, LastPVPIdx, ResultType, BattleWinReward, mStageUpChest, stateType, isPreviewChest, _OpenBattleChest, _OnReturenLobbyDelegate);
+                if (isPreviewChest)
+                {
+                    // The preview chest is only shown; _OpenStateChest does not open it.
+                    mStageUpChest = null;
+                }
 
             }
         }
