@@ -58,12 +58,13 @@ public class ScrollingUV : MonoBehaviour {
 		{
 			renderer.material.SetTextureOffset("_MainTex", new Vector2(TexOffsetX, TexOffsetY));
 		}
-		else if(TexOffsetX > TexMaxTilingX && IsTexLoop)
+		if(TexOffsetX > TexMaxTilingX && IsTexLoop)
 		{
 			// Past the max the material keeps its last offset. Only a positive overrun resets, and
-			// the else-if resets at most one axis per step.
+			// each axis resets on its own.
 			TexOffsetX = 0f;
-		}else if(TexOffsetY > TexMaxTilingY && IsTexLoop)
+		}
+		if(TexOffsetY > TexMaxTilingY && IsTexLoop)
 		{
 			TexOffsetY = 0f;
 		}
@@ -73,10 +74,11 @@ public class ScrollingUV : MonoBehaviour {
 		{
 			renderer.material.SetTextureOffset("_BumpMap", new Vector2(NormalMapOffsetX, NormalMapOffsetY));
 		}
-		else if(NormalMapOffsetX > NormalMapMaxTilingX && IsNormalMapLoop)
+		if(NormalMapOffsetX > NormalMapMaxTilingX && IsNormalMapLoop)
 		{
 			NormalMapOffsetX = 0f;
-		}else if(NormalMapOffsetY > NormalMapMaxTilingY && IsNormalMapLoop)
+		}
+		if(NormalMapOffsetY > NormalMapMaxTilingY && IsNormalMapLoop)
 		{
 			NormalMapOffsetY = 0f;
 		}
