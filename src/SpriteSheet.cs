@@ -57,6 +57,9 @@ public class SpriteSheet : MonoBehaviour {
 
         if(_NormalSize != Vector2.one)
             _MyRenderer.material.SetTextureScale("_BumpMap", _NormalSize);
+
+        if(_IlluminSize != Vector2.one)
+            _MyRenderer.material.SetTextureScale("_Illum", _IlluminSize);
     }
     
     void  Update ()
@@ -122,6 +125,8 @@ public class SpriteSheet : MonoBehaviour {
                     if (iIlluminY / _IlluminTieY == 1f)
                         iIlluminY = 0f;
                 }
+                if(_IlluminSize != Vector2.one)
+                    _MyRenderer.material.SetTextureOffset("_Illum", uvOffsetIn);
 
                 _UVCout++;
                 _LastIndex = Index;
