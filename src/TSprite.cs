@@ -850,7 +850,15 @@ public class TSprite : MonoBehaviour
     /// <param name="value"></param>
     public void OnSpeedUpdateCallBack(float value)
     {
-        GetComponent<Animation>()[CurrentAnimation.ToString()].speed = value;
+        Animation legacyAnimation = GetComponent<Animation>();
+        if (legacyAnimation != null)
+        {
+            legacyAnimation[CurrentAnimation.ToString()].speed = value;
+        }
+        else if (mAnimator != null)
+        {
+            mAnimator.speed = value;
+        }
     }
 
     /// <summary>
