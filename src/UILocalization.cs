@@ -62,18 +62,22 @@ public class UILocalization : MonoBehaviour
 
     public void ReplaceText(string text) {
         if (mValue != null) {
+            string template = mValue;
             // Always replaces in the untouched localized text, so a second call swaps the
             // argument.
-            Value = mValue.Replace("{0}", text);
+            Value = template.Replace("{0}", text);
+            mValue = template;
         }
     }
 
     public void ReplaceText(string[] text) {
+        string template = mValue;
         int index = 1;
         for (int i = 0; i < text.Length; i++) {
             // Numbering starts at 1, so text[0] fills [Num1]. mValue must already be set.
             Value = mValue.Replace("[Num" + index + "]", text[i]);
             index++;
         }
+        mValue = template;
     }
 }
