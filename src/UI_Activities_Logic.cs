@@ -40,11 +40,10 @@ public class UI_Activities_Logic :BaseUIView
 	/// <param name="clickDelegate">设置标签上的点击回调</param>
 	public void SetChoosedState(UIEventListener.VoidDelegate clickDelegate)
 	{
-		// This changes mCurSelectedTag, but it binds the click on this view's own object, not on
-		// the tag.
+		// This changes mCurSelectedTag and binds the click on the tag itself.
 		mCurSelectedTag.ChooseState.gameObject.SetActive(true);
 		mCurSelectedTag.NotChooseState.gameObject.SetActive(false);
-		UIEventListener.Get(this.gameObject).onClick = clickDelegate;
+		UIEventListener.Get(mCurSelectedTag.gameObject).onClick = clickDelegate;
 	}
 
 	/// <summary>
@@ -55,7 +54,7 @@ public class UI_Activities_Logic :BaseUIView
 	{
 		mCurSelectedTag.ChooseState.gameObject.SetActive(false);
 		mCurSelectedTag.NotChooseState.gameObject.SetActive(true);
-		UIEventListener.Get(this.gameObject).onClick = clickDelegate;
+		UIEventListener.Get(mCurSelectedTag.gameObject).onClick = clickDelegate;
 	}
 
 	private void InitTag(List<ActivityType> activityList, UIEventListener.VoidDelegate selectTagDelegate)
@@ -256,7 +255,7 @@ public class UI_Activities_Logic :BaseUIView
 		// shareStage is one-based; a stage of 0 or less clamps to index 0, so shareStage 3 reads
 		// list[2]. The list must be non-empty here, even though the hero lookup above tolerates an
 		// empty list.
-		SelectFBStage(0, list[i_stage], shareStage);
+		SelectFBStage(i_stage, list[i_stage], shareStage);
 	}
 
 	public void SetUnLoginFBstate(bool islogin)
