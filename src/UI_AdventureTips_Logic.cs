@@ -119,6 +119,7 @@ public class UI_AdventureTips_Logic : BaseUIView
 	{
 		UIEventListener.Get(mView.CostDiamondAddVigorBtn).onClick = null;
 		UIEventListener.Get(mView.CostGoodsAddVigorBtn).onClick = null;
+		UIEventListener.Get(mView.ReceiveLobbyVigorBtn).onClick = null;
 		UIEventListener.Get(mView.CancleAddVigorBtn).onClick = null;
 
 		// The close animation starts from the same 390 offset used on open, so the panel leaves
@@ -126,7 +127,7 @@ public class UI_AdventureTips_Logic : BaseUIView
 		GUIBridge.Instance.UIAnimMove(mView.AddVigorWnd, Vector3.down * 390, Vector3.down * 800, 0, true);
 		GUIBridge.Instance.UIAnimScale(mView.CostDiamondAddVigorBtn, Vector3.one, Vector3.zero, 0, 0.1f, iTween.EaseType.easeOutBounce);
 		GUIBridge.Instance.UIAnimScale(mView.CostGoodsAddVigorBtn, Vector3.one, Vector3.zero, 0, 0.1f, iTween.EaseType.easeOutBounce);
-		GUIBridge.Instance.UIAnimScale(mView.CancleAddVigorBtn, Vector3.one, Vector3.zero, 0, 0.1f, iTween.EaseType.easeOutBounce);
+		GUIBridge.Instance.UIAnimScale(mView.ReceiveLobbyVigorBtn, Vector3.one, Vector3.zero, 0, 0.1f, iTween.EaseType.easeOutBounce);
 
 		ClosedUI();
     }
@@ -727,6 +728,7 @@ public class UI_AdventureTips_Logic : BaseUIView
 
     public void _OnCollectPopupRewardsDelegate(GameObject btn)
     {
+        UIEventListener.Get(mView.PopupRewardsBG).onClick = null;
         StartCoroutine(_CollectRewards());
     }
 
