@@ -56,13 +56,15 @@ public class UI_AdventureView_HeroDirectionTips : MonoBehaviour
     {
 
         UIRoot uiRoot = GUIBridge.UI_Root.GetComponent<UIRoot>();
-        int manualWidth = uiRoot.manualWidth;
-        int manualHeight = uiRoot.manualHeight;
+        // UI units per screen pixel, as NGUI scales the root: activeHeight / Screen.height.
+        float ratio = (float)uiRoot.activeHeight / Screen.height;
+        float uiWidth = Screen.width * ratio;
+        float uiHeight = Screen.height * ratio;
 
         Vector3 screenPos = mMainCamera.WorldToScreenPoint(mTarget.transform.position);
-        // Converts screen pixels to a centre-origin position clamped to 40% of the UIRoot manual
-        // size, keeping the arrow inside the screen edges.
-        Vector3 uiPos = new Vector3(Mathf.Clamp(screenPos.x - manualWidth * 0.5f, -(manualWidth * 0.4f), manualWidth * 0.4f), Mathf.Clamp(screenPos.y - manualHeight * 0.5f, -(manualHeight * 0.4f), manualHeight * 0.4f), 0f);
+        // Converts screen pixels to a centre-origin position in UI units, clamped to 40% of the
+        // screen's size, keeping the arrow inside the screen edges.
+        Vector3 uiPos = new Vector3(Mathf.Clamp((screenPos.x - Screen.width * 0.5f) * ratio, -(uiWidth * 0.4f), uiWidth * 0.4f), Mathf.Clamp((screenPos.y - Screen.height * 0.5f) * ratio, -(uiHeight * 0.4f), uiHeight * 0.4f), 0f);
         
         HeroDirectionTips.transform.localPosition = uiPos;
 
