@@ -55,6 +55,7 @@ public class UI_AdventureView_TopInfo : MonoBehaviour
         pos = new Vector3(screenPos.x + screenDelta.x, screenPos.y + screenDelta.y, 0f);
 
         GameObject energyTipsObj = (GameObject)Object.Instantiate(EnergyChangeTips);
+        energyTipsObj.transform.SetParent(EnergyChangeTips.transform.parent, false);
         energyTipsObj.transform.localPosition = pos + Vector3.up * 100f;
 
         UILabel label = energyTipsObj.GetComponent<UILabel>();
