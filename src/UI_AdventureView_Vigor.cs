@@ -69,6 +69,7 @@ public class UI_AdventureView_Vigor : MonoBehaviour
         // Each call clones the template; the clone floats up 50 units over one second and is
         // destroyed after one second, so repeated drops never pile up objects.
         GameObject valuedTips = Instantiate(this.EnergyChangeTips) as GameObject;
+        valuedTips.transform.SetParent(this.EnergyChangeTips.transform.parent, false);
         valuedTips.transform.localPosition = tipPos + Vector3.up * 100;//往上拉一点距离
         UILabel uilabel = valuedTips.GetComponent<UILabel>();
         uilabel.text = (preVigor - currentVigor > 0) ? LTLocalization.Get(920140016, (object)(preVigor - currentVigor)) ://体力减少
