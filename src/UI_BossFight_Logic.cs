@@ -327,8 +327,8 @@ public class UI_BossFight_Logic : BaseUIView
                         rankObj.transform.localScale = Vector3.one;
                         temp = rankObj.GetComponent<UI_RankingTemp>();
                     }
-                    // RankChestIdx must have at least as many entries as there are players.
-                    temp.SetValue(false, index + 1, key, mValue, bossActivity.RankChestIdx[index], string.Empty);
+                    // The chest comes from the reward tier that holds this row's rank.
+                    temp.SetValue(false, index + 1, key, mValue, this.GetRankChestIdx(bossActivity, index + 1), string.Empty);
                     temp.name = "Goods_" + index;
                     temp.gameObject.SetActive(true);
                     index++;
@@ -384,6 +384,16 @@ public class UI_BossFight_Logic : BaseUIView
         }
     }
 
+    private int GetRankChestIdx(BossActivity bossActivity, int rank)
+    {
+        int tier = 0;
+        while (tier < bossActivity.RankChestIdx.Length - 1 && tier < bossActivity.Rank.Length && rank > bossActivity.Rank[tier])
+        {
+            tier++;
+        }
+        return bossActivity.RankChestIdx[tier];
+    }
+
     private void SetNameLable(UILabel mLabel)
     {
         // Dark grey name with no outline, for the light background.
@@ -417,8 +427,8 @@ public class UI_BossFight_Logic : BaseUIView
                 this.mPecent = percent;
                 component.DpsLable.text = (Math.Round((double) percent, 5, MidpointRounding.AwayFromZero) * 100.0) + "%";
                 component.FloorName.text = bossActivity.Name;
-                // Assumes myRank is within RankChestIdx; it is 1-based, so rank 1 uses entry 0.
-                Chest rankChest = (Chest) WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsFetcher.GetGoodsCopy(bossActivity.RankChestIdx[myRank - 1]);
+                // myRank is 1-based and mapped to the reward tier whose bound holds it.
+                Chest rankChest = (Chest) WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsFetcher.GetGoodsCopy(this.GetRankChestIdx(bossActivity, myRank));
                 this.SetReward(rankChest, component.RankRewardParent.transform, true);
                 component.LuckObj.SetActive(!string.IsNullOrEmpty(luckPlayerName));
                 component.NoLuck.SetActive(string.IsNullOrEmpty(luckPlayerName));
