@@ -109,11 +109,11 @@ public class UI_BossLevel_Logic : UI_WorldMap_Logic {
         {
             goods = Goods.GoodsFetcher.GetGoodsCopy(idx[i]);
             isFigure =goods is Figure; 
-            // An existing slot is reused even if its type differs from the current item, so a hero
-            // cell may be asked for a goods component and have one added.
-            if (i < parent.childCount) 
+            // An existing slot is reused only if it is of the same kind as the current item.
+            if (i < parent.childCount && (isFigure ? parent.GetChild(i).GetComponent<UI_HeroIdle_Logic>() != null : parent.GetChild(i).GetComponent<UI_Goods_Element>() != null)) 
             {
                 element = parent.GetChild(i).gameObject;
+                element.SetActive(true);
             }
             else if (isFigure)
             {
