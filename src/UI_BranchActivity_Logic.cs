@@ -421,6 +421,7 @@ public class UI_BranchActivity_Logic : BaseUIView
         mView.GUTips_ScoreCount.text = LTLocalization.Get(920420054, lewestRewards);
         UIEventListener.Get(mView.GUTips_ConfirmBtn).onClick = giveUpDelegate;
         UIEventListener.Get(mView.GUTips_CanclemBtn).onClick = CloseGiveUpTips;
+        mView.GiveUpTips.SetActive(true);
     }
 
     public void CloseGiveUpTips(GameObject btn)
