@@ -387,9 +387,9 @@ public class UI_BuildingDevelop_Logic : BaseUIView
 		mView.ThemeFigure.transform.localPosition = new Vector3(148f, -215f, 0f);				//调整大卡片到正确位置			
 		
 		string[][] attributesDesc = new string[3][];		
-		attributesDesc[0] = building.AttributeDesc1 != null ? building.AttributeDesc1 : new string[0];
-		attributesDesc[1] = building.AttributeDesc2 != null ? building.AttributeDesc2 : new string[0];
-		attributesDesc[2] = building.AttributeDesc3 != null ? building.AttributeDesc3 : new string[0];
+		attributesDesc[0] = building.AttributeDesc1 != null ? (string[])building.AttributeDesc1.Clone() : new string[0];
+		attributesDesc[1] = building.AttributeDesc2 != null ? (string[])building.AttributeDesc2.Clone() : new string[0];
+		attributesDesc[2] = building.AttributeDesc3 != null ? (string[])building.AttributeDesc3.Clone() : new string[0];
 		
 		int cur = 0;
 		int next = 0;
@@ -846,14 +846,14 @@ public class UI_BuildingDevelop_Logic : BaseUIView
 	}
 
 	/// <summary>
-	/// The count is clamped to 0..5 because the size and position tables hold five entries. Counts
+	/// The count is clamped to 0..4 because the size and position tables hold five entries. Counts
 	/// of 0 and 1 share the smallest window.
 	/// </summary>
 	void UpdateQueueFullTipsLayout(int queueCount)
 	{
-		if(queueCount > 5)
+		if(queueCount > 4)
 		{
-			queueCount = 5;
+			queueCount = 4;
 		}
 
 		if(queueCount < 0)
