@@ -371,7 +371,7 @@ public class UI_CardEvent_Logic : BaseUIView
 
 		yield return new WaitForSeconds(3.0f);
 
-		mView.FunctionCardEffect.gameObject.SetActive(false);
+		mView.FunctionCardEffect.text = string.Empty;
 
 		if (mCompleteAnimCb != null) {
 			mCompleteAnimCb(null);
