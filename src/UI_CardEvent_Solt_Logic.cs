@@ -273,6 +273,7 @@ public class UI_CardEvent_Solt_Logic : MonoBehaviour
             // The position is reset for every slot, hidden ones included, because the tween moved
             // them all.
             mCardList[i].transform.localPosition = Vector3.zero;
+            mCardList[i].transform.localScale = Vector3.one;
             if (i < curCardCount)
             {
                 mCardList[i].gameObject.SetActive(true);
