@@ -14,8 +14,8 @@ public class UI_ChangeHeirloom_Logic : BaseUIView
     private UI_ChangeHeirloom_View mView;
 
     /// <summary>
-    /// Pool entries from every RefreshHeirloom call build up here and are never removed, so
-    /// GetPoolByIdx searches all of them and returns the first one whose Idx matches.
+    /// Pool entries from the latest RefreshHeirloom call are kept here, so GetPoolByIdx
+    /// searches them and returns the first one whose Idx matches.
     /// </summary>
     private List < UI_HeirloomElement_Logic > mHeirloomObjs = new List<UI_HeirloomElement_Logic>();
 
@@ -144,6 +144,17 @@ public class UI_ChangeHeirloom_Logic : BaseUIView
             mPageList = new List<GameObject>();
             mPageDotList = new List<GameObject>();
         }
+        for (int i = 0; i < mPageList.Count; i++)
+        {
+            GameObject.Destroy(mPageList[i]);
+        }
+        for (int i = 0; i < mPageDotList.Count; i++)
+        {
+            GameObject.Destroy(mPageDotList[i]);
+        }
+        mPageList.Clear();
+        mPageDotList.Clear();
+        mHeirloomObjs.Clear();
         GameObject page = null;
         GameObject pageDot = null;
         UI_HeirloomElement_Logic goods = null;
