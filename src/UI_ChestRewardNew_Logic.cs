@@ -1117,6 +1117,8 @@ public class UI_ChestRewardNew_Logic : BaseUIView
 		{
 			if (heroList != null && heroList.Count > 0)
 			{
+				nowProcessingHeroIndex = 0;
+				shouldEnterGateWhenRecruitHero = true;
 				StartCoroutine(OpenHeroUIDelay());
 				nowCollectedGoodsNumber = 0;
 				shouldWaitToCollectGood = false;
