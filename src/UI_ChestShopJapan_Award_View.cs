@@ -85,6 +85,7 @@ public class UI_ChestShopJapan_Award_View : MonoBehaviour
 
         if (goods != null)
         {
+            OtherParent.gameObject.SetActive(true);
             UI_Goods_Element goodsElement = GUIBridge.Instance.CreateGoodsElement(OtherParent, 1f);
             if (goodsElement != null)
             {
