@@ -967,7 +967,7 @@ public class UI_ChestShopJapan_Logic : BaseUIView
         {
             // Only the first row of each event list is checked. A hero id above 0 there turns on
             // every event marker.
-            if (dcList[i].ActivityHeroList != null && dcList[i].ActivityHeroList[0, 0] > 0)
+            if (dcList[i].ActivityHeroList != null && dcList[i].ActivityHeroList.GetLength(0) > 0 && dcList[i].ActivityHeroList[0, 0] > 0)
             {
                 isRestrict = true;
                 break;
