@@ -400,10 +400,9 @@ public class UI_ChoosMap_New_Logic : BaseUIView
         for (int i = 0; i < Count; i++)
         {
             UI_ChooseMap_Difficulty_View mNew;
-            // The first row reuses the scene template itself instead of cloning it. A second
-            // CreatDifficel call therefore re-adds the template to mDifficuList and names its new
-            // rows from "0" again.
-            if (i == 0)
+            // The first row in the list reuses the scene template itself instead of cloning it.
+            // Later calls clone the template and name the new rows after their list index.
+            if (mDifficuList.Count == 0)
             {
                 mNew = mView.DifficultyTemp;
             }
@@ -418,7 +417,7 @@ public class UI_ChoosMap_New_Logic : BaseUIView
                 mNew.transform.parent = mView.DifficultyParent.transform;
                 mNew.transform.localScale = Vector3.one;
                 mNew.transform.localPosition = Vector3.zero;
-                mNew.gameObject.name = i.ToString();
+                mNew.gameObject.name = mDifficuList.Count.ToString();
 
                 mDifficuList.Add(mNew);
             }
