@@ -85,12 +85,13 @@ public class UI_ChooseMap_SettlementPanel:BaseUIView
 
             for (int i = 0; i < rowCount; i++)
             {
-                // Existing rows are found by the name "row_i"; a cloned row keeps the template's
-                // clone name, so the search only matches rows already named that way in the scene.
+                // Existing rows are found by the name "row_i"; a cloned row is given that name so
+                // later calls can find it.
                 Transform l_row = l_grid.Find("row_" + i);
                 if (l_row == null)
                 {
                     l_row = GameObject.Instantiate(sample) as Transform;
+                    l_row.name = "row_" + i;
                     l_row.parent = l_grid;
                     l_row.localPosition = Vector3.zero;
                     l_row.localScale = Vector3.one;
@@ -103,6 +104,7 @@ public class UI_ChooseMap_SettlementPanel:BaseUIView
                     UI_Goods_Element item = l_row.Find("item" + j).GetComponent<UI_Goods_Element>();
                     if (itemIdx < rewardsCount)
                     {
+                        item.gameObject.SetActive(true);
                         Goods goods = Goods.GoodsFetcher.GetGoodsCopy(rewards[itemIdx, 0]);
                         if (goods is Item)
                         {
@@ -147,8 +149,8 @@ public class UI_ChooseMap_SettlementPanel:BaseUIView
                     }
                     else
                     {
-                        // Unused slots in the last row are hidden but never shown again here, so a
-                        // reused row keeps them hidden on a later call.
+                        // Unused slots in the last row are hidden; a later call shows them again
+                        // when they hold a reward.
                         item.gameObject.SetActive(false);
                     }
                 }
