@@ -200,7 +200,7 @@ public class UI_CommonShop_Element_Logic : MonoBehaviour
     public void OnPlayerCurrencyChanged(int currency)
     {
         //筹码足够才可以购买
-        if (mCast <= currency)
+        if (mCast <= currency && !IsSellout)
         {
             mView.BuyBtnListener.GetComponent<UISprite>().color = new Color(1, 1, 1, 1);
             UIEventListener.Get(mView.BuyBtnListener).onClick = mBuyCallback;
