@@ -140,6 +140,7 @@ public class UI_CommonShop_Logic : BaseUIView {
           if (element == null) {
             element = page.FindChild("item_" + j).gameObject.AddComponent<UI_CommonShop_Element_Logic>();
           }
+          element.gameObject.SetActive(true);
 
           // ifSellOut is declared outside the loop, so a product with no sellout entry inherits
           // the previous product's flag.
