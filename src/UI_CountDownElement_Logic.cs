@@ -73,8 +73,11 @@ public class UI_CountDownElement_Logic : MonoBehaviour {
   }
 
   private void SetPictureTime(int hour, int minute, int second) {
-    // Hours are not wrapped at 24, so 100 hours or more index past the ten digit sprites and
-    // throw; a negative time also throws.
+    // Hours are not wrapped at 24; 100 hours or more show as 99, and a negative time shows as
+    // zero.
+    hour = Mathf.Clamp(hour, 0, 99);
+    minute = Mathf.Max(minute, 0);
+    second = Mathf.Max(second, 0);
     mView.Hour_Ten.spriteName = OriangeNumIcon[hour / 10];
     mView.Hour_One.spriteName = OriangeNumIcon[hour % 10];
     mView.Minute_Ten.spriteName = OriangeNumIcon[minute / 10];
