@@ -379,11 +379,10 @@ public class UI_DailySignin_Logic : BaseUIView
 			// days gives about 0.47.
 			mView.ChestBoxSlider.value = 0.37f + 0.24f / (big - middle) * (addSignDays - middle);
 		}
-		else if (addSignDays > big + middle && addSignDays <= bigger)
+		else if (addSignDays > big && addSignDays <= bigger)
 		{
-			// This band starts at big plus middle, not big; days between big and that sum land in
-			// the else branch and read 0.
-			mView.ChestBoxSlider.value = 0.76f + 0.24f / (bigger - (big + middle)) * (addSignDays - (big + middle));
+			// Between big and bigger the bar runs from 0.76 to 1.
+			mView.ChestBoxSlider.value = 0.76f + 0.24f / (bigger - big) * (addSignDays - big);
 		}
 		else
 		{
