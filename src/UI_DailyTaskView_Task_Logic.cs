@@ -34,9 +34,7 @@ public class UI_DailyTaskView_Task_Logic : MonoBehaviour {
     mTask = task;
     mShowRange = showRange;
     mShowEffect = true;
-    // A new list replaces the old one, so the null check below always creates the reward elements
-    // again on every call.
-    mRewardsList = new List<UI_Goods_Element>();
+    // The reward elements are created once by the null check below and reused on later calls.
     mView.TaskName.text = taskName;
     mView.TaskName.MakePixelPerfect();
     if (mEffectList == null) {
@@ -214,9 +212,8 @@ public class UI_DailyTaskView_Task_Logic : MonoBehaviour {
       if (widget == null || widget.drawCall == null) {
         return;
       }
-      // The stored value is one more than the description's draw call queue, but the modifiers
-      // below are given the draw call queue itself, so the check above can keep failing and this
-      // runs again every frame.
+      // The stored value is one more than the description's draw call queue, and the modifiers
+      // below are given that value, so the effects draw above the text.
       mEffectQueue = widget.drawCall.renderQueue + 1;
 
       for (int i = 0; i < mEffectList.Count; i++) {
@@ -226,7 +223,7 @@ public class UI_DailyTaskView_Task_Logic : MonoBehaviour {
         var r = mEffectList[i].GetComponentsInChildren<RenderQueueModifier>(true);
         if (r != null && widget.drawCall != null) {
           for (int j = 0; j < r.Length; j++) {
-            r[j].SetRenderQueue(widget.drawCall.renderQueue);
+            r[j].SetRenderQueue(mEffectQueue);
           }
         }
       }
