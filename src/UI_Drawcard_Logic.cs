@@ -278,8 +278,11 @@ public class UI_Drawcard_Logic : BaseUIView {
 		yield return new WaitForSeconds( 0.2f );
 		
 		mView.Bag.SetActive(false);
-		reward.gameObject.SetActive(false);
-		Destroy(reward);
+		if(reward!=null)
+		{
+			reward.gameObject.SetActive(false);
+			Destroy(reward);
+		}
 		
 		mGameState = GameState.AnimOver;
 	}
