@@ -76,8 +76,8 @@ public class UI_DungeonsExploreProgress : MonoBehaviour {
 			}
 		}
 
-		// Alphabetic sort orders the names as strings, so from 10 rooms on, "10" comes before "2".
-		Sorter.sorting = UIGrid.Sorting.Alphabetic;
+		// Points keep their hierarchy order, which matches the room indices.
+		Sorter.sorting = UIGrid.Sorting.None;
 		Sorter.enabled = true;
 		Sorter.Reposition();
 		
