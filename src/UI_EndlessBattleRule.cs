@@ -44,13 +44,13 @@ public class UI_EndlessBattleRule : MonoBehaviour
         else if (count == 1)
         {
             RuleInfoInBattleRule1.Init(ruleInfo[0]);
-            // Deactive hides the second card, and Init never shows it again, so the parent must be
-            // reactivated elsewhere.
+            // Deactive hides the second card; the two-rule branch shows it again.
             RuleInfoInBattleRule2.Deactive();
         }
         else if (count == 2)
         {
             RuleInfoInBattleRule1.Init(ruleInfo[0]);
+            RuleInfoInBattleRule2.RuleParent.SetActive(true);
             RuleInfoInBattleRule2.Init(ruleInfo[1]);
         }
         // Only the in-battle cards are repositioned.
