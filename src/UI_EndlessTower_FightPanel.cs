@@ -53,6 +53,8 @@ public class UI_EndlessTower_FightPanel : MonoBehaviour
 
 	private UI_EndlessTower_Logic.LevelState mState;
 
+	private Vector3? mRewardsBasePos = null;
+
 	public List<UI_Goods_Element> Rewards
 	{
 		get { return mRewards; }
@@ -154,8 +156,11 @@ public class UI_EndlessTower_FightPanel : MonoBehaviour
 		//设置奖励图标的数据
 		for(int i = 0; i < mRewards.Count; i++)
 		{
-			// Indexes follow the icon list, so AppearanceIdx and AppearanceAmount must each have
-			// at least as many entries as there are icons.
+			// Icons beyond this chest's entries are hidden; AppearanceAmount must have at least as
+			// many entries as AppearanceIdx.
+			mRewards[i].gameObject.SetActive(i < rewardCount);
+			if(i >= rewardCount)
+				continue;
 			goodsData = Goods.GoodsFetcher.GetGoodsCopy(chestData.AppearanceIdx[i]);
 			if(goodsData != null)
 			{
@@ -186,10 +191,12 @@ public class UI_EndlessTower_FightPanel : MonoBehaviour
 			HeirloomObj.SetActive(hasHeirloom);
 			RewardsParent.gameObject.SetActive(true);
 			// 传家宝的偏移
-			Vector3 v = RewardsParent.transform.localPosition;
+			if(mRewardsBasePos == null)
+				mRewardsBasePos = RewardsParent.transform.localPosition;
+			Vector3 v = mRewardsBasePos.Value;
 			// With an heirloom reward the list shifts 90 units right to clear the heirloom marker;
 			// without one it stays put.
-			RewardsParent.transform.localPosition = hasHeirloom ? new Vector3(v.x + 90f, v.y) : v;
+			RewardsParent.transform.localPosition = hasHeirloom ? new Vector3(v.x + 90f, v.y, v.z) : v;
 		}
 	}
 
@@ -243,6 +250,7 @@ public class UI_EndlessTower_FightPanel : MonoBehaviour
 				if(element != null)
 				{
 					element.SetValue(hero,false,false,null);
+					element.gameObject.SetActive(true);
 					switch(mState)
 					{
 					case UI_EndlessTower_Logic.LevelState.Pass:
@@ -273,6 +281,10 @@ public class UI_EndlessTower_FightPanel : MonoBehaviour
 			{
 				((Transform)DieHeroParent.transform.GetChild(i)).gameObject.SetActive(true);
 			}
+		}
+		for (int i = monsterinfo.GetLength(0); i < parent.childCount; i++)
+		{
+			((Transform)parent.GetChild(i)).gameObject.SetActive(false);
 		}
 		FightPoint.text = "" + totalFightPoint;
 		UIGrid grid = HerosParent.GetComponent<UIGrid>();
