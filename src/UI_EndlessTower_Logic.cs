@@ -466,6 +466,10 @@ public class UI_EndlessTower_Logic : BaseUIView
             }
             templateObj.SetActive(false);
         }
+        else
+        {
+            templateObj = mSeasonView.RankingParent.transform.GetChild(0).gameObject;
+        }
 
         // Rows beyond playelist.Count from an earlier fill stay in place and are not hidden here.
         for (int i = 0; i < playelist.Count; i++)
