@@ -130,6 +130,9 @@ public class UI_EventSettlement_Logic : MonoBehaviour
 
         mRemainsRewardsCount = mRewards.Count;
 
+        if (mRemainsRewardsCount == 0)
+            mView.ReceiveRewardsBtn.SetActive(true);
+
         if (itemElementPrefab != null)
         {
             itemElementPrefab.SetActive(false);
