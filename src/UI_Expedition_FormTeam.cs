@@ -314,7 +314,7 @@ public class UI_Expedition_FormTeam : MonoBehaviour {
 	    WelbeDex.Classes.DataDesc.Serialize.Hero playerSelectHero = null;
 		for (int index = 0; index < ExpeditionTeammate.Length; index++)
 		{
-			if (index >= ExpeditionTeammate.Length - 1)
+			if (index > taskInfo.AiInfo.GetLength(0) - 1)
 			{
 				ExpeditionTeammate[index].Hide();
 				continue;
