@@ -212,6 +212,10 @@ public class UI_Expedition_QualityUp : MonoBehaviour
             {
                 GUIBridge.DeactiveBtn(this.StartTaskBtn, true, Color.white);
             }
+            else
+            {
+                GUIBridge.ActiveBtn(this.StartTaskBtn, true, Color.white);
+            }
             this.StartTaskBtn.SetActive(true);
             this.TotalTime.gameObject.SetActive(true);
         }
