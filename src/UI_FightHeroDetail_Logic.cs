@@ -161,10 +161,14 @@ public class UI_FightHeroDetail_Logic : BaseUIView
             }
         }
 
-        // A missing Active1 hides its card but is never turned back on here, even when a later
-        // hero has one.
+        // A missing Active1 hides its card; a later hero that has one shows it again.
         if (active1 != null)
         {
+            mSkillCard[0].gameObject.SetActive(true);
+            if (mView.SkillUnlock != null)
+            {
+                mView.SkillUnlock.SetActive(true);
+            }
             mSkillCard[0].gameObject.name = active1.Idx.ToString();
             mSkillCard[0].SetValue(active1, UI_SkillCard_Logic.CardState.Free, target.Icon);
         }
