@@ -226,8 +226,12 @@ public class UI_FriendPVP_Logic:MonoBehaviour
 		{
 			mWaitSelectTime -= Time.deltaTime;
 		}
+		if(mState == MsgState.BSend && mView.BattleRecordNode.activeInHierarchy && mCloseTime >= 0.0f)
+		{
+			mCloseTime -= Time.deltaTime;
+		}
 		// The countdown labels and the close timer are only checked every 20th frame, while
-		// mWaitSelectTime itself counts down every frame above.
+		// mWaitSelectTime and mCloseTime themselves count down every frame above.
 		if( Time.frameCount % 20 == 0)
 		{
 			if(mStartimer)
@@ -268,12 +272,8 @@ public class UI_FriendPVP_Logic:MonoBehaviour
 					mState = MsgState.None;
 					mView.BattleRecordNode.SetActive(false);
 				}
-				else
-				{
-					// This runs only on every 20th frame but subtracts one frame's deltaTime, so
-					// the 2 seconds set in ShowSpeakInfo last far longer than 2 real seconds.
-					mCloseTime -= Time.deltaTime;
-				}
+				// mCloseTime is counted down every frame at the top of Update, so the 2 seconds
+				// set in ShowSpeakInfo last 2 real seconds.
 			}
 		}
 
@@ -568,6 +568,9 @@ public class UI_FriendPVP_Logic:MonoBehaviour
 				// Existing page objects under the parent are reused before new ones are cloned
 				// from the template, so repeated calls do not keep adding pages.
 				recordPageP = copyTarget.childCount > i ? copyTarget.GetChild(i):GameObject.Instantiate<GameObject>(mView.RecordPageTemplate.gameObject).transform;
+				recordItemTempList.Clear();
+				recordItemTempList.Add(recordPageP.GetChild(0));
+				GUIBridge.ClearChildren(recordPageP,recordItemTempList);
 				recordPageP.parent = copyTarget;
 				recordPageP.localScale = Vector3.one;
 				recordPageP.localRotation = Quaternion.identity;
