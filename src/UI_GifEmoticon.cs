@@ -93,7 +93,11 @@ public class UI_GifEmoticon : MonoBehaviour
                 // GameObject.
                 if (mShowTimes >= TotalShowTimes && Callback != null)
                 {
-                    Callback(mTarget.gameObject);
+                    // A holder destroyed meanwhile can no longer close it, so it removes itself.
+                    if (mTarget != null)
+                        Callback(mTarget.gameObject);
+                    else
+                        Destroy(gameObject);
                 }
             }
         }
@@ -103,7 +107,7 @@ public class UI_GifEmoticon : MonoBehaviour
             // from zero.
             mAnimTime = 0f;
             //播放动画
-            AnimIcon.mainTexture = mLoadTex[mIconIdx];
+            AnimIcon.mainTexture = mLoadTex[mIconIdx % mLoadTex.Count];
             // Resizes the widget to each frame's texture.
             AnimIcon.MakePixelPerfect();
             mIconIdx++;
