@@ -72,6 +72,10 @@ public class UI_Goods_Element : MonoBehaviour {
 
 	private int mTalkingIconWith = 114;
 
+	private int mOriginIconWidth = -1;
+
+	private bool mCountHiddenByGift;
+
 	private GameApp myGameApp;
 
 	void Awake () {
@@ -97,7 +101,8 @@ public class UI_Goods_Element : MonoBehaviour {
 		mCount = goods.Count;
 		Icon.material = null;
 		// Read before the gift-pack resize below.
-		int originIconWidth = Icon.width;
+		if(mOriginIconWidth < 0) {mOriginIconWidth = Icon.width;}
+		int originIconWidth = mOriginIconWidth;
 		
 		if(goods.GType == WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsType.Item) {
 			Serialize.Item item = (Serialize.Item)goods;
@@ -123,15 +128,17 @@ public class UI_Goods_Element : MonoBehaviour {
 		}
 		
 		Icon.enabled=true;
+		Icon.width = originIconWidth;
 		if(goods.GType == Serialize.Goods.GoodsType.Item) {//道具
 		}
 		else if(goods.GType == Serialize.Goods.GoodsType.GiftPack) {//游戏礼包
-			// Gift packs get an icon twice the width of the first frame sprite, which assumes
+			// Gift packs get an icon half the width of the first frame sprite, which assumes
 			// GoodsFrame holds at least one element.
-			Icon.width = GoodsFrame[0].width*2;//缩小
+			Icon.width = GoodsFrame[0].width/2;//缩小
 		}
 		
 		if(CountLabel!=null){
+			if(mCountHiddenByGift && goods.GType != Serialize.Goods.GoodsType.GiftPack) {CountLabel.gameObject.SetActive(true); mCountHiddenByGift = false;}
 			int wan=0;
 			// Integer division runs before rounding, so the value is truncated. For example, 15999
 			// gives 1 and 10000 gives 1; the localized format then receives that whole number.
@@ -218,9 +225,10 @@ public class UI_Goods_Element : MonoBehaviour {
 			if(tex != null) {Icon.mainTexture = tex;}
 		});
 		if(CountLabel!=null){
-			// This hides the count label, and SetValue still sets its text afterward. Nothing in
-			// SetValue turns it back on for later non-gift items.
+			// This hides the count label, and SetValue still sets its text afterward. SetValue
+			// turns it back on for later non-gift items.
 			CountLabel.gameObject.SetActive(false);
+			mCountHiddenByGift = true;
 		}
 		if(GoodsFG!=null){
 			GoodsFG.gameObject.SetActive(true);
