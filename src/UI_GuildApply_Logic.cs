@@ -56,11 +56,11 @@ public class UI_GuildApply_Logic : BaseUIView
 
         for (int i = 0; i < applicantList.Count; ++i)
         {
-            // Stops at the first row whose applicant is the same object as before, so rows after
-            // that point are not rewritten in this pass.
+            // Skips a row whose applicant is the same object as before; later rows are still
+            // checked and rewritten when they differ.
             if (mMemberList.Count > i && mMemberList[i] != null && applicantList[klist[i]] != null && applicantList[klist[i]] == mMemberList[i])
             {
-                break;
+                continue;
             }
             member = null;
             if (i < memberParent.childCount)
@@ -120,6 +120,7 @@ public class UI_GuildApply_Logic : BaseUIView
                 {
                     // DestroyImmediate is used so the child list and grid reflect the removal
                     // straight away.
+                    mMemberList.Remove(member.Member);
                     GameObject.DestroyImmediate(children[i].gameObject);
                     mApplyCount--;
                     break;
@@ -132,6 +133,7 @@ public class UI_GuildApply_Logic : BaseUIView
             {
                 GameObject.DestroyImmediate(children[i].gameObject);
             }
+            mMemberList.Clear();
             mApplyCount = 0;
         }
     }
