@@ -337,12 +337,13 @@ public class UI_GuildChat_Logic : BaseUIView
                 base.StartCoroutine(this.UpdateScrollView(type));
             }
         }
-        // Keeps at most 50 entries per page; the template is moved to the front before the first
-        // child is removed.
+        // Keeps at most 50 entries per page; the template is moved to the front before the oldest
+        // entry is removed.
         if (transform.childCount >= 51)
         {
             this.mView.SubChatTemplate.transform.SetAsFirstSibling();
-            UnityEngine.Object.DestroyImmediate(transform.GetChild(0));
+            Transform oldest = transform.GetChild(0) == this.mView.SubChatTemplate.transform ? transform.GetChild(1) : transform.GetChild(0);
+            UnityEngine.Object.DestroyImmediate(oldest.gameObject);
         }
     }
 
