@@ -63,6 +63,7 @@ public class UI_GuildCombat_Enemy_Logic : MonoBehaviour
             if (i < heroParent.childCount)
             {
                 mHero = heroParent.GetChild(i).GetComponent<UI_Hero_Element_Logic>();
+                mHero.gameObject.SetActive(true);
             }
             else
             {
@@ -77,7 +78,7 @@ public class UI_GuildCombat_Enemy_Logic : MonoBehaviour
             UI_GuildCombat_Logic.SetNameLable(mHero.HeroName);
         }
         // Surplus children are hidden rather than destroyed so a later, larger team can reuse
-        // them. Reused children are not reactivated here.
+        // them. Reused children are reactivated in the loop above.
         if (mHeros.Length < heroParent.childCount)
         {
             for (int i = 0; i < heroParent.childCount; i++)
