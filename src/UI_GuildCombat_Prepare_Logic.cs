@@ -156,7 +156,7 @@ public class UI_GuildCombat_Prepare_Logic : MonoBehaviour
                 skillbtn = GUIBridge.Instance.CreateHeirloomFightElement(mView.HeirloomParent.transform);
             }
             skillbtn.gameObject.name = i + string.Empty;
-            skillbtn.SetChooseHeirloom(mChososeHeirloomsDelegate, mChososeHeirloomsDelegate);
+            skillbtn.SetChooseHeirloom(mChososeHeirloomsDelegate, OnClearLock);
             if(i<skillindex.Length)
             skillbtn.SetHeirloomValue(states[i], skillindex[i], true, false,false);
             else
