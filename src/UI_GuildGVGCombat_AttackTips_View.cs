@@ -132,7 +132,7 @@ public class UI_GuildGVGCombat_AttackTips_View : MonoBehaviour
     /// </summary>
     private bool mIsCountDown = false;
     /// <summary>
-    /// Value divided into the server time to get the bar size.
+    /// Timestamp the countdown of mChangeTime is measured from.
     /// </summary>
     private long mNowTime;
     /// <summary>
@@ -165,9 +165,9 @@ public class UI_GuildGVGCombat_AttackTips_View : MonoBehaviour
         if (UnityEngine.Time.frameCount%25 == 0)
         {
             if (mIsCountDown) {
-                // The bar size is the ratio of server time to mNowTime. For example, server time
-                // 900 with mNowTime 1000 gives 0.9.
-                TimeBar.barSize = (float)GameClient.ServerTime / (float)mNowTime;
+                // The bar size is the share of mChangeTime still remaining after mNowTime. For
+                // example, 100 elapsed of a 1000 duration gives 0.9.
+                TimeBar.barSize = (float)(mNowTime + mChangeTime - GameClient.ServerTime) / (float)mChangeTime;
             }
         }
     }
