@@ -108,8 +108,8 @@ public class UI_GuildGVG_Logic : BaseUIView
                 {
                     // When the team countdown expires, the button is refreshed once and the flag
                     // is cleared, so this branch does not repeat on later frames.
-                    this.RefeshBtn(this.mIsTeamWell);
                     this.mIsRefeshTeamTime = false;
+                    this.RefeshBtn(this.mIsTeamWell);
                 }
             }
         }
@@ -313,9 +313,9 @@ public class UI_GuildGVG_Logic : BaseUIView
             {
                 heroElement = GUIBridge.Instance.CreateHeroElement(this.mView.HeroParent.transform);
             }
-            // hero is declared outside the loop and is not reset here, so when the preset queue is
-            // shorter than the slot count, the remaining slots get the last hero that was looked
-            // up.
+            // hero is reset for each slot, so when the preset queue is shorter than the slot count,
+            // the remaining slots stay empty.
+            hero = null;
             if (i < multiPresetQueue.Length)
             {
                 hero = PlayerPrefsBridge.Instance.GetHeroByGId(multiPresetQueue[i]);
