@@ -276,7 +276,7 @@ public class UI_GuildJoin_Logic : BaseUIView
     {
         // The same guild can appear in several lists, so the button is updated in each one.
         RefeshBtnState(mView.SearchGrid.transform, guildIdx, true);
-        RefeshBtnState(mView.RecommendGuildParent.transform, guildIdx, true);
+        RefeshBtnState(mView.RecommendUnionParent.transform, guildIdx, true);
         RefeshBtnState(mView.RankGridParent.transform, guildIdx, true);
     }
 
@@ -286,7 +286,7 @@ public class UI_GuildJoin_Logic : BaseUIView
     public void CancleApplyGuild(int guildIdx)
     {
         RefeshBtnState(mView.SearchGrid.transform, guildIdx, false);
-        RefeshBtnState(mView.RecommendGuildParent.transform, guildIdx, false);
+        RefeshBtnState(mView.RecommendUnionParent.transform, guildIdx, false);
         RefeshBtnState(mView.RankGridParent.transform, guildIdx, false);
     }
 
