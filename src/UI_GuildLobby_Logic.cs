@@ -118,6 +118,11 @@ public class UI_GuildLobby_Logic : BaseUIView
         if (ele != null)
         {
             ele.SetValue(member, UI_GuildMember_Temp_Logic.CheckType.MemberManage);
+            if (!ele.gameObject.activeSelf)
+            {
+                ele.gameObject.SetActive(true);
+                RefeshGrid();
+            }
         }
         else
         {
@@ -162,7 +167,7 @@ public class UI_GuildLobby_Logic : BaseUIView
     private UI_GuildMember_Temp_Logic AddMember(GuildMember member, UnityEngine.Transform mParent, int i)
     {
         UI_GuildMember_Temp_Logic ele = null;
-        if (i < mParent.childCount)
+        if (i < mParent.childCount && !mParent.GetChild(i).gameObject.activeSelf)
         {
             ele = mParent.GetChild(i).GetComponent<UI_GuildMember_Temp_Logic>();
         }
