@@ -133,8 +133,12 @@ public class UI_GuildMember_Logic : BaseUIView
 		UI_GuildMember_Temp_Logic _find = FindMember(member);
 		if (_find != null) {
 			_find.SetValue(member, UI_GuildMember_Temp_Logic.CheckType.MemberManage);
+			if (member.Type == GuildMember.GuildMemberType.Member && !_find.gameObject.activeSelf) {
+				_find.gameObject.SetActive(true);
+				RefeshGrid();
+			}
 		} else {
-			AddMember(member, mView.TempParent.transform, mView.TempParent.GetChildList().Count);
+			AddMember(member, mView.TempParent.transform, mView.TempParent.transform.childCount);
 			RefeshGrid();
 		}
 	}
