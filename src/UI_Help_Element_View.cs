@@ -38,6 +38,15 @@ public class UI_Help_Element_View : MonoBehaviour
             tween.from = 100 + (int)ContentTempParent.cellHeight * helpContent.SmallTitle.Length;
         }
 
+        // Hide every existing label first; the ones used for this content are shown again below.
+        foreach (Transform child in ContentTempParent.transform)
+        {
+            if (child.GetComponent<UILabel>() != null)
+            {
+                child.gameObject.SetActive(false);
+            }
+        }
+
         for (int i = 0; i < helpContent.SmallTitle.Length; i++)
         {
             UILabel contentTitle;
@@ -57,6 +66,7 @@ public class UI_Help_Element_View : MonoBehaviour
             // The child is renamed to its index so the click handler can tell which sub-title was
             // pressed.
             contentTitle.gameObject.name = i.ToString();
+            contentTitle.gameObject.SetActive(true);
             contentTitle.text = helpContent.SmallTitle[i];
 
             UIEventListener.Get(contentTitle.gameObject).onClick = onClickContentDelegate; 
