@@ -705,15 +705,12 @@ public class UI_HeroConversine_Logic : BaseUIView
 
         Hero heroInInventory = PlayerPrefsBridge.Instance.GetHeroByGId(mCurHero.Idx);
         int curFragmentCount = 0;
-        // A hero not in inventory counts as 0 fragments here, unlike SetHeroFragmentInfo which
-        // reads by FragmentIdx directly.
-        if (heroInInventory != null)
+        // Fragments are read by FragmentIdx directly, as in SetHeroFragmentInfo, whether or not
+        // the hero is in inventory.
+        Goods goods = PlayerPrefsBridge.Instance.GetGoodsById(mCurHero.FragmentIdx);
+        if (goods != null)
         {
-            Goods goods = PlayerPrefsBridge.Instance.GetGoodsById(heroInInventory.FragmentIdx);
-            if (goods != null)
-            {
-                curFragmentCount = goods.Count;
-            }
+            curFragmentCount = goods.Count;
         }
 
         int needFragment = (heroInInventory == null ? mCurHero.FragmentAmount : heroInInventory.UpQualityGoods1[1]);
