@@ -628,7 +628,7 @@ public class UI_HeroLvUp_Logic : BaseUIView {
 		} else {
 			// Green marks a previewed level above the hero's own level, or an explicit showColor
 			// request.
-			bool isShowGreen = (level > calHero.Level) || showColor;
+			bool isShowGreen = (level > outhero.Level) || showColor;
 			mView.NewLv.text = LTLocalization.Get(920000007, level);
 			mView.NewLv.color = isShowGreen ? Color.green : Color.white;
 			mView.NewFightPoint.text = "" + calHero.FightingPoint;
