@@ -438,8 +438,7 @@ public class UI_Hero_Element : MonoBehaviour {
                 if (percent >= 1)
                 {
                     // Effects are reused by name so repeated refreshes don't stack copies. effect1
-                    // is found and reused, but a newly created effect1 isn't kept, so it stays
-                    // unnamed until a later refresh.
+                    // is found and reused, or created and then named below.
                     GameObject effect = null;
                     if (NotRecruit.transform.Find("effect1") != null)
                     {
@@ -447,7 +446,7 @@ public class UI_Hero_Element : MonoBehaviour {
                     }
                     else
                     {
-                        GUIBridge.Instance.CreatEffect("Fx_ui_fragment_barstar", Vector3.zero, Quaternion.identity, NotRecruit.transform);
+                        effect = GUIBridge.Instance.CreatEffect("Fx_ui_fragment_barstar", Vector3.zero, Quaternion.identity, NotRecruit.transform);
                     }
                     if (effect != null)
                     {
