@@ -42,6 +42,7 @@ public class UI_Hero_Element_Logic : MonoBehaviour
         Reset();
 
         mhero = hero;
+        this.canClickWhenBusy = canClickWhenBusy;
 
         if (hero == null)
         {
@@ -62,10 +63,10 @@ public class UI_Hero_Element_Logic : MonoBehaviour
             // face while the new texture loads.
             view.heroIconTexture.mainTexture = null;
             // The texture arrives asynchronously; if the card is reassigned before the callback
-            // runs, a late callback can still write its texture over the newer one.
+            // runs, the late callback is ignored.
             AssetsBridge.Instance.AsyncSpawnBunlde<Texture>(GUIBridge.Tex_HeadPortrait, hero.Icon, delegate (Texture tex)
             {
-                if (tex != null)
+                if (tex != null && mhero == hero)
                 {
                     view.heroIconTexture.mainTexture = tex;
                 }
