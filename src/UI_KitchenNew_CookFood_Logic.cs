@@ -171,6 +171,17 @@ public class UI_KitchenNew_CookFood_Logic : MonoBehaviour {
 		}
 		else
 		{
+			// Hidden placeholders keep earlier empty slots so each element's index matches its recipe slot.
+			for (int i = mCookFoodView.FoodMatParent.transform.childCount; i < pos; i++)
+			{
+				UI_Goods_Element filler = GUIBridge.Instance.CreateGoodsElement(mCookFoodView.FoodMatParent.transform, 1f);
+				if (filler == null)
+				{
+					break;
+				}
+				filler.gameObject.SetActive(false);
+				mFoodMatsObj.Add(filler);
+			}
             popup = GUIBridge.Instance.CreateGoodsElement(mCookFoodView.FoodMatParent.transform, 1f);
 			mFoodMatsObj.Add(popup);
 		}
