@@ -80,7 +80,9 @@ public class UI_KitchenNew_Logic : BaseUIView {
             UIWidget mWidget = mView.KitchenPan.GetComponent<UIWidget>();
             if(mWidget!=null){
                 if(mWidget.drawCall!=null){
-                    SetEffectQueue(mPanShowEffect,mWidget);
+                    if(mPanShowEffect!=null){
+                        SetEffectQueue(mPanShowEffect,mWidget);
+                    }
 
                     if(!mWidget.gameObject.activeInHierarchy){
                         isShowGuo = false;
