@@ -115,6 +115,7 @@ public class UI_KitchenNew_Temp_Logic:MonoBehaviour {
         // A goods index of zero or less means the slot is empty and shows only the add button.
         if (compoundBot.GoodsIdx <=0)
         {
+            mStartTimer = false;
             mKitchenView.FoodGood.SetValue(null, false);
             mKitchenView.sliderBar.value = 0;
             mKitchenView.sliderBar.foregroundWidget.color = Color.white;
@@ -130,10 +131,10 @@ public class UI_KitchenNew_Temp_Logic:MonoBehaviour {
             {
                 item.Count = compoundBot.GoodsAmount;
                 mKitchenView.FoodGood.SetValue(item, false);
-                // The inner product is divided before the multiply by CompoundTime, so the integer
-                // division truncates the amount: 3 items with a 25 percent cut give 3*75/100 = 2,
-                // times CompoundTime.
-                mItemTime = item.CompoundTime * (compoundBot.GoodsAmount * (100 - shortPercent) / 100);
+                // In milliseconds, as the end time (CompoundTime is in seconds). The full product is
+                // divided by 100 last, so the cut applies to the whole time: 3 items with a 25
+                // percent cut give CompoundTime*1000*3*75/100.
+                mItemTime = item.CompoundTime * 1000L * compoundBot.GoodsAmount * (100 - shortPercent) / 100;
                 mStartTimer = true;
 				ShowKitchenBtn(KitchenBtnType.WaitFoodBtn);
             }
