@@ -78,8 +78,7 @@ public class UI_Kitchen_Logic : BaseUIView
         public Item Item;
 
         /// <summary>
-        /// Sorts by quality, then by Exp, both ascending. Equal quality with equal Exp returns -1,
-        /// never 0, so no two entries ever compare as equal and the order of ties is not fixed.
+        /// Sorts by quality, then by Exp, both ascending. Equal quality with equal Exp returns 0.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -99,9 +98,13 @@ public class UI_Kitchen_Logic : BaseUIView
                 {
                     result = 1;
                 }
-                else
+                else if (Item.Exp < other.Item.Exp)
                 {
                     result = -1;
+                }
+                else
+                {
+                    result = 0;
                 }
             }
 
@@ -311,7 +314,10 @@ public class UI_Kitchen_Logic : BaseUIView
             UIWidget panWidget = mView.KitchenPan.GetComponent<UIWidget>();
             if (panWidget != null && panWidget.drawCall != null)
             {
-                SetEffectQueue(mPanShowEffect, panWidget);
+                if (mPanShowEffect != null)
+                {
+                    SetEffectQueue(mPanShowEffect, panWidget);
+                }
                 isShowGuo = false;
             }
         }
