@@ -111,6 +111,7 @@ public class UI_LegalTreaty_Logic : BaseUIView {
             }
             else
             {
+                legalOldNum = lagalNum;
                 SetLegalContent(lagalNum);
             }
         }
