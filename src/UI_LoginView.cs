@@ -115,10 +115,10 @@ public class UI_LoginView : BaseUIView
             TestServerModeTips.SetActive(false);
         }
 
-        // The bottom position is taken from this view's transform, but it is later applied to
+        // The bottom position is taken from LoginInputBox's own local position, and it is later applied to
         // LoginInputBox or RegistePanel as a local position. The top position is the bottom raised
         // by 400 units on y.
-        mLoginInputBoxBottomPos = transform.localPosition;
+        mLoginInputBoxBottomPos = LoginInputBox.transform.localPosition;
         mLoginInputBoxTopPos = mLoginInputBoxBottomPos + Vector3.up * 400f;
         mIsTOP = false;
 
