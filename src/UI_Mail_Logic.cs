@@ -382,7 +382,7 @@ public class UI_Mail_Logic : BaseUIView
 			}
 			for (int i = 0; i < MailView.Details.Length; i++) {
 				if (Mathf.RoundToInt (MailView.Details [i].transform.position.x) == Mathf.RoundToInt (transform.position.x)) {
-					MailView.Details[0].OpenUI(mMailList[mPos], mPressGoodsDelegate);
+					MailView.Details[i].OpenUI(mMailList[mPos], mPressGoodsDelegate);
 					MailView.DetileWrap.SetOriIdx (mPos);
 					break;
 				}
@@ -449,7 +449,7 @@ public class UI_Mail_Logic : BaseUIView
             if (MailView.Details[i].Idx == key)
             {
                 GUIBridge.DeactiveBtn(MailView.Details[i].ReceiveBtn, true, new Color(0.4f, 0.4f, 0.4f));
-                StartCoroutine(GetReward(MailView.Details[i]));
+                StartCoroutine("GetReward", MailView.Details[i]);
                 mLastClickMail = MailView.Details[i];
                 break;
             }

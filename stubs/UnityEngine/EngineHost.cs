@@ -541,13 +541,13 @@ namespace UnityEngine
 
         enum Phase { Update, EndOfFrame }
 
-        internal static IEnumerator CallForCoroutine(MonoBehaviour mb, string methodName)
+        internal static IEnumerator CallForCoroutine(MonoBehaviour mb, string methodName, params object[] args)
         {
-            MethodInfo m = FindMethod(mb.GetType(), methodName, 0);
+            MethodInfo m = FindMethod(mb.GetType(), methodName, args.Length);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) return null;
             try
             {
-                return (IEnumerator)m.Invoke(mb, null);
+                return (IEnumerator)m.Invoke(mb, args.Length == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {

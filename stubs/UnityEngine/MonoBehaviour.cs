@@ -19,9 +19,12 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine, null);
         }
 
-        public Coroutine StartCoroutine(string methodName)
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+        /// <summary>Starts the named coroutine, passing it the value where one is given.</summary>
+        public Coroutine StartCoroutine(string methodName, object value)
         {
-            IEnumerator routine = EngineHost.CallForCoroutine(this, methodName);
+            IEnumerator routine = value == null ? EngineHost.CallForCoroutine(this, methodName) : EngineHost.CallForCoroutine(this, methodName, value);
             if (routine == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
