@@ -131,11 +131,15 @@ public class UI_MultiActivityView : BaseUIView {
         }
         ViewMask.SetActive(false);
         ReadyNode.SetActive(false);
+        ReadyCount.spriteName = string.Empty;
         LoadingNode.SetActive(true);
         // With no enter delegate the click tip is hidden, and the assignment below clears any
         // handler left from a previous open.
         if (enterDelegate == null) {
             LoadingClickScreenTips.SetActive(false);
+        }
+        else {
+            LoadingClickScreenTips.SetActive(true);
         }
         UIEventListener.Get(LoadingClickScreenTips).onClick = enterDelegate;
         OpenUI();
@@ -176,8 +180,8 @@ public class UI_MultiActivityView : BaseUIView {
 
     public void ReadyCountDown(int countDown) {
         // The same digit is ignored so repeated calls within one second do not restart the pop
-        // animation. Once "go3.psd" is shown, every later call is ignored for the rest of this
-        // view's life.
+        // animation. Once "go3.psd" is shown, every later call is ignored until OpenUI runs
+        // again.
         if (ReadyCount.spriteName == "daojishi" + countDown || ReadyCount.spriteName == "go3.psd") {
             return;
         }
