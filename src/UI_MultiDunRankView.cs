@@ -131,6 +131,7 @@ public class UI_MultiDunRankView : BaseUIView
             var itemTran = tran.GetChild(i);
             if (itemTran == ScoreTemplate.transform)
                 continue;
+            itemTran.gameObject.SetActive(false);
             Destroy(itemTran.gameObject);
         }
         for (int i = 0; i < scoreRankInfo.Length; i++)
@@ -151,7 +152,7 @@ public class UI_MultiDunRankView : BaseUIView
                 scoreRankInfo[i].CampsiteName, scoreRankInfo[i].Score, scoreRankInfo[i].IsPlayer, scoreRankInfo[i].RewardsList);
         }
         // Reposition lays out only the rows; the old ones are still children until the frame ends,
-        // which the grid may account for depending on its hide-inactive setting.
+        // so they are switched off first and the grid skips them as inactive.
         ScoreRankListParent.Reposition();
     }
 
@@ -167,6 +168,7 @@ public class UI_MultiDunRankView : BaseUIView
             var itemTran = tran.GetChild(i);
             if (itemTran == CampsiteTemplate.transform)
                 continue;
+            itemTran.gameObject.SetActive(false);
             Destroy(itemTran.gameObject);
         }
         for (int i = 0; i < campsiteRankInfo.Length; i++)
