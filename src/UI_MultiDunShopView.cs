@@ -121,12 +121,14 @@ public class UI_MultiDunShopView : BaseUIView
                     var goods = Goods.GoodsFetcher.GetGoodsCopy(pro.GoodsIdx);
                     goods.Count = pro.Count;
 
-                    // A new logic component is added to the slot on every rebuild, so a reused
-                    // page accumulates them.
-                    var element = pageTrans.Find("item_" + j).gameObject.AddComponent<UI_MultiDungeonsCampsiteShop_Element_Logic>();
+                    // The slot's logic component is reused on a rebuild, and added only when missing.
+                    var slot = pageTrans.Find("item_" + j).gameObject;
+                    slot.SetActive(true);
+                    var element = slot.GetComponent<UI_MultiDungeonsCampsiteShop_Element_Logic>();
+                    if (element == null)
+                        element = slot.AddComponent<UI_MultiDungeonsCampsiteShop_Element_Logic>();
                     bool isSellout = pro.Count <= 0;
-                    if (!isSellout && playerLevel >= pro.Level && playerGold >= pro.Gold)
-                        element.SetBuyDelegate(buyGoodsDelegate);
+                    element.SetBuyDelegate((!isSellout && playerLevel >= pro.Level && playerGold >= pro.Gold) ? buyGoodsDelegate : null);
                     element.SetValue(goods, isSellout, playerLevel < pro.Level, pro.Level, pro.Gold, playerGold >= pro.Gold);
                     if (!mShopList.ContainsKey(pro.GoodsIdx))
                         mShopList.Add(pro.GoodsIdx, element);
@@ -153,13 +155,13 @@ public class UI_MultiDunShopView : BaseUIView
     }
 
     /// <summary>
-    /// Re-seeds the countdown but not startTime, so the elapsed time since opening is subtracted
-    /// from the new value.
+    /// Re-seeds the countdown and restarts it from this moment.
     /// </summary>
     public void StartFreshLuckShop(List<Product> productList, long time, UIEventListener.VoidDelegate buyGoodsDelegate, UIEventListener.BoolDelegate showGoodsDelegate)
     {
         mShopList.Clear();
         mLuckShopRefreshTimeCount = time;
+        startTime = Time.realtimeSinceStartup;
         UpdateGoodsElements(productList, buyGoodsDelegate, showGoodsDelegate);
     }
 
@@ -167,6 +169,7 @@ public class UI_MultiDunShopView : BaseUIView
     {
         mShopList.Clear();
         mLuckShopRefreshTimeCount = time;
+        startTime = Time.realtimeSinceStartup;
         if (refreshCost >= 0)
         {
             RefreshCost.text = "x" + refreshCost.ToString();
