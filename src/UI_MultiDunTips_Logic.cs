@@ -422,6 +422,7 @@ public class UI_MultiDunTips_Logic : BaseUIView
         {
             UIEventListener.Get(mView.ConfirmChallengeBossBtn).onClick = beginChallengeDelegate;
             mView.ConfirmChallengeBossContent.text = LTLocalization.Get(920950012);
+            GUIBridge.ActiveBtn(mView.ConfirmChallengeBossBtn.gameObject, false, Color.white);
         }
     }
 
