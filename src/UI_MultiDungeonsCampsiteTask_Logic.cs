@@ -318,12 +318,18 @@ public class UI_MultiDungeonsCampsiteTask_Logic : BaseUIView
     {
         //储存Wnd中的控件引用
         mView = gameObject.GetComponent<UI_MultiDungeonsCampsiteTask_View>();
-        // This adds another task logic component to CurTaskParent on every call and overwrites the
-        // field set by UpdateCurTaskInfo.
-        mCurTask = mView.CurTaskParent.gameObject.AddComponent<UI_MultiDunCampsiteTask_Task_Logic>();
+        // This picks up the task widget already spawned under CurTaskParent by UpdateCurTaskInfo,
+        // or null so that UpdateCurTaskInfo creates it later.
+        mCurTask = mView.CurTaskParent.GetComponentInChildren<UI_MultiDunCampsiteTask_Task_Logic>(true);
 
         //设置按钮操作时给的回调
         UIEventListener.Get(mView.CurTaskInfo_QuitBtn).onClick = quitDelegate;
+
+        UI_MultiDunCampsiteTask_Task_Logic oldTaskInfo = mView.CurTaskInfo_TaskParent.GetComponentInChildren<UI_MultiDunCampsiteTask_Task_Logic>(true);
+        if (oldTaskInfo != null)
+        {
+            Destroy(oldTaskInfo.gameObject);
+        }
 
         if (curTaskData != null)
         {
