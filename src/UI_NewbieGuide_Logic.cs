@@ -278,10 +278,9 @@ public class UI_NewbieGuide_Logic : BaseUIView
                 }
                 if (curCollider != null)
                 {
-                    // CapsuleCollider.center is a local-space offset but is fed to
-                    // WorldToViewportPoint as a world position. The projection is therefore only
-                    // right where that offset already matches world coordinates.
-                    relativePosition = curCollider.center;
+                    // CapsuleCollider.center is a local-space offset, so it is converted to a
+                    // world position before being fed to WorldToViewportPoint.
+                    relativePosition = curCollider.transform.TransformPoint(curCollider.center);
                 }
             }
 
@@ -553,7 +552,7 @@ public class UI_NewbieGuide_Logic : BaseUIView
             var collier = targetobj.GetComponent<CapsuleCollider>();
             if (collier != null)
             {
-                targetObjPos = collier.center;
+                targetObjPos = collier.transform.TransformPoint(collier.center);
             }
 
             var viewpoint = scenceCamera.WorldToViewportPoint(targetObjPos);
