@@ -495,10 +495,15 @@ public class UI_NormalPVP_Logic : MonoBehaviour
 		}
 		else if (medalCount > totalMedal)
 		{
-			for (int i = totalMedal - 1; i < medalCount; i++)
+			for (int i = totalMedal; i < medalCount; i++)
 			{
 				mMedalList[i].gameObject.SetActive(false);
 			}
+		}
+
+		for (int i = 0; i < totalMedal; i++)
+		{
+			mMedalList[i].gameObject.SetActive(true);
 		}
 
 		// 重新精化位置
@@ -923,7 +928,7 @@ public class UI_NormalPVP_Logic : MonoBehaviour
         int targetIndex = turnToBottom ? mView.PageDotController.CurPage - 1 : mView.PageDotController.CurPage + 1;
 
         UICenterOnChild teamCenterOnChild = null;
-        if (targetIndex >= 0 && targetIndex <= mView.BattleTeam.Length)
+        if (targetIndex >= 0 && targetIndex < mBattleRecordPages.Count)
         {
             teamCenterOnChild = mView.RecordPageParent.GetComponent<UICenterOnChild>();
         }
