@@ -352,9 +352,8 @@ public class UI_OnFight_Logic : BaseUIView
     {
         if (maxAp < mView.HeroApDian.Length)
         {
-            // Locking starts at index maxAp - 1, so the last slot inside maxAp is locked as well;
-            // maxAp of 0 would start at -1.
-            for (int i = maxAp - 1; i < mView.HeroApDian.Length; i++)
+            // Locking starts at index maxAp, so only slots at or above maxAp are locked.
+            for (int i = maxAp; i < mView.HeroApDian.Length; i++)
             {
                 mView.HeroApDian[i].spriteName = "suo3";
                 mView.HeroApDian[i].fillAmount = 1;
