@@ -456,8 +456,8 @@ public class UI_OnHookManager_Logic : BaseUIView
                 formTeam.transform.parent = mView.FormTaskParent.transform;
                 formTeam.transform.localScale = Vector3.one;
                 formTeam.transform.localPosition = Vector3.zero;
-                // Cards here are named by list index.
-                formTeam.name = i + "";
+                // Cards here are named by task id.
+                formTeam.name = taskInfoList[i].Idx + "";
                 formTeam.gameObject.SetActive(true);
 
                 //初始化人物头像
@@ -555,6 +555,15 @@ public class UI_OnHookManager_Logic : BaseUIView
         formTeam.transform.localPosition = Vector3.zero;
         formTeam.name = taskInfo.Idx + "";
         formTeam.gameObject.SetActive(true);
+        GameObject obj = Instantiate(mView.FormTaskTemplate.PlayerPortraitIcon.gameObject) as GameObject;
+        UI_ClipTexture clipTexture = obj.GetComponent<UI_ClipTexture>();
+        clipTexture.transform.parent = mView.FormTaskTemplate.PlayerPortraitIcon.transform.parent;
+        clipTexture.transform.localScale = Vector3.one;
+        clipTexture.transform.localPosition = Vector3.zero;
+        clipTexture.name = taskInfo.Idx + "_Portrait";
+        clipTexture.FollowParent = formTeam.transform;
+        clipTexture.gameObject.SetActive(true);
+        formTeam.PlayerPortraitIcon = clipTexture;
         formTeam.InitTask((CrusadeBotting)taskInfo, chooseHeroDelegate, receiveTaskDelegate, showRewardDelegate);
 
         // The new card is already a child at this point, so it is included in the renumbering.
