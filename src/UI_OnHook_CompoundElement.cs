@@ -198,7 +198,7 @@ public class UI_OnHook_CompoundElement : MonoBehaviour
             // for the missing slots.
             if (curCapacity >= MaxCapacity)
             {
-                Lock.SetActive(false);
+                InitLockCount(curCapacity);
             }
             else
             {
