@@ -31,6 +31,7 @@ public class UI_OnHook_CookItem : MonoBehaviour {
         {
             BusyBar.gameObject.SetActive(false);
             Free.SetActive(true);
+            mIsCooling = false;
         }
         else
         {
@@ -43,10 +44,10 @@ public class UI_OnHook_CookItem : MonoBehaviour {
                 RewardGoods.CountLabel.text = string.Empty + compoundBot.GoodsAmount;
 
                 mEndTime = compoundBot.EndTime;
-                // Integer math: the percent cut applies to the amount before multiplying, e.g.
-                // amount 3, coff 20 gives 3*80/100 = 2, so time is CompoundTime*2. A coff of 100
-                // or more makes this zero or negative.
-                mItemTime = mItem.CompoundTime * (compoundBot.GoodsAmount * (100 - coff) / 100);
+                // In milliseconds, as the end time (CompoundTime is in seconds). Integer math: the
+                // percent cut applies to the total time after multiplying, e.g. amount 3, coff 20
+                // gives CompoundTime*1000*3*80/100. A coff of 100 or more makes this zero or negative.
+                mItemTime = mItem.CompoundTime * 1000L * compoundBot.GoodsAmount * (100 - coff) / 100;
                 mIsCooling = true;
                 if (BusyBar.foregroundWidget is UISprite)
                 {
