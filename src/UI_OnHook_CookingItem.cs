@@ -130,9 +130,8 @@ public class UI_OnHook_CookingItem : MonoBehaviour
 
         int coffFoodTime = ((GameApp)SceneBridge.Instance.BaseApp).GetBuildingCoff(mB, WelbeDex.Classes.DataDesc.Serialize.Building.AttributeType.KitchenFoodTime);
         BoxCollider bx = null;
-        // The capacity here is the OnHookRewardTime coefficient, so that building value directly
-        // sets how many cells are shown.
-        CurCapacity = coff;
+        // The capacity here is the bot's own capacity, which sets how many cells are shown.
+        CurCapacity = compoundBot.Capacity;
 		for (int i = 0; i < mGoods.Count; i++)
 		{
             // Cells below the capacity are cleared and wired to the press handler; the rest are
@@ -176,6 +175,7 @@ public class UI_OnHook_CookingItem : MonoBehaviour
             // maximum.
             if (compoundBot.Capacity >= MaxCapacity)
             {
+                InitLockCount(compoundBot.Capacity);
                 Lock.SetActive(false);
             }
             else
