@@ -64,7 +64,7 @@ public class UI_OnHook_RakeElement : MonoBehaviour {
 
         if (NeedTime != null)
         {
-            NeedTime.text = LTLocalization.Get(920720090, GUIBridge.ConvertToTimeString(GameClient.ServerTime, mOverTime, false, GUIBridge.TimeFormat.HHMMSS));
+            NeedTime.text = LTLocalization.Get(920720090, GUIBridge.ConvertToTimeString(mOverTime, GameClient.ServerTime, false, GUIBridge.TimeFormat.HHMMSS));
         }
 
         if (MapType != null)
