@@ -424,7 +424,7 @@ public class UI_PVPInfo : MonoBehaviour
         {
             // On an exact boundary the previous segment is the one set; at load 0 this is segment
             // 0 at alpha 1.
-            progress[tIndex - 1 < 0 ? 0 : tIndex - 1].alpha = 1.0f - (load - tIndex * mGradaint) / mGradaint;
+            progress[tIndex - 1 < 0 ? 0 : tIndex - 1].alpha = 1.0f - (load - (tIndex - 1 < 0 ? 0 : tIndex - 1) * mGradaint) / mGradaint;
         }
     }
 }
