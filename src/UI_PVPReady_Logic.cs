@@ -36,6 +36,8 @@ public class UI_PVPReady_Logic : BaseUIView {
     {
         OpenUI();
         IsAllReady = false;
+        value1 = 0f;
+        value2 = 0f;
 
         IsMineTop = isMineTop;
         mEndWaitTime = maxWaitTime;
