@@ -62,6 +62,17 @@ public class UI_PVP_BattleWinPopup : MonoBehaviour {
 
         WinningStreakTips.SetActive(false);
 
+        if (mModels != null)
+        {
+            for (int i = 0; i < mModels.Length; i++)
+            {
+                if (mModels[i] != null)
+                {
+                    mModels[i].transform.parent = null;
+                    Destroy(mModels[i].gameObject);
+                }
+            }
+        }
         mModels = new UISprite[mCurrentPVP.Quality[1]];
         int currMedalIndex = mCurrentPVP.Quality[0];
         // Quality[0] already includes this win. A streak win added two medals and a plain win one,
