@@ -173,11 +173,10 @@ public class UI_PVP_SeasonSettlementPopup : MonoBehaviour
         {
             mEnterBagEffect.SetActive(false);
             mEnterBagSoundPlayer = mEnterBagEffect.GetComponent<UtilPlaySound>();
+            // The effect is parented to the bag so it plays at the bag's position.
+            mEnterBagEffect.transform.parent = Bag.transform;
+            mEnterBagEffect.transform.localPosition = Vector3.zero;
         }
-        // This line runs even when CreatEffect returned null, so the effect prefab has to be
-        // there.
-        mEnterBagEffect.transform.parent = Bag.transform;
-        mEnterBagEffect.transform.localPosition = Vector3.zero;
 
         float rewardEffectFlyTime = 0.18f;
         float flyPathRandomOffsetX = 0.0f;
@@ -240,7 +239,8 @@ public class UI_PVP_SeasonSettlementPopup : MonoBehaviour
                     flyToBagEffect = null;
                 }
 
-                mEnterBagEffect.gameObject.SetActive(true);
+                if (mEnterBagEffect != null)
+                    mEnterBagEffect.gameObject.SetActive(true);
                 if (mEnterBagSoundPlayer != null)
                 {
                     mEnterBagSoundPlayer.Play();
@@ -251,8 +251,11 @@ public class UI_PVP_SeasonSettlementPopup : MonoBehaviour
             }
         }
 
-        mEnterBagEffect.gameObject.SetActive(false);
-        Destroy(mEnterBagEffect);
+        if (mEnterBagEffect != null)
+        {
+            mEnterBagEffect.gameObject.SetActive(false);
+            Destroy(mEnterBagEffect);
+        }
         mEnterBagEffect = null;
 
         Bag.gameObject.SetActive(false);
