@@ -81,6 +81,17 @@ public class UI_PVP_StageUpPopup : MonoBehaviour
 		StageUpRewardsTitle.text = stateUpType == StateUpType.SmallStateUp ? 
 			LTLocalization.Get(920150121) : LTLocalization.Get(920150122);
 
+		if (mModels != null)
+		{
+			foreach (UISprite _old in mModels)
+			{
+				if (_old != null)
+				{
+					_old.transform.parent = null;
+					UnityEngine.Object.Destroy(_old.gameObject);
+				}
+			}
+		}
 		mModels = new List<UISprite>();
 		
 		// Quality[0] is the number of lit medals and Quality[1] is the number of slots for the
@@ -158,6 +169,7 @@ public class UI_PVP_StageUpPopup : MonoBehaviour
 
 		// When the promotion chest was already claimed, its tip starts visible, so one claim of
 		// the battle chest then satisfies ReceivedAllRewards.
+		ReceivedBattleRewardTips.SetActive(false);
 		ReceivedStageUpRewardsTips.SetActive(receivedStageUpReward);
 
 		StartCoroutine(_PlayAnim(battleResult));
