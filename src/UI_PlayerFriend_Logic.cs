@@ -270,6 +270,7 @@ public class UI_PlayerFriend_Logic : BaseUIView {
 	
 	public void HideSearchResult(){
 		mView.S_FriendInfo.gameObject.SetActive(false);
+		mView.S_FriendInfo.transform.parent.gameObject.SetActive(false);
 		mView.S_NoSuchPlayer.SetActive(false);
 	}
 
