@@ -101,12 +101,8 @@ public class UI_PlayerHelp_Logic : BaseUIView
             listSmallTitle.Add(helpData[i].Infomation != null ? helpData[i].Infomation : string.Empty);
             listContent.Add(helpData[i].Description != null ? helpData[i].Description : string.Empty);
 
-            // Empty icons are skipped, so Icon can be shorter than SmallTitle and icon indexes
-            // shift after any gap.
-            if (!string.IsNullOrEmpty(helpData[i].Icon))
-            {
-                listIcon.Add(helpData[i].Icon);
-            }
+            // Empty icons are kept as empty strings, so Icon stays aligned with SmallTitle.
+            listIcon.Add(helpData[i].Icon != null ? helpData[i].Icon : string.Empty);
         }
 
         if (mTempParentTween == null)
