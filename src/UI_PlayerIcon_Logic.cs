@@ -268,13 +268,13 @@ public class UI_PlayerIcon_Logic : BaseUIView
 			if (trans != null && trans.childCount > 0) {
 				for (int k = 0; k < trans.childCount; k++) {
 					logic = trans.GetChild (k).GetComponent<UI_Hero_Element_Logic> ();
-					// This matches any hero whose Idx is within 9 of heroIdx; for 1000 that covers
-					// 991 to 1009. The break leaves only the inner loop, so a match on a later
-					// page becomes the selection instead.
+					// This matches the hero whose Idx is within 9 of heroIdx, the same hero at another
+					// quality (a quality-up moves a hero to the next Idx), and stops searching all
+					// pages once it is found.
 					if (logic != null && logic.hero != null && Mathf.Abs (logic.hero.Idx - heroIdx) < 10) { 
 						logic.SetChoose (true);
 						mChooseHero = logic;
-						break;
+						return;
 					}
 				}
 			}
