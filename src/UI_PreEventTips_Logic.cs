@@ -294,8 +294,8 @@ public class UI_PreEventTips_Logic : BaseUIView
 
     public void DeactiveCancleBtnCollider()
     {
-        // Despite its name, this calls ActiveBtn.
-        GUIBridge.ActiveBtn(mView.CancleBtn.gameObject, false, Color.white);
+        // Greys the cancel button out, as the other Deactive*BtnCollider methods do.
+        GUIBridge.DeactiveBtn(mView.CancleBtn.gameObject, false, Color.white);
     }
 
     public void DeactiveAssistCancleBtnCollider()
