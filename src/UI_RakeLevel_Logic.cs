@@ -133,6 +133,10 @@ public class UI_RakeLevel_Logic : UI_WorldMap_Logic
             if (dice != null) dice.Count = -1;
             SetGoodsElementValue(dice, j, mRankView.DropParent, pressGoodsDelegate);
         }
+        for (int j = chapters.UiDropIdx.GetLength(0); j < mRankView.DropParent.childCount; j++)
+        {
+            mRankView.DropParent.GetChild(j).gameObject.SetActive(false);
+        }
         grid = mRankView.DropParent.GetComponent<UIGrid>();
         if (grid != null)
         {
@@ -251,6 +255,7 @@ public class UI_RakeLevel_Logic : UI_WorldMap_Logic
             temp.name = "Goods_" + index;
         }
 
+        temp.SetActive(true);
         UIEventListener.Get(temp).onPress = pressGoodsDelegate;
         UI_Goods_Element element = null;
         element = temp.GetComponent<UI_Goods_Element>();
