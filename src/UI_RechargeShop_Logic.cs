@@ -146,8 +146,9 @@ public class UI_RechargeShop_Logic : BaseUIView
     // 刷新所有商品
     public void RefeshGoods(List<RechargeInfo> shopElementList,long activeTime)
     {
-        // The packs are appended to mActivGoods and mShopGoods without clearing them first.
-        // Calling this a second time adds the same packs again.
+        // The packs are sorted into mActivGoods and mShopGoods, which are cleared first.
+        mActivGoods.Clear();
+        mShopGoods.Clear();
         for (int i = 0; i < shopElementList.Count; i++)
         {
             if (shopElementList[i].GoodsInfo.Time != 0)//限时商品
@@ -182,7 +183,16 @@ public class UI_RechargeShop_Logic : BaseUIView
         }
         else
         {
+            for (int j = 0; j < mActivPageList.Count; j++)
+            {
+                GameObject.DestroyImmediate(mActivPageList[j]);
+            }
             mActivPageList.Clear();
+            mActiveTimesLabel.Clear();
+            if (mGoodsList != null)
+            {
+                mGoodsList.RemoveAll(g => g == null);
+            }
         }
    
 
@@ -280,7 +290,15 @@ public class UI_RechargeShop_Logic : BaseUIView
         }
         else
         {
+            for (int j = 0; j < mShopPageList.Count; j++)
+            {
+                GameObject.DestroyImmediate(mShopPageList[j]);
+            }
             mShopPageList.Clear();
+            if (mGoodsList != null)
+            {
+                mGoodsList.RemoveAll(g => g == null);
+            }
         }
    
 
@@ -498,12 +516,19 @@ public class UI_RechargeShop_Logic : BaseUIView
         }
         else
         {
+            for (int j = 0; j < mPageDotList.Count; j++)
+            {
+                if (mPageDotList[j] != mView.PageDotTemplate)
+                {
+                    GameObject.DestroyImmediate(mPageDotList[j].gameObject);
+                }
+            }
             mPageDotList.Clear();
         }
 
         // The template serves as the first dot, and one extra dot is cloned for each additional
         // page under PageParent, time-limited and shop pages together. The clones from earlier
-        // calls are dropped from the list but not destroyed.
+        // calls are destroyed before the list is cleared.
         mPageDotList.Add(mView.PageDotTemplate);
         mView.PageDotTemplate.transform.localPosition = Vector3.zero;
         for (int i = 1; i < mView.PageParent.transform.childCount; i++)
