@@ -206,6 +206,12 @@ public class UI_RecruitHero_Logic : BaseUIView
             mView.BishaRankLabel.text = LTLocalization.Get(920070035);
             mView.BishaRankSprite.spriteName = "biaoti13";
         }
+        else
+        {
+            mView.BishaRankLabel.gameObject.SetActive(false);
+            mView.BishaRankSprite.gameObject.SetActive(false);
+            mView.BishaLabel.gameObject.SetActive(false);
+        }
     }
 
     public void SetBackgroundTransparent(bool transparent)
