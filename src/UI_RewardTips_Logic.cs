@@ -38,6 +38,11 @@ public class UI_RewardTips_Logic : BaseUIView
 					CreatGoods (hgood, mView.GoodsParent, i);
 				}
 			}
+			for (int i = mView.GoodsParent.childCount - 1; i >= goodsInfo.GetLength (0); i--) {
+				Transform extra = mView.GoodsParent.GetChild (i);
+				extra.parent = null;
+				UnityEngine.Object.Destroy (extra.gameObject);
+			}
 			UIGrid grid = mView.GoodsParent.GetComponent<UIGrid> ();
 			grid.Reposition ();
 		} else {
