@@ -233,7 +233,7 @@ public class UI_ShootBatEvent_Logic : BaseUIView
 
         if (direction == UI_ShootBatEvent_Bat.BatFlyDirection.Left)
         {
-            bat.transform.localPosition = mView.LeftBatPoint[UnityEngine.Random.Range(0, batPointIndex)].localPosition;
+            bat.transform.localPosition = mView.LeftBatPoint[batPointIndex].localPosition;
             bat.transform.localEulerAngles = Vector3.up * (0 + 135f);
 
             // The bat always travels 1000 units horizontally, so its flight time is 1000 / speed.
@@ -246,7 +246,7 @@ public class UI_ShootBatEvent_Logic : BaseUIView
         }
         else if (direction == UI_ShootBatEvent_Bat.BatFlyDirection.Right)
         {
-            bat.transform.localPosition = mView.RightBatPoint[UnityEngine.Random.Range(0, batPointIndex)].localPosition;
+            bat.transform.localPosition = mView.RightBatPoint[UnityEngine.Random.Range(0, mView.RightBatPoint.Length)].localPosition;
             bat.transform.localEulerAngles = Vector3.up * (0 - 135f);
 
             destinaryPos = bat.transform.localPosition + Vector3.left * 1000f;
