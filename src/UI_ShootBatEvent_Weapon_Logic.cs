@@ -165,6 +165,8 @@ public class UI_ShootBatEvent_Weapon_Logic : MonoBehaviour
 
 				// SwitchWeaponState creates the next bolt itself, so CreateBolt is only called
 				// directly when the weapon stays the same.
+				mCurReadyBolt = null;
+
 				SwitchWeaponState(nextWeaponType, null);
 
 			}
