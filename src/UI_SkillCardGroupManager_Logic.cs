@@ -451,14 +451,17 @@ public class UI_SkillCardGroupManager_Logic:MonoBehaviour
         for (int i = 0; i < NormalCardList.Count; i++)
         {
             UIEventListener.Get(NormalCardList[i].gameObject).onDragStart = OnDragStart;
+            UIEventListener.Get(NormalCardList[i].gameObject).onDragEnd = OnCardDragEnd;
         }
         for (int i = 0; i < UniqueCardList.Count; i++)
         {
             UIEventListener.Get(UniqueCardList[i].gameObject).onDragStart = OnDragStart;
+            UIEventListener.Get(UniqueCardList[i].gameObject).onDragEnd = OnCardDragEnd;
         }
         for (int i = 0; i < SuperCardList.Count; i++)
         {
             UIEventListener.Get(SuperCardList[i].gameObject).onDragStart = OnDragStart;
+            UIEventListener.Get(SuperCardList[i].gameObject).onDragEnd = OnCardDragEnd;
         }
         UIEventListener.Get(mView.NormalSkillDropBg.gameObject).onDrop = OnDropOut;
         UIEventListener.Get(mView.UniqueSkillDropBg.gameObject).onDrop = OnDropOut;
@@ -494,6 +497,22 @@ public class UI_SkillCardGroupManager_Logic:MonoBehaviour
             {
                 mDragObj = null;//不是Free状态，避免错误信息
             }
+        }
+    }
+
+    /// <summary>
+    /// 卡牌拖拽松开，未落在有效区域时复位
+    /// </summary>
+    /// <param name="obj"></param>
+    private void OnCardDragEnd(GameObject obj)
+    {
+        if (mDragObj != null && mDragObj.gameObject == obj)
+        {
+            SetAnimation(false);
+            RestPosition();
+            SetCardColliderState(true, false);
+            SetAnimation(true);
+            mDragObj = null;
         }
     }
 
