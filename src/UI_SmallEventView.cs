@@ -37,6 +37,9 @@ public class UI_SmallEventView : BaseUIView
     //小事件伴随位置
     private Vector3 mSmallEventFlyOverPos;
 
+    //提示文字的初始位置
+    private Dictionary<UILabel, Vector3> mTipsStartPos = new Dictionary<UILabel, Vector3>();
+
     //背景
     public Transform Blur;
 
@@ -157,6 +160,12 @@ public class UI_SmallEventView : BaseUIView
 
         UILabel getTips = type == SmallEvent.SEvent.Gold ? GetGoldTips : GetVigorTips;
         getTips.gameObject.SetActive(true);
+        iTween.Stop(getTips.gameObject);
+        if (!mTipsStartPos.ContainsKey(getTips))
+        {
+            mTipsStartPos[getTips] = getTips.transform.localPosition;
+        }
+        getTips.transform.localPosition = mTipsStartPos[getTips];
         //再显示小提示,上浮一点
         Hashtable tipsMoveParam = new Hashtable();
         tipsMoveParam.Add("position", getTips.transform.localPosition + Vector3.up * 60);
