@@ -614,8 +614,8 @@ public class UI_SmallEvent_Logic : BaseUIView
 			 
 			mGetRewardGoods.SetValue(reward,false);
 			
-			// The count label is shown only when Count equals 1.
-			mGetRewardGoods.CountLabel.gameObject.SetActive(reward.Count == 1);
+			// The count label is shown only when Count is greater than 1.
+			mGetRewardGoods.CountLabel.gameObject.SetActive(reward.Count > 1);
 			
 			mGetRewardGoods.Name.transform.parent = mView.GetRewardGoodsParent;
 			mGetRewardGoods.Name.transform.localPosition = mGetRewardGoods.transform.localPosition + Vector3.down * 60;
