@@ -787,6 +787,7 @@ public class UI_Snatch7Days_Logic : BaseUIView {
                 continue;
             }
 
+            mGetRewardsTips_Rewards[i].gameObject.SetActive(true);
             mGetRewardsTips_Rewards[i].SetValue(rewards[i]);
         }
         // An empty or null list is only logged. The popup still plays with every slot hidden.
