@@ -441,6 +441,10 @@ public class UI_Storage_Logic : BaseUIView {
                     dragScroll.scrollView = scroll;
                 }
 
+                if(element == null){
+                    continue;
+                }
+
                 // Slot i on page p shows item p*20+i. For example, page 2, slot 3 shows item 43.
                 // Slots past the end of the list are hidden, not destroyed.
                 if(page >= 0 && mQualityList.Count > page * mMaxPerPage + i){
