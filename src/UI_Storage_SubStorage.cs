@@ -96,7 +96,7 @@ public class UI_Storage_SubStorage : MonoBehaviour
         }
         TabPageManager.SetSelectedState();
 
-        mCurrentSelectedElement = null;
+        CancleElementSelectedState();
         /*-------------------以上已经全部完成-------------------------*/
     }
 
