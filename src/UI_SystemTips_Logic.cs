@@ -19,6 +19,8 @@ public class UI_SystemTips_Logic : BaseUIView
 
 	private UIEventListener.VoidDelegate mCloseTipsListener;
 
+	private Vector3 mConfirmBtnPos;
+
 	public void OpenUI(UIEventListener.VoidDelegate tipsCloseDelegate)
 	{
 		mCloseTipsListener = tipsCloseDelegate;
@@ -53,6 +55,7 @@ public class UI_SystemTips_Logic : BaseUIView
 	protected override void Awake()
 	{
 		mView = (UI_SystemTips_View)gameObject.GetComponent<UI_SystemTips_View>();
+		mConfirmBtnPos = mView.ConfirmBtnListener.transform.localPosition;
 
 		mTipsState = State.Idle;
 	}
@@ -65,6 +68,9 @@ public class UI_SystemTips_Logic : BaseUIView
 		
 		mView.ConfirmContent.text = content;
 		mView.OtherConfirmContent.text = otherContent;
+
+		mView.ConfirmBtnListener.transform.localPosition = mConfirmBtnPos;
+		mView.CancelBtnListener.SetActive(true);
 		
 		UIEventListener.Get(mView.ConfirmBtnListener).onClick = confirmDelegate;
 		UIEventListener.Get(mView.CancelBtnListener).onClick = cancelDelegate;
