@@ -55,6 +55,7 @@ public class UI_Top_Logic : BaseUIView
 			}
 		});
 
+		if (null != this.mVigorEffect) GameObject.Destroy(this.mVigorEffect);
 		this.mVigorEffect = GUIBridge.Instance.CreatEffect("Fx_ui_spring");
 		if (this.mVigorEffect != null)
 		{
@@ -67,6 +68,7 @@ public class UI_Top_Logic : BaseUIView
 			this.mVigorEffect.SetActive ( true );
 		}
 		
+		if (null != this.mGoldEffect) GameObject.Destroy(this.mGoldEffect);
 		this.mGoldEffect = GUIBridge.Instance.CreatEffect ( "Fx_ui_gold" );
 		if (this.mGoldEffect != null)
 		{
@@ -77,6 +79,7 @@ public class UI_Top_Logic : BaseUIView
 			this.mGoldEffect.SetActive (true );
 		}
 		
+		if (null != this.mDiamondEffect) GameObject.Destroy(this.mDiamondEffect);
 		this.mDiamondEffect = GUIBridge.Instance.CreatEffect ( "Fx_ui_diamond" );
 		if (this.mDiamondEffect != null)
 		{
@@ -98,6 +101,7 @@ public class UI_Top_Logic : BaseUIView
 		
 		this.mView.TopFirstRowInfo.SetActive ( true );
 		this.mView.TopSecondRowInfo.SetActive ( false );
+		isChangingInfo = false;
 
 
         UIEventListener.Get(this.mView.DiamondIcon.gameObject).onClick = _OnShowDiamondInfo;
@@ -380,6 +384,7 @@ public class UI_Top_Logic : BaseUIView
 		base.ShowUI ( false );
 		// Showing the bar restarts the render queue pass for the three icon effects.
 		isChangeEff = true;
+		isChangingInfo = false;
 		
 		ResetTopUIState ();
 
