@@ -11,6 +11,7 @@ public class UI_TreasureCollectAll_Logic : BaseUIView
     public void OpenUI(UIEventListener.VoidDelegate closeCallback)
     {
         mView.mTips.SetActive(false);
+        UIEventListener.Get(mView.mScreenButton).onClick = null;
         StartTime = 0;
         CloseDelegate = closeCallback;
         base.OpenUI();
