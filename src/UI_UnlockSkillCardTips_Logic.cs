@@ -22,6 +22,7 @@ public class UI_UnlockSkillCardTips_Logic : BaseUIView
         mTimer = 0;
         mActiveNextCbTime = 0.5f;
         mIfActiveNextCb = false;
+        UIEventListener.Get(mView.TipsBg).onClick = null;
 
         mNextCompletionTipsDelegate = nextDelegate;
 
