@@ -8,6 +8,7 @@ using UnityEngine;
 public class UI_WarningTips_Logic : BaseUIView
 {
     UI_WarningTips_View mView;
+    GameObject mCopyPreview;
 
     /// <summary>
     /// 开启界面，弹出对话框
@@ -24,6 +25,7 @@ public class UI_WarningTips_Logic : BaseUIView
         mView.MainTitle.text = mainTitle;
         mView.Info_Tips.text = Info_Warning;
 
+        ShowInfoLayout();
         OpenUI();
     }
 
@@ -47,6 +49,7 @@ public class UI_WarningTips_Logic : BaseUIView
         //btn name
         mView.ConfirmBtn.name = confirmBtnName.ToString();
 
+        ShowInfoLayout();
         OpenUI();
     }
 
@@ -73,6 +76,7 @@ public class UI_WarningTips_Logic : BaseUIView
         // are kept. Nothing here moves it back, so later two-button calls see it centred.
         pos.x = 0;
         mView.ConfirmBtn.transform.localPosition = pos;
+        ShowInfoLayout();
         OpenUI();
     }
 
@@ -138,10 +142,13 @@ public class UI_WarningTips_Logic : BaseUIView
         mView.CostIcon.width = 40;
 
 
-        // The preview is a fresh Instantiate on each call and is never destroyed here, so repeated
-        // calls stack copies under Copy_Parent. Zero position and unit scale undo the offset and
+        // The preview is a fresh Instantiate on each call and the previous one is destroyed first,
+        // so only one copy sits under Copy_Parent. Zero position and unit scale undo the offset and
         // scale picked up on reparenting.
+        if (mCopyPreview != null)
+            GameObject.Destroy(mCopyPreview);
         GameObject parentObj = GameObject.Instantiate(copyObj) as GameObject;
+        mCopyPreview = parentObj;
         parentObj.transform.SetParent(mView.Copy_Parent);
         parentObj.transform.localPosition = Vector3.zero;
         parentObj.transform.localScale = Vector3.one;
@@ -242,7 +249,10 @@ public class UI_WarningTips_Logic : BaseUIView
         mView.CostNum.text = "-" + daimondNum;
 
         //复制人物
+        if (mCopyPreview != null)
+            GameObject.Destroy(mCopyPreview);
         GameObject parentObj = GameObject.Instantiate(copyObj) as GameObject;
+        mCopyPreview = parentObj;
         parentObj.transform.SetParent(mView.Copy_Parent);
         parentObj.transform.localPosition = Vector3.zero;
         parentObj.transform.localScale = Vector3.one;
@@ -263,6 +273,15 @@ public class UI_WarningTips_Logic : BaseUIView
         //default
         mView.ConfirmContent.gameObject.SetActive(false);
         mView.CostIcon.gameObject.SetActive(true);
+    }
+
+    private void ShowInfoLayout()
+    {
+        mView.CopyNode.SetActive(false);
+        mView.InfoNode.SetActive(true);
+        mView.ConfirmContent.gameObject.SetActive(true);
+        mView.CostIcon.gameObject.SetActive(false);
+        mView.CostNum.gameObject.SetActive(false);
     }
 
     public void SetConfirmBtnName(string btnName)
