@@ -38,6 +38,10 @@ public class UI_WarningView : BaseUIView
         MainTitle.text = mainTitle;
         WarningInfo.text = warningInfo;
         Tips.text = tips;
+        if (TipsIcon != null)
+        {
+            TipsIcon.gameObject.SetActive(false);
+        }
         // With an icon, the icon's first child must be a UILabel that shows num.
         if (icon != string.Empty && TipsIcon != null)
         {
@@ -106,6 +110,10 @@ public class UI_WarningView : BaseUIView
             Vector3 btnPos = ConfirmBtn.transform.localPosition;
             btnPos.x = 0;
             ConfirmBtn.transform.localPosition = btnPos;
+        }
+        else
+        {
+            CancleBtn.SetActive(true);
         }
 
         base.OpenUI();
