@@ -291,7 +291,7 @@ public class UI_WorldMap_Logic : BaseUIView {
             {
                 mHeirlooms.SetHeirloomValue(heirloomPosLockState[j], 0);
             }
-            mHeirlooms.SetChooseHeirloom(this.mChangeHeirloom, this.mChangeHeirloom);
+            mHeirlooms.SetChooseHeirloom(this.mChangeHeirloom, freeheirloom);
             mHeirlooms.gameObject.SetActive(true);
         }
         templateObj.SetActive(false);
