@@ -34,19 +34,19 @@ public class UI_WrapPage : MonoBehaviour {
 		{
             if (IsHorizontal)
             {
-                if (Mathf.Abs(tr.position.x) < Mathf.Abs(Pages[i].transform.position.x))
+                if (Mathf.Abs(tr.position.x - Parent.transform.position.x) < Mathf.Abs(Pages[i].transform.position.x - Parent.transform.position.x))
                     tr = Pages[i].transform;
             }
             else
             {
-                if (Mathf.Abs(tr.position.y) < Mathf.Abs(Pages[i].transform.position.y))
+                if (Mathf.Abs(tr.position.y - Parent.transform.position.y) < Mathf.Abs(Pages[i].transform.position.y - Parent.transform.position.y))
                     tr = Pages[i].transform;
             }
 		}
         if (IsHorizontal)
         {
-            // The wrap threshold is the distance from Parent to the page farthest from the world
-            // origin on the axis. For example, three pages 100 apart with Parent at 0 gives 200.
+            // The wrap threshold is the distance from Parent to the page farthest from Parent
+            // on the axis. For example, three pages 100 apart with Parent at 0 gives 200.
             mWorldWith = Mathf.Abs(Parent.transform.position.x - tr.position.x);
         }
         else
@@ -114,7 +114,7 @@ public class UI_WrapPage : MonoBehaviour {
                             }
                             else
                             {
-                                vec.y = Width;
+                                vec.y = -Width;
                             }
                             if (idx < 0)
                             {
