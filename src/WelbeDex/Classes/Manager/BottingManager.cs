@@ -122,8 +122,8 @@ namespace WelbeDex.Classes.Manager
                     break;
                 case SnapshotOperation.Modify:
 
-                    // Only the Chapter, Kitchen and UpgradeHero types can be cloned; Modify and
-                    // Add for any other type get null and change nothing.
+                    // Only the Chapter, Kitchen, UpgradeHero, EndlessTower and ProtoHero types can be
+                    // cloned; Modify and Add for any other type get null and change nothing.
                     botBase = CloneBotData(type, origin);
                     if (botBase != null)
                     {
@@ -246,6 +246,20 @@ namespace WelbeDex.Classes.Manager
                     if (upHeroBot != null)
                     {
                         botBase = new UpHeroBotting(upHeroBot);
+                    }
+                    break;
+                case Notification.NType.EndlessTower:
+                    EndlessTowerBotting towerBot = origin as EndlessTowerBotting;
+                    if (towerBot != null)
+                    {
+                        botBase = new EndlessTowerBotting(towerBot);
+                    }
+                    break;
+                case Notification.NType.ProtoHero:
+                    CrusadeBotting crusadeBot = origin as CrusadeBotting;
+                    if (crusadeBot != null)
+                    {
+                        botBase = new CrusadeBotting(crusadeBot);
                     }
                     break;
             }
