@@ -41,9 +41,9 @@ public class WorkShopAnimation : MonoBehaviour{
         // shakes have begun.
         TweenPosition workShopmMshFlyAway = gameObject.AddComponent<TweenPosition>();
 
-        workShopmMshFlyAway.from           =transform.position;
+        workShopmMshFlyAway.from           =transform.localPosition;
 
-        workShopmMshFlyAway.to             = transform.position - Vector3.up * 3.6f;
+        workShopmMshFlyAway.to             = transform.parent != null ? transform.parent.InverseTransformPoint(transform.position - Vector3.up * 3.6f) : transform.position - Vector3.up * 3.6f;
         
         workShopmMshFlyAway.duration       =8f;
 
