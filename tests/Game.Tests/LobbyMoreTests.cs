@@ -783,6 +783,40 @@ namespace Game.Tests
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the boss screen");
         }
 
+        /// <summary>
+        /// A player ranked fourth or lower opens the boss screen: its rank page shows the chest of
+        /// the reward tier holding the rank (ranks 2-10 share the second), not a chest per rank.
+        /// </summary>
+        [Fact]
+        public void F25_ARankPastTheFirstPlacesShowsItsTiersChest()
+        {
+            G.InLobby();
+            List<GameServer.PlayerState> ahead;
+            lock (G.Store) ahead = G.Store.Players.Where(p => p != G.State && p.BossDamage == 0).Take(3).ToList();
+            int mine;
+            lock (G.State) { mine = G.State.BossDamage; G.State.BossDamage = 1; }
+            try
+            {
+                foreach (GameServer.PlayerState p in ahead) lock (p) p.BossDamage = 2;
+                int faults = EngineHost.ExceptionCount;
+                G.Click("UI_Main/BottomWheel");
+                G.Click(Icon(UI_Main_LobbyIcon_View.IconType.BossFight));
+                UI_BossFight_View view = G.Opened<UI_BossFight_View>("the boss fight screen");
+                Assert.True(faults == EngineHost.ExceptionCount, "the boss screen opens: " + EngineHost.LastException);
+                Assert.InRange(int.Parse(view.Ranking.text), 4, 10);
+                Chest tier = (Chest)Goods.GoodsFetcher.GetGoodsCopy(Data.GetList<BossActivity>()[0].RankChestIdx[1]);
+                UI_BossFight_Rank_View rank = view.RankPanel.GetComponent<UI_BossFight_Rank_View>();
+                Assert.Equal(tier.AppearanceIdx[0], rank.RankRewardParent.GetComponentsInChildren<UI_Goods_Element>(true)[0].GoodsInfo.Idx);
+                G.Click(view.QuitBtn);
+                G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the boss screen");
+            }
+            finally
+            {
+                foreach (GameServer.PlayerState p in ahead) lock (p) p.BossDamage = 0;
+                lock (G.State) G.State.BossDamage = mine;
+            }
+        }
+
         // ------------------------------------------------------------ F33 settings
 
         UI_Setting_View OpenSettings()
