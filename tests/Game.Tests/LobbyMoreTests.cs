@@ -302,6 +302,8 @@ namespace Game.Tests
             UI_DailyTask_View view;
             UI_DailyTaskView_Task_View row = OpenTasks(task.Idx, out view);
             Assert.Contains(task.Name, G.Texts(row.gameObject));
+            // The row shows its reward chest's goods.
+            Assert.Contains(row.RewardsParent.GetComponentsInChildren<UI_Goods_Element>(), e => e.gameObject.activeInHierarchy);
             int gold = PlayerPrefsBridge.Instance.Gold;
             G.Click(row.ReciveBtnListener);
             G.RunUntil(() => G.Find("UI_RewardTips") != null, "the task's reward");
