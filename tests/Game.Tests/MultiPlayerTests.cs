@@ -238,6 +238,11 @@ namespace Game.Tests
             B.Send("click UI Root/ui_guildjoin/RecommendUnionParent/" + rowName + "/ApplyBtn");
             G.RunUntil(() => { lock (bob) return bob.GuildApplications.Count == 1; }, "the application on the server");
             B.WaitFor(t => SecondPlayer.Shows(t, "CancleApplyBtn"), "the application's cancel button on Bob's screen");
+            // The guild's own row turns to cancelling: its tap withdraws the application; Bob applies again.
+            B.Send("click UI Root/ui_guildjoin/RecommendUnionParent/" + rowName + "/CancleApplyBtn");
+            G.RunUntil(() => { lock (bob) return bob.GuildApplications.Count == 0; }, "the application withdrawn from its row");
+            B.Send("click UI Root/ui_guildjoin/RecommendUnionParent/" + rowName + "/ApplyBtn");
+            G.RunUntil(() => { lock (bob) return bob.GuildApplications.Count == 1; }, "the application on the server again");
             B.Send("click UI Root/ui_guildjoin/Quit");
 
             // Alice accepts it from the guild's management, then makes Bob a vice chairman.
