@@ -73,7 +73,7 @@ public class UI_Login_Logic : BaseUIView
         mPressSwitchServerState = false;
         mPressSwitchServerTime = 0.0F;
 
-        mLoginInputBoxBottomPos = transform.localPosition;
+        mLoginInputBoxBottomPos = mLoginView.LoginInputBox.transform.localPosition;
         mLoginInputBoxTopPos = mLoginInputBoxBottomPos + Vector3.up * 400F;
         mIsTOP = false;
 
