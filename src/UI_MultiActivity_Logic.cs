@@ -82,13 +82,11 @@ public class UI_MultiActivity_Logic : BaseUIView
 
         mView.ViewMask.SetActive(false);
         mView.ReadyNode.SetActive(false);
+        mView.ReadyCount.spriteName = string.Empty;
         mView.LoadingNode.SetActive(true);
         // Without a delegate the "click screen" tip is hidden; the listener is still assigned so
         // an older handler is cleared.
-        if (enterDelegate == null)
-        {
-            mView.LoadingClickScreenTips.SetActive(false);
-        }
+        mView.LoadingClickScreenTips.SetActive(enterDelegate != null);
         UIEventListener.Get(mView.LoadingClickScreenTips).onClick = enterDelegate;
 
         base.OpenUI();
