@@ -70,7 +70,7 @@ public class UI_OnHook_ChapterBottingItem : MonoBehaviour
         mOverTime = chapterBot.EndTime;
 
         if (NeedTime != null)
-            NeedTime.text = LTLocalization.Get(920720090, GUIBridge.ConvertToTimeString(GameClient.ServerTime, mOverTime, false, GUIBridge.TimeFormat.HHMMSS));
+            NeedTime.text = LTLocalization.Get(920720090, GUIBridge.ConvertToTimeString(mOverTime, GameClient.ServerTime, false, GUIBridge.TimeFormat.HHMMSS));
 
         if (MapType != null)
             MapType.spriteName = mCurrentChapters.UIResNames[1];
