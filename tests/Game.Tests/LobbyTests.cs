@@ -452,7 +452,7 @@ namespace Game.Tests
         /// <summary>
         /// A hero's skill card dragged from its pool into another and back on the hero's page, each
         /// arrangement saved on the server as it ends; a drag while the cards are not being
-        /// arranged moves none.
+        /// arranged moves none, nor one let go outside the pools.
         /// </summary>
         [Fact]
         public void F9_ASkillCardIsDraggedIntoAnotherPoolAndBack()
@@ -473,6 +473,8 @@ namespace Game.Tests
             Assert.Equal(pools, page.HeroSkillPool);
 
             G.Click(basic.AllpcateCardBtn);
+            // Let go outside the pools, a card goes back and the next drag still moves one.
+            G.Drag(free(cards.NormalSkillParent), basic.gameObject);
             G.Drag(free(cards.NormalSkillParent), cards.SuperSkillDropBg.gameObject);
             G.Click(cards.CancelAllocBtn);
             int[] moved = { pools[0] - 1, pools[1], pools[2] + 1 };
