@@ -1035,6 +1035,30 @@ namespace Game.Tests
             G.RunUntil(() => held() == before + 2, "both copies held, a position each");
         }
 
+        /// <summary>A figure's page (the hero house's figure tab) steps with its arrow to the next figure.</summary>
+        [Fact]
+        public void F9_AFiguresPageStepsToTheNextFigure()
+        {
+            G.InLobby();
+            int figure = Data.GetList<Figure>()[0].Idx;
+            G.Gm("goods " + figure + " 1");
+            G.Gm("goods " + figure + " 1");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.FigureCount >= 2, "two figures held");
+            G.Click("Whole_Scene/HeroHouseOut");
+            UI_HeroQueue_View queue = G.Opened<UI_HeroQueue_View>("the hero house");
+            G.Click(queue.Warrior_Tag.transform.GetChild(1).gameObject);
+            UI_HeroIdle_Logic first = null;
+            G.RunUntil(() => (first = Object.FindObjectsOfType<UI_HeroIdle_Logic>().FirstOrDefault(e => e.gameObject.activeInHierarchy && e.hero != null)) != null, "the figures listed");
+            G.Click(first.GetComponent<UI_HeroIdle_View>().Frame[0].gameObject);
+            UI_HeroDetail_View page = G.Opened<UI_HeroDetail_View>("the figure's page");
+            HeroTrainingUIController house = G.Lobby.GetComponent<HeroTrainingUIController>();
+            HeroTrainingUIController.RecruitHero shown = house.mRecruitHero;
+            int faults = EngineHost.ExceptionCount;
+            G.Click(page.RightBtn);
+            Assert.True(faults == EngineHost.ExceptionCount, "the arrow steps: " + EngineHost.LastException);
+            Assert.NotSame(shown, house.mRecruitHero);
+        }
+
         // ------------------------------------------------------------ B11 newbie guide overlay
 
         [Fact]
