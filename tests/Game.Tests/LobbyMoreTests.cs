@@ -302,6 +302,8 @@ namespace Game.Tests
             UI_DailyTask_View view;
             UI_DailyTaskView_Task_View row = OpenTasks(task.Idx, out view);
             Assert.Contains(task.Name, G.Texts(row.gameObject));
+            // The row shows its reward chest's goods.
+            Assert.Contains(row.RewardsParent.GetComponentsInChildren<UI_Goods_Element>(), e => e.gameObject.activeInHierarchy);
             int gold = PlayerPrefsBridge.Instance.Gold;
             G.Click(row.ReciveBtnListener);
             G.RunUntil(() => G.Find("UI_RewardTips") != null, "the task's reward");
@@ -783,6 +785,40 @@ namespace Game.Tests
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the boss screen");
         }
 
+        /// <summary>
+        /// A player ranked fourth or lower opens the boss screen: its rank page shows the chest of
+        /// the reward tier holding the rank (ranks 2-10 share the second), not a chest per rank.
+        /// </summary>
+        [Fact]
+        public void F25_ARankPastTheFirstPlacesShowsItsTiersChest()
+        {
+            G.InLobby();
+            List<GameServer.PlayerState> ahead;
+            lock (G.Store) ahead = G.Store.Players.Where(p => p != G.State && p.BossDamage == 0).Take(3).ToList();
+            int mine;
+            lock (G.State) { mine = G.State.BossDamage; G.State.BossDamage = 1; }
+            try
+            {
+                foreach (GameServer.PlayerState p in ahead) lock (p) p.BossDamage = 2;
+                int faults = EngineHost.ExceptionCount;
+                G.Click("UI_Main/BottomWheel");
+                G.Click(Icon(UI_Main_LobbyIcon_View.IconType.BossFight));
+                UI_BossFight_View view = G.Opened<UI_BossFight_View>("the boss fight screen");
+                Assert.True(faults == EngineHost.ExceptionCount, "the boss screen opens: " + EngineHost.LastException);
+                Assert.InRange(int.Parse(view.Ranking.text), 4, 10);
+                Chest tier = (Chest)Goods.GoodsFetcher.GetGoodsCopy(Data.GetList<BossActivity>()[0].RankChestIdx[1]);
+                UI_BossFight_Rank_View rank = view.RankPanel.GetComponent<UI_BossFight_Rank_View>();
+                Assert.Equal(tier.AppearanceIdx[0], rank.RankRewardParent.GetComponentsInChildren<UI_Goods_Element>(true)[0].GoodsInfo.Idx);
+                G.Click(view.QuitBtn);
+                G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the boss screen");
+            }
+            finally
+            {
+                foreach (GameServer.PlayerState p in ahead) lock (p) p.BossDamage = 0;
+                lock (G.State) G.State.BossDamage = mine;
+            }
+        }
+
         // ------------------------------------------------------------ F33 settings
 
         UI_Setting_View OpenSettings()
@@ -997,6 +1033,30 @@ namespace Game.Tests
             G.Gm("goods " + figure + " 1");
             G.Gm("goods " + figure + " 1");
             G.RunUntil(() => held() == before + 2, "both copies held, a position each");
+        }
+
+        /// <summary>A figure's page (the hero house's figure tab) steps with its arrow to the next figure.</summary>
+        [Fact]
+        public void F9_AFiguresPageStepsToTheNextFigure()
+        {
+            G.InLobby();
+            int figure = Data.GetList<Figure>()[0].Idx;
+            G.Gm("goods " + figure + " 1");
+            G.Gm("goods " + figure + " 1");
+            G.RunUntil(() => PlayerPrefsBridge.Instance.FigureCount >= 2, "two figures held");
+            G.Click("Whole_Scene/HeroHouseOut");
+            UI_HeroQueue_View queue = G.Opened<UI_HeroQueue_View>("the hero house");
+            G.Click(queue.Warrior_Tag.transform.GetChild(1).gameObject);
+            UI_HeroIdle_Logic first = null;
+            G.RunUntil(() => (first = Object.FindObjectsOfType<UI_HeroIdle_Logic>().FirstOrDefault(e => e.gameObject.activeInHierarchy && e.hero != null)) != null, "the figures listed");
+            G.Click(first.GetComponent<UI_HeroIdle_View>().Frame[0].gameObject);
+            UI_HeroDetail_View page = G.Opened<UI_HeroDetail_View>("the figure's page");
+            HeroTrainingUIController house = G.Lobby.GetComponent<HeroTrainingUIController>();
+            HeroTrainingUIController.RecruitHero shown = house.mRecruitHero;
+            int faults = EngineHost.ExceptionCount;
+            G.Click(page.RightBtn);
+            Assert.True(faults == EngineHost.ExceptionCount, "the arrow steps: " + EngineHost.LastException);
+            Assert.NotSame(shown, house.mRecruitHero);
         }
 
         // ------------------------------------------------------------ B11 newbie guide overlay
