@@ -195,7 +195,7 @@ public class AssetsBridge
     #region bundle assets, later
     public void AsyncSpawnBunlde<T>(string bundleName, string assetName, AsyncLoadBundleCallback<T> callback) where T : Object
     {
-        AsyncSpawnBunlde<T>(bundleName, assetName, (Transform)null, callback);
+        AsyncSpawnBunlde<T>(bundleName, assetName, null, callback);
     }
 
     public void AsyncSpawnBunlde<T>(string key, Transform parent, AsyncLoadBundleCallback<T> callback) where T : Object
@@ -280,7 +280,7 @@ public class AssetsBridge
         GameObject prefab = asset as GameObject;
         if (prefab == null)
             return asset;
-        GameObject go = (GameObject)Object.Instantiate(prefab, parent);
+        GameObject go = Object.Instantiate(prefab, parent);
         go.name = prefab.name;
         return go as T;
     }

@@ -2679,7 +2679,7 @@ public class GameApp : BaseApp
         Building building = PlayerPrefsBridge.Instance.GetBuilding(Building.Type.Vigour);
         int energyCount = GetBuildingCoff(building, Building.AttributeType.Vigour);
         long energyTime = PlayerPrefsBridge.Instance.ReceiveVigorTime - GameClient.ServerTime;
-        int currentEnergyCount = Mathf.CeilToInt((float)energyTime / (float)GameSetting.Instance.DungeonsVigorSpeed);
+        int currentEnergyCount = Mathf.CeilToInt((float)energyTime / GameSetting.Instance.DungeonsVigorSpeed);
         int neededEnergyCount = Mathf.Max(energyCount - currentEnergyCount, 0);
         GUIBridge.Instance.TopController.ShowAddVigorTips(this, _OnCloseBuyVigor, _OnReceiveWorldVigor, neededEnergyCount);
     }

@@ -284,7 +284,7 @@ public class UI_EndlessTower_FightPanel : MonoBehaviour
 		}
 		for (int i = monsterinfo.GetLength(0); i < parent.childCount; i++)
 		{
-			((Transform)parent.GetChild(i)).gameObject.SetActive(false);
+			parent.GetChild(i).gameObject.SetActive(false);
 		}
 		FightPoint.text = "" + totalFightPoint;
 		UIGrid grid = HerosParent.GetComponent<UIGrid>();

@@ -102,7 +102,6 @@ public class UI_Goods_Element : MonoBehaviour {
 		Icon.material = null;
 		// Read before the gift-pack resize below.
 		if(mOriginIconWidth < 0) {mOriginIconWidth = Icon.width;}
-		int originIconWidth = mOriginIconWidth;
 		
 		if(goods.GType == WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsType.Item) {
 			Serialize.Item item = (Serialize.Item)goods;
@@ -128,7 +127,7 @@ public class UI_Goods_Element : MonoBehaviour {
 		}
 		
 		Icon.enabled=true;
-		Icon.width = originIconWidth;
+		Icon.width = mOriginIconWidth;
 		if(goods.GType == Serialize.Goods.GoodsType.Item) {//道具
 		}
 		else if(goods.GType == Serialize.Goods.GoodsType.GiftPack) {//游戏礼包

@@ -167,7 +167,7 @@ public class UI_GuildGVGCombat_AttackTips_View : MonoBehaviour
             if (mIsCountDown) {
                 // The bar size is the share of mChangeTime still remaining after mNowTime. For
                 // example, 100 elapsed of a 1000 duration gives 0.9.
-                TimeBar.barSize = (float)(mNowTime + mChangeTime - GameClient.ServerTime) / (float)mChangeTime;
+                TimeBar.barSize = (float)(mNowTime + mChangeTime - GameClient.ServerTime) / mChangeTime;
             }
         }
     }

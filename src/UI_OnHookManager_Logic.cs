@@ -555,7 +555,7 @@ public class UI_OnHookManager_Logic : BaseUIView
         formTeam.transform.localPosition = Vector3.zero;
         formTeam.name = taskInfo.Idx + "";
         formTeam.gameObject.SetActive(true);
-        GameObject obj = Instantiate(mView.FormTaskTemplate.PlayerPortraitIcon.gameObject) as GameObject;
+        GameObject obj = Instantiate(mView.FormTaskTemplate.PlayerPortraitIcon.gameObject);
         UI_ClipTexture clipTexture = obj.GetComponent<UI_ClipTexture>();
         clipTexture.transform.parent = mView.FormTaskTemplate.PlayerPortraitIcon.transform.parent;
         clipTexture.transform.localScale = Vector3.one;

@@ -266,7 +266,7 @@ namespace GameServer
 
         private static int Key(ProtocolCategory category, short code)
         {
-            return ((int)(ushort)category << 16) | (ushort)code;
+            return ((ushort)category << 16) | (ushort)code;
         }
 
         /// <summary>Queues a push to go out before the reply.</summary>

@@ -386,7 +386,7 @@ namespace GameServer
         {
             int max = MaxVigor;
             Player.Vigor = Math.Max(0, vigor);
-            Player.ReceiveVigorTime = Player.Vigor >= max ? Now : Now + (long)(max - Player.Vigor) * Math.Max(1, GameSetting.Instance.DungeonsVigorSpeed);
+            Player.ReceiveVigorTime = Player.Vigor >= max ? Now : Now + (max - Player.Vigor) * Math.Max(1, GameSetting.Instance.DungeonsVigorSpeed);
         }
 
         public void PushVigor(Session s)

@@ -85,8 +85,7 @@ namespace GameServer
             string[] parts = versions.Split(',');
             string newest = parts[0].Trim();
             string oldest = parts.Length > 1 ? parts[1].Trim() : MinAppVersion;
-            Version version;
-            if (parts.Length > 2 || !Version.TryParse(newest, out version) || !Version.TryParse(oldest, out version))
+            if (parts.Length > 2 || !Version.TryParse(newest, out _) || !Version.TryParse(oldest, out _))
             {
                 return false;
             }

@@ -614,7 +614,7 @@ namespace UnityEngine
                     continue;
                 }
                 Coroutine other = y as Coroutine;
-                if ((object)other != null && other.mDone) continue;
+                if (other != null && other.mDone) continue;
                 WaitForSeconds wait = y as WaitForSeconds;
                 if (wait != null) c.mResumeTime = Time.time + wait.mSeconds;
                 c.mWaitFor = y;
@@ -629,7 +629,7 @@ namespace UnityEngine
             if (phase != Phase.Update || c.mLastRunFrame >= Time.frameCount) return false;
             if (w is WaitForSeconds) return Time.time >= c.mResumeTime;
             Coroutine other = w as Coroutine;
-            if ((object)other != null) return other.mDone;
+            if (other != null) return other.mDone;
             AsyncOperation op = w as AsyncOperation;
             if (op != null) return op.isDone;
             return true;

@@ -71,7 +71,7 @@ namespace UnityEngine
             if (type == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
             if (type == typeof(bool)) return e.ValueKind == JsonValueKind.True;
             if (type.IsEnum) return Enum.ToObject(type, e.GetInt64());
-            if (type.IsPrimitive) return Convert.ChangeType(e.ValueKind == JsonValueKind.String ? (object)e.GetString() : e.GetDouble(), type, System.Globalization.CultureInfo.InvariantCulture);
+            if (type.IsPrimitive) return Convert.ChangeType(e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetDouble(), type, System.Globalization.CultureInfo.InvariantCulture);
             if (type.IsArray)
             {
                 Type et = type.GetElementType();

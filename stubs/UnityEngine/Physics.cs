@@ -228,8 +228,7 @@ namespace UnityEngine
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance, layerMask);
+            return Raycast(origin, direction, out _, maxDistance, layerMask);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }

@@ -45,7 +45,7 @@ public class UIWrapContent : MonoBehaviour
     {
         if (!CacheScrollView()) return;
         CollectChildren();
-        UIGrid.StableSort(mChildren, mHorizontal ? (System.Comparison<Transform>)UIGrid.SortHorizontal : UIGrid.SortVertical);
+        UIGrid.StableSort(mChildren, mHorizontal ? UIGrid.SortHorizontal : UIGrid.SortVertical);
         ResetChildPositions();
     }
 

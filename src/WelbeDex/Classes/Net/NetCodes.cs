@@ -73,7 +73,7 @@ namespace WelbeDex.Game.Net
     /// </summary>
     public enum ProtocolCode : short
     {
-        S2C_MULTIDUNGEONS_ENTER = (short)WelbeDex.Classes.Net.Protocol.ProtocolEvent.MultiDungeonsEnter,
+        S2C_MULTIDUNGEONS_ENTER = WelbeDex.Classes.Net.Protocol.ProtocolEvent.MultiDungeonsEnter,
         S2C_CHAPTERINFO_QUIT = 46,
         S2C_ENTER_MULTIREALM_AND_FORWARD = 110,
         S2C_MULTIDUNGEONS_RESETMOVE = 111,

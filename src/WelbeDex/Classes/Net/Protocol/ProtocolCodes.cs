@@ -155,7 +155,7 @@ namespace WelbeDex.Classes.Net.Protocol
 
     public enum NetPacketCategory : short
     {
-        Multi_DungeonsCategory = (short)ProtocolCategory.GameScene,
+        Multi_DungeonsCategory = ProtocolCategory.GameScene,
     }
 
     public enum NetPacketMulti_DungeonsID : short
