@@ -710,7 +710,7 @@ namespace Game.Tests
         [Fact]
         public void S3_AMultiLevelTakesItsPassedChaptersPlaceAndEntersItsDungeon()
         {
-            Chapters multi = LevelOf(153100001, 154000000);
+            Chapters multi = LevelOf(153100001, GameServer.Handlers.TREASURE_CHAPTERS);
             ToWorldMapPast(multi);
             Transform front = G.Find("WorldMapRoot/UI_WorldMap/S" + multi.SectionIdx).transform.Find("Level_" + multi.FrontIdxIdx);
             Assert.False(front.gameObject.activeSelf, "the front level hidden");
@@ -725,7 +725,7 @@ namespace Game.Tests
         [Fact]
         public void S3_ATreasureLevelIsWonOnceThroughItsDungeon()
         {
-            Chapters treasure = LevelOf(154000000, 155000000);
+            Chapters treasure = LevelOf(GameServer.Handlers.TREASURE_CHAPTERS, GameServer.Handlers.BOSS_CHAPTERS);
             ToWorldMapPast(treasure);
             string path = "WorldMapRoot/UI_WorldMap/S" + treasure.SectionIdx + "/Level_" + treasure.Idx;
             MultiDungeonsController hero = EnterLevel<UI_MultiLevel_View>(treasure, path);
@@ -749,7 +749,7 @@ namespace Game.Tests
         [Fact]
         public void S3_ABossLevelOpensFromTheMapsBossEventAndFightsItsBoss()
         {
-            Chapters boss = LevelOf(155000000, int.MaxValue);
+            Chapters boss = LevelOf(GameServer.Handlers.BOSS_CHAPTERS, int.MaxValue);
             Assert.True(boss.FrontIdxIdx >= int.Parse(GameSetting.Instance.UnlockFallingBtn));
             ToWorldMapPast(boss);
             G.Click("UI_ChooseMap/ActivityParent/" + boss.SectionIdx);

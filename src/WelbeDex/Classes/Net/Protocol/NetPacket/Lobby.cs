@@ -84,7 +84,7 @@ namespace WelbeDex.Classes.Net.Protocol.NetPacket
     {
         public int S_AddVigor;
 
-        public ReceiveWorldVigor() : base(ProtocolCategory.Module, 41) { }
+        public ReceiveWorldVigor() : base(ProtocolCategory.Module, (short)ProtocolEvent.ReceiveWorldVigor) { }
     }
 
     /// <summary>Buys vigor with diamonds.</summary>
