@@ -312,10 +312,9 @@ public class UI_KitchenNew_CookTemp_Logic : MonoBehaviour {
 
     CookState CanCompoundFoods(Item item)
     {
-        // Despite the name, this is the kitchen building level.
-        int heroLevel = PlayerPrefsBridge.Instance.GetBuilding(Building.Type.Kitchen).Level;
+        int kitchenLevel = PlayerPrefsBridge.Instance.GetBuilding(Building.Type.Kitchen).Level;
 
-        if (item.CompoundCookLevel > heroLevel)
+        if (item.CompoundCookLevel > kitchenLevel)
         {
             return CookState.Locked;
         }

@@ -553,7 +553,7 @@ public class UI_Kitchen_Logic : BaseUIView
         }
         else
         {
-            bool lackMaterial = false;
+            bool enoughMaterial = false;
             Goods materialTemp = null;
             for (int i = 0; i < mCanCompoundFoodList.Count; i++)
             {
@@ -592,9 +592,9 @@ public class UI_Kitchen_Logic : BaseUIView
             while (j < mDontCompoundFoodList.Count)
             {
                 amountTemp = 0;
-                // Despite its name, this flag is true when every listed material covers at least
+                // This flag is true when every listed material covers at least
                 // one batch. It becomes false as soon as one material falls short.
-                lackMaterial = true;
+                enoughMaterial = true;
                 cookItem = mDontCompoundFoodList[j];
                 item = cookItem.Item;
                 if (item.CompoundMaterial1[0] > 0)
@@ -603,7 +603,7 @@ public class UI_Kitchen_Logic : BaseUIView
                     if (materialTemp == null || materialTemp.Count < item.CompoundMaterial1[1])
                     {
                         item.Count = 0;
-                        lackMaterial = false;
+                        enoughMaterial = false;
                     }
                     else
                     {
@@ -616,7 +616,7 @@ public class UI_Kitchen_Logic : BaseUIView
                     if (materialTemp == null || materialTemp.Count < item.CompoundMaterial2[1])
                     {
                         item.Count = 0;
-                        lackMaterial = false;
+                        enoughMaterial = false;
                     }
                     else
                     {
@@ -633,7 +633,7 @@ public class UI_Kitchen_Logic : BaseUIView
                     if (materialTemp == null || materialTemp.Count < item.CompoundMaterial3[1])
                     {
                         item.Count = 0;
-                        lackMaterial = false;
+                        enoughMaterial = false;
                     }
                     else
                     {
@@ -644,7 +644,7 @@ public class UI_Kitchen_Logic : BaseUIView
                         }
                     }
                 }
-                if (lackMaterial)
+                if (enoughMaterial)
                 {
                     cookItem.CookState = CookItem.State.CanCook;
                     mCanCompoundFoodList.Add(cookItem);
