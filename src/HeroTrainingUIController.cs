@@ -359,7 +359,7 @@ public class HeroTrainingUIController : MonoBehaviour
 			return;
 		}
 		
-		// When the mode is not Melt, the figures are turned into fragments. The flag has the same
+		// When the mode is Melt, the figures are turned into fragments. The flag has the same
 		// meaning as in the single-figure handlers: false for materials and true for fragments.
 		bool isMelt = mWarriorView.ChooseIdleDispose == UI_HeroQueue_Logic.IdleDispose.Melt;
 		int[] idx   = new int[mWarriorView.chooseIdleIdxs.Count];
