@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The launcher jobs L1-L10 (JOBS.md), each through its entry as the program runs it.</summary>
+    /// <summary>The launcher jobs L1-L10, each through its entry as the program runs it.</summary>
     [Collection(GameCollection.Name)]
     public class LauncherTests
     {

@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// The launcher's update check (JOBS L3 patch download, L4 app update and restart prompts):
+    /// The launcher's update check (L3 patch download, L4 app update and restart prompts):
     /// the web stand-in serves a newer app version or a folder of resources as its start
     /// arguments have it (--app-version, --resources), then the launcher is started again as the
     /// game's logout does it, and the prompts of AppLaucher.OnStatusChange are answered.

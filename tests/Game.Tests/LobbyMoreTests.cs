@@ -1,4 +1,4 @@
-// Tests of the lobby features F18-F34 (JOBS.md section 3) and the newbie guide overlay (B11),
+// Tests of the lobby features F18-F34 and the newbie guide overlay (B11),
 // and the rules they rest on.
 using System.Linq;
 using System.Collections.Generic;

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The lobby features F1-F17 (JOBS.md section 3), each through the tap that opens it, and the
+    /// The lobby features F1-F17, each through the tap that opens it, and the
     /// GM commands (B9) that hand their players what the features need.
     /// </summary>
     [Collection(GameCollection.Name)]

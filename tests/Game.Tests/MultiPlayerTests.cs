@@ -1,4 +1,4 @@
-// Tests of what one player does to another (issue 17: friends F17, chat F18, guild F19, guild war
+// Tests of what one player does to another (friends F17, chat F18, guild F19, guild war
 // F21, GVG F22, arena F23) and of the kick of a second sign-in (L10): two clients against the one
 // server, the in-process game (G, mostly as Alice) and the second Player process (B, mostly as
 // Bob). Each goes the user's way: houses and icons tapped, on either client.

@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The scene apps S1-S9 and S11 (JOBS.md section 2), each through the entry the program loads
+    /// The scene apps S1-S9 and S11, each through the entry the program loads
     /// it from. S10 (LurKerTrapApp) is never loaded by any code and has no test.
     /// </summary>
     [Collection(GameCollection.Name)]
@@ -608,7 +608,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The world map's section chest (issue 20): a new player's first section can't give it;
+        /// The world map's section chest: a new player's first section can't give it;
         /// once the section's last chapter is won through its dungeon, the map comes back on that
         /// section, whose chest is claimed from it, once.
         /// </summary>

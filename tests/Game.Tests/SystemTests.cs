@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The background jobs B1-B12 (JOBS.md) that hang off the launcher.</summary>
+    /// <summary>The background jobs B1-B12 that hang off the launcher.</summary>
     [Collection(GameCollection.Name)]
     public class SystemTests
     {
