@@ -143,7 +143,7 @@ namespace ElvaZoEngine.Base
             if (mLauncherStatus != STATUS_UPDATE_RES || mPendingDownloads > 0)
                 return;
             mDownloaded.Clear();
-            mDownloadStatus = 0;
+            mDownloadStatus = STATUS_NONE;
             mPendingDownloads = mManifest.files.Length;
             Uri source = new Uri(ServerSetting.Instance.PatchURL);
             foreach (PatchManifest.PatchFile file in mManifest.files)
@@ -303,7 +303,7 @@ namespace ElvaZoEngine.Base
         {
             if (this == null)
                 return;
-            if (mDownloadStatus == 0)
+            if (mDownloadStatus == STATUS_NONE)
                 mDownloadStatus = STATUS_DOWNLOAD_FAILED;
             FileDone();
         }
@@ -311,7 +311,7 @@ namespace ElvaZoEngine.Base
         private void DownloadFailed(int status)
         {
             HttpRequest.DiscardRequestCount++;
-            if (mDownloadStatus == 0)
+            if (mDownloadStatus == STATUS_NONE)
                 mDownloadStatus = status;
         }
 
@@ -323,7 +323,7 @@ namespace ElvaZoEngine.Base
         {
             if (--mPendingDownloads > 0)
                 return;
-            if (mDownloadStatus == 0)
+            if (mDownloadStatus == STATUS_NONE)
             {
                 try
                 {
@@ -342,7 +342,7 @@ namespace ElvaZoEngine.Base
                 }
             }
             mDownloaded.Clear();
-            if (mDownloadStatus != 0)
+            if (mDownloadStatus != STATUS_NONE)
             {
                 mLauncherStatus = mDownloadStatus;
                 mFailedFrames = 0;
