@@ -73,25 +73,25 @@ public class UI_BeforeFight_Logic: BaseUIView
 		{
 			if (this.mFightTeams[this.mPlayerTeam, i] != null && !this.mFightTeams[this.mPlayerTeam, i].IsEmpty)
 			{
-				Transform anchorPoint = this.mFightTeams[this.mPlayerTeam, i].Sprite.AnchorTemplate[0].AnchorPoint;
-				Vector3 position = anchorPoint.position;
-				position = Camera.main.WorldToScreenPoint(position);
-				position = GUIBridge.Instance.UICamera.ScreenToWorldPoint(position);
-				this.mView.MyLvs[i].transform.parent.position = position;
-				position = this.mView.MyLvs[i].transform.parent.localPosition;
-				position.z = 0f;
-				this.mView.MyLvs[i].transform.parent.localPosition = position;
+				Transform ownAnchor = this.mFightTeams[this.mPlayerTeam, i].Sprite.AnchorTemplate[0].AnchorPoint;
+				Vector3 ownLabelPos = ownAnchor.position;
+				ownLabelPos = Camera.main.WorldToScreenPoint(ownLabelPos);
+				ownLabelPos = GUIBridge.Instance.UICamera.ScreenToWorldPoint(ownLabelPos);
+				this.mView.MyLvs[i].transform.parent.position = ownLabelPos;
+				ownLabelPos = this.mView.MyLvs[i].transform.parent.localPosition;
+				ownLabelPos.z = 0f;
+				this.mView.MyLvs[i].transform.parent.localPosition = ownLabelPos;
 			}
 			if (this.mFightTeams[1 ^ this.mPlayerTeam, i] != null && !this.mFightTeams[1 ^ this.mPlayerTeam, i].IsEmpty)
 			{
-				Transform anchorPoint2 = this.mFightTeams[1 ^ this.mPlayerTeam, i].Sprite.AnchorTemplate[0].AnchorPoint;
-				Vector3 position2 = anchorPoint2.position;
-				position2 = Camera.main.WorldToScreenPoint(position2);
-				position2 = GUIBridge.Instance.UICamera.ScreenToWorldPoint(position2);
-				this.mView.EnenmyLvs[i].transform.parent.position = position2;
-				position2 = this.mView.EnenmyLvs[i].transform.parent.localPosition;
-				position2.z = 0f;
-				this.mView.EnenmyLvs[i].transform.parent.localPosition = position2;
+				Transform enemyAnchor = this.mFightTeams[1 ^ this.mPlayerTeam, i].Sprite.AnchorTemplate[0].AnchorPoint;
+				Vector3 enemyLabelPos = enemyAnchor.position;
+				enemyLabelPos = Camera.main.WorldToScreenPoint(enemyLabelPos);
+				enemyLabelPos = GUIBridge.Instance.UICamera.ScreenToWorldPoint(enemyLabelPos);
+				this.mView.EnenmyLvs[i].transform.parent.position = enemyLabelPos;
+				enemyLabelPos = this.mView.EnenmyLvs[i].transform.parent.localPosition;
+				enemyLabelPos.z = 0f;
+				this.mView.EnenmyLvs[i].transform.parent.localPosition = enemyLabelPos;
 			}
 		}
 		// Both delayed stages share mTimer. ShowReady resets it and arms the fight button delay,
@@ -146,18 +146,18 @@ public class UI_BeforeFight_Logic: BaseUIView
 	/// </summary>
 	private void UpdateChangePosInfo(Controller[,] battleTeam)
 	{
-		string str = "Player_";
-		string str2 = "Eenemy_";
+		string playerPrefix = "Player_";
+		string enemyPrefix = "Eenemy_";
 		// The Player_ and Eenemy_ prefixes trade places depending on which row belongs to the
 		// player.
-		bool flag = this.mPlayerTeam == 0;
-		string text = flag ? str : str2;
-		string text2 = flag ? str2 : str;
+		bool playerIsRowZero = this.mPlayerTeam == 0;
+		string ownSidePrefix = playerIsRowZero ? playerPrefix : enemyPrefix;
+		string enemySidePrefix = playerIsRowZero ? enemyPrefix : playerPrefix;
 		for (int i = 0; i < battleTeam.GetLength(1); i++)
 		{
 			if (!battleTeam[this.mPlayerTeam, i].IsEmpty)
 			{
-				this.mView.ChangPosListener[i].transform.parent.name = text + battleTeam[this.mPlayerTeam, i].Pos;
+				this.mView.ChangPosListener[i].transform.parent.name = ownSidePrefix + battleTeam[this.mPlayerTeam, i].Pos;
 			}
 			else
 			{
@@ -165,7 +165,7 @@ public class UI_BeforeFight_Logic: BaseUIView
 			}
 			if (!battleTeam[1 - this.mPlayerTeam, i].IsEmpty)
 			{
-				this.mView.EnenmyLvs[i].transform.parent.name = text2 + battleTeam[this.mPlayerTeam, i].Pos;
+				this.mView.EnenmyLvs[i].transform.parent.name = enemySidePrefix + battleTeam[this.mPlayerTeam, i].Pos;
 			}
 			else
 			{
@@ -185,7 +185,7 @@ public class UI_BeforeFight_Logic: BaseUIView
 		this.mView.HeroAttributes.SetActive(false);
 		this.mView.FleeBtnListener.SetActive(false);
 		this.mView.FightBtnListener.SetActive(false);
-		TweenPosition component=null;
+		TweenPosition tween=null;
 		// Every banner sprite is reset to its start position and start tween with a short
 		// duration. Only the first tween is played.
 		for (int i = 0; i < this.mView.ReadyTipsSprite.Length; i++)
@@ -193,18 +193,18 @@ public class UI_BeforeFight_Logic: BaseUIView
 			this.mView.ReadyTipsSprite[i].transform.localPosition = Vector3.down*85f;
 			this.mView.ReadyTipsSprite[i].spriteName = "ready" + (i + 1) + ".psd";
 			this.mView.ReadyTipsSprite[i].MakePixelPerfect();
-			component = this.mView.ReadyTipsSprite[i].GetComponent<TweenPosition>();
-			if (component != null)
+			tween = this.mView.ReadyTipsSprite[i].GetComponent<TweenPosition>();
+			if (tween != null)
 			{
-				component.ResetToBeginning();
-				component.duration = 0.1f;
+				tween.ResetToBeginning();
+				tween.duration = 0.1f;
 			}
 		}
-		component = this.mView.ReadyTipsSprite[0].GetComponent<TweenPosition>();
-		if (component != null)
+		tween = this.mView.ReadyTipsSprite[0].GetComponent<TweenPosition>();
+		if (tween != null)
 		{
-			component.enabled = true;
-			component.PlayForward();
+			tween.enabled = true;
+			tween.PlayForward();
 		}
 		this.mTimer = 0f;
 		// The fight and flee buttons appear one second after the ready banner starts.
@@ -220,18 +220,18 @@ public class UI_BeforeFight_Logic: BaseUIView
 		{
 			this.mHeroDetailManager.gameObject.SetActive(false);
 		}
-		int num = 0;
+		int heroCount = 0;
 		// Counts the active slots among the first three detail buttons, which are the player's
 		// side. The swap tip only makes sense with at least two heroes.
 		for (int i = 0; i < 3; i++)
 		{
 			if (this.mView.DetailBtnListener[i].transform.parent.gameObject.activeSelf)
 			{
-				num++;
+				heroCount++;
 			}
 		}
 		this.mView.FightBtnListener.SetActive(true);
-		this.mView.ChangeposTips.SetActive(num > 1);
+		this.mView.ChangeposTips.SetActive(heroCount > 1);
 		this.mView.HeroAttributes.SetActive(true);
 		this.mView.FleeBtnListener.SetActive(true);
 		if (this.ShowReadyOverCall != null)
@@ -266,15 +266,15 @@ public class UI_BeforeFight_Logic: BaseUIView
 	/// </summary>
 	public void ShowChangeUI(bool ifShow, int choosedId = 0)
 	{
-		int num = 0;
+		int slotId = 0;
 		for (int i = 0; i < this.mView.ChangPosListener.Length; i++)
 		{
 			this.mView.ChangPosListener[i].gameObject.SetActive(ifShow);
 			int.TryParse(this.mView.ChangPosListener[i].transform.parent.name.Split(new char[]
 			{
 				'_'
-			})[1], out num);
-			if (ifShow && choosedId == num)
+			})[1], out slotId);
+			if (ifShow && choosedId == slotId)
 			{
 				this.mView.ChangPosListener[i].gameObject.SetActive(false);
 			}
@@ -339,89 +339,89 @@ public class UI_BeforeFight_Logic: BaseUIView
 	/// </summary>
 	public void CheckFightPoint(Controller[,] team, Controller.HTeam playerteam = Controller.HTeam.Player)
 	{
-		int num = 0;
-		int num2 = 1;
-		int num3 = 1;
-		Controller controller;
-		Controller controller2;
-		ArrayList<Controller> arrayList = new ArrayList<Controller>();
-		ArrayList<Controller> arrayList2 = new ArrayList<Controller>();
+		int enemyLevel = 0;
+		int ownPos = 1;
+		int enemyPos = 1;
+		Controller ownUnit;
+		Controller enemyUnit;
+		ArrayList<Controller> ownList = new ArrayList<Controller>();
+		ArrayList<Controller> enemyList = new ArrayList<Controller>();
 		for (int i = 0; i < BattleData.MAX_QUEUE_NUMBER; i++)
 		{
-			controller = team[this.mPlayerTeam, i];
-			controller2 = team[1 ^ this.mPlayerTeam, i];
-			num2 = controller.Pos;
-			num3 = controller2.Pos;
-			arrayList2.Add(controller2);
-			arrayList.Add(controller);
-			if (controller2.IsEmpty)
+			ownUnit = team[this.mPlayerTeam, i];
+			enemyUnit = team[1 ^ this.mPlayerTeam, i];
+			ownPos = ownUnit.Pos;
+			enemyPos = enemyUnit.Pos;
+			enemyList.Add(enemyUnit);
+			ownList.Add(ownUnit);
+			if (enemyUnit.IsEmpty)
 			{
-				this.mView.EnenmyLvs[num3].transform.parent.gameObject.SetActive(false);
+				this.mView.EnenmyLvs[enemyPos].transform.parent.gameObject.SetActive(false);
 			}
 			else
 			{
-				this.mView.EnenmyPonits[num3].text = controller2.Sprite.OrignFightPoint.ToString();
+				this.mView.EnenmyPonits[enemyPos].text = enemyUnit.Sprite.OrignFightPoint.ToString();
 				// For enemies, a positive chapter level override replaces the unit's own level.
-				num = ((this.ChapterFixLevel > 0) ? this.ChapterFixLevel : controller2.Sprite.Level);
-				this.mView.EnenmyLvs[num3].text = LTLocalization.Get(920410002, new object[]
+				enemyLevel = ((this.ChapterFixLevel > 0) ? this.ChapterFixLevel : enemyUnit.Sprite.Level);
+				this.mView.EnenmyLvs[enemyPos].text = LTLocalization.Get(920410002, new object[]
 				{
-					num
+					enemyLevel
 				});
-				this.mView.EnenmyHeroType[num3].spriteName = GUIBridge.GetHeroProfIcon(controller2.Sprite.Profession);
+				this.mView.EnenmyHeroType[enemyPos].spriteName = GUIBridge.GetHeroProfIcon(enemyUnit.Sprite.Profession);
 			}
-			if (controller.IsEmpty)
+			if (ownUnit.IsEmpty)
 			{
-				this.mView.MyLvs[num2].transform.parent.gameObject.SetActive(false);
+				this.mView.MyLvs[ownPos].transform.parent.gameObject.SetActive(false);
 			}
 			else
 			{
-				this.mView.MyPonits[num2].text = controller.Sprite.OrignFightPoint.ToString();
-				this.mView.MyLvs[num2].text = LTLocalization.Get(920410002, new object[]
+				this.mView.MyPonits[ownPos].text = ownUnit.Sprite.OrignFightPoint.ToString();
+				this.mView.MyLvs[ownPos].text = LTLocalization.Get(920410002, new object[]
 				{
-					controller.Sprite.Level
+					ownUnit.Sprite.Level
 				});
-				this.mView.MyHeroType[num2].spriteName = GUIBridge.GetHeroProfIcon(controller.Sprite.Profession);
+				this.mView.MyHeroType[ownPos].spriteName = GUIBridge.GetHeroProfIcon(ownUnit.Sprite.Profession);
 			}
 		}
-		int num4 = 0;
-		for (int j = 0; j < arrayList2.Count; j++)
+		int enemyCount = 0;
+		for (int j = 0; j < enemyList.Count; j++)
 		{
-			if (!arrayList2[j].IsEmpty)
+			if (!enemyList[j].IsEmpty)
 			{
-				num4++;
+				enemyCount++;
 			}
 		}
 		// Against a single enemy, it is compared with the player's whole team power. For example,
 		// with power 1000 and a ratio of 1.2, the enemy shows red from 1200 and green below 800.
-		if (num4 == 1)
+		if (enemyCount == 1)
 		{
-			for (int k = 0; k < arrayList2.Count; k++)
+			for (int k = 0; k < enemyList.Count; k++)
 			{
-				if (!arrayList2[k].IsEmpty)
+				if (!enemyList[k].IsEmpty)
 				{
 					int realNum = 0;
-					for (int l = 0; l < arrayList.Count; l++)
+					for (int l = 0; l < ownList.Count; l++)
 					{
-						if (!arrayList[l].IsEmpty)
+						if (!ownList[l].IsEmpty)
 						{
-							realNum += arrayList[l].Sprite.OrignFightPoint;
-							this.mView.MyPonits[arrayList[l].Pos].color = Color.white;
+							realNum += ownList[l].Sprite.OrignFightPoint;
+							this.mView.MyPonits[ownList[l].Pos].color = Color.white;
 						}
 					}
-					float num5 = realNum * GameSetting.Instance.SuppressionRatio;
-					float num6 = realNum * (2f - GameSetting.Instance.SuppressionRatio);
-					int orignFightPoint = arrayList2[k].Sprite.OrignFightPoint;
-					if ((float)orignFightPoint >= num5)
+					float highThreshold = realNum * GameSetting.Instance.SuppressionRatio;
+					float lowThreshold = realNum * (2f - GameSetting.Instance.SuppressionRatio);
+					int enemyPower = enemyList[k].Sprite.OrignFightPoint;
+					if ((float)enemyPower >= highThreshold)
 					{
-						this.mView.EnenmyPonits[arrayList2[k].Pos].color = Color.red;
+						this.mView.EnenmyPonits[enemyList[k].Pos].color = Color.red;
 					}
-					else if ((float)orignFightPoint < num6)
+					else if ((float)enemyPower < lowThreshold)
 					{
-						this.mView.EnenmyPonits[arrayList2[k].Pos].color = Color.green;
+						this.mView.EnenmyPonits[enemyList[k].Pos].color = Color.green;
 					}
 					else
 					{
-						this.mView.EnenmyPonits[arrayList2[k].Pos].color = Color.white;
+						this.mView.EnenmyPonits[enemyList[k].Pos].color = Color.white;
 					}
 				}
 			}
@@ -430,83 +430,83 @@ public class UI_BeforeFight_Logic: BaseUIView
 		{
 			// Otherwise, enemies are compared one to one with the player slot at the same index.
 			// An empty player slot leaves the enemy white.
-			int num7 = Mathf.Max(arrayList.Count, arrayList2.Count);
-			for (int m = 0; m < num7; m++)
+			int slotCount = Mathf.Max(ownList.Count, enemyList.Count);
+			for (int m = 0; m < slotCount; m++)
 			{
-				if (m < arrayList.Count && !arrayList[m].IsEmpty)
+				if (m < ownList.Count && !ownList[m].IsEmpty)
 				{
-					controller = arrayList[m];
+					ownUnit = ownList[m];
 				}
 				else
 				{
-					controller = null;
+					ownUnit = null;
 				}
-				if (m < arrayList2.Count && !arrayList2[m].IsEmpty)
+				if (m < enemyList.Count && !enemyList[m].IsEmpty)
 				{
-					controller2 = arrayList2[m];
+					enemyUnit = enemyList[m];
 				}
 				else
 				{
-					controller2 = null;
+					enemyUnit = null;
 				}
-				if (controller != null)
+				if (ownUnit != null)
 				{
-					num2 = controller.Pos;
+					ownPos = ownUnit.Pos;
 				}
-				if (controller2 != null)
+				if (enemyUnit != null)
 				{
-					num3 = controller2.Pos;
+					enemyPos = enemyUnit.Pos;
 				}
-				if (controller != null)
+				if (ownUnit != null)
 				{
-					this.mView.MyPonits[num2].color = Color.white;
-					if (controller2 != null)
+					this.mView.MyPonits[ownPos].color = Color.white;
+					if (enemyUnit != null)
 					{
-						GameObject gameObject = null;
+						GameObject warnEffect = null;
 						// Enemy detail buttons start at index 3. The warning effect is reused if
 						// it already exists and created only the first time it is needed.
-						if (this.mView.DetailBtnListener[3 + num3].transform.Find("WorningEffect"))
+						if (this.mView.DetailBtnListener[3 + enemyPos].transform.Find("WorningEffect"))
 						{
-							gameObject = this.mView.DetailBtnListener[3 + num3].transform.Find("WorningEffect").gameObject;
-							gameObject.SetActive(false);
+							warnEffect = this.mView.DetailBtnListener[3 + enemyPos].transform.Find("WorningEffect").gameObject;
+							warnEffect.SetActive(false);
 						}
 						// For example, with player power 500 and a ratio of 1.2, the enemy turns
 						// red from 600 and green below 400.
-						float num5 = controller.Sprite.OrignFightPoint * GameSetting.Instance.SuppressionRatio;
-						float num6 = controller.Sprite.OrignFightPoint * (2f - GameSetting.Instance.SuppressionRatio);
-						int orignFightPoint2 = controller2.Sprite.OrignFightPoint;
-						if ((float)orignFightPoint2 >= num5)
+						float highThreshold = ownUnit.Sprite.OrignFightPoint * GameSetting.Instance.SuppressionRatio;
+						float lowThreshold = ownUnit.Sprite.OrignFightPoint * (2f - GameSetting.Instance.SuppressionRatio);
+						int enemyPower = enemyUnit.Sprite.OrignFightPoint;
+						if ((float)enemyPower >= highThreshold)
 						{
-							this.mView.EnenmyPonits[num3].color = Color.red;
-							if (gameObject == null)
+							this.mView.EnenmyPonits[enemyPos].color = Color.red;
+							if (warnEffect == null)
 							{
-								gameObject = GUIBridge.Instance.CreatEffect("Fx_ui_fight_warn");
-								if (gameObject != null)
+								warnEffect = GUIBridge.Instance.CreatEffect("Fx_ui_fight_warn");
+								if (warnEffect != null)
 								{
-									gameObject.transform.SetParent(this.mView.DetailBtnListener[3 + num3].transform);
-									gameObject.transform.localScale = Vector3.one;
-									gameObject.transform.localPosition = Vector3.down * 44.5f;
-									gameObject.name = "WorningEffect";
+									warnEffect.transform.SetParent(this.mView.DetailBtnListener[3 + enemyPos].transform);
+									warnEffect.transform.localScale = Vector3.one;
+									warnEffect.transform.localPosition = Vector3.down * 44.5f;
+									warnEffect.name = "WorningEffect";
 								}
 							}
 							else
 							{
-								gameObject.SetActive(true);
+								warnEffect.SetActive(true);
 							}
 						}
-						else if ((float)orignFightPoint2 < num6)
+						else if ((float)enemyPower < lowThreshold)
 						{
-							this.mView.EnenmyPonits[num3].color = Color.green;
+							this.mView.EnenmyPonits[enemyPos].color = Color.green;
 						}
 						else
 						{
-							this.mView.EnenmyPonits[num3].color = Color.white;
+							this.mView.EnenmyPonits[enemyPos].color = Color.white;
 						}
 					}
 				}
-				else if (controller2 != null)
+				else if (enemyUnit != null)
 				{
-					this.mView.EnenmyPonits[num3].color = Color.white;
+					this.mView.EnenmyPonits[enemyPos].color = Color.white;
 				}
 			}
 		}
@@ -515,18 +515,18 @@ public class UI_BeforeFight_Logic: BaseUIView
 
 	public void UpdateExchangePosTipsState(Controller[,] battlePlayer, Controller.HTeam playerTeam)
 	{
-		int num = 0;
-		int num2 = (int)playerTeam;
+		int heroCount = 0;
+		int teamIndex = (int)playerTeam;
 		for (int i = 0; i < BattleData.MAX_QUEUE_NUMBER; i++)
 		{
 			// Slots are counted by a non-null Sprite rather than IsEmpty. With one hero or none,
 			// the swap tip is forced off.
-			if (battlePlayer[num2, i].Sprite != null)
+			if (battlePlayer[teamIndex, i].Sprite != null)
 			{
-				num++;
+				heroCount++;
 			}
 		}
-		if (num <= 1)
+		if (heroCount <= 1)
 		{
 			this.mView.ChangeposTips.SetActive(false);
 		}
