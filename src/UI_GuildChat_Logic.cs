@@ -151,11 +151,11 @@ public class UI_GuildChat_Logic : BaseUIView
         this.mView.WorldChatTag.SetChooseState(this.mCurChatType == UI_GuildChat_Logic.ChatType.WorldChat);
         this.mView.GuildChatTag.SetChooseState(this.mCurChatType == UI_GuildChat_Logic.ChatType.GuildChat);
         this.mView.CommandTag.SetChooseState(this.mCurChatType == UI_GuildChat_Logic.ChatType.Command);
-        int num = (int)this.mCurChatType;
+        int typeIndex = (int)this.mCurChatType;
         bool swit = false;
         for (int i = 0; i < 4; i++)
         {
-            swit = (i == num);
+            swit = (i == typeIndex);
             this.mView.SubChatPanel[i].SetActive(swit);
             // Only the visible page's scroll view is bound to the shared scroll bar, so hidden
             // pages never move it.
@@ -163,11 +163,11 @@ public class UI_GuildChat_Logic : BaseUIView
         }
         // A page is filled from chatInfo only the first time it is shown; later switches ignore
         // chatInfo and keep the existing entries.
-        if (!this.mValued[num])
+        if (!this.mValued[typeIndex])
         {
             this.InitPage(chatInfo, this.mCurChatType, sendAgainDelegate);
         }
-        this.mValued[num] = true;
+        this.mValued[typeIndex] = true;
         // Stops any running scroll animation so two coroutines don't fight over the scroll bar
         // value.
         base.StopAllCoroutines();
@@ -176,9 +176,9 @@ public class UI_GuildChat_Logic : BaseUIView
 
     private void InitPage(List<ChatInfo> chatInfo, UI_GuildChat_Logic.ChatType type, UIEventListener.VoidDelegate sendAgainDelegate)
     {        
-        Transform transform = this.mView.SubChatParent[(int)type].transform;
-        UI_SubChat_Logic uI_SubChat_Logic = null;
-        GameObject gameObject = null;
+        Transform subChatParent = this.mView.SubChatParent[(int)type].transform;
+        UI_SubChat_Logic subChatLogic = null;
+        GameObject entry = null;
         // Layout restarts at the top; entries stack downward by each entry's height plus 40
         // spacing.
         this.mLastChatPos = Vector3.zero;
@@ -186,20 +186,20 @@ public class UI_GuildChat_Logic : BaseUIView
         {
             for (int i = 0; i < chatInfo.Count; i++)
             {
-                gameObject = UnityEngine.Object.Instantiate<GameObject>(this.mView.SubChatTemplate.gameObject);
-                gameObject.transform.parent = transform;
-                gameObject.transform.localScale = Vector3.one;
-                gameObject.transform.localPosition = this.mLastChatPos;
-                gameObject.SetActive(true);
-                uI_SubChat_Logic = gameObject.AddComponent<UI_SubChat_Logic>();
-                UIScrollView component = transform.parent.GetComponent<UIScrollView>();
-                UIDragScrollView component2 = gameObject.GetComponent<UIDragScrollView>();
-                if (component != null)
+                entry = UnityEngine.Object.Instantiate<GameObject>(this.mView.SubChatTemplate.gameObject);
+                entry.transform.parent = subChatParent;
+                entry.transform.localScale = Vector3.one;
+                entry.transform.localPosition = this.mLastChatPos;
+                entry.SetActive(true);
+                subChatLogic = entry.AddComponent<UI_SubChat_Logic>();
+                UIScrollView scrollView = subChatParent.parent.GetComponent<UIScrollView>();
+                UIDragScrollView dragScroll = entry.GetComponent<UIDragScrollView>();
+                if (scrollView != null)
                 {
-                    component2.scrollView = component;
+                    dragScroll.scrollView = scrollView;
                 }
-                uI_SubChat_Logic.OpenUI(chatInfo[i], sendAgainDelegate);
-                this.mLastChatPos += Vector3.down * (uI_SubChat_Logic.ChatUIHeight + this.mHeightSpace);
+                subChatLogic.OpenUI(chatInfo[i], sendAgainDelegate);
+                this.mLastChatPos += Vector3.down * (subChatLogic.ChatUIHeight + this.mHeightSpace);
             }
         }
         base.StopAllCoroutines();
@@ -218,8 +218,8 @@ public class UI_GuildChat_Logic : BaseUIView
 
     private void UpdateTag(List<UI_GuildChat_Logic.ChatType> activedChatType)
     {
-        bool flag = activedChatType.Contains(UI_GuildChat_Logic.ChatType.GuildChat);
-        if (flag)
+        bool hasGuildTab = activedChatType.Contains(UI_GuildChat_Logic.ChatType.GuildChat);
+        if (hasGuildTab)
         {
             this.mView.GuildChatTag.SetTagUnlockState();
         }
@@ -227,8 +227,8 @@ public class UI_GuildChat_Logic : BaseUIView
         {
             this.mView.GuildChatTag.SetTagLockState();
         }
-        bool flag2 = activedChatType.Contains(UI_GuildChat_Logic.ChatType.WorldChat);
-        if (flag2)
+        bool hasWorldTab = activedChatType.Contains(UI_GuildChat_Logic.ChatType.WorldChat);
+        if (hasWorldTab)
         {
             this.mView.WorldChatTag.SetTagUnlockState();
         }
@@ -236,8 +236,8 @@ public class UI_GuildChat_Logic : BaseUIView
         {
             this.mView.WorldChatTag.SetTagLockState();
         }
-        bool flag3 = activedChatType.Contains(UI_GuildChat_Logic.ChatType.CampsiteChat);
-        if (flag3)
+        bool hasCampsiteTab = activedChatType.Contains(UI_GuildChat_Logic.ChatType.CampsiteChat);
+        if (hasCampsiteTab)
         {
             this.mView.CampsiteChatTag.SetTagUnlockState();
         }
@@ -245,8 +245,8 @@ public class UI_GuildChat_Logic : BaseUIView
         {
             this.mView.CampsiteChatTag.SetTagLockState();
         }
-        bool flag4 = activedChatType.Contains(UI_GuildChat_Logic.ChatType.Command);
-        if (flag4)
+        bool hasCommandTab = activedChatType.Contains(UI_GuildChat_Logic.ChatType.Command);
+        if (hasCommandTab)
         {
             this.mView.CommandTag.SetTagUnlockState();
         }
@@ -263,40 +263,40 @@ public class UI_GuildChat_Logic : BaseUIView
     /// </summary>
     public void _OnUpdateInputContentDelegate()
     {
-        string text = this.mView.ChatContent.value;
-        string text2 = string.Empty;
-        int num = 2 * UI_GuildChat_Logic.mMaxInputCharCount;
-        int num2 = num;
-        text = text.Replace("\r", string.Empty);
-        text = text.Replace("\n", string.Empty);
-        for (int i = 0; i < text.Length && num2 > 0; i++)
+        string input = this.mView.ChatContent.value;
+        string keptInput = string.Empty;
+        int unitBudget = 2 * UI_GuildChat_Logic.mMaxInputCharCount;
+        int unitsLeft = unitBudget;
+        input = input.Replace("\r", string.Empty);
+        input = input.Replace("\n", string.Empty);
+        for (int i = 0; i < input.Length && unitsLeft > 0; i++)
         {
-            text2 += text[i];
-            if (text[i] > '\u007f')
+            keptInput += input[i];
+            if (input[i] > '\u007f')
             {
                 // Clamped at zero so a wide character taking the last unit ends the loop without
                 // going negative.
-                num2 = Mathf.Max(num2 - 2, 0);
+                unitsLeft = Mathf.Max(unitsLeft - 2, 0);
             }
             else
             {
-                num2 = Mathf.Max(num2 - 1, 0);
+                unitsLeft = Mathf.Max(unitsLeft - 1, 0);
             }
         }
-        this.mView.ChatContent.value = text2;
+        this.mView.ChatContent.value = keptInput;
         // Converts the unit budget back to wide characters for display; an odd remainder is
         // rounded down.
-        num2 /= 2;
+        unitsLeft /= 2;
         this.mView.RemainInputableChar.text = LTLocalization.Get(920560005, new object[]
 		{
-			num2.ToString()
+			unitsLeft.ToString()
 		});
         this.mView.ChatInputFrame.UpdateFrame();
     }
 
     public void GetNewChat(ChatInfo chatInfo, UI_GuildChat_Logic.ChatType type, UIEventListener.VoidDelegate sendAgainDelegate)
     {
-        Transform transform = this.mView.SubChatParent[(int)type].transform;
+        Transform subChatParent = this.mView.SubChatParent[(int)type].transform;
         // When a sent message is pending, a match by sender and text only refreshes that entry; no
         // new entry is created for any incoming chat in this case.
         if (this.mSendList != null && this.mSendList.Count > 0)
@@ -314,22 +314,22 @@ public class UI_GuildChat_Logic : BaseUIView
         }
         else
         {
-            UI_SubChat_Logic uI_SubChat_Logic = null;
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.mView.SubChatTemplate.gameObject);
-            gameObject.transform.parent = transform;
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.localPosition = this.mLastChatPos;
-            gameObject.transform.SetAsLastSibling();
-            gameObject.SetActive(true);
-            UIScrollView component = transform.parent.GetComponent<UIScrollView>();
-            UIDragScrollView component2 = gameObject.GetComponent<UIDragScrollView>();
-            if (component != null)
+            UI_SubChat_Logic subChatLogic = null;
+            GameObject entry = UnityEngine.Object.Instantiate<GameObject>(this.mView.SubChatTemplate.gameObject);
+            entry.transform.parent = subChatParent;
+            entry.transform.localScale = Vector3.one;
+            entry.transform.localPosition = this.mLastChatPos;
+            entry.transform.SetAsLastSibling();
+            entry.SetActive(true);
+            UIScrollView scrollView = subChatParent.parent.GetComponent<UIScrollView>();
+            UIDragScrollView dragScroll = entry.GetComponent<UIDragScrollView>();
+            if (scrollView != null)
             {
-                component2.scrollView = component;
+                dragScroll.scrollView = scrollView;
             }
-            uI_SubChat_Logic = gameObject.AddComponent<UI_SubChat_Logic>();
-            uI_SubChat_Logic.OpenUI(chatInfo, sendAgainDelegate);
-            this.mLastChatPos += Vector3.down * (uI_SubChat_Logic.ChatUIHeight + this.mHeightSpace);
+            subChatLogic = entry.AddComponent<UI_SubChat_Logic>();
+            subChatLogic.OpenUI(chatInfo, sendAgainDelegate);
+            this.mLastChatPos += Vector3.down * (subChatLogic.ChatUIHeight + this.mHeightSpace);
             // Only auto-scrolls when the message lands on the page being shown.
             if (this.mCurChatType == type)
             {
@@ -339,10 +339,10 @@ public class UI_GuildChat_Logic : BaseUIView
         }
         // Keeps at most 50 entries per page; the template is moved to the front before the oldest
         // entry is removed.
-        if (transform.childCount >= 51)
+        if (subChatParent.childCount >= 51)
         {
             this.mView.SubChatTemplate.transform.SetAsFirstSibling();
-            Transform oldest = transform.GetChild(0) == this.mView.SubChatTemplate.transform ? transform.GetChild(1) : transform.GetChild(0);
+            Transform oldest = subChatParent.GetChild(0) == this.mView.SubChatTemplate.transform ? subChatParent.GetChild(1) : subChatParent.GetChild(0);
             UnityEngine.Object.DestroyImmediate(oldest.gameObject);
         }
     }
