@@ -62,12 +62,12 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 		{
 			// Projects the followed map block through the main camera into viewport space, then
 			// back out through the UI camera, so the button sits over the block on screen.
-			Vector3 vector = Camera.main.WorldToViewportPoint(this.mBlockTrans.position);
+			Vector3 viewportPos = Camera.main.WorldToViewportPoint(this.mBlockTrans.position);
 			// Skips the reprojection when the block has not moved on screen since the last frame.
-			if (this.mBlockTemp != vector)
+			if (this.mBlockTemp != viewportPos)
 			{
-				this.mBlockTemp = vector;
-				Vector3 position = GUIBridge.Instance.UICamera.ViewportToWorldPoint(vector);
+				this.mBlockTemp = viewportPos;
+				Vector3 position = GUIBridge.Instance.UICamera.ViewportToWorldPoint(viewportPos);
 				this.mView.FortBtn.transform.position = position;
 				// Flattens z after the world-space placement so the NGUI widget stays on the panel
 				// plane and is not sorted or clipped by depth.
@@ -145,14 +145,14 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 			}
 			for (int j = 0; j < this.mView.GuildName.Length; j++)
 			{
-				string text = (j != 0) ? redGuild.Name : blueGuild.Name;
-				this.mView.GuildName[j].text = text;
+				string guildName = (j != 0) ? redGuild.Name : blueGuild.Name;
+				this.mView.GuildName[j].text = guildName;
 			}
 		}
 		for (int k = 0; k < this.mView.GuildScore.Length; k++)
 		{
-			int num = (k != 0) ? redPoint : bluePoint;
-			this.mView.GuildScore[k].text = num + string.Empty;
+			int score = (k != 0) ? redPoint : bluePoint;
+			this.mView.GuildScore[k].text = score + string.Empty;
 		}
 		this.mView.GuildEffParent.repositionNow = true;
 	}
@@ -163,8 +163,8 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 		{
 			return;
 		}
-		UILabel[] array = (!isBlue) ? this.mView.RedGuildFort : this.mView.BlueGuildFort;
-		UILabel[] array2 = (!isBlue) ? this.mView.RedGuildLevel : this.mView.BlueGuildLevel;
+		UILabel[] fortLabels = (!isBlue) ? this.mView.RedGuildFort : this.mView.BlueGuildFort;
+		UILabel[] levelLabels = (!isBlue) ? this.mView.RedGuildLevel : this.mView.BlueGuildLevel;
 		// Iterates over the blue fort labels even for red, so both sides must have the same number
 		// of labels. Counts missing from the array show as x0, and level labels show the slot
 		// number as a Roman numeral, with slot 0 as I.
@@ -172,15 +172,15 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 		{
 			if (i < counts.Length)
 			{
-				array[i].text = "x" + counts[i];
+				fortLabels[i].text = "x" + counts[i];
 			}
 			else
 			{
-				array[i].text = "x" + 0;
+				fortLabels[i].text = "x" + 0;
 			}
-			if (i < array2.Length)
+			if (i < levelLabels.Length)
 			{
-				array2[i].text = UI_GuildGVGCombat_Logic.Function(i + 1);
+				levelLabels[i].text = UI_GuildGVGCombat_Logic.Function(i + 1);
 			}
 		}
 	}
@@ -192,81 +192,81 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 	public void RefreshAltars(bool isBlue, Dictionary<int, bool> buffDic)
 	{
 		Vector3 localPosition = (!isBlue) ? new Vector3(30f, 560f, 0f) : new Vector3(-255f, 560f, 0f);
-		int num = (!isBlue) ? 1 : 0;
-		this.mView.GuildEffParent.transform.parent = this.mView.GuildIcon[num].transform.parent;
+		int sideIndex = (!isBlue) ? 1 : 0;
+		this.mView.GuildEffParent.transform.parent = this.mView.GuildIcon[sideIndex].transform.parent;
 		this.mView.GuildEffParent.transform.localScale = Vector3.one * 0.8f;
 		this.mView.GuildEffParent.transform.localPosition = localPosition;
 		SpecialHaloSkill specialHaloSkill = null;
-		Dictionary<int, bool>.Enumerator enumerator = buffDic.GetEnumerator();
-		int num2 = 0;
+		Dictionary<int, bool>.Enumerator buffEnum = buffDic.GetEnumerator();
+		int effIndex = 0;
 		// Reuses existing child sprites in order and instantiates new ones only when the
 		// dictionary holds more valid skills than there are children. Unknown skill ids are logged
 		// and take no slot. Leftover children from a longer earlier call are not hidden.
-		while (enumerator.MoveNext())
+		while (buffEnum.MoveNext())
 		{
-			specialHaloSkill = SpecialHaloSkill.SpecialHaloSkillFetcher.GetSpecialHaloSkillCopy(enumerator.Current.Key);
+			specialHaloSkill = SpecialHaloSkill.SpecialHaloSkillFetcher.GetSpecialHaloSkillCopy(buffEnum.Current.Key);
 			if (specialHaloSkill != null)
 			{
-				UISprite uISprite;
-				if (num2 < this.mView.GuildEffParent.transform.childCount)
+				UISprite effIcon;
+				if (effIndex < this.mView.GuildEffParent.transform.childCount)
 				{
-					uISprite = this.mView.GuildEffParent.transform.GetChild(num2).GetComponent<UISprite>();
+					effIcon = this.mView.GuildEffParent.transform.GetChild(effIndex).GetComponent<UISprite>();
 				}
 				else
 				{
-					uISprite = UnityEngine.Object.Instantiate<UISprite>(this.mView.GuildEffTemp);
-					uISprite.transform.parent = this.mView.GuildEffParent.transform;
-					uISprite.transform.localPosition = Vector3.zero;
-					uISprite.transform.localScale = Vector3.one;
+					effIcon = UnityEngine.Object.Instantiate<UISprite>(this.mView.GuildEffTemp);
+					effIcon.transform.parent = this.mView.GuildEffParent.transform;
+					effIcon.transform.localPosition = Vector3.zero;
+					effIcon.transform.localScale = Vector3.one;
 				}
-				uISprite.gameObject.name = string.Empty + num2;
-				uISprite.gameObject.SetActive(true);
+				effIcon.gameObject.name = string.Empty + effIndex;
+				effIcon.gameObject.SetActive(true);
 				// Only the first halo entry of a skill picks the icon; any further entries are
 				// ignored.
-				Dictionary<SpecialHaloSkill.SpecialHalo, float>.Enumerator enumerator2 = specialHaloSkill.SpecialHaloList.GetEnumerator();
-				if (enumerator2.MoveNext())
+				Dictionary<SpecialHaloSkill.SpecialHalo, float>.Enumerator haloEnum = specialHaloSkill.SpecialHaloList.GetEnumerator();
+				if (haloEnum.MoveNext())
 				{
-					float value = enumerator2.Current.Value;
-					switch (enumerator2.Current.Key)
+					float value = haloEnum.Current.Value;
+					switch (haloEnum.Current.Key)
 					{
 					case SpecialHaloSkill.SpecialHalo.PhyAttack:
-						uISprite.spriteName = this.AltarEffIconName[0];
+						effIcon.spriteName = this.AltarEffIconName[0];
 						break;
 					case SpecialHaloSkill.SpecialHalo.PhyDef:
-						uISprite.spriteName = this.AltarEffIconName[1];
+						effIcon.spriteName = this.AltarEffIconName[1];
 						break;
 					case SpecialHaloSkill.SpecialHalo.MagAttack:
-						uISprite.spriteName = this.AltarEffIconName[2];
+						effIcon.spriteName = this.AltarEffIconName[2];
 						break;
 					case SpecialHaloSkill.SpecialHalo.MagDef:
-						uISprite.spriteName = this.AltarEffIconName[3];
+						effIcon.spriteName = this.AltarEffIconName[3];
 						break;
 					case SpecialHaloSkill.SpecialHalo.ISHP:
-						uISprite.spriteName = this.AltarEffIconName[4];
+						effIcon.spriteName = this.AltarEffIconName[4];
 						break;
 					default:
-						uISprite.spriteName = string.Empty;
+						effIcon.spriteName = string.Empty;
 						TLog.Trace("配置祭坛类型错误：{0}", new object[]
 						{
-							enumerator2.Current.Key
+							haloEnum.Current.Key
 						});
 						break;
 					}
 				}
-				enumerator2.Dispose();
+				haloEnum.Dispose();
 				// An inactive buff is drawn black and an active one keeps its normal colours.
-				uISprite.color = ((!enumerator.Current.Value) ? Color.black : Color.white);
-				num2++;
+				effIcon.color = ((!buffEnum.Current.Value) ? Color.black : Color.white);
+				effIndex++;
 			}
 			else
 			{
 				TLog.Trace("未找到技能ID：{0}", new object[]
 				{
-					enumerator.Current.Key
+					buffEnum.Current.Key
 				});
 			}
 		}
-		enumerator.Dispose();
+		buffEnum.Dispose();
 	}
 
 	public void UpdateLastChatTips(string curChat)
@@ -280,24 +280,24 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 		}
 		else
 		{
-			string empty = string.Empty;
-			empty = LTLocalization.Get(920560009, new object[]
+			string fixedText = string.Empty;
+			fixedText = LTLocalization.Get(920560009, new object[]
 			{
-				empty
+				fixedText
 			});
-			string text;
-			if (curChat.Contains(empty))
+			string chatText;
+			if (curChat.Contains(fixedText))
 			{
-				text = curChat;
+				chatText = curChat;
 			}
 			else
 			{
-				text = LTLocalization.Get(920560009, new object[]
+				chatText = LTLocalization.Get(920560009, new object[]
 				{
 					GUIBridge.SimplifyChatContent(curChat)
 				});
 			}
-			this.mView.ChatLabel.text = text;
+			this.mView.ChatLabel.text = chatText;
 		}
 	}
 
@@ -309,8 +309,8 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 	{
 		UIEventListener.Get(this.mView.FortBtn).onClick = btnDelegate;
 		UIEventListener.Get(this.mView.FortCancleBtn).onClick = cancleDelegate;
-		string text = (!isAttack) ? LTLocalization.Get(920980042, new object[0]) : LTLocalization.Get(920980041, new object[0]);
-		this.mView.FortBtnName.text = text;
+		string btnName = (!isAttack) ? LTLocalization.Get(920980042, new object[0]) : LTLocalization.Get(920980041, new object[0]);
+		this.mView.FortBtnName.text = btnName;
 		this.mBlockTrans = btnBlock;
 		this.mView.FortBtn.gameObject.SetActive(true);
 	}
@@ -384,15 +384,15 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 	public void OpenEnemyAltar(bool isEnemy, bool isBlue, string playerName, int[] guildBuffId, int altarBuffID, int fighting, Hero[] heros, UIEventListener.VoidDelegate consentDelegate, UIEventListener.VoidDelegate quitDelegate)
 	{
 		List<SpecialHaloSkill.SpecialHalo> guildBuffLis = this.GetGuildBuffLis(guildBuffId);
-		float num;
-		SpecialHaloSkill.SpecialHalo buffState = this.GetBuffState(altarBuffID, out num);
+		float buffValue;
+		SpecialHaloSkill.SpecialHalo buffState = this.GetBuffState(altarBuffID, out buffValue);
 		// Converts the halo fraction to a whole percentage, so 0.15 becomes 15.
-		int num2 = Mathf.RoundToInt(num * 100f);
+		int percent = Mathf.RoundToInt(buffValue * 100f);
 		// Counts as one of the two guild leaders only when the name matches blueName or redName.
 		bool isOtherPlayer = playerName != this.blueName && playerName != this.redName;
 		if (this.mView.AttackTips != null)
 		{
-			this.mView.AttackTips.OpenEnemyAltar(!isOtherPlayer, isBlue, playerName, guildBuffLis.ToArray(), buffState, num2, fighting, heros, consentDelegate, quitDelegate);
+			this.mView.AttackTips.OpenEnemyAltar(!isOtherPlayer, isBlue, playerName, guildBuffLis.ToArray(), buffState, percent, fighting, heros, consentDelegate, quitDelegate);
 		}
 		this.mView.AttackTips.gameObject.SetActive(true);
 	}
@@ -451,8 +451,8 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 		{
 			for (int i = 0; i < guildBuffs.Length; i++)
 			{
-				float num;
-				SpecialHaloSkill.SpecialHalo buffState = this.GetBuffState(guildBuffs[i], out num);
+				float buffValue;
+				SpecialHaloSkill.SpecialHalo buffState = this.GetBuffState(guildBuffs[i], out buffValue);
 				if (buffState != SpecialHaloSkill.SpecialHalo.None)
 				{
 					list.Add(buffState);
@@ -472,15 +472,15 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 		value = 0f;
 		if (specialHaloSkillCopy != null)
 		{
-			Dictionary<SpecialHaloSkill.SpecialHalo, float>.Enumerator enumerator = specialHaloSkillCopy.SpecialHaloList.GetEnumerator();
-			if (enumerator.MoveNext())
+			Dictionary<SpecialHaloSkill.SpecialHalo, float>.Enumerator haloEnum = specialHaloSkillCopy.SpecialHaloList.GetEnumerator();
+			if (haloEnum.MoveNext())
 			{
-				SpecialHaloSkill.SpecialHalo key = enumerator.Current.Key;
-				value = enumerator.Current.Value;
-				enumerator.Dispose();
+				SpecialHaloSkill.SpecialHalo key = haloEnum.Current.Key;
+				value = haloEnum.Current.Value;
+				haloEnum.Dispose();
 				return key;
 			}
-			enumerator.Dispose();
+			haloEnum.Dispose();
 			return SpecialHaloSkill.SpecialHalo.None;
 		}
 		else
@@ -501,7 +501,7 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 		{
 			return string.Empty;
 		}
-		string[] array = new string[]
+		string[] numerals = new string[]
 		{
 			"X",
 			"IX",
@@ -509,7 +509,7 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 			"IV",
 			"I"
 		};
-		int[] array2 = new int[]
+		int[] numeralValues = new int[]
 		{
 			10,
 			9,
@@ -517,21 +517,21 @@ public class UI_GuildGVGCombat_Logic : BaseUIView
 			4,
 			1
 		};
-		string text = string.Empty;
-		int num = 0;
+		string roman = string.Empty;
+		int index = 0;
 		// Greedy subtraction over descending values; 14 becomes X then IV, giving "XIV", and 39
-		// becomes XXX then IX, giving "XXXIX". The outer loop ends before num passes the last
+		// becomes XXX then IX, giving "XXXIX". The outer loop ends before index passes the last
 		// entry because 1 always drains what is left.
 		while (level > 0)
 		{
-			while (level >= array2[num])
+			while (level >= numeralValues[index])
 			{
-				level -= array2[num];
-				text += array[num];
+				level -= numeralValues[index];
+				roman += numerals[index];
 			}
-			num++;
+			index++;
 		}
-		return text;
+		return roman;
 	}
 
 	public class FortData
