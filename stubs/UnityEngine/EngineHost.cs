@@ -547,7 +547,7 @@ namespace UnityEngine
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) return null;
             try
             {
-                return (IEnumerator)m.Invoke(mb, args.Length == 0 ? null : args);
+                return (IEnumerator)m.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {
