@@ -315,6 +315,8 @@ namespace Game.Tests
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after leaving", 20);
             lock (G.State) Assert.Null(G.State.Guild);
             lock (bob) Assert.DoesNotContain(bob.Guild.MemberList, m => m.Name == "Alice");
+            // The player's guild snapshot is pushed after the exit's reply, which closes the guild.
+            G.RunUntil(() => PlayerPrefsBridge.Instance.GuildName == string.Empty, "the guild name cleared by the snapshot");
             Assert.Equal(string.Empty, PlayerPrefsBridge.Instance.GuildName);
         }
 
