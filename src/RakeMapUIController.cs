@@ -100,7 +100,7 @@ public class RakeMapUIController : MonoBehaviour
             mRakeLevelUI = go.AddComponent<UI_RakeLevel_Logic>();
         }
 
-        int tType = chapters.Idx % 100 / 100;
+        int tType = chapters.Idx % 1000 / 100;
         mRakeLevelUI.OpenUI(chapters, heroPos, tType, endTime, quitDelegate, rakeDelegate, chooseTeamDelegate,
             giveupDelegate, addRakeSpeedDelegate, pressGoodsDelegate, isFirstSlide,
             new UIEventListener.VoidDelegate(_OnAddQueueDelegate));
