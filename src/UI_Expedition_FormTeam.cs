@@ -520,7 +520,7 @@ public class UI_Expedition_FormTeam : MonoBehaviour {
 			SuccessRate.gameObject.SetActive(true);
 			MatchTimeParent.gameObject.SetActive(false);
 			CompleteExpeditionTips.gameObject.SetActive(false);
-			// The lock hint shows unless every match icon carries the active sprite name.
+			// The lock hint shows unless every match icon is drawn as joined.
 			LockParterTips.gameObject.SetActive(!CheckParterEnough());
 
 			// Removing the alpha tweens stops fades left over from matching, and alpha is forced
@@ -658,14 +658,14 @@ public class UI_Expedition_FormTeam : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns true only when every icon uses the active sprite name; an empty icon array returns
-	/// true.
+	/// Returns true only when every icon is drawn white, as UpdateParterIcon draws a joined slot
+	/// (a slot still to join is black); an empty icon array returns true.
 	/// </summary>
 	private bool CheckParterEnough()
 	{
 		for (int index = 0; index < ParterMatchIcon.Length; index++)
 		{
-			if (ParterMatchIcon[index].spriteName != ActivedParterIcon)
+			if (ParterMatchIcon[index].color != Color.white)
 			{
 				return false;
 			}
