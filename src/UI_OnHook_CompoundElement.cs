@@ -131,6 +131,10 @@ public class UI_OnHook_CompoundElement : MonoBehaviour
             FoodList.Clear();
 
         mOverTime = compoundBot.EndTime;
+        // The whole cook, in milliseconds as the end time (CompoundTime is in seconds), less the
+        // kitchen's percent cut, as the hook's cook item counts it. A free station has no goods.
+        Goods food = Goods.GoodsFetcher.GetGoodsCopy(compoundBot.GoodsIdx);
+        mNeedTime = food == null ? 0 : food.CompoundTime * 1000L * compoundBot.GoodsAmount * (100 - ((GameApp)SceneBridge.Instance.BaseApp).GetBuildingCoff(building, Building.AttributeType.KitchenFoodTime)) / 100;
         WelbeDex.Classes.DataDesc.Serialize.Hero h;
 
         // A negative hero position means no cook. The lookup still runs, and its result, possibly
