@@ -129,6 +129,10 @@ public class UI_OnHook_CookingItem : MonoBehaviour
         }
 
         int coffFoodTime = ((GameApp)SceneBridge.Instance.BaseApp).GetBuildingCoff(mB, WelbeDex.Classes.DataDesc.Serialize.Building.AttributeType.KitchenFoodTime);
+        // The whole cook, in milliseconds as the end time (CompoundTime is in seconds), less the
+        // food-time cut, as the hook's cook item counts it. A free slot has no goods.
+        WelbeDex.Classes.DataDesc.Serialize.Goods food = WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsFetcher.GetGoodsCopy(compoundBot.GoodsIdx);
+        mNeedTime = food == null ? 0 : food.CompoundTime * 1000L * compoundBot.GoodsAmount * (100 - coffFoodTime) / 100;
         BoxCollider bx = null;
         // The capacity here is the bot's own capacity, which sets how many cells are shown.
         CurCapacity = compoundBot.Capacity;
@@ -248,8 +252,7 @@ public class UI_OnHook_CookingItem : MonoBehaviour
                     {
                         if (Filled != null)
                         {
-                            // mNeedTime is never assigned in this class, so it stays 0 unless set
-                            // elsewhere and this ratio divides by zero.
+                            // mNeedTime is the whole cook's time that SetValue counts.
                             Filled.fillAmount = 1.0f - (float)(mOverTime - GameClient.ServerTime) / (float)mNeedTime;
                         }
 
