@@ -38,8 +38,9 @@ public class UI_EndlessTower_Heirloom_View : MonoBehaviour
                 heirloomIcon.enabled = true;
             });
         heirloomName.text = SeasonGoods.Name;
-        // The type label is filled with the goods name.
-        heirloomType.text = SeasonGoods.Name;
+        // The type label shows the heirloom skill's text, as the map's heirloom element does.
+        Skill skill = Skill.SkillFetcher.GetSkillCopy(SeasonGoods.SkillIdx);
+        heirloomType.text = skill != null ? skill.Talk : string.Empty;
         heirloomState.text = SeasonGoods.Description;
     }
 }
