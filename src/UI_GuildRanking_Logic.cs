@@ -122,8 +122,8 @@ public class UI_GuildRanking_Logic : BaseUIView {
 	}
 
 	/// <summary>
-	/// Rows are reused by index and extra children hidden. The loop stops at the first index whose
-	/// guild is the same reference as last time, leaving that row and all after it unchanged.
+	/// Rows are reused by index and extra children hidden. A row whose guild is the same reference
+	/// as last time is skipped and keeps what it shows.
 	/// </summary>
 	private void RefeshRankUnions(ArrayList<Guild> unions)
 	{
@@ -134,7 +134,7 @@ public class UI_GuildRanking_Logic : BaseUIView {
 
 			if(mUnions.Count > 0 &&  i < mUnions.Count){
 				if(unions[i] != null && mUnions[i] != null && mUnions[i] == unions[i]){
-					break;
+					continue;
 				}
 			}
 
