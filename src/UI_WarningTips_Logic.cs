@@ -19,6 +19,7 @@ public class UI_WarningTips_Logic : BaseUIView
 
         UIEventListener.Get(mView.ConfirmBtn).onClick = confirmDelegate;
         UIEventListener.Get(mView.CancleBtn).onClick = cancleDelegate;
+        mView.CancleBtn.SetActive(true);
         mView.ConfirmContent.text = confirmContent;
         mView.CancleContent.text = cancleContent;
 
@@ -40,6 +41,7 @@ public class UI_WarningTips_Logic : BaseUIView
         // number, which lets the click handler tell which prompt triggered it through go.name.
         UIEventListener.Get(mView.ConfirmBtn).onClick = confirmDelegate;
         UIEventListener.Get(mView.CancleBtn).onClick = cancleDelegate;
+        mView.CancleBtn.SetActive(true);
         mView.ConfirmContent.text = confirmContent;
         mView.CancleContent.text = cancleContent;
 
@@ -58,8 +60,8 @@ public class UI_WarningTips_Logic : BaseUIView
     /// </summary>
     public void OpenUI(string mainTitle, string Info_Warning, string confirmContent, UIEventListener.VoidDelegate confirmDelegate)
     {
-        // Cancel delegate is not rebound here; the cancel button is only hidden, so a later
-        // overload that shows it again keeps whatever handler it last had.
+        // Cancel delegate is not rebound here; the cancel button is only hidden, and the
+        // two-button overloads show it again with their own handler.
         mView = this.gameObject.GetComponent<UI_WarningTips_View>();
         UIEventListener.Get(mView.ConfirmBtn).onClick = confirmDelegate;
         mView.ConfirmContent.text = confirmContent;
@@ -89,6 +91,7 @@ public class UI_WarningTips_Logic : BaseUIView
 
         UIEventListener.Get(mView.ConfirmBtn).onClick = confirmDelegate;
         UIEventListener.Get(mView.CancleBtn).onClick = cancleDelegate;
+        mView.CancleBtn.SetActive(true);
         mView.CancleContent.text = cancleContent;
 
         mView.MainTitle.text = mainTitle;
@@ -124,6 +127,7 @@ public class UI_WarningTips_Logic : BaseUIView
 
         UIEventListener.Get(mView.ConfirmBtn).onClick = confirmDelegate;
         UIEventListener.Get(mView.CancleBtn).onClick = cancleDelegate;
+        mView.CancleBtn.SetActive(true);
         mView.MainTitle.text = mainTitle;
         mView.Copy_Tips.text = Info_Warning;
 
@@ -239,6 +243,7 @@ public class UI_WarningTips_Logic : BaseUIView
 
         UIEventListener.Get(mView.ConfirmBtn).onClick = confirmDelegate;
         UIEventListener.Get(mView.CancleBtn).onClick = cancleDelegate;
+        mView.CancleBtn.SetActive(true);
 
         mView.MainTitle.text = title;
         mView.Copy_Tips.text = context;
