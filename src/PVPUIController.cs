@@ -153,12 +153,12 @@ public class PVPUIController : MonoBehaviour
         {
             seasonReward = WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsFetcher.GetGoodsCopy(season.NextLevelRewardIdx);
             // For a chest, the preview shows the first item the chest displays, with the chest's
-            // first display amount. The count is set before the swap and is not carried onto the
-            // new item.
+            // first display amount, which is carried onto the new item.
             if (seasonReward is Chest)
             {
-                seasonReward.Count = (seasonReward as Chest).AppearanceAmount[0];
-                seasonReward = WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsFetcher.GetGoodsCopy((seasonReward as Chest).AppearanceIdx[0]);
+                Chest seasonChest = seasonReward as Chest;
+                seasonReward = WelbeDex.Classes.DataDesc.Serialize.Goods.GoodsFetcher.GetGoodsCopy(seasonChest.AppearanceIdx[0]);
+                seasonReward.Count = seasonChest.AppearanceAmount[0];
             }
         }
         else
@@ -1014,9 +1014,9 @@ public class PVPUIController : MonoBehaviour
     private void _OnCheckPlayerRank( GameObject btn)
     {
         var list = new List<PVPRankInfo>();
-        // The self-rank list is built only when the player has a positive rank. Otherwise an empty
-        // list is shown.
-        if (mPlayerRank != null && mPlayerRank.Rank > 0)
+        // The self-rank list is built only when the player has a positive rank and the ranking
+        // holds its places (an empty first page leaves it empty). Otherwise an empty list is shown.
+        if (mPlayerRank != null && mPlayerRank.Rank > 0 && mRankList.Count > 0)
         {
             for (int i = 0; i < MaxPerPage; i++)
             {

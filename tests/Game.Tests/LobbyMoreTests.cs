@@ -630,6 +630,37 @@ namespace Game.Tests
             PVPSeason season = PVPSeason.PVPSeasonFetcher.GetPVPSeasonByIdx(300000000 + now.Year * 10000 + now.Month * 100 + arena.SeasonStageId);
             Chest next = (Chest)Goods.GoodsFetcher.GetGoodsCopy(season.NextLevelRewardIdx);
             Assert.Equal(next.AppearanceIdx[0], page.NextStageRewardsParent.GetComponentInChildren<UI_Goods_Element>().GoodsInfo.Idx);
+            Assert.Equal(next.AppearanceAmount[0], page.NextStageRewardsParent.GetComponentInChildren<UI_Goods_Element>().GoodsInfo.Count);
+            G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the arena");
+        }
+
+        /// <summary>
+        /// An arena ranking whose first page comes empty (nobody ranked, as at a new season): the
+        /// player's own ranking then tells that the player has no place.
+        /// </summary>
+        [Fact]
+        public void F23_TheOwnRankingOfAnEmptyArenaRankingTellsThereIsNoPlace()
+        {
+            UI_NormalPVP_View page = OpenArena();
+            Dictionary<GameServer.PlayerState, int> arenas;
+            lock (G.Store) arenas = G.Store.Players.Where(p => p.Player != null).ToDictionary(p => p, p => p.Player.PVPIdx);
+            foreach (GameServer.PlayerState p in arenas.Keys) lock (p) p.Player.PVPIdx = 0;
+            try
+            {
+                G.Click(page.CheckKingRankingListBtn);
+                G.Settle();
+                int faults = EngineHost.ExceptionCount;
+                G.Click(page.KingRaningListPage_CheckMyselfInfoBtn);
+                G.Step(5);
+                Assert.True(faults == EngineHost.ExceptionCount, "the own ranking opens: " + EngineHost.LastException);
+                Assert.True(page.KingRaningListPage_NoYourRankingInfoTips.activeInHierarchy, "the no-place tip");
+                G.Click(page.KingRaningListPage_QuiBtn);
+            }
+            finally
+            {
+                foreach (KeyValuePair<GameServer.PlayerState, int> p in arenas) lock (p.Key) p.Key.Player.PVPIdx = p.Value;
+            }
             G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
             G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the arena");
         }
