@@ -166,9 +166,9 @@ public class UI_CommonShop_Logic : BaseUIView {
               break;
           }
 
-          // The buy handler is only attached when the item is buyable; it is not cleared here for
-          // items that are not.
-          if (!ifSellOut && ifPowerEnough) {
+          // The buy handler is attached to every item in stock; SetValue clears the tap of one the
+          // player cannot afford, and OnPlayerCurrencyChanged restores it once the player can.
+          if (!ifSellOut) {
             element.SetBuyDelegate(buyGoodsDelegate);
           }
 
