@@ -301,14 +301,12 @@ public class MultiCardEventBehaviour : EventBehaviour
         int crowIndex = 0;
         int funcIndex;
 
-        // Turns the per-level weights (out of 10000) into running totals. The check ii - 1 > 0
-        // starts at ii = 2, so rates[1] is never summed: with [2500,2500,2500,2500] it becomes
-        // [2500,2500,5000,7500]. The table array itself is changed, so a second deal at the same
-        // level adds the totals again.
-        int[] rates = mFoster.FunctionCardProportion[mGameLevel];
+        // Turns the per-level weights (out of 10000) into running totals in a copy, so the table
+        // keeps its weights for the next deal: [2500,2500,2500,2500] becomes [2500,5000,7500,10000].
+        int[] rates = (int[])mFoster.FunctionCardProportion[mGameLevel].Clone();
         for (int ii = 0; ii < rates.Length; ii++)
         {
-            if (ii - 1 > 0)
+            if (ii > 0)
             {
                 rates[ii] += rates[ii - 1];
             }

@@ -377,13 +377,16 @@ namespace Game.Tests
         /// The mini-games behind the gate: the cards (the king cards picked as they were shown
         /// before the shuffle) and the crossbow (shot until its level ends) each win their first
         /// level's chest, the chapter's first (UIChestIdx), taken on leaving, and give their
-        /// foster the event's exp, which their summary counts.
+        /// foster the event's exp, which their summary counts. A deal leaves the card table's
+        /// function card weights as they were, so the next deal draws by the same odds.
         /// </summary>
         [Fact]
         public void S4_TheMiniGamesBehindTheGateGiveTheLevelsChestsAndExp()
         {
             MultiDungeonsController hero = ThroughTheGate();
             int faults = EngineHost.ExceptionCount;
+            Func<int[][]> weights = () => ConfigDatabase.Instance.GetList<CardEventFoster>().SelectMany(f => f.FunctionCardProportion).Select(w => w.ToArray()).ToArray();
+            int[][] dealtBy = weights();
             Chapters chapter = ((MultiDungeonsApp)G.App).CurChapter;
             Chest chest = (Chest)Goods.GoodsFetcher.GetGoodsCopy(chapter.UIChestIdx[0]);
             int[] items;
@@ -406,6 +409,7 @@ namespace Game.Tests
             LeaveTheGame(cards.EventSettlement, LTLocalization.Get(920450018, game.Event.Coefficient));
             G.RunUntil(() => game == null, "the card game over");
             Assert.Equal(game.Event.Coefficient, PlayerPrefsBridge.Instance.GetFosterEventExp(EventFoster.EType.CardEvent));
+            Assert.Equal(dealtBy, weights());
 
             MultiShootBatEventBehaviour bats = WalkOnto<MultiShootBatEventBehaviour>(hero);
             UI_ShootBatEvent_View crossbow = G.Opened<UI_ShootBatEvent_View>("the crossbow game", 20);
