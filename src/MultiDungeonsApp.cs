@@ -565,7 +565,7 @@ public class MultiDungeonsApp : MultiBaseApp
             }
             break;
 
-            default: break;
+            default: ev.InitGround(gid, idx, pos); break;
         }
 
         ev.Ground.transform.SetParent(mAppHelper.EventNode);
