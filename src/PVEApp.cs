@@ -203,11 +203,8 @@ public class PVEApp : BattleApp {
         enemy_parent.transform.parent = mGameRoot.transform;
 
         for (Int32 pos = 0; pos < BattleData.MAX_QUEUE_NUMBER; pos++) {
-            // Enemy slots past the end of the enemies array get no controller at all, unlike the
-            // player side.
-            if (pos >= enemies.Length) {
-                continue;
-            }
+            // Enemy slots past the end of the enemies array get an empty controller, as the
+            // player side's empty slots do.
             team = 1;
             sprite = new GameObject(Controller.HTeam.Monster + "_" + pos).AddComponent<HeroController>();
             sprite.transform.position = BattleData.SpritePos[team, pos];
@@ -219,7 +216,7 @@ public class PVEApp : BattleApp {
             sprite.Init(player_parent, this, team, pos, new GetDamageTarget(_GetDamageTargetFunc), new OnHeroDie(_OnHeroDie));
             mSpriteTeam[team, pos] = sprite;
 
-            hero = enemies[pos];
+            hero = pos < enemies.Length ? enemies[pos] : null;
             Int32 fightingPoint = hero == null ? 0 : hero.FightingPoint;
             if (this is EndlessTowerApp && hero != null)
             {
@@ -1051,9 +1048,8 @@ public class PVEApp : BattleApp {
         {
             Skill skillTemp = null;
             Controller sourceCtr  = null;
-            // The opening hand is two cards, taken from the front of the pile. If the pile holds
-            // one card, the second RemoveAt throws.
-            for (int i = 0 ; i < 2 ; i ++)  
+            // The opening hand is up to two cards, taken from the front of the pile.
+            for (int i = 0 ; i < 2 && mGlobalCardPile[mPlayerTeam].Count > 0 ; i ++)  
             {
                 Int32 skillIdx = mGlobalCardPile[mPlayerTeam][0];
                 mGlobalCardPile[mPlayerTeam].RemoveAt(0);

@@ -796,8 +796,8 @@ namespace Game.Tests
             G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
         }
 
-        /// <summary>A new player with the key heirloom of a house and three heroes of that level.</summary>
-        void KeyPlayer(GameApp.LobbyFunction house, int mainChapter, int level = 1)
+        /// <summary>A new player with the key heirloom of a house and three heroes of that level (then change, if given).</summary>
+        void KeyPlayer(GameApp.LobbyFunction house, int mainChapter, int level = 1, Action<GameServer.PlayerState> change = null)
         {
             NewPlayerInLobby();
             SignInAgain(st =>
@@ -806,6 +806,7 @@ namespace Game.Tests
                 st.AddHero(110003005);
                 st.Player.MainChapterIdx = mainChapter;
                 TeamLevel(st, level);
+                if (change != null) change(st);
             });
         }
 
@@ -851,9 +852,9 @@ namespace Game.Tests
         /// first floor (the tower house's screen) and entered with a team of three: the floor's
         /// fight before its first round.
         /// </summary>
-        UI_BeforeFight_Logic EnterTowerFloor(int mainChapter = 1, int level = 1)
+        UI_BeforeFight_Logic EnterTowerFloor(int mainChapter = 1, int level = 1, Action<GameServer.PlayerState> change = null)
         {
-            KeyPlayer(GameApp.LobbyFunction.EndlessTowar, mainChapter, level);
+            KeyPlayer(GameApp.LobbyFunction.EndlessTowar, mainChapter, level, change);
             G.Click("UI_Main/EndLessTower");
             G.Settle();
             UI_EndlessTower_View tower = UnityEngine.Object.FindObjectOfType<UI_EndlessTower_View>();
@@ -1301,6 +1302,60 @@ namespace Game.Tests
             G.RunUntil(() => !card.gameObject.activeInHierarchy, "the card out of the hand");
             Assert.True(exceptions == EngineHost.ExceptionCount, "a script failed: " + EngineHost.LastException);
             G.Click(onFight.FleeBtnListener);
+        }
+
+        /// <summary>
+        /// A team whose heroes hold one card between them (S11): the opening hand deals that card,
+        /// the pile left empty, and the fight goes on.
+        /// </summary>
+        [Fact]
+        public void S11_AOneCardPileIsDealtAtTheOpening()
+        {
+            UI_BeforeFight_Logic before = EnterTowerFloor(2, 1, st =>
+            {
+                foreach (Hero hero in st.Heroes) hero.SkillCardPool = new int[] { 0, 0, 0 };
+                st.Heroes[0].SkillCardPool = new int[] { 1, 0, 0 };
+            });
+            GameObject fight = before.GetComponent<UI_BeforeFight_View>().FightBtnListener;
+            G.RunUntil(() => fight.activeInHierarchy, "the fight button");
+            int exceptions = EngineHost.ExceptionCount;
+            G.Click(fight);
+            UI_OnFight_View onFight = G.Opened<UI_OnFight_View>("the fight screen");
+            G.RunUntil(() => onFight.MyNormalCardTemple.transform.parent.Cast<Transform>().Any(c => c.name.StartsWith("Hero_") && c.gameObject.activeInHierarchy), "the one card in the hand");
+            Assert.Equal("x0", onFight.HeroCardNum.text);
+            G.Wait(3f);
+            Assert.True(exceptions == EngineHost.ExceptionCount, "a script failed: " + EngineHost.LastException);
+            G.Click(onFight.FleeBtnListener);
+        }
+
+        /// <summary>
+        /// A fight against fewer foes than the places (S11, a challenge of two foes): the third
+        /// place stays empty, and the fight runs on its own to its result.
+        /// </summary>
+        [Fact]
+        public void S11_AFightWithFewerFoesThanPlacesRunsToItsResult()
+        {
+            Chapters challenge = Challenge;
+            int[,] foes = challenge.BattleHero;
+            try
+            {
+                challenge.BattleHero = new int[,] { { foes[0, 0], foes[0, 1] }, { foes[1, 0], foes[1, 1] } };
+                int vigor;
+                UI_BeforeFight_Logic before = EnterChallenge(challenge, 2, 30, out vigor);
+                Controller[] enemies = UnityEngine.Object.FindObjectsOfType<Controller>().Where(c => c.TeamIdx == (int)Controller.HTeam.Monster && !c.IsEmpty).ToArray();
+                Assert.Equal(2, enemies.Length);
+                UI_AfterFight_View after = FightToTheEnd(before);
+                Assert.True(after.WinUI.activeInHierarchy, "the result shows the victory");
+                G.Wait(1.5f);
+                G.Click(after.QuitBtnListener);
+                G.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UI_ChestRewardNew_Logic>().Any(c => c.gameObject.activeInHierarchy), "the level's chest after the server's reply");
+                G.OpenChests();
+                G.RunUntil(() => G.App is WorldApp, "the world map after the challenge", 20);
+            }
+            finally
+            {
+                challenge.BattleHero = foes;
+            }
         }
 
         /// <summary>
