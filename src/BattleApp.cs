@@ -520,9 +520,9 @@ public abstract class BattleApp : BaseApp
                 }
                 else if (i == 1)
                 {
-                    if (controller.Sprite.NorlmalSkill != null)
+                    if (controller.Sprite.UniqueSkill != null)
                     {
-                        skillIdx = controller.Sprite.NorlmalSkill.Idx;
+                        skillIdx = controller.Sprite.UniqueSkill.Idx;
                     }
                     else
                     {
@@ -531,9 +531,9 @@ public abstract class BattleApp : BaseApp
                 }
                 else if (i == 2)
                 {
-                    if (controller.Sprite.NorlmalSkill != null)
+                    if (controller.Sprite.UltimateSkill != null)
                     {
-                        skillIdx = controller.Sprite.NorlmalSkill.Idx;
+                        skillIdx = controller.Sprite.UltimateSkill.Idx;
                     }
                     else
                     {

@@ -571,9 +571,10 @@ namespace Game.Tests
         /// the naming window that the lobby opens: the prologue's pages and the dialogues tapped
         /// through, a tap on the tunnel's entry tile (its trigger points lead to the boss), the
         /// guide's fight started by its fight button and played by its hand (each card shown is
-        /// tapped, then the target slot it highlights) to its end, which loads the lobby.
+        /// tapped, then the target slot it highlights) to its end, which loads the lobby; inFight,
+        /// if given, runs at each frame of the fight's loop.
         /// </summary>
-        public UI_Login_View ThroughGuide()
+        public UI_Login_View ThroughGuide(Action inFight = null)
         {
             RunUntil(() => App is NewGuideApp, "the new player's guide", 20);
             UI_Prologue_View prologue = UnityEngine.Object.FindObjectOfType<UI_Prologue_View>();
@@ -595,6 +596,7 @@ namespace Game.Tests
             {
                 if (GUIBridge.Instance.DialogueUI != null) Click(GUIBridge.Instance.DialogueUI.GetComponent<UI_Dialogue_View>().Btn);
                 else PlayCard();
+                if (inFight != null) inFight();
                 naming = UnityEngine.Object.FindObjectOfType<UI_Login_View>();
                 return Lobby != null && naming != null && naming.SetNameWnd.activeInHierarchy;
             }, "the lobby's naming window after the guide's fight", 60);

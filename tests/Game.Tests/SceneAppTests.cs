@@ -1359,6 +1359,45 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A fallen hero raised (S11, in the new player's guide fight: Borin's card on the hero)
+        /// gets its cards back into the pile by its pools: its normal, unique and ultimate
+        /// skills' cards, which the hand is then dealt from the pile.
+        /// </summary>
+        [Fact]
+        public void S11_ARaisedHerosCardsComeBackByItsPools()
+        {
+            G.Register(G.NewAccount());
+            NewGuideBattleApp app = null;
+            bool fallen = false;
+            int pile = 0;
+            List<string> hand = new List<string>();
+            List<string> dealt = new List<string>();
+            string[] cards = null;
+            G.ThroughGuide(() =>
+            {
+                UI_OnFight_View onFight = UnityEngine.Object.FindObjectOfType<UI_OnFight_View>();
+                app = UnityEngine.Object.FindObjectOfType<NewGuideBattleApp>() ?? app;
+                if (onFight == null || app == null || app.PlayerController == null) return;
+                fallen |= app.PlayerController.Hp <= 0;
+                TSprite hero = app.PlayerController.Sprite;
+                cards = new[] { hero.NorlmalSkill.Idx, hero.UniqueSkill.Idx, hero.UltimateSkill.Idx }.Select(idx => "Hero_" + idx).ToArray();
+                int count;
+                int.TryParse(onFight.HeroCardNum.text.TrimStart('x'), out count);
+                List<string> now = onFight.MyNormalCardTemple.transform.parent.Cast<Transform>().Where(c => c.name.StartsWith("Hero_") && c.gameObject.activeInHierarchy).Select(c => c.name).ToList();
+                if (fallen && count < pile)
+                {
+                    List<string> added = new List<string>(now);
+                    foreach (string card in hand) added.Remove(card);
+                    dealt.AddRange(added);
+                }
+                pile = count;
+                hand = now;
+            });
+            Assert.True(fallen, "the hero fell in the guide's fight");
+            Assert.Equal(cards.OrderBy(n => n), dealt.OrderBy(n => n));
+        }
+
+        /// <summary>
         /// An arena search (a ticket spent) finds a match and loads the arena with the chosen
         /// team; the fight runs on its own (the defender, another player's team of the server,
         /// strikes second and loses). The result goes to the server (PVPResult), whose reply moves
