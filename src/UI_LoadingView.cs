@@ -17,9 +17,9 @@ public class UI_LoadingView : BaseUIView
     protected override void Update()
     {
         // Frame index advances 6 times a second from Loopnum. Eight cycles the loop back by
-        // resetting Loopnum. Key 0, or a key above 8 after a long stall, leaves the sprite
-        // unchanged.
-        UpdateLoading((int)((Time.time - Loopnum) * 6));
+        // resetting Loopnum; a long frame that passes 8 is held at 8, so the loop still resets.
+        // Key 0 leaves the sprite unchanged.
+        UpdateLoading(Mathf.Min(8, (int)((Time.time - Loopnum) * 6)));
     }
 
     public void OpenUI()
