@@ -133,8 +133,9 @@ public class UI_OnHook_CompoundElement : MonoBehaviour
         mOverTime = compoundBot.EndTime;
         // The whole cook, in milliseconds as the end time (CompoundTime is in seconds), less the
         // kitchen's percent cut, as the hook's cook item counts it. A free station has no goods.
+        int coffFoodTime = ((GameApp)SceneBridge.Instance.BaseApp).GetBuildingCoff(building, Building.AttributeType.KitchenFoodTime);
         Goods food = Goods.GoodsFetcher.GetGoodsCopy(compoundBot.GoodsIdx);
-        mNeedTime = food == null ? 0 : food.CompoundTime * 1000L * compoundBot.GoodsAmount * (100 - ((GameApp)SceneBridge.Instance.BaseApp).GetBuildingCoff(building, Building.AttributeType.KitchenFoodTime)) / 100;
+        mNeedTime = food == null ? 0 : food.CompoundTime * 1000L * compoundBot.GoodsAmount * (100 - coffFoodTime) / 100;
         WelbeDex.Classes.DataDesc.Serialize.Hero h;
 
         // A negative hero position means no cook. The lookup still runs, and its result, possibly
