@@ -564,9 +564,9 @@ public class PVPUIController : MonoBehaviour
     /// <param name="btn">按钮</param>
     private void _OnPvpCancelSearchDelegate(GameObject btn)
     {
-        mPVPView.NormalPVPLogic.StopSearch();
+        CancelSearch(btn);
         
-        GUIBridge.Instance.SetMsgColliderState(true, 2);
+        GUIBridge.Instance.SetMsgColliderState(false, 2);
     }
 
  

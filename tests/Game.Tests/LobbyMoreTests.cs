@@ -691,6 +691,39 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A search cancelled by the search's cancel button sends no enter request: past the
+        /// search's time no ticket is spent, no fight loads and the taps are not held off.
+        /// </summary>
+        [Fact]
+        public void F23_ACancelledSearchEntersNoFight()
+        {
+            G.InLobby();
+            int held;
+            lock (G.State) held = G.State.Heroes.Count;
+            if (held < 3) G.Gm("hero 110003005");
+            UI_NormalPVP_View page = OpenArena();
+            G.Click(page.ChooseHeroBtnListener);
+            UI_ChangeTeam_View team = G.Opened<UI_ChangeTeam_View>("the team window");
+            List<UI_Hero_Element_Logic> heroes = team.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
+            foreach (UI_Hero_Element_Logic pick in heroes.Where(e => !e.IsChoosing).Take(3 - heroes.Count(e => e.IsChoosing)).ToList()) G.Click(pick.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
+            G.Click(team.mFight.SureDeploy);
+            G.Settle();
+            int tickets;
+            lock (G.State) tickets = G.State.Player.PvpTicket;
+            G.Click(page.StartSearchBtnListener);
+            G.RunUntil(() => page.Search.activeInHierarchy, "the search");
+            G.Click(page.SearchCancelBtnListener);
+            Assert.Null(G.Find("BlackPanel/MsgCollider"));
+            G.Wait(10);
+            G.Settle();
+            G.Wait(5);
+            lock (G.State) Assert.Equal(tickets, G.State.Player.PvpTicket);
+            Assert.Same(G.Lobby, SceneBridge.Instance.BaseApp);
+            Assert.False(page.Search.activeInHierarchy, "the search closed");
+            G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
+        }
+
+        /// <summary>
         /// A ticket short of the full ones comes back after its time: with the game's clock at the
         /// wall clock's pace, the open arena counts it down, asks the server again only then, and
         /// shows it.
