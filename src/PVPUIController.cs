@@ -1220,6 +1220,7 @@ public class PVPUIController : MonoBehaviour
         // The view is cleared before ClosePopUI, so the reward page it opens does nothing here.
         if( mPVPView != null)
         {
+            CancelInvoke("C2S_EnterPvp");
             mPVPView.ClosedUI();
             mPVPView = null;
         }
@@ -1253,8 +1254,8 @@ public class PVPUIController : MonoBehaviour
 
     void OnDestroy()
     {
-        // ClosedPVP also runs here, so destroying the object tears down the UI; CancelInvoke stops
-        // a pending enter request.
+        // ClosedPVP also runs here, so destroying the object tears down the UI and stops a pending
+        // enter request; CancelInvoke stops any other.
         ClosedPVP();
         CancelInvoke();
         mGameApp = null;

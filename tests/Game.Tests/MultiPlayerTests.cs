@@ -588,6 +588,36 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The arena closed by its quit button while a search runs: the enter request it had
+        /// scheduled goes with it, so past the search's time nothing fails and no match is asked.
+        /// </summary>
+        [Fact]
+        public void F23_AnArenaClosedDuringASearchAsksNoMatch()
+        {
+            AsPlayer("alice", st =>
+            {
+                st.Heirlooms[(int)GameApp.LobbyFunction.PVP] = 1;
+                if (st.Heroes.Count < 3) st.AddHero(110003005);
+                st.Player.PvpTicket = System.Math.Max(1, st.Player.PvpTicket);
+                st.PvpMatch = null;
+            });
+            G.Click("Whole_Scene/PVPHouse");
+            UI_NormalPVP_View arena = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
+            G.Settle();
+            G.Click(arena.ChooseHeroBtnListener);
+            PickTeam();
+            int faults = EngineHost.ExceptionCount;
+            G.Click(arena.StartSearchBtnListener);
+            Assert.True(arena.Search.activeInHierarchy, "the search");
+            G.Click(Object.FindObjectOfType<UI_PVP_View>().QuitPVPBtn);
+            G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the arena");
+            G.Wait(10);
+            G.Settle();
+            Assert.True(faults == EngineHost.ExceptionCount, "past the search's time: " + EngineHost.LastException);
+            lock (G.State) Assert.Null(G.State.PvpMatch);
+        }
+
+        /// <summary>
         /// The arena's and the tower's rankings list the players in them in order: Bob, an arena
         /// higher and a floor further, above Alice, whose own place the tower names.
         /// </summary>
