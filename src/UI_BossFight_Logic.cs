@@ -21,8 +21,7 @@ public class UI_BossFight_Logic : BaseUIView
     private long mStartTime;
     private int MyDps;
     /// <summary>
-    /// Damage share from SetRankValue, a 0 to 1 fraction capped at 1; RefreshRank shows it on every
-    /// row.
+    /// Damage share from SetRankValue, a 0 to 1 fraction capped at 1.
     /// </summary>
     private float mPecent;
     private int CurBossIdx;
@@ -282,7 +281,7 @@ public class UI_BossFight_Logic : BaseUIView
 
     /// <summary>
     /// Fills one row per player in order. The template is built only when the parent is empty and
-    /// is never shown itself, so it takes child 0 and the first player reuses it.
+    /// is never shown itself, so it takes child 0; the first player reuses it, later rows clone it.
     /// </summary>
     public void RefreshRank(BossActivity bossActivity, Dictionary<string, int> palyer)
     {
@@ -304,6 +303,12 @@ public class UI_BossFight_Logic : BaseUIView
                 mShowObj.SetActive(false);
             }
             int index = 0;
+            Hero heroCopy = WelbeDex.Classes.DataDesc.Serialize.Hero.HeroFetcher.GetHeroCopy(bossActivity.BossIdx);
+            if (heroCopy != null)
+            {
+                heroCopy.Level = 100;
+                heroCopy.CalculatedProperties((Equipment[]) null);
+            }
             using (Dictionary<string, int>.Enumerator enumerator = palyer.GetEnumerator())
             {
                 while (enumerator.MoveNext())
@@ -311,9 +316,9 @@ public class UI_BossFight_Logic : BaseUIView
                     KeyValuePair<string, int> current = enumerator.Current;
                     string key = current.Key;
                     string guildName = "无工会";
-                    // Every row shows this player's own share (mPecent), not each listed player's
-                    // share.
-                    float mValue = (float) (Math.Round((double) this.mPecent, 4, MidpointRounding.AwayFromZero) * 100.0);
+                    // Each row's own damage over the boss's level-100 HP, capped at 1.
+                    float percent = (heroCopy != null) ? Mathf.Min(1f, ((float) current.Value) / ((float) heroCopy.MaxHp)) : 0f;
+                    float mValue = (float) (Math.Round((double) percent, 4, MidpointRounding.AwayFromZero) * 100.0);
                     UI_RankingTemp temp = null;
                     if (this.rankview.RankParent.transform.childCount > index)
                     {
@@ -321,7 +326,7 @@ public class UI_BossFight_Logic : BaseUIView
                     }
                     else
                     {
-                        GameObject rankObj = UnityEngine.Object.Instantiate<GameObject>(mShowObj);
+                        GameObject rankObj = UnityEngine.Object.Instantiate<GameObject>(this.rankview.RankParent.transform.GetChild(0).gameObject);
                         rankObj.transform.SetParent(this.rankview.RankParent.transform);
                         rankObj.transform.localPosition = Vector3.one;
                         rankObj.transform.localScale = Vector3.one;

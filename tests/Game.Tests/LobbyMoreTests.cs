@@ -850,6 +850,57 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The rank page lists the players by damage: each row shows its own player's share of the
+        /// boss's hp, not the signed-in player's; opened again after a third player dealt damage, it
+        /// lists all three.
+        /// </summary>
+        [Fact]
+        public void F25_EachRankRowShowsItsOwnPlayersShare()
+        {
+            G.InLobby();
+            Hero bossHero = Hero.HeroFetcher.GetHeroCopy(Data.GetList<BossActivity>()[0].BossIdx);
+            bossHero.Level = 100;
+            bossHero.CalculatedProperties((Equipment[])null);
+            Dictionary<GameServer.PlayerState, int> dealt;
+            lock (G.Store) dealt = G.Store.Players.ToDictionary(p => p, p => p.BossDamage);
+            List<GameServer.PlayerState> others = dealt.Keys.Where(p => p != G.State && p.Player != null).Take(2).ToList();
+            try
+            {
+                foreach (GameServer.PlayerState p in dealt.Keys) lock (p) p.BossDamage = 0;
+                lock (G.State) G.State.BossDamage = bossHero.MaxHp / 10;
+                lock (others[0]) others[0].BossDamage = bossHero.MaxHp / 4;
+                G.Click("UI_Main/BottomWheel");
+                G.Click(Icon(UI_Main_LobbyIcon_View.IconType.BossFight));
+                UI_BossFight_View view = G.Opened<UI_BossFight_View>("the boss fight screen");
+                G.Click(view.Tags[0].gameObject);
+                UI_BossFight_Rank_View rank = view.RankPanel.GetComponent<UI_BossFight_Rank_View>();
+                G.RunUntil(() => rank.RankParent.GetComponentsInChildren<UI_RankingTemp>().Length == 2, "the two players' rows");
+                lock (others[1]) others[1].BossDamage = bossHero.MaxHp / 2;
+                G.Settle();
+                G.Click(view.Tags[1].gameObject);
+                G.Click(view.Tags[0].gameObject);
+                G.RunUntil(() => rank.RankParent.GetComponentsInChildren<UI_RankingTemp>().Any(r => r.PlayerName.text == others[1].Player.Name), "the third player's row");
+                G.Settle();
+                UI_RankingTemp[] rows = rank.RankParent.GetComponentsInChildren<UI_RankingTemp>();
+                Assert.Equal(3, rows.Length);
+                foreach (UI_RankingTemp row in rows)
+                {
+                    int damage;
+                    lock (G.Store) damage = G.Store.Players.First(p => p.Player != null && p.Player.Name == row.PlayerName.text).BossDamage;
+                    float share = Mathf.Min(1f, (float)damage / (float)bossHero.MaxHp);
+                    string shown = ((float)(System.Math.Round((double)share, 4, System.MidpointRounding.AwayFromZero) * 100.0)).ToString("0.00") + "%";
+                    Assert.Equal(row.PlayerName.text + " " + shown, row.PlayerName.text + " " + row.Score.text);
+                }
+                G.Click(view.QuitBtn);
+                G.RunUntil(() => G.Find("UI_Main") != null, "the lobby after the boss screen");
+            }
+            finally
+            {
+                foreach (KeyValuePair<GameServer.PlayerState, int> p in dealt) lock (p.Key) p.Key.BossDamage = p.Value;
+            }
+        }
+
         // ------------------------------------------------------------ F33 settings
 
         UI_Setting_View OpenSettings()
