@@ -233,6 +233,8 @@ namespace Game.Tests
         UI_ActivitiesList_View OpenActivities()
         {
             G.InLobby();
+            // The list is built from the news as loaded when it opens; they load after sign-in.
+            G.RunUntil(() => AppBridge.Instance.ADBridge.NewInfo != null, "the news");
             G.Click(Icon(UI_Main_LobbyIcon_View.IconType.ActivityList));
             return G.Opened<UI_ActivitiesList_View>("the activities list");
         }
