@@ -337,6 +337,25 @@ namespace Game.Tests
             Click(Warning.GetComponent<UI_WarningTips_View>().ConfirmBtn);
         }
 
+        /// <summary>Picks the first count heroes of the team window's pool and deploys them.</summary>
+        public void ChooseTeam(int count)
+        {
+            UI_ChangeTeam_Logic window = null;
+            List<UI_Hero_Element_Logic> heroes = null;
+            RunUntil(() =>
+            {
+                window = UnityEngine.Object.FindObjectsOfType<UI_ChangeTeam_Logic>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
+                heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
+                return heroes != null && heroes.Count >= count;
+            }, "the team window with " + count + " heroes");
+            // Heroes the device remembers in the team come picked already (a tap would take them out).
+            foreach (UI_Hero_Element_Logic hero in heroes.Where(e => !e.IsChoosing).Take(count - heroes.Count(e => e.IsChoosing)).ToList())
+            {
+                Click(hero.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
+            }
+            Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
+        }
+
         /// <summary>The texts of the shown system tip (the NPC bubble), once it has typed them.</summary>
         public List<string> TipTexts
         {

@@ -705,10 +705,7 @@ namespace Game.Tests
             if (held < 3) G.Gm("hero 110003005");
             UI_NormalPVP_View page = OpenArena();
             G.Click(page.ChooseHeroBtnListener);
-            UI_ChangeTeam_View team = G.Opened<UI_ChangeTeam_View>("the team window");
-            List<UI_Hero_Element_Logic> heroes = team.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
-            foreach (UI_Hero_Element_Logic pick in heroes.Where(e => !e.IsChoosing).Take(3 - heroes.Count(e => e.IsChoosing)).ToList()) G.Click(pick.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
-            G.Click(team.mFight.SureDeploy);
+            G.ChooseTeam(3);
             G.Settle();
             int tickets;
             lock (G.State) tickets = G.State.Player.PvpTicket;

@@ -397,7 +397,7 @@ namespace Game.Tests
             Assert.Equal(power.ToString(), prepare.EnemyFight.text);
             Assert.Equal(PlayerPrefsBridge.Instance.HeirloomPosLockState.Length, prepare.HeirloomParent.GetComponentsInChildren<UI_heirloomFightElement_Logic>().Length);
             G.Click(prepare.ChooseHeroBtn);
-            PickTeam();
+            G.ChooseTeam(3);
             Assert.True(prepare.gameObject.activeInHierarchy, "the preparation again, with the team");
             G.Click(war.FightBtn);
             G.RunUntil(() => G.App is GuildFightApp, "the guild war's fight", 30);
@@ -434,21 +434,6 @@ namespace Game.Tests
             G.Click(again.Quit);
         }
 
-        /// <summary>The team window shown: three heroes picked and deployed.</summary>
-        void PickTeam()
-        {
-            UI_ChangeTeam_Logic window = null;
-            List<UI_Hero_Element_Logic> heroes = null;
-            G.RunUntil(() =>
-            {
-                window = Object.FindObjectsOfType<UI_ChangeTeam_Logic>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
-                heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
-                return heroes != null && heroes.Count >= 3;
-            }, "the team window");
-            foreach (UI_Hero_Element_Logic pick in heroes.Where(e => !e.IsChoosing).Take(3 - heroes.Count(e => e.IsChoosing)).ToList()) G.Click(pick.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
-            G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
-        }
-
         /// <summary>The teams before the fight: the fight button tapped, the fight runs on its own to the game's own result screen.</summary>
         UI_AfterFight_View FightToTheEnd()
         {
@@ -479,7 +464,7 @@ namespace Game.Tests
             G.Settle();
             Assert.Contains("Bears", G.Texts(gvg.gameObject));
             G.Click(gvg.ChangeHeroBtn);
-            PickTeam();
+            G.ChooseTeam(3);
             G.Click(G.Opened<UI_GuildGVG_View>("the GVG screen again", 20).FightBtn);
             G.RunUntil(() => G.App is GVGApp, "the GVG map", 20);
             Assert.Single(Object.FindObjectsOfType<GVGMonsterEventBehaviour>());
@@ -553,7 +538,7 @@ namespace Game.Tests
             UI_NormalPVP_View arena = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
             G.Settle();
             G.Click(arena.ChooseHeroBtnListener);
-            PickTeam();
+            G.ChooseTeam(3);
             G.Click(arena.StartSearchBtnListener);
             UI_PVPReady_Logic ready = null;
             G.RunUntil(() => (ready = Object.FindObjectOfType<UI_PVPReady_Logic>()) != null && ready.gameObject.activeInHierarchy, "the match", 30);
@@ -605,7 +590,7 @@ namespace Game.Tests
             UI_NormalPVP_View arena = Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
             G.Settle();
             G.Click(arena.ChooseHeroBtnListener);
-            PickTeam();
+            G.ChooseTeam(3);
             int faults = EngineHost.ExceptionCount;
             G.Click(arena.StartSearchBtnListener);
             Assert.True(arena.Search.activeInHierarchy, "the search");

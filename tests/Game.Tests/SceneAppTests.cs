@@ -776,28 +776,9 @@ namespace Game.Tests
             G.Settle();
             if (G.Shown<UI_ChangeTeam_Logic>() != null)
             {
-                ChooseTeam(3);
+                G.ChooseTeam(3);
                 G.Click(enter);
             }
-        }
-
-        /// <summary>Picks the first count heroes of the team window's pool and deploys them.</summary>
-        void ChooseTeam(int count)
-        {
-            UI_ChangeTeam_Logic window = null;
-            List<UI_Hero_Element_Logic> heroes = null;
-            G.RunUntil(() =>
-            {
-                window = UnityEngine.Object.FindObjectsOfType<UI_ChangeTeam_Logic>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
-                heroes = window == null ? null : window.GetComponentInChildren<UI_HeroQueue_Logic>().GetComponentsInChildren<UI_Hero_Element_Logic>().Where(e => e.hero != null && e.gameObject.activeInHierarchy).ToList();
-                return heroes != null && heroes.Count >= count;
-            }, "the team window with " + count + " heroes");
-            // Heroes the device remembers in the team come picked already (a tap would take them out).
-            foreach (UI_Hero_Element_Logic hero in heroes.Where(e => !e.IsChoosing).Take(count - heroes.Count(e => e.IsChoosing)).ToList())
-            {
-                G.Click(hero.GetComponent<UI_Hero_Element_View>().frameSprite.gameObject);
-            }
-            G.Click(window.GetComponent<UI_ChangeTeam_View>().mFight.SureDeploy);
         }
 
         /// <summary>A new player with the key heirloom of a house and three heroes of that level (then change, if given).</summary>
@@ -847,7 +828,7 @@ namespace Game.Tests
             UI_NormalPVP_View arena = UnityEngine.Object.FindObjectOfType<UI_PVP_View>().NormalPVPView.GetComponent<UI_NormalPVP_View>();
             G.Settle();
             G.Click(arena.ChooseHeroBtnListener);
-            ChooseTeam(3);
+            G.ChooseTeam(3);
             return arena;
         }
 
@@ -874,7 +855,7 @@ namespace Game.Tests
             G.RunUntil(() => (current = UnityEngine.Object.FindObjectsOfType<UI_EndlessTower_FightPanel>().FirstOrDefault(f => f.Level.text == floorName && f.Btn.activeInHierarchy)) != null, "the first floor's card");
             G.Click(current.Btn);
             G.Click(tower.Teampanel.ChangePlayerBtn);
-            ChooseTeam(3);
+            G.ChooseTeam(3);
             G.RunUntil(() => tower.EnterFightBtn.activeInHierarchy, "the tower's challenge");
             G.Click(tower.EnterFightBtn);
             G.RunUntil(() => G.App is EndlessTowerApp, "the tower's floor", 20);
@@ -1020,7 +1001,7 @@ namespace Game.Tests
             Assert.Contains(challenge.Name, G.Texts(screen.gameObject));
             lock (G.State) vigorBefore = G.State.Player.Vigor;
             G.Click(screen.EnterBtn);
-            ChooseTeam(3);
+            G.ChooseTeam(3);
             if (heirlooms.Length > 0)
             {
                 // A tap on a heirloom of the window's list puts it in the next free slot.
